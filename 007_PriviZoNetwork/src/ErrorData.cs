@@ -1,0 +1,19 @@
+namespace PriviZo.Network
+{
+    using System;
+
+    [Serializable]
+    public class ErrorData
+    {
+        public string code;
+        public string host_id;
+        public string message;
+        public string request_id;
+        public string server_time;
+
+        public bool Valid()
+        {
+            return !string.IsNullOrEmpty(this.code);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace PriviZo.Network.Login
+{
+    [Serializable]
+    public class FacebookUserResponseData
+    {
+        public string name;
+        public string id;
+    }
+}

@@ -1,0 +1,127 @@
+using PriviZo.InputEvent;
+using UnityEngine;
+using UnityEngine.UI;
+using BaseDlg;
+using PRIRAVEXCommon;
+using MultiLanguage;
+using PPTPage;
+using System.IO;
+using EltaTix.FileIO;
+
+namespace EltaTix {
+    /// <summary>
+    /// Context-menu item that opens the page background dialog.
+    /// </summary>
+    class MenuItemChangeBackGround:MenuItem {
+
+        private Text Name=null;
+        private Text ShortCutKey=null;
+        private Image BG=null;
+        private Image Icon =null;
+
+        private bool _isSelected = false;
+        private System.Collections.Generic.List<Sprite> spList = new System.Collections.Generic.List<Sprite>();
+
+        public override GameObject Create() {
+
+            OnMouseClick();
+            OnMouseEnter();
+            OnmouseExit();
+            OnMouseDown();
+
+            // All items share one prefab and differ only in their text, icon and handlers.
+            beg = LoadABResource(Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DPPTEditor/contextmenuitem.ab"), "ContextMenuItemPrefabWithoutChildMenu");
+
+            if (beg != null) {
+
+                Name = beg.transform.Find("Container/Name").GetComponent<Text>();
+                if (Name != null) {
+                    Name.text = MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_MODIFYPAGEBACKGROUND");
+                } else if (Name == null) {
+                    LogHelper.Log("##  Cs:MenuItemChangeBackGround ,func:Create() ,error:修改文本失败 obj中的Name为null  ##");
+                }
+
+                ShortCutKey = beg.transform.Find("Container/ShortCutKey").GetComponent<Text>();
+                if (ShortCutKey != null) {
+                    ShortCutKey.text = string.Empty;
+                } else if (Name == null) {
+                    LogHelper.Log("##  Cs:MenuItemChangeBackGround ,func:Create() ,error:修改文本失败 obj中的ShortCutKey为null  ##");
+                }
+
+                Icon = beg.transform.Find("Container/Icon").GetComponent<Image>();
+                if (Icon == null) {
+                    LogHelper.Log("##  Cs:MenuItemChangeBackGround ,func:Create() ,error:获取背景 obj中的Icon为null  ##");
+                }
+
+                BG = beg.transform.Find("BG").GetComponent<Image>();
+                if (BG == null) {
+                    LogHelper.Log("##  Cs:MenuItemChangeBackGround ,func:Create() ,error:获取背景 obj中的BG为null  ##");
+                }
+
+                // Must run before any handler fires, because OnEnter and OnDown index into this
+                // list.
+                spList = LoadABResourceForPrefabsBGSprite();
+
+                // A disabled item gets a greyed icon and grey rich-text labels, and its handlers
+                // all do nothing while isActive is false.
+                if (isActive == false) {
+                    if (Name != null) {
+                        Icon.sprite = LoadAbresourceForSprite(Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DPPTEditor/contextmenuitem.ab"), "ContextMenu_ChangeBackGround_dis");
+                        Name.text = string.Format("<color=#BEBEBEFF>{0}</color>", Name.text);
+                        ShortCutKey.text = string.Format("<color=#BEBEBEFF>{0}</color>", ShortCutKey.text);
+                    }
+                } else {
+                    Icon.sprite = LoadAbresourceForSprite(Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DPPTEditor/contextmenuitem.ab"), "ContextMenu_ChangeBackGround_nor");
+                }
+
+            } else if (beg == null) {
+                LogHelper.Log("##  Cs:MenuItemChangeBackGround ,func:Create() ,error: obj为null  ##");
+            }
+            return beg;
+        }
+
+        protected override void OnEnter(MouseManager.ResonseInfo eventInfo) {
+            if (isActive) {
+                if (eventInfo.objTarget.transform.IsChildOf(beg.transform)) {
+                    // Clears any earlier hover before applying the hover background again.
+                    if (_isSelected) {
+                        OnExit(eventInfo);
+                    }
+                    _isSelected = true;
+                    BG.sprite = spList[1];
+                }
+            }
+        }
+
+        protected override void OnExit(MouseManager.ResonseInfo eventInfo) {
+            if (isActive) {
+                if (_isSelected) {
+                    BG.sprite = null;
+                    _isSelected = false;
+                }
+            }
+
+        }
+
+        protected override void OnDown(MouseManager.ResonseInfo eventinfo) {
+            if (isActive) {
+                if (eventinfo.objTarget.transform.IsChildOf(beg.transform)) {
+                    BG.sprite = spList[0];
+                }
+            }
+        }
+        protected override void OnClick(MouseManager.ResonseInfo eventInfo) {
+            if (isActive) {
+                if (eventInfo.objTarget.transform.IsChildOf(beg.transform)) {
+                    BG.sprite = spList[0];
+
+                    // The dialog is opened before the context menu is closed.
+                    UI.UIManager.Instance.Open<DlgBackgroundChange>();
+                    UI.UIManager.Instance.Close<DlgContextMenu>();
+
+                    PriviZo.Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.Background_Change]);
+                }
+            }
+        }
+    }
+}

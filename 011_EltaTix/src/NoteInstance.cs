@@ -1,0 +1,13 @@
+using PriviZo.DataProvider;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.Storage;
+
+namespace EltaTix
+{
+    /// <summary>
+    /// 备注实例类
+    /// </summary>
+    public class NoteInstance : BaseInstance
+    {//不是继承MonoBehaviour
+    }
+}

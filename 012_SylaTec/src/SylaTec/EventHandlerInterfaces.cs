@@ -1,0 +1,51 @@
+namespace SylaTec
+{
+    /// <summary>
+    /// Event callbacks; implementers receive page switch or item visibility notifications.
+    /// </summary>
+    public interface ICreatedHandler : IEventInterfaces
+    {
+        void OnCreated(EventDataBase data);
+    }
+
+    public interface IEndSwitchPageHandler : IEventInterfaces
+    {
+        void OnEndSwitchPage(SwitchPageData data);
+    }
+
+    public interface IEnterPlayStateHandler : IEventInterfaces
+    {
+        void OnEnterPlayState(EventDataBase data);
+    }
+
+    public interface IHideItemHandler : IEventInterfaces
+    {
+        void OnHide(EventDataBase data);
+    }
+
+    /// <summary>
+    /// Called when leaving the tail page.
+    /// </summary>
+    public interface ILeaveTailPageHandler : IEventInterfaces
+    {
+        void OnLevelTailPage(EventDataBase data);
+    }
+
+    public interface IShowItemHandler : IEventInterfaces
+    {
+        void OnShow(EventDataBase data);
+    }
+
+    public interface IStartSwitchPageHandler : IEventInterfaces
+    {
+        void OnStartSwitchPage(SwitchPageData data);
+    }
+
+    /// <summary>
+    /// Called when switching to the tail page.
+    /// </summary>
+    public interface ISwitchTailPageHandler : IEventInterfaces
+    {
+        void OnSwitchTailPage(EventDataBase data);
+    }
+}

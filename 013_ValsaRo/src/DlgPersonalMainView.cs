@@ -1,0 +1,6 @@
+namespace ValsaRo
+{
+    class DlgPersonalMainView:DlgBase
+    {
+    }
+}

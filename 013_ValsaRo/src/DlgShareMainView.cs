@@ -1,0 +1,11 @@
+using SylaTec;
+namespace ValsaRo
+{
+    class DlgShareMainView : DlgBase
+    {
+        public DlgShareMainView()
+        {
+
+        }
+    }
+}

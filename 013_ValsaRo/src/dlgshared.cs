@@ -1,0 +1,5 @@
+using SylaTec;
+
+namespace ValsaRo
+{
+}

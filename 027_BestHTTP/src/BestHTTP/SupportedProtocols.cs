@@ -1,0 +1,11 @@
+namespace BestHTTP
+{
+    /// <summary>
+    /// Protocols a connection can serve.
+    /// </summary>
+    internal enum SupportedProtocols
+    {
+        HTTP,
+        WebSocket
+    }
+}

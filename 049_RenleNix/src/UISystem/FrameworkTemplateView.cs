@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RenleNix.UISystem
+{
+    [PrefabPath("Prefabs/EditorUI/VLTemplateView")]
+    public class FrameworkTemplateView : FrameworkAnimateView
+    {
+        public FrameworkTemplateView()
+        { }
+    }
+}

@@ -1,0 +1,25 @@
+using PriviZo.TcpModule.PPTShellTransferModule;
+using ProtoBuf;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace PriviZo.TcpModule
+{
+    /// <summary>
+    /// Contract for a module that receives packages from the server and forwards text, finished
+    /// file transfers and connect events to registered listeners.
+    /// </summary>
+    public interface ITcpModule
+    {
+        void OnRecieveMsgListen(TcpClient client, UniTcpPackage package);
+        void AddReceiveMsgListener(UnityAction<string> action);
+        void AddTransferFileEndListener(UnityAction<FilePackage> action);
+        void AddClientConnectedListener(UnityAction action);
+        void RemoveReceiveMsgListener(UnityAction<string> action);
+        void RemoveTransferFileEndListener(UnityAction<FilePackage> action);
+        void RemoveClientConnectedListener(UnityAction action);
+    }
+
+   
+}

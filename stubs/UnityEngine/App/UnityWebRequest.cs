@@ -1,0 +1,8 @@
+// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest : System.IDisposable
+    {
+        public void Dispose() { }
+    }
+}

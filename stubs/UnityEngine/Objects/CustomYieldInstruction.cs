@@ -1,0 +1,14 @@
+// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+namespace UnityEngine
+{
+    public abstract class CustomYieldInstruction : System.Collections.IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current { get { return null; } }
+
+        public bool MoveNext() { return keepWaiting; }
+
+        public virtual void Reset() { }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+namespace UnityEngine
+{
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        public override bool keepWaiting { get { return false; } }
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+}

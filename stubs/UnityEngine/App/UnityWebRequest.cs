@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest : System.IDisposable
+    public partial class UnityWebRequest : System.IDisposable
     {
         public void Dispose() { }
     }

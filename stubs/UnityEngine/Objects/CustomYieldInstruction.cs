@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine
 {
-    public abstract class CustomYieldInstruction : System.Collections.IEnumerator
+    public abstract partial class CustomYieldInstruction : System.Collections.IEnumerator
     {
         public abstract bool keepWaiting { get; }
 

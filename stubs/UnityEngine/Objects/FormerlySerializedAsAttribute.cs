@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine.Serialization
 {
-    public class FormerlySerializedAsAttribute : System.Attribute
+    public partial class FormerlySerializedAsAttribute : System.Attribute
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
+    public static partial class SceneManager
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine
 {
-    public class WaitWhile : CustomYieldInstruction
+    public partial class WaitWhile : CustomYieldInstruction
     {
         public override bool keepWaiting { get { return false; } }
     }

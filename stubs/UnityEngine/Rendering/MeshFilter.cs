@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine
 {
-    public class MeshFilter : Component
+    public partial class MeshFilter : Component
     {
     }
 }

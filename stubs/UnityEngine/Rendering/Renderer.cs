@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine
 {
-    public class Renderer : Component
+    public partial class Renderer : Component
     {
     }
 }

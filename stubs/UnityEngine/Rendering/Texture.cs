@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine
 {
-    public class Texture : Object
+    public partial class Texture : Object
     {
     }
 }

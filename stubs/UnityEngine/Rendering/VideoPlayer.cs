@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine.Video
 {
-    public class VideoPlayer : UnityEngine.Behaviour
+    public partial class VideoPlayer : UnityEngine.Behaviour
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine.EventSystems
 {
-    public interface ICancelHandler : IEventSystemHandler
+    public partial interface ICancelHandler : IEventSystemHandler
     {
     }
 }

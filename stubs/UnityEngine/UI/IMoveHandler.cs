@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine.EventSystems
 {
-    public interface IMoveHandler : IEventSystemHandler
+    public partial interface IMoveHandler : IEventSystemHandler
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine.EventSystems
 {
-    public interface IPointerExitHandler : IEventSystemHandler
+    public partial interface IPointerExitHandler : IEventSystemHandler
     {
     }
 }

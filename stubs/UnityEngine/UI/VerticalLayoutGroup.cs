@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
 namespace UnityEngine.UI
 {
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    public partial class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
     }
 }

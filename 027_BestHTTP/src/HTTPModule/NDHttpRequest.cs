@@ -372,11 +372,11 @@ namespace HTTPModule
         {
             get
             {
-                return request.Proxy;
+                return request.Proxy == null ? null : new HTTPProxy(request.Proxy.Address);
             }
             set
             {
-                request.Proxy = value;
+                request.Proxy = value == null ? null : new BestHTTP.HTTPProxy(value.Address);
             }
         }
         public bool HasProxy

@@ -1,0 +1,19 @@
+// Stand-in for BestHTTP (BestHTTP.dll): a cookie sent with a request.
+namespace BestHTTP.Cookies
+{
+    public sealed class Cookie
+    {
+        public string Name { get; set; }
+        public string Value { get; set; }
+        public string Path { get; set; }
+        public string Domain { get; set; }
+
+        public Cookie(string name, string value, string path, string domain)
+        {
+            Name = name;
+            Value = value;
+            Path = path;
+            Domain = domain;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for BestHTTP (BestHTTP.dll): hands the work of the request threads to the engine's frame loop,
+// so that callbacks and progress reports run on the main thread, as BestHTTP raises them.
+using System;
+using System.Collections.Generic;
+
+namespace BestHTTP
+{
+    internal static partial class HTTPManager
+    {
+        private static readonly Queue<Action> mainThreadQueue = new Queue<Action>();
+        private static bool isSetup;
+
+        // Called on the main thread when a request is sent: the hidden object that drains the queue.
+        internal static void Setup()
+        {
+            if (isSetup)
+                return;
+            isSetup = true;
+            CreateUpdateDelegator();
+        }
+
+        // In HTTPUpdateDelegator.cs, which needs the engine stand-in's GameObject and MonoBehaviour.
+        static partial void CreateUpdateDelegator();
+
+        // Called on a request thread: the action runs on the main thread in a coming frame.
+        internal static void EnqueueOnMainThread(Action action)
+        {
+            lock (mainThreadQueue)
+                mainThreadQueue.Enqueue(action);
+        }
+
+        // Called once a frame on the main thread.
+        internal static void OnUpdate()
+        {
+            while (true)
+            {
+                Action action;
+                lock (mainThreadQueue)
+                {
+                    if (mainThreadQueue.Count == 0)
+                        return;
+                    action = mainThreadQueue.Dequeue();
+                }
+                action();
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for BestHTTP (BestHTTP.dll): the hidden behaviour whose Update runs BestHTTP's main-thread queue
+// on the engine's frame loop.
+using UnityEngine;
+
+namespace BestHTTP
+{
+    internal static partial class HTTPManager
+    {
+        static partial void CreateUpdateDelegator()
+        {
+            var go = new GameObject("HTTP Update Delegator");
+            Object.DontDestroyOnLoad(go);
+            go.AddComponent<HTTPUpdateDelegator>();
+        }
+    }
+
+    internal sealed class HTTPUpdateDelegator : MonoBehaviour
+    {
+        private void Update()
+        {
+            HTTPManager.OnUpdate();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for BestHTTP (BestHTTP.dll): the name the first commit's SocketIO.IManager refers to; nothing uses Socket.IO.
+namespace BestHTTP.SocketIO
+{
+    internal enum SocketIOErrors
+    {
+    }
+}

@@ -8,18 +8,15 @@ namespace BestHTTP
     internal static partial class HTTPManager
     {
         private static readonly Queue<Action> mainThreadQueue = new Queue<Action>();
-        private static bool isSetup;
 
-        // Called on the main thread when a request is sent: the hidden object that drains the queue.
+        // Called on the main thread when a request is sent.
         internal static void Setup()
         {
-            if (isSetup)
-                return;
-            isSetup = true;
             CreateUpdateDelegator();
         }
 
-        // In HTTPUpdateDelegator.cs, which needs the engine stand-in's GameObject and MonoBehaviour.
+        // The hidden object that drains the queue, made again when it has been destroyed. In
+        // HTTPUpdateDelegator.cs, which needs the engine stand-in's GameObject and MonoBehaviour.
         static partial void CreateUpdateDelegator();
 
         // Called on a request thread: the action runs on the main thread in a coming frame.

@@ -6,11 +6,15 @@ namespace BestHTTP
 {
     internal static partial class HTTPManager
     {
+        private static HTTPUpdateDelegator updateDelegator;
+
         static partial void CreateUpdateDelegator()
         {
+            if (updateDelegator)
+                return;
             var go = new GameObject("HTTP Update Delegator");
             Object.DontDestroyOnLoad(go);
-            go.AddComponent<HTTPUpdateDelegator>();
+            updateDelegator = go.AddComponent<HTTPUpdateDelegator>();
         }
     }
 

@@ -1,7 +1,18 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): Ray, an origin and a unit direction
 namespace UnityEngine
 {
     public partial struct Ray
     {
+        Vector3 m_Origin;
+        Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            m_Origin = origin;
+            m_Direction = direction.normalized;
+        }
+
+        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
     }
 }

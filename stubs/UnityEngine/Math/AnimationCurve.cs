@@ -3,11 +3,17 @@ namespace UnityEngine
 {
     public partial class AnimationCurve
     {
-        public AnimationCurve(params Keyframe[] keys)
+        [SerializeField]
+        Keyframe[] m_Curve;
+
+        public AnimationCurve()
         {
-            this.keys = keys;
+            m_Curve = new Keyframe[0];
         }
 
-        public Keyframe[] keys { get; set; }
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            m_Curve = keys;
+        }
     }
 }

@@ -3,7 +3,9 @@ namespace UnityEngine
 {
     public partial struct Keyframe
     {
+        [SerializeField]
         float m_Time;
+        [SerializeField]
         float m_Value;
 
         public Keyframe(float time, float value)
@@ -11,8 +13,5 @@ namespace UnityEngine
             m_Time = time;
             m_Value = value;
         }
-
-        public float time { get { return m_Time; } set { m_Time = value; } }
-        public float value { get { return m_Value; } set { m_Value = value; } }
     }
 }

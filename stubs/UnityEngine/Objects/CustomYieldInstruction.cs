@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): a wait a coroutine checks each frame until keepWaiting is false.
 namespace UnityEngine
 {
     public abstract partial class CustomYieldInstruction : System.Collections.IEnumerator

@@ -1,7 +1,8 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): the kinds of GameObject.CreatePrimitive.
 namespace UnityEngine
 {
     public enum PrimitiveType
     {
+        Sphere
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): when a [RuntimeInitializeOnLoadMethod] method runs.
 namespace UnityEngine
 {
     public enum RuntimeInitializeLoadType
     {
+        AfterSceneLoad,
+        BeforeSceneLoad
     }
 }

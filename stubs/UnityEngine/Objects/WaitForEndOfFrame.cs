@@ -1,7 +1,7 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): resumes a coroutine at the end of the frame.
 namespace UnityEngine
 {
-    public partial class WaitForEndOfFrame : YieldInstruction
+    public sealed partial class WaitForEndOfFrame : YieldInstruction
     {
     }
 }

@@ -1,7 +1,7 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): resumes a coroutine after the next fixed update.
 namespace UnityEngine
 {
-    public partial class WaitForFixedUpdate : YieldInstruction
+    public sealed partial class WaitForFixedUpdate : YieldInstruction
     {
     }
 }

@@ -1,8 +1,14 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): waits until the predicate is true.
+using System;
+
 namespace UnityEngine
 {
-    public partial class WaitUntil : CustomYieldInstruction
+    public sealed partial class WaitUntil : CustomYieldInstruction
     {
-        public override bool keepWaiting { get { return false; } }
+        private readonly Func<bool> m_Predicate;
+
+        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+
+        public override bool keepWaiting { get { return !m_Predicate(); } }
     }
 }

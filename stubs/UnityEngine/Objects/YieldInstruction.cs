@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): the base of what a coroutine can wait for.
 namespace UnityEngine
 {
     public partial class YieldInstruction

@@ -59,7 +59,8 @@ namespace UnityEngine
                     mb.Call("OnDestroy");
                 EngineLoop.s_Behaviours.Remove(mb);
             }
-            m_GameObject.m_Components.Remove(this);
+            if (!(this is Transform))
+                m_GameObject.m_Components.Remove(this);
             base.DestroyNow();
         }
     }

@@ -1,7 +1,13 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): the name a serialized field had before.
+using System;
+
 namespace UnityEngine.Serialization
 {
-    public partial class FormerlySerializedAsAttribute : System.Attribute
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true, Inherited = false)]
+    public partial class FormerlySerializedAsAttribute : Attribute
     {
+        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+
+        public string oldName { get; private set; }
     }
 }

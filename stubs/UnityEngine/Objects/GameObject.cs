@@ -229,6 +229,7 @@ namespace UnityEngine
                 child.gameObject.DestroyNow();
             transform.SetParentRaw(null);
             s_All.Remove(this);
+            transform.m_Destroyed = true;
             base.DestroyNow();
         }
     }

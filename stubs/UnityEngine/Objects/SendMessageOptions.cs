@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): whether a sent message needs a receiver.
 namespace UnityEngine
 {
     public enum SendMessageOptions

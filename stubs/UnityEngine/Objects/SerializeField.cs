@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): marks a private field as serialized.
 namespace UnityEngine
 {
     public partial class SerializeField : System.Attribute

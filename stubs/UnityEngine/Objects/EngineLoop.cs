@@ -189,6 +189,11 @@ namespace UnityEngine
                     go.DestroyNow();
             foreach (ScriptableObject so in ScriptableObject.s_All.ToArray())
                 so.DestroyNow();
+            // What the OnDestroy handlers made goes too, without further callbacks.
+            foreach (GameObject go in GameObject.s_All)
+                go.m_Destroyed = true;
+            GameObject.s_All.Clear();
+            ScriptableObject.s_All.Clear();
             s_Behaviours.Clear();
             s_PendingStart.Clear();
             s_Coroutines.Clear();

@@ -147,7 +147,8 @@ namespace UnityEngine
             Dictionary<object, object> map = new Dictionary<object, object>();
             if (source == null)
             {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                Object copy = (Object)NewInstance(original.GetType());
+                copy.m_InstanceID = ++s_NextId;
                 map[original] = copy;
                 CopyFields(original, copy, map);
                 copy.name = original.name + "(Clone)";
@@ -240,8 +241,12 @@ namespace UnityEngine
                 return true;
             }
             Type type = v.GetType();
-            if (map.TryGetValue(v, out result))
+            object done;
+            if (map.TryGetValue(v, out done))
+            {
+                result = done;
                 return true;
+            }
             if (type.IsArray)
             {
                 Array src = (Array)v;
@@ -269,13 +274,22 @@ namespace UnityEngine
                 result = dst;
                 return true;
             }
-            if (type.IsGenericType || !type.IsSerializable && type.Assembly != typeof(Object).Assembly)
-                return false;
-            result = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            // Engine classes are copied; a script's [Serializable] classes too; anything else an engine
+            // field holds is shared, and a script's field keeps what its constructor made.
+            bool copied = !type.IsGenericType && (type.Assembly == typeof(Object).Assembly
+                || type.IsSerializable && !engine && !(type.Namespace ?? "").StartsWith("System"));
+            if (!copied)
+                return engine;
+            result = NewInstance(type);
             map[v] = result;
             CopyFields(v, result, map);
             return true;
+        }
+
+        private static object NewInstance(Type type)
+        {
+            return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
         }
 
         #endregion

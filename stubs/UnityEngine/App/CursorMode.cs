@@ -1,7 +1,8 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): cursor rendering modes
 namespace UnityEngine
 {
     public enum CursorMode
     {
+        Auto = 0
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): network reachability
 namespace UnityEngine
 {
     public enum NetworkReachability
     {
+        NotReachable = 0,
+        ReachableViaLocalAreaNetwork = 2
     }
 }

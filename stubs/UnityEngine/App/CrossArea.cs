@@ -1,11 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine.dll): members of other areas' types that the App area calls (reconciled at merge)
 namespace UnityEngine
 {
-    public static partial class EngineLoop
-    {
-        public static void Quit() { }
-    }
-
     public partial class Texture2D
     {
         public Texture2D(int width, int height) { }

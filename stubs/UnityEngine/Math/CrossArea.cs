@@ -6,9 +6,4 @@ namespace UnityEngine
         public Matrix4x4 projectionMatrix { get; set; }
         public Matrix4x4 worldToCameraMatrix { get; set; }
     }
-
-    public partial class Component
-    {
-        public Transform transform { get; }
-    }
 }

@@ -101,6 +101,7 @@ namespace UnityEngine
             Time.s_DeltaTime = (float)(step * Time.timeScale);
             Time.s_Time += Time.s_DeltaTime;
             Time.frameCount++;
+            Input.BeginFrame();
 
             foreach (Func<bool> load in s_PendingLoads.ToArray())
                 if (load())

@@ -23,7 +23,7 @@ namespace RenleNix.TomatoModule
         }
 
         /// <summary>
-        /// Each assembly contributes at most one module. Its name, dependencies, events and
+        /// Each module type contributes one module. Its name, dependencies, events and
         /// on-demand flag all come from attributes on that type.
         /// </summary>
         private void EnsureModulesDiscovered(Assembly[] assemblies)
@@ -31,12 +31,10 @@ namespace RenleNix.TomatoModule
 
             foreach(var assembly in assemblies)
             {
-                ModuleAttribute moduleAttribute; 
-                Type moduleType;
-                // Only the first type carrying ModuleAttribute counts. Further module types in the
-                // same assembly are ignored.
-                if(GetModuleAttribute(assembly, out moduleAttribute, out moduleType))
+                // Every type carrying ModuleAttribute counts, as the plug-ins share one assembly here.
+                foreach(Type moduleType in GetLoadableTypes(assembly).Where(t => Attribute.IsDefined(t, typeof(ModuleAttribute))))
                 {
+                    var moduleAttribute = (ModuleAttribute)Attribute.GetCustomAttribute(moduleType, typeof(ModuleAttribute));
                     var dependencies = this.GetDependencies(moduleType);
                     ModuleInfo moduleInfo = new ModuleInfo(moduleAttribute.ModuleName, moduleType.AssemblyQualifiedName) {
                         InitializationMode = moduleAttribute.OnDemand ? InitializationMode.OnDemand : InitializationMode.WhenAvailable

@@ -1,6 +1,7 @@
 using Autofac;
 using Autofac.Core.Registration;
 using HeadFootPlugin;
+using Tomato.Events;
 using Xunit;
 
 namespace PriviZo.Tests.Plugins
@@ -26,6 +27,10 @@ namespace PriviZo.Tests.Plugins
 
     [RegisterAttribute(Singleton = true)]
     public class TestSharedService
+    {
+    }
+
+    public class TestEvent
     {
     }
 
@@ -68,6 +73,13 @@ namespace PriviZo.Tests.Plugins
             AutofacHelper.Update<TestService>(service);
             Assert.Same(service, DependencyInjection.Container.Resolve<TestService>());
             Assert.Same(shared, DependencyInjection.Container.Resolve<TestSharedService>());
+        }
+
+        [Fact]
+        public void EventAggregatorGivesOneEventOfEachType()
+        {
+            var first = DependencyInjection.Container.Resolve<IEventAggregator>().GetEvent<TestEvent>();
+            Assert.Same(first, DependencyInjection.Container.Resolve<IEventAggregator>().GetEvent<TestEvent>());
         }
     }
 }

@@ -56,7 +56,9 @@ namespace PriviZo.Tests.Plugins
             var catalog = new StaticModuleCatalog();
             catalog.Load();
             var modes = catalog.Modules.ToDictionary(m => m.ModuleName, m => m.InitializationMode);
-            Assert.Equal(InitializationMode.WhenAvailable, modes["HeadFootPlugin"]);
+            // The plug-ins share one assembly, and each of their module classes is found.
+            foreach (var name in new[] { "HeadFootPlugin", "PPTFilePlugin", "PPTPagePlugin", "WordCloudPlugin" })
+                Assert.Equal(InitializationMode.WhenAvailable, modes[name]);
             Assert.Equal(InitializationMode.OnDemand, modes["TestOnDemand"]);
             Assert.Equal(new[] { "TestBase" }, catalog.Modules.Single(m => m.ModuleName == "TestDependent").DependsOn);
         }

@@ -1,7 +1,10 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): texture sampling modes
 namespace UnityEngine
 {
     public enum FilterMode
     {
+        Point = 0,
+        Bilinear = 1,
+        Trilinear = 2
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): render texture formats
 namespace UnityEngine
 {
     public enum RenderTextureFormat
     {
+        ARGB32 = 0,
+        Default = 7
     }
 }

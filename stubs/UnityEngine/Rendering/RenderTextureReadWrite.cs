@@ -1,7 +1,10 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): render texture colour space conversion modes
 namespace UnityEngine
 {
     public enum RenderTextureReadWrite
     {
+        Default = 0,
+        Linear = 1,
+        sRGB = 2
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): texture wrap modes
 namespace UnityEngine
 {
     public enum TextureWrapMode
     {
+        Repeat = 0,
+        Clamp = 1
     }
 }

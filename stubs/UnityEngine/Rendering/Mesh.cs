@@ -74,6 +74,11 @@ namespace UnityEngine
             bounds = new Bounds();
         }
 
+        internal Mesh Copy()
+        {
+            return new Mesh { name = name + " Instance", m_Vertices = m_Vertices, m_SubMeshes = new List<int[]>(m_SubMeshes), uv = uv, normals = normals, colors32 = colors32, bounds = bounds };
+        }
+
         public void RecalculateBounds()
         {
             if (m_Vertices.Length == 0)

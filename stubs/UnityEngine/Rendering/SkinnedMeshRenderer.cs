@@ -1,7 +1,10 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): a skinned mesh renderer: its mesh gives its bounds; nothing is skinned.
 namespace UnityEngine
 {
     public partial class SkinnedMeshRenderer : Renderer
     {
+        public Mesh sharedMesh { get; set; }
+
+        internal override Mesh BoundsMesh { get { return sharedMesh; } }
     }
 }

@@ -142,6 +142,11 @@ namespace UnityEngine
         public float progress { get; internal set; }
     }
 
+    public static partial class Debug
+    {
+        public static void LogError(object message) { throw new NotImplementedException(); }
+    }
+
     public static partial class Screen
     {
         public static int width { get { throw new NotImplementedException(); } }

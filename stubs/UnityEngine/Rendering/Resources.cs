@@ -1,7 +1,39 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): assets under Resources/ beside the program, each path a JSON view file
+// (Resources/<path>.json, or the file at <path> itself) whose first asset of the asked type is returned.
+using System;
+using System.IO;
+
 namespace UnityEngine
 {
     public static partial class Resources
     {
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return (T)Load(path, typeof(T));
+        }
+
+        static Object Load(string path, Type type)
+        {
+            var file = AppDomain.CurrentDomain.BaseDirectory + "Resources/" + path;
+            file = File.Exists(file + ".json") ? file + ".json" : file;
+            if (!File.Exists(file))
+                return null;
+            var view = AssetView.Read(File.ReadAllText(file));
+            if (view == null)
+                return null;
+            foreach (var o in view.LoadAll(type))
+                return o;
+            return null;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation { isDone = true, progress = 1f };
+        }
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): a glyph's metrics.
 namespace UnityEngine
 {
     public partial struct CharacterInfo
     {
+        public int advance { get; set; }
     }
 }

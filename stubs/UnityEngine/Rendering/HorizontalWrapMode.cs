@@ -1,7 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): horizontal text overflow modes
 namespace UnityEngine
 {
     public enum HorizontalWrapMode
     {
+        Wrap = 0,
+        Overflow = 1
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): a particle renderer (see Renderer).
 namespace UnityEngine
 {
     public partial class ParticleSystemRenderer : Renderer

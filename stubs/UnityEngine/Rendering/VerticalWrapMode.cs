@@ -1,7 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): vertical text overflow modes
 namespace UnityEngine
 {
     public enum VerticalWrapMode
     {
+        Truncate = 0,
+        Overflow = 1
     }
 }

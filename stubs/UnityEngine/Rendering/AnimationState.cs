@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): a legacy animation state (the scripts name no member of it).
 namespace UnityEngine
 {
     public partial class AnimationState

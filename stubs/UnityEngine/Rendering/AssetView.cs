@@ -147,8 +147,6 @@ namespace UnityEngine
         {
             var nodes = new List<KeyValuePair<Dictionary<string, object>, GameObject>>();
             var go = BuildNode(e, null, nodes);
-            templates.Add(go);
-            go.SetActive(false);
             // References inside the prefab need every object built first.
             foreach (var n in nodes)
                 foreach (Dictionary<string, object> c in List(n.Key, "components"))
@@ -165,6 +163,12 @@ namespace UnityEngine
             var go = new GameObject(Str(e, "name"));
             if (parent != null)
                 go.transform.SetParent(parent.transform, false);
+            else
+            {
+                // The template is inactive before its components come, so none of them wakes.
+                templates.Add(go);
+                go.SetActive(false);
+            }
             nodes.Add(new KeyValuePair<Dictionary<string, object>, GameObject>(e, go));
             foreach (Dictionary<string, object> c in List(e, "components"))
             {

@@ -144,7 +144,7 @@ namespace UnityEngine
 
     public static partial class Debug
     {
-        public static void LogError(object message) { throw new NotImplementedException(); }
+        public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 
     public static partial class Screen

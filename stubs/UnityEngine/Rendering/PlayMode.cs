@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): legacy animation play modes (the scripts name none of them).
 namespace UnityEngine
 {
     public enum PlayMode

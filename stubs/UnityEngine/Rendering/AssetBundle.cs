@@ -50,7 +50,9 @@ namespace UnityEngine
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
         {
-            return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path), isDone = true, progress = 1f };
+            var request = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
+            request.SetDone();
+            return request;
         }
 
         public Object mainAsset { get { return view.LoadAll(typeof(Object)).FirstOrDefault(); } }
@@ -83,7 +85,9 @@ namespace UnityEngine
         public AssetBundleRequest LoadAllAssetsAsync()
         {
             var all = LoadAllAssets();
-            return new AssetBundleRequest { allAssets = all, asset = all.FirstOrDefault(), isDone = true, progress = 1f };
+            var request = new AssetBundleRequest { allAssets = all, asset = all.FirstOrDefault() };
+            request.SetDone();
+            return request;
         }
 
         public string[] GetAllScenePaths()

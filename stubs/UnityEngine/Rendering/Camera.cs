@@ -135,8 +135,7 @@ namespace UnityEngine
                 var q = RenderMath.Rotation(transform);
                 Vector3 r = RenderMath.Rotate(q, new Vector3(1, 0, 0)), u = RenderMath.Rotate(q, new Vector3(0, 1, 0)), f = RenderMath.Rotate(q, new Vector3(0, 0, 1));
                 var p = transform.position;
-                return new Matrix4x4(new Vector4(r.x, u.x, -f.x, 0), new Vector4(r.y, u.y, -f.y, 0), new Vector4(r.z, u.z, -f.z, 0),
-                    new Vector4(-RenderMath.Dot(r, p), -RenderMath.Dot(u, p), RenderMath.Dot(f, p), 1));
+                return Rows(r.x, r.y, r.z, -RenderMath.Dot(r, p), u.x, u.y, u.z, -RenderMath.Dot(u, p), -f.x, -f.y, -f.z, RenderMath.Dot(f, p), 0, 0, 0, 1);
             }
         }
 
@@ -147,7 +146,7 @@ namespace UnityEngine
                 var q = RenderMath.Rotation(transform);
                 Vector3 r = RenderMath.Rotate(q, new Vector3(1, 0, 0)), u = RenderMath.Rotate(q, new Vector3(0, 1, 0)), f = RenderMath.Rotate(q, new Vector3(0, 0, 1));
                 var p = transform.position;
-                return new Matrix4x4(new Vector4(r.x, r.y, r.z, 0), new Vector4(u.x, u.y, u.z, 0), new Vector4(-f.x, -f.y, -f.z, 0), new Vector4(p.x, p.y, p.z, 1));
+                return Rows(r.x, u.x, -f.x, p.x, r.y, u.y, -f.y, p.y, r.z, u.z, -f.z, p.z, 0, 0, 0, 1);
             }
         }
 
@@ -157,12 +156,20 @@ namespace UnityEngine
             {
                 float n = nearClipPlane, fa = farClipPlane;
                 if (orthographic)
-                    return new Matrix4x4(new Vector4(1f / (orthographicSize * aspect), 0, 0, 0), new Vector4(0, 1f / orthographicSize, 0, 0),
-                        new Vector4(0, 0, -2f / (fa - n), 0), new Vector4(0, 0, -(fa + n) / (fa - n), 1));
+                    return Rows(1f / (orthographicSize * aspect), 0, 0, 0, 0, 1f / orthographicSize, 0, 0, 0, 0, -2f / (fa - n), -(fa + n) / (fa - n), 0, 0, 0, 1);
                 float c = 1f / TanHalfFov;
-                return new Matrix4x4(new Vector4(c / aspect, 0, 0, 0), new Vector4(0, c, 0, 0),
-                    new Vector4(0, 0, (fa + n) / (n - fa), -1), new Vector4(0, 0, 2f * fa * n / (n - fa), 0));
+                return Rows(c / aspect, 0, 0, 0, 0, c, 0, 0, 0, 0, (fa + n) / (n - fa), 2f * fa * n / (n - fa), 0, 0, -1, 0);
             }
+        }
+
+        static Matrix4x4 Rows(float m00, float m01, float m02, float m03, float m10, float m11, float m12, float m13,
+            float m20, float m21, float m22, float m23, float m30, float m31, float m32, float m33)
+        {
+            return new Matrix4x4
+            {
+                m00 = m00, m01 = m01, m02 = m02, m03 = m03, m10 = m10, m11 = m11, m12 = m12, m13 = m13,
+                m20 = m20, m21 = m21, m22 = m22, m23 = m23, m30 = m30, m31 = m31, m32 = m32, m33 = m33
+            };
         }
     }
 }

@@ -19,15 +19,6 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     }
 
-    public partial struct Vector4
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-    }
-
     public partial struct Quaternion
     {
         public float x;
@@ -79,24 +70,14 @@ namespace UnityEngine
 
     public partial struct RaycastHit
     {
-        internal Collider m_Collider;
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+        public Collider collider { get; internal set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public partial struct Matrix4x4
     {
         public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-        {
-            m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-            m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-            m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-            m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-        }
     }
 
     public partial class Object
@@ -138,8 +119,9 @@ namespace UnityEngine
 
     public partial class AsyncOperation
     {
-        public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
+        public bool isDone { get; private set; }
+        public float progress { get; private set; }
+        internal void SetDone() { isDone = true; progress = 1f; }
     }
 
     public static partial class Debug
@@ -151,10 +133,5 @@ namespace UnityEngine
     {
         public static int width { get { throw new NotImplementedException(); } }
         public static int height { get { throw new NotImplementedException(); } }
-    }
-
-    public static partial class Application
-    {
-        public static string dataPath { get { throw new NotImplementedException(); } }
     }
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
                 RaycastHit hit;
                 if (c.enabled && c.gameObject.activeInHierarchy && Intersect(ray, c.bounds, out hit))
                 {
-                    hit.m_Collider = c;
+                    hit.collider = c;
                     hits.Add(hit);
                 }
             }
@@ -28,8 +28,6 @@ namespace UnityEngine
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
             float[] c = { b.center.x, b.center.y, b.center.z }, e = { b.size.x / 2, b.size.y / 2, b.size.z / 2 };
             float tMin = 0, tMax = float.PositiveInfinity;
-            int axis = -1;
-            float sign = 0;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-8f)
@@ -43,19 +41,12 @@ namespace UnityEngine
                 {
                     var t = t1; t1 = t2; t2 = t;
                 }
-                if (t1 > tMin)
-                {
-                    tMin = t1;
-                    axis = i;
-                    sign = -Math.Sign(d[i]);
-                }
+                tMin = Math.Max(tMin, t1);
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax)
                     return false;
             }
             hit.distance = tMin;
-            hit.point = RenderMath.Add(ray.origin, RenderMath.Scale(ray.direction, tMin));
-            hit.normal = new Vector3(axis == 0 ? sign : 0, axis == 1 ? sign : 0, axis == 2 ? sign : 0);
             return true;
         }
     }

@@ -33,7 +33,9 @@ namespace UnityEngine
 
         public static AsyncOperation UnloadUnusedAssets()
         {
-            return new AsyncOperation { isDone = true, progress = 1f };
+            var operation = new AsyncOperation();
+            operation.SetDone();
+            return operation;
         }
     }
 }

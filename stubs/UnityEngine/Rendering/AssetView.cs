@@ -12,7 +12,8 @@ namespace UnityEngine
 {
     internal class AssetView
     {
-        // Prefab roots built from views: kept inactive so no script on them runs; Instantiate's clones are active.
+        // Prefab roots built from views: kept inactive so no script on them runs; Instantiate's clones of them
+        // are active unless the view marks the root "active": false.
         static readonly HashSet<GameObject> templates = new HashSet<GameObject>();
 
         readonly List<Dictionary<string, object>> entries;
@@ -166,7 +167,8 @@ namespace UnityEngine
             else
             {
                 // The template is inactive before its components come, so none of them wakes.
-                templates.Add(go);
+                if (!e.ContainsKey("active") || (bool)e["active"])
+                    templates.Add(go);
                 go.SetActive(false);
             }
             nodes.Add(new KeyValuePair<Dictionary<string, object>, GameObject>(e, go));

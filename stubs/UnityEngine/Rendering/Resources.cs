@@ -1,12 +1,15 @@
 // Stand-in for Unity's engine (UnityEngine.dll): assets under Resources/ beside the program, each path a JSON view file
 // (Resources/<path>.json, or the file at <path> itself) whose first asset of the asked type is returned.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
     public static partial class Resources
     {
+        // Each file is read once, so a path gives the same objects every time, as in Unity.
+        static readonly Dictionary<string, AssetView> views = new Dictionary<string, AssetView>();
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
@@ -23,7 +26,9 @@ namespace UnityEngine
             file = File.Exists(file + ".json") ? file + ".json" : file;
             if (!File.Exists(file))
                 return null;
-            var view = AssetView.Read(File.ReadAllText(file));
+            AssetView view;
+            if (!views.TryGetValue(file, out view))
+                views[file] = view = AssetView.Read(File.ReadAllText(file));
             if (view == null)
                 return null;
             foreach (var o in view.LoadAll(type))

@@ -94,7 +94,19 @@ namespace UnityEngine
             return type.IsInstanceOfType(o) ? o : null;
         }
 
+        static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
+
         internal static Type FindType(string name)
+        {
+            Type found;
+            if (name == null)
+                return null;
+            if (!typesByName.TryGetValue(name, out found) || found == null)
+                typesByName[name] = found = SearchType(name);
+            return found;
+        }
+
+        static Type SearchType(string name)
         {
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
             {

@@ -78,11 +78,7 @@ namespace UnityEngine
             Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
         }
 
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
         {
         }
 

@@ -178,6 +178,7 @@ namespace UnityEngine
                 root.transform.position = position.Value;
                 root.transform.rotation = rotation.Value;
             }
+            if (AssetView.IsTemplate(source)) root.m_ActiveSelf = true;
             root.RefreshActive();
             return (Object)map[original];
         }

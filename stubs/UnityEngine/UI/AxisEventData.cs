@@ -1,7 +1,16 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): AxisEventData, the data of a move (arrow key) event
 namespace UnityEngine.EventSystems
 {
     public partial class AxisEventData : BaseEventData
     {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+            moveVector = Vector2.zero;
+            moveDir = MoveDirection.None;
+        }
+
+        public Vector2 moveVector { get; set; }
+
+        public MoveDirection moveDir { get; set; }
     }
 }

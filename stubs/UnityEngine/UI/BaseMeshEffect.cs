@@ -1,7 +1,8 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): BaseMeshEffect, an effect that edits a graphic's vertices
 namespace UnityEngine.UI
 {
-    public partial class BaseMeshEffect : UnityEngine.EventSystems.UIBehaviour
+    public abstract partial class BaseMeshEffect : UnityEngine.EventSystems.UIBehaviour
     {
+        public abstract void ModifyMesh(VertexHelper vh);
     }
 }

@@ -1,7 +1,29 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): Canvas, the root of a UI hierarchy (nothing is drawn)
 namespace UnityEngine
 {
-    public partial class Canvas : Behaviour
+    public sealed partial class Canvas : Behaviour
     {
+        public RenderMode renderMode { get; set; }
+
+        public Camera worldCamera { get; set; }
+
+        public bool overrideSorting { get; set; }
+
+        public int sortingOrder { get; set; }
+
+        public float scaleFactor { get; set; } = 1f;
+
+        public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
+
+        public Canvas rootCanvas
+        {
+            get
+            {
+                var canvases = GetComponentsInParent<Canvas>();
+                return canvases.Length > 0 ? canvases[canvases.Length - 1] : this;
+            }
+        }
+
+        public static void ForceUpdateCanvases() { }
     }
 }

@@ -1,7 +1,80 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): GraphicRaycaster, hit-testing the canvas's graphics against a screen point
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
 namespace UnityEngine.UI
 {
-    public partial class GraphicRaycaster : UnityEngine.EventSystems.BaseRaycaster
+    public partial class GraphicRaycaster : BaseRaycaster
     {
+        public enum BlockingObjects
+        {
+            None = 0,
+            TwoD = 1,
+            ThreeD = 2,
+            All = 3
+        }
+
+        public bool ignoreReversedGraphics = true;
+
+        public BlockingObjects blockingObjects = BlockingObjects.None;
+
+        public override int sortOrderPriority
+        {
+            get
+            {
+                var canvas = GetComponent<Canvas>();
+                return canvas != null && canvas.rootCanvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.sortingOrder : base.sortOrderPriority;
+            }
+        }
+
+        public override Camera eventCamera
+        {
+            get
+            {
+                var canvas = GetComponent<Canvas>();
+                var root = canvas != null ? canvas.rootCanvas : null;
+                if (root == null || root.renderMode == RenderMode.ScreenSpaceOverlay)
+                    return null;
+                return root.worldCamera;
+            }
+        }
+
+        // Graphics later in the hierarchy draw on top, so they get the greater depth.
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            var canvas = GetComponent<Canvas>();
+            var cam = eventCamera;
+            var graphics = GetComponentsInChildren<Graphic>();
+            for (int i = 0; i < graphics.Length; i++)
+            {
+                var graphic = graphics[i];
+                if (!graphic.raycastTarget || !graphic.IsActive() || !BlocksRaycasts(graphic))
+                    continue;
+                if (!RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, eventData.position, cam))
+                    continue;
+                resultAppendList.Add(new RaycastResult
+                {
+                    gameObject = graphic.gameObject,
+                    module = this,
+                    distance = 0,
+                    screenPosition = eventData.position,
+                    index = resultAppendList.Count,
+                    depth = i,
+                    sortingOrder = canvas != null ? canvas.sortingOrder : 0
+                });
+            }
+        }
+
+        private static bool BlocksRaycasts(Graphic graphic)
+        {
+            foreach (var group in graphic.GetComponentsInParent<CanvasGroup>())
+            {
+                if (!group.blocksRaycasts)
+                    return false;
+                if (group.ignoreParentGroups)
+                    break;
+            }
+            return true;
+        }
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): the IMoveHandler event handler interface
 namespace UnityEngine.EventSystems
 {
     public partial interface IMoveHandler : IEventSystemHandler
     {
+        void OnMove(AxisEventData eventData);
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): the IPointerEnterHandler event handler interface
 namespace UnityEngine.EventSystems
 {
     public partial interface IPointerEnterHandler : IEventSystemHandler
     {
+        void OnPointerEnter(PointerEventData eventData);
     }
 }

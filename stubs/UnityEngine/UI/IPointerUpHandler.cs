@@ -1,7 +1,8 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): the IPointerUpHandler event handler interface
 namespace UnityEngine.EventSystems
 {
     public partial interface IPointerUpHandler : IEventSystemHandler
     {
+        void OnPointerUp(PointerEventData eventData);
     }
 }

@@ -1,7 +1,10 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): LayoutRebuilder; layouts are not recomputed, the RectTransform sizes stay as set
 namespace UnityEngine.UI
 {
-    public static partial class LayoutRebuilder
+    public partial class LayoutRebuilder
     {
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }

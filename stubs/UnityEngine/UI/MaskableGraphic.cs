@@ -1,7 +1,8 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): MaskableGraphic, a graphic a Mask can clip
 namespace UnityEngine.UI
 {
-    public partial class MaskableGraphic : Graphic
+    public abstract partial class MaskableGraphic : Graphic
     {
+        public bool maskable { get; set; } = true;
     }
 }

@@ -1,7 +1,12 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): MoveDirection
 namespace UnityEngine.EventSystems
 {
     public enum MoveDirection
     {
+        Left,
+        Up,
+        Right,
+        Down,
+        None
     }
 }

@@ -1,7 +1,61 @@
-// Stand-in for Unity's engine (UnityEngine.dll): skeleton, members to come
+// Stand-in for Unity's engine (UnityEngine.dll): UnityEvent and UnityEvent<T0..T3>, invoking their runtime listeners in order
+using System;
+
 namespace UnityEngine.Events
 {
+    [Serializable]
     public partial class UnityEvent : UnityEventBase
     {
+        public void AddListener(UnityAction call) { AddCall(call); }
+
+        public void RemoveListener(UnityAction call) { RemoveCall(call); }
+
+        public void Invoke()
+        {
+            foreach (var call in GetCalls())
+                ((UnityAction)call)();
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddCall(call); }
+
+        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in GetCalls())
+                ((UnityAction<T0>)call)(arg0);
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
+
+        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (var call in GetCalls())
+                ((UnityAction<T0, T1>)call)(arg0, arg1);
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
+
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            foreach (var call in GetCalls())
+                ((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
+        }
     }
 }

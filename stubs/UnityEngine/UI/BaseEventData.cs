@@ -17,8 +17,6 @@ namespace UnityEngine.EventSystems
 
         public virtual void Reset() { m_Used = false; }
 
-        public BaseInputModule currentInputModule { get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; } }
-
         public GameObject selectedObject
         {
             get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }

@@ -9,24 +9,15 @@ namespace UnityEngine.EventSystems
 
         private BaseEventData m_BaseEventData;
         private BaseInput m_DefaultInput;
-        protected BaseInput m_InputOverride;
 
         public BaseInput input
         {
             get
             {
-                if (m_InputOverride != null)
-                    return m_InputOverride;
                 if (m_DefaultInput == null)
                     m_DefaultInput = GetComponent<BaseInput>() ?? gameObject.AddComponent<BaseInput>();
                 return m_DefaultInput;
             }
-        }
-
-        public BaseInput inputOverride
-        {
-            get { return m_InputOverride; }
-            set { m_InputOverride = value; }
         }
 
         protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
@@ -107,20 +98,10 @@ namespace UnityEngine.EventSystems
             return false;
         }
 
-        public virtual bool ShouldActivateModule()
-        {
-            return enabled && gameObject.activeInHierarchy;
-        }
-
         public virtual void DeactivateModule() { }
 
         public virtual void ActivateModule() { }
 
         public virtual void UpdateModule() { }
-
-        public virtual bool IsModuleSupported()
-        {
-            return true;
-        }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine.EventSystems
 
         public virtual int sortOrderPriority { get { return int.MinValue; } }
 
-        public virtual int renderOrderPriority { get { return int.MinValue; } }
-
         protected override void OnEnable()
         {
             base.OnEnable();

@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
 
-        public float scaleFactor { get; set; } = 1f;
-
         public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
 
         public Canvas rootCanvas
@@ -23,7 +21,5 @@ namespace UnityEngine
                 return canvases.Length > 0 ? canvases[canvases.Length - 1] : this;
             }
         }
-
-        public static void ForceUpdateCanvases() { }
     }
 }

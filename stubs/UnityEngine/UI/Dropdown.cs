@@ -162,8 +162,6 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(m_Value);
         }
 
-        public bool IsExpanded { get { return m_Dropdown != null; } }
-
         protected override void Awake()
         {
             base.Awake();

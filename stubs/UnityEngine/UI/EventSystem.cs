@@ -28,10 +28,6 @@ namespace UnityEngine.EventSystems
 
         public int pixelDragThreshold = 10;
 
-        public bool sendNavigationEvents = true;
-
-        public GameObject firstSelectedGameObject;
-
         public BaseInputModule currentInputModule { get; private set; }
 
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }

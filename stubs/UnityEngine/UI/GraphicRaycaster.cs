@@ -14,8 +14,6 @@ namespace UnityEngine.UI
             All = 3
         }
 
-        public bool ignoreReversedGraphics = true;
-
         public BlockingObjects blockingObjects = BlockingObjects.None;
 
         public override int sortOrderPriority

@@ -51,11 +51,6 @@ namespace UnityEngine.UI
             set { SetText(value, true); }
         }
 
-        public void SetTextWithoutNotify(string input)
-        {
-            SetText(input, false);
-        }
-
         // onValidateInput filters each character as typed input would be; characterLimit cuts the rest.
         private void SetText(string value, bool sendCallback)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): ScrollRect, moving its content inside the viewport by normalized position, drag and scroll wheel (no inertia)
+// Stand-in for Unity's engine (UnityEngine.dll): ScrollRect, moving its content inside the viewport by normalized position, drag and scroll wheel (clamped, no inertia)
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -33,8 +33,6 @@ namespace UnityEngine.UI
 
         public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
 
-        public Vector2 velocity { get; set; }
-
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         // The scrollbar and the content follow each other.
@@ -59,11 +57,6 @@ namespace UnityEngine.UI
         public Vector2 normalizedPosition
         {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                SetNormalizedPosition(value.x, 0);
-                SetNormalizedPosition(value.y, 1);
-            }
         }
 
         public float horizontalNormalizedPosition
@@ -81,11 +74,6 @@ namespace UnityEngine.UI
         private void SetVerticalNormalizedPosition(float value)
         {
             SetNormalizedPosition(value, 1);
-        }
-
-        public virtual void StopMovement()
-        {
-            velocity = Vector2.zero;
         }
 
         private static float Axis(Vector3 v, int axis)

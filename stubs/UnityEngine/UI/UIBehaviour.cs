@@ -27,10 +27,5 @@ namespace UnityEngine.EventSystems
         protected virtual void OnCanvasHierarchyChanged() { }
 
         protected virtual void OnCanvasGroupChanged() { }
-
-        public bool IsDestroyed()
-        {
-            return this == null;
-        }
     }
 }

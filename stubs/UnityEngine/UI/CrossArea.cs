@@ -89,7 +89,14 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get; set; }
 
+        public Vector2 pivot { get; set; }
+
         public void GetWorldCorners(Vector3[] fourCornersArray) { throw new NotImplementedException(); }
+    }
+
+    public partial class RequireComponent
+    {
+        public RequireComponent(Type requiredComponent) { }
     }
 
     public static partial class Time
@@ -254,6 +261,13 @@ namespace UnityEngine
         public static void LogError(object message) { Console.Error.WriteLine(message); }
 
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
+    }
+
+    public static partial class Screen
+    {
+        public static int width { get { throw new NotImplementedException(); } }
+
+        public static int height { get { throw new NotImplementedException(); } }
     }
 
     public static partial class Input

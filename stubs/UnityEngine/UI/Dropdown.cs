@@ -238,7 +238,7 @@ namespace UnityEngine.UI
             item.text = m_ItemText;
             item.image = m_ItemImage;
             item.toggle = itemToggle;
-            item.rectTransform = (RectTransform)itemToggle.transform;
+            item.rectTransform = itemToggle.transform as RectTransform;
             validTemplate = true;
         }
 
@@ -301,7 +301,7 @@ namespace UnityEngine.UI
             item.gameObject.SetActive(true);
             item.gameObject.name = "Item " + m_Items.Count + (data.text != null ? ": " + data.text : "");
             item.toggle = item.GetComponent<Toggle>();
-            item.rectTransform = (RectTransform)item.transform;
+            item.rectTransform = item.transform as RectTransform;
             item.text = Counterpart(itemTemplate.text, itemTemplate.transform, item.transform);
             item.image = Counterpart(itemTemplate.image, itemTemplate.transform, item.transform);
             if (item.toggle != null)

@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract partial class Graphic : UIBehaviour
     {
         private static Material s_DefaultUI;

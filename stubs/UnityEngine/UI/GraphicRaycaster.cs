@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(Canvas))]
     public partial class GraphicRaycaster : BaseRaycaster
     {
         public enum BlockingObjects
@@ -41,6 +42,8 @@ namespace UnityEngine.UI
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             var canvas = GetComponent<Canvas>();
+            if (canvas != null)
+                canvas.rootCanvas.PlaceOverlayRect();
             var cam = eventCamera;
             var graphics = GetComponentsInChildren<Graphic>();
             for (int i = 0; i < graphics.Length; i++)

@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract partial class LayoutGroup : UIBehaviour, ILayoutElement
     {
         private RectOffset m_Padding = new RectOffset();

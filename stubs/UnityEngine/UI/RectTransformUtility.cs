@@ -13,6 +13,9 @@ namespace UnityEngine
         public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
         {
             worldPoint = Vector3.zero;
+            var canvas = cam == null ? rect.GetComponentInParent<Canvas>() : null;
+            if (canvas != null)
+                canvas.rootCanvas.PlaceOverlayRect();
             var ray = ScreenPointToRay(cam, screenPoint);
             var normal = rect.rotation * Vector3.back;
             float facing = Vector3.Dot(ray.direction, normal);

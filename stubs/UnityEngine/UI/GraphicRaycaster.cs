@@ -51,13 +51,16 @@ namespace UnityEngine.UI
                 var graphic = graphics[i];
                 if (!graphic.raycastTarget || !graphic.IsActive() || !BlocksRaycasts(graphic))
                     continue;
-                if (!RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, eventData.position, cam))
+                Vector3 worldPosition;
+                if (!RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, eventData.position, cam)
+                    || !RectTransformUtility.ScreenPointToWorldPointInRectangle(graphic.rectTransform, eventData.position, cam, out worldPosition))
                     continue;
                 resultAppendList.Add(new RaycastResult
                 {
                     gameObject = graphic.gameObject,
                     module = this,
                     distance = 0,
+                    worldPosition = worldPosition,
                     screenPosition = eventData.position,
                     index = resultAppendList.Count,
                     depth = i,

@@ -38,6 +38,8 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
+
         internal override void DestroyNow()
         {
             if (this is Transform && !m_GameObject.m_Destroying)

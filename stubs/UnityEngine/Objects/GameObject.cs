@@ -185,6 +185,15 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var found = new List<T>();
+            for (Transform t = transform; t != null; t = t.m_Parent)
+                if (includeInactive || t.gameObject.activeInHierarchy)
+                    found.AddRange(t.gameObject.GetComponents<T>());
+            return found.ToArray();
+        }
+
         // By name among active objects, or by path from an active root when the name holds '/'.
         public static GameObject Find(string name)
         {

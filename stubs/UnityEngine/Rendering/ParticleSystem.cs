@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         MinMaxCurve m_Rate, m_VelocityX, m_VelocityY, m_VelocityZ;
         ParticleSystemShapeType m_ShapeType = ParticleSystemShapeType.Cone;
+        Vector3 m_ShapeScale = Vector3.one;
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
@@ -44,6 +45,8 @@ namespace UnityEngine
             internal ShapeModule(ParticleSystem system) { this.system = system; }
 
             public ParticleSystemShapeType shapeType { get { return system.m_ShapeType; } set { system.m_ShapeType = value; } }
+
+            public Vector3 scale { get { return system.m_ShapeScale; } set { system.m_ShapeScale = value; } }
         }
 
         public struct VelocityOverLifetimeModule

@@ -4,7 +4,6 @@ using FrameworkCore;
 using FrameworkUI;
 using RenleNix.TomatoModule;
 using RenleNix.UISystem;
-using ResFactory.SResManager;
 using ResTransfer;
 using System;
 using System.Collections.Generic;
@@ -85,7 +84,7 @@ public class FrameworkShellBehaviour:MonoBehaviour
 		if (mgr != null) {
 			// On iOS, when no saved copy exists yet, the loaded config is written there for later
 			// starts.
-			if (!System.IO.File.Exists (path2)) {
+			if (path2 != null && !System.IO.File.Exists (path2)) {
 				mgr.WriteFile (path2, null);
 			}
 		}

@@ -5,7 +5,6 @@ using ResTransfer;
 using GarreLor;
 using DynamicDepend;
 using FrameworkCore;
-using ResFactory.SResManager;
 using UnityEngine.SceneManagement;
 
 namespace FrameworkShell

@@ -1,16 +1,66 @@
 using System;
+using System.Globalization;
+using FrameworkShell;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Launcher
 {
     /// <summary>
-    /// The program's start. It does Unity's part: it sets the engine stand-in going and builds the scenes.
+    /// The program's start. It does Unity's part: it sets the engine stand-in going, builds the
+    /// scenes and runs frames until Application.Quit. The arguments reach the code through
+    /// Environment.GetCommandLineArgs, which under Mono gives the exe's path and then them, as a
+    /// player's does.
     /// </summary>
-    internal static class Program
+    public static class Program
     {
+        // Seconds to run before quitting, for a run with nobody to close it; unset runs until Quit.
+        private const string RunSecondsVariable = "LAUNCHER_RUN_SECONDS";
+
         private static int Main(string[] args)
         {
-            Console.WriteLine("Launcher: the engine stand-in is not in the build yet; nothing to start.");
+            RegisterScenes();
+            EngineLoop.Start();
+
+            string seconds = Environment.GetEnvironmentVariable(RunSecondsVariable);
+            if (string.IsNullOrEmpty(seconds))
+            {
+                while (!EngineLoop.QuitRequested)
+                    EngineLoop.Frame();
+            }
+            else
+            {
+                EngineLoop.RunFor(float.Parse(seconds, CultureInfo.InvariantCulture));
+                if (!EngineLoop.QuitRequested)
+                    Application.Quit();
+            }
             return 0;
+        }
+
+        /// <summary>
+        /// The scenes in build order: the splash, which Start loads first, then "Main".
+        /// </summary>
+        public static void RegisterScenes()
+        {
+            EngineLoop.RegisterScene("Splash", BuildSplash);
+            EngineLoop.RegisterScene("Main", BuildMain);
+        }
+
+        private static void BuildSplash()
+        {
+            new GameObject("Splash").AddComponent<FrameworkSplahBehaviour>();
+        }
+
+        // The scene's objects come before the shell, whose Awake looks them up.
+        private static void BuildMain()
+        {
+            GameObject canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+            canvas.tag = "MainCanvas";
+            new GameObject("UICamera", typeof(Camera));
+            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            new GameObject("FrameworkShell").AddComponent<FrameworkShellBehaviour>();
         }
     }
 }

@@ -40,6 +40,7 @@ using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.Clipboard;
 using PriviZo.PPTPage;
+using MEC;
 
 namespace EltaTix
 {

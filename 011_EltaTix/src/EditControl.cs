@@ -32,6 +32,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using MEC;
 namespace EltaTix
 {
 	public class EditControl : StateControlBase

@@ -22,6 +22,7 @@ using KeyData = SylaTec.KeyData;
 using UnityEngine.UI;
 using Autofac;
 using Common;
+using MEC;
 
 namespace EltaTix
 {

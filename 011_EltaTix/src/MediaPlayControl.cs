@@ -20,6 +20,7 @@ using PriviZo.UndoRedo;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using MEC;
 
 namespace EltaTix {
 /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ResClassify.Scripts.Bean;
 using ResClassify.Scripts.Bean.Theme;

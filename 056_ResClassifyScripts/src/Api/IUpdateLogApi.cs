@@ -1,3 +1,4 @@
+using System;
 using ResClassify.Scripts.Bean;
 using Retrofit.Methods;
 using Retrofit.Parameters;

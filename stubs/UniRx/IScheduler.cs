@@ -1,0 +1,7 @@
+// Stand-in for UniRx (Reactive Extensions for Unity): a scheduler to pass to SubscribeOn.
+namespace UniRx
+{
+    public interface IScheduler
+    {
+    }
+}

@@ -1,6 +1,7 @@
 // Stand-in for UniRx (Reactive Extensions for Unity): the hidden object whose Update runs the main-thread work on the frame loop.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using UnityEngine;
 
 namespace UniRx
@@ -10,12 +11,13 @@ namespace UniRx
         static readonly System.Reactive.Concurrency.IScheduler MainScheduler = new MainThreadScheduler();
 
         static MainThreadDispatcher _instance;
+        static int _mainThreadId;
         static readonly object Gate = new object();
-        // Work posted from any thread, with its delay in seconds of game time.
+        // Work posted from other threads, with its delay in seconds of game time.
         static readonly List<KeyValuePair<float, Action>> Posted = new List<KeyValuePair<float, Action>>();
+        // Work waiting for its game time on the main thread.
         static readonly List<KeyValuePair<float, Action>> Waiting = new List<KeyValuePair<float, Action>>();
-        static readonly List<System.IObserver<long>> UpdateObservers = new List<System.IObserver<long>>();
-        static long _frame;
+        static readonly List<Action> UpdateActions = new List<Action>();
 
         // Taken on the main thread by the entry points, so the dispatcher exists before work comes from elsewhere.
         internal static System.Reactive.Concurrency.IScheduler Scheduler
@@ -31,6 +33,7 @@ namespace UniRx
         {
             if (_instance == null)
             {
+                _mainThreadId = Thread.CurrentThread.ManagedThreadId;
                 var go = new GameObject("MainThreadDispatcher");
                 DontDestroyOnLoad(go);
                 _instance = go.AddComponent<MainThreadDispatcher>();
@@ -39,14 +42,22 @@ namespace UniRx
 
         internal static void Post(float delaySeconds, Action action)
         {
+            if (Thread.CurrentThread.ManagedThreadId == _mainThreadId)
+            {
+                Waiting.Add(new KeyValuePair<float, Action>(Time.time + delaySeconds, action));
+                return;
+            }
             lock (Gate)
                 Posted.Add(new KeyValuePair<float, Action>(delaySeconds, action));
         }
 
+        // The observer gets 0, 1, 2... at each Update until the subscription is disposed.
         internal static IDisposable AddUpdate(System.IObserver<long> observer)
         {
-            UpdateObservers.Add(observer);
-            return System.Reactive.Disposables.Disposable.Create(() => UpdateObservers.Remove(observer));
+            long count = 0;
+            Action tick = () => observer.OnNext(count++);
+            UpdateActions.Add(tick);
+            return System.Reactive.Disposables.Disposable.Create(() => UpdateActions.Remove(tick));
         }
 
         void Update()
@@ -64,9 +75,8 @@ namespace UniRx
                 Waiting.Remove(work);
                 Run(work.Value);
             }
-            long frame = _frame++;
-            foreach (System.IObserver<long> observer in UpdateObservers.ToArray())
-                Run(() => observer.OnNext(frame));
+            foreach (Action tick in UpdateActions.ToArray())
+                Run(tick);
         }
 
         // As in Unity, an exception is logged and the rest of the frame's work goes on.

@@ -10,6 +10,8 @@ namespace DG.Tweening
         static TweenManager _instance;
         static readonly List<Tween> Tweens = new List<Tween>();
 
+        float _lastRealtime;
+
         internal static void Add(Tween tween)
         {
             if (_instance == null)
@@ -17,6 +19,7 @@ namespace DG.Tweening
                 var go = new GameObject("[DOTween]");
                 DontDestroyOnLoad(go);
                 _instance = go.AddComponent<TweenManager>();
+                _instance._lastRealtime = Time.realtimeSinceStartup;
             }
             Tweens.Add(tween);
         }
@@ -28,13 +31,16 @@ namespace DG.Tweening
 
         void Update()
         {
+            // Unscaled time is the real time between frames, as the clock runs whatever Time.timeScale is.
+            float unscaledDeltaTime = Time.realtimeSinceStartup - _lastRealtime;
+            _lastRealtime = Time.realtimeSinceStartup;
             foreach (Tween tween in Tweens.ToArray())
             {
                 if (!tween.active || tween.parent != null)
                     continue;
                 try
                 {
-                    tween.Advance(tween.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
+                    tween.Advance(tween.isIndependentUpdate ? unscaledDeltaTime : Time.deltaTime);
                 }
                 catch (Exception e)
                 {

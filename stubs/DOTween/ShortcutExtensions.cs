@@ -58,6 +58,11 @@ namespace DG.Tweening
             return Vector(target, () => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration, snapping);
         }
 
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOAnchorPos3D(this RectTransform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            return Vector(target, () => target.anchoredPosition3D, x => target.anchoredPosition3D = x, endValue, duration, snapping);
+        }
+
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
             return Vector(target, () => target.anchoredPosition, x => target.anchoredPosition = new Vector2(target.anchoredPosition.x, x.y),

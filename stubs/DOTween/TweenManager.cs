@@ -51,5 +51,11 @@ namespace DG.Tweening
             }
             Tweens.RemoveAll(t => !t.active || t.parent != null);
         }
+
+        // The tweens go with the manager, when the engine's objects are all destroyed.
+        void OnDestroy()
+        {
+            Tweens.Clear();
+        }
     }
 }

@@ -57,6 +57,13 @@ namespace MEC
             }
         }
 
+        // The coroutines go with the controller, when the engine's objects are all destroyed.
+        void OnDestroy()
+        {
+            Coroutines.Clear();
+            ResumeTimes.Clear();
+        }
+
         static bool Step(IEnumerator<float> coroutine)
         {
             if (!coroutine.MoveNext())

@@ -79,6 +79,15 @@ namespace UniRx
                 Run(tick);
         }
 
+        // The waiting work goes with the dispatcher, when the engine's objects are all destroyed.
+        void OnDestroy()
+        {
+            lock (Gate)
+                Posted.Clear();
+            Waiting.Clear();
+            UpdateActions.Clear();
+        }
+
         // As in Unity, an exception is logged and the rest of the frame's work goes on.
         static void Run(Action action)
         {

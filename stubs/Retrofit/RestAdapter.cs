@@ -3,7 +3,6 @@
 // observable of the converted answer; subscribing sends the request through the HTTP implementation.
 using System;
 using System.Diagnostics;
-using System.Reactive.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Retrofit.HttpImpl;
@@ -34,11 +33,11 @@ namespace Retrofit
 
             var methodInfo = new RestMethodInfo(method, args, converter);
             string url = baseUrl + methodInfo.RelativeUrl;
-            return Observable.Create<T>(o =>
+            return UniRx.Observable.Create<T>(o =>
             {
                 object request = httpImpl.RxBuildRequest(o, converter, methodInfo, url);
                 httpImpl.RxSendRequest(o, converter, request);
-                return () => { };
+                return UniRx.Disposable.Empty;
             });
         }
     }

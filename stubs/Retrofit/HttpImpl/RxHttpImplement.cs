@@ -5,7 +5,7 @@ namespace Retrofit.HttpImpl
 {
     public interface RxHttpImplement
     {
-        object RxBuildRequest<T>(IObserver<T> o, Converter.Converter convert, RestMethodInfo methodInfo, string url);
-        void RxSendRequest<T>(IObserver<T> o, Converter.Converter convert, object request);
+        object RxBuildRequest<T>(UniRx.IObserver<T> o, Converter.Converter convert, RestMethodInfo methodInfo, string url);
+        void RxSendRequest<T>(UniRx.IObserver<T> o, Converter.Converter convert, object request);
     }
 }

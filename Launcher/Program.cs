@@ -20,6 +20,8 @@ namespace Launcher
 
         private static int Main(string[] args)
         {
+            // A player has loaded the scripts before the [RuntimeInitializeOnLoadMethod] hooks run.
+            AppDomain.CurrentDomain.Load(typeof(FrameworkShellBehaviour).Assembly.GetName());
             RegisterScenes();
             EngineLoop.Start();
 

@@ -33,6 +33,24 @@ namespace GarreLor
 
         public Life_cycleItem life_cycle = new Life_cycleItem();
 
+        /// <summary>
+        /// Ids of the resources this one depends on ("guid[_LOD][_style]"), listed in
+        /// custom_properties under "depend_res".
+        /// </summary>
+        public List<string> GetDependResList()
+        {
+            List<string> list = new List<string>();
+            IEnumerable depends = custom_properties == null ? null : custom_properties["depend_res"] as IEnumerable;
+            if (depends != null && !(depends is string))
+            {
+                foreach (object id in depends)
+                {
+                    list.Add(id.ToString());
+                }
+            }
+            return list;
+        }
+
 
         [Serializable]
         public class Tech_infoItem

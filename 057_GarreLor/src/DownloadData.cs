@@ -38,7 +38,7 @@ namespace GarreLor
             resStyle = resStyles;
             isLocalNew = isLocals;
             Platform = platform;
-            LanbeTecCategory = lanbetecCate;
+            VrLifeCategory = lanbetecCate;
             // ErrorCode starts as NONE even when error is non-empty.
             ErrorCode = ResFactoryErrorCode.NONE;
         }
@@ -58,7 +58,7 @@ namespace GarreLor
             Error = downloadInfo.Error;
             resStyle = downloadInfo.ResStyle;
             Platform = downloadInfo.Platform;
-            LanbeTecCategory = downloadInfo.LanbeTecCategory;
+            VrLifeCategory = downloadInfo.VrLifeCategory;
             downloadProgress = downloadInfo.downloadProgress;
             ErrorCode = ResFactoryErrorCode.NONE;
         }
@@ -93,7 +93,7 @@ namespace GarreLor
         /// <summary>
         /// 资源类别
         /// </summary>
-        public string LanbeTecCategory { get; set; }
+        public string VrLifeCategory { get; set; }
         /// <summary>
         /// 资源等级
         /// </summary>

@@ -17,7 +17,7 @@ namespace GarreLor
         {
             if (info.ResourceId == ResourceId &&
                 info.Lod == Lod &&
-                info.LanbeTecCategory == LanbeTecCategory &&
+                info.VrLifeCategory == VrLifeCategory &&
                 info.Platform == Platform &&
                 info.UnityVersion == UnityVersion &&
                 info.ResStyle == ResStyle && 
@@ -71,7 +71,7 @@ namespace GarreLor
             LocalFloder = localFloder;
             Platform = platform;
             UnityVersion = unityVersion;
-            LanbeTecCategory = lanbeTecCategory;
+            VrLifeCategory = lanbeTecCategory;
             Id = id;
             Url = "";
             Lod = lod;
@@ -110,7 +110,7 @@ namespace GarreLor
         /// </summary>
         public string UnityVersion { get; set; }
 
-        public string LanbeTecCategory { get; set; }
+        public string VrLifeCategory { get; set; }
 
         /// <summary>
         /// 风格

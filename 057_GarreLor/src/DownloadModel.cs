@@ -26,7 +26,7 @@ namespace GarreLor
             ResourceId = resourceId;
             Lod = LodValue;
             resStyle = styleValue;
-            LanbeTecCategory = category;
+            VrLifeCategory = category;
         }
 
         public DownloadModel(string resourceId, LODValue LodValue, ResStyle styleValue, FileCategory category, bool exactMatch = false)
@@ -39,11 +39,11 @@ namespace GarreLor
             // name.
             if (category == FileCategory.NONE)
             {
-                LanbeTecCategory = "";
+                VrLifeCategory = "";
             }
             else
             {
-                LanbeTecCategory = category.ToString();
+                VrLifeCategory = category.ToString();
             }
 
             ExactMatch = exactMatch;
@@ -61,7 +61,7 @@ namespace GarreLor
         /// <summary>
         /// 资源类别
         /// </summary>
-        public string LanbeTecCategory { get; set; }
+        public string VrLifeCategory { get; set; }
         /// <summary>
         /// 资源LOD等级
         /// </summary>

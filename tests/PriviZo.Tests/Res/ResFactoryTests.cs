@@ -128,7 +128,7 @@ namespace PriviZo.Tests.Res
         [Fact]
         public void SameContentKeepsItsResourceId()
         {
-            s_Root.Value.ToString();
+            _ = s_Root.Value;
             string first = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
             string second = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(first, "same");
@@ -151,7 +151,7 @@ namespace PriviZo.Tests.Res
         public void MissingResourceIsFetchedFromTheServerAndCached()
         {
             EngineLoop.Reset();
-            s_Root.Value.ToString();
+            _ = s_Root.Value;
             Assert.Equal("", ResFactory.Instance.GetFilePathByResourceId(ServedId));
 
             DownloadData data = GetAsset(ServedId);
@@ -167,7 +167,7 @@ namespace PriviZo.Tests.Res
         public void ResourceTheServerLacksGivesNetErrorAndNoPath()
         {
             EngineLoop.Reset();
-            s_Root.Value.ToString();
+            _ = s_Root.Value;
 
             DownloadData data = GetAsset("00000000-1111-2222-3333-444444444444");
 

@@ -1,0 +1,10 @@
+namespace GarreLor
+{
+    /// <summary>
+    /// Work queued for the main thread.
+    /// </summary>
+    internal interface IEditorTask
+    {
+        void DoTask();
+    }
+}

@@ -12,7 +12,7 @@ namespace GarreLor
     /// ones fetched from the resource server named in the settings, and local files copied into
     /// the cache under new resource ids.
     /// </summary>
-    public partial class ResFactory
+    public class ResFactory
     {
         /// <summary>
         /// Settings read at Init, relative to the root: NdrHost (resource server), CsHost (content
@@ -33,6 +33,8 @@ namespace GarreLor
                 return m_Instance;
             }
         }
+
+        private static readonly Dictionary<string, AssetBundle> m_Bundles = new Dictionary<string, AssetBundle>();
 
         private readonly ResFileMgr m_ResFileMgr = new ResFileMgr();
         private bool m_IsInit;
@@ -188,6 +190,34 @@ namespace GarreLor
         public void CleanCacheFiles(CachePath type)
         {
             m_ResFileMgr.CleanCacheFiles(type);
+        }
+
+        /// <summary>
+        /// A prefab from a plug-in's asset bundle, StreamingAssets/ThirdPlugins/&lt;module&gt;/&lt;name&gt;.ab.
+        /// </summary>
+        public static GameObject LoadThirdPluginsRes(string moduleName, string resourceName)
+        {
+            return LoadThirdPluginsRes("ThirdPlugins/" + moduleName + "/" + resourceName);
+        }
+
+        /// <summary>
+        /// A prefab by path: from the asset bundle "&lt;path&gt;.ab" under StreamingAssets when there
+        /// is one (the asset named like the file), else from Resources.
+        /// </summary>
+        public static GameObject LoadThirdPluginsRes(string path)
+        {
+            string bundlePath = Path.Combine(Application.streamingAssetsPath, path + ".ab");
+            if (!File.Exists(bundlePath))
+            {
+                return Resources.Load<GameObject>(path);
+            }
+            AssetBundle bundle;
+            if (!m_Bundles.TryGetValue(bundlePath, out bundle))
+            {
+                bundle = AssetBundle.LoadFromFile(bundlePath);
+                m_Bundles[bundlePath] = bundle;
+            }
+            return bundle == null ? null : bundle.LoadAsset<GameObject>(Path.GetFileName(path));
         }
 
         private LocalResInfo SaveLocalFile(BasicModel model, List<string> errors)

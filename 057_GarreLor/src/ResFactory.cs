@@ -161,7 +161,7 @@ namespace GarreLor
     }
 
     /// <summary>
-    /// Members have implicit values from 0 (NONE) to 6 (Realistic2019), so reordering them changes
+    /// Members have implicit values from 0 (NONE) to 7 (Original), so reordering them changes
     /// any stored or transmitted style number.
     /// </summary>
     public enum ResStyle
@@ -193,7 +193,11 @@ namespace GarreLor
         /// <summary>
         /// 写实风格 升级版
         /// </summary>
-        Realistic2019
+        Realistic2019,
+        /// <summary>
+        /// The file's own style, as imported
+        /// </summary>
+        Original
     }
     /// <summary>
     /// 资源类别

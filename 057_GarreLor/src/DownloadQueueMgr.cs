@@ -31,7 +31,6 @@ namespace GarreLor
         public void AddDownLoadTask(string taskID, TaskItem taskItem)
         {
             m_Tasks[taskID] = taskItem;
-            taskItem.UpdateListenerTaskStatus();
         }
 
         public void UpdateDownloadTasks(string taskID, TaskItem taskItem)

@@ -235,11 +235,11 @@ namespace ObnoBex
 
         private static string GetColType(Type type)
         {
-            if (type == typeof(int) || type == typeof(bool) || type == typeof(long))
+            if (type == typeof(int) || type == typeof(bool))
             {
                 return "INTEGER";
             }
-            if (type == typeof(float) || type == typeof(double))
+            if (type == typeof(float))
             {
                 return "REAL";
             }

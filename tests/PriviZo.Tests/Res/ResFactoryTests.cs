@@ -159,8 +159,11 @@ namespace PriviZo.Tests.Res
             Assert.True(string.IsNullOrEmpty(data.Error), data.Error);
             Assert.Equal(ServedText, File.ReadAllText(data.LocalPath));
             Assert.Equal(data.LocalPath, ResFactory.Instance.GetFilePathByResourceId(ServedId));
+
+            // The cached copy is as new as the server's, so asking again downloads nothing.
+            Assert.Equal(data.LocalPath, GetAsset(ServedId).LocalPath);
             lock (s_Requests)
-                Assert.Contains("/v0.1/static/res/weather.json?ver=1700000000", s_Requests);
+                Assert.Single(s_Requests, "/v0.1/static/res/weather.json?ver=1700000000");
         }
 
         [Fact]

@@ -11,6 +11,7 @@ using UnityEngine;
 
 namespace GifPlugin.FreeImage
 {
+	using FreeImage = FreeImageAPI.FreeImage;
 	/// <summary>
 	/// Decodes frames on one background thread and plays them on another. Texture work is posted
 	/// through Loom to the main thread.

@@ -8,5 +8,10 @@ namespace FreeImageAPI
         private IntPtr data;
 
         public bool IsNull { get { return data == IntPtr.Zero; } }
+
+        public void SetNull()
+        {
+            data = IntPtr.Zero;
+        }
     }
 }

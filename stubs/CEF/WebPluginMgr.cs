@@ -1,5 +1,5 @@
-// Stand-in for the Chromium embedding (CEF web plugin): the browser process manager. No browser is
-// started; it records that the host was set up so web components may open pages.
+// Stand-in for the Chromium embedding (CEF web plugin): the browser process manager. No browser process
+// is started or stopped; setting up only logs the paths.
 using System;
 using UnityEngine;
 
@@ -10,17 +10,13 @@ namespace CEF
         public static bool UninitializeSelf_On_ApplicationQuit;
         public static bool DefaultReleaseWindowProcInUnityEditorOnApplicationQuit = true;
 
-        internal static bool Initialized;
-
         public static void Init(IntPtr hwnd, string webkitPath, string cefPath, string packagePath, bool debug)
         {
-            Initialized = true;
             Debug.Log("[CEF] browser host set up: " + cefPath);
         }
 
         public static void Release()
         {
-            Initialized = false;
         }
     }
 }

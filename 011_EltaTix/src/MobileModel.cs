@@ -33,8 +33,8 @@ namespace EltaTix
 
     private bool isOpenBrush = false;
 
-    private WeakEvent<EventHandler<BrushEventArgs>> onBrushMsgReceived =
-      new WeakEvent<EventHandler<BrushEventArgs>>();
+    private PRIRAVEXCommon.WeakEvent<EventHandler<BrushEventArgs>> onBrushMsgReceived =
+      new PRIRAVEXCommon.WeakEvent<EventHandler<BrushEventArgs>>();
 
     public static MobileModel Instance
     {

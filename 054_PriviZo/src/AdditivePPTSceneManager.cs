@@ -5,7 +5,7 @@ using DefaultNamespace;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using PlatformUtility = PriviZo.PPTSceneModule.PlatformUtility;
+using PlatformUtility = SylaTec.PlatformUtility;
 using WWWUtility = PriviZo.PPTSceneModule.WWWUtility;
 
 public class AdditivePPTSceneManager

@@ -7,7 +7,7 @@ namespace PriviZo.Snapshot{
     /// <summary>
     /// Save the weak references of Event
     /// </summary>
-    internal class WeakEvent<T> where T : class
+    public class WeakEvent<T> where T : class
     {
         private List<WeakDelegate> listWeakDelegates = new List<WeakDelegate>();
 

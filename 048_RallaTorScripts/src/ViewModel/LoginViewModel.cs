@@ -12,6 +12,7 @@ using RallaTor.Scripts.Model;
 using RallaTor.Scripts.View;
 using RallaTor.Scripts.ViewModel.InputAuthorization;
 using PriviZo.Network;
+using Task = ND3DPPTCommon.Task;
 using Tomato;
 using UnityEngine;
 using UnityEngine.EventSystems;

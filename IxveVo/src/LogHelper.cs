@@ -1,0 +1,9 @@
+namespace IxveVo
+{
+    /// <summary>
+    /// The project's LogHelper under this namespace's name.
+    /// </summary>
+    public class LogHelper : global::LogHelper
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ND3DPPTCommon
+{
+    /// <summary>
+    /// LordeMex.Loom under this namespace's name.
+    /// </summary>
+    public class Loom : LordeMex.Loom
+    {
+    }
+}

@@ -4,6 +4,7 @@ using System.IO;
 using DG.Tweening;
 using ND.PPT.MediaPlayer;
 using ND3DPPTCommon;
+using ImageLoader = _3DPPT_IMAGE.ImageLoader;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,0 +1,9 @@
+namespace PriviZo.AssimpTriLib
+{
+    /// <summary>
+    /// The named object cache of PriviZo.ExtendFileData under this namespace's name.
+    /// </summary>
+    class ObjectPool<T> : PriviZo.ExtendFileData.ObjectPool<T> where T : UnityEngine.Object
+    {
+    }
+}

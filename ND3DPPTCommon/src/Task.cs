@@ -1,10 +1,9 @@
 using System.Collections;
-using UnityEngine;
 
 namespace ND3DPPTCommon
 {
     /// <summary>
-    /// 协程任务：在帧循环上运行一个协程，可暂停、继续、停止；结束时触发Finished（manual为true表示被Stop）
+    /// 协程任务：TaskManager的任务，结束时把自己交给Finished
     /// </summary>
     public class Task
     {
@@ -12,24 +11,22 @@ namespace ND3DPPTCommon
 
         public event FinishedHandler Finished;
 
-        private readonly IEnumerator coroutine;
-        private bool running;
-        private bool paused;
-        private bool stopped;
+        private readonly TaskManager.TaskState task;
 
         public bool Running
         {
-            get { return running; }
+            get { return task.Running; }
         }
 
         public bool Paused
         {
-            get { return paused; }
+            get { return task.Paused; }
         }
 
         public Task(IEnumerator c, bool autoStart = true)
         {
-            coroutine = c;
+            task = TaskManager.CreateTask(c);
+            task.Finished += TaskFinished;
             if (autoStart)
             {
                 Start();
@@ -43,69 +40,30 @@ namespace ND3DPPTCommon
 
         public void Start()
         {
-            running = true;
-            TaskRunner.Instance.StartCoroutine(CallWrapper());
+            task.Start();
         }
 
         public void Stop()
         {
-            stopped = true;
-            running = false;
+            task.Stop();
         }
 
         public void Pause()
         {
-            paused = true;
+            task.Pause();
         }
 
         public void Unpause()
         {
-            paused = false;
+            task.Unpause();
         }
 
-        private IEnumerator CallWrapper()
+        private void TaskFinished(bool manual)
         {
-            while (running)
-            {
-                if (paused)
-                {
-                    yield return null;
-                }
-                else if (coroutine != null && coroutine.MoveNext())
-                {
-                    yield return coroutine.Current;
-                }
-                else
-                {
-                    running = false;
-                }
-            }
             FinishedHandler handler = Finished;
             if (handler != null)
             {
-                handler(this, stopped);
-            }
-        }
-
-        /// <summary>
-        /// The hidden object whose coroutines run every task.
-        /// </summary>
-        private class TaskRunner : MonoBehaviour
-        {
-            private static TaskRunner instance;
-
-            public static TaskRunner Instance
-            {
-                get
-                {
-                    if (instance == null)
-                    {
-                        GameObject go = new GameObject("TaskRunner");
-                        DontDestroyOnLoad(go);
-                        instance = go.AddComponent<TaskRunner>();
-                    }
-                    return instance;
-                }
+                handler(this, manual);
             }
         }
     }

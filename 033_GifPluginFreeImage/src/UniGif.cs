@@ -12,6 +12,7 @@ using UnityEngine;
 namespace GifPlugin.FreeImage
 {
 	using FreeImage = FreeImageAPI.FreeImage;
+	using Debug = UnityEngine.Debug;
 	/// <summary>
 	/// Decodes frames on one background thread and plays them on another. Texture work is posted
 	/// through Loom to the main thread.

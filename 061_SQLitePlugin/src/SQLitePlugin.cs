@@ -23,9 +23,9 @@ namespace SQLitePlugin
             // The name is used without an extension, so the file sqlite3_open creates is exactly
             // path combined with name.
             string _dbPath = Path.Combine(path , name);
-            if (File.Exists(_dbPath+".db"))
+            if (File.Exists(_dbPath))
             {
-                File.Delete(_dbPath + ".ab");
+                File.Delete(_dbPath);
             }
             // The native open call takes an unmanaged ANSI copy, freed right after the call
             // returns.
@@ -96,6 +96,7 @@ namespace SQLitePlugin
                 {
                     UnityEngine.Debug.Log("## Uni Output ## cls:SQLitePlugin func:CreateTable info: Create TB Failed " + _result_code);
                 }
+                _result = ResultCode.OK == _result_code;
                 Marshal.FreeHGlobal(m_command);
 
             }
@@ -226,6 +227,7 @@ namespace SQLitePlugin
                 // The statement is finalized and the command freed only on the success path.
                 SQLiteUnsafeNativeMethods.sqlite3_finalize(_result_statement);
                 Marshal.FreeHGlobal(m_command);
+                _result = true;
             }
            catch (System.Exception ex)
            {

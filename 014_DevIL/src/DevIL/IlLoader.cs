@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.InteropServices;
 using UnityEngine;
 
@@ -11,6 +12,32 @@ namespace DevIL
         private const int IL_UNSIGNED_BYTE = 0x1401;
         private const int IL_IMAGE_WIDTH = 0x0DE4;
         private const int IL_IMAGE_HEIGHT = 0x0DE5;
+
+        private const int MaxTextureSize = 8192;
+
+        public static bool LoadTexture2DFromByteArray(byte[] bytes, out Texture2D texture2D)
+        {
+            return LoadTexture2DFromByteArray(bytes, bytes.Length, out texture2D);
+        }
+
+        /// <summary>
+        /// For an image the engine could not load: reports ExceedLimit when a side is over the
+        /// largest texture size, else VfmRead.
+        /// </summary>
+        public static void CheckImageResolution(byte[] bytes, Action<int> onError)
+        {
+            var error = ImageError.VfmRead;
+            IlInterop.ilInit();
+            var imageName = IlInterop.ilGenImage();
+            IlInterop.ilBindImage(imageName);
+            if (IlInterop.ilLoadL(0, bytes, bytes.Length)
+                && (IlInterop.ilGetInteger(IL_IMAGE_WIDTH) > MaxTextureSize || IlInterop.ilGetInteger(IL_IMAGE_HEIGHT) > MaxTextureSize))
+            {
+                error = ImageError.ExceedLimit;
+            }
+            IlInterop.ilDeleteImages(1, ref imageName);
+            onError((int)error);
+        }
 
         public static bool LoadTexture2DFromByteArray(byte[] bytes, int length, out Texture2D texture2D)
         {

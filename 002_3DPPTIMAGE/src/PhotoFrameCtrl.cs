@@ -11,7 +11,6 @@ namespace _3DPPT_IMAGE
     public class PhotoFrameCtrl
     {
         private readonly string _frameBundlePath;
-        private AssetBundle _frameBundle;
 
         /// <summary>
         /// Without a path the bundle is the one the image module set up.
@@ -48,11 +47,14 @@ namespace _3DPPT_IMAGE
 
         private Sprite LoadFrameSprite(string frameid)
         {
-            if (_frameBundle == null)
+            var bundle = AssetBundle.LoadFromFile(_frameBundlePath ?? ImageCompInitialize.Instance.framePath);
+            if (bundle == null)
             {
-                _frameBundle = AssetBundle.LoadFromFile(_frameBundlePath ?? ImageCompInitialize.Instance.framePath);
+                return null;
             }
-            return _frameBundle != null ? _frameBundle.LoadAsset<Sprite>(frameid) : null;
+            var sprite = bundle.LoadAsset<Sprite>(frameid);
+            bundle.Unload(false);
+            return sprite;
         }
     }
 }

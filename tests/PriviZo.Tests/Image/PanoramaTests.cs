@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using PriviZo.AssimpTriLib;
+using PriviZo.Panorama;
+using UnityEngine;
+using Xunit;
+using SColor = System.Drawing.Color;
+
+namespace PriviZo.Tests.Image
+{
+    public class PanoramaTests
+    {
+        private class Result
+        {
+            public bool Success;
+            public Texture2D Texture;
+            public int Error;
+        }
+
+        // As 046's FileManager starts it, then 012's SceneTrackController loads each page's image.
+        private static Dictionary<string, Result> Load(params KeyValuePair<string, string>[] images)
+        {
+            EngineLoop.Reset();
+            SceneThemePanoramaMgr.Initialize(Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/Panorama/panorama.ab"));
+            EngineLoop.Frames(3);
+            var results = new Dictionary<string, Result>();
+            SceneThemePanoramaMgr.OnLoadTextureComplete = (ok, key, tex, error) => results[key] = new Result { Success = ok, Texture = tex, Error = error };
+            foreach (var image in images)
+                SceneThemePanoramaMgr.LoadTexture(image.Value, image.Key);
+            EngineLoop.RunUntil(() => results.Count == images.Length, 5f);
+            return results;
+        }
+
+        [Fact]
+        public void PanoramasGetTheirImageOnAMirroredSphereWithThreeCameraViews()
+        {
+            string dir = ImageFiles.NewDir("panorama");
+            string png = ImageFiles.Write(Path.Combine(dir, "sea.png"), 64, 32, SColor.Red, SColor.Blue, ImageFormat.Png);
+            string bmp = ImageFiles.Write(Path.Combine(dir, "hill.bmp"), 20, 10, SColor.Lime, SColor.Blue, ImageFormat.Bmp);
+
+            var results = Load(new KeyValuePair<string, string>("sea", png), new KeyValuePair<string, string>("hill", bmp));
+
+            Assert.True(results["sea"].Success);
+            Assert.Equal(new[] { 64, 32 }, new[] { results["sea"].Texture.width, results["sea"].Texture.height });
+            // The BMP comes through DevIL as RGBA with its bottom row first.
+            var hill = results["hill"].Texture;
+            Assert.True(results["hill"].Success);
+            Assert.Equal(new[] { 20, 10 }, new[] { hill.width, hill.height });
+            Assert.Equal(new Color32(0, 0, 255, 255), (Color32)hill.GetPixel(0, 0));
+            Assert.Equal(new Color32(0, 255, 0, 255), (Color32)hill.GetPixel(19, 9));
+
+            var tracks = SceneThemePanoramaMgr.GetTrackInfos("sea");
+            Assert.Equal(3, tracks.Length);
+            var center = tracks[0].CameraPosition;
+            Assert.All(tracks, t => Assert.Equal(center, t.CameraPosition));
+            Assert.Equal(new Vector3(0, 120, 0), tracks[1].CameraEulerAngles);
+            Assert.True(Vector3.Distance(center + Quaternion.Euler(0, -120, 0) * new Vector3(0, 0, SceneThemePanoramaMgr.trackOffset), tracks[2].Position) < 1e-4f);
+            var hillCenter = SceneThemePanoramaMgr.GetTrackInfos("hill")[0].CameraPosition;
+            Assert.Equal(SceneThemePanoramaMgr.radius * 9, Mathf.Abs(hillCenter.y - center.y), 3);
+
+            var sphere = GameObject.FindObjectsOfType<MeshRenderer>();
+            var seaSphere = System.Array.Find(sphere, r => r.transform.position == center);
+            Assert.Equal(new Vector3(-40, 40, 40), seaSphere.transform.localScale);
+            Assert.Same(results["sea"].Texture, seaSphere.sharedMaterial.GetTexture("_MainTex"));
+            SceneThemePanoramaMgr.DeletePanorama("sea");
+            SceneThemePanoramaMgr.DeletePanorama("hill");
+        }
+
+        [Fact]
+        public void FileThatIsNoImageFailsWithReadError()
+        {
+            string dir = ImageFiles.NewDir("panorama-bad");
+            string bad = Path.Combine(dir, "bad.png");
+            File.WriteAllText(bad, "no picture here");
+            string badBmp = Path.Combine(dir, "bad.bmp");
+            File.WriteAllText(badBmp, "no picture here");
+
+            var results = Load(new KeyValuePair<string, string>("bad", bad), new KeyValuePair<string, string>("badbmp", badBmp));
+
+            Assert.False(results["bad"].Success);
+            Assert.Equal((int)DevIL.ImageError.VfmRead, results["bad"].Error);
+            Assert.False(results["badbmp"].Success);
+            Assert.Equal((int)DevIL.ImageError.VfmRead, results["badbmp"].Error);
+            Assert.False(SceneThemePanoramaMgr.HasPanorama("bad"));
+        }
+
+        [Fact]
+        public void AssimpComponentPoolsTheBundlesBaseMaterialsAndTextures()
+        {
+            EngineLoop.Reset();
+            new AssimpComponent().Initialize("file://" + Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DModel/assimp.ab"));
+
+            // The pool is internal to the build: read it as AssetLoader would.
+            var pool = typeof(AssimpComponent).Assembly.GetType("PriviZo.ExtendFileData.ObjectPool`1");
+            MethodInfo get = pool.MakeGenericType(typeof(Material)).GetMethod("Get");
+            foreach (var name in new[] { "StandardMaterial", "StandardSpecularMaterial", "StandardBaseAlphaMaterial", "StandardSpecularAlphaMaterial", "StandardBaseCutoutMaterial", "StandardSpecularCutoutMaterial" })
+                Assert.Equal(name, ((Material)get.Invoke(null, new object[] { name })).name);
+            var texture = (Texture2D)pool.MakeGenericType(typeof(Texture2D)).GetMethod("Get").Invoke(null, new object[] { "NotFoundTexture" });
+            Assert.NotNull(texture);
+        }
+    }
+}

@@ -50,7 +50,7 @@ namespace GifPlugin.FreeImage
 		private AutoResetEvent _pauseLoading = new AutoResetEvent(false);
 		private string _id;
 		/// <summary>
-		/// The queued render action reads this field when it runs, not when it was queued.
+		/// Not read: each queued render action keeps the data of its own frame.
 		/// </summary>
 		private byte[] imgData = new byte[1];
 		private List<Action> _cacheRenderActs = new List<Action>();
@@ -776,7 +776,7 @@ namespace GifPlugin.FreeImage
 									// Each frame lasts its delay plus 10 ms: 100 ms becomes 110
 									// ms.
 									Thread.Sleep((int)gifFrame.Delay + 10);
-									imgData = _imgCache.GetCacheImgData(gifFrame.Index);
+									byte[] imgData = _imgCache.GetCacheImgData(gifFrame.Index);
 
 									Action act = null;
 									act = () => 

@@ -376,8 +376,9 @@ namespace GifPlugin.FreeImage
                 yield return null;
             }
 
-            // Second load of the same ID, this time passing false; its frames are appended to
-            // GifFrameSet.
+            // Second load of the same ID, this time passing false; it delivers every frame from
+            // the first, so the set is emptied of the first load's frame before they are appended.
+            uGif.GifFrameSet.Clear();
             uGif.LoadGif(uGif.ID, false,
                 (state, info, f) =>
                 {
@@ -394,9 +395,9 @@ namespace GifPlugin.FreeImage
                 uGif.Play(uGif.ID);
             }
 
-            // Keeps the task alive while the frame set is empty or not larger than TotalCount, and
+            // Keeps the task alive while the frame set is empty or smaller than TotalCount, and
             // mirrors the image's pause flag onto its task every frame.
-            while (uGif.TotalCount >= uGif.GifFrameSet.Count || uGif.GifFrameSet.Count == 0)
+            while (uGif.TotalCount > uGif.GifFrameSet.Count || uGif.GifFrameSet.Count == 0)
             {
                 if (uGif.bPausedFlag)
                 {

@@ -40,7 +40,7 @@ namespace PriviZo.Tests.Image
             Loom _ = Loom.Current;
             var data = new ItemDataImage
             {
-                AbsolutePath = ImageFiles.WriteGif(Path.Combine(dir, "anim.gif"), 48, 48, Frames, 5),
+                AbsolutePath = ImageFiles.WriteGif(Path.Combine(dir, "anim.gif"), 48, 48, Frames, 20),
                 Width = 96, Height = 96
             };
 

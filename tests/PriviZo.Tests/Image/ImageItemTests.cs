@@ -124,10 +124,11 @@ namespace PriviZo.Tests.Image
         {
             string dir = StartImageModule("math");
             var page = new GameObject("page");
-            var a = new ItemDataMath(ImageFiles.Write(Path.Combine(dir, "f1.png"), 120, 40, SColor.Black, SColor.Black, ImageFormat.Png)) { Formula = "a+b" };
-            a.AbsolutePath = Path.Combine(dir, "f1.png");
-            var b = new ItemDataMath(ImageFiles.Write(Path.Combine(dir, "f2.png"), 60, 90, SColor.Black, SColor.Black, ImageFormat.Png)) { Formula = "x^2" };
-            b.AbsolutePath = Path.Combine(dir, "f2.png");
+            // As EltaTix inserts a formula: the data takes its size from the rendered image.
+            string f1 = ImageFiles.Write(Path.Combine(dir, "f1.png"), 120, 40, SColor.Black, SColor.Black, ImageFormat.Png);
+            string f2 = ImageFiles.Write(Path.Combine(dir, "f2.png"), 60, 90, SColor.Black, SColor.Black, ImageFormat.Png);
+            var a = new ItemDataMath(f1) { Formula = "a+b", AbsolutePath = f1 };
+            var b = new ItemDataMath(f2) { Formula = "x^2", AbsolutePath = f2 };
 
             var first = (ItemMathComp)Build("ItemMathComp", a, page);
             var second = (ItemMathComp)Build("ItemMathComp", b, page);

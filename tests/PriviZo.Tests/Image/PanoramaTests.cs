@@ -42,11 +42,11 @@ namespace PriviZo.Tests.Image
 
             var results = Load(new KeyValuePair<string, string>("sea", png), new KeyValuePair<string, string>("hill", bmp));
 
-            Assert.True(results["sea"].Success);
+            Assert.True(results["sea"].Success, "sea " + results["sea"].Error);
             Assert.Equal(new[] { 64, 32 }, new[] { results["sea"].Texture.width, results["sea"].Texture.height });
             // The BMP comes through DevIL as RGBA with its bottom row first.
             var hill = results["hill"].Texture;
-            Assert.True(results["hill"].Success);
+            Assert.True(results["hill"].Success, "hill " + results["hill"].Error);
             Assert.Equal(new[] { 20, 10 }, new[] { hill.width, hill.height });
             Assert.Equal(new Color32(0, 0, 255, 255), (Color32)hill.GetPixel(0, 0));
             Assert.Equal(new Color32(0, 255, 0, 255), (Color32)hill.GetPixel(19, 9));

@@ -4,6 +4,7 @@ using System.Collections;
 using UnityEngine;
 using System.Runtime.InteropServices;
 using ND3DPPTCommon;
+using Debug = UnityEngine.Debug;
 
 namespace PriviZo.Hyperlink
 {
@@ -115,10 +116,6 @@ namespace PriviZo.Hyperlink
             if (!strtmp.Contains("http://") && !strtmp.Contains("https://"))
             {
                 strtmp = "http://" + strtmp;
-            }
-            else if (strtmp.Substring(0, 5) == "https")
-            {
-                strtmp = strtmp.Replace("https:", "http:");
             }
 
             return strtmp;

@@ -22,6 +22,23 @@ namespace UnityEngine.EventSystems
             return false;
         }
 
+        // The touch's data by finger id: pressed as it begins (or is first seen), released as it ends or is cancelled.
+        protected PointerEventData GetTouchPointerEventData(Touch input, out bool pressed, out bool released)
+        {
+            PointerEventData data;
+            bool created = GetPointerData(input.fingerId, out data, true);
+            data.Reset();
+            pressed = created || input.phase == TouchPhase.Began;
+            released = input.phase == TouchPhase.Canceled || input.phase == TouchPhase.Ended;
+            data.delta = pressed ? Vector2.zero : input.position - data.position;
+            data.position = input.position;
+            data.button = PointerEventData.InputButton.Left;
+            eventSystem.RaycastAll(data, m_RaycastResultCache);
+            data.pointerCurrentRaycast = FindFirstRaycast(m_RaycastResultCache);
+            m_RaycastResultCache.Clear();
+            return data;
+        }
+
         protected void RemovePointerData(PointerEventData data)
         {
             m_PointerData.Remove(data.pointerId);

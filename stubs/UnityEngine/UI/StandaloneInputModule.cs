@@ -12,7 +12,7 @@ namespace UnityEngine.EventSystems
                 ProcessMouseButton(button);
         }
 
-        // Button b uses the pointer id -1 - b, as kMouseLeftId, kMouseRightId and kMouseMiddleId.
+        // Button b uses the pointer id -1 - b, as kMouseLeftId, kMouseRightId and kMouseMiddleId; each holds the wheel's delta, as in Unity.
         private void ProcessMouseButton(int button)
         {
             PointerEventData data;
@@ -21,7 +21,7 @@ namespace UnityEngine.EventSystems
             Vector2 pos = input.mousePosition;
             data.delta = created ? Vector2.zero : pos - data.position;
             data.position = pos;
-            data.scrollDelta = button == 0 ? input.mouseScrollDelta : Vector2.zero;
+            data.scrollDelta = input.mouseScrollDelta;
             data.button = (PointerEventData.InputButton)button;
             eventSystem.RaycastAll(data, m_RaycastResultCache);
             data.pointerCurrentRaycast = FindFirstRaycast(m_RaycastResultCache);

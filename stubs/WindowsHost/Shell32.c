@@ -1,0 +1,49 @@
+/* Stand-in for the Windows host's Shell32.dll: SHGetFileInfo hands back a blank icon of the asked
+   size (32 px large, 16 px small), as an icon handle that System.Drawing under Mono (libgdiplus)
+   takes: there is no shell to draw the file type's icon. */
+
+typedef struct
+{
+    void *hIcon;
+    int iIcon;
+    unsigned int dwAttributes;
+    char *szDisplayName;
+    char *szTypeName;
+} SHFILEINFO;
+
+typedef struct
+{
+    unsigned int GdiplusVersion;
+    void *DebugEventCallback;
+    int SuppressBackgroundThread;
+    int SuppressExternalCodecs;
+} GdiplusStartupInput;
+
+#define SHGFI_SMALLICON 0x1
+#define PixelFormat32bppARGB 0x26200A
+
+extern int GdiplusStartup(unsigned long *token, const GdiplusStartupInput *input, void *output);
+extern int GdipCreateBitmapFromScan0(int width, int height, int stride, int format, unsigned char *scan0, void **bitmap);
+extern int GdipCreateHICONFromBitmap(void *bitmap, void **hicon);
+extern int GdipDisposeImage(void *image);
+
+int SHGetFileInfo(const char *pszPath, unsigned int dwFileAttributes, SHFILEINFO *psfi, unsigned int cbFileInfo, unsigned int uFlags)
+{
+    static unsigned long token;
+    GdiplusStartupInput input = { 1, 0, 0, 0 };
+    void *bitmap = 0;
+    int side = (uFlags & SHGFI_SMALLICON) ? 16 : 32;
+
+    psfi->hIcon = 0;
+    psfi->iIcon = 0;
+    psfi->dwAttributes = 0;
+    psfi->szDisplayName = 0;
+    psfi->szTypeName = 0;
+    if (!token && GdiplusStartup(&token, &input, 0) != 0)
+        return 0;
+    if (GdipCreateBitmapFromScan0(side, side, 0, PixelFormat32bppARGB, 0, &bitmap) != 0)
+        return 0;
+    GdipCreateHICONFromBitmap(bitmap, &psfi->hIcon);
+    GdipDisposeImage(bitmap);
+    return psfi->hIcon != 0;
+}

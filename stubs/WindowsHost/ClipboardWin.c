@@ -1,9 +1,7 @@
-/* Stand-in for the Windows host's ClipboardWin library, the system clipboard's listener. It keeps
-   the callback it is given; this host has no system clipboard, so nothing is ever reported. */
+/* Stand-in for the Windows host's ClipboardWin library, the system clipboard's listener. This host
+   has no system clipboard, so the listener is never called and there is nothing to report. */
 
 typedef void (*ClipboardChanged)(void *content, int type, int length);
-
-static ClipboardChanged listener;
 
 int Init(void *mainWindowHandler)
 {
@@ -12,7 +10,6 @@ int Init(void *mainWindowHandler)
 
 void RegisterClipboardEvent(ClipboardChanged evt)
 {
-    listener = evt;
 }
 
 void GetSysClipboardData(void)
@@ -21,5 +18,4 @@ void GetSysClipboardData(void)
 
 void Release(void)
 {
-    listener = 0;
 }

@@ -115,6 +115,7 @@ namespace PriviZo.Tests.InputEvent
                 Input.SetKey(KeyCode.LeftControl, false);
                 Input.SetKey(KeyCode.P, false);
                 EngineLoop.Frame();
+                EngineLoop.FixedStep = 0f;
             }
         }
     
@@ -149,6 +150,7 @@ namespace PriviZo.Tests.InputEvent
             {
                 Listen(false);
                 MouseManager.Instance.RemoveMouseEventListener(EMouseEvent.Click, EMouseKey.Left, throwing);
+                EngineLoop.FixedStep = 0f;
             }
         }
 }

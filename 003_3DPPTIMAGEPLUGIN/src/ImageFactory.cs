@@ -1,6 +1,6 @@
 using System;
 using PriviZo.DataProvider.BaseData;
-using AlriRa;
+using CalsaVoCommon;
 using _3DPPT_IMAGE;
 using Tomato.ObjectExtensionMethodsFramework;
 using UnityEngine;

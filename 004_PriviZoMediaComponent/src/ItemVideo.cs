@@ -5,6 +5,7 @@ using PRIRAVEXCommon;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine.Events;
 using PriviZo.DataProvider.BaseData;
+using PriviZo.DataProvider.DataConvert;
 
 namespace PriviZo.MediaComponent
 {

@@ -2,7 +2,7 @@
   using Autofac;
   using PriviZo.DataProvider.BaseData;
   using PriviZo.DataProvider.DataConvert;
-  using AlriRa;
+  using CalsaVoCommon;
   using EvvoTix;
   using UnityEngine;
   

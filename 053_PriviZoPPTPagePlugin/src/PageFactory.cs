@@ -1,6 +1,6 @@
 using System;
 using Autofac;
-using AlriRa;
+using CalsaVoCommon;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.DataProvider.DataConvert;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autofac;
-using AlriRa;
+using CalsaVoCommon;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.PPTPage;
 

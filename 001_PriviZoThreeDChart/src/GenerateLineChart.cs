@@ -1,4 +1,4 @@
-using DataProvider;
+using PriviZo.DataProvider;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using PriviZo.DataProvider.BaseData;
-using DataProvider;
+using PriviZo.DataProvider;
 
 using UnityEngine;
 using Vector3 = UnityEngine.Vector3;

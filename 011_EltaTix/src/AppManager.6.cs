@@ -1,6 +1,6 @@
 using GalroRo;
 using SylaTec;
-using DataProvider.BaseData;
+using PriviZo.DataProvider.BaseData;
 using ItemCef;
 using PriviZo.InputEvent;
 using PriviZo.Layout;

@@ -1,4 +1,4 @@
-using DataProvider.BaseData;
+using PriviZo.DataProvider.BaseData;
 using ItemChartClient;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData.TransitionAction;

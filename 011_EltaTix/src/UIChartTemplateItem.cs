@@ -1,5 +1,5 @@
 using System.Collections;
-using DataProvider.BaseData;
+using PriviZo.DataProvider.BaseData;
 using DataProvider.ExtendFileData;
 using ItemChartClient;
 using PriviZo.ActionComponent;

@@ -24,10 +24,11 @@ namespace PriviZo.Tests.DataProvider
 
         public BaseData Inner;
 
-        public Texture Preview
+        public Texture Preview { get { return preview; } }
+
+        public void SetPreview(Texture texture)
         {
-            get { return preview; }
-            set { preview = value; }
+            preview = texture;
         }
     }
 
@@ -76,8 +77,9 @@ namespace PriviZo.Tests.DataProvider
         public void RegardlessIsLeftOutCloneCopyKeepsTheReferenceAndBaseTypedMembersKeepTheirType()
         {
             var texture = new Texture2D(2, 2);
-            var data = new MarkedData { Name = "n", RuntimeObject = new GameObject("runtime"), Preview = texture, Inner = new FileData { sceneThemeId = "t" } };
+            var data = new MarkedData { Name = "n", RuntimeObject = new GameObject("runtime"), Inner = new FileData { sceneThemeId = "t" } };
 
+            data.SetPreview(texture);
             string json = DataConvertUtility.ConvertInstanceToJsonString(data);
             Assert.DoesNotContain("RuntimeObject", json);
             Assert.DoesNotContain("HasName", json);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using PriviZo.DataProvider.DataConvert;
 using UnityEngine;
 
 namespace PriviZo.DataProvider.BaseData
@@ -57,14 +58,12 @@ namespace PriviZo.DataProvider.BaseData
         {
         }
 
+        /// <summary>
+        /// A deep copy of the same type, as the clipboard and undo records need it.
+        /// </summary>
         public virtual object Clone()
         {
-            BaseData item = (BaseData)MemberwiseClone();
-            if (ExtraPropDic != null)
-            {
-                item.ExtraPropDic = new Dictionary<string, object>(ExtraPropDic);
-            }
-            return item;
+            return DataConvertUtility.ConvertToInstance(this);
         }
     }
 }

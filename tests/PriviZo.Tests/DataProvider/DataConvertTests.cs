@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.DataProvider.DataConvert;
+using PriviZo.ExtendFileData;
 using PriviZo.PPTFile;
 using UnityEngine;
 using Xunit;
@@ -57,19 +58,19 @@ namespace PriviZo.Tests.DataProvider
         }
 
         [Fact]
-        public void ConvertToInstanceGivesAnIndependentCopy()
+        public void ClipboardCopyOfElementDataIsADeepCopyOfItsOwnType()
         {
-            var data = new FileData();
-            data.historyColors.Add(new Color32(1, 2, 3, 255));
+            var data = new ItemDataExtendFile { fileName = "a.txt", AbsolutePath = "/tmp/a.txt" };
             data.ExtraPropDic["rawid"] = "r1";
 
-            var copy = (FileData)DataConvertUtility.ConvertToInstance(data);
-            copy.historyColors.Clear();
+            // 011's ClipboardCopy copies an item's data through this helper, which takes Clone.
+            var copy = Assert.IsType<ItemDataExtendFile>(SylaTec.DataConvertHelper.CopyTargetObject(data));
+            copy.ExtraPropDic.Clear();
 
             Assert.NotSame(data, copy);
-            Assert.Single(data.historyColors);
+            Assert.Equal("a.txt", copy.fileName);
             Assert.Equal(data.Id, copy.Id);
-            Assert.Equal("r1", copy.ExtraPropDic["rawid"]);
+            Assert.Equal("r1", data.ExtraPropDic["rawid"]);
             Assert.Null(DataConvertUtility.ConvertToInstance(null));
         }
 

@@ -38,7 +38,7 @@ namespace PriviZo.DataProvider.DataConvert
             return JsonConvert.SerializeObject(instance, Settings);
         }
 
-        public static T ConvertJsonStringToInstance<T>(string json)
+        public static T ConvertJsonStringToInstance<T>(this string json)
         {
             return JsonConvert.DeserializeObject<T>(json, Settings);
         }

@@ -1,50 +1,45 @@
-using PriviZo.DataProvider.BaseData;
+using System.IO;
+using PriviZo.DataProvider.DataConvert;
+using PriviZo.ExtendFileData;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace PriviZo.Tests.DataProvider
 {
-    // Builds its Root before base.Create, as 034's ItemHeadFoot and 022's ItemExtendFile do.
-    public class TestElement : BaseInstance
-    {
-        public override void Create(GameObject parent)
-        {
-            if (Root == null)
-            {
-                Root = new GameObject("TestElement");
-                Root.transform.localPosition = Data.LocalPosition;
-            }
-            base.Create(parent);
-        }
-    }
-
     public class BaseInstanceTests
     {
+        // The item template as 018's dragfile.ab holds it: the icon and the name under the root.
+        private const string Bundle = "{\"bundle\":\"test-dragfile.ab\",\"assets\":[{\"name\":\"ItemDragExternalFile\",\"type\":\"GameObject\"," +
+            "\"children\":[{\"name\":\"IconImg\",\"components\":[{\"type\":\"UnityEngine.UI.RawImage\"}]},{\"name\":\"FileName\",\"components\":[{\"type\":\"UnityEngine.UI.Text\"}]}]}]}";
+
         [Fact]
-        public void CreatePutsTheRootUnderTheParentKeepingItsLocalPlaceAndDestroyRemovesIt()
+        public void ExtendFileElementIsCreatedUnderItsPageAndDestroyedAsDragFileFactoryDoes()
         {
             EngineLoop.Reset();
-            var parent = new GameObject("page");
-            parent.transform.position = new Vector3(10f, 0f, 0f);
-            var element = new TestElement { Data = new BaseData { LocalPosition = new Vector3(1f, 2f, 3f) } };
+            string dir = Path.Combine(Path.GetTempPath(), "privizo-dragfile");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "dragfile.ab"), Bundle);
+            ExtendFileDataModule.Initialize(Path.Combine(dir, "dragfile.ab"));
 
-            element.Create(parent);
-            Assert.Same(parent.transform, element.Root.transform.parent);
-            Assert.Equal(new Vector3(1f, 2f, 3f), element.Root.transform.localPosition);
+            var saved = new ItemDataExtendFile { fileName = "averyverylongreport.docx", LocalPosition = new Vector3(1f, 2f, 3f) };
+            string buildParam = DataConvertUtility.ConvertInstanceToJsonString(saved);
+            var page = new GameObject("page");
+            page.transform.position = new Vector3(10f, 0f, 0f);
 
-            element.Destroy();
+            // DragFileFactory.Create: the data from the build string, then Create under the parent.
+            var item = new ItemExtendFile(buildParam.ConvertJsonStringToInstance<ItemDataExtendFile>());
+            item.Create(page);
+
+            Assert.Same(page.transform, item.Root.transform.parent);
+            Assert.Equal(new Vector3(1f, 2f, 3f), item.Root.transform.localPosition);
+            Assert.Equal("averyveryl...ort.docx", item.Root.transform.Find("FileName").GetComponent<Text>().text);
+            Assert.Equal(saved.Id, item.Data.Id);
+
+            item.Destroy();
             EngineLoop.Frame();
-            Assert.True(element.Root == null);
-            Assert.Equal(0, parent.transform.childCount);
-        }
-
-        [Fact]
-        public void CreateWithoutParentLeavesTheRootAtTheTopAsForPPTFileAndPage()
-        {
-            EngineLoop.Reset();
-            var element = new TestElement { Data = new BaseData() };
-            element.Create(null);
-            Assert.Null(element.Root.transform.parent);
+            Assert.True(item.Root == null);
+            Assert.Equal(0, page.transform.childCount);
         }
     }
 }

@@ -13,14 +13,20 @@ namespace PriviZo.Tests.DataProvider
         private const string Bundle = "{\"bundle\":\"test-dragfile.ab\",\"assets\":[{\"name\":\"ItemDragExternalFile\",\"type\":\"GameObject\"," +
             "\"children\":[{\"name\":\"IconImg\",\"components\":[{\"type\":\"UnityEngine.UI.RawImage\"}]},{\"name\":\"FileName\",\"components\":[{\"type\":\"UnityEngine.UI.Text\"}]}]}]}";
 
-        [Fact]
-        public void ExtendFileElementIsCreatedUnderItsPageAndDestroyedAsDragFileFactoryDoes()
+        // What 018's DragFileModule.Initialize does with the bundle under StreamingAssets.
+        internal static void LoadItemTemplate()
         {
-            EngineLoop.Reset();
             string dir = Path.Combine(Path.GetTempPath(), "privizo-dragfile");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "dragfile.ab"), Bundle);
             ExtendFileDataModule.Initialize(Path.Combine(dir, "dragfile.ab"));
+        }
+
+        [Fact]
+        public void ExtendFileElementIsCreatedUnderItsPageAndDestroyedAsDragFileFactoryDoes()
+        {
+            EngineLoop.Reset();
+            LoadItemTemplate();
 
             var saved = new ItemDataExtendFile { fileName = "averyverylongreport.docx", LocalPosition = new Vector3(1f, 2f, 3f) };
             string buildParam = DataConvertUtility.ConvertInstanceToJsonString(saved);

@@ -61,7 +61,7 @@ using Clipboard.Android;
 using PriviZo.InputEvent;
 using ResFactory;
 using PPT_Scene.Scene;
-using DataProvider;
+using PriviZo.DataProvider;
 using HUD;
 using PhotoWall;
 using BirdsDefender;

@@ -3,7 +3,7 @@ namespace EltaTix
     using System.Collections.Generic;
     using Autofac;
     using BasicOperation;
-    using DataProvider;
+    using PriviZo.DataProvider;
     using PriviZo.Clipboard;
     using PriviZo.DataProvider.BaseData;
     using PriviZo.Hyperlink;

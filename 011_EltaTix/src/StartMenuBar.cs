@@ -1,5 +1,5 @@
 using Autofac;
-using DataProvider;
+using PriviZo.DataProvider;
 using MultiSelectBehaviourPlugin;
 using ND.PPT.Shape.ShapeParameter;
 using Net.DataProvider;

@@ -1,7 +1,6 @@
 using NSVGImporter.Data;
 using SVGImporter;
 using UnityEngine;
-using ShapeBasicType = NSVGImporter.Data.ShapeBasicType;
 
 namespace PriviZo.ShapeComponent
 {

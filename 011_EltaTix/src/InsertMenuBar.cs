@@ -31,7 +31,6 @@ using PriviZo.SvgImporter;
 using PriviZo.Update;
 using PriviZo.UserDataMgr;
 using PriviZo.WordCloud;
-using NSVGImporter.Common;
 using NSVGImporter.Data;
 using SimpleUIPlugin;
 using System;

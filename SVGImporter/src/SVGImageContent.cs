@@ -1,0 +1,9 @@
+namespace SVGImporter
+{
+    /// <summary>
+    /// The fill layer of a shape.
+    /// </summary>
+    public class SVGImageContent : SVGImage
+    {
+    }
+}

@@ -1,0 +1,22 @@
+namespace SVGImporter
+{
+    /// <summary>
+    /// Shape groups, by the groupId of Shape.json (Shape.GroupType casts it).
+    /// </summary>
+    public enum ShapeTypeGroup
+    {
+        None = 0,
+        Line = 1,
+        line = Line,
+        Rectangle = 2,
+        Ellipse = 3,
+        Arrows = 4,
+        FormulaGroup = 5,
+        FlowChart = 6,
+        Callout = 7,
+        Explosion = 8,
+        DirectionIcon = 9,
+        DecoratedImmobilizer = 10,
+        Spatials = 11
+    }
+}

@@ -1,6 +1,7 @@
 // Stand-in for the SVG Importer asset (SVGImporter.dll): <path>, and <rect>, <circle>, <ellipse> read as paths:
-// the path data flattened to points by the Svg package, with the element's and its groups' transforms.
+// the outline flattened to points, with the element's and its groups' transforms.
 using System.Collections.Generic;
+using System.Drawing;
 using System.Drawing.Drawing2D;
 using UnityEngine;
 
@@ -15,7 +16,7 @@ namespace SVGImporter.Rendering
 
         internal SVGPathElement(Svg.SvgVisualElement source) : base(source)
         {
-            using (var path = (GraphicsPath)source.Path(null).Clone())
+            using (var path = Outline(source))
             {
                 var matrix = new Matrix();
                 for (Svg.SvgElement e = source; e != null && !(e is Svg.SvgDocument); e = e.Parent)
@@ -43,6 +44,50 @@ namespace SVGImporter.Rendering
             }
             // Rectangles, circles and ellipses are always closed.
             IsClosedShape |= !(source is Svg.SvgPath);
+        }
+
+        // The geometry alone (the Svg package's own Path() adds marker and smoothing extras).
+        static GraphicsPath Outline(Svg.SvgVisualElement source)
+        {
+            var path = new GraphicsPath();
+            if (source is Svg.SvgPath)
+            {
+                var data = ((Svg.SvgPath)source).PathData;
+                var end = PointF.Empty;
+                foreach (var segment in data)
+                    end = segment.AddToPath(path, end, data);
+            }
+            else if (source is Svg.SvgRectangle)
+            {
+                var r = (Svg.SvgRectangle)source;
+                float x = r.X.Value, y = r.Y.Value, w = r.Width.Value, h = r.Height.Value;
+                float rx = r.CornerRadiusX.Value > 0 ? r.CornerRadiusX.Value : r.CornerRadiusY.Value;
+                float ry = r.CornerRadiusY.Value > 0 ? r.CornerRadiusY.Value : rx;
+                rx = Mathf.Min(rx, w / 2);
+                ry = Mathf.Min(ry, h / 2);
+                if (rx <= 0 || ry <= 0)
+                    path.AddRectangle(new RectangleF(x, y, w, h));
+                else
+                {
+                    path.AddArc(x + w - 2 * rx, y, 2 * rx, 2 * ry, 270, 90);
+                    path.AddArc(x + w - 2 * rx, y + h - 2 * ry, 2 * rx, 2 * ry, 0, 90);
+                    path.AddArc(x, y + h - 2 * ry, 2 * rx, 2 * ry, 90, 90);
+                    path.AddArc(x, y, 2 * rx, 2 * ry, 180, 90);
+                    path.CloseFigure();
+                }
+            }
+            else if (source is Svg.SvgCircle)
+            {
+                var c = (Svg.SvgCircle)source;
+                float r = c.Radius.Value;
+                path.AddEllipse(c.CenterX.Value - r, c.CenterY.Value - r, 2 * r, 2 * r);
+            }
+            else
+            {
+                var e = (Svg.SvgEllipse)source;
+                path.AddEllipse(e.CenterX.Value - e.RadiusX.Value, e.CenterY.Value - e.RadiusY.Value, 2 * e.RadiusX.Value, 2 * e.RadiusY.Value);
+            }
+            return path;
         }
 
         internal override List<Vector2[]> Contours()

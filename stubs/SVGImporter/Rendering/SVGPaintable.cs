@@ -19,8 +19,6 @@ namespace SVGImporter.Rendering
 
         internal SVGPaintable(Svg.SvgElement source)
         {
-            if (source == null)
-                return;
             fillColor = ToColor(source.Fill);
             strokeColor = ToColor(source.Stroke);
             fillOpacity = source.FillOpacity;
@@ -28,7 +26,7 @@ namespace SVGImporter.Rendering
             strokeWidth = strokeColor.HasValue ? source.StrokeWidth.Value : 0f;
             if (source.StrokeDashArray != null && source.StrokeDashArray.Count > 0)
                 dashArray = source.StrokeDashArray.Select(u => u.Value).ToArray();
-            strokeLineCap = (SVGStrokeLineCapMethod)System.Enum.Parse(typeof(SVGStrokeLineCapMethod), source.StrokeLineCap.ToString(), true);
+            System.Enum.TryParse(source.StrokeLineCap.ToString(), out strokeLineCap);
         }
 
         static SVGColor? ToColor(Svg.SvgPaintServer paint)

@@ -6,6 +6,7 @@ using PriviZo.DataProvider.BaseData;
 using UnityEngine.Events;
 using PriviZo.DataProvider.DataConvert;
 using PriviZo.DataProvider.BaseData;
+using NSVGImporter.Common;
 using SVGImporter.Utils;
 using PriviZo.Shape;
 using PriviZo.Hyperlink;

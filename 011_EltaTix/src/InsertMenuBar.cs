@@ -31,6 +31,7 @@ using PriviZo.SvgImporter;
 using PriviZo.Update;
 using PriviZo.UserDataMgr;
 using PriviZo.WordCloud;
+using NSVGImporter.Common;
 using NSVGImporter.Data;
 using SimpleUIPlugin;
 using System;

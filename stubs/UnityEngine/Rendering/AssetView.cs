@@ -106,18 +106,16 @@ namespace UnityEngine
             return found;
         }
 
+        // A full name first; a short name only among engine objects, so "Text" is the UI Text.
         static Type SearchType(string name)
         {
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(asm =>
             {
-                Type[] types;
-                try { types = asm.GetTypes(); }
-                catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
-                var t = types.FirstOrDefault(x => x.FullName == name) ?? types.FirstOrDefault(x => x.Name == name);
-                if (t != null)
-                    return t;
-            }
-            return null;
+                try { return asm.GetTypes(); }
+                catch (ReflectionTypeLoadException ex) { return ex.Types.Where(t => t != null).ToArray(); }
+            }).ToArray();
+            return all.FirstOrDefault(x => x.FullName == name)
+                ?? all.FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
         }
 
         Object Build(Dictionary<string, object> e)

@@ -70,10 +70,9 @@ namespace AutoBackup{
 
 				Loom.SleepOrAbortIfUnityInactive();
 
-				ICSharpCode.SharpZipLib.Zip.ZipFile.UpdatesEvents events = new ICSharpCode.SharpZipLib.Zip.ZipFile.UpdatesEvents ();
-				// Called during the commit so that an exit request can interrupt a long write.
-				events.CheckExit=UdpatesCheckExit;
-				zipFile.CommitUpdate(events);
+				// The served SharpZipLib's commit takes no exit check, so an exit request is checked just before the write.
+				UdpatesCheckExit();
+				zipFile.CommitUpdate();
                 bSuccess = true;
 			}catch(Exception e){
                 Loom.SendToUnity(() => UnityEngine.Debug.LogError (this.GetType() + " Error:" + e.Message + e.StackTrace),true);

@@ -10,7 +10,7 @@ using UniRx;
 using ResClassify.Scripts.Adapter;
 using UnityEngine;
 using ResClassify.Scripts.Api;
-using ResClassify.Scripts.Bean.Personal.PersonalRepBean;
+using static ResClassify.Scripts.Bean.Personal.PersonalRepBean;
 
 namespace ResClassify.Scripts.Service
 {

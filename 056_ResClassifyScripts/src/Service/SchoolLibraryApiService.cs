@@ -6,7 +6,7 @@ using ResClassify.Scripts.Adapter;
 using ResClassify.Scripts.Api;
 using ResClassify.Scripts.Bean;
 using ResClassify.Scripts.Bean.School;
-using ResClassify.Scripts.Bean.School.AuthorityRepBean;
+using static ResClassify.Scripts.Bean.School.AuthorityRepBean;
 using Retrofit;
 using Retrofit.Converter;
 using Retrofit.Parameters;

@@ -163,6 +163,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetTagDimensionByArea error!!! area = " + ResInfoConfig.Instance.GetArea() + error.Message);
+                            x.OnError(error);
 
                         });
                 }
@@ -199,6 +200,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetTagDimensionByArea error!!! area = " + ResInfoConfig.Instance.GetProjectId() + error.Message);
+                            x.OnError(error);
 
                         });
                 }

@@ -34,7 +34,7 @@ namespace ResClassify.Scripts.Bean
     }
 
     /// <summary>
-    /// Its own message field hides Exception.Message; code and url are public fields, not part of
+    /// Exception.Message gives its own message field; code and url are public fields, not part of
     /// the exception state.
     /// </summary>
     [Serializable]
@@ -44,6 +44,7 @@ namespace ResClassify.Scripts.Bean
         public string url;
         public string message;
         public ResponseErrorMsgInfo responseErrorMsgInfo;
+        public override string Message { get { return message ?? base.Message; } }
     }
 
     [System.Serializable]

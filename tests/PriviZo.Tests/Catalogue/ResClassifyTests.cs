@@ -77,6 +77,7 @@ namespace PriviZo.Tests.Catalogue
 
                 var error = Assert.Throws<ErrorMsgInfo>(() => Wait(ResClassifyData.Instance.GetRelationList("lost-7", "3dpx")));
                 Assert.Equal("404", error.code);
+                Assert.StartsWith("error code :404", error.Message);
                 Assert.True(error.responseErrorMsgInfo.IsResourceNotFound());
             }
         }

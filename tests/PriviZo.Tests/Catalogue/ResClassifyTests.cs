@@ -17,11 +17,24 @@ namespace PriviZo.Tests.Catalogue
     // StreamingAssets/ResClassify/ResClassifyConfig.json, whose hosts name the stand-in server started here.
     public class ResClassifyTests
     {
-        private static CatalogueServer StartServer()
+        private static string Host()
+        {
+            return (string)JObject.Parse(File.ReadAllText(Application.streamingAssetsPath + "/ResClassify/ResClassifyConfig.json"))["BsHost"];
+        }
+
+        private static void ResetEngine()
         {
             EngineLoop.Reset();
-            var config = JObject.Parse(File.ReadAllText(Application.streamingAssetsPath + "/ResClassify/ResClassifyConfig.json"));
-            return new CatalogueServer((string)config["BsHost"]);
+            // As in the program, where sign-in has used BestHTTP first, BestHTTP is set going on the main
+            // thread before the catalogue's requests go out from the thread pool.
+            new BestHTTP.HTTPRequest(new Uri(Host() + "/v0.1/static/none")).Send();
+        }
+
+        private static CatalogueServer StartServer()
+        {
+            var server = new CatalogueServer(Host());
+            ResetEngine();
+            return server;
         }
 
         private static void Init()
@@ -85,7 +98,7 @@ namespace PriviZo.Tests.Catalogue
         [Fact]
         public void InitWithTheServerDownReportsFailure()
         {
-            EngineLoop.Reset();
+            ResetEngine();
             bool? ready = null;
             ResClassifyComponent.Instance.Init(ok => ready = ok);
             Assert.True(EngineLoop.RunUntil(() => ready != null, 10f), "Init gave no answer");

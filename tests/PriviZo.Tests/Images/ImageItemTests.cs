@@ -14,7 +14,7 @@ using UnityEngine.UI;
 using Xunit;
 using SColor = System.Drawing.Color;
 
-namespace PriviZo.Tests.Image
+namespace PriviZo.Tests.Images
 {
     public class ImageItemTests
     {

@@ -4,7 +4,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
 
-namespace PriviZo.Tests.Image
+namespace PriviZo.Tests.Images
 {
     // Image files the tests write themselves.
     internal static class ImageFiles

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using SColor = System.Drawing.Color;
 
-namespace PriviZo.Tests.Image
+namespace PriviZo.Tests.Images
 {
     public class PanoramaTests
     {

@@ -114,9 +114,12 @@ namespace PriviZo.Tests.Images
         [Fact]
         public void FactoriesRejectEmptyBuildStringAndMissingParent()
         {
-            var factory = DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemImageComp");
-            Assert.Throws<ArgumentNullException>(() => factory.Create("", new GameObject("page")));
-            Assert.Throws<ArgumentNullException>(() => factory.Create("{}", null));
+            foreach (var key in new[] { "ItemImageComp", "ItemMathComp", "PhotoWallComp" })
+            {
+                var factory = DependencyInjection.Container.ResolveKeyed<IElementFactory>(key);
+                Assert.Throws<ArgumentNullException>(() => factory.Create("", new GameObject("page")));
+                Assert.Throws<ArgumentNullException>(() => factory.Create("{}", null));
+            }
         }
 
         [Fact]

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Reflection;
 using PriviZo.AssimpTriLib;
 using PriviZo.Panorama;
+using PriviZo.Tests.Plugins;
 using UnityEngine;
 using Xunit;
 using SColor = System.Drawing.Color;
@@ -86,19 +86,32 @@ namespace PriviZo.Tests.Images
             Assert.False(SceneThemePanoramaMgr.HasPanorama("bad"));
         }
 
-        [Fact]
-        public void AssimpComponentPoolsTheBundlesBaseMaterialsAndTextures()
+        private static T Pooled<T>(string name)
         {
-            EngineLoop.Reset();
-            new AssimpComponent().Initialize("file://" + Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DModel/assimp.ab"));
+            // The pool is internal to the build: read it as the model loader would.
+            var pool = typeof(AssimpComponent).Assembly.GetType("PriviZo.ExtendFileData.ObjectPool`1").MakeGenericType(typeof(T));
+            return (T)pool.GetMethod("Get").Invoke(null, new object[] { name });
+        }
 
-            // The pool is internal to the build: read it as AssetLoader would.
-            var pool = typeof(AssimpComponent).Assembly.GetType("PriviZo.ExtendFileData.ObjectPool`1");
-            MethodInfo get = pool.MakeGenericType(typeof(Material)).GetMethod("Get");
+        [Fact]
+        public void ModelModuleFromTheLoaderPoolsTheBundlesBaseMaterialsAndTextures()
+        {
+            // 028's ModelModule has run AssimpComponent.Initialize when the loader started it.
+            Assert.NotNull(ModuleLoaderTests.Started);
             foreach (var name in new[] { "StandardMaterial", "StandardSpecularMaterial", "StandardBaseAlphaMaterial", "StandardSpecularAlphaMaterial", "StandardBaseCutoutMaterial", "StandardSpecularCutoutMaterial" })
-                Assert.Equal(name, ((Material)get.Invoke(null, new object[] { name })).name);
-            var texture = (Texture2D)pool.MakeGenericType(typeof(Texture2D)).GetMethod("Get").Invoke(null, new object[] { "NotFoundTexture" });
-            Assert.NotNull(texture);
+                Assert.Equal(name, Pooled<Material>(name).name);
+            Assert.Equal(new[] { 2, 2 }, new[] { Pooled<Texture2D>("NotFoundTexture").width, Pooled<Texture2D>("NormalBase").height });
+        }
+
+        [Fact]
+        public void AssimpBundleGivenAsFileUriIsReadAndAMissingOneChangesNothing()
+        {
+            var before = Pooled<Material>("StandardMaterial");
+            new AssimpComponent().Initialize("file://" + Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DModel/assimp.ab"));
+            var after = Pooled<Material>("StandardMaterial");
+            Assert.NotSame(before, after);
+            new AssimpComponent().Initialize(Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DModel/none.ab"));
+            Assert.Same(after, Pooled<Material>("StandardMaterial"));
         }
     }
 }

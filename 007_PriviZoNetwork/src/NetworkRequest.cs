@@ -36,7 +36,7 @@ namespace PriviZo.Network
         public NetworkRequest()
         {}
 
-        public NetworkRequest(string host, string url, UnityAction<HTTPRequest, object[]> callback, HTTPMethods method)
+        public NetworkRequest(string host, string url, UnityAction<HTTPRequest, object[]> callback = null, HTTPMethods method = HTTPMethods.Post)
         {
             this.host = host;
             this.url = url;

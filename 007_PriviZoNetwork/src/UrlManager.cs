@@ -537,7 +537,8 @@ namespace PriviZo.Network
             UC_AWSCAAUTH100,
             UC_RENRELIA,
             UC_WJT093,
-            UC_AWJT100
+            UC_AWJT100,
+            UC_DYEJIA
         }
 
         public enum ThirdPlatUrl

@@ -1,7 +1,4 @@
-using Led.Tool;
-using PriviZo.Network.Login.Address;
 using PriviZo.Network.Login.Data;
-using PriviZo.Tool;
 using UnityEngine;
 using UnityEngine.Events;
 using Debug = UnityEngine.Debug;

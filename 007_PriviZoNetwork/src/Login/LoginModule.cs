@@ -4,12 +4,10 @@ using System.Text;
 using BestHTTP;
 using PriviZo.Network.Login;
 using PriviZo.Network.Login.Data;
-using PriviZo.Tool;
 using UnityEngine;
 using UnityEngine.Events;
 using Object = System.Object;
 using System.Text.RegularExpressions;
-using Led.Tool;
 using PriviZo.Network.Json;
 
 namespace PriviZo.Network.Login
@@ -454,6 +452,8 @@ namespace PriviZo.Network.Login
             SINAWB,//微博
             EDMODO,
             FACEBOOK,
+            WeChat = WEIXIN, WeChatSub = WEIXINSERVER, weibo = SINAWB, Edmodo = EDMODO, Facebook = FACEBOOK,
+            SINA = SINAWB, WECHAT_WEB = WEIXIN, WECHAT_LOCAL = WEIXINSERVER,// names the login plug-in uses
         }
 
         /// <summary>

@@ -191,7 +191,7 @@ namespace HTTPModule
                         hasKnowfileLength = true;
                         if (downloaded != 0)
                         {
-                            downloadCacheFile.Seek(-1, SeekOrigin.End);
+                            downloadCacheFile.Seek(0, SeekOrigin.End);
                         }
                     }
                     var fragments = resp.GetStreamedFragments();
@@ -290,6 +290,7 @@ namespace HTTPModule
                 // possible, so it is written to the cache without buffering.
                 request.StreamFragmentSize = 1;
                 request.DisableCache = true;
+                if (File.Exists(filepath)) request.SetRangeHeader((int)new FileInfo(filepath).Length);
             }
             // Overrides the isKeepAlive argument for all downloads.
             request.IsKeepAlive = true;

@@ -1,0 +1,12 @@
+namespace HTTPModule
+{
+    /// <summary>
+    /// A request of the HTTP module.
+    /// </summary>
+    public interface IHttpRequest
+    {
+        void Send();
+
+        void Abort();
+    }
+}

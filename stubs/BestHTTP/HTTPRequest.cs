@@ -250,7 +250,8 @@ namespace BestHTTP
                 bool unlimited = Timeout == TimeSpan.MaxValue || (UseStreaming && !EnableTimoutForStreaming);
                 request.Timeout = unlimited ? System.Threading.Timeout.Infinite : (int)Math.Min(int.MaxValue, Timeout.TotalMilliseconds);
                 request.ReadWriteTimeout = request.Timeout;
-                request.Proxy = Proxy != null ? new WebProxy(Proxy.Address) : null;
+                if (Proxy != null)
+                    request.Proxy = new WebProxy(Proxy.Address); // else the system's proxy (the proxy variable)
                 ApplyHeaders(request);
                 WriteBody(request);
 

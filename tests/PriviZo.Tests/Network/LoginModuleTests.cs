@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Linq;
+using BestHTTP;
+using PriviZo.Network;
+using PriviZo.Network.Login;
+using UnityEngine;
+using Xunit;
+
+namespace PriviZo.Tests.Network
+{
+    public class LoginModuleTests : IDisposable
+    {
+        private readonly SignInFixture m_Fixture = new SignInFixture();
+        private readonly LoginModule m_Login = LoginModule.Instance;
+
+        public LoginModuleTests()
+        {
+            m_Fixture.Server.Accounts["alice"] = new[] { "s3cret", "u-1001" };
+            m_Fixture.Server.Accounts["bob@nd"] = new[] { "hunter2", "u-1002" };
+            m_Login.CLogoff();
+        }
+
+        public void Dispose()
+        {
+            m_Login.onLoginComplete = null;
+            m_Login.onLoginFailed = null;
+            m_Fixture.Dispose();
+        }
+
+        private void LogIn(string user, string password)
+        {
+            bool done = false;
+            m_Login.onLoginComplete = args => done = true;
+            m_Login.onLoginFailed = (req, args) => done = true;
+            m_Login.CLogin(user, password);
+            Assert.True(EngineLoop.RunUntil(() => done, 20));
+        }
+
+        [Fact]
+        public void CLogin_takes_the_token_the_server_issued_for_the_account()
+        {
+            LogIn("alice", "s3cret");
+            Assert.True(m_Login.isLogin);
+            Assert.Equal("u-1001", m_Login.GetUserId());
+            var sent = m_Fixture.Server.Received.Last();
+            Assert.Equal("/v0.93/tokens", sent.Path);
+            Assert.Contains("\"password\":\"" + SignInServer.SignInServer.Md5("s3cret") + "\"", sent.Body);
+            Assert.DoesNotContain("s3cret", sent.Body);
+
+            string firstToken = m_Login.GetAccessToken();
+            LogIn("bob@nd", "hunter2");
+            Assert.Equal("u-1002", m_Login.GetUserId());
+            Assert.NotEqual(firstToken, m_Login.GetAccessToken());
+            // A login name of the form name@org carries its organisation, so none is sent beside it.
+            Assert.Contains("\"org_name\":\"\"", m_Fixture.Server.Received.Last().Body);
+        }
+
+        [Fact]
+        public void A_wrong_password_reaches_the_failure_handler_with_the_servers_error()
+        {
+            HTTPRequest failed = null;
+            m_Login.onLoginFailed = (req, args) => failed = req;
+            m_Login.CLogin("alice", "guess");
+            Assert.True(EngineLoop.RunUntil(() => failed != null, 20));
+            Assert.False(m_Login.isLogin);
+            Assert.Equal(400, failed.Response.StatusCode);
+            Assert.Contains("UC/PASSWORD_NOT_CORRECT", failed.Response.DataAsText);
+        }
+
+        [Fact]
+        public void The_refresh_token_gets_a_new_token_and_an_unknown_one_fails()
+        {
+            LogIn("alice", "s3cret");
+            string access = m_Login.GetAccessToken();
+            LogInBy(() => m_Login.RefreshTokenLogin("alice", m_Login.GetRefreshToken()));
+            Assert.Equal("u-1001", m_Login.GetUserId());
+            Assert.Equal("alice", m_Login.GetUserName());
+            Assert.NotEqual(access, m_Login.GetAccessToken());
+
+            HTTPRequest failed = null;
+            m_Login.onLoginFailed = (req, args) => failed = req;
+            m_Login.RefreshTokenLogin("alice", "NOT-A-TOKEN");
+            Assert.True(EngineLoop.RunUntil(() => failed != null, 20));
+            Assert.Contains("UC/AUTH_TOKEN_EXPIRED", failed.Response.DataAsText);
+        }
+
+        private void LogInBy(Action start)
+        {
+            bool done = false;
+            m_Login.onLoginComplete = args => done = true;
+            start();
+            Assert.True(EngineLoop.RunUntil(() => done, 20));
+        }
+
+        // The signed header as the web page item hands it over (038's ItemCef).
+        private string SignedHeader(string host)
+        {
+            return "Authorization:" + m_Login.GetLoginHeader(HTTPMethods.Get, "/", host) + ",request_uri=\"/\",host=\"" + host + "\"";
+        }
+
+        [Fact]
+        public void A_signed_header_is_valid_and_clones_into_a_new_token_of_the_same_user()
+        {
+            LogIn("alice", "s3cret");
+            string access = m_Login.GetAccessToken();
+            string header = SignedHeader("web.learnhub.example");
+
+            bool valid = false;
+            m_Login.onTokenValidLoginComplete = () => valid = true;
+            Assert.True(m_Login.GetTokenValidLogin(header));
+            Assert.True(EngineLoop.RunUntil(() => valid, 20));
+            Assert.Equal(access, m_Login.GetAccessToken());
+            Assert.Contains("/tokens/" + access + "/actions/valid", m_Fixture.Server.Received.Last().Path);
+
+            LoginData cloned = null;
+            Assert.True(m_Login.GetTokenClone(SignedHeader("web.learnhub.example"), "GET", data => cloned = data));
+            Assert.True(EngineLoop.RunUntil(() => cloned != null, 20));
+            Assert.Equal("u-1001", cloned.user_id);
+            Assert.NotEqual(access, cloned.access_token);
+        }
+
+        [Fact]
+        public void A_tampered_signature_is_refused_and_a_header_without_an_id_is_not_sent()
+        {
+            LogIn("alice", "s3cret");
+            HTTPRequest failed = null;
+            m_Login.onTokenLoginValidFailed = (req, args) => failed = req;
+            string header = SignedHeader("web.learnhub.example").Replace("host=\"web.", "host=\"evil.");
+            Assert.True(m_Login.GetTokenValidLogin(header));
+            Assert.True(EngineLoop.RunUntil(() => failed != null, 20));
+            Assert.Contains("UC/MAC_SIGN_INVALID", failed.Response.DataAsText);
+
+            int sent = m_Fixture.Server.Received.Count;
+            Assert.False(m_Login.GetTokenValidLogin("Authorization:nonce=\"1\",mac=\"2\""));
+            Assert.Equal(sent, m_Fixture.Server.Received.Count);
+        }
+
+        [Fact]
+        public void CDownloadBigFile_resumes_with_a_range_and_appends_the_rest()
+        {
+            byte[] data = Enumerable.Range(0, 20000).Select(i => (byte)(i * 7)).ToArray();
+            m_Fixture.Server.Files["big.bin"] = data;
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "big.bin");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, data.Take(6000).ToArray());
+
+            int completed = -1, lastDone = 0, lastLength = 0;
+            NetworkModule.Instance.CDownloadBigFile(m_Fixture.FileUrl("big.bin"), path, index => completed = index,
+                (index, done, length) => { lastDone = done; lastLength = length; }, 6000, 3);
+            Assert.True(EngineLoop.RunUntil(() => completed >= 0, 20));
+
+            Assert.Equal(3, completed);
+            Assert.Equal("bytes=6000-", m_Fixture.Server.Received.Last().Headers["Range"]);
+            Assert.Equal(data, File.ReadAllBytes(path));
+            Assert.Equal(20000, lastDone);
+            Assert.Equal(20000, lastLength);
+        }
+    }
+}

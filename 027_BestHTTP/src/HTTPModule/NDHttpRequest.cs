@@ -199,7 +199,7 @@ namespace HTTPModule
                     // list, not to disk, and the callback fires only once streaming has finished.
                     if (!resp.IsSuccess)
                     {
-                        downloadCacheFile.Close();
+                        downloadCacheFile?.Close();
                         downloadCacheFile = null;
                         resp.Data = new byte[0];
                         if (fragments != null)

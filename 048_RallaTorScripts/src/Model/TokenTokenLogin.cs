@@ -4,7 +4,7 @@ using BestHTTP;
 using ND;
 using PriviZo.Network;
 using PriviZo.Network.Login;
-using PriviZo.Network.UrlManager;
+using static PriviZo.Network.UrlManager;
 using UnityEngine.Events;
 
 namespace RallaTor.Scripts.Model

@@ -6,7 +6,7 @@ using RallaTor.Json;
 using PriviZo.Network;
 using PriviZo.Network.Login;
 using UnityEngine;
-using PriviZo.Network.UrlManager;
+using static PriviZo.Network.UrlManager;
 using UnityEngine.Events;
 
 namespace RallaTor.Scripts.Model

@@ -5,7 +5,6 @@ using Autofac;
 using ND;
 using RallaTor.Scripts.Core;
 using RallaTor.Scripts.Core.Coder;
-using RallaTor.Scripts.Core.DebuggerLog;
 using RallaTor.Scripts.Data;
 using RallaTor.Scripts.Location;
 using RallaTor.Scripts.Model;

@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         None = 0,
         Backspace = 8,
+        Tab = 9,
         Return = 13,
         Escape = 27,
         Alpha0 = 48,

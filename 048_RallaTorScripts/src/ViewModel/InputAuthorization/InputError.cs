@@ -1,0 +1,8 @@
+namespace RallaTor.Scripts.ViewModel.InputAuthorization
+{
+    public enum InputError
+    {
+        Success,
+        Null
+    }
+}

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace PriviZo.Network.Login
 {
-    public class EmailRegisterRequest
+    public class EmailRegisterRequest : EmailRegisterRequestSession // the plug-in registers through its session flow
     {
         /// <summary>
         /// 邮箱注册

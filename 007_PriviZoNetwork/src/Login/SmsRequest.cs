@@ -7,10 +7,10 @@ using PriviZo.Network.Login.Data;
 namespace PriviZo.Network.Login
 {
     /// <summary>
-    /// Stateless SMS sender that never fetches a session; for flows that need one, use
-    /// SmsRequestSession.
+    /// Its Send is stateless and never fetches a session; the session flow it inherits from
+    /// SmsRequestSession is the one the login plug-in sends its SMS through.
     /// </summary>
-    public class SmsRequest
+    public class SmsRequest : SmsRequestSession
     {
         /// <summary>
         /// 发送短信

@@ -202,6 +202,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_PendingDestroys.Clear();
             SceneManager.Reset();
+            Resources.Reset();
             Time.Reset();
             s_Unscaled = 0;
             s_Clock.Restart();

@@ -22,7 +22,7 @@ namespace UnityEngine
 
         static Object Load(string path, Type type)
         {
-            var file = AppDomain.CurrentDomain.BaseDirectory + "Resources/" + path;
+            var file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources") + "/" + path;
             file = File.Exists(file + ".json") ? file + ".json" : file;
             if (!File.Exists(file))
                 return null;
@@ -34,6 +34,12 @@ namespace UnityEngine
             foreach (var o in view.LoadAll(type))
                 return o;
             return null;
+        }
+
+        // A reset player loads its assets anew.
+        internal static void Reset()
+        {
+            views.Clear();
         }
 
         public static AsyncOperation UnloadUnusedAssets()

@@ -5,6 +5,7 @@ using BestHTTP;
 using PriviZo.Network;
 using PriviZo.Network.Login;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 namespace PriviZo.Tests.Network
@@ -19,22 +20,51 @@ namespace PriviZo.Tests.Network
             m_Fixture.Server.Accounts["alice"] = new[] { "s3cret", "u-1001" };
             m_Fixture.Server.Accounts["bob@nd"] = new[] { "hunter2", "u-1002" };
             m_Login.CLogoff();
+            Listen();
         }
+
+        // The module is one per process and the login plug-in listens to it too, so a test adds its handlers
+        // beside the others and takes them away again.
+        private UnityAction<object[]> m_Complete;
+        private UnityAction<HTTPRequest, object[]> m_Failed;
+        private UnityAction m_ValidComplete;
+        private UnityAction<HTTPRequest, object[]> m_ValidFailed;
+        private bool m_Done;
+        private HTTPRequest m_FailedRequest;
 
         public void Dispose()
         {
-            m_Login.onLoginComplete = null;
-            m_Login.onLoginFailed = null;
+            m_Login.onLoginComplete -= m_Complete;
+            m_Login.onLoginFailed -= m_Failed;
+            m_Login.onTokenValidLoginComplete -= m_ValidComplete;
+            m_Login.onTokenLoginValidFailed -= m_ValidFailed;
             m_Fixture.Dispose();
+        }
+
+        private void Listen()
+        {
+            m_Complete = args => m_Done = true;
+            m_Failed = (req, args) => { m_FailedRequest = req; m_Done = true; };
+            m_ValidComplete = () => m_Done = true;
+            m_ValidFailed = (req, args) => { m_FailedRequest = req; m_Done = true; };
+            m_Login.onLoginComplete += m_Complete;
+            m_Login.onLoginFailed += m_Failed;
+            m_Login.onTokenValidLoginComplete += m_ValidComplete;
+            m_Login.onTokenLoginValidFailed += m_ValidFailed;
+        }
+
+        private HTTPRequest Run(Action start)
+        {
+            m_Done = false;
+            m_FailedRequest = null;
+            start();
+            Assert.True(EngineLoop.RunUntil(() => m_Done, 20));
+            return m_FailedRequest;
         }
 
         private void LogIn(string user, string password)
         {
-            bool done = false;
-            m_Login.onLoginComplete = args => done = true;
-            m_Login.onLoginFailed = (req, args) => done = true;
-            m_Login.CLogin(user, password);
-            Assert.True(EngineLoop.RunUntil(() => done, 20));
+            Assert.Null(Run(() => m_Login.CLogin(user, password)));
         }
 
         [Fact]
@@ -59,10 +89,7 @@ namespace PriviZo.Tests.Network
         [Fact]
         public void A_wrong_password_reaches_the_failure_handler_with_the_servers_error()
         {
-            HTTPRequest failed = null;
-            m_Login.onLoginFailed = (req, args) => failed = req;
-            m_Login.CLogin("alice", "guess");
-            Assert.True(EngineLoop.RunUntil(() => failed != null, 20));
+            HTTPRequest failed = Run(() => m_Login.CLogin("alice", "guess"));
             Assert.False(m_Login.isLogin);
             Assert.Equal(400, failed.Response.StatusCode);
             Assert.Contains("UC/PASSWORD_NOT_CORRECT", failed.Response.DataAsText);
@@ -73,24 +100,13 @@ namespace PriviZo.Tests.Network
         {
             LogIn("alice", "s3cret");
             string access = m_Login.GetAccessToken();
-            LogInBy(() => m_Login.RefreshTokenLogin("alice", m_Login.GetRefreshToken()));
+            Assert.Null(Run(() => m_Login.RefreshTokenLogin("alice", m_Login.GetRefreshToken())));
             Assert.Equal("u-1001", m_Login.GetUserId());
             Assert.Equal("alice", m_Login.GetUserName());
             Assert.NotEqual(access, m_Login.GetAccessToken());
 
-            HTTPRequest failed = null;
-            m_Login.onLoginFailed = (req, args) => failed = req;
-            m_Login.RefreshTokenLogin("alice", "NOT-A-TOKEN");
-            Assert.True(EngineLoop.RunUntil(() => failed != null, 20));
+            HTTPRequest failed = Run(() => m_Login.RefreshTokenLogin("alice", "NOT-A-TOKEN"));
             Assert.Contains("UC/AUTH_TOKEN_EXPIRED", failed.Response.DataAsText);
-        }
-
-        private void LogInBy(Action start)
-        {
-            bool done = false;
-            m_Login.onLoginComplete = args => done = true;
-            start();
-            Assert.True(EngineLoop.RunUntil(() => done, 20));
         }
 
         // The signed header as the web page item hands it over (038's ItemCef).
@@ -106,10 +122,7 @@ namespace PriviZo.Tests.Network
             string access = m_Login.GetAccessToken();
             string header = SignedHeader("web.learnhub.example");
 
-            bool valid = false;
-            m_Login.onTokenValidLoginComplete = () => valid = true;
-            Assert.True(m_Login.GetTokenValidLogin(header));
-            Assert.True(EngineLoop.RunUntil(() => valid, 20));
+            Assert.Null(Run(() => Assert.True(m_Login.GetTokenValidLogin(header))));
             Assert.Equal(access, m_Login.GetAccessToken());
             Assert.Contains("/tokens/" + access + "/actions/valid", m_Fixture.Server.Received.Last().Path);
 
@@ -124,11 +137,8 @@ namespace PriviZo.Tests.Network
         public void A_tampered_signature_is_refused_and_a_header_without_an_id_is_not_sent()
         {
             LogIn("alice", "s3cret");
-            HTTPRequest failed = null;
-            m_Login.onTokenLoginValidFailed = (req, args) => failed = req;
             string header = SignedHeader("web.learnhub.example").Replace("host=\"web.", "host=\"evil.");
-            Assert.True(m_Login.GetTokenValidLogin(header));
-            Assert.True(EngineLoop.RunUntil(() => failed != null, 20));
+            HTTPRequest failed = Run(() => Assert.True(m_Login.GetTokenValidLogin(header)));
             Assert.Contains("UC/MAC_SIGN_INVALID", failed.Response.DataAsText);
 
             int sent = m_Fixture.Server.Received.Count;

@@ -1,15 +1,17 @@
 using System;
+using System.Collections.Generic;
 using Autofac;
 
 namespace RallaTor.Scripts.Core.State
 {
     /// <summary>
-    /// The plug-in's one state context: entering a state runs its handler at once.
+    /// The plug-in's one state context: entering a state runs its handler at once; going back
+    /// runs the state before it again.
     /// </summary>
     [Register(Singleton = true)]
     public class Context : IContext
     {
-        private IState _state;
+        private readonly Stack<IState> _states = new Stack<IState>();
 
         public void NextState(IState state)
         {
@@ -17,8 +19,17 @@ namespace RallaTor.Scripts.Core.State
             {
                 throw new ArgumentNullException("state");
             }
-            _state = state;
-            _state.StateHandler(this);
+            _states.Push(state);
+            state.StateHandler(this);
+        }
+
+        public void PreviousState()
+        {
+            if (_states.Count > 1)
+            {
+                _states.Pop();
+                _states.Peek().StateHandler(this);
+            }
         }
     }
 }

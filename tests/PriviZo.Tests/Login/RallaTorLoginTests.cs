@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autofac;
+using BestHTTP;
+using ND;
+using PriviZo.Network.Login;
+using PriviZo.Tests.Network;
+using RallaTor;
+using RallaTor.Scripts.Core.Coder;
+using RallaTor.Scripts.Model;
+using RallaTor.Scripts.View;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace PriviZo.Tests.Login
+{
+    // The login plug-in as the program uses it: RallaTor from the container, its panel from the view file, the
+    // panel's handlers called as its buttons call them, the account server the stand-in.
+    public class RallaTorLoginTests : IDisposable
+    {
+        // The plug-in keeps its storage root from the first RallaTor of the process, so all tests share one.
+        private static readonly string s_Data = Path.Combine(Path.GetTempPath(), "rallator-" + Guid.NewGuid().ToString("N"));
+
+        private readonly SignInFixture m_Fixture;
+        private readonly ND.RallaTor m_RallaTor;
+        private UserInfo m_Success;
+        private string m_Failure;
+
+        public RallaTorLoginTests()
+        {
+            m_Fixture = new SignInFixture();
+            m_Fixture.Server.Accounts["alice"] = new[] { "s3cret", "u-1001" };
+            m_Fixture.Server.Accounts["carol"] = new[] { "pa55", "u-1003" };
+            Application.persistentDataPath = s_Data;
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            m_RallaTor = DependencyInjection.Container.Resolve<ND.RallaTor>();
+            m_RallaTor.ClearLagoutData();
+        }
+
+        public void Dispose()
+        {
+            var login = DependencyInjection.Container.Resolve<ILogin>();
+            login.OnLoginSuccessEvent.RemoveAllListeners();
+            login.OnLoginFailedEvent.RemoveAllListeners();
+            m_Fixture.Dispose();
+        }
+
+        private LoginView ShowPanel()
+        {
+            m_Success = null;
+            m_Failure = null;
+            GameObject panel = m_RallaTor.Login(info => m_Success = info, code => m_Failure = code);
+            Assert.NotNull(panel);
+            return panel.GetComponent<LoginView>();
+        }
+
+        private void Click(LoginView view, string user, string password, bool remember)
+        {
+            view.UserNameInput.text = user;
+            view.PasswordInput.text = password;
+            view.RememberPasswordToggle.isOn = remember;
+            view.BtnLogin.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => m_Success != null || m_Failure != null, 20));
+        }
+
+        private string LoginDat
+        {
+            get { return Path.Combine(s_Data, "Login", "Login.dat"); }
+        }
+
+        [Fact]
+        public void Logging_in_on_the_panel_remembers_the_user_and_the_next_panel_logs_in_with_the_refresh_token()
+        {
+            LoginView view = ShowPanel();
+            Click(view, "alice", "s3cret", true);
+            Assert.Null(m_Failure);
+            Assert.Equal("u-1001", m_Success.LoginData.user_id);
+            Assert.Equal("alice", m_Success.UserName);
+            Assert.Equal("/v0.93/tokens", m_Fixture.Server.Received.Last().Path);
+
+            string saved = File.ReadAllText(LoginDat);
+            Assert.Contains("\"userName\":\"alice\"", saved);
+            Assert.DoesNotContain("s3cret", saved);
+            Assert.Contains(m_Success.LoginData.refresh_token, saved);
+            string encrypted = System.Text.RegularExpressions.Regex.Match(saved, "\"encryptPassword\":\"([^\"]+)\"").Groups[1].Value;
+            Assert.Equal("s3cret", DependencyInjection.Container.Resolve<ICoder>().Decode(encrypted));
+
+            string refresh = m_Success.LoginData.refresh_token;
+            EngineLoop.Frame();
+            LoginView again = ShowPanel();
+            Assert.Equal("alice", again.UserNameInput.text);
+            Assert.Equal("s3cret", again.PasswordInput.text);
+            Assert.True(again.RememberPasswordToggle.isOn);
+            again.BtnLogin.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => m_Success != null || m_Failure != null, 20));
+            Assert.Equal("/v0.93/tokens/" + refresh + "/actions/refresh?persist=0", m_Fixture.Server.Received.Last().Path);
+            Assert.Equal("u-1001", m_Success.LoginData.user_id);
+        }
+
+        [Fact]
+        public void A_user_who_does_not_ask_to_be_remembered_is_kept_without_password()
+        {
+            Click(ShowPanel(), "carol", "pa55", false);
+            Assert.Equal("u-1003", m_Success.LoginData.user_id);
+            string saved = File.ReadAllText(LoginDat);
+            Assert.Contains("\"userName\":\"carol\"", saved);
+            Assert.Contains("\"encryptPassword\":\"\"", saved);
+            Assert.Contains("\"isRemeberPassword\":false", saved);
+        }
+
+        [Fact]
+        public void A_wrong_password_shows_the_servers_error_and_nothing_is_remembered()
+        {
+            LoginView view = ShowPanel();
+            Click(view, "alice", "guess", true);
+            Assert.Null(m_Success);
+            Assert.Equal("UC/PASSWORD_NOT_CORRECT", m_Failure);
+            EngineLoop.Frame();
+            Assert.Equal(LoginConst.PASSWORD_NOT_CORRECT, view.ErrorTipText.text);
+            Assert.True(view.ErrorTipPanel_InputError.activeSelf);
+            Assert.False(File.Exists(LoginDat));
+        }
+
+        [Fact]
+        public void An_empty_password_is_not_sent()
+        {
+            LoginView view = ShowPanel();
+            int sent = m_Fixture.Server.Received.Count;
+            view.UserNameInput.text = "alice";
+            view.PasswordInput.text = "";
+            view.BtnLogin.onClick.Invoke();
+            EngineLoop.Frames(3);
+            Assert.Equal(LoginConst.TipNotNullStr, view.ErrorTipText.text);
+            Assert.Equal(sent, m_Fixture.Server.Received.Count);
+        }
+
+        [Fact]
+        public void Token_login_checks_the_signed_header_with_the_server()
+        {
+            bool loggedIn = false;
+            UnityEngine.Events.UnityAction<object[]> done = args => loggedIn = true;
+            LoginModule.Instance.onLoginComplete += done;
+            LoginModule.Instance.CLogin("alice", "s3cret");
+            Assert.True(EngineLoop.RunUntil(() => loggedIn, 20));
+            LoginModule.Instance.onLoginComplete -= done;
+            string host = "web.learnhub.example";
+            string header = "Authorization:" + LoginModule.Instance.GetLoginHeader(HTTPMethods.Get, "/", host) + ",request_uri=\"/\",host=\"" + host + "\"";
+
+            UserInfo user = null;
+            string failure = null;
+            m_RallaTor.TokenLogin(header, info => user = info, code => failure = code);
+            Assert.True(EngineLoop.RunUntil(() => user != null || failure != null, 20));
+            Assert.Equal("u-1001", user.LoginData.user_id);
+            Assert.EndsWith("/actions/valid", m_Fixture.Server.Received.Last().Path);
+
+            m_RallaTor.TokenLogin("not a signed header", info => user = null, code => failure = code);
+            Assert.Equal("Token格式非法，请确认", failure);
+        }
+    }
+}

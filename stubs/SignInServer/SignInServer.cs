@@ -210,6 +210,11 @@ namespace SignInServer
             {
                 Upload(stream, request);
             }
+            else if ((m = Regex.Match(path, "^/me\\?access_token=(.+)$")).Success)
+            {
+                // A platform's user lookup (Facebook's graph): the user an access token was issued to.
+                Json(stream, 200, "{\"id\":\"fb-" + Md5(m.Groups[1].Value).Substring(0, 8) + "\",\"name\":\"Token Holder\"}");
+            }
             else if (Regex.IsMatch(path, "^/v[0-9.]+/tokens$") || Regex.IsMatch(path, "^/v[0-9.]+/virtual_organizations/[^/]+/tokens$"))
             {
                 string name = Field(request.Body, "login_name");

@@ -96,6 +96,40 @@ namespace PriviZo.Tests.Network
         }
 
         [Fact]
+        public void Virtual_organisation_login_posts_to_the_organisations_tokens_and_keeps_the_token()
+        {
+            VLoginModule.Instance.VUCEnvironment = UrlManager.VUCHostType.V_PROD;
+            LoginResponseData data = null;
+            HTTPRequest failed = null;
+            VLoginModule.Instance.VLogin("bob@nd", "hunter2", "org-7", "", d => data = d, (req, args) => failed = req);
+            Assert.True(EngineLoop.RunUntil(() => data != null || failed != null, 20));
+            Assert.Equal("u-1002", data.user_id);
+            Assert.Equal(data.access_token, m_Login.GetAccessToken());
+            Assert.Equal("/v0.1/virtual_organizations/org-7/tokens", m_Fixture.Server.Received.Last().Path);
+
+            data = null;
+            VLoginModule.Instance.VLogin("bob@nd", "wrong", "org-7", "", d => data = d, (req, args) => failed = req);
+            Assert.True(EngineLoop.RunUntil(() => data != null || failed != null, 20));
+            Assert.Null(data);
+            Assert.Contains("UC/PASSWORD_NOT_CORRECT", failed.Response.DataAsText);
+        }
+
+        [Fact]
+        public void Facebook_login_asks_the_graph_for_the_user_and_trades_it_for_a_token()
+        {
+            var request = new ThirdTokenRequestData { app_id = "fb-app", org_name = "ND",
+                third_access_token = "https://login.example/callback#access_token=FBTOKEN42&expires_in=3600" };
+            Assert.Null(Run(() => m_Login.FacebookLogin(request)));
+            var sent = m_Fixture.Server.Received.Last();
+            Assert.Equal("/v0.93/third_tokens", sent.Path);
+            string openId = "fb-" + SignInServer.SignInServer.Md5("FBTOKEN42").Substring(0, 8);
+            Assert.Contains("\"open_id\":\"" + openId + "\"", sent.Body);
+            Assert.Contains("\"source_plat\":\"facebook\"", sent.Body);
+            Assert.Equal("facebook:" + openId, m_Login.GetUserId());
+            Assert.Equal("Token Holder", m_Login.GetLoginData().nickName);
+        }
+
+        [Fact]
         public void The_refresh_token_gets_a_new_token_and_an_unknown_one_fails()
         {
             LogIn("alice", "s3cret");

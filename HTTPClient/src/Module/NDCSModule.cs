@@ -1,54 +1,24 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
+using LordeMex;
 
 namespace HTTPClient.Module
 {
     /// <summary>
-    /// Runs work handed over from other threads on the main loop, in the order it was handed over.
+    /// Hands work from other threads to the main loop, in order, through the program's dispatcher
+    /// (Loom, made on the main thread at start).
     /// </summary>
-    public class NDCSModule : MonoBehaviour
+    public class NDCSModule
     {
-        private static NDCSModule m_Instance;
-        private readonly Queue<Action> m_Actions = new Queue<Action>();
+        private static readonly NDCSModule m_Instance = new NDCSModule();
 
         public static NDCSModule Instance
         {
-            get
-            {
-                if (m_Instance == null)
-                {
-                    GameObject go = new GameObject("NDCSModule");
-                    DontDestroyOnLoad(go);
-                    m_Instance = go.AddComponent<NDCSModule>();
-                }
-                return m_Instance;
-            }
+            get { return m_Instance; }
         }
 
         public void en(Action action)
         {
-            lock (m_Actions)
-            {
-                m_Actions.Enqueue(action);
-            }
-        }
-
-        private void Update()
-        {
-            while (true)
-            {
-                Action action;
-                lock (m_Actions)
-                {
-                    if (m_Actions.Count == 0)
-                    {
-                        return;
-                    }
-                    action = m_Actions.Dequeue();
-                }
-                action();
-            }
+            Loom.QueueOnMainThread(action);
         }
     }
 }

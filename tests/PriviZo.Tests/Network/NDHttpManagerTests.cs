@@ -17,6 +17,12 @@ namespace PriviZo.Tests.Network
         private readonly SignInFixture m_Fixture = new SignInFixture();
         private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "ndhttp-" + Guid.NewGuid().ToString("N"));
 
+        public NDHttpManagerTests()
+        {
+            // The program makes its main-loop dispatcher at start, as 011's AppManager does.
+            var loom = LordeMex.Loom.Current;
+        }
+
         public void Dispose()
         {
             m_Fixture.Dispose();

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Autofac;
 using BestHTTP;
+using CEF;
 using ND;
 using PriviZo.Network.Login;
 using PriviZo.Tests.Network;
@@ -134,6 +135,27 @@ namespace PriviZo.Tests.Login
             EngineLoop.Frames(3);
             Assert.Equal(LoginConst.TipNotNullStr, view.ErrorTipText.text);
             Assert.Equal(sent, m_Fixture.Server.Received.Count);
+        }
+
+        [Fact]
+        public void The_third_party_button_opens_the_platforms_page_and_its_redirect_logs_in()
+        {
+            LoginView view = ShowPanel();
+            var web = view.TPPanel.GetComponent<NdWebUIComponent>();
+            string opened = null;
+            web.OnUrlResponse.AddListener(r => { if (r.action == ResponseAct.FinishLoad) opened = r.data.ToString(); });
+            view.TpBtnPanel.GetComponentInChildren<CustomButton>().onClick.Invoke();
+            Assert.True(view.TPPanelBG.activeSelf);
+            Assert.True(EngineLoop.RunUntil(() => opened != null, 5));
+            Assert.Contains("client_id=fb-app&redirect_uri=https://login.example/callback&state=rallator", opened);
+
+            // The browser reaches the redirect with the platform's token in the fragment.
+            web.OnUrlResponse.Invoke(new UrlResponse { action = ResponseAct.FinishLoad, result = true,
+                data = "{\"messageName\":\"urlChanged\",\"eventData\":\"https://login.example/callback#access_token=FB77&expires_in=60\"}" });
+            Assert.True(EngineLoop.RunUntil(() => m_Success != null || m_Failure != null, 20));
+            Assert.True(m_Success.IsThridParty);
+            Assert.Equal("facebook:fb-" + SignInServer.SignInServer.Md5("FB77").Substring(0, 8), m_Success.LoginData.user_id);
+            Assert.Equal("/v0.93/third_tokens", m_Fixture.Server.Received.Last().Path);
         }
 
         [Fact]

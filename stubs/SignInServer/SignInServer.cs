@@ -34,10 +34,11 @@ namespace SignInServer
         private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         private readonly Dictionary<string, Token> tokens = new Dictionary<string, Token>();
 
-        // login name -> password, user id
         public readonly Dictionary<string, string[]> Accounts = new Dictionary<string, string[]>();
         public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         public readonly List<Request> Received = new List<Request>();
+        // mobile -> the code last sent to it by SMS
+        public readonly Dictionary<string, string> SmsCodes = new Dictionary<string, string>();
         public X509Certificate2 Certificate { get; private set; }
 
         public Uri ProxyUri
@@ -219,7 +220,8 @@ namespace SignInServer
             {
                 string name = Field(request.Body, "login_name");
                 string[] account;
-                if (name == null || !Accounts.TryGetValue(name, out account) || Md5(account[0]) != Field(request.Body, "password"))
+                // An account is kept as password, user id, and for one registered here the password's MD5 it was sent.
+                if (name == null || !Accounts.TryGetValue(name, out account) || (account.Length > 2 ? account[2] : Md5(account[0])) != Field(request.Body, "password"))
                     Error(stream, 400, "UC/PASSWORD_NOT_CORRECT", "wrong login name or password");
                 else
                     Json(stream, 201, NewToken(account[1]));
@@ -235,6 +237,34 @@ namespace SignInServer
                     Json(stream, 200, TokenJson(token));
                 else
                     Json(stream, 201, NewToken(token.UserId));
+            }
+            else if (Regex.IsMatch(path, "^/v[0-9.]+/smses$"))
+            {
+                string mobile = Field(request.Body, "mobile");
+                if (string.IsNullOrEmpty(mobile))
+                {
+                    Error(stream, 400, "UC/REQUIRE_ARGUMENT", "mobile is required");
+                    return;
+                }
+                lock (SmsCodes)
+                    SmsCodes[mobile] = new Random().Next(100000, 999999).ToString();
+                Json(stream, 201, "{}");
+            }
+            else if (Regex.IsMatch(path, "^/v[0-9.]+/users(/mobiles)?\\?auto_login="))
+            {
+                // A mobile registration holds when its code is the one last sent to that mobile.
+                string mobile = Field(request.Body, "mobile"), code;
+                lock (SmsCodes)
+                    SmsCodes.TryGetValue(mobile ?? "", out code);
+                if (code == null || code != Field(request.Body, "mobile_code"))
+                    Error(stream, 400, "UC/SMS_CODE_INVALID", "wrong or missing SMS code");
+                else if (Accounts.ContainsKey(mobile))
+                    Error(stream, 400, "UC/ACCOUNT_EXIST", "the mobile is registered");
+                else
+                {
+                    Accounts[mobile] = new[] { null, "u-" + mobile, Field(request.Body, "password") };
+                    Json(stream, 201, "{\"user_id\":\"u-" + mobile + "\"}");
+                }
             }
             else if (Regex.IsMatch(path, "^/v[0-9.]+/session$"))
             {

@@ -49,6 +49,7 @@ namespace RallaTor.Scripts.State
             RegisterSmsSend smsSend = new RegisterSmsSend(_registerView, false);
             smsSend.Initialize();
             SmsRegister smsRegister = new SmsRegister(_registerView);
+            smsRegister._org = _organization;
             smsRegister.Initialize();
         }
     }

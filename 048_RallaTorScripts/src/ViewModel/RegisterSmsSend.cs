@@ -27,6 +27,7 @@ namespace RallaTor.Scripts.ViewModel
         public RegisterSmsSend(SmsRegisterView registerView, bool needSession = false)
         {
             this._registerView = registerView;
+            _smsRequestData = new SmsesRequestData(string.Empty, "0");
         }
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace RallaTor.Scripts.ViewModel
         public CustomCheckInfoDelegate CustomCheckInfo;
 
 
-        private OrganizationConfig _org;
+        public OrganizationConfig _org;
 
         public SmsRegister( SmsRegisterView registerView)
         {
@@ -182,7 +182,7 @@ namespace RallaTor.Scripts.ViewModel
         {
             if (_currRegisterData == null)
             {
-                _currRegisterData = new PriviZo.Network.Login.Data.SmsRegisterRequestData();
+                _smsRegisterRequestData = _currRegisterData = new PriviZo.Network.Login.Data.SmsRegisterRequestData();
             }
 
 

@@ -159,6 +159,40 @@ namespace PriviZo.Tests.Login
         }
 
         [Fact]
+        public void The_register_panel_sends_the_SMS_and_registers_the_mobile_only_with_its_code()
+        {
+            const string mobile = "13800000001";
+            GameObject panel = ND.RallaTor.ShowRegisterPanel(new RallaTor.Scripts.Data.OrganizationConfig("ND"));
+            var view = panel.GetComponentInChildren<SmsRegisterView>();
+            view.InputFieldMobileNum.text = mobile;
+            view.DropdownCountryCode.value = 1;
+            view.BtnSendSms.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => m_Fixture.Server.SmsCodes.ContainsKey(mobile), 20));
+            Assert.Equal("/v0.93/smses", m_Fixture.Server.Received.Last().Path);
+            Assert.Contains("\"country_code\":\"1\"", m_Fixture.Server.Received.Last().Body);
+
+            int sent = m_Fixture.Server.Received.Count;
+            view.InputFieldSmsCode.text = "000000";
+            view.InputPassword.text = "n3w-pass";
+            view.InputConfirmPassword.text = "n3w-pass";
+            view.BtnRegister.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => m_Fixture.Server.Received.Count > sent, 20));
+            EngineLoop.Frames(2);
+            Assert.Equal("/v0.93/users?auto_login=False", m_Fixture.Server.Received.Last().Path);
+            Assert.False(m_Fixture.Server.Accounts.ContainsKey(mobile));
+            Assert.True(panel != null);
+
+            view.InputFieldSmsCode.text = m_Fixture.Server.SmsCodes[mobile];
+            view.BtnRegister.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => panel == null, 20));
+            Assert.True(m_Fixture.Server.Accounts.ContainsKey(mobile));
+
+            // The new account signs in on the login panel.
+            Click(ShowPanel(), mobile, "n3w-pass", false);
+            Assert.Equal("u-" + mobile, m_Success.LoginData.user_id);
+        }
+
+        [Fact]
         public void Token_login_checks_the_signed_header_with_the_server()
         {
             bool loggedIn = false;

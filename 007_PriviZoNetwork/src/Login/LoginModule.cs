@@ -453,7 +453,7 @@ namespace PriviZo.Network.Login
             EDMODO,
             FACEBOOK,
             WeChat = WEIXIN, WeChatSub = WEIXINSERVER, weibo = SINAWB, Edmodo = EDMODO, Facebook = FACEBOOK,
-            SINA = SINAWB, WECHAT_WEB = WEIXIN, WECHAT_LOCAL = WEIXINSERVER,// names the login plug-in uses
+            SINA = SINAWB, WECHAT_WEB = WEIXIN, WECHAT_LOCAL = WEIXINSERVER, // the names the login plug-in uses
         }
 
         /// <summary>

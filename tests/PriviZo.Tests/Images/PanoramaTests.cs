@@ -48,6 +48,7 @@ namespace PriviZo.Tests.Images
             var hill = results["hill"].Texture;
             Assert.True(results["hill"].Success, "hill " + results["hill"].Error);
             Assert.Equal(new[] { 20, 10 }, new[] { hill.width, hill.height });
+            Assert.Equal(TextureFormat.RGBA32, hill.format);
             Assert.Equal(new Color32(0, 0, 255, 255), (Color32)hill.GetPixel(0, 0));
             Assert.Equal(new Color32(0, 255, 0, 255), (Color32)hill.GetPixel(19, 9));
 
@@ -84,6 +85,25 @@ namespace PriviZo.Tests.Images
             Assert.False(results["badbmp"].Success);
             Assert.Equal((int)DevIL.ImageError.VfmRead, results["badbmp"].Error);
             Assert.False(SceneThemePanoramaMgr.HasPanorama("bad"));
+        }
+
+        [Fact]
+        public void SideOverTheLimitFailsWithExceedLimitAndTheLimitItselfLoads()
+        {
+            string dir = ImageFiles.NewDir("panorama-size");
+            string wide = ImageFiles.Write(Path.Combine(dir, "wide.png"), 8193, 2, SColor.Red, SColor.Red, ImageFormat.Png);
+            string wideBmp = ImageFiles.Write(Path.Combine(dir, "wide.bmp"), 8193, 2, SColor.Red, SColor.Red, ImageFormat.Bmp);
+            string edge = ImageFiles.Write(Path.Combine(dir, "edge.png"), 8192, 2, SColor.Red, SColor.Red, ImageFormat.Png);
+
+            var results = Load(new KeyValuePair<string, string>("wide", wide), new KeyValuePair<string, string>("widebmp", wideBmp),
+                new KeyValuePair<string, string>("edge", edge));
+
+            Assert.Equal((int)DevIL.ImageError.ExceedLimit, results["wide"].Error);
+            Assert.Equal((int)DevIL.ImageError.ExceedLimit, results["widebmp"].Error);
+            Assert.False(results["widebmp"].Success);
+            Assert.True(results["edge"].Success);
+            Assert.Equal(8192, results["edge"].Texture.width);
+            SceneThemePanoramaMgr.DeletePanorama("edge");
         }
 
         private static T Pooled<T>(string name)

@@ -1,10 +1,10 @@
 using PriviZo.AssetBundleDownloader;
 using PriviZo.DataModel.ModelHandle;
-using PriviZo.Serializer;
 using UnityEngine;
 
 namespace PriviZo.MediaComponent
 {
+#if false // MEDIA_MODE stands twice in this namespace; the copy built is MediaEnums.cs's, whose members the player uses
     /// <summary>
     /// 视频播放模式
     /// </summary>
@@ -23,6 +23,7 @@ namespace PriviZo.MediaComponent
         /// </summary>
         SNAPSHORTIMG,
     }
+#endif
     /// <summary>
     /// Settings holder that copies a video item's playback options to and from an ItemDataVideo.
     /// </summary>

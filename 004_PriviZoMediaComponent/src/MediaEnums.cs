@@ -8,6 +8,8 @@ namespace PriviZo.MediaComponent
 		STOP_FIRSTFRAME,
 		PLAY_WITHOUTAUDIO,
 		STOP_ENDFRAME,
+		SOUND,
+		BLURPLAY,
 	}
 
 	public enum PLAYING_MODE
@@ -22,6 +24,7 @@ namespace PriviZo.MediaComponent
 		AUTO_PLAY,
 		CLICK_TO_END,
 		END_STOP,
+		END_FLASHBACK,
 	}
 
 	public enum PPT_MODE

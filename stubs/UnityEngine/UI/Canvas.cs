@@ -8,6 +8,8 @@ namespace UnityEngine
 
         public Camera worldCamera { get; set; }
 
+        public float planeDistance { get; set; } = 100f;
+
         public bool overrideSorting { get; set; }
 
         public int sortingOrder { get; set; }

@@ -1,0 +1,161 @@
+using System.Collections;
+using System.IO;
+using ND.PPT.MediaPlayer;
+using PRIRAVEXCommon;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.DataProvider.DataConvert;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace PriviZo.MediaComponent
+{
+    /// <summary>
+    /// 音频元素: an audio file on a page, played by its own player with a control panel that shows
+    /// while the item is selected.
+    /// </summary>
+    public class ItemAudio : BaseInstance
+    {
+        [Regardless]
+        private PPTMediaPlayer _player;
+        [Regardless]
+        private UIMediaPlayerCtrlPanel _panel;
+        private UnityAction _onAudioCreateCompleted;
+
+        public ItemDataAudio ItemDataAudio
+        {
+            get { return base.Data as ItemDataAudio; }
+        }
+
+        public ItemAudio(ItemDataAudio data)
+        {
+            base.Data = data;
+        }
+
+        public ItemAudio(ItemDataAudio data, UnityAction onAudioCreateCompleted)
+        {
+            base.Data = data;
+            _onAudioCreateCompleted = onAudioCreateCompleted;
+        }
+
+        public override void Create(GameObject parent)
+        {
+            if (Root == null)
+            {
+                Root = new GameObject("Audio=" + Data.Id);
+                Root.transform.SetParent(parent != null ? parent.transform : null, false);
+                Root.transform.localPosition = Data.LocalPosition;
+                Root.transform.localRotation = Quaternion.Euler(Data.LocalRotation);
+                Root.transform.localScale = Data.LocalScale;
+                Root.AddComponent<RenderHeads.Media.AVProVideo.MediaPlayer>();
+                _player = Root.AddComponent<PPTMediaPlayer>();
+                _player.Isloop = ItemDataAudio.isLoop;
+                _player.Volume = ItemDataAudio.volume;
+                _player.OnMovieReady.AddListener(OnAudioReady);
+                _player.OnProgressChanged.AddListener(OnProgressChanged);
+                _player.OnMovieEnd.AddListener(() => _panel.SetState(PlayerState.psEnd));
+
+                GameObject panelPrefab = MediaResources.MEDIACONTROLPANELUI;
+                if (panelPrefab != null)
+                {
+                    _panel = Object.Instantiate(panelPrefab).GetComponent<UIMediaPlayerCtrlPanel>();
+                    _panel.transform.SetParent(MediaResources.UIFollow.transform);
+                    _panel.StalkTo(Root.transform);
+                    _panel.SetCanFullScreen(false);
+                    _panel.SetVol(ItemDataAudio.volume);
+                    _panel.AddBtnPlayClickedEvent(() => PlayOrPause(true));
+                    _panel.AddBtnPauseClickedEvent(() => PlayOrPause(false));
+                    _panel.AddSliderVolumnValChangedEvent(v => { _player.Volume = v; ItemDataAudio.volume = v; });
+                    _panel.AddSliderVolumnValManualChangedEvent((o, n) => MediaModuleEvent.AudioVolumeManualChanged.Invoke(this, o, n));
+                    _panel.AddSliderProgressValChangedEvent((v, byUser) => _player.SeekTimeMs = v * _player.mediaInfo.duration);
+                    _panel.SetVisible(false);
+                }
+
+                if (!string.IsNullOrEmpty(Data.AbsolutePath) && File.Exists(Data.AbsolutePath))
+                {
+                    _player.Load(Data.AbsolutePath);
+                }
+                else
+                {
+                    Debug.Log("## Unity Output ## cls:ItemAudio func:Create info: audio file does not exist " + Data.AbsolutePath);
+                }
+                ItemManager.Instance.AddItemAudio(Root, this);
+                Task.CreateTask(AudioDelayCompleted(), true);
+            }
+            base.Create(parent);
+        }
+
+        public override void Destroy()
+        {
+            if (Root != null)
+            {
+                ItemManager.Instance.RemoveItemAudio(Root);
+                if (_panel != null)
+                {
+                    Object.Destroy(_panel.gameObject);
+                }
+                Object.Destroy(Root);
+            }
+        }
+
+        public void SetMediaPlrCtrlsVisible(bool value)
+        {
+            if (_panel != null)
+            {
+                _panel.SetVisible(value);
+            }
+        }
+
+        private IEnumerator AudioDelayCompleted()
+        {
+            yield return new WaitForEndOfFrame();
+            if (_onAudioCreateCompleted != null)
+            {
+                _onAudioCreateCompleted();
+            }
+        }
+
+        /// <summary>
+        /// An audio set to start by itself plays once it is ready.
+        /// </summary>
+        private void OnAudioReady()
+        {
+            if (_panel != null)
+            {
+                _panel.SetTotalTime(_player.mediaInfo.duration);
+            }
+            if (ItemDataAudio.startType == AudioStartType.auto)
+            {
+                PlayOrPause(true);
+            }
+        }
+
+        private void OnProgressChanged(float progress)
+        {
+            if (_panel != null)
+            {
+                _panel.SetTimer(_player.SeekTimeMs);
+                _panel.SetProgress(progress, false);
+            }
+        }
+
+        private void PlayOrPause(bool play)
+        {
+            if (play)
+            {
+                _player.Play();
+            }
+            else
+            {
+                _player.Pause();
+            }
+            if (_panel != null)
+            {
+                _panel.SetState(_player.CurrentStates == MediaPlayStates.PLAY ? PlayerState.psPlaying : PlayerState.psPause);
+            }
+            if (MediaModuleEvent.OnPlayOrPauseAudioAction != null)
+            {
+                MediaModuleEvent.OnPlayOrPauseAudioAction(this, play);
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ND.PPT.MediaPlayer
+{
+    /// <summary>
+    /// 媒体信息: pixel size, duration in milliseconds and the kinds of tracks of the loaded file.
+    /// </summary>
+    public class MediaInfo
+    {
+        public float videoWidth;
+        public float videoHeight;
+        public float duration;
+        public bool hasVideo;
+        public bool hasAudio;
+    }
+}

@@ -46,7 +46,6 @@ namespace PriviZo.MediaComponent
                 Root.transform.localPosition = Data.LocalPosition;
                 Root.transform.localRotation = Quaternion.Euler(Data.LocalRotation);
                 Root.transform.localScale = Data.LocalScale;
-                Root.AddComponent<RenderHeads.Media.AVProVideo.MediaPlayer>();
                 _player = Root.AddComponent<PPTMediaPlayer>();
                 _player.Isloop = ItemDataAudio.isLoop;
                 _player.Volume = ItemDataAudio.volume;

@@ -9,6 +9,7 @@ namespace ND.PPT.MediaPlayer
     /// 视频播放器: drives the AVPro MediaPlayer on the same object and reports its readiness, progress,
     /// end and errors. Times are the player's milliseconds.
     /// </summary>
+    [RequireComponent(typeof(RenderHeads.Media.AVProVideo.MediaPlayer))]
     public class PPTMediaPlayer : MonoBehaviour, IMediaPlayerCtrl
     {
         /// <summary>

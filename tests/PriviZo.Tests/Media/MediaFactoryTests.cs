@@ -14,9 +14,8 @@ namespace PriviZo.Tests.Media
     {
         public MediaFactoryTests()
         {
-            EngineLoop.Reset();
+            MediaFiles.FreshStart();
             EngineLoop.FixedStep = 0.1f;
-            MediaFiles.LoadMediaModule();
         }
 
         public void Dispose()

@@ -6,6 +6,7 @@ using Autofac;
 using CalsaVoCommon;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.DataProvider.DataConvert;
+using PriviZo.MediaComponent;
 using RenleNix.TomatoModule;
 using UnityEngine;
 
@@ -64,6 +65,32 @@ namespace PriviZo.Tests.Media
             b[at + 1] = (byte)(v >> 16);
             b[at + 2] = (byte)(v >> 8);
             b[at + 3] = (byte)v;
+        }
+
+        internal static string WritePng(string name, int width, int height)
+        {
+            Directory.CreateDirectory(Dir);
+            string path = Path.Combine(Dir, name);
+            using (var bitmap = new System.Drawing.Bitmap(width, height))
+                bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            return path;
+        }
+
+        // A program start: the engine reset, and the media hubs and lists without the items of
+        // the tests before.
+        internal static void FreshStart()
+        {
+            EngineLoop.Reset();
+            ItemManager.Instance.DicItemVideo.Clear();
+            ItemManager.Instance.DicItemAudio.Clear();
+            MediaModuleEvent.OnEnterEditEvent.RemoveAllListeners();
+            MediaModuleEvent.OnEnterPlayEvent.RemoveAllListeners();
+            MediaModuleEvent.OnKeyBoardEvent.RemoveAllListeners();
+            MediaModuleEvent.OnMouseEvent.RemoveAllListeners();
+            MediaModuleEvent.OnCustomGizmoOprateStartEvent.RemoveAllListeners();
+            MediaModuleEvent.OnCustomGizmoOprateEndEvent.RemoveAllListeners();
+            MediaModule.Instance.CurPPTState = PPT_MODE.EDIT_MODE;
+            LoadMediaModule();
         }
 
         // The loader starts the media plug-in module by its name, as the shell does with its modules.

@@ -95,6 +95,8 @@ namespace PriviZo.Tests.Media
             Assert.Equal(MediaPlayStates.STOP, rewound.VideoPlayer.MpCtrl.CurState);
             Assert.Equal(0f, PlayerOf(0).SeekTimeMs);
             Assert.Equal(3000f, PlayerOf(1).SeekTimeMs);
+            Assert.Equal("00:00", Panel(rewound).txtTimer.text);
+            Assert.Equal("00:03", Panel(kept).txtTimer.text);
             Assert.Equal(MediaPlayStates.PLAY, looped.VideoPlayer.MpCtrl.CurState);
             Assert.InRange(PlayerOf(2).SeekTimeMs, 700f, 1300f);
             Assert.True(looped.ItemVideoData.bLoop);

@@ -173,6 +173,11 @@ namespace ND.PPT.MediaPlayer
                         mp.Control.Rewind();
                     }
                     _state = MediaPlayStates.STOP;
+                    // Where the clip stays (its start or its last frame) is reported before its end.
+                    if (_mediaInfo.duration > 0f)
+                    {
+                        _onProgressChanged.Invoke(SeekTimeMs / _mediaInfo.duration);
+                    }
                     _onMovieEnd.Invoke();
                     break;
                 case MediaPlayerEvent.EventType.Closing:

@@ -87,6 +87,14 @@ public class LogHelper
         }
     }
 
+    /// <summary>
+    /// A timed step: where it ran, what it did and how long it took in seconds.
+    /// </summary>
+    public static void Log(string assemblyName, string className, string methodName, string message, float timeSpan)
+    {
+        Log(string.Format("{0} {1}.{2} {3} {4}s", assemblyName, className, methodName, message, timeSpan));
+    }
+
     public static void LogError(string message)
     {
         Log(message, LogType.Error);

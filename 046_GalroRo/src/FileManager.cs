@@ -913,7 +913,7 @@ namespace GalroRo
 			}
 		}
 
-		private void FileManager_FileSaveProgress(object sender, FileSaveProgressEventArgs e)
+		private void FileManager_FileSaveProgress(object sender, ObleRo.FileSaveProgressEventArgs e)
 		{
 			if (e.FileInstance != null && e.FileInstance is FileInstance)
 			{

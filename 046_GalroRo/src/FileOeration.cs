@@ -11,7 +11,6 @@ using Path = System.IO.Path;
 using PriviZo.PPTFile;
 using PriviZo.Commons;
 using PriviZo.PPTPage;
-using PriviZo.LordeMex;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.ActionComponent;
 

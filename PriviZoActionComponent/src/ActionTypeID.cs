@@ -1,0 +1,10 @@
+namespace PriviZo.ActionComponent
+{
+    /// <summary>
+    /// The animation templates.
+    /// </summary>
+    public enum ActionTypeID
+    {
+        None
+    }
+}

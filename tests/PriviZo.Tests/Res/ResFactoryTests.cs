@@ -18,7 +18,7 @@ namespace PriviZo.Tests.Res
         private const string ServedId = "6f1c2d3e-4a5b-4c6d-8e9f-0a1b2c3d4e5f";
         private const string ServedText = "{\"weather\":\"rain\"}";
 
-        private static readonly Lazy<string> s_Root = new Lazy<string>(Setup);
+        internal static readonly Lazy<string> s_Root = new Lazy<string>(Setup);
         private static readonly List<string> s_Requests = new List<string>();
 
         private static string Setup()

@@ -5,7 +5,6 @@ using System.Text;
 using GarreLor;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
-using UnityEngine;
 
 namespace SceneMgr
 {

@@ -97,7 +97,7 @@ namespace PriviZo.Model
             }
 
             // 确认依赖Bundle加载完  
-            if (bundleRequest.progress >= 1f)
+            if (bundleRequest.progress >= 1f && bundleRequest.assetBundle != null)
             {
                 AssetBundleRequest assetRequest = bundleRequest.assetBundle.LoadAllAssetsAsync();
                 while (assetRequest.progress < 1f)

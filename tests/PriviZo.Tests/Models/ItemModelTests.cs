@@ -118,6 +118,26 @@ namespace PriviZo.Tests.Models
         }
 
         [Fact]
+        public void EachItemOfABundleModelGetsItsOwnCopy()
+        {
+            var page = new GameObject("page");
+            string path = Path.Combine(dir, "car.ab");
+            File.WriteAllText(path, "{ \"bundle\": \"car.ab\", \"assets\": [ { \"name\": \"Paint\", \"type\": \"Texture2D\" },"
+                + " { \"name\": \"Car\", \"type\": \"GameObject\", \"children\": [ { \"name\": \"Body\" }, { \"name\": \"Wheel\" } ] } ] }");
+
+            var first = (ItemModel)Factory.Create(Build(new ItemDataModel { AbsolutePath = path }), page);
+            var second = (ItemModel)Factory.Create(Build(new ItemDataModel { AbsolutePath = path }), page);
+            EngineLoop.Frames(3);
+
+            Transform car = first.Root.transform.GetChild(0);
+            Assert.Equal(2, car.childCount);
+            Assert.Equal("Wheel", car.GetChild(1).name);
+            Assert.True(car.gameObject.activeInHierarchy);
+            Assert.NotSame(car, second.Root.transform.GetChild(0));
+            Assert.Equal(2, events.FindAll(e => e.ImportType == ImportTypeEnum.Success && e.FilePath == path).Count);
+        }
+
+        [Fact]
         public void AMissingModelFileRaisesFailAndLeavesAnEmptyItem()
         {
             var page = new GameObject("page");

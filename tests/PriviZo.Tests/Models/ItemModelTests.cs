@@ -1,17 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Autofac;
 using CalsaVoCommon;
 using PriviZo.DataProvider.DataConvert;
 using PriviZo.Model;
+using RenleNix.TomatoModule;
+using Tomato.Modularity;
 using UnityEngine;
 using Xunit;
 
 namespace PriviZo.Tests.Models
 {
-    // The 3D model element as the editor makes it: 028's factory by the key "ItemModel" from the
-    // container builds 006's ItemModel, which loads the model file, fits it and raises its import
+    // The 3D model element as the editor makes it: 028's module started by the module loader with the
+    // shipped ThirdPlugins/3DModel/assimp.ab, its factory by the key "ItemModel" from the container
+    // builds 006's ItemModel, which loads the model file, fits it and raises its import
     // events through ModelEventManager.
     public class ItemModelTests : IDisposable
     {
@@ -23,6 +27,12 @@ namespace PriviZo.Tests.Models
         {
             EngineLoop.Reset();
             Directory.CreateDirectory(dir);
+            var catalog = new StaticModuleCatalog();
+            catalog.Load();
+            ModuleInfo info = catalog.Modules.Single(m => m.ModuleName == "3DPPT_Model3DPlugin");
+            var builder = new ContainerBuilder();
+            builder.RegisterType(Type.GetType(info.ModuleType, true));
+            new StaticLoadModuleInitializer(builder.Build()).Initialize(info, null);
             ModelEventManager.Instance.OnModelEventImport += OnImport;
             Application.logMessageReceived += OnLog;
         }

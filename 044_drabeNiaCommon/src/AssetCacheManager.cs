@@ -111,6 +111,7 @@ namespace drabeNia.Common
                     }, progressCallback);
                     break;
                 case ResType.TextAsset:
+                case ResType.LOAD_CONF_JSON:
                     //3、Text
                     LoadText(path, (text) => completeCallback?.Invoke(text), progressCallback);
                     break;

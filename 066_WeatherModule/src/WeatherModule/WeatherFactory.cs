@@ -9,6 +9,7 @@ using System.IO;
 using System.Reflection;
 using Tomato.Modularity;
 using Tenkoku.Core;
+using quadario.Weather.Tenkoku;
 using UnityEngine;
 using GarreLor;
 using Debug = UnityEngine.Debug;

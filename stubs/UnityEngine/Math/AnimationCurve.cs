@@ -15,5 +15,7 @@ namespace UnityEngine
         {
             m_Curve = keys;
         }
+
+        public int length { get { return m_Curve.Length; } }
     }
 }

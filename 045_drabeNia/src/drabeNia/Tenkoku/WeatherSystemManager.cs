@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Rendering;
 using Tenkoku.Core;
+using quadario.Weather.Tenkoku;
 
 namespace drabeNia.Tenkoku
 {

@@ -62,35 +62,35 @@ namespace drabeNia.Tenkoku
             #region 从资源管理器加载数据
 
             Debug.Log($"## Uni Output ## cls: func:LoadResource info: tenkokuObject {resData.prefab.tenkokuObject}");
-            AddLoadAction(resData.prefab.tenkokuObject, ResType.GameObject,go => resCache.tenkoku = go);
+            AddLoadAction<GameObject>(resData.prefab.tenkokuObject, ResType.GameObject,go => resCache.tenkoku = go);
             
             Debug.Log($"## Uni Output ## cls: func:LoadResource info: distortTex {resData.texture.distortTex}");
-            AddLoadAction(resData.texture.distortTex, ResType.Texture2D, tex => resCache.distortTex = tex);
+            AddLoadAction<Texture2D>(resData.texture.distortTex, ResType.Texture2D, tex => resCache.distortTex = tex);
 
             Debug.Log($"## Uni Output ## cls: func:LoadResource info: masterRamp {resData.texture.masterRamp}");
-            AddLoadAction(resData.texture.masterRamp, ResType.Texture2D, tex => resCache.masterRamp = tex);
+            AddLoadAction<Texture2D>(resData.texture.masterRamp, ResType.Texture2D, tex => resCache.masterRamp = tex);
 
             // The log text says masterRamp but the value printed is the star map path.
             Debug.Log($"## Uni Output ## cls: func:LoadResource info: masterRamp {resData.texture.starMap}");
-            AddLoadAction(resData.texture.starMap, ResType.Texture2D, tex => resCache.starMap = tex);
+            AddLoadAction<Texture2D>(resData.texture.starMap, ResType.Texture2D, tex => resCache.starMap = tex);
 
             Debug.Log($"## Uni Output ## cls: func:LoadResource info: starData {resData.other.starData}");
-            AddLoadAction(resData.other.starData, ResType.TextAsset, text => resCache.starData = text);
+            AddLoadAction<TextAsset>(resData.other.starData, ResType.TextAsset, text => resCache.starData = text);
             
             Debug.Log($"## Uni Output ## cls: func:LoadResource info: flare {resData.other.flare}");
-            AddLoadAction(resData.other.flare, ResType.Flare, flare => resCache.flare = flare);
+            AddLoadAction<Flare>(resData.other.flare, ResType.Flare, flare => resCache.flare = flare);
 
-            AddLoadAction(resData.audio.rain, ResType.AudioClip, clip => resCache.rain = clip);
+            AddLoadAction<AudioClip>(resData.audio.rain, ResType.AudioClip, clip => resCache.rain = clip);
 
-            AddLoadAction(resData.audio.windAmbient, ResType.AudioClip, clip => resCache.windAmbient = clip);
+            AddLoadAction<AudioClip>(resData.audio.windAmbient, ResType.AudioClip, clip => resCache.windAmbient = clip);
 
-            AddLoadAction(resData.audio.windHigh, ResType.AudioClip, clip => resCache.windHigh = clip);
+            AddLoadAction<AudioClip>(resData.audio.windHigh, ResType.AudioClip, clip => resCache.windHigh = clip);
 
-            AddLoadAction(resData.audio.windLow, ResType.AudioClip, clip => resCache.windLow = clip);
+            AddLoadAction<AudioClip>(resData.audio.windLow, ResType.AudioClip, clip => resCache.windLow = clip);
 
-            AddLoadAction(resData.audio.dayAmbient, ResType.AudioClip, clip => resCache.dayAmbient = clip);
+            AddLoadAction<AudioClip>(resData.audio.dayAmbient, ResType.AudioClip, clip => resCache.dayAmbient = clip);
 
-            AddLoadAction(resData.audio.nightAmbient, ResType.AudioClip, clip => resCache.nightAmbient = clip);
+            AddLoadAction<AudioClip>(resData.audio.nightAmbient, ResType.AudioClip, clip => resCache.nightAmbient = clip);
 
             // The array is reallocated on every pass, so a clip already written by an earlier
             // index is lost if its callback fired before the next pass; with an empty source array

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using drabeNia.Common;
 using Tenkoku.Core;
+using quadario.Weather.Tenkoku;
 using Tenkoku.Effects;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Tenkoku.Core;
+using drabeNia.Tenkoku;
 
 namespace quadario.Weather.Tenkoku {
     /// <summary>

@@ -1,0 +1,7 @@
+namespace drabeNia.Common
+{
+    public interface ILocalPathFinder
+    {
+        string GetAssetPath(string guid);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace drabeNia.Tenkoku
+{
+    [Serializable]
+    public class Others
+    {
+        public string flare;
+        public string starData;
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace drabeNia.Tenkoku
+{
+    [Serializable]
+    public class Prefabs
+    {
+        public string tenkokuObject;
+    }
+}

@@ -1,6 +1,7 @@
 // Stand-in for the Camera Path animation asset: a path of points with rotations, evaluated by percentage.
-// Its XML holds the points in order, each with a position and an optional rotation (identity if absent):
-//   <CameraPath><Point position="x,y,z" rotation="x,y,z,w" /> ... </CameraPath>
+// Its XML holds the points in order, each with a position and an optional rotation (identity if absent), and
+// the path's events, each a message sent to its target when the camera passes the event's percentage:
+//   <CameraPath><Point position="x,y,z" rotation="x,y,z,w" /> ... <Event percent="1" name="Method" /></CameraPath>
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
@@ -31,6 +32,8 @@ public class CameraPath : MonoBehaviour
             m_Positions.Add(new Vector3(p[0], p[1], p[2]));
             m_Rotations.Add(new Quaternion(r[0], r[1], r[2], r[3]));
         }
+        foreach (XmlElement evt in doc.DocumentElement.GetElementsByTagName("Event"))
+            eventList.Add(new CameraPathEvent { eventName = evt.GetAttribute("name"), percent = ParseFloats(evt.GetAttribute("percent"), 1)[0] });
     }
 
     public void Clear()
@@ -44,11 +47,31 @@ public class CameraPath : MonoBehaviour
     // else by length along the path.
     public Quaternion GetPathRotation(float percentage, bool ignoreNormalisation)
     {
-        int count = m_Rotations.Count;
-        if (count == 0)
-            return Quaternion.identity;
-        if (count == 1)
-            return m_Rotations[0];
+        int i;
+        float f;
+        if (!Segment(percentage, ignoreNormalisation, out i, out f))
+            return m_Rotations.Count == 0 ? Quaternion.identity : m_Rotations[0];
+        return Blend(m_Rotations[i - 1], m_Rotations[i], f);
+    }
+
+    // The position at a percentage of the path, in the path's own space, found as GetPathRotation finds it.
+    public Vector3 GetPathPosition(float percentage, bool ignoreNormalisation)
+    {
+        int i;
+        float f;
+        if (!Segment(percentage, ignoreNormalisation, out i, out f))
+            return m_Positions.Count == 0 ? Vector3.zero : m_Positions[0];
+        return m_Positions[i - 1] + (m_Positions[i] - m_Positions[i - 1]) * f;
+    }
+
+    // The segment (points i-1 and i) holding a percentage, and the fraction along it; false for fewer than two points.
+    private bool Segment(float percentage, bool ignoreNormalisation, out int index, out float fraction)
+    {
+        int count = m_Positions.Count;
+        index = count - 1;
+        fraction = 1f;
+        if (count < 2)
+            return false;
         float t = Mathf.Clamp01(percentage);
         float[] at = new float[count];
         for (int i = 1; i < count; i++)
@@ -59,10 +82,12 @@ public class CameraPath : MonoBehaviour
             if (target <= at[i] || i == count - 1)
             {
                 float span = at[i] - at[i - 1];
-                return Blend(m_Rotations[i - 1], m_Rotations[i], span > 0f ? (target - at[i - 1]) / span : 1f);
+                index = i;
+                fraction = span > 0f ? (target - at[i - 1]) / span : 1f;
+                return true;
             }
         }
-        return m_Rotations[count - 1];
+        return true;
     }
 
     // Normalised blend of two rotations along the shorter arc.

@@ -144,6 +144,20 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray(); }
 
+        // Calls the parameterless method of that name on every script of the object, private ones too.
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+                if (MonoBehaviour.FindMethod(mb.GetType(), methodName) != null)
+                {
+                    received = true;
+                    mb.Call(methodName);
+                }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
         public void GetComponents<T>(List<T> results)
         {
             results.Clear();

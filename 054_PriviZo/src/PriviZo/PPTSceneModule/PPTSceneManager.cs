@@ -5,6 +5,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using SceneMgr;
 using UnityEngine;
+using SylaTec;
 
 namespace PriviZo.PPTSceneModule
 {

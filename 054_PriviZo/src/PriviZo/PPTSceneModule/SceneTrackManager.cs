@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using SylaTec;
 
 namespace PriviZo.PPTSceneModule
 {

@@ -36,7 +36,7 @@ namespace PriviZo.TransitionEffect
             {
                 if (_effectDatas == null)
                 {
-                    _effectDatas = new Dictionary<string, CustomRadialBlurEffectData>();
+                    EffectDatas = new Dictionary<string, CustomRadialBlurEffectData>();
                 }
                 return _effectDatas;
             }
@@ -289,8 +289,7 @@ namespace PriviZo.TransitionEffect
 
         private CustomRadialBlurEffectData GetCustomRadialBlurEffectData(string key)
         {
-            // A null, empty or unknown key falls back to the "base" preset. That lookup throws if
-            // the table was never given a base entry.
+            // A null, empty or unknown key falls back to the "base" preset.
             if (!string.IsNullOrEmpty(key) && EffectDatas.ContainsKey(key))
             {
                 return EffectDatas[key];

@@ -123,7 +123,8 @@ namespace UnityEngine
         Object Build(Dictionary<string, object> e)
         {
             Object o;
-            if (built.TryGetValue(e, out o))
+            // An asset destroyed since (as EngineLoop.Reset destroys every object) is built again, as Unity reloads it.
+            if (built.TryGetValue(e, out o) && o != null)
                 return o;
             string name = Str(e, "name"), typeName = Str(e, "type") ?? "GameObject";
             var type = FindType(typeName);

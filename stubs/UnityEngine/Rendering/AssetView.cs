@@ -106,9 +106,12 @@ namespace UnityEngine
             return found;
         }
 
-        // A full name first; a short name only among engine objects, so "Text" is the UI Text.
+        // An assembly-qualified name loads its assembly; else a full name first; a short name only among engine
+        // objects, so "Text" is the UI Text.
         static Type SearchType(string name)
         {
+            if (name.Contains(","))
+                return Type.GetType(name, false);
             var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(asm =>
             {
                 try { return asm.GetTypes(); }

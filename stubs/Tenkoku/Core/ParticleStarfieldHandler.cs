@@ -13,6 +13,6 @@ namespace Tenkoku.Core
         public Color starBrightness;
         public Vector3 offset;
         public float starDistance;
-        public Object fileData; // a TextAsset in Tenkoku; the engine stand-in has no TextAsset yet
+        public TextAsset fileData;
     }
 }

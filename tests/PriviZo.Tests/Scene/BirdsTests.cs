@@ -28,6 +28,12 @@ namespace PriviZo.Tests.Scene
                 EngineLoop.Frames(2);
                 AssertFlock(flock);
             }
+
+            // Without a current flock, switching does nothing.
+            BirdManager.Instance.CurObj = null;
+            BirdManager.Instance.SwitchBird();
+            EngineLoop.Frames(2);
+            AssertFlock(flock);
         }
 
         // Ten birds of one kind, each textured with one of its kind's seven textures.

@@ -10,7 +10,6 @@ using drabeNia.Tenkoku;
 using GarreLor;
 using RenleNix.TomatoModule;
 using Tenkoku.Core;
-using Tomato.Modularity;
 using UnityEngine;
 using WeatherModule;
 using Xunit;

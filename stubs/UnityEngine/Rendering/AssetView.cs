@@ -106,9 +106,12 @@ namespace UnityEngine
             return found;
         }
 
-        // A full name first; a short name only among engine objects, so "Text" is the UI Text.
+        // An assembly-qualified name loads its assembly; else a full name first; a short name only among engine
+        // objects, so "Text" is the UI Text.
         static Type SearchType(string name)
         {
+            if (name.Contains(","))
+                return Type.GetType(name, false);
             var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(asm =>
             {
                 try { return asm.GetTypes(); }
@@ -121,7 +124,8 @@ namespace UnityEngine
         Object Build(Dictionary<string, object> e)
         {
             Object o;
-            if (built.TryGetValue(e, out o))
+            // An asset destroyed since (as EngineLoop.Reset destroys every object) is built again, as Unity reloads it.
+            if (built.TryGetValue(e, out o) && o != null)
                 return o;
             string name = Str(e, "name"), typeName = Str(e, "type") ?? "GameObject";
             var type = FindType(typeName);

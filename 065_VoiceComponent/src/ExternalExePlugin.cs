@@ -47,11 +47,11 @@ namespace VoiceComponent
         public static UInt32 CreateProcess(string path, string name, string args = "")
         {
             UInt32 processID = 0;
-            // Strings go through the system default code page first; StartProcess then re-encodes
-            // these bytes as UTF-16.
-            byte[] exePathBytes = System.Text.Encoding.Default.GetBytes(path);
-            byte[] exeNameBytes = System.Text.Encoding.Default.GetBytes(name);
-            byte[] cmdArgBytes = System.Text.Encoding.Default.GetBytes(args);
+            // Strings go through the system default code page first, each with a terminating zero;
+            // StartProcess then re-encodes these bytes as UTF-16.
+            byte[] exePathBytes = System.Text.Encoding.Default.GetBytes(path + "\0");
+            byte[] exeNameBytes = System.Text.Encoding.Default.GetBytes(name + "\0");
+            byte[] cmdArgBytes = System.Text.Encoding.Default.GetBytes(args + "\0");
             processID = StartProcess(exePathBytes, exeNameBytes, cmdArgBytes);
             return processID;
         }
@@ -66,8 +66,8 @@ namespace VoiceComponent
             StartProcessDelegate func = (StartProcessDelegate)DllManager.CallDllFunc("ProcessPlugin", "StartProcess", typeof(StartProcessDelegate));
             if (func != null)
             {
-                // The native function receives UTF-16 bytes; the arrays are not null-terminated,
-                // so their length alone carries the size.
+                // The native function receives UTF-16 bytes and only their address, so each
+                // string ends with the zero that CreateProcess appended.
                 path = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.Unicode, path);
                 name = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.Unicode, name);
                 args = System.Text.Encoding.Convert(System.Text.Encoding.Default, System.Text.Encoding.Unicode, args);

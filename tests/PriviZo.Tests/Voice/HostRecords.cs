@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace PriviZo.Tests.Voice
+{
+    // Reads what the native host stand-in (stubs/Win32Host) was sent: one line a call.
+    public static class HostRecords
+    {
+        [DllImport("libwin32host.so")]
+        private static extern IntPtr HostStandIn_Record(int i);
+
+        public static int Count
+        {
+            get { int n = 0; while (HostStandIn_Record(n) != IntPtr.Zero) n++; return n; }
+        }
+
+        public static List<string> Since(int start)
+        {
+            var lines = new List<string>();
+            for (IntPtr p; (p = HostStandIn_Record(start)) != IntPtr.Zero; start++)
+                lines.Add(Marshal.PtrToStringAnsi(p));
+            return lines;
+        }
+    }
+}

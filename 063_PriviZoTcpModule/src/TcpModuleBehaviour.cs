@@ -32,6 +32,7 @@ namespace PriviZo.TcpModule
                 _server.Close();
 
             }
+            UniTcpServer.OnRecieveMsgEvent -= _tcpModule.OnRecieveMsgListen;
         }
     }
 }

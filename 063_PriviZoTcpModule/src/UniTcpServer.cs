@@ -86,6 +86,9 @@ namespace PriviZo.TcpModule
             if (_connectThread != null) {
                 _connectThread.Abort();
             }
+            if (_tcpListener != null) {
+                _tcpListener.Stop();
+            }
             if (_clientSet != null) {
                 for (int i = 0; i < _clientSet.Count; i++) {
                     _clientSet[i].Close();
@@ -144,7 +147,6 @@ namespace PriviZo.TcpModule
 
                 _clientSet.Add(client);
 
-                allDone.Reset(); ;
                 UniTcpStream data = new UniTcpStream(client);
                 OnRecieveMsgListen(data);
             }
@@ -230,9 +232,8 @@ namespace PriviZo.TcpModule
                         Debug.Log($"## Uni ## Read Data Exception {ex.StackTrace} ");
                     }
 
-                    // Waits for a valid package or another signal before the next read; if no
-                    // package was completed here, this read loop may block until another callback
-                    // sets allDone.
+                    // Waits for a valid package or another signal before the next read; while the
+                    // listen thread accepts another client allDone stays reset until that accept ends.
                     allDone.WaitOne();
                     // A fresh buffer is allocated so the bytes just handed on are not overwritten
                     // by the next read.

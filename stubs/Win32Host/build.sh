@@ -6,4 +6,5 @@ here="$(cd "$(dirname "$0")" && pwd)"
 out="${1:?output folder}"
 mkdir -p "$out/Plugins"
 gcc -shared -fPIC -O2 -o "$out/libwin32host.so" "$here/win32host.c" -ldl
+gcc -shared -fPIC -O2 -o "$out/libMobile.so" "$here/../Mobile/Mobile.c"
 ln -sf ../libwin32host.so "$out/Plugins/ProcessPlugin.dll"

@@ -29,7 +29,7 @@ namespace PriviZo.Tests.TcpModule
             stream = client.GetStream();
         }
 
-        public void Send(int first, int second, int third, string json, byte[] data = null)
+        public static byte[] Pack(int first, int second, int third, string json, byte[] data = null)
         {
             var body = new List<byte>();
             body.AddRange(BitConverter.GetBytes(first));
@@ -39,13 +39,17 @@ namespace PriviZo.Tests.TcpModule
             body.Add(0);
             if (data != null) body.AddRange(data);
             body.InsertRange(0, BitConverter.GetBytes(body.Count + 4));
-            stream.Write(body.ToArray(), 0, body.Count);
+            return body.ToArray();
+        }
+
+        public void Send(int first, int second, int third, string json, byte[] data = null)
+        {
+            SendRaw(Pack(first, second, third, json, data));
         }
 
         public void SendRaw(byte[] bytes)
         {
             stream.Write(bytes, 0, bytes.Length);
-            Thread.Sleep(200);
         }
 
         // Reads one package; the third order is there when the package is longer than 12 bytes.

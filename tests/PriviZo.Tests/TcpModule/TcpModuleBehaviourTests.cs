@@ -98,6 +98,7 @@ namespace PriviZo.Tests.TcpModule
             {
                 // A big-endian size (00 00 00 nn) marks the newer protocol, which this server does not read.
                 phone.SendRaw(new byte[] { 0, 0, 0, 16, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0 });
+                Thread.Sleep(200);
                 phone.Send(1, 1, 1, "{\"name\":\"phone\"}");
                 var logon = phone.Receive();
                 Assert.Equal(new[] { 1, 1, 1 }, new[] { logon.First, logon.Second, logon.Third });
@@ -122,6 +123,25 @@ namespace PriviZo.Tests.TcpModule
             Assert.True(SpinWait.SpinUntil(() => files.Count == 1, 5000));
             Assert.False(File.Exists(outside));
             Assert.Empty(Directory.GetFiles(folder));
+        }
+    
+
+        [Fact]
+        public void PackagesSplitOrJoinedOnTheWireAreEachHandledOnce()
+        {
+            using (var phone = new Phone(PcAddress(), 17777))
+            {
+                byte[] logon = Phone.Pack(1, 1, 1, "{\"name\":\"phone\"}");
+                phone.SendRaw(logon.Take(10).ToArray());
+                Thread.Sleep(200);
+                phone.SendRaw(logon.Skip(10).ToArray());
+                Assert.Equal(1, phone.Receive().First);
+
+                phone.SendRaw(Phone.Pack(2, 11, 3, "{\"n\":1}").Concat(Phone.Pack(2, 11, 3, "{\"n\":2}")).ToArray());
+                Assert.True(SpinWait.SpinUntil(() => messages.Count == 2, 5000));
+            }
+            Assert.Equal(new[] { "{\"n\":1}", "{\"n\":2}" }, messages.ToArray());
+            Assert.Equal(1, connects);
         }
     }
 }

@@ -32,6 +32,9 @@ namespace PriviZo.Tests.Voice
             module.SpeechShell.SetMicroPhoneEnable(true);
             module.SpeechShell.SetMicroPhoneEnable(false);
             uint pid = module.SpeechShell.ProcessID;
+            // The tool's window, as the program learns it, is handed back to close the tool.
+            System.IntPtr toolWindow = CommonComponent.Win32.FinWindowHandleWithUD(pid).Single();
+            module.SetSpeechToolHWND(toolWindow);
             module.Quit();
             VoiceCompModule.Instance.voiceSetting.microPhoneEnable = true;
 
@@ -44,7 +47,8 @@ namespace PriviZo.Tests.Voice
             Assert.NotEqual(main, window);
             Assert.Equal("SendMessage " + window + " WM_COPYDATA " + main + " 1 1001", lines[2]);
             Assert.Equal("SendMessage " + window + " WM_COPYDATA " + main + " 1 1000", lines[3]);
-            Assert.Equal("CloseProcess " + pid + " 0", lines[4]);
+            Assert.Equal(toolWindow.ToString(), window);
+            Assert.Equal("CloseProcess " + pid + " " + window, lines[4]);
             Assert.Equal(5, lines.Count);
         }
 

@@ -98,7 +98,7 @@ namespace PriviZo.TcpModule
             return (value | tmp);
         }
 
-        public static byte[] AddBytes(byte[] srcData, int count, byte b)
+        public static byte[] AddBytes(byte[] srcData, int count, byte b = 0x00)
         {
             byte[] tmp = null;
             if (srcData == null || count <= 0)

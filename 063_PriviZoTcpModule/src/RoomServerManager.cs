@@ -18,6 +18,7 @@ using ProtoBuf;
 using UnityEngine;
 using UnityEngine.Events;
 using Task = LordeMex.Task;
+using RegeditTool = PriviZo.MobileControl.RegeditTool;
 
 namespace PriviZo.TcpModule
 {

@@ -3,7 +3,7 @@ using System.Net.NetworkInformation;
 
 namespace PriviZo.TcpModule
 {
-	public class SocketHelper
+	public partial class SocketHelper
 	{
 		public enum FIRST_ORDER
 		{

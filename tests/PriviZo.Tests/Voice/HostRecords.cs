@@ -4,10 +4,10 @@ using System.Runtime.InteropServices;
 
 namespace PriviZo.Tests.Voice
 {
-    // Reads what the native host stand-in (stubs/Win32Host) was sent: one line a call.
+    // Reads what the native host stand-ins (stubs/WindowsHost: user32 and the process plug-in) were sent: one line a call.
     public static class HostRecords
     {
-        [DllImport("libwin32host.so")]
+        [DllImport("user32.dll")]
         private static extern IntPtr HostStandIn_Record(int i);
 
         public static int Count

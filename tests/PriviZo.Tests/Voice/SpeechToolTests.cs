@@ -40,16 +40,15 @@ namespace PriviZo.Tests.Voice
 
             string main = UniReciever.Instance.MainWindowHandle.ToString();
             var lines = HostRecords.Since(start);
-            Assert.EndsWith("/Plugins/ProcessPlugin.dll", lines[0]);
-            Assert.Equal("StartProcess " + pid + " /opt|Talk.exe|-msgHwnd " + main + " -bIntent 1 -microPhoneEnable 1000", lines[1]);
+            Assert.Equal("StartProcess " + pid + " /opt|Talk.exe|-msgHwnd " + main + " -bIntent 1 -microPhoneEnable 1000", lines[0]);
             // Both commands go to the tool's window, from the main window.
-            string window = lines[2].Split(' ')[1];
+            string window = lines[1].Split(' ')[1];
             Assert.NotEqual(main, window);
-            Assert.Equal("SendMessage " + window + " WM_COPYDATA " + main + " 1 1001", lines[2]);
-            Assert.Equal("SendMessage " + window + " WM_COPYDATA " + main + " 1 1000", lines[3]);
+            Assert.Equal("SendMessage " + window + " WM_COPYDATA " + main + " 1 1001", lines[1]);
+            Assert.Equal("SendMessage " + window + " WM_COPYDATA " + main + " 1 1000", lines[2]);
             Assert.Equal(toolWindow.ToString(), window);
-            Assert.Equal("CloseProcess " + pid + " " + window, lines[4]);
-            Assert.Equal(5, lines.Count);
+            Assert.Equal("CloseProcess " + pid + " " + window, lines[3]);
+            Assert.Equal(4, lines.Count);
         }
 
         [Fact]

@@ -467,6 +467,7 @@ namespace PriviZo.Network.Login
             UC_AWSCA,
             DYEJIA,
             UCWJT,
+            ALPHA,
         }
 
         /// <summary>
@@ -476,6 +477,7 @@ namespace PriviZo.Network.Login
         {
             v0_93 = 0,
             v1_0,
+            STD,
         }
 
         /// <summary>

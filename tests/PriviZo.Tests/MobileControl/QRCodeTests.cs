@@ -11,7 +11,7 @@ namespace PriviZo.Tests.MobileControl
     public class QRCodeTests
     {
         // Reads the texture back as the phone's camera would: grey levels, top row first.
-        private static string Decode(Texture2D texture)
+        public static string Decode(Texture2D texture)
         {
             var grey = new byte[texture.width * texture.height];
             for (int y = 0; y < texture.height; y++)

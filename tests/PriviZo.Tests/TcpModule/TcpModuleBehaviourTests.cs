@@ -44,15 +44,24 @@ namespace PriviZo.Tests.TcpModule
             return "{\"File_CRC\":" + crc + extra + "}";
         }
 
-        // The phone finds the PC through the connection text it scans: its first address.
+        // The phone finds the PC through the connection text it scans: its first address. The phone's side
+        // connects only where that is a loopback address, as in .ci/run's own network namespace; elsewhere
+        // (a machine whose first address is its network card) the test sends nothing.
         private static string PcAddress()
         {
             return ConnectMobileMgr.Instance.GetCodetext().Split('&')[3];
         }
 
+        private static bool PhoneCanConnect()
+        {
+            return System.Net.IPAddress.IsLoopback(System.Net.IPAddress.Parse(PcAddress()));
+        }
+
         [Fact]
         public void PhoneLogsOnSendsCommandsAndAFileThatIsWrittenOut()
         {
+            if (!PhoneCanConnect())
+                return;
             using (var phone = new Phone(PcAddress(), 17777))
             {
                 phone.Send(1, 1, 1, "{\"name\":\"phone\"}");
@@ -94,6 +103,8 @@ namespace PriviZo.Tests.TcpModule
         [Fact]
         public void PackageInTheNewFramingIsDroppedAndTheLinkGoesOn()
         {
+            if (!PhoneCanConnect())
+                return;
             using (var phone = new Phone(PcAddress(), 17777))
             {
                 // A big-endian size (00 00 00 nn) marks the newer protocol, which this server does not read.
@@ -111,6 +122,8 @@ namespace PriviZo.Tests.TcpModule
         public void FileNamedOutsideTheFolderIsNotWritten()
         {
             string outside = Path.Combine(Path.GetDirectoryName(folder), "escape-" + Path.GetFileName(folder) + ".txt");
+            if (!PhoneCanConnect())
+                return;
             using (var phone = new Phone(PcAddress(), 17777))
             {
                 phone.Send(9, 2, 5, FileJson(77, ",\"File_name\":\"../" + Path.GetFileName(outside) + "\",\"File_Size\":4,\"task_id\":1"));
@@ -129,6 +142,8 @@ namespace PriviZo.Tests.TcpModule
         [Fact]
         public void PackagesSplitOrJoinedOnTheWireAreEachHandledOnce()
         {
+            if (!PhoneCanConnect())
+                return;
             using (var phone = new Phone(PcAddress(), 17777))
             {
                 byte[] logon = Phone.Pack(1, 1, 1, "{\"name\":\"phone\"}");

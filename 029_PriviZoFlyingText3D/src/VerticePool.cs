@@ -60,10 +60,9 @@ namespace PriviZo.FlyingText3D
                 if (infos.Count >= 15)
                 {
                     _verticePool.Clear();
+                    infos = _verticePool[c] = new List<VerticeInfo>();
                 }
 
-                // The list still gets the new entry after a clear, but it is no longer reachable
-                // from the pool, so this entry is effectively dropped.
                 infos.Add(new VerticeInfo
                 {
                     vertices = info.vertices.Clone() as Vector3[],

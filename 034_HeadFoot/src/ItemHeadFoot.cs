@@ -143,9 +143,9 @@ namespace HeadFoot
                 case ItemDataHeadFoot.ItemTimeType.Hour_Miniute_Second:
                     SetTimes = $"{SetTime.nHour}:{SetTime.nMiniute}:{SetTime.nSecond}"; break;
                 case ItemDataHeadFoot.ItemTimeType.Hour_Miniute_Ch:
-                    SetTimes = $"下午{SetTime.nHour}时{SetTime.nMiniute}分"; break;
+                    SetTimes = $"{(SetTime.nHour < 12 ? "上午" : "下午")}{(SetTime.nHour + 11) % 12 + 1}时{SetTime.nMiniute}分"; break;
                 case ItemDataHeadFoot.ItemTimeType.Hour_Miniute_Second_Miniute:
-                    SetTimes = $"下午{SetTime.nHour}时{SetTime.nMiniute}分{SetTime.nSecond}秒"; break;
+                    SetTimes = $"{(SetTime.nHour < 12 ? "上午" : "下午")}{(SetTime.nHour + 11) % 12 + 1}时{SetTime.nMiniute}分{SetTime.nSecond}秒"; break;
                 case ItemDataHeadFoot.ItemTimeType.Year_Month_Day_Simple :
                     SetTimes = $"{SetTime.nYear}.{SetTime.nMonth}.{SetTime.nDay}"; break;
             }

@@ -29,10 +29,10 @@ namespace HeadFootPlugin
                 throw new ArgumentNullException("parent");
             }
 
-            DataConvertUtility
-                .ConvertJsonStringToInstance<ItemDataText>(buildParam);
+            var data = DataConvertUtility
+                .ConvertJsonStringToInstance<ItemDataHeadFoot>(buildParam);
 
-            var headFoot = new ItemHeadFoot();
+            var headFoot = new ItemHeadFoot(data);
             ((BaseInstance)headFoot).Create(parent);
             return headFoot;
         }

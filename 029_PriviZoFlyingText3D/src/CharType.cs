@@ -1,0 +1,7 @@
+namespace PriviZo.FlyingText3D
+{
+    public enum CharType
+    {
+        Char
+    }
+}

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using PriviZo.DataProvider.BaseData;
+using UnityEngine;
+
+namespace PriviZo.FlyingText3D.ItemText
+{
+    /// <summary>
+    /// 3D文字元素的保存数据；Width、Height 为文本框尺寸
+    /// </summary>
+    public class ItemDataText : BaseData
+    {
+        public string Text { get; set; }
+        public RichInfo RichInfo { get; set; }
+        public ParagraphExtend ParagraphExtend { get; set; }
+        //为空时按 Text 重新分段
+        public List<Paragraph> ParagraphInfo { get; set; }
+        public TextDirection TextDirection { get; set; }
+        public VerticalAlign VerticalAlign { get; set; }
+        public TextAdaption TextAdaption { get; set; }
+        public Padding Padding { get; set; }
+        public Vector2 MinSize { get; set; }
+        public bool IsAutoAdjustBorder { get; set; }
+
+        public ItemDataText()
+        {
+            CopyFrom(TextInfo.DefaultTextInfo());
+        }
+
+        public void CopyFrom(TextInfo textInfo)
+        {
+            Text = textInfo.text;
+            RichInfo = textInfo.richInfo;
+            ParagraphExtend = textInfo.paragraphExtend;
+            ParagraphInfo = textInfo.paragraphInfo ?? new List<Paragraph>();
+            TextDirection = textInfo.textDirection;
+            VerticalAlign = textInfo.verticalAlign;
+            TextAdaption = textInfo.textAdaption;
+            Padding = textInfo.padding;
+            MinSize = textInfo.minSize;
+            IsAutoAdjustBorder = textInfo.isAutoAdjustBorder;
+            Width = textInfo.textWidth;
+            Height = textInfo.textHeight;
+        }
+
+        public TextInfo ToTextInfo()
+        {
+            var textInfo = TextInfo.DefaultTextInfo();
+            textInfo.text = Text ?? "";
+            textInfo.richInfo = RichInfo ?? textInfo.richInfo;
+            textInfo.paragraphExtend = ParagraphExtend ?? textInfo.paragraphExtend;
+            textInfo.paragraphInfo = ParagraphInfo != null && ParagraphInfo.Count > 0 ? ParagraphInfo : null;
+            textInfo.textDirection = TextDirection;
+            textInfo.verticalAlign = VerticalAlign;
+            textInfo.textAdaption = TextAdaption;
+            textInfo.padding = Padding ?? textInfo.padding;
+            textInfo.minSize = MinSize;
+            textInfo.isAutoAdjustBorder = IsAutoAdjustBorder;
+            textInfo.textWidth = Width;
+            textInfo.textHeight = Height;
+            return textInfo;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PriviZo.FlyingText3D
+{
+    public enum Justify
+    {
+        None,
+        Left,
+        Center,
+        Right,
+        Block,
+        Stretch
+    }
+}

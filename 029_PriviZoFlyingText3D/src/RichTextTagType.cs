@@ -1,0 +1,9 @@
+namespace PriviZo.FlyingText3D
+{
+    public enum RichTextTagType
+    {
+        BOLD,
+        ITALIC,
+        COLOR
+    }
+}

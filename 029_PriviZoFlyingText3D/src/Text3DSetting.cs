@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+namespace PriviZo.FlyingText3D
+{
+    /// <summary>
+    /// 3D文字的默认设置，插件初始化时赋值
+    /// </summary>
+    public static class Text3DSetting
+    {
+        public static string FontName = "";
+        public static float FontSize = 18;
+        public static Color32 FontColor = new Color32(0, 0, 0, 255);
+        public static float LineSpacing = 1;
+        public static float Depth = 0.01f;
+        public static float WordArtDepth = 0.01f;
+        public static float WordArtTextureScale = 0.025f;
+        public static float WordArtModelPaddingScale = 0.16f;
+        public static float HightlightZOffset = 0.01f;
+        public static float BackgroundColorZOffset = 0.2f;
+        public static TextAnchor TextAnchor = TextAnchor.MiddleCenter;
+        public static float TextWidth = 500;
+        public static float TextHeight = 200;
+        public static float PaddingWidth = 10f;
+        public static float PaddingHeight = 10f;
+        public static bool SeparateEdge = true;
+        public static bool CanSetTagAndLayer = false;
+
+        public static event Action<bool> onInitComplete;
+
+        /// <summary>
+        /// 读取文字资源包中的材质，完成后通知 onInitComplete（字体是否已加载）
+        /// </summary>
+        public static IEnumerator InitTextSetting(string abPath)
+        {
+            var bundle = AssetBundle.LoadFromFile(abPath);
+            if (bundle == null)
+            {
+                Debug.LogError("Can't load text asset bundle " + abPath);
+            }
+            else
+            {
+                foreach (var material in bundle.LoadAllAssets<Material>())
+                {
+                    ObjectPool<Material>.Add(material.name, material);
+                }
+            }
+            yield return null;
+            if (onInitComplete != null)
+            {
+                onInitComplete(FlyingText.IsInitialized);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace PriviZo.FlyingText3D
+{
+    public enum TextAdaption
+    {
+        Void,
+        NoAdaption
+    }
+}

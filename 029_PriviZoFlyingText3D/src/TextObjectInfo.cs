@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace PriviZo.FlyingText3D
+{
+    /// <summary>
+    /// 生成的3D文字物体上记录其文字信息和排版尺寸
+    /// </summary>
+    public class TextObjectInfo : MonoBehaviour
+    {
+        public TextInfo textInfo;
+        public Attribute attribute;
+        public float realWidth;
+        public float realHeight;
+    }
+}

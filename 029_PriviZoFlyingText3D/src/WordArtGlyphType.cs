@@ -1,0 +1,10 @@
+namespace PriviZo.FlyingText3D
+{
+    public enum WordArtGlyphType
+    {
+        None,
+        Normal,
+        Type3,
+        Stroke3DMagma
+    }
+}

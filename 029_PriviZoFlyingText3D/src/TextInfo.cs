@@ -16,7 +16,7 @@ namespace PriviZo.FlyingText3D
         public int paragraph;
         public int paragraphCount;
         public TextDirection textDirection = TextDirection.Horizontal;
-        public VerticalAlign verticalAlign = VerticalAlign.UpperCenter;
+        public VerticalAlign verticalAlign = VerticalAlign.UpperLeft;
         public TextAdaption textAdaption = TextAdaption.Void;
         public float textWidth = Text3DSetting.TextWidth;
         public float textHeight = Text3DSetting.TextHeight;

@@ -1,0 +1,8 @@
+namespace PriviZo.WordCloud
+{
+    public class WordCloudText
+    {
+        public string text;
+        public float size;
+    }
+}

@@ -10,14 +10,17 @@ namespace PriviZo.FlyingText3D
         public float top;
         public float bottom;
 
+        //设置时两边各一半
         public float Horizontal
         {
             get { return left + right; }
+            set { left = right = value * 0.5f; }
         }
 
         public float Vertical
         {
             get { return top + bottom; }
+            set { top = bottom = value * 0.5f; }
         }
     }
 }

@@ -33,6 +33,8 @@ namespace PriviZo.FlyingText3D
         public int resolution = 5;
         public float realWidth;
         public float realHeight;
+        public ItemTextBackImageType backgroundImageType;
+        public TextBackImageData backImageData = new TextBackImageData();
 
         public static TextInfo DefaultTextInfo()
         {
@@ -55,6 +57,7 @@ namespace PriviZo.FlyingText3D
             var t = (TextInfo)MemberwiseClone();
             t.richInfo = (RichInfo)richInfo.Clone();
             t.paragraphExtend = (ParagraphExtend)paragraphExtend.Clone();
+            t.backImageData = (TextBackImageData)backImageData.Clone();
             t.padding = new Padding { left = padding.left, right = padding.right, top = padding.top, bottom = padding.bottom };
             if (paragraphInfo != null)
             {

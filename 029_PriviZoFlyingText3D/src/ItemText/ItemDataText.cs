@@ -20,6 +20,8 @@ namespace PriviZo.FlyingText3D.ItemText
         public Padding Padding { get; set; }
         public Vector2 MinSize { get; set; }
         public bool IsAutoAdjustBorder { get; set; }
+        public ItemTextBackImageType BackgroundImageType { get; set; }
+        public TextBackImageData BackImageData { get; set; }
 
         public ItemDataText()
         {
@@ -38,6 +40,8 @@ namespace PriviZo.FlyingText3D.ItemText
             Padding = textInfo.padding;
             MinSize = textInfo.minSize;
             IsAutoAdjustBorder = textInfo.isAutoAdjustBorder;
+            BackgroundImageType = textInfo.backgroundImageType;
+            BackImageData = textInfo.backImageData;
             Width = textInfo.textWidth;
             Height = textInfo.textHeight;
         }
@@ -55,6 +59,8 @@ namespace PriviZo.FlyingText3D.ItemText
             textInfo.padding = Padding ?? textInfo.padding;
             textInfo.minSize = MinSize;
             textInfo.isAutoAdjustBorder = IsAutoAdjustBorder;
+            textInfo.backgroundImageType = BackgroundImageType;
+            textInfo.backImageData = BackImageData ?? textInfo.backImageData;
             textInfo.textWidth = Width;
             textInfo.textHeight = Height;
             return textInfo;

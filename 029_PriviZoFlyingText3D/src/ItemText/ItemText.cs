@@ -1,3 +1,4 @@
+using System;
 using PriviZo.DataProvider.BaseData;
 using UnityEngine;
 
@@ -8,6 +9,10 @@ namespace PriviZo.FlyingText3D.ItemText
     /// </summary>
     public class ItemText : BaseInstance
     {
+        //文字生成后、重新生成后（如背景在此时跟随文字）
+        public static event Action<ItemText> onEndCreate;
+        public static event Action<ItemText> onEndUpdate;
+
         public ItemText(ItemDataText data)
         {
             Data = data;
@@ -23,6 +28,51 @@ namespace PriviZo.FlyingText3D.ItemText
             get { return itemDataText.Text; }
         }
 
+        public float Width
+        {
+            get { return Data.Width; }
+            set { Data.Width = value; }
+        }
+
+        public float Height
+        {
+            get { return Data.Height; }
+            set { Data.Height = value; }
+        }
+
+        public float HorizontalPaddingWidth
+        {
+            get { return itemDataText.Padding.Horizontal; }
+            set { itemDataText.Padding.Horizontal = value; }
+        }
+
+        public float VerticalPaddingWidth
+        {
+            get { return itemDataText.Padding.Vertical; }
+            set { itemDataText.Padding.Vertical = value; }
+        }
+
+        public Vector2 MinSize
+        {
+            get { return itemDataText.MinSize; }
+            set { itemDataText.MinSize = value; }
+        }
+
+        public float Depth
+        {
+            get { return itemDataText.RichInfo.depth; }
+        }
+
+        public ItemTextBackImageType BackgroundImageType
+        {
+            get { return itemDataText.BackgroundImageType; }
+        }
+
+        public TextBackImageData BackImageData
+        {
+            get { return itemDataText.BackImageData; }
+        }
+
         public override void Create(GameObject parent)
         {
             Root = new GameObject("ItemText");
@@ -30,7 +80,11 @@ namespace PriviZo.FlyingText3D.ItemText
             Root.transform.localPosition = Data.LocalPosition;
             Root.transform.localRotation = Quaternion.Euler(Data.LocalRotation);
             Root.transform.localScale = Data.LocalScale;
-            UpdateText(true);
+            Generate(false);
+            if (onEndCreate != null)
+            {
+                onEndCreate(this);
+            }
         }
 
         /// <summary>
@@ -38,12 +92,21 @@ namespace PriviZo.FlyingText3D.ItemText
         /// </summary>
         public void UpdateText(bool fitToContent)
         {
+            Generate(fitToContent);
+            if (onEndUpdate != null)
+            {
+                onEndUpdate(this);
+            }
+        }
+
+        private void Generate(bool fitToContent)
+        {
             var textInfo = itemDataText.ToTextInfo();
             textInfo.isInfinityLineWidth = fitToContent;
             FlyingText.GetObject(Root, null, textInfo);
             itemDataText.ParagraphInfo = textInfo.paragraphInfo;
-            itemDataText.Width = textInfo.textWidth;
-            itemDataText.Height = textInfo.textHeight;
+            Width = textInfo.textWidth;
+            Height = textInfo.textHeight;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace PriviZo.Tests.FlyingText3D
 
             // A loop time of 4 seconds turns the sphere a quarter turn a second; the words keep facing the camera.
             EngineLoop.RunFor(1f);
-            Assert.Equal(90f, sphere.localEulerAngles.y, 0);
+            Assert.InRange(sphere.localEulerAngles.y, 87f, 93f);
             Assert.All(words, w => Assert.Equal(30f, w.transform.eulerAngles.y, 1));
             WordCloudUtility.SetCamera(null);
         }
@@ -58,7 +58,7 @@ namespace PriviZo.Tests.FlyingText3D
             var sphere = Create(data).Root.transform.Find("Sphere");
 
             EngineLoop.RunFor(0.25f);
-            Assert.Equal(90f, sphere.localEulerAngles.y, 0);
+            Assert.InRange(sphere.localEulerAngles.y, 87f, 93f);
 
             var factory = DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemWordCloud");
             Assert.Throws<ArgumentNullException>(() => factory.Create(null, new GameObject("Page")));

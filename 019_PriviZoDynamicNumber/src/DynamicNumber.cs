@@ -59,7 +59,7 @@ namespace PriviZo.DynamicNumber {
 
         #region DynamicNumber System
 
-        protected GameObject CreateText(string t, GameObject root) {
+        protected GameObject CreateText(string t, GameObject root = null) {
             return CreateText(t, root, transform);
         }
 
@@ -84,7 +84,7 @@ namespace PriviZo.DynamicNumber {
         }
 
         //此处生成的文本是作为数值生成，需要符合数值的1、阴影设置与3D文本完全契合，2、不折行，3、全节点被隐藏
-        protected GameObject CreateText(TextInfo textInfo, GameObject root, Transform parent) {
+        protected GameObject CreateText(TextInfo textInfo, GameObject root = null, Transform parent = null) {
             textInfo.paragraphInfo = null;
             textInfo.paragraphExtend.justify = Justify.Left;        //均以左对齐计算
             textInfo.isInfinityLineWidth = true;                    //无限宽度，不折行

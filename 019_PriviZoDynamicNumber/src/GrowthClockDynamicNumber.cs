@@ -828,7 +828,7 @@ namespace PriviZo.DynamicNumber
 
         private bool HasBackground()
         {
-            return _data.textInfo.effectBackTypeEnum != EffectBackEnum.None;
+            return _data.textInfo.effectBackTypeEnum != TextInfo.EffectBackType.None;
         }
     }
 }

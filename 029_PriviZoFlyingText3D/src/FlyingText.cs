@@ -180,6 +180,8 @@ namespace PriviZo.FlyingText3D
             info.attribute = attribute;
             info.realWidth = attribute.realWidth;
             info.realHeight = attribute.realHeight;
+            info.minSize = attribute.minSize;
+            info.padding = attribute.padding;
             if (addCollider)
             {
                 var collider = textObject.GetComponent<BoxCollider>() ?? textObject.AddComponent<BoxCollider>();

@@ -15,7 +15,7 @@ namespace PriviZo.FlyingText3D
         public float outlineWidth;
         public WordArtGlyphType wordArtGlyphType;
         //字体单位
-        public float advanceWidth;
+        public float advanceX;
         public Rect rect;
         //正面顶点（字体单位，基线为 y=0）
         public Vector2[] vertices = new Vector2[0];

@@ -46,6 +46,30 @@ namespace PriviZo.FlyingText3D
         }
 
         /// <summary>
+        /// 只读字符的度量（字宽），不生成轮廓；字体中没有该字符时返回 false
+        /// </summary>
+        public bool SetGlyphBaseData(char character)
+        {
+            if (glyphs.ContainsKey(character))
+            {
+                return true;
+            }
+            IReadOnlyList<Glyph> found;
+            if (!TryGetGlyph(character, out found))
+            {
+                return false;
+            }
+            glyphs[character] = new SharpFontGlyph { character = character, advanceX = found[0].GlyphMetrics.AdvanceWidth };
+            return true;
+        }
+
+        private bool TryGetGlyph(char character, out IReadOnlyList<Glyph> found)
+        {
+            return _font.TryGetGlyphs(new CodePoint(character), out found) && found.Count > 0 &&
+                   (found[0].GlyphMetrics.GlyphId != 0 || char.IsWhiteSpace(character));
+        }
+
+        /// <summary>
         /// 生成字符的字形数据，字体中没有该字符时返回 false
         /// </summary>
         public bool SetGlyphMeshData(char character, int resolution, bool haveEdge, float outlineWidth,
@@ -57,15 +81,14 @@ namespace PriviZo.FlyingText3D
                 return true;
             }
             IReadOnlyList<Glyph> found;
-            if (!_font.TryGetGlyphs(new CodePoint(character), out found) || found.Count == 0 ||
-                (found[0].GlyphMetrics.GlyphId == 0 && !char.IsWhiteSpace(character)))
+            if (!TryGetGlyph(character, out found))
             {
                 return false;
             }
             glyph = new SharpFontGlyph
             {
                 character = character, resolution = resolution, haveEdge = haveEdge, outlineWidth = outlineWidth,
-                wordArtGlyphType = wordArtGlyphType, advanceWidth = found[0].GlyphMetrics.AdvanceWidth
+                wordArtGlyphType = wordArtGlyphType, advanceX = found[0].GlyphMetrics.AdvanceWidth
             };
             var points = new List<Vector2>();
             var contours = new List<Contour>();
@@ -85,7 +108,7 @@ namespace PriviZo.FlyingText3D
             glyph.vertices = points.ToArray();
             glyph.triangles = triangles.ToArray();
             glyph.rect = points.Count == 0
-                ? new Rect(0, 0, glyph.advanceWidth, 0)
+                ? new Rect(0, 0, glyph.advanceX, 0)
                 : Rect.MinMaxRect(points.Min(p => p.x), points.Min(p => p.y), points.Max(p => p.x), points.Max(p => p.y));
             glyphs[character] = glyph;
             return true;

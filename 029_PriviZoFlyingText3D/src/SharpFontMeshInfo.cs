@@ -34,7 +34,7 @@ namespace PriviZo.FlyingText3D
             {
                 familyName = font.familyName, depth = depth, scaleFactor = size, haveEdge = glyph.haveEdge,
                 outlineWidth = glyph.outlineWidth, wordArtGlyphType = glyph.wordArtGlyphType, isBold = isBold,
-                width = glyph.advanceWidth
+                width = glyph.advanceX
             };
             var n = glyph.verticeCount;
             var triangles = new List<int>();

@@ -9,6 +9,12 @@ namespace PriviZo.FlyingText3D
     /// </summary>
     public class TextInfo : ICloneable
     {
+        //文字背景效果
+        public enum EffectBackType
+        {
+            None
+        }
+
         public string text = "";
         public RichInfo richInfo = new RichInfo();
         public ParagraphExtend paragraphExtend = new ParagraphExtend();
@@ -33,6 +39,7 @@ namespace PriviZo.FlyingText3D
         public int resolution = 5;
         public float realWidth;
         public float realHeight;
+        public EffectBackType effectBackTypeEnum;
         public ItemTextBackImageType backgroundImageType;
         public TextBackImageData backImageData = new TextBackImageData();
 

@@ -11,5 +11,7 @@ namespace PriviZo.FlyingText3D
         public Attribute attribute;
         public float realWidth;
         public float realHeight;
+        public Vector2 minSize;
+        public Padding padding;
     }
 }

@@ -98,5 +98,27 @@ namespace PriviZo.FlyingText3D
 
             return null;
         }
+
+        public static AudioClip LoadAudioSync(string filePath)
+        {
+            using (WWW www = new WWW(filePath))
+            {
+                while (www.MoveNext())
+                {
+                }
+
+                if (string.IsNullOrEmpty(www.error))
+                {
+                    return www.GetAudioClip(false);
+                }
+                else
+                {
+                    LogHelper.Log("Load WWW file Error: " + www.error + "   " + filePath,
+                        LogHelper.LogType.Exception);
+                }
+            }
+
+            return null;
+        }
     }
 }

@@ -72,7 +72,7 @@ namespace PriviZo.FlyingText3D.Composition
             wordInfo.scaleFactor = wordInfo.size;
             wordInfo.baseScale = scale;
             wordInfo.glyphData = SharpFontMeshInfo.Create(font, glyph, wordInfo.size, wordInfo.depth, wordInfo.isBold);
-            wordInfo.width = charInfo.charStr == '\n' ? 0 : glyph.advanceWidth * scale;
+            wordInfo.width = charInfo.charStr == '\n' ? 0 : glyph.advanceX * scale;
             wordInfo.height = font.lineHeight * scale;
             wordInfo.rectFont = new Rect(0, font.descender * scale, wordInfo.width, (font.ascender - font.descender) * scale);
             return wordInfo;

@@ -51,6 +51,12 @@ namespace UnityEngine
             }
         }
 
+        // A blank clip named after the file (the stand-in plays no sound); null when the load failed.
+        public AudioClip GetAudioClip(bool threeD)
+        {
+            return done && errorText == null ? new AudioClip { name = System.IO.Path.GetFileNameWithoutExtension(url) } : null;
+        }
+
         public AssetBundle assetBundle
         {
             get

@@ -1,0 +1,9 @@
+namespace PriviZo.DynamicNumber
+{
+    public enum AnimationState
+    {
+        Play,
+        Pause,
+        Stop
+    }
+}

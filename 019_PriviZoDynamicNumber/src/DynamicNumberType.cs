@@ -1,0 +1,10 @@
+namespace PriviZo.DynamicNumber
+{
+    public enum DynamicNumberType
+    {
+        Unknow,
+        Clock,
+        GrowthClock,
+        Dislocation
+    }
+}

@@ -1,0 +1,8 @@
+namespace PriviZo.FlyingText3D
+{
+    internal static class StringDefine
+    {
+        //text3d.ab 中3D文字的材质
+        public const string TEXT_3D_MAINT = "Text3DMaterial";
+    }
+}

@@ -30,7 +30,7 @@ namespace PriviZo.FlyingText3D
         public static event Action<bool> onInitComplete;
 
         /// <summary>
-        /// 读取文字资源包中的材质，完成后通知 onInitComplete（字体是否已加载）
+        /// 读取文字资源包中的材质和纹理，完成后通知 onInitComplete（字体是否已加载）
         /// </summary>
         public static IEnumerator InitTextSetting(string abPath)
         {
@@ -44,6 +44,10 @@ namespace PriviZo.FlyingText3D
                 foreach (var material in bundle.LoadAllAssets<Material>())
                 {
                     ObjectPool<Material>.Add(material.name, material);
+                }
+                foreach (var texture in bundle.LoadAllAssets<Texture2D>())
+                {
+                    ObjectPool<Texture2D>.Add(texture.name, texture);
                 }
             }
             yield return null;

@@ -85,9 +85,13 @@ namespace PriviZo.Tests.FlyingText3D
         }
 
         [Fact]
-        public void EmptyTextKeepsOneLineHeightAndRightAlignedLineEndsAtTheBoxUnlessTheBlockIsCentred()
+        public void MissingGlyphsAndEmptyTextAndRightAlignedLinesEndAtTheBoxUnlessTheBlockIsCentred()
         {
             StartTextModule();
+            // A character the font lacks is left out; the others are laid out as usual.
+            var missing = Layout("a\uE000b", 300);
+            Assert.Equal("ab", LineText(missing.lineInfos[0]));
+
             var empty = Layout("", 300);
             Assert.Empty(empty.lineInfos);
             Assert.True(empty.realHeight > 0);
@@ -185,6 +189,12 @@ namespace PriviZo.Tests.FlyingText3D
 
             headFoot.ShowPPTInitSetTime();
             Assert.Equal("下午3时5分", headFoot.itemText.Text);
+
+            // Text that names no time shows the short date.
+            headFoot.ItemDataHFoot.inputTime = "Footer";
+            headFoot.ShowCurrentTime();
+            Assert.Equal(ItemDataHeadFoot.ItemTimeType.Year_Month_Day_Simple, headFoot.ItemDataHFoot.shwoType);
+            Assert.Equal(now.Year + "." + now.Month + "." + now.Day, headFoot.itemText.Text);
         }
     }
 }

@@ -23,34 +23,77 @@ namespace PriviZo.FlyingText3D.Composition
                     {
                         continue;
                     }
-                    var spacing = wordInfo.characterSpacing;
                     if (line != null && wordInfo.character != '\n' &&
-                        line.width + spacing + wordInfo.width > lineMaxWidth)
+                        line.width + wordInfo.characterSpacing + wordInfo.width > lineMaxWidth)
                     {
-                        // A full line is wrapped; Block spreads the wrapped line to the full width.
+                        // A space past the end of a full line hangs there instead of starting the next one.
+                        if (char.IsWhiteSpace(wordInfo.character))
+                        {
+                            wordInfo.index = line.wordInfos.Count;
+                            line.wordInfos.Add(wordInfo);
+                            continue;
+                        }
+                        // A full line is wrapped before the word it would split; Block spreads the wrapped line
+                        // to the full width.
+                        var carried = TakeLastWord(line);
                         CloseLine(ref attribute, line, extend, lineMaxWidth, extend.justify == Justify.Block);
                         line = null;
+                        foreach (var word in carried)
+                        {
+                            line = AddWord(line, word, extend, lineMaxWidth);
+                        }
                     }
-                    if (line == null)
-                    {
-                        line = new LineInfo { justify = extend.justify, lineMaxWidth = lineMaxWidth, wordSpacing = spacing };
-                    }
-                    wordInfo.index = line.wordInfos.Count;
-                    if (wordInfo.character == '\n')
-                    {
-                        line.warpChar = wordInfo;
-                    }
-                    else
-                    {
-                        line.width += (line.wordInfos.Count > 0 ? spacing : 0) + wordInfo.width;
-                    }
-                    line.wordInfos.Add(wordInfo);
+                    line = AddWord(line, wordInfo, extend, lineMaxWidth);
                 }
                 if (line != null)
                 {
                     CloseLine(ref attribute, line, extend, lineMaxWidth, false);
                 }
             }
+        }
+
+        private static LineInfo AddWord(LineInfo line, WordInfo wordInfo, ParagraphExtend extend, float lineMaxWidth)
+        {
+            if (line == null)
+            {
+                line = new LineInfo { justify = extend.justify, lineMaxWidth = lineMaxWidth, wordSpacing = wordInfo.characterSpacing };
+            }
+            wordInfo.index = line.wordInfos.Count;
+            if (wordInfo.character == '\n')
+            {
+                line.warpChar = wordInfo;
+            }
+            else
+            {
+                line.width += (line.wordInfos.Count > 0 ? line.wordSpacing : 0) + wordInfo.width;
+            }
+            line.wordInfos.Add(wordInfo);
+            return line;
+        }
+
+        /// <summary>
+        /// 行尾未完的西文单词（行中有空格时）从行中取出，留给下一行；中文可在任意字处折行
+        /// </summary>
+        private static List<WordInfo> TakeLastWord(LineInfo line)
+        {
+            var carried = new List<WordInfo>();
+            var last = line.wordInfos.Count - 1;
+            var space = line.wordInfos.FindLastIndex(w => char.IsWhiteSpace(w.character));
+            if (space < 0 || space == last || FlyingText.IsChinese(line.wordInfos[last].character))
+            {
+                return carried;
+            }
+            carried.AddRange(line.wordInfos.GetRange(space + 1, last - space));
+            line.wordInfos.RemoveRange(space + 1, last - space);
+            line.width = 0;
+            foreach (var w in line.wordInfos)
+            {
+                if (!char.IsWhiteSpace(w.character) || w != line.wordInfos[line.wordInfos.Count - 1])
+                {
+                    line.width += (w.index > 0 ? line.wordSpacing : 0) + w.width;
+                }
+            }
+            return carried;
         }
 
         private static WordInfo CreateWordInfo(ref Attribute attribute, CharInfo charInfo)

@@ -72,10 +72,12 @@ namespace PriviZo.Tests.FlyingText3D
             Assert.Single(wide.lineInfos);
             var lineWidth = wide.lineInfos[0].width;
 
-            // Room for about half the text: the line breaks where the next glyph would overflow.
+            // Room for about half the text: the line breaks before the word that would overflow.
             var narrow = Layout("aaaa bbbb cccc", lineWidth / 2 + 20, Justify.Center);
             Assert.True(narrow.lineInfos.Count >= 2);
             Assert.Equal("aaaa bbbb cccc", string.Concat(narrow.lineInfos.Select(LineText)));
+            // Lines break between words, not inside one.
+            Assert.All(narrow.lineInfos, l => Assert.All(LineText(l).Trim().Split(' '), w => Assert.Equal(4, w.Length)));
             var boxWidth = narrow.textWidth - narrow.padding.Horizontal;
             foreach (var line in narrow.lineInfos)
             {

@@ -177,7 +177,6 @@ namespace PriviZo.FlyingText3D
             textInfo.realWidth = attribute.realWidth;
             textInfo.realHeight = attribute.realHeight;
             info.textInfo = textInfo;
-            info.attribute = attribute;
             info.realWidth = attribute.realWidth;
             info.realHeight = attribute.realHeight;
             info.minSize = attribute.minSize;

@@ -16,7 +16,6 @@ namespace PriviZo.FlyingText3D
         public WordArtGlyphType wordArtGlyphType;
         //字体单位
         public float advanceX;
-        public Rect rect;
         //正面顶点（字体单位，基线为 y=0）
         public Vector2[] vertices = new Vector2[0];
         //正面三角形

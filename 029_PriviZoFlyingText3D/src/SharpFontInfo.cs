@@ -107,9 +107,6 @@ namespace PriviZo.FlyingText3D
             Triangulator.Triangulate(contours, triangles);
             glyph.vertices = points.ToArray();
             glyph.triangles = triangles.ToArray();
-            glyph.rect = points.Count == 0
-                ? new Rect(0, 0, glyph.advanceX, 0)
-                : Rect.MinMaxRect(points.Min(p => p.x), points.Min(p => p.y), points.Max(p => p.x), points.Max(p => p.y));
             glyphs[character] = glyph;
             return true;
         }

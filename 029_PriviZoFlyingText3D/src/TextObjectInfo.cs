@@ -8,7 +8,6 @@ namespace PriviZo.FlyingText3D
     public class TextObjectInfo : MonoBehaviour
     {
         public TextInfo textInfo;
-        public Attribute attribute;
         public float realWidth;
         public float realHeight;
         public Vector2 minSize;

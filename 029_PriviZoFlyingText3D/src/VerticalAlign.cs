@@ -4,12 +4,7 @@ namespace PriviZo.FlyingText3D
     {
         UpperLeft,
         UpperCenter,
-        UpperRight,
-        MiddleLeft,
         MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        LowerCenter
     }
 }

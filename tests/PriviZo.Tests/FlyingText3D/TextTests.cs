@@ -153,12 +153,14 @@ namespace PriviZo.Tests.FlyingText3D
             Assert.Same(parent.transform, item.Root.transform.parent);
             Assert.Equal(new Vector3(1, 2, 3), item.Root.transform.localPosition);
             var info = item.Root.GetComponent<TextObjectInfo>();
-            Assert.Equal(new[] { "Hello", "World" }, info.attribute.lineInfos.Select(LineText));
+            // Two lines: the text is as tall as two lines of the font.
+            Assert.Equal(2 * FlyingText.GetLineHeight("", Text3DSetting.FontSize, 1, false), info.realHeight, 2);
             var mesh = item.Root.GetComponent<MeshFilter>().mesh;
             Assert.True(mesh.vertexCount > 0);
             Assert.True(mesh.triangles.Max() < mesh.vertexCount);
             // The paragraphs made from the text are kept in the data for saving.
-            Assert.Equal(2, item.itemDataText.ParagraphInfo.Count);
+            Assert.Equal(new[] { "Hello\n", "World" },
+                item.itemDataText.ParagraphInfo.Select(p => new string(p.charInfos.Select(c => c.charStr).ToArray())));
             Assert.NotNull(item.Root.GetComponent<BoxCollider>());
 
             Assert.Throws<ArgumentNullException>(() => factory.Create("", parent));

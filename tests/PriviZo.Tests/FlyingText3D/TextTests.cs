@@ -168,6 +168,31 @@ namespace PriviZo.Tests.FlyingText3D
         }
 
         [Fact]
+        public void TextResourcesAreTheTexturesItsCharactersAreFilledWith()
+        {
+            StartTextModule();
+            var resources = DependencyInjection.Container.ResolveKeyed<IResourceElement>("ItemText");
+            var data = new ItemDataText { Text = "abc" };
+            var textInfo = data.ToTextInfo();
+            TextDataConversionUtility.AssembleParagraphs(ref textInfo);
+            data.ParagraphInfo = textInfo.paragraphInfo;
+            Assert.Null(resources.GetElementRes(data));
+
+            var chars = data.ParagraphInfo[0].charInfos;
+            foreach (var i in new[] { 0, 2 })
+            {
+                chars[i].richInfo.textFilling.fillingType = FillingType.Texture;
+                chars[i].richInfo.textFilling.texture.path = "res/wood.png";
+            }
+            chars[1].richInfo.outlineFilling.fillingType = FillingType.Texture;
+            chars[1].richInfo.outlineFilling.texture.path = "res/gold.png";
+            Assert.Equal(new[] { "res/wood.png", "res/gold.png" }, resources.GetElementRes(data));
+
+            Assert.Throws<ArgumentNullException>(() => resources.GetElementRes(null));
+            Assert.Throws<ArgumentException>(() => resources.GetElementRes(new ItemDataHeadFoot()));
+        }
+
+        [Fact]
         public void HeadFootShowsTheTimeInTheFormatItWasGiven()
         {
             StartTextModule();

@@ -41,8 +41,9 @@ namespace PriviZo.Tests.FlyingText3D
             Assert.All(words, w => Assert.True(w.GetComponent<MeshFilter>().mesh.vertexCount > 0));
 
             // A loop time of 4 seconds turns the sphere a quarter turn a second; the words keep facing the camera.
+            var start = Time.time;
             EngineLoop.RunFor(1f);
-            Assert.InRange(sphere.localEulerAngles.y, 87f, 93f);
+            Assert.Equal((Time.time - start) * 90f, sphere.localEulerAngles.y, 1);
             Assert.All(words, w => Assert.Equal(30f, w.transform.eulerAngles.y, 1));
             WordCloudUtility.SetCamera(null);
         }
@@ -57,8 +58,9 @@ namespace PriviZo.Tests.FlyingText3D
             data.Texts.Add(new WordCloudText { text = "b", size = 18 });
             var sphere = Create(data).Root.transform.Find("Sphere");
 
+            var start = Time.time;
             EngineLoop.RunFor(0.25f);
-            Assert.InRange(sphere.localEulerAngles.y, 87f, 93f);
+            Assert.Equal((Time.time - start) * 360f, sphere.localEulerAngles.y, 1);
 
             var factory = DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemWordCloud");
             Assert.Throws<ArgumentNullException>(() => factory.Create(null, new GameObject("Page")));

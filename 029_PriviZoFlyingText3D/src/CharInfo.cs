@@ -13,6 +13,11 @@ namespace PriviZo.FlyingText3D
         public RichInfo richInfo = new RichInfo();
         public CharHyperlinkInfo hyperlinkInfo;
 
+        public bool hasHyperlink
+        {
+            get { return hyperlinkInfo.hasHyperlink; }
+        }
+
         public object Clone()
         {
             return new CharInfo

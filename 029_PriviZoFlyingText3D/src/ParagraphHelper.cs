@@ -20,5 +20,20 @@ namespace PriviZo.FlyingText3D
             }
             return paragraphs;
         }
+
+        /// <summary>
+        /// 两个位置（全文的字符序号，先后不限）之间的字符
+        /// </summary>
+        public static List<CharInfo> GetRangeCharInfos(List<Paragraph> paragraphs, int anchorPosition, int focusPosition)
+        {
+            var all = new List<CharInfo>();
+            foreach (var paragraph in paragraphs)
+            {
+                all.AddRange(paragraph.charInfos);
+            }
+            int start = System.Math.Max(System.Math.Min(anchorPosition, focusPosition), 0);
+            int end = System.Math.Min(System.Math.Max(anchorPosition, focusPosition), all.Count);
+            return start < end ? all.GetRange(start, end - start) : new List<CharInfo>();
+        }
     }
 }

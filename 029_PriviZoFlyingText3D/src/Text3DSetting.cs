@@ -26,6 +26,7 @@ namespace PriviZo.FlyingText3D
         public static float PaddingHeight = 10f;
         public static bool SeparateEdge = true;
         public static bool CanSetTagAndLayer = false;
+        public static string TextLayerName = "Default";
 
         public static event Action<bool> onInitComplete;
 

@@ -3,6 +3,7 @@ namespace PriviZo.FlyingText3D
     public enum TextAdaption
     {
         Void,
-        NoAdaption
+        NoAdaption,
+        Grow
     }
 }

@@ -6,6 +6,7 @@ namespace PriviZo.FlyingText3D
         Vertical,
         Accumulation,
         Rotate90,
-        Rotate270
+        Rotate270,
+        RightLeft
     }
 }

@@ -59,6 +59,14 @@ namespace PriviZo.FlyingText3D
             return textInfo;
         }
 
+        /// <summary>
+        /// 元素数据里的文字信息（副本）
+        /// </summary>
+        public static TextInfo ParseTextInfo(ItemText.ItemDataText data)
+        {
+            return data.ToTextInfo();
+        }
+
         public object Clone()
         {
             var t = (TextInfo)MemberwiseClone();

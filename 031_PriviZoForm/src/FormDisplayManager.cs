@@ -6,7 +6,6 @@ using DG.Tweening;
 using PriviZo.Form.Events;
 
 using PriviZo.FlyingText3D;
-using PriviZo.FlyingText3D.Style;
 using PriviZo.Form.Drag;
 using PriviZo.FlyingText3D.ItemText;
 using UnityEngine.EventSystems;

@@ -12,7 +12,6 @@ using DataConvertAttribute = PriviZo.DataProvider.DataConvert.RegardlessAttribut
 using UnityEngine.UI;
 using PriviZo.DataProvider.DataConvert;
 using PriviZo.Hyperlink;
-using PriviZo.FlyingText3D.TextObjectInfo;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 
@@ -111,7 +110,7 @@ namespace PriviZo.Form
             }
 
             FormDisplayManager.Instance.RefCellTextHeight(this);
-            FormDisplayManager.Instance.ReCalcFormPosition(this);
+            FormDisplayManager.Instance.ReCalcFormPosition(this, FormDisplayManager.eFixedFormCorner.eFixedUpperLeft, false, false);
         }
         #region 数据访问
         public ItemDataForm itemDataForm
@@ -584,7 +583,7 @@ namespace PriviZo.Form
                 else VerticalContentList.Clear();
                 // Builds the display from the data first, then runs SyncData. Cells have to exist
                 // before the two are synced.
-                FormDisplayManager.Instance.UpdateFormDisplay(this);
+                FormDisplayManager.Instance.UpdateFormDisplay(this, false, false);
                 SyncData();
             }
            
@@ -942,14 +941,14 @@ namespace PriviZo.Form
                 {
                     int extraCols = finalX - FormColumnCount;
                     float lastColWidth = itemDataForm.ColumnWidthList[FormColumnCount - 1];
-                    FormInsertControl.InsertMoreCol(this, startX + 1, lastColWidth, extraCols, startX);
+                    FormInsertControl.InsertMoreCol(this, startX + 1, lastColWidth, extraCols, startX, FormInsertDirection.Right);
                 }
 
                 int finalY = cellRow + itemForm.itemDataForm.RowHeightList.Count - 1;
                 if (finalY > FormRowCount)
                 {
                     int extraRows = finalY - FormRowCount;
-                    FormInsertControl.InsertMoreRow(this, startY + 1, extraRows, startY);
+                    FormInsertControl.InsertMoreRow(this, startY + 1, extraRows, startY, FormInsertDirection.UnderSide);
                 }
 
                 endX = startX + itemForm.itemDataForm.ColumnWidthList.Count - 1;
@@ -1175,7 +1174,7 @@ namespace PriviZo.Form
             }
 
             FormDisplayManager.Instance.RefCellTextHeight(this);
-            FormDisplayManager.Instance.ReCalcFormPosition(this);
+            FormDisplayManager.Instance.ReCalcFormPosition(this, FormDisplayManager.eFixedFormCorner.eFixedUpperLeft, false, false);
         }
         public void InsertText(string text)
         {
@@ -1218,7 +1217,7 @@ namespace PriviZo.Form
             }
             Text3DSetting.TextLayerName = textl;
             FormDisplayManager.Instance.RefCellTextHeight(this);
-            FormDisplayManager.Instance.ReCalcFormPosition(this);
+            FormDisplayManager.Instance.ReCalcFormPosition(this, FormDisplayManager.eFixedFormCorner.eFixedUpperLeft, false, false);
         }
 
        public List<FormItem> GetSelectedFormItemList()

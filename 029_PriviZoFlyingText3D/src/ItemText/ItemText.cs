@@ -1,5 +1,6 @@
 using System;
 using PriviZo.DataProvider.BaseData;
+using PriviZo.Hyperlink;
 using UnityEngine;
 
 namespace PriviZo.FlyingText3D.ItemText
@@ -71,6 +72,56 @@ namespace PriviZo.FlyingText3D.ItemText
         public TextBackImageData BackImageData
         {
             get { return itemDataText.BackImageData; }
+        }
+
+        public Transform TransModel
+        {
+            get { return Root == null ? null : Root.transform; }
+        }
+
+        public TextAdaption TextAdaption
+        {
+            get { return itemDataText.TextAdaption; }
+        }
+
+        public Vector3 LocalPosition
+        {
+            get { return Data.LocalPosition; }
+            set
+            {
+                Data.LocalPosition = value;
+                if (Root != null)
+                {
+                    Root.transform.localPosition = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 用 text 替换数据里的全部文字，段落按新文字重新划分，字体属性保留
+        /// </summary>
+        public static void ReplaceText(string text, ItemDataText data)
+        {
+            data.Text = text;
+            data.ParagraphInfo = new System.Collections.Generic.List<Paragraph>();
+        }
+
+        /// <summary>
+        /// 鼠标处带超链接的字符；文字物体只有一个网格，不保留逐字符的点击区域，故总为 null
+        /// </summary>
+        public CharInfo GetMousePositionCharHyperlink(out IHyperlinkData hyperlinkData)
+        {
+            hyperlinkData = null;
+            return null;
+        }
+
+        /// <summary>
+        /// 超链接被点过：该字符记为已点击，文字重新生成
+        /// </summary>
+        public void LinkHyperlinkCharEffect(IHyperlinkData data, CharInfo charInfo)
+        {
+            charInfo.hyperlinkInfo.isClicked = true;
+            UpdateText(false);
         }
 
         public override void Create(GameObject parent)

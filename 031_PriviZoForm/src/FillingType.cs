@@ -1,0 +1,7 @@
+namespace PriviZo.Form
+{
+    public enum FillingType
+    {
+        Color
+    }
+}

@@ -1,0 +1,10 @@
+namespace PriviZo.Form
+{
+    public enum FormInsertDirection
+    {
+        UpSide,
+        UnderSide,
+        Left,
+        Right
+    }
+}

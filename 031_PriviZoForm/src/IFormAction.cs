@@ -1,0 +1,9 @@
+namespace PriviZo.Form
+{
+    /// <summary>
+    /// 表格操作
+    /// </summary>
+    public interface IFormAction
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace PriviZo.Form
+{
+    public enum PartingLineType
+    {
+        Row,
+        Column
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using Autofac;
+using CalsaVoCommon;
+using PriviZo.Form;
+using PriviZo.Form.Drag;
+using PriviZo.Tests.FlyingText3D;
+using UnityEngine;
+using Xunit;
+
+namespace PriviZo.Tests.Form
+{
+    public class FormTests
+    {
+        // Three columns and two rows; "Name" heads the first column.
+        private const string Table = @"{
+            ""FormColumnCount"": 3, ""FormRowCount"": 2,
+            ""ColumnWidthList"": [100, 120, 80], ""RowHeightList"": [32, 40], ""LimitHeightForStr"": [0, 0],
+            ""VerticalContentDataList"": [
+                { ""FormCellDataList"": [ { ""CellFillStr"": { ""Text"": { ""Text"": ""Name"" } } }, { ""CellFillStr"": { ""Text"": { ""Text"": ""Ada"" } } } ] },
+                { ""FormCellDataList"": [ { ""CellFillStr"": { ""Text"": { ""Text"": ""Year"" } } }, { ""CellFillStr"": { ""Text"": { ""Text"": ""1815"" } } } ] },
+                { ""FormCellDataList"": [ { }, { } ] } ] }";
+
+        private static IElementFactory Factory
+        {
+            get { return DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemFormComp"); }
+        }
+
+        internal static ItemFormComp CreateTable(string json = Table)
+        {
+            TextTests.StartTextModule();
+            var form = (ItemFormComp)Factory.Create(json, new GameObject("Page"));
+            FormModule.Instance.CurrentSelectedItemForm = form;
+            FormDisplayManager.Instance.CurrentSelect = form;
+            return form;
+        }
+
+        private static string CellText(ItemFormComp form, int col, int row)
+        {
+            return form.VerticalContentList[col - 1].FormItemList[row - 1].itemFormCell.itemText.Text;
+        }
+
+        [Fact]
+        public void FactoryBuildsTheTableFromItsData()
+        {
+            var form = CreateTable();
+
+            Assert.Equal(3, form.VerticalContentList.Count);
+            Assert.All(form.VerticalContentList, v => Assert.Equal(2, v.FormItemList.Count));
+            Assert.Equal("Name", CellText(form, 1, 1));
+            Assert.Equal("1815", CellText(form, 2, 2));
+            Assert.Equal(new Vector2(300, 72), form.TableSize);
+            var cell = form.VerticalContentList[1].FormItemList[1].CurrentTrans;
+            Assert.Equal(new Vector2(100, -72), cell.anchoredPosition);
+            Assert.Equal(new Vector2(120, 40), cell.sizeDelta);
+            // The left and right borders and one line at each of the two inner column edges.
+            var lines = form.PartingLineGrid.GetComponentsInChildren<MonPartingLine>();
+            Assert.Equal(4, lines.Count(l => l.PartingLineType == PartingLineType.Column));
+            Assert.True(FormConfig.TablePrefab != null);
+        }
+
+        [Fact]
+        public void FactoryRefusesAnEmptyBuildParameter()
+        {
+            TextTests.StartTextModule();
+            Assert.Throws<ArgumentNullException>(() => Factory.Create("", new GameObject("Page")));
+            Assert.Throws<ArgumentNullException>(() => Factory.Create(Table, null));
+        }
+    }
+}

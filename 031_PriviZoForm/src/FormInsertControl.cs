@@ -414,6 +414,7 @@ namespace PriviZo.Form
                         if (row == 0)
                         {
                             VerticalContentData col1 = new VerticalContentData();
+                            for (int r = 0; r < itemForm.FormRowCount; r++) col1.FormCellDataList.Add(new CellData());
                             itemForm.itemDataForm.VerticalContentDataList.Insert(col, col1);
                         }
                     }
@@ -529,7 +530,7 @@ namespace PriviZo.Form
                     }
                     else if (row >= startRow - 1 && row < startRow + containsRowNum - 1)
                     {
-                        CellData formCellData = verticalContentData.FormCellDataList[prePreRow - 1];
+                        verticalContentData.FormCellDataList.Insert(row, new CellData());
                         if (direction == FormInsertDirection.UpSide)
                         {
                             prePreRow++;

@@ -1,0 +1,113 @@
+using System.Linq;
+using PriviZo.Form;
+using PriviZo.Form.Drag;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace PriviZo.Tests.Form
+{
+    public class FormEditTests
+    {
+        private static void Select(ItemFormComp form, int startCol, int startRow, int endCol, int endRow)
+        {
+            form.FormItemDrag.SelectedCellData = new FormItemDrag.SelectedItemCellData
+            {
+                isSelected = true, startCol = startCol, startRow = startRow, endCol = endCol, endRow = endRow
+            };
+        }
+
+        private static string[] Column(ItemFormComp form, int col)
+        {
+            return form.VerticalContentDataList[col - 1].FormCellDataList.Take(form.FormRowCount)
+                .Select(c => c.CellFillStr.Text.Text ?? "").ToArray();
+        }
+
+        private static string ShownText(ItemFormComp form, int col, int row)
+        {
+            return form.VerticalContentList[col - 1].FormItemList[row - 1].itemFormCell.itemText.Text ?? "";
+        }
+
+        private static bool Masked(ItemFormComp form, int col, int row)
+        {
+            return form.VerticalContentList[col - 1].FormItemList[row - 1].CurrentTrans.Find("Mask").gameObject.activeSelf;
+        }
+
+        [Fact]
+        public void InsertAndDeleteRowsAndColumnsMoveTheCellsWithThem()
+        {
+            var form = FormTests.CreateTable();
+            var control = new FormInsertControl();
+
+            Select(form, 1, 1, 1, 1);
+            control.InsertRow(FormInsertDirection.UnderSide);
+            Assert.Equal(3, form.FormRowCount);
+            Assert.Equal(new[] { "Name", "", "Ada" }, Column(form, 1));
+            Assert.Equal("Ada", ShownText(form, 1, 3));
+            Assert.Equal(new[] { 32f, 32f, 40f }, form.itemDataForm.RowHeightList);
+            // A row is as tall as its stored height or its tallest text, whichever is more.
+            float textHeight = form.VerticalContentDataList[0].FormCellDataList[0].CellFillStr.GetCellHeight(100);
+            Assert.True(textHeight > 40);
+            Assert.Equal(new[] { textHeight, 32f, textHeight }, form.itemDataForm.LimitHeightForStr);
+            Assert.Equal(300, form.TableSize.x);
+            Assert.Equal(textHeight + 32 + textHeight, form.TableSize.y, 3);
+
+            // A new column on the left takes the first column's width; each width w becomes
+            // w / (300 + w) * 300.
+            control.InsertColumn(FormInsertDirection.Left);
+            Assert.Equal(4, form.FormColumnCount);
+            var widths = new[] { 75f, 75f, 120f / 420 * 300, 80f / 380 * 300 };
+            Assert.Equal(widths, form.itemDataForm.ColumnWidthList);
+            Assert.Equal(new[] { "", "", "" }, Column(form, 1));
+            Assert.Equal(new[] { "Name", "", "Ada" }, Column(form, 2));
+            Assert.Equal("1815", ShownText(form, 3, 3));
+
+            Select(form, 2, 2, 2, 2);
+            control.DeleteRow();
+            Assert.Equal(new[] { "Name", "Ada" }, Column(form, 2));
+            Select(form, 1, 1, 1, 1);
+            control.DeleteColumn();
+            Assert.Equal(3, form.FormColumnCount);
+            Assert.Equal(new[] { "Year", "1815" }, Column(form, 2));
+            Assert.Equal("Name", ShownText(form, 1, 1));
+            Assert.Equal(widths.Skip(1).Sum(), form.TableSize.x, 3);
+            Assert.Equal(2 * textHeight, form.TableSize.y, 3);
+            Assert.False(form.VerticalContentList[3].FormItemList[0].CurrentTrans.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DraggingOverCellsMasksTheSelectedBlock()
+        {
+            var form = FormTests.CreateTable();
+            var drag = form.FormItemDrag;
+            var eventData = new PointerEventData(EventSystem.current);
+
+            drag.OnBeginDrag(eventData);
+            Select(form, 3, 2, 2, 1);
+            drag.OnDrag(eventData);
+
+            Assert.True(Masked(form, 2, 1));
+            Assert.True(Masked(form, 3, 2));
+            Assert.False(Masked(form, 1, 1));
+            Assert.Equal(2, form.GetSelectedFormItemList().Count(i => i.RowId == 1));
+        }
+
+        [Fact]
+        public void ColourAndTextGoToTheSelectedCells()
+        {
+            var form = FormTests.CreateTable();
+            Select(form, 2, 1, 3, 1);
+            new FormInsertControl().SetItemColor(form, Color.red);
+            form.InsertText("Sum");
+
+            Assert.Equal(new[] { "Sum", "1815" }, Column(form, 2));
+            Assert.Equal(new[] { "Name", "Ada" }, Column(form, 1));
+            Assert.Equal("Sum", ShownText(form, 3, 1));
+            var background = form.VerticalContentList[1].FormItemList[0].CurrentTrans.GetComponent<UnityEngine.UI.Image>();
+            Assert.Equal(Color.red, background.color);
+            // Rows alternate the style's colours where no colour was set.
+            var other = form.VerticalContentList[0].FormItemList[1].CurrentTrans.GetComponent<UnityEngine.UI.Image>();
+            Assert.Equal((Color)form.Style.IntervalRowColor1, other.color);
+        }
+    }
+}

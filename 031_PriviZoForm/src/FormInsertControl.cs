@@ -337,6 +337,12 @@ namespace PriviZo.Form
 
         public void DeleteTable()
         {
+            ItemFormComp itemForm = FormDisplayManager.Instance.CurrentEditeForm;
+            if (null == itemForm) return;
+            DeactivateInputField();
+            itemForm.Destroy();
+            FormModule.Instance.CurrentSelectedItemForm = null;
+            FormDisplayManager.Instance.CurrentSelect = null;
         }
 
 

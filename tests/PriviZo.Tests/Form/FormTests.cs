@@ -60,6 +60,25 @@ namespace PriviZo.Tests.Form
         }
 
         [Fact]
+        public void PictureFormIsBuiltFromItsSvgWithoutCells()
+        {
+            const string svg = "<svg xmlns='http://www.w3.org/2000/svg' width='40' height='20'>"
+                + "<rect width='40' height='20' fill='#f00'/><rect x='5' y='5' width='10' height='10' fill='#00f'/></svg>";
+            var json = "{ \"IsSVGForm\": true, \"Width\": 200, \"Height\": 100, \"svgContent\": \"" + svg + "\" }";
+
+            var form = CreateTable(json);
+
+            Assert.Empty(form.VerticalContentList);
+            var box = form.TransModel.GetComponent<BoxCollider>();
+            Assert.Equal(new Vector3(200, 100, 0), box.size);
+            var picture = (RectTransform)form.TransModel.Find("parent");
+            // The shapes count at ten times their size, and the picture is scaled to fit 200x100.
+            Assert.Equal(new Vector2(400, 200), picture.sizeDelta);
+            Assert.Equal(0.5f, picture.localScale.x);
+            Assert.Equal(new Vector3(-100, 50, 0), picture.anchoredPosition3D);
+        }
+
+        [Fact]
         public void FactoryRefusesAnEmptyBuildParameter()
         {
             TextTests.StartTextModule();

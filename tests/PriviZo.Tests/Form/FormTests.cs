@@ -5,6 +5,8 @@ using CalsaVoCommon;
 using PriviZo.Form;
 using PriviZo.Form.Drag;
 using PriviZo.Tests.FlyingText3D;
+using RenleNix.TomatoModule;
+using Tomato.Modularity;
 using UnityEngine;
 using Xunit;
 
@@ -26,9 +28,17 @@ namespace PriviZo.Tests.Form
             get { return DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemFormComp"); }
         }
 
+        // 055's module started by the module loader reads ThirdPlugins/Form/form.ab into 031's FormModule.
         internal static ItemFormComp CreateTable(string json = Table)
         {
             TextTests.StartTextModule();
+            EngineLoop.Reset();
+            var catalog = new StaticModuleCatalog();
+            catalog.Load();
+            ModuleInfo info = catalog.Modules.Single(m => m.ModuleName == "RealFormPlugin");
+            var builder = new ContainerBuilder();
+            builder.RegisterType(Type.GetType(info.ModuleType, true));
+            new StaticLoadModuleInitializer(builder.Build()).Initialize(info, null);
             var form = (ItemFormComp)Factory.Create(json, new GameObject("Page"));
             FormModule.Instance.CurrentSelectedItemForm = form;
             FormDisplayManager.Instance.CurrentSelect = form;

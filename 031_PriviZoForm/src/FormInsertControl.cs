@@ -414,7 +414,7 @@ namespace PriviZo.Form
                 {
                     if (col >= startCol - 1 && col < startCol + containsColNum - 1)
                     {
-                        // An empty VerticalContentData is inserted only once per new column, on
+                        // A VerticalContentData with an empty cell a row is inserted once per new column, on
                         // the first row. Later rows fall into this branch again but must not
                         // insert another one.
                         if (row == 0)

@@ -4,25 +4,20 @@ using UnityEngine.EventSystems;
 namespace PriviZo.Form
 {
     /// <summary>
-    /// 元素的鼠标处理：按下、抬起与拖动（拖动时按指针位移移动元素）
+    /// 元素的鼠标处理：拖动时按指针位移移动元素；按下、抬起由派生类处理
     /// </summary>
     public class MouseEventHandler : MonoBehaviour
     {
-        public bool IsPressed { get; private set; }
-
         public virtual void OnPointerDownPrecisely(PointerEventData eventData)
         {
-            IsPressed = true;
         }
 
         public virtual void OnPointerUpPrecisely(PointerEventData eventData)
         {
-            IsPressed = false;
         }
 
         public virtual void OnBeginDragPrecisely(PointerEventData eventData)
         {
-            IsPressed = true;
         }
 
         public virtual void OnDragPrecisely(PointerEventData eventData)
@@ -32,7 +27,6 @@ namespace PriviZo.Form
 
         public virtual void OnEndDragPrecisely(PointerEventData eventData)
         {
-            IsPressed = false;
         }
     }
 }

@@ -109,5 +109,34 @@ namespace PriviZo.Tests.Form
             var other = form.VerticalContentList[0].FormItemList[1].CurrentTrans.GetComponent<UnityEngine.UI.Image>();
             Assert.Equal((Color)form.Style.IntervalRowColor1, other.color);
         }
+
+        [Fact]
+        public void EditsWithoutASelectedTableDoNothing()
+        {
+            var form = FormTests.CreateTable();
+            FormModule.Instance.CurrentSelectedItemForm = null;
+            var control = new FormInsertControl();
+
+            control.InsertRow(FormInsertDirection.UnderSide);
+            control.DeleteColumn();
+
+            Assert.Equal(2, form.FormRowCount);
+            Assert.Equal(3, form.FormColumnCount);
+        }
+
+        [Fact]
+        public void BoldWithoutACellSelectionGoesToEveryCell()
+        {
+            var form = FormTests.CreateTable();
+
+            form.ChangetSelectedFormItemTextProperty(PriviZo.FlyingText3D.RichTextTagType.BOLD);
+
+            Assert.All(form.VerticalContentDataList.SelectMany(v => v.FormCellDataList),
+                c => Assert.True(c.IsSetTextBoldFormat && c.CellFillStr.Text.RichInfo.isBold));
+            Select(form, 1, 1, 1, 1);
+            form.ChangetSelectedFormItemTextProperty(PriviZo.FlyingText3D.RichTextTagType.BOLD);
+            Assert.False(form.VerticalContentDataList[0].FormCellDataList[0].IsSetTextBoldFormat);
+            Assert.True(form.VerticalContentDataList[1].FormCellDataList[0].IsSetTextBoldFormat);
+        }
     }
 }

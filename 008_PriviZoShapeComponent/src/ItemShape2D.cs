@@ -8,7 +8,6 @@ using PriviZo.DataProvider.DataConvert;
 using PriviZo.DataProvider.BaseData;
 using NSVGImporter.Common;
 using SVGImporter.Utils;
-using PriviZo.Shape;
 using PriviZo.Hyperlink;
 
 namespace PriviZo.ShapeComponent
@@ -649,7 +648,7 @@ namespace PriviZo.ShapeComponent
         public void ChangeShape(ShapeBasicType shapeType)
         {
             ShapeBasicType currentShape = ItemDataShape2D.CurrentShape;
-            if (currentShape == ShapeBasicType.None
+            if (currentShape == ShapeBasicType.none
                 || currentShape == ShapeBasicType.line
                 || currentShape == ShapeBasicType.arrow
                 || currentShape == ShapeBasicType.doubleArrow)
@@ -657,7 +656,7 @@ namespace PriviZo.ShapeComponent
                 Debug.LogError("线条类型不支持修改形状");
                 return;
             }
-            if (shapeType == ShapeBasicType.None
+            if (shapeType == ShapeBasicType.none
                 || shapeType == ShapeBasicType.line
                 || shapeType == ShapeBasicType.arrow
                 || shapeType == ShapeBasicType.doubleArrow)

@@ -58,7 +58,7 @@ namespace PriviZo.ShapeComponent
             {
                 // None acts as "not resolved yet", so the id is cast on first read. An id that
                 // maps to None is recomputed every time, with the same result.
-                if (shapeType == ShapeBasicType.None)
+                if (shapeType == ShapeBasicType.none)
                 {
                     shapeType = (ShapeBasicType)id;
                 }

@@ -304,7 +304,7 @@ namespace PriviZo.ShapeComponent
             var temCurrentSelect = ShapeModule.Instance.CurrentSelectedItemInstance;
             if (temCurrentSelect != null)
             {
-                temCurrentSelect.OnUpdateSvgFile(svgcontent, shapetype);
+                temCurrentSelect.OnUpdateSvgFile(svgcontent, shapetype, true, true);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using PriviZo.ThreeDChart;
  
 namespace PriviZo.ShapeComponent
 {

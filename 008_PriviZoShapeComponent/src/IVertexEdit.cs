@@ -1,0 +1,9 @@
+namespace PriviZo.ShapeComponent
+{
+    /// <summary>
+    /// A shape item whose vertices can be edited.
+    /// </summary>
+    public interface IVertexEdit
+    {
+    }
+}

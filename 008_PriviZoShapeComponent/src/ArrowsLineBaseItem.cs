@@ -429,7 +429,7 @@ namespace PriviZo.ShapeComponent
             //为上方箭头
             arrow = _topArrowAssets as SVGAssetNew;
             // 生成svg文件，只允许有一个rootElement下的元素
-            if (arrow != null && _lineData._arrowTypeOfFront != ShapeArrowType.BACK_NULL)
+            if (arrow != null && _lineData._arrowTypeOfFront != ShapeArrowType.FRONT_NULL)
             {
                 #region 三角形箭头
                 if (_lineData._arrowTypeOfFront == ShapeArrowType.FRONT_TRIANGLE)
@@ -609,7 +609,7 @@ namespace PriviZo.ShapeComponent
                     _bottomArrowObj.SetActive(false);
                 }
 
-                if (_topArrowObj != null && _lineData._arrowTypeOfFront != ShapeArrowType.BACK_NULL)
+                if (_topArrowObj != null && _lineData._arrowTypeOfFront != ShapeArrowType.FRONT_NULL)
                 {
                     RectTransform lineArrowTransform = _topArrowObj.transform.GetComponent<RectTransform>();
                     _topArrowObj.transform.localPosition = new Vector3(-(length * 0.5f + lineArrowTransform.sizeDelta.x / 2), 0f, 0f);
@@ -726,7 +726,7 @@ namespace PriviZo.ShapeComponent
 
                 _bottomArrowObj.SetActive(false);
             }
-            if (_topArrowObj != null && _lineData._arrowTypeOfFront != ShapeArrowType.BACK_NULL)
+            if (_topArrowObj != null && _lineData._arrowTypeOfFront != ShapeArrowType.FRONT_NULL)
             {
                 RectTransform lineArrowTransform = _topArrowObj.transform.GetComponent<RectTransform>();
 

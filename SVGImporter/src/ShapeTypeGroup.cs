@@ -1,7 +1,8 @@
 namespace SVGImporter
 {
     /// <summary>
-    /// Shape groups, by the groupId of Shape.json (Shape.GroupType casts it).
+    /// Shape groups, by the groupId of Shape.json (Shape.GroupType casts it). The line and arrow
+    /// group is named Line, Arrows and Spatials by its callers: one value.
     /// </summary>
     public enum ShapeTypeGroup
     {
@@ -10,13 +11,13 @@ namespace SVGImporter
         line = Line,
         Rectangle = 2,
         Ellipse = 3,
-        Arrows = 4,
+        Arrows = Line,
         FormulaGroup = 5,
         FlowChart = 6,
         Callout = 7,
         Explosion = 8,
         DirectionIcon = 9,
         DecoratedImmobilizer = 10,
-        Spatials = 11
+        Spatials = Line
     }
 }

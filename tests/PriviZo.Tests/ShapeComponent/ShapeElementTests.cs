@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Autofac;
 using CalsaVoCommon;
 using NSVGImporter.Data;
 using PriviZo.DataProvider.DataConvert;
 using PriviZo.ShapeComponent;
-using RenleNix.TomatoModule;
 using SVGImporter;
 using SVGImporter.Data;
 using SVGImporter.Rendering;
 using SVGImporter.Utils;
-using Tomato.Modularity;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +17,7 @@ namespace PriviZo.Tests.ShapeComponent
     // The 2D shape element as the editor makes it: 023's module started by the module loader with a
     // "Canvas" in the scene, its factory by the key "ItemShape2D" from the container, the shapes'
     // data and SVGs from the shipped Resources/Shape.
-    public class ShapeElementTests
+    public class ShapeElementTests : IDisposable
     {
         private readonly GameObject canvas;
 
@@ -30,12 +27,13 @@ namespace PriviZo.Tests.ShapeComponent
             canvas = new GameObject("Canvas");
             canvas.AddComponent<RectTransform>();
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            var catalog = new StaticModuleCatalog();
-            catalog.Load();
-            ModuleInfo info = catalog.Modules.Single(m => m.ModuleName == "3DPPT_ShapePlugin");
-            var builder = new ContainerBuilder();
-            builder.RegisterType(Type.GetType(info.ModuleType, true));
-            new StaticLoadModuleInitializer(builder.Build()).Initialize(info, null);
+            ShapeSession.Restart();
+            ShapeSession.LoadModule();
+        }
+
+        public void Dispose()
+        {
+            ShapeSession.Restart();
         }
 
         private static IElementFactory Factory
@@ -94,6 +92,15 @@ namespace PriviZo.Tests.ShapeComponent
             Assert.Same(arrow.Root.transform, line.LineObj.transform.parent);
             Assert.True(line.LineObj.transform.Find("bottomArrow").gameObject.activeSelf);
             Assert.False(line.LineObj.transform.Find("topArrow").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AnEmptyBuildStringOrNoParentIsRefused()
+        {
+            string data = Build(ShapeBasicType.rectangle, ShapeTypeGroup.Rectangle, "#FF0000", 1, DashedLineType.Solid);
+
+            Assert.Throws<ArgumentNullException>(() => Factory.Create("", new GameObject("page")));
+            Assert.Throws<ArgumentNullException>(() => Factory.Create(data, null));
         }
     }
 }

@@ -38,6 +38,9 @@ namespace PriviZo.Tests.ShapeComponent
 
         public void Dispose()
         {
+            Input.SetMouseButton(0, false);
+            Input.BeginFrame();
+            Input.mousePosition = Vector3.zero;
             ShapeSession.Restart();
         }
 

@@ -54,6 +54,8 @@ namespace PriviZo.Tests.ShapeComponent
             var overlay = Overlay;
             var data = new PointerEventData(null) { pressPosition = from, position = from };
             overlay.OnBeginDrag(data);
+            Input.mousePosition = (from + to) / 2;
+            overlay.OnDrag(data);
             Input.mousePosition = to;
             overlay.OnDrag(data);
             // The event system sends pointer-up and click before the end of the drag.
@@ -80,6 +82,7 @@ namespace PriviZo.Tests.ShapeComponent
             AssertNear(new Vector2(-50, 200) * unit, oval.transform.position);
             AssertNear(new Vector2(100, 200) * unit, oval.GetComponent<RectTransform>().sizeDelta);
             Assert.Equal(new[] { "begin box", "end box", "begin oval", "end oval" }, hooks);
+
             Assert.Equal(2, page.transform.childCount);
         }
 

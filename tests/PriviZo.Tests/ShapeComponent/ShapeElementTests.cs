@@ -103,5 +103,29 @@ namespace PriviZo.Tests.ShapeComponent
             Assert.Throws<ArgumentNullException>(() => Factory.Create("", new GameObject("page")));
             Assert.Throws<ArgumentNullException>(() => Factory.Create(data, null));
         }
+
+        [Fact]
+        public void WithNoCanvasTheModuleRefusesToStartAndShapesStillComeUnderTheirPage()
+        {
+            UnityEngine.Object.DestroyImmediate(canvas);
+            ShapeSession.Restart();
+            var errors = new List<string>();
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += log;
+            try
+            {
+                ShapeSession.LoadModule();
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+            var page = new GameObject("page");
+            var rect = Factory.Create(Build(ShapeBasicType.rectangle, ShapeTypeGroup.Rectangle, "#FF0000", 1, DashedLineType.Solid), page);
+
+            Assert.Equal(new[] { "MainCanvas is null, Shape Module Initlize fail" }, errors);
+            Assert.Null(ShapeModule.Instance.MainCanvas);
+            Assert.Same(page.transform, rect.Root.transform.parent);
+        }
     }
 }

@@ -1,7 +1,7 @@
 using BasicOperation;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.DataProvider.DataConvert;
-using PriviZo.DataProvider.Json;
 using PriviZo.ShapeComponent;
 using NSVGImporter.Data;
 using SVGImporter;
@@ -426,7 +426,7 @@ namespace PriviZo.ItemCut
         /// 更新图形的svg文件
         /// </summary>
         /// <param name="shapetype"></param>
-        public void OnUpdateSvgFile(string svgcontent, CutShapeBasicType shapetype,bool needrecode, bool isChanged)
+        public void OnUpdateSvgFile(string svgcontent, CutShapeBasicType shapetype,bool needrecode = false, bool isChanged = false)
         {
         
             if (Root == null)
@@ -637,7 +637,7 @@ namespace PriviZo.ItemCut
         /// <param name="prop">Property.</param>
         /// 修改小图形数据
         /// shapid 清除 >0 有效
-        public void OnUpdateProperty(Shape2DProperty prop, int shapid, bool needRecord = true, bool needCaptureSnap = true)
+        public void OnUpdateProperty(Shape2DProperty prop, int shapid = -1, bool needRecord = true, bool needCaptureSnap = true)
         {
             // Recording keeps the old property and style id so the change can be undone; -1 is
             // passed when no preset style applies.

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using BasicOperation;
+using PriviZo.ShapeComponent;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 using NSVGImporter.Data;
 using SVGImporter;
 using SVGImporter.Data;

@@ -3,8 +3,6 @@ using BasicOperation;
 using GizmoManager = BasicOperation.GizmoManager;
 using SVGImporter;
 using UnityEngine.UI;
-using Com.Privizo.GSX.Difference;
-using DataModel;
 
 namespace PriviZo.ItemCut
 {

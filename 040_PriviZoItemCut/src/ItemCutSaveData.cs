@@ -1,4 +1,4 @@
-using  DataProvider.Item;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 namespace PriviZo.ItemCut
 {
     /// <summary>

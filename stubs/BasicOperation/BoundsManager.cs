@@ -1,0 +1,39 @@
+// Stand-in for BasicOperation (the editor's operation library): the on-screen size of objects.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace BasicOperation
+{
+    public class BoundsManager
+    {
+        private static BoundsManager _instance;
+
+        public static BoundsManager Instance
+        {
+            get { return _instance ?? (_instance = new BoundsManager()); }
+        }
+
+        // Width and height in screen pixels of the rectangle the transforms' rects cover through the main camera.
+        public float[] GetTransSizetInScreen(List<Transform> transforms)
+        {
+            Camera cam = CameraManager.Instance.MainCam;
+            Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
+            Vector2 max = new Vector2(float.MinValue, float.MinValue);
+            Vector3[] corners = new Vector3[4];
+            foreach (Transform t in transforms)
+            {
+                RectTransform rect = t as RectTransform;
+                if (rect == null || cam == null)
+                    continue;
+                rect.GetWorldCorners(corners);
+                foreach (Vector3 corner in corners)
+                {
+                    Vector3 p = cam.WorldToScreenPoint(corner);
+                    min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
+                    max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
+                }
+            }
+            return max.x < min.x ? new float[2] : new[] { max.x - min.x, max.y - min.y };
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using NSVGImporter.Data;
+using PriviZo.ItemCut;
+using PriviZo.ShapeComponent;
+using PriviZo.Tests.ShapeComponent;
+using SVGImporter;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace PriviZo.Tests.ItemCut
+{
+    // Cropping a picture with a shape mask, as the image editor does: a crop session on the
+    // picture's cut data, UpdateCut while the mask is set, FinishCut to confirm.
+    public class ImageCutTests : IDisposable
+    {
+        private static readonly Color Red = Color.red, Blue = Color.blue, Green = Color.green, Black = Color.black;
+
+        public ImageCutTests()
+        {
+            EngineLoop.Reset();
+            ShapeSession.Restart();
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+        }
+
+        public void Dispose()
+        {
+            ShapeSession.Restart();
+        }
+
+        // A 40 by 20 picture: top right red, top left blue, bottom right green, bottom left black
+        // (rows count from the bottom), shown on a 200 by 100 item.
+        private static ItemImgCutData Picture(string id, float x)
+        {
+            var texture = new Texture2D(40, 20);
+            for (int py = 0; py < 20; py++)
+                for (int px = 0; px < 40; px++)
+                    texture.SetPixel(px, py, py >= 10 ? (px >= 20 ? Red : Blue) : (px >= 20 ? Green : Black));
+            texture.Apply();
+            var item = new GameObject(id);
+            var rect = item.AddComponent<RectTransform>();
+            rect.sizeDelta = new Vector2(200, 100);
+            rect.localPosition = new Vector3(x, 0, 0);
+            item.AddComponent<RawImage>().texture = texture;
+            item.AddComponent<BoxCollider>();
+            new GameObject("frame").transform.SetParent(item.transform, false);
+            new GameObject("frame_preview").transform.SetParent(item.transform, false);
+            return new ItemImgCutData
+            {
+                ItemId = id, TransModel = item.transform, ContentType = ItemContentType.IMAGE,
+                ImgWidth = 200, ImgHeight = 100, ImgoriginWidth = 200, ImgoriginHeight = 100,
+                CutMode = ImageCutMode.Free,
+            };
+        }
+
+        private static ImageCutInstance Crop(ItemImgCutData data, ShapeBasicType shape, Vector2 size, Vector2 at)
+        {
+            data.CutShapeId = shape;
+            data.CutSize = size;
+            data.LocalPos = at;
+            var cut = new ImageCutInstance(data);
+            Assert.True(cut.UpdateCut());
+            cut.FinishCut();
+            return cut;
+        }
+
+        // The texture pixels the mask shows: its material's offset and scale over the texture.
+        private static Color[] Kept(ImageCutInstance cut, out int[] area)
+        {
+            var fill = cut.CutShape.ModifyProperty.FillProperty.FillData;
+            Assert.Equal(FillType.FillTexture, fill.FillType);
+            var texture = fill.fillTex;
+            var material = cut.CutShape.Root.GetComponentInChildren<SVGImageContent>().material;
+            Vector2 offset = Drawn(material, "_MainTex_Offset"), scale = Drawn(material, "_MainTex_Scale");
+            area = new[] { Mathf.RoundToInt(offset.x * texture.width), Mathf.RoundToInt(offset.y * texture.height),
+                Mathf.RoundToInt(scale.x * texture.width), Mathf.RoundToInt(scale.y * texture.height) };
+            return texture.GetPixels(area[0], area[1], area[2], area[3]);
+        }
+
+        // What the material was given to draw with (the engine stand-in keeps it; nothing reads it back).
+        private static Vector2 Drawn(Material material, string name)
+        {
+            var values = (System.Collections.IDictionary)typeof(Material)
+                .GetField("values", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(material);
+            return (Vector2)values[name];
+        }
+
+        [Fact]
+        public void TheMaskKeepsThePartOfThePictureUnderIt()
+        {
+            var first = Crop(Picture("img1", -300), ShapeBasicType.rectangle, new Vector2(100, 50), new Vector2(50, 25));
+            var second = Crop(Picture("img2", 300), ShapeBasicType.ellipse, new Vector2(100, 100), new Vector2(-50, 0));
+
+            int[] area;
+            Color[] kept = Kept(first, out area);
+            Assert.Equal(new[] { 20, 10, 20, 10 }, area);
+            Assert.All(kept, c => Assert.Equal(Red, c));
+            Assert.Equal("Shape2D=img1", first.CutShape.Root.name);
+            Assert.Same(first.CutData.TransModel, first.CutShape.Root.transform.parent);
+            Assert.Equal(new Vector2(100, 50), ((RectTransform)first.CutShape.Root.transform).sizeDelta);
+            Assert.False(first.CutData.TransModel.GetComponent<RawImage>().enabled);
+            Assert.True(first.CutData.IsCutted);
+
+            kept = Kept(second, out area);
+            Assert.Equal(new[] { 0, 0, 20, 20 }, area);
+            Assert.Equal(200, kept.Count(c => c == Blue));
+            Assert.Equal(200, kept.Count(c => c == Black));
+        }
+    }
+}

@@ -107,5 +107,38 @@ namespace PriviZo.Tests.ItemCut
             Assert.Equal(200, kept.Count(c => c == Blue));
             Assert.Equal(200, kept.Count(c => c == Black));
         }
+
+        [Fact]
+        public void AProportionCropTakesTheWidestSixteenByNineAreaAndTheMaskKeepsToIt()
+        {
+            var data = Picture("img1", 0);
+            data.CutMode = ImageCutMode.InProportion;
+            data.CutProportion = CutProportionType.InSixteenByNine;
+            var cut = Crop(data, ShapeBasicType.rectangle, new Vector2(50, 50), Vector2.zero);
+
+            // The picture's shorter side (100) is the height; the width is 100 * 16 / 9.
+            Assert.Equal(100f * 16 / 9, cut.CutData.CutSize.x, 3);
+            Assert.Equal(100f, cut.CutData.CutSize.y);
+            int[] area;
+            Kept(cut, out area);
+            Assert.Equal(new[] { 2, 0, 35, 20 }, area);
+            var mask = cut.CutShape.Root.GetComponent<ImageCutMask>();
+            Assert.False(mask.CanAdjustSide());
+            Assert.Equal(90f, mask.GetReultYValue(160f), 3);
+            Assert.Equal(new Vector2(30, 30), new Vector2(mask.CutBorder.minWidthValue, mask.CutBorder.minHeightValue));
+        }
+
+        [Fact]
+        public void AMaskOverThePicturesEdgeKeepsOnlyThePictureAndNoPictureIsNotCut()
+        {
+            var cut = Crop(Picture("img1", 0), ShapeBasicType.rectangle, new Vector2(100, 100), new Vector2(100, 0));
+            int[] area;
+            Color[] kept = Kept(cut, out area);
+
+            Assert.Equal(new[] { 30, 0, 10, 20 }, area);
+            Assert.Equal(100, kept.Count(c => c == Red));
+            Assert.Equal(100, kept.Count(c => c == Green));
+            Assert.False(new ImageCutInstance(new ItemImgCutData { ItemId = "gone" }).UpdateCut());
+        }
     }
 }

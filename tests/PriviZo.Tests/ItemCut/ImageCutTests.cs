@@ -102,6 +102,13 @@ namespace PriviZo.Tests.ItemCut
             Assert.False(first.CutData.TransModel.GetComponent<RawImage>().enabled);
             Assert.True(first.CutData.IsCutted);
 
+            first.CutShape.ChangeShape(ShapeBasicType.ellipse);
+            first.CutShape.ChangeShape(ShapeBasicType.line);
+            Assert.Equal(ShapeBasicType.ellipse, first.CutShape.ItemDataShape2D.CurrentShape);
+            Assert.Contains("<ellipse", ((SVGAssetNew)first.CutShape.CurrentType.SvgAssets).SvgFile);
+            Assert.Same(((SVGAssetNew)first.CutShape.CurrentType.SvgAssets).SvgAsset,
+                first.CutShape.Root.GetComponent<SVGComponent>().VectorGraphics);
+
             kept = Kept(second, out area);
             Assert.Equal(new[] { 0, 0, 20, 20 }, area);
             Assert.Equal(200, kept.Count(c => c == Blue));

@@ -1,5 +1,7 @@
+using NSVGImporter.Data;
 using PriviZo.ShapeComponent;
 using SVGImporter;
+using SVGImporter.Data;
 using UnityEngine;
 
 namespace PriviZo.ItemCut
@@ -49,7 +51,7 @@ namespace PriviZo.ItemCut
 
         /// <summary>
         /// Builds the shape's type, property and SVG from its data: its stored SVG, else its shape's
-        /// own, with the stored line and fill over the defaults.
+        /// own, with its stored line and fill, else the defaults.
         /// </summary>
         public void CreatInstanceForParse(CutItemShape2D item)
         {
@@ -58,11 +60,8 @@ namespace PriviZo.ItemCut
             var assets = new SVGAssetNew();
             assets.RuntimeLoad(svg, idata.CurrentGroup == ShapeTypeGroup.Line);
             assets.SvgFile = svg;
-            var ppt = _factory.PackageProperty(idata.CurrentShape, idata.CurrentGroup, assets);
-            if (ppt.LineStyleProperty != null && idata.LineData != null)
-                ppt.LineStyleProperty.LineData = idata.LineData;
-            if (ppt.FillProperty != null && idata.FillData != null)
-                ppt.FillProperty.FillData = idata.FillData;
+            var ppt = new Shape2DProperty(new FillProperty(assets, idata.FillData ?? new FillData()),
+                new LineStyleProperty(assets, idata.LineData ?? new LineData()), false);
             item.CurrentType = _factory.FactoryGetInstance(idata.CurrentShape, idata.CurrentGroup);
             item.CurrentType.Property = ppt;
             item.CurrentType.SvgAssets = assets;

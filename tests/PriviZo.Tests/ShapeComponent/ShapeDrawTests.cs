@@ -27,7 +27,8 @@ namespace PriviZo.Tests.ShapeComponent
             new GameObject("Canvas").AddComponent<RectTransform>();
             var cam = new GameObject("Main Camera") { tag = "MainCamera" };
             cam.AddComponent<Camera>();
-            cam.transform.position = new Vector3(0, 0, -10);
+            // Far enough that a world unit is a screen pixel, as on the editor's canvas.
+            cam.transform.position = new Vector3(0, 0, -540f / Mathf.Tan(30f * Mathf.Deg2Rad));
             page = new GameObject("page");
             ShapeSession.LoadModule();
             ShapeModuleEvent.OnBeginDragEventCallBack = (item, p) => hooks.Add("begin " + item.Root.name);
@@ -75,15 +76,21 @@ namespace PriviZo.Tests.ShapeComponent
             GameObject oval = ShapeModule.Instance.CreateShape(ShapeBasicType.ellipse, page.transform, "oval");
             Drag(new Vector2(860, 640), new Vector2(960, 840));
 
-            // The camera sees 2 * 10 * tan(30) units over the screen's 1080 pixels.
-            float unit = 20f * Mathf.Tan(30f * Mathf.Deg2Rad) / 1080f;
-            AssertNear(new Vector2(100, -50) * unit, rect.transform.position);
-            AssertNear(new Vector2(200, 100) * unit, rect.GetComponent<RectTransform>().sizeDelta);
-            AssertNear(new Vector2(-50, 200) * unit, oval.transform.position);
-            AssertNear(new Vector2(100, 200) * unit, oval.GetComponent<RectTransform>().sizeDelta);
+            AssertNear(new Vector2(100, -50), rect.transform.position);
+            AssertNear(new Vector2(200, 100), rect.GetComponent<RectTransform>().sizeDelta);
+            AssertNear(new Vector2(-50, 200), oval.transform.position);
+            AssertNear(new Vector2(100, 200), oval.GetComponent<RectTransform>().sizeDelta);
             Assert.Equal(new[] { "begin box", "end box", "begin oval", "end oval" }, hooks);
 
-            Assert.Equal(2, page.transform.childCount);
+            // An arrow: its 10-wide head at the release end, a plain end at the press, the line between.
+            GameObject arrow = ShapeModule.Instance.CreateShape(ShapeBasicType.arrow, page.transform, "arrow");
+            Drag(new Vector2(960, 540), new Vector2(1260, 540));
+            var line = (ArrowsLineBaseItem)ShapeModule.Instance.GetShape(arrow).CurrentType;
+            Assert.Equal(300f, arrow.GetComponent<RectTransform>().sizeDelta.x, 1);
+            Assert.Equal(280f, line.LineObj.GetComponent<RectTransform>().sizeDelta.x, 1);
+            Assert.Equal(295f, line.LineObj.transform.Find("bottomArrow").position.x, 1);
+            Assert.Equal(5f, line.LineObj.transform.Find("topArrow").position.x, 1);
+            Assert.Equal(3, page.transform.childCount);
         }
 
         [Fact]
@@ -109,8 +116,8 @@ namespace PriviZo.Tests.ShapeComponent
 
         private static void AssertNear(Vector2 expected, Vector3 actual)
         {
-            Assert.Equal(expected.x, actual.x, 2);
-            Assert.Equal(expected.y, actual.y, 2);
+            Assert.Equal(expected.x, actual.x, 1);
+            Assert.Equal(expected.y, actual.y, 1);
         }
     }
 

@@ -1,0 +1,10 @@
+namespace PriviZo.FlyingText3D
+{
+    public enum VerticalAlign
+    {
+        UpperLeft,
+        UpperCenter,
+        MiddleCenter,
+        LowerCenter
+    }
+}

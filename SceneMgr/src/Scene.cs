@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using PriviZo.PPTSceneModule;
 using UnityEngine;
 
 namespace SceneMgr
@@ -10,7 +12,14 @@ namespace SceneMgr
     /// </summary>
     public class Scene
     {
+        /// <summary>
+        /// Where a scene theme's 3D scene lies under StreamingAssets: its additive parts' config.json
+        /// and bundles, in the folder named like the theme's.
+        /// </summary>
+        private const string ThemeScenesFolder = "PPTScene/Additive";
+
         private LoadMode mode = LoadMode.NONE;
+        private bool unloaded = false;
 
         public SceneNodeDescriptor Root { get; private set; }
 
@@ -70,7 +79,8 @@ namespace SceneMgr
         /// <summary>
         /// Builds a node from its build string (or from data, as the custom type factory takes it)
         /// under parent, else under the scene's root. The node is returned even when its object
-        /// could not be built; it is kept in the scene only when it was.
+        /// could not be built; it is kept in the scene only when it was. A scene theme's node
+        /// (ProjectData) is built over the frames that follow, the others at once.
         /// </summary>
         public SceneNodeDescriptor CreateSceneNode(string buildParam, SceneNodeType type, Action<SceneNodeDescriptor, bool> loadFinished = null,
             Action<SceneNodeDescriptor> loadProgress = null, SceneNodeDescriptor parent = null, object data = null)
@@ -79,16 +89,18 @@ namespace SceneMgr
             node.Type = type;
             node.BuildParam = buildParam;
             node.Parent = parent != null ? parent.Guid : string.Empty;
-            bool success = BuildNode(node, data, loadProgress);
-            if (success)
+            BuildNode(node, data, loadProgress, success =>
             {
-                Root.SceneNodes.Add(node);
-                PlaceNode(node);
-            }
-            if (loadFinished != null)
-            {
-                loadFinished(node, success);
-            }
+                if (success)
+                {
+                    Root.SceneNodes.Add(node);
+                    PlaceNode(node);
+                }
+                if (loadFinished != null)
+                {
+                    loadFinished(node, success);
+                }
+            });
             return node;
         }
 
@@ -129,6 +141,28 @@ namespace SceneMgr
         }
 
         /// <summary>
+        /// Unloads what the scene loaded: destroys its nodes' objects and releases the scene theme a
+        /// node loaded. A theme still loading is destroyed when it arrives, and its node not added.
+        /// </summary>
+        public void Unload()
+        {
+            unloaded = true;
+            for (int i = 0; i < Root.SceneNodes.Count; i++)
+            {
+                SceneNodeDescriptor node = Root.SceneNodes[i];
+                if (node.RealObject != null)
+                {
+                    UnityEngine.Object.Destroy(node.RealObject);
+                    node.RealObject = null;
+                }
+                if (node.Type == SceneNodeType.ProjectData)
+                {
+                    AdditivePPTSceneController.Instance.Release();
+                }
+            }
+        }
+
+        /// <summary>
         /// Writes each built node's current build string and resource ids into its descriptor.
         /// </summary>
         internal void Refresh()
@@ -146,39 +180,54 @@ namespace SceneMgr
 
         private void Build()
         {
-            bool success = true;
-            List<SceneNodeDescriptor> built = new List<SceneNodeDescriptor>();
-            for (int i = 0; i < Root.SceneNodes.Count; i++)
+            List<SceneNodeDescriptor> nodes = new List<SceneNodeDescriptor>(Root.SceneNodes);
+            List<SceneNodeDescriptor> failed = new List<SceneNodeDescriptor>();
+            int pending = nodes.Count;
+            if (pending == 0)
             {
-                if (BuildNode(Root.SceneNodes[i], null, null))
-                {
-                    built.Add(Root.SceneNodes[i]);
-                }
-                else
-                {
-                    LogHelper.LogError(string.Format("Scene {0} node {1} build fail {2}", SceneID, Root.SceneNodes[i].Guid, Root.SceneNodes[i].BuildParam));
-                    success = false;
-                }
+                BuildFinished(failed);
             }
-            // Nodes that failed are left out, so the objects of the others are placed as saved.
-            Root.SceneNodes.Clear();
-            Root.SceneNodes.AddRange(built);
-            for (int i = 0; i < built.Count; i++)
+            for (int i = 0; i < nodes.Count; i++)
             {
-                PlaceNode(built[i]);
-            }
-            if (LoadSceneFinishedEvent != null)
-            {
-                LoadSceneFinishedEvent(this, success);
+                SceneNodeDescriptor node = nodes[i];
+                BuildNode(node, null, null, success =>
+                {
+                    if (!success)
+                    {
+                        LogHelper.LogError(string.Format("Scene {0} node {1} build fail {2}", SceneID, node.Guid, node.BuildParam));
+                        failed.Add(node);
+                    }
+                    if (--pending == 0)
+                    {
+                        BuildFinished(failed);
+                    }
+                });
             }
         }
 
-        private bool BuildNode(SceneNodeDescriptor node, object data, Action<SceneNodeDescriptor> loadProgress)
+        private void BuildFinished(List<SceneNodeDescriptor> failed)
+        {
+            // Nodes that failed are left out, so the objects of the others are placed as saved.
+            Root.SceneNodes.RemoveAll(failed.Contains);
+            Root.SceneNodes.ForEach(PlaceNode);
+            if (LoadSceneFinishedEvent != null)
+            {
+                LoadSceneFinishedEvent(this, failed.Count == 0);
+            }
+        }
+
+        private void BuildNode(SceneNodeDescriptor node, object data, Action<SceneNodeDescriptor> loadProgress, Action<bool> finished)
         {
             // A sound node has no object; its build string is read by whoever plays it.
             if (node.Type == SceneNodeType.SOUND)
             {
-                return true;
+                finished(true);
+                return;
+            }
+            if (node.Type == SceneNodeType.ProjectData)
+            {
+                BuildSceneTheme(node, loadProgress, finished);
+                return;
             }
             bool success = false;
             CalsaVo.CalsaVo.Instance.Load(node.BuildParam, (isSuccess, gameObject) =>
@@ -193,7 +242,41 @@ namespace SceneMgr
                     loadProgress(node);
                 }
             }, data);
-            return success;
+            finished(success);
+        }
+
+        /// <summary>
+        /// Loads the 3D scene of the scene theme whose Guid is the node's build string, through the
+        /// additive scene loader: its parts come under one root, the node's object. A theme that is
+        /// not registered or has no scene fails at once.
+        /// </summary>
+        private void BuildSceneTheme(SceneNodeDescriptor node, Action<SceneNodeDescriptor> loadProgress, Action<bool> finished)
+        {
+            ItemScene itemScene = PPTSceneManager.Instance.GetSceneByDataGuid(node.BuildParam);
+            string path = itemScene == null ? null : Path.Combine(Path.Combine(Application.streamingAssetsPath, ThemeScenesFolder), itemScene.ItemSceneData.Folder);
+            if (path == null || !File.Exists(Path.Combine(path, "config.json")))
+            {
+                LogHelper.LogError(string.Format("Scene {0} scene theme {1} has no scene", SceneID, node.BuildParam));
+                finished(false);
+                return;
+            }
+            // The loader counts the parts of the first scene it holds, so the theme shown before goes.
+            AdditivePPTSceneController.Instance.Release();
+            AdditivePPTSceneController.Instance.CreateScene(path, gameObject =>
+            {
+                if (unloaded)
+                {
+                    UnityEngine.Object.Destroy(gameObject);
+                    return;
+                }
+                node.RealObject = gameObject;
+                node.Progress = 1;
+                if (loadProgress != null)
+                {
+                    loadProgress(node);
+                }
+                finished(true);
+            });
         }
 
         private void PlaceNode(SceneNodeDescriptor node)

@@ -85,6 +85,11 @@ namespace SceneMgr
             }
         }
 
+        public void DeleteScene(string sceneId)
+        {
+            DeleteScene(GetScene(sceneId));
+        }
+
         /// <summary>
         /// Reads the package's scenes (not built: their Mode is set to LOAD for that, or at once
         /// with autoLoad) and puts its resources into the resource cache. A missing file or one that

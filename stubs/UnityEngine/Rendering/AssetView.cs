@@ -112,6 +112,26 @@ namespace UnityEngine
         {
             if (name.Contains(","))
                 return Type.GetType(name, false);
+            return SearchLoaded(name) ?? (LoadProgramAssemblies() ? SearchLoaded(name) : null);
+        }
+
+        // As in a player, every script assembly beside the program can hold a view's component types.
+        static bool LoadProgramAssemblies()
+        {
+            var loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+            bool any = false;
+            foreach (var dll in System.IO.Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            {
+                if (loaded.Contains(System.IO.Path.GetFileNameWithoutExtension(dll)))
+                    continue;
+                try { Assembly.LoadFrom(dll); any = true; }
+                catch (Exception) { }
+            }
+            return any;
+        }
+
+        static Type SearchLoaded(string name)
+        {
             var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(asm =>
             {
                 try { return asm.GetTypes(); }

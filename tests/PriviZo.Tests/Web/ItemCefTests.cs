@@ -4,6 +4,10 @@ using Autofac;
 using CalsaVoCommon;
 using EvvoTix;
 using EvvoTix.CefHelper;
+using PriviZo.Network.Login;
+using PriviZo.Tests.Network;
+using System.Text;
+using UnityEngine.Events;
 using UnityEngine;
 using Xunit;
 
@@ -102,12 +106,31 @@ namespace PriviZo.Tests.Web
         }
 
         [Fact]
-        public void TheLotteryUrlNeedsALogin()
+        public void TheLotteryUrlCarriesTheSignedLoginHeader()
         {
-            var data = new ItemDataCefWeb { urlPath = "http://kept.example/" };
-            data.CreateLotteryURL();
-            Assert.Equal("http://kept.example/", data.urlPath);
-            Assert.Equal(string.Empty, data.uckey);
+            var signedOut = new ItemDataCefWeb { urlPath = "http://kept.example/" };
+            LoginModule.Instance.isLogin = false;
+            signedOut.CreateLotteryURL();
+            Assert.Equal("http://kept.example/", signedOut.urlPath);
+
+            using (var fixture = new SignInFixture())
+            {
+                fixture.Server.Accounts["alice"] = new[] { "s3cret", "u-1001" };
+                bool loggedIn = false;
+                UnityAction<object[]> done = args => loggedIn = true;
+                LoginModule.Instance.onLoginComplete += done;
+                LoginModule.Instance.CLogin("alice", "s3cret");
+                Assert.True(EngineLoop.RunUntil(() => loggedIn, 20));
+                LoginModule.Instance.onLoginComplete -= done;
+
+                var data = new ItemDataCefWeb();
+                data.CreateLotteryURL();
+
+                Assert.Equal("http://lotteryweb.example/#/login/" + data.uckey, data.urlPath);
+                string header = Encoding.Default.GetString(Convert.FromBase64String(data.uckey));
+                Assert.StartsWith("Authorization:MAC id=", header);
+                Assert.EndsWith(",request_uri=\"/\",host=\"" + LoginModule.Instance.GetUCHost() + "\"", header);
+            }
         }
     }
 }

@@ -166,6 +166,7 @@ namespace EvvoTix.MicroBlog
             NetworkRequest resquest = new NetworkRequest(host, requestUrl, callback, method);
             resquest.scheme = "https://";
             string Authorization = LoginModule.Instance.GetLoginHeader(method, requestUrl, host);
+            resquest.Headers.Add("Authorization", Authorization);
             resquest.Connect();
         }
 

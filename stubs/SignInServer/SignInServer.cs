@@ -40,6 +40,9 @@ namespace SignInServer
         // mobile -> the code last sent to it by SMS
         public readonly Dictionary<string, string> SmsCodes = new Dictionary<string, string>();
         public X509Certificate2 Certificate { get; private set; }
+        // Other servers reached through this proxy: host name -> its answer (status, body, content type) to a request.
+        public readonly Dictionary<string, Func<Request, Tuple<int, byte[], string>>> OtherHosts =
+            new Dictionary<string, Func<Request, Tuple<int, byte[], string>>>(StringComparer.OrdinalIgnoreCase);
 
         public Uri ProxyUri
         {
@@ -118,7 +121,15 @@ namespace SignInServer
                     {
                         Received.Add(request);
                     }
-                    Answer(stream, request);
+                    string host;
+                    Func<Request, Tuple<int, byte[], string>> other;
+                    if (request.Headers.TryGetValue("Host", out host) && OtherHosts.TryGetValue(host.Split(':')[0], out other))
+                    {
+                        Tuple<int, byte[], string> answer = other(request);
+                        Send(stream, answer.Item1, answer.Item1 < 300 ? "OK" : "Error", answer.Item2, answer.Item3);
+                    }
+                    else
+                        Answer(stream, request);
                     stream.Flush();
                 }
                 catch (IOException)

@@ -1,0 +1,9 @@
+namespace PriviZo.ThreeDChart
+{
+    public enum ChartColliderType
+    {
+        None,
+        BoxCollider,
+        MeshCollider
+    }
+}

@@ -1,0 +1,10 @@
+namespace PriviZo.ThreeDChart
+{
+    public enum ChartMaterialType
+    {
+        Pure,
+        Color,
+        Gradient,
+        Texture
+    }
+}

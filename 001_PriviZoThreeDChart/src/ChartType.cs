@@ -1,0 +1,10 @@
+namespace PriviZo.ThreeDChart
+{
+    public enum ChartType
+    {
+        None,
+        Histogram,
+        Line,
+        Pie
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace PriviZo.ThreeDChart
+{
+    public class GradientColor
+    {
+        public Color color1;
+        public Color color2;
+    }
+}

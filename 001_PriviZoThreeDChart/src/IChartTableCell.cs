@@ -1,0 +1,6 @@
+namespace PriviZo.ThreeDChart
+{
+    public interface IChartTableCell
+    {
+    }
+}

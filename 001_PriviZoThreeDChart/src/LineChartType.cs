@@ -1,0 +1,9 @@
+namespace PriviZo.ThreeDChart
+{
+    public enum LineChartType
+    {
+        LineChart,
+        NormalLineChart,
+        StackLineChart
+    }
+}

@@ -1,0 +1,8 @@
+namespace PriviZo.ThreeDChart
+{
+    public enum PieChartType
+    {
+        NormalPieChartType,
+        PaddingPieChartType
+    }
+}

@@ -48,11 +48,11 @@ namespace PriviZo.ThreeDChart
         /// <summary>
         /// Depth-first: the first child of that name in child order wins; null when none has it.
         /// </summary>
-        public static Transform FindDeepChild(Transform target, string childName)
+        public static Transform FindDeepChild(GameObject target, string childName)
         {
-            foreach (Transform child in target)
+            foreach (Transform child in target.transform)
             {
-                Transform found = child.name == childName ? child : FindDeepChild(child, childName);
+                Transform found = child.name == childName ? child : FindDeepChild(child.gameObject, childName);
                 if (found != null)
                 {
                     return found;

@@ -375,14 +375,14 @@ namespace PriviZo.ThreeDChart
                 // reused later with a different control component added.
                 _controlObj.SetActive(false);
                 _controlObj.transform.parent = null;
-                Destroy(_controlObj.GetComponent<ChartControlBase>());
+                Object.Destroy(_controlObj.GetComponent<ChartControlBase>());
             }
 
             if (_controlObj2 != null)
             {
                 _controlObj2.SetActive(false);
                 _controlObj2.transform.parent = null;
-                Destroy(_controlObj2.GetComponent<ChartControlBase>());
+                Object.Destroy(_controlObj2.GetComponent<ChartControlBase>());
             }
         }
 
@@ -442,17 +442,17 @@ namespace PriviZo.ThreeDChart
                     {
                         // Each material is cloned so that per-chart changes do not write back into
                         // the bundle's asset. If the material is missing, the field stays null.
-                        this._chartGradientMaterial = Instantiate(_chartGradientMaterial);
+                        this._chartGradientMaterial = Object.Instantiate(_chartGradientMaterial);
                     }
                     this._lineChartColorMaterial = GetAsset<Material>(assetbundle, "assets/Resources/chart/linechartcolormaterial.mat");
                     if (this._lineChartColorMaterial != null)
                     {
-                        this._lineChartColorMaterial = Instantiate(_lineChartColorMaterial);
+                        this._lineChartColorMaterial = Object.Instantiate(_lineChartColorMaterial);
                     }
                     this._axisMaterial = GetAsset<Material>(assetbundle, "assets/Resources/chart/aixsmaterial.mat");
                     if (this._axisMaterial != null)
                     {
-                        this._axisMaterial = Instantiate(_axisMaterial);
+                        this._axisMaterial = Object.Instantiate(_axisMaterial);
                     }
                     // Unload(false) keeps the assets already loaded but frees the bundle's data.
                     // The _assetbundle field still refers to it, so LoadAssets will not reload it.

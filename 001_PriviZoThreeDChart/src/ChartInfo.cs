@@ -521,7 +521,7 @@ namespace PriviZo.ThreeDChart
         /// With clone set, the copies can be inserted elsewhere without sharing cell objects with
         /// this table.
         /// </summary>
-        public List<ChartTableCell> GetColumn(int columnIndex,bool clone)
+        public List<ChartTableCell> GetColumn(int columnIndex,bool clone = false)
         {
             var cells = new List<ChartTableCell>();
             for (int i = 0; i < _rows.Count; i++)

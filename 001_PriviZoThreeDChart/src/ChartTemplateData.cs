@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using FillType = NSVGImporter.Data.FillType;
 
 namespace PriviZo.ThreeDChart
 {

@@ -226,7 +226,7 @@ namespace PriviZo.ThreeDChart
 			}
 		}
 
-		public static TextInfo GetTextInfo(float fontSize, string text, Justify justify, bool hasBorder, float maxWidth = 0f)
+		public static TextInfo GetTextInfo(float fontSize, string text, Justify justify = Justify.Center, bool hasBorder = false, float maxWidth = 0f)
 		{
 			TextInfo tInfo = TextInfo.DefaultTextInfo();
 			tInfo.richInfo.size = fontSize;
@@ -686,7 +686,7 @@ namespace PriviZo.ThreeDChart
 			return result;
 		}
 
-        public static GameObject CreateTextTip(Transform textParent, string text, int index, Justify justify, bool hasBorder, float maxWidth = 0f)
+        public static GameObject CreateTextTip(Transform textParent, string text, int index, Justify justify = Justify.Center, bool hasBorder = false, float maxWidth = 0f)
 		{
 			GameObject textObj = null;
 			// A non-negative index reuses that child slot; a negative index reuses any text object

@@ -75,7 +75,7 @@ namespace PriviZo.ThreeDChart
         /// <param name="drawAreaHeight">绘图区高度</param>
         public void CalcAxisValue(float[,] tableValue, ChartType chartType, int childType, float drawAreaHeight) {
             // 是否为沿底座堆积  
-            if (chartType == ChartType.Line && childType == (int)LineType.StackedLine)
+            if (chartType == ChartType.Line && childType == (int)LineChartType.StackLineChart)
             {
                 // Rewrites tableValue in place before the range is measured, so the caller's table
                 // also ends up holding stacked values.

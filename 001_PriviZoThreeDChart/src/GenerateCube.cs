@@ -18,7 +18,7 @@ namespace PriviZo.ThreeDChart
         /// <param name="material">材质</param>
         /// <param name="colliderType">碰撞类型</param>
         /// <returns>立方体</returns>
-        public static UnityEngine.GameObject GetModel(UnityEngine.GameObject oldModel, float width, float height, float depth, Material material, ChartColliderType colliderType, bool addMaterial = true)
+        public static UnityEngine.GameObject GetModel(UnityEngine.GameObject oldModel, float width, float height, float depth, Material material, ChartColliderType colliderType = ChartColliderType.BoxCollider, bool addMaterial = true)
         {
 
             var isNew = false;

@@ -20,7 +20,7 @@ namespace PriviZo.ThreeDChart
         /// <param name="sectorCount">扇形个数</param>
         /// <param name="isCover">是否生成圆柱体顶盖</param>
         /// <returns>圆柱体</returns>
-        public static UnityEngine.GameObject GetModel(GameObject oldModel, float radius, float height, Material material, bool addMaterial = true, int sectorCount = 72, bool isCover = true)
+        public static UnityEngine.GameObject GetModel(GameObject oldModel, float radius, float height, Material material = null, bool addMaterial = true, int sectorCount = 72, bool isCover = true)
         {
 
             //图形个数 扇形个数 循环次数 角度
@@ -164,7 +164,7 @@ namespace PriviZo.ThreeDChart
             mesh.uv = uvs.ToArray();
             mesh.RecalculateBounds();
             mesh.RecalculateNormals();
-            if (addMaterial)
+            if (addMaterial && material != null)
             {
                 if (material != null && material.HasProperty("_MainTex"))
                 {

@@ -25,6 +25,8 @@ namespace PriviZo.ThreeDChart
         /// 多组圆柱体图
         /// </summary>
         ClusterGraphCylinder,
+        StackedColumnChart,
+        PercentageStackedColumnChart,
     }
 
     public abstract class HistogramBase : ChartBase

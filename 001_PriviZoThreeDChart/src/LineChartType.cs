@@ -2,7 +2,7 @@ namespace PriviZo.ThreeDChart
 {
     public enum LineChartType
     {
-        LineChart,
+        LineChart3D,
         NormalLineChart,
         StackLineChart
     }

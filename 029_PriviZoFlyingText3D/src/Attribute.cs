@@ -21,6 +21,7 @@ namespace PriviZo.FlyingText3D
         public Vector2 minSize;
         public bool isAutoAdjustBorder;
         public bool isInfinityLineWidth;
+        public float maxWidth;
         public int columnCount;
         public float columnInterval;
         //曲线细分数

@@ -113,6 +113,7 @@ namespace PriviZo.FlyingText3D
                 minSize = textInfo.minSize,
                 isAutoAdjustBorder = textInfo.isAutoAdjustBorder,
                 isInfinityLineWidth = textInfo.isInfinityLineWidth,
+                maxWidth = textInfo.maxWidth,
                 columnCount = Mathf.Max(1, textInfo.columnCount),
                 columnInterval = textInfo.columnInterval,
                 resolution = textInfo.resolution

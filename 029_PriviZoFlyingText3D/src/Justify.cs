@@ -7,6 +7,10 @@ namespace PriviZo.FlyingText3D
         Center,
         Right,
         Block,
-        Stretch
+        Stretch,
+        // The chart's names for a centred line
+        CENTER = Center,
+        Centering = Center,
+        Top = Center
     }
 }

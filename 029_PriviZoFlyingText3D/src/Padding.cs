@@ -22,5 +22,17 @@ namespace PriviZo.FlyingText3D
             get { return top + bottom; }
             set { top = bottom = value * 0.5f; }
         }
+
+        public bool hasHorizontalPadding
+        {
+            get { return Horizontal > 0; }
+            set { Horizontal = value ? Text3DSetting.PaddingWidth : 0; }
+        }
+
+        public bool hasVerticalPadding
+        {
+            get { return Vertical > 0; }
+            set { Vertical = value ? Text3DSetting.PaddingHeight : 0; }
+        }
     }
 }

@@ -12,6 +12,18 @@ namespace PriviZo.FlyingText3D
         public TextNumberInfo textNumberInfo = new TextNumberInfo();
         public List<CharInfo> charInfos = new List<CharInfo>();
 
+        public Justify justify
+        {
+            get { return paragraphExtend.justify; }
+            set { paragraphExtend.justify = value; }
+        }
+
+        public float lineSpacing
+        {
+            get { return paragraphExtend.lineSpacing; }
+            set { paragraphExtend.lineSpacing = value; }
+        }
+
         public void InsertCharInfo(List<CharInfo> infos, int position)
         {
             charInfos.InsertRange(position, infos);

@@ -26,6 +26,8 @@ namespace PriviZo.FlyingText3D
         public static float PaddingHeight = 10f;
         public static bool SeparateEdge = true;
         public static bool CanSetTagAndLayer = false;
+        //可编辑的3D文字节点的标签
+        public static string TextTag = "Text3D";
 
         public static event Action<bool> onInitComplete;
 

@@ -3,6 +3,8 @@ namespace PriviZo.FlyingText3D
     public enum TextAdaption
     {
         Void,
-        NoAdaption
+        NoAdaption,
+        AutoAdjustAll,
+        AutoSizeFollow
     }
 }

@@ -34,6 +34,8 @@ namespace PriviZo.FlyingText3D
         public Vector2 minSize;
         public bool isAutoAdjustBorder = true;
         public bool isInfinityLineWidth;
+        //行宽不限时的最大行宽，0 为不限
+        public float maxWidth;
         public int columnCount = 1;
         public float columnInterval;
         public int resolution = 5;
@@ -42,6 +44,11 @@ namespace PriviZo.FlyingText3D
         public EffectBackType effectBackTypeEnum;
         public ItemTextBackImageType backgroundImageType;
         public TextBackImageData backImageData = new TextBackImageData();
+
+        public float size
+        {
+            get { return richInfo.size; }
+        }
 
         public static TextInfo DefaultTextInfo()
         {
@@ -57,6 +64,11 @@ namespace PriviZo.FlyingText3D
             textInfo.realWidth = info.realWidth;
             textInfo.realHeight = info.realHeight;
             return textInfo;
+        }
+
+        public static TextInfo ParseTextInfo(ItemText.ItemDataText data)
+        {
+            return data.ToTextInfo();
         }
 
         public object Clone()

@@ -12,5 +12,15 @@ namespace PriviZo.FlyingText3D
         public float realHeight;
         public Vector2 minSize;
         public Padding padding;
+
+        public string text
+        {
+            get { return textInfo == null ? null : textInfo.text; }
+        }
+
+        public float height
+        {
+            get { return realHeight; }
+        }
     }
 }

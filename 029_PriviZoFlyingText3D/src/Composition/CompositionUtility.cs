@@ -24,7 +24,7 @@ namespace PriviZo.FlyingText3D.Composition
         {
             if (attribute.isInfinityLineWidth)
             {
-                return float.MaxValue;
+                return attribute.maxWidth > 0 ? attribute.maxWidth : float.MaxValue;
             }
             var columnCount = attribute.columnCount < 1 ? 1 : attribute.columnCount;
             return (GetRowWidth(attribute) - (columnCount - 1) * attribute.columnInterval) / columnCount;

@@ -18,6 +18,7 @@ namespace PriviZo.FlyingText3D.ItemText
         public VerticalAlign VerticalAlign { get; set; }
         public TextAdaption TextAdaption { get; set; }
         public Padding Padding { get; set; }
+        public float MaxWidth { get; set; }
         public Vector2 MinSize { get; set; }
         public bool IsAutoAdjustBorder { get; set; }
         public ItemTextBackImageType BackgroundImageType { get; set; }
@@ -44,6 +45,7 @@ namespace PriviZo.FlyingText3D.ItemText
             BackImageData = textInfo.backImageData;
             Width = textInfo.textWidth;
             Height = textInfo.textHeight;
+            MaxWidth = textInfo.maxWidth;
         }
 
         public TextInfo ToTextInfo()
@@ -58,6 +60,7 @@ namespace PriviZo.FlyingText3D.ItemText
             textInfo.textAdaption = TextAdaption;
             textInfo.padding = Padding ?? textInfo.padding;
             textInfo.minSize = MinSize;
+            textInfo.maxWidth = MaxWidth;
             textInfo.isAutoAdjustBorder = IsAutoAdjustBorder;
             textInfo.backgroundImageType = BackgroundImageType;
             textInfo.backImageData = BackImageData ?? textInfo.backImageData;

@@ -1,4 +1,5 @@
 using System;
+using PriviZo.FlyingText3D;
 using UnityEngine;
 
 namespace PriviZo.ThreeDChart
@@ -18,6 +19,7 @@ namespace PriviZo.ThreeDChart
         public Action OnUpdateUIData;
         public Action OnPushFocusText3D;
         public Action OnDoDeactiveEditText;
+        public Func<PriviZo.FlyingText3D.ItemText.ItemText, FlyingText3DInput> OnEditText;
         public Action<ChartInfo, ChartInfo> OnRecord;
         public Action<ChartType, int, int> OnDataColumnRightMenu;
         public Action<Transform, bool> OnSetMouseEventEnabled;

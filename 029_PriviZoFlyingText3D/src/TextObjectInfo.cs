@@ -22,5 +22,50 @@ namespace PriviZo.FlyingText3D
         {
             get { return realHeight; }
         }
+
+        public float fontSize
+        {
+            get { return textInfo.size; }
+        }
+
+        public Justify justify
+        {
+            get { return textInfo.paragraphExtend.justify; }
+        }
+
+        public float maxWidth
+        {
+            get { return textInfo.maxWidth; }
+            set { textInfo.maxWidth = value; }
+        }
+
+        /// <summary>
+        /// 鼠标射线是否落在文字框内（框以物体为中心，可含内边距）
+        /// </summary>
+        public bool MouseIsInText(bool includePadding)
+        {
+            Camera camera = Camera.main;
+            if (camera == null)
+            {
+                return false;
+            }
+            Ray ray = camera.ScreenPointToRay(Input.mousePosition);
+            Vector3 normal = transform.forward;
+            float facing = Vector3.Dot(ray.direction, normal);
+            float distance = Mathf.Approximately(facing, 0) ? -1f : Vector3.Dot(transform.position - ray.origin, normal) / facing;
+            if (distance < 0)
+            {
+                return false;
+            }
+            Vector3 local = transform.InverseTransformPoint(ray.origin + ray.direction * distance);
+            float halfWidth = realWidth * 0.5f;
+            float halfHeight = realHeight * 0.5f;
+            if (includePadding && padding != null)
+            {
+                halfWidth += padding.Horizontal * 0.5f;
+                halfHeight += padding.Vertical * 0.5f;
+            }
+            return Mathf.Abs(local.x) <= halfWidth && Mathf.Abs(local.y) <= halfHeight;
+        }
     }
 }

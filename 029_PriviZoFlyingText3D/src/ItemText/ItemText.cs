@@ -18,6 +18,23 @@ namespace PriviZo.FlyingText3D.ItemText
             Data = data;
         }
 
+        public ItemText() : this(new ItemDataText())
+        {
+        }
+
+        //文字模型所在的节点
+        public Transform TransModel { get; set; }
+
+        public System.Collections.Generic.List<Paragraph> ParagraphInfo
+        {
+            get { return itemDataText.ParagraphInfo; }
+        }
+
+        public void SetTextInfo(TextInfo textInfo)
+        {
+            itemDataText.CopyFrom(textInfo);
+        }
+
         public ItemDataText itemDataText
         {
             get { return Data as ItemDataText; }

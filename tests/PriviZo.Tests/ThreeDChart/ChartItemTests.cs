@@ -3,7 +3,7 @@ using System.Linq;
 using Autofac;
 using CalsaVoCommon;
 using PriviZo.DataProvider.DataConvert;
-using PriviZo.Tests.Plugins;
+using PriviZo.Tests.FlyingText3D;
 using PriviZo.ThreeDChart;
 using UnityEngine;
 using Xunit;
@@ -12,9 +12,16 @@ namespace PriviZo.Tests.ThreeDChart
 {
     public class ChartItemTests
     {
+        // The plug-ins start as the program starts them (the text module reads the font, 025's
+        // module the chart bundle).
+        internal static void Start()
+        {
+            EngineLoop.Reset();
+            TextTests.StartTextModule();
+        }
+
         internal static ItemChart Build(ChartType type, int childType, string[,] table, GameObject page)
         {
-            Assert.NotNull(ModuleLoaderTests.Started);
             // The host's palette, as EltaTix's ChartManager hands it over: solid colours and a gradient.
             ChartTemplateData.SetChartColorList(new List<List<ChartColor>> { new List<ChartColor> {
                 new ChartColor { colorType = 1, colorData = "#FF0000FF" }, new ChartColor { colorType = 1, colorData = "#00FF00FF" },
@@ -34,7 +41,7 @@ namespace PriviZo.Tests.ThreeDChart
         [Fact]
         public void HistogramColumnsStandAsHighAsTheirValues()
         {
-            EngineLoop.Reset();
+            Start();
             var page = new GameObject("page");
             var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube,
                 new[,] { { "", "A", "B" }, { "x", "1", "2" }, { "y", "3", "4" } }, page);
@@ -45,5 +52,40 @@ namespace PriviZo.Tests.ThreeDChart
             Assert.True(unit > 0);
             Assert.Equal(new[] { 1f, 2f, 3f, 4f }, columns.Select(c => (float)System.Math.Round(c.height / unit, 3)));
         }
-    }
+    
+        [Fact]
+        public void LinePointsRiseWithTheirValues()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Line, (int)LineChartType.NormalLineChart,
+                new[,] { { "", "A", "B" }, { "x", "1", "5" }, { "y", "3", "2" }, { "z", "2", "4" } }, page);
+
+            var points = Columns(item);
+            Assert.Equal(6, points.Length);
+            float[] values = { 1, 5, 3, 2, 2, 4 };
+            float unit = (points[1].transform.localPosition.y - points[0].transform.localPosition.y) / 4;
+            Assert.True(unit > 0);
+            for (int i = 0; i < points.Length; i++)
+            {
+                Assert.Equal(values[i], points[i].value);
+                Assert.Equal((values[i] - 1) * unit, points[i].transform.localPosition.y - points[0].transform.localPosition.y, 3);
+            }
+            // Points of one row share x; rows step to the right.
+            Assert.Equal(points[0].transform.localPosition.x, points[1].transform.localPosition.x, 3);
+            Assert.True(points[2].transform.localPosition.x > points[0].transform.localPosition.x);
+        }
+
+        [Fact]
+        public void PieSectorsTakeTheirShareOfTheCircle()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Pie, (int)PieChartType.NormalPieChartType,
+                new[,] { { "", "A" }, { "x", "1" }, { "y", "2" }, { "z", "5" } }, page);
+
+            var sectors = Columns(item);
+            Assert.Equal(new[] { 45f, 90f, 225f }, sectors.Select(c => (float)System.Math.Round(c.angle, 3)));
+        }
+}
 }

@@ -87,5 +87,53 @@ namespace PriviZo.Tests.ThreeDChart
             var sectors = Columns(item);
             Assert.Equal(new[] { 45f, 90f, 225f }, sectors.Select(c => (float)System.Math.Round(c.angle, 3)));
         }
+
+        [Fact]
+        public void ACellThatIsNoNumberCountsAsZero()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube,
+                new[,] { { "", "A" }, { "x", "2" }, { "y", "abc" }, { "z", "4" } }, page);
+
+            Assert.Equal(new[] { 2f, 0f, 4f }, Columns(item).Select(c => c.value));
+            Assert.Equal(0f, Columns(item)[1].height);
+            Assert.Equal(2 * Columns(item)[0].height, Columns(item)[2].height, 3);
+        }
+
+        [Fact]
+        public void AddingAndRemovingRowsRebuildsTheChartAndRecordsEachStep()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Line, (int)LineChartType.NormalLineChart,
+                new[,] { { "", "A", "B" }, { "x", "1", "2" }, { "y", "3", "4" } }, page);
+            var records = new List<ChartInfo[]>();
+            SingletonBase<ChartEvents>.Instance.OnRecord = (before, after) => records.Add(new[] { before, after });
+            InEditChart.SetInEditChart(item);
+            try
+            {
+                InEditChart.OnAddLine(0, 1);
+
+                Assert.Equal(new[] { "x", "类别1", "y" }, item.ChartInfo.table.GetRowNames());
+                Assert.Equal(6, Columns(item).Length);
+                // Only the clicked series keeps a value in the new row.
+                Assert.Equal(0f, Columns(item)[2].value);
+                Assert.Single(records);
+                Assert.Equal(3, records[0][0].table.rowCount);
+                Assert.Equal(4, records[0][1].table.rowCount);
+
+                InEditChart.OnDeleteLine(0, 0);
+
+                Assert.Equal(new[] { "类别1", "y" }, item.ChartInfo.table.GetRowNames());
+                Assert.Equal(4, Columns(item).Length);
+                Assert.Equal(2, records.Count);
+            }
+            finally
+            {
+                SingletonBase<ChartEvents>.Instance.OnRecord = null;
+                InEditChart.SetInEditChart(null);
+            }
+        }
 }
 }

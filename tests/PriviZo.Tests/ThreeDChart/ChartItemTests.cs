@@ -135,5 +135,35 @@ namespace PriviZo.Tests.ThreeDChart
                 InEditChart.SetInEditChart(null);
             }
         }
+
+        [Fact]
+        public void SvgChartsShowTheirShapesAndTheirBase64Image()
+        {
+            Start();
+            string png;
+            using (var bitmap = new System.Drawing.Bitmap(3, 2))
+            using (var stream = new System.IO.MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                png = System.Convert.ToBase64String(stream.ToArray());
+            }
+            var data = new ItemDataChart
+            {
+                // A chart saved as a picture is no live item.
+                IsRealItem = false,
+                svgContent = "<svg xmlns='http://www.w3.org/2000/svg' width='100' height='50'><rect width='40' height='20'/>"
+                    + "<image x='10' y='5' width='3' height='2' href='data:image/png;base64," + png + "'/></svg>"
+            };
+            var page = new GameObject("page");
+            var factory = DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemChart");
+            var item = (ItemChart)factory.Create(DataConvertUtility.ConvertInstanceToJsonString(data), page);
+
+            Transform parent = item.Root.transform.Find("parent");
+            Assert.NotNull(parent.Find("SVGImage").GetComponent<SVGImporter.SVGImage>().vectorGraphics);
+            var image = parent.Find("Bitmap").GetComponent<UnityEngine.UI.RawImage>();
+            Assert.Equal(3, image.texture.width);
+            Assert.Equal(2, image.texture.height);
+            Assert.Empty(item.Root.GetComponentsInChildren<DataColumn>(true));
+        }
 }
 }

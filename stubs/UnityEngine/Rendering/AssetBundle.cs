@@ -99,6 +99,8 @@ namespace UnityEngine
         {
             if (key != null && loaded.ContainsKey(key) && loaded[key] == this)
                 loaded.Remove(key);
+            // As in Unity, the unloaded bundle object itself is gone (== null from now on).
+            m_Destroyed = true;
         }
     }
 }

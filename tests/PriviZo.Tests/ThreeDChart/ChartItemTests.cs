@@ -165,5 +165,44 @@ namespace PriviZo.Tests.ThreeDChart
             Assert.Equal(2, image.texture.height);
             Assert.Empty(item.Root.GetComponentsInChildren<DataColumn>(true));
         }
+
+        [Fact]
+        public void DraggingAColumnsHandleSetsItsValueRebuildsAndRecordsOneStep()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube,
+                new[,] { { "", "A", "B" }, { "x", "1", "2" }, { "y", "3", "4" } }, page);
+            var records = new List<ChartInfo[]>();
+            SingletonBase<ChartEvents>.Instance.OnRecord = (before, after) => records.Add(new[] { before, after });
+            try
+            {
+                Columns(item)[1].OnMouseDownColumn();
+                // The handle is the bundle's prefab, arrows and all (025's module read chart3d.ab).
+                GameObject handle = SingletonBase<ChartConfig>.Instance.ControlObject;
+                Assert.NotNull(handle.GetComponent<ChartControlObject>());
+                var control = handle.GetComponent<ChartControl>();
+                Assert.Equal(2f, control.value);
+
+                control.value = 6;
+                control.OnMouseUpControl();
+
+                Assert.Equal("6", item.ChartInfo.table.GetTableCell(1, 2).Value);
+                var columns = Columns(item);
+                Assert.Equal(6 * columns[0].height, columns[1].height, 3);
+                Assert.Single(records);
+                Assert.Equal(new[] { 1f, 2f, 3f, 4f }, Flat(records[0][0]));
+                Assert.Equal(new[] { 1f, 6f, 3f, 4f }, Flat(records[0][1]));
+            }
+            finally
+            {
+                SingletonBase<ChartEvents>.Instance.OnRecord = null;
+            }
+        }
+
+        private static float[] Flat(ChartInfo info)
+        {
+            return info.table.GetTableValues().Cast<float>().ToArray();
+        }
 }
 }

@@ -204,5 +204,44 @@ namespace PriviZo.Tests.ThreeDChart
         {
             return info.table.GetTableValues().Cast<float>().ToArray();
         }
+
+        [Fact]
+        public void AClickOnAColumnOfTheSelectedChartSelectsThatColumn()
+        {
+            Start();
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            var camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.transform.position = new Vector3(0, 0, -1000);
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube,
+                new[,] { { "", "A", "B" }, { "x", "1", "2" }, { "y", "3", "4" } }, page);
+            int focus = 0;
+            SingletonBase<ChartEvents>.Instance.OnPushFocusChartDataColumn = () => focus++;
+            try
+            {
+                // The host selects the chart; its edit component joins the item.
+                item.Root.GetComponentInChildren<GraphAndChart>().OnSelectItem(item);
+                var edit = item.Root.GetComponent<ChartIntelligentEdit>();
+                Assert.Same(item, edit.itemChart);
+                EngineLoop.Frame();
+
+                Input.mousePosition = camera.GetComponent<Camera>().WorldToScreenPoint(Columns(item)[2].transform.position);
+                Input.SetMouseButton(0, true);
+                EngineLoop.Frame();
+
+                Assert.True(edit.isSelectedDataColumn);
+                Assert.Equal(1, focus);
+                var control = SingletonBase<ChartConfig>.Instance.ControlObject.GetComponent<ChartControl>();
+                Assert.Equal(3f, control.value);
+                Assert.Equal(1, control.rowIndex);
+            }
+            finally
+            {
+                SingletonBase<ChartEvents>.Instance.OnPushFocusChartDataColumn = null;
+                Input.SetMouseButton(0, false);
+            }
+        }
 }
 }

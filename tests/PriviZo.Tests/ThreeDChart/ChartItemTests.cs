@@ -243,5 +243,34 @@ namespace PriviZo.Tests.ThreeDChart
                 Input.SetMouseButton(0, false);
             }
         }
+
+        [Fact]
+        public void ThePieTakesNoSecondSeriesAndTheLastRowStays()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Pie, (int)PieChartType.NormalPieChartType,
+                new[,] { { "", "A" }, { "x", "1" }, { "y", "3" } }, page);
+            int records = 0;
+            SingletonBase<ChartEvents>.Instance.OnRecord = (before, after) => records++;
+            InEditChart.SetInEditChart(item);
+            try
+            {
+                InEditChart.OnAddHistogram(0, 0);
+                Assert.Equal(2, item.ChartInfo.table.columnCount);
+
+                InEditChart.OnDeletePie(0, 0);
+                InEditChart.OnDeletePie(0, 0);
+
+                Assert.Equal(new[] { "y" }, item.ChartInfo.table.GetRowNames());
+                Assert.Equal(new[] { 360f }, Columns(item).Select(c => c.angle));
+                Assert.Equal(1, records);
+            }
+            finally
+            {
+                SingletonBase<ChartEvents>.Instance.OnRecord = null;
+                InEditChart.SetInEditChart(null);
+            }
+        }
 }
 }

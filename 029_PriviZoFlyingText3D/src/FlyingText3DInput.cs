@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PriviZo.Hyperlink;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace PriviZo.FlyingText3D
 {
@@ -10,6 +11,16 @@ namespace PriviZo.FlyingText3D
     /// </summary>
     public class FlyingText3DInput : MonoBehaviour
     {
+        public class EndEditEvent : UnityEvent<string> { }
+
+        public class ValueChangeEvent : UnityEvent<Transform, string> { }
+
+        public EndEditEvent onEndEdit = new EndEditEvent();
+        public ValueChangeEvent onValueChange = new ValueChangeEvent();
+
+        //编辑时有焦点，结束编辑时失去焦点
+        public bool IsFocus { get; private set; }
+
         //为 false 时输入不改变文字颜色
         public static bool NeedChangeColor = true;
         public static Color32 caretColor = Text3DSetting.FontColor;
@@ -76,6 +87,7 @@ namespace PriviZo.FlyingText3D
         public void DeactivateInputField()
         {
             selectionAnchorPosition = selectionFocusPosition;
+            IsFocus = false;
             enabled = false;
         }
 

@@ -4,6 +4,8 @@ namespace PriviZo.FlyingText3D
     {
         Void,
         NoAdaption,
-        Grow
+        Grow,
+        AutoAdjustAll,
+        AutoSizeFollow
     }
 }

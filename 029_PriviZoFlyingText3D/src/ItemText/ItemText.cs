@@ -19,6 +19,29 @@ namespace PriviZo.FlyingText3D.ItemText
             Data = data;
         }
 
+        public ItemText() : this(new ItemDataText())
+        {
+        }
+
+        //文字模型所在的节点：设置过的节点，否则为元素的根节点
+        private Transform transModel;
+
+        public Transform TransModel
+        {
+            get { return transModel != null ? transModel : (Root == null ? null : Root.transform); }
+            set { transModel = value; }
+        }
+
+        public System.Collections.Generic.List<Paragraph> ParagraphInfo
+        {
+            get { return itemDataText.ParagraphInfo; }
+        }
+
+        public void SetTextInfo(TextInfo textInfo)
+        {
+            itemDataText.CopyFrom(textInfo);
+        }
+
         public ItemDataText itemDataText
         {
             get { return Data as ItemDataText; }
@@ -72,11 +95,6 @@ namespace PriviZo.FlyingText3D.ItemText
         public TextBackImageData BackImageData
         {
             get { return itemDataText.BackImageData; }
-        }
-
-        public Transform TransModel
-        {
-            get { return Root == null ? null : Root.transform; }
         }
 
         public TextAdaption TextAdaption

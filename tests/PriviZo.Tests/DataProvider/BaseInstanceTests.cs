@@ -16,7 +16,7 @@ namespace PriviZo.Tests.DataProvider
         // What 018's DragFileModule.Initialize does with the bundle under StreamingAssets.
         internal static void LoadItemTemplate()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "privizo-dragfile");
+            string dir = Path.Combine(Path.GetTempPath(), "privizo-dragfile-" + System.Diagnostics.Process.GetCurrentProcess().Id);
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "dragfile.ab"), Bundle);
             ExtendFileDataModule.Initialize(Path.Combine(dir, "dragfile.ab"));

@@ -22,7 +22,7 @@ namespace PriviZo.Tests.Document
         public void TheKeyedFactoriesBuildAFileAndAPageFromTheirJson()
         {
             EngineLoop.Reset();
-            string soundPath = Path.Combine(Path.GetTempPath(), "privizo-doc-click.wav");
+            string soundPath = Path.Combine(Path.GetTempPath(), "privizo-doc-click-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".wav");
             File.WriteAllBytes(soundPath, new byte[] { 82, 73, 70, 70, 7 });
             _ = ResFactoryTests.s_Root.Value;
             string soundId = null;
@@ -95,7 +95,7 @@ namespace PriviZo.Tests.Document
         public void ThePackageCarriesTheFilesOfThePagesResources()
         {
             EngineLoop.Reset();
-            string imagePath = Path.Combine(Path.GetTempPath(), "privizo-doc-backdrop.png");
+            string imagePath = Path.Combine(Path.GetTempPath(), "privizo-doc-backdrop-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".png");
             File.WriteAllBytes(imagePath, new byte[] { 137, 80, 78, 71, 9 });
             _ = ResFactoryTests.s_Root.Value;
             string imageId = null;

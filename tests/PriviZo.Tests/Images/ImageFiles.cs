@@ -11,7 +11,7 @@ namespace PriviZo.Tests.Images
     {
         internal static string NewDir(string name)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "privizo-image", name);
+            string dir = Path.Combine(Path.GetTempPath(), "privizo-image-" + System.Diagnostics.Process.GetCurrentProcess().Id, name);
             if (Directory.Exists(dir))
                 Directory.Delete(dir, true);
             Directory.CreateDirectory(dir);

@@ -15,7 +15,7 @@ namespace PriviZo.Tests.Media
     // Media files made by the tests, and the media module and factories as the program reaches them.
     internal static class MediaFiles
     {
-        internal static readonly string Dir = Path.Combine(Path.GetTempPath(), "privizo-media");
+        internal static readonly string Dir = Path.Combine(Path.GetTempPath(), "privizo-media-" + System.Diagnostics.Process.GetCurrentProcess().Id);
 
         // An MP4's boxes as the player reads them: the movie header's duration, a video track of
         // width x height (none when 0) and a sound track.

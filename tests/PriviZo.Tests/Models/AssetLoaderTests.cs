@@ -12,7 +12,7 @@ namespace PriviZo.Tests.Models
         public void AnObjFileBecomesOneMeshObjectPerGroupWithItsScaledVerticesAndFaces()
         {
             EngineLoop.Reset();
-            string path = Path.Combine(Path.GetTempPath(), "loader-quad.obj");
+            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "privizo-loader-" + System.Diagnostics.Process.GetCurrentProcess().Id)).FullName, "loader-quad.obj");
             File.WriteAllText(path, "o Quad\nv 0 0 0\nv 2 0 0\nv 2 2 0\nv 0 2 0\nvn 0 0 1\nusemtl Red\nf 1//1 2//1 3//1 4//1\n"
                 + "o Tri\nv 0 0 4\nv 4 0 4\nv 0 4 4\nf -3 -2 -1\n");
             var options = AssetLoaderOptions.CreateInstance();

@@ -33,6 +33,8 @@ namespace PriviZo.Tests.Images
             return seen;
         }
 
+        // Each frame shows for half a second: the player's thread hands frames to the main thread in real time,
+        // and a shorter delay lets a busy machine show two in one engine frame, so that a colour is never seen.
         [Fact]
         public void GifItemPlaysItsFramesInFileOrderAndLoops()
         {
@@ -40,7 +42,7 @@ namespace PriviZo.Tests.Images
             Loom _ = Loom.Current;
             var data = new ItemDataImage
             {
-                AbsolutePath = ImageFiles.WriteGif(Path.Combine(dir, "anim.gif"), 48, 48, Frames, 20),
+                AbsolutePath = ImageFiles.WriteGif(Path.Combine(dir, "anim.gif"), 48, 48, Frames, 50),
                 Width = 96, Height = 96
             };
 

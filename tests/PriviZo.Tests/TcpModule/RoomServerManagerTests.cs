@@ -1,0 +1,45 @@
+using System.Linq;
+using Autofac;
+using PriviZo.TcpModule;
+using PriviZo.Tests.Network;
+using UnityEngine;
+using Xunit;
+
+namespace PriviZo.Tests.TcpModule
+{
+    // 063's room link: the shell signs in, asks the room manager (the stand-in behind the sign-in stand-in's proxy)
+    // for its ids and the room's address, then registers and unregisters over TCP with protobuf messages.
+    public class RoomServerManagerTests
+    {
+        [Fact]
+        public void TheShellFetchesItsRoomAndRegistersThereOverTcp()
+        {
+            using (var fixture = new SignInFixture())
+            using (var room = new RoomServer.RoomServer(fixture.Server))
+            {
+                fixture.Server.Accounts["demo.user@mail.example@org_esp_app_prod"] = new[] { "YOUR_PASSWORD", "u-2001" };
+                var manager = (RoomServerManager)DependencyInjection.Container.Resolve<IRoomServerManager>();
+                manager.Init();
+                int registered = 0;
+                manager.onPPTShellRegisterSuccuss += text => registered++;
+                manager.GetServerVerificationInfo();
+                Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return manager.IsPPTShellRegister; }, 20),
+                    manager.pptShellRegisterErrorMsg + " " + string.Join(" ", fixture.Server.Received.Select(r => r.Method + " " + r.Path)));
+
+                var paths = fixture.Server.Received.Select(r => r.Path).Where(p => p.StartsWith("/v0.1/c/")).ToList();
+                string shell = paths[0] == "/v0.1/c/pptshells" ? paths[1].Split('/')[4] : null;
+                Assert.Equal(new[] { "/v0.1/c/pptshells", "/v0.1/c/pptshells/" + shell + "/controller", "/v0.1/c/pptshells/" + shell + "/connection" }, paths);
+                Assert.Equal(1, registered);
+                CommonProtocol preg = room.Received.Single();
+                Assert.Equal(new object[] { 0x20u, shell, "ctrl-" + shell }, new object[] { preg.CommHeader.CommandId, preg.PPTHeader.PPTShellId, preg.PPTHeader.ControllerId });
+
+                // Registering again while registered opens no second connection and sends nothing.
+                manager.PPTShellRegister();
+                manager.PPTShellUnRegister();
+                Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return !manager.IsPPTShellRegister; }, 10));
+                Assert.Equal(new[] { 0x20u, 0x22u }, room.Received.Select(m => m.CommHeader.CommandId));
+                manager.Dispose();
+            }
+        }
+    }
+}

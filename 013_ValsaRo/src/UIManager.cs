@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using ValsaRo;
+using EltaTix;
 using UnityEngine;
 
 namespace ValsaRo

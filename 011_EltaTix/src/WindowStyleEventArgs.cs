@@ -1,0 +1,9 @@
+using System;
+
+namespace EltaTix
+{
+    public class WindowStyleEventArgs : EventArgs
+    {
+        public WStyle Style { get; set; }
+    }
+}

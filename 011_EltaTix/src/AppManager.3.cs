@@ -89,7 +89,6 @@ using SmashPlayer;
 using Snapshot;
 using SnapshotAndroid;
 using TriLib;
-using UIExtension;
 using UnityEngine.Scripting;
 using UnityEngine.UI;
 using Xtrans;

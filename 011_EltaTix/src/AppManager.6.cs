@@ -16,7 +16,6 @@ using PRIRAVEX_Action;
 using UpdatePlugin;
 using PriviZo.PPTFile;
 using PriviZo.Statistic;
-using DefineUIMethodName;
 using UnityEngine.UI;
 using Autofac;
 using EdiotrPictureView;
@@ -55,7 +54,6 @@ using Snapshot;
 using PriviZo.Configurator;
 using Scene;
 using System.Runtime;
-using DefineUIMethodName;
 
 namespace EltaTix
 {

@@ -1,5 +1,4 @@
 using SylaTec;
-using PriviZo.PPT.Media;
 using System.Collections.Generic;
 
 namespace EltaTix

@@ -122,7 +122,7 @@ namespace EltaTix
                 Action action = param.buttonClickActionArr != null && i < param.buttonClickActionArr.Length ? param.buttonClickActionArr[i] : null;
                 button.onClick.AddListener(() => OnButtonClick(action));
             }
-            HorizontalLayoutGroup layout = _buttons[(int)ButtonType.Center] != null ? _buttons[(int)ButtonType.Center].transform.parent.GetComponent<HorizontalLayoutGroup>() : null;
+            HorizontalOrVerticalLayoutGroup layout = _buttons[(int)ButtonType.Center] != null ? _buttons[(int)ButtonType.Center].transform.parent.GetComponent<HorizontalOrVerticalLayoutGroup>() : null;
             if (layout != null)
             {
                 layout.spacing = param.buttonSpacing;

@@ -1,7 +1,6 @@
 using ND;
 using PriviZo.InputEvent;
 using UnityEngine;
-using ND.UIElement;
 
 
 namespace EltaTix

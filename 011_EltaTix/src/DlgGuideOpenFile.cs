@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
-using ND.PPT.Editor;
 using ND.PPT.Desktop;
 using SyteNia;
 using DG.Tweening;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ND.PPT.Editor;
 using ND.PPT.Desktop;
 using UnityEngine.UI;
 using SyteNia;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ND.PPT.Editor;
 using ND.PPT.Desktop;
 using UnityEngine.UI;
 using SyteNia;

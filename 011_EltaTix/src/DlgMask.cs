@@ -1,4 +1,3 @@
-using Tomato.UIFrame;
 
 namespace EltaTix
 {

@@ -4,7 +4,6 @@ using SylaTec;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using VLLogger;
 
 namespace EltaTix
 {

@@ -5,7 +5,6 @@ using MultiLanguage;
 using GalroRo;
 using SylaTec;
 using System;
-using Tomato.UIFrame;
 using PriviZo.TransitionEffect;
 using UIFrame;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Spring.DataProvider;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

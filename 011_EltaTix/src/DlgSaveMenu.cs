@@ -3,7 +3,6 @@ using ND3DPPTCommon;
 using GalroRo;
 using Autofac;
 using Autofac.Core;
-using NdEditorConfigNet;
 using Newtonsoft.Json.Linq;
 using PriviZo.DataProvider.BaseData;
 using UnityEngine;

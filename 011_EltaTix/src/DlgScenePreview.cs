@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using DG.Tweening;
 using ND.PPT.MediaPlayer;
-using PRIRAVEX;
 using PRIRAVEXCommon;
 using NdWebPlugin;
 using SylaTec;
@@ -17,8 +16,6 @@ using UnityEngine.Video;
 using UnityEngine.UI;
 using GarreLor;
 using Slider = UnityEngine.UI.Slider;
-using VideoInfo = ND.PPT.MediaPlayer.VideoInfo;
-using ND.PPT.Controller;
 
 namespace EltaTix
 {

@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using System.Linq;
 using System.IO;
 using SylaTec;
-using SylaTec.NativeMethods;
 using SmashPlayer.Src.UnityComponent;
 using EltaTix.UndoRedoOperations;
 using EltaTix;
@@ -16,7 +15,6 @@ using UnityEngine.UI;
 using Autofac;
 using SylaTec.Recorder;
 using GalroRo;
-using EltaTix.PPTEditor.PPTPage;
 using PriviZo.Statistic;
 using PriviZo.PPTSceneModule;
 using PRIRAVEXCommon;
@@ -24,7 +22,6 @@ using UnityEngine.Events;
 using DG.Tweening;
 using PriviZo.BasicOperation;
 using System.Collections;
-using EltaTix.TutorialGuide;
 using PRIRAVEXEventBus;
 
 namespace EltaTix

@@ -17,7 +17,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using EltaTix.PPTInit;
-using EltaTix.UIComponents.GridLayout;
 using KeyData = SylaTec.KeyData;
 using UnityEngine.UI;
 using Autofac;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Autofac;
 using PriviZo.DataProvider.BaseData;
 using PRIRAVEXCommon;
 using SylaTec;

@@ -3,9 +3,7 @@ using UnityEngine;
 using PriviZo.InputEvent;
 using System.Collections.Generic;
 using PPTPage;
-using PRIRAVEX_3DCHART.Model;
 using System.IO;
-using BaseDlg;
 using MultiLanguage;
 using PRIRAVEXCommon;
 namespace EltaTix {

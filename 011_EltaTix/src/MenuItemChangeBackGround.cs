@@ -1,12 +1,10 @@
 using PriviZo.InputEvent;
 using UnityEngine;
 using UnityEngine.UI;
-using BaseDlg;
 using PRIRAVEXCommon;
 using MultiLanguage;
 using PPTPage;
 using System.IO;
-using EltaTix.FileIO;
 
 namespace EltaTix {
     /// <summary>
@@ -116,8 +114,8 @@ namespace EltaTix {
                     BG.sprite = spList[0];
 
                     // The dialog is opened before the context menu is closed.
-                    UI.UIManager.Instance.Open<DlgBackgroundChange>();
-                    UI.UIManager.Instance.Close<DlgContextMenu>();
+                    UIManager.Instance.Open<DlgBackgroundChange>();
+                    UIManager.Instance.Close<DlgContextMenu>();
 
                     PriviZo.Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.Background_Change]);
                 }

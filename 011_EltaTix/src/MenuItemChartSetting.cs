@@ -1,10 +1,8 @@
 using MultiLanguage;
 using PriviZo.InputEvent;
 using SylaTec;
-using PackageUI;
 using System.Collections.Generic;
 using System.IO;
-using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,12 +1,10 @@
 using PriviZo.InputEvent;
 using UnityEngine;
 using UnityEngine.UI;
-using BaseDlg;
 using PRIRAVEXCommon;
 using MultiLanguage;
 using PPTPage;
 using System.IO;
-using UI.Scene;
 using Autofac;
 
 namespace EltaTix {
@@ -122,7 +120,7 @@ namespace EltaTix {
                      
                     // This runs whether or not the copy succeeded.
                     if (isAutoCloseSelf) {
-                        UI.UIManager.Instance.Close<DlgContextMenu>();
+                        UIManager.Instance.Close<DlgContextMenu>();
                     }
                 }
 

@@ -1,7 +1,6 @@
 using PriviZo.InputEvent;
 using UnityEngine;
 using UnityEngine.UI;
-using BaseDlg;
 using PRIRAVEXCommon;
 using MultiLanguage;
 using PPTPage;
@@ -115,7 +114,7 @@ namespace EltaTix {
                     // set here, so OnDown supplies that state.
                     FocusItemText focus = new FocusItemText();
                     focus.CopyForContextMenu();
-                    UI.UIManager.Instance.Close<DlgContextMenu>();
+                    UIManager.Instance.Close<DlgContextMenu>();
                 }
             }
         }

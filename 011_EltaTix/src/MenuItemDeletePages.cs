@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using PriviZo.Clipboard;
 using PriviZo.DataProvider.BaseData;
-using PriviZo.ItemCommands;
 using PriviZo.PPTPage;
 using UnityEngine;
 using UnityEngine.UI;

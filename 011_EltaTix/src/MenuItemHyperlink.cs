@@ -10,7 +10,6 @@ using UnityEngine.Events;
 using PriviZo.DataProvider;
 using PriviZo.Hyperlink;
 using PriviZo.FlyingText3D.ItemText;
-using PriviZo.FlyingText3D.ItemText.UI;
 
 namespace EltaTix
 {

@@ -12,7 +12,6 @@ using PriviZo.DataProvider;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.Hyperlink;
 using PriviZo.FlyingText3D.ItemText;
-using PriviZo.FlyingText3D.ItemText.UI;
 
 namespace EltaTix
 {

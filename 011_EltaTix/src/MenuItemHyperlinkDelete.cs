@@ -13,7 +13,6 @@ using PriviZo.Hyperlink;
 using PriviZo.FlyingText3D.ItemText;
 using EltaTix.UndoRedoOperations;
 using PriviZo.UndoRedo;
-using PriviZo.FlyingText3D.ItemText.UI;
 using Autofac;
 
 namespace EltaTix

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MultiLanguage;
 using PriviZo.DataProvider.BaseData;
-using PriviZo.ItemCommands;
 using PriviZo.InputEvent;
 
 namespace EltaTix

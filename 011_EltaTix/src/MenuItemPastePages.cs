@@ -1,7 +1,6 @@
 using System.IO;
 using PriviZo.Clipboard;
 using PriviZo.DataProvider.BaseData;
-using PriviZo.ItemCommands;
 using UnityEngine;
 using UnityEngine.UI;
 using MultiLanguage;

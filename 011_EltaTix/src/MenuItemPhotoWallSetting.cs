@@ -1,4 +1,3 @@
-using HiDPI;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

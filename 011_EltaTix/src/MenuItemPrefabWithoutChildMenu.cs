@@ -1,4 +1,3 @@
-using HiDPI;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +9,6 @@ using LitJson;
 using _3DPPT_3DCHART;
 using PriviZo.DataProvider.BaseData;
 using _3DPPT_IMAGE;
-using View_Space_Script;
 using GalroRo;
 using PriviZo.MediaComponent;
 using SVGImporter;

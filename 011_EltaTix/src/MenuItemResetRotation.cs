@@ -3,7 +3,6 @@ using PriviZo.InputEvent;
 using SylaTec;
 using System.Collections.Generic;
 using System.IO;
-using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

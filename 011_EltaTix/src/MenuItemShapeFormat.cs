@@ -1,9 +1,7 @@
 using MultiLanguage;
 using PriviZo.InputEvent;
-using PackageUI;
 using System.Collections.Generic;
 using System.IO;
-using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PriviZo.MobileControl;
-using PriviZo.Widgets;
 using PriviZo.Snapshot;
 using SylaTec;
 using GalroRo;

@@ -43,9 +43,11 @@ namespace EltaTix
             _tipObj.transform.SetParent(canvas != null ? canvas.transform : transform, false);
             Text text = _tipObj.AddComponent<Text>();
             text.text = _tip;
-            text.alignment = _anchor;
             text.raycastTarget = false;
-            // The tip sits at the pointer when it follows the mouse, else on this element.
+            // The anchor names the tip's point that is placed at the pointer when it follows the
+            // mouse, else at this element: MiddleLeft puts the tip to the right.
+            int anchor = (int)_anchor;
+            ((RectTransform)_tipObj.transform).pivot = new Vector2(anchor % 3 * 0.5f, 1f - anchor / 3 * 0.5f);
             _tipObj.transform.position = _followMouse ? (Vector3)eventData.position : transform.position;
         }
 

@@ -1,4 +1,3 @@
-using Spring.DataProvider;
 using UnityEngine;
 
 namespace EltaTix

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PriviZo.HotfixFramework.HotfixInstance;
 using PriviZo.ThreeDChart;
 using UnityEngine;
 using UnityEngine.UI;

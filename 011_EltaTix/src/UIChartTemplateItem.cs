@@ -7,7 +7,6 @@ using PriviZo.DataProvider.BaseData;
 using PriviZo.DataProvider.Service;
 using PriviZo.EditorCommon;
 using PriviZo.EditorCommon.ClientFuncProvider;
-using PriviZo.HotfixFramework.HotfixInstance;
 using PriviZo.Statistic;
 using PriviZo.ThreeDChart;
 using ndGLTF2;

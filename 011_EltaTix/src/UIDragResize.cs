@@ -1,4 +1,3 @@
-using PriviZo.UICommon;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,5 +1,4 @@
 using SylaTec;
-using SylaTec.UI;
 using PriviZo.InputEvent;
 using System;
 using System.Runtime.CompilerServices;

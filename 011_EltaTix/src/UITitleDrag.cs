@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 namespace EltaTix
 {
-    using SylaTec.UI;
 
     /// <summary>
     /// 标题栏拖拽：

@@ -37,10 +37,10 @@ namespace EltaTix
                     }
                     else
                     {
-                        Component component = child.GetComponent(bind.Type ?? field.FieldType);
+                        Component component = child.gameObject.GetComponent(bind.Type ?? field.FieldType);
                         if (component == null || !field.FieldType.IsInstanceOfType(component))
                         {
-                            component = child.GetComponent(field.FieldType);
+                            component = child.gameObject.GetComponent(field.FieldType);
                         }
                         value = component;
                     }

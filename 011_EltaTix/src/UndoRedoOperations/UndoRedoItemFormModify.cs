@@ -5,8 +5,6 @@ using PriviZo.UndoRedo;
 using PriviZo.Utility;
 using GalroRo;
 using SylaTec;
-using PRIRAVEX_3DCHART;
-using PRIRAVEX_3DCHART.Chart.Canvas;
 using System.Collections.Generic;
 using UnityEngine;
 namespace EltaTix.UndoRedoOperations

@@ -1,7 +1,6 @@
 using PriviZo.Form;
 using PriviZo.PPTPage;
 using PriviZo.UndoRedo;
-using PRIRAVEX_3DCHART.Chart.Canvas;
 using GalroRo;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,0 +1,8 @@
+namespace EltaTix
+{
+    public enum LeftRight
+    {
+        Left,
+        Right,
+    }
+}

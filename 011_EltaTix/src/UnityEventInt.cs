@@ -1,0 +1,10 @@
+using System;
+using UnityEngine.Events;
+
+namespace EltaTix
+{
+    [Serializable]
+    public class UnityEventInt : UnityEvent<int>
+    {
+    }
+}

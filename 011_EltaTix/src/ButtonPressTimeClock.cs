@@ -47,7 +47,7 @@ namespace EltaTix
                 return;
             }
             _isPressed = true;
-            _nextTime = Time.unscaledTime + Delay;
+            _nextTime = Time.realtimeSinceStartup + Delay;
             onTimingClock.Invoke();
         }
 
@@ -63,9 +63,9 @@ namespace EltaTix
 
         private void Update()
         {
-            if (_isPressed && _interactable && Time.unscaledTime >= _nextTime)
+            if (_isPressed && _interactable && Time.realtimeSinceStartup >= _nextTime)
             {
-                _nextTime = Time.unscaledTime + Interval;
+                _nextTime = Time.realtimeSinceStartup + Interval;
                 onTimingClock.Invoke();
             }
         }

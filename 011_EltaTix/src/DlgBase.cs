@@ -1,3 +1,4 @@
+using System;
 using PriviZo.InputEvent;
 
 namespace EltaTix
@@ -8,6 +9,12 @@ namespace EltaTix
     /// </summary>
     public class DlgBase : ValsaRo.DlgBase
     {
+        /// <summary>
+        /// Runs on exit with the editor's dialog type; the shell's own onExitAction stays unused
+        /// here.
+        /// </summary>
+        public new Action<DlgBase> onExitAction;
+
         protected override void OnEnter()
         {
             base.OnEnter();
@@ -19,6 +26,10 @@ namespace EltaTix
         {
             MouseManager.Instance.RemoveMouseEventListener(EMouseEvent.Down, EMouseKey.Left, OnMouseEvent);
             MouseManager.Instance.RemoveMouseEventListener(EMouseEvent.Down, EMouseKey.Right, OnMouseEvent);
+            if (onExitAction != null)
+            {
+                onExitAction(this);
+            }
             base.OnExit();
         }
 

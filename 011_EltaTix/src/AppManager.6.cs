@@ -28,6 +28,8 @@ using PriviZo.FlyingText3D;
 using PriviZo.Form;
 using PriviZo.Form.Events;
 using PriviZo.MediaComponent;
+using EMouseEvent = PriviZo.InputEvent.EMouseEvent;
+using EMouseKey = PriviZo.InputEvent.EMouseKey;
 using PriviZo.PPTPage;
 using PriviZo.PPTParsePlugin;
 using SylaTec;

@@ -1,6 +1,8 @@
 using BasicOperation;
 using PriviZo.InputEvent;
 using PriviZo.MediaComponent;
+using EMouseEvent = PriviZo.InputEvent.EMouseEvent;
+using EMouseKey = PriviZo.InputEvent.EMouseKey;
 using MultiLanguage;
 using GalroRo;
 using SylaTec;

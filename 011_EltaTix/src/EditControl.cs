@@ -1,6 +1,7 @@
 using _3DPPT_IMAGE;
 using Autofac;
 using BasicOperation;
+using GizmoOperateDirection = BasicOperation.GizmoOperateDirection;
 using Common;
 using HyperlinkPlugin;
 using MultiLanguage;
@@ -15,6 +16,8 @@ using PriviZo.Hyperlink;
 using PriviZo.InputEvent;
 using PriviZo.LogWrapper;
 using PriviZo.MediaComponent;
+using EMouseEvent = PriviZo.InputEvent.EMouseEvent;
+using EMouseKey = PriviZo.InputEvent.EMouseKey;
 using PriviZo.Model;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PriviZo;
+using InputEvent = PriviZo.InputEvent;
 using PriviZo.UndoRedo;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PriviZo;
+using InputEvent = PriviZo.InputEvent;
 using PriviZo.PPTPage;
 using PriviZo.UndoRedo;
 using UnityEngine;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GalroRo;
 using PriviZo;
+using InputEvent = PriviZo.InputEvent;
 using PriviZo.UndoRedo;
 using UnityEngine;
 using UnityEngine.EventSystems;

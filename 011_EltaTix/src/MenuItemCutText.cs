@@ -5,6 +5,7 @@ using PriviZo.InputEvent;
 using EltaTix.MultiLanguage;
 using DG.Tweening;
 using PriviZo;
+using InputEvent = PriviZo.InputEvent;
 using UnityEngine.Events;
 
 namespace EltaTix

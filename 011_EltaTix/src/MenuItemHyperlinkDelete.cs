@@ -6,6 +6,7 @@ using EltaTix.MultiLanguage;
 using Snapshot;
 using DG.Tweening;
 using PriviZo;
+using InputEvent = PriviZo.InputEvent;
 using UnityEngine.Events;
 using PriviZo.DataProvider;
 using PriviZo.DataProvider.BaseData;

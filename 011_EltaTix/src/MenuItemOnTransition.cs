@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PriviZo;
+using InputEvent = PriviZo.InputEvent;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 using BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.ShapeComponent;
+using PrevScaleInfo = BasicOperation.PrevScaleInfo;
 using PriviZo.Statistic;
 using PRIRAVEX_MEDIA;
 using DG.Tweening;

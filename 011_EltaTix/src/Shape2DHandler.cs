@@ -5,6 +5,7 @@ using BasicOperation;
 using PRIRAVEX_MEDIA;
 using SVGImporter;
 using PriviZo.ShapeComponent;
+using PrevScaleInfo = BasicOperation.PrevScaleInfo;
 using PriviZo.DataProvider.BaseData;
 
 namespace EltaTix

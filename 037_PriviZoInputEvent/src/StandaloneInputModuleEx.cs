@@ -18,14 +18,27 @@ namespace PriviZo.InputEvent
         Up,
         Enter,
         Hover,
-        Exit
+        Exit,
+        // Other spellings the editor's callers use for the same events.
+        MouseDown = Down, DOWN = Down, MouseLeftButtonDown = Down, Event_OnMouseDown = Down,
+        MouseUp = Up, UP = Up, MouseLeftButtonUp = Up, RightClickUp = Up,
+        MOUSE_CLICK = Click, onMouseClick = Click, MIDDLECLICK = Click, UpInTarget = Click,
+        DCLICK = DoubleClick, MouseDoubleClick = DoubleClick,
+        MouseMove = Moving, MouseDrag = Draging,
+        MouseScrolling = Scrolling, Scroll = Scrolling
     }
     public enum EMouseKey : int
     {
         None = -1,
         Left = 0,
         Right = 1,
-        Middle = 2
+        Middle = 2,
+        // Other spellings the editor's callers use for the same buttons; enter and exit events
+        // carry no button, so All is None.
+        All = None,
+        LEFT = Left, MouseLeft = Left, left = Left, LeftButton = Left, LEFT_KEY = Left, Mouse_LeftKey = Left,
+        RIGHT = Right, RightMouse = Right,
+        MIDDLE = Middle, MouseMiddle = Middle, ScrollAxis = Middle
     }
 }
 

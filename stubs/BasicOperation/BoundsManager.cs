@@ -35,5 +35,17 @@ namespace BasicOperation
             }
             return max.x < min.x ? new float[2] : new[] { max.x - min.x, max.y - min.y };
         }
+
+        // The world corners of the object's rect, or its position four times when it has none.
+        public Vector3[] GetGObjPointsPos(GameObject obj)
+        {
+            Vector3[] corners = new Vector3[4];
+            RectTransform rect = obj.transform as RectTransform;
+            if (rect != null)
+                rect.GetWorldCorners(corners);
+            else
+                corners[0] = corners[1] = corners[2] = corners[3] = obj.transform.position;
+            return corners;
+        }
     }
 }

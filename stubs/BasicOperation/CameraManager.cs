@@ -1,4 +1,4 @@
-// Stand-in for BasicOperation (the editor's operation library): the camera the editor works through.
+// Stand-in for BasicOperation (the editor's operation library): the camera the editor works through and the camera that draws the gizmos.
 using UnityEngine;
 
 namespace BasicOperation
@@ -6,6 +6,8 @@ namespace BasicOperation
     public class CameraManager
     {
         private static CameraManager _instance;
+        private Camera _mainCam;
+        private Camera _gizmoCam;
 
         public static CameraManager Instance
         {
@@ -14,7 +16,27 @@ namespace BasicOperation
 
         public Camera MainCam
         {
-            get { return Camera.main; }
+            get { return _mainCam != null ? _mainCam : Camera.main; }
+        }
+
+        // Created on first use; it draws only the gizmo layer.
+        public Camera GizmoCam
+        {
+            get
+            {
+                if (_gizmoCam == null)
+                {
+                    _gizmoCam = new GameObject("GizmoCamera").AddComponent<Camera>();
+                    _gizmoCam.cullingMask = 0;
+                }
+                return _gizmoCam;
+            }
+        }
+
+        public void Init(Camera mainCam, int gizmoLayerIdx)
+        {
+            _mainCam = mainCam;
+            GizmoCam.cullingMask = 1 << gizmoLayerIdx;
         }
     }
 }

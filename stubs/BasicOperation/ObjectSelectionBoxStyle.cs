@@ -3,6 +3,7 @@ namespace BasicOperation
 {
     public enum ObjectSelectionBoxStyle
     {
-        ROUNDED_WIRE_FRAME
+        ROUNDED_WIRE_FRAME,
+        Link
     }
 }

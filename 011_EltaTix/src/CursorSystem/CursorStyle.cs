@@ -53,5 +53,6 @@ namespace EltaTix.CursorSystem
         OS_Appstarting,
         OS_Helper,
         Undefined,
+        CursorStyle_Text = OS_Ibeam,
     }
 }

@@ -1,0 +1,85 @@
+// Stand-in for BasicOperation (the editor's operation library): the 2D gizmo objects put on the selection.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace BasicOperation
+{
+    public class EasyGizmoManager
+    {
+        public static float GIZMO_FRAME_WIDTH = 1f;
+        public static float GIZMO_FRAME_PADDING = 0f;
+        public static float ROTATE_RADIUS_EXPAND = 0f;
+
+        private static EasyGizmoManager _instance;
+        private readonly List<GameObject> _gizmo2DObjs = new List<GameObject>();
+        private GameObject _handlePrefab;
+        private bool _interactable = true;
+
+        public static EasyGizmoManager Instance
+        {
+            get { return _instance ?? (_instance = new EasyGizmoManager()); }
+        }
+
+        // Whether the gizmos are shown.
+        public bool Benable { get; private set; } = true;
+
+        public void ShowGizmo(bool enable)
+        {
+            Benable = enable;
+            foreach (GameObject obj in _gizmo2DObjs)
+                obj.SetActive(enable);
+        }
+
+        public void InteractableAllGizmo2D(bool interactable)
+        {
+            _interactable = interactable;
+            foreach (GameObject obj in _gizmo2DObjs)
+            {
+                foreach (GizmoEventHandler handler in obj.GetComponentsInChildren<GizmoEventHandler>(true))
+                    handler.Interactable = interactable;
+            }
+        }
+
+        // Gizmos made from now on use the library's own handles.
+        public void UseDefaultGizmoHandlePrefab()
+        {
+            _handlePrefab = null;
+        }
+
+        // Gizmos made from now on are copies of the prefab.
+        public void UseNewGizmoHandlePrefab(GameObject prefab)
+        {
+            _handlePrefab = prefab;
+        }
+
+        public List<GameObject> GetGizmo2DObjList()
+        {
+            return _gizmo2DObjs.Count > 0 ? new List<GameObject>(_gizmo2DObjs) : null;
+        }
+
+        // One 2D gizmo framing all the targets; none when there are none.
+        internal List<Gizmo2DControlInfo> Attach(List<GameObject> targets)
+        {
+            Detach();
+            List<Gizmo2DControlInfo> infos = new List<Gizmo2DControlInfo>();
+            if (targets.Count == 0)
+                return infos;
+            GameObject gizmo = _handlePrefab != null ? Object.Instantiate(_handlePrefab) : new GameObject("Gizmo2D");
+            if (gizmo.GetComponent<MonGizmoScript>() == null)
+                gizmo.AddComponent<MonGizmoScript>();
+            foreach (GizmoEventHandler handler in gizmo.GetComponentsInChildren<GizmoEventHandler>(true))
+                handler.Interactable = _interactable;
+            gizmo.SetActive(Benable);
+            _gizmo2DObjs.Add(gizmo);
+            infos.Add(new Gizmo2DControlInfo { gizmoObj = gizmo });
+            return infos;
+        }
+
+        internal void Detach()
+        {
+            foreach (GameObject obj in _gizmo2DObjs)
+                Object.Destroy(obj);
+            _gizmo2DObjs.Clear();
+        }
+    }
+}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BasicOperation;
+using MouseEventHandler = BasicOperation.MouseEventHandler;
 using GizmoOperateDirection = BasicOperation.GizmoOperateDirection;
 using UnityEngine;
 using UnityEngine.EventSystems;

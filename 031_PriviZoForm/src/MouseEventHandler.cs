@@ -6,26 +6,26 @@ namespace PriviZo.Form
     /// <summary>
     /// 元素的鼠标处理：拖动时按指针位移移动元素；按下、抬起由派生类处理
     /// </summary>
-    public class MouseEventHandler : MonoBehaviour
+    public class MouseEventHandler : BasicOperation.MouseEventHandler
     {
-        public virtual void OnPointerDownPrecisely(PointerEventData eventData)
+        public override void OnPointerDownPrecisely(PointerEventData eventData)
         {
         }
 
-        public virtual void OnPointerUpPrecisely(PointerEventData eventData)
+        public override void OnPointerUpPrecisely(PointerEventData eventData)
         {
         }
 
-        public virtual void OnBeginDragPrecisely(PointerEventData eventData)
+        public override void OnBeginDragPrecisely(PointerEventData eventData)
         {
         }
 
-        public virtual void OnDragPrecisely(PointerEventData eventData)
+        public override void OnDragPrecisely(PointerEventData eventData)
         {
             transform.localPosition += (Vector3)eventData.delta;
         }
 
-        public virtual void OnEndDragPrecisely(PointerEventData eventData)
+        public override void OnEndDragPrecisely(PointerEventData eventData)
         {
         }
     }

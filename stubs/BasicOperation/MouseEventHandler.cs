@@ -6,12 +6,29 @@ namespace BasicOperation
 {
     public class MouseEventHandler : MonoBehaviour
     {
+        private Vector2 _copyDragDirection;
+
         public virtual void OnPointerEnterPrecisely(PointerEventData eventData) { }
         public virtual void OnPointerExitPrecisely(PointerEventData eventData) { }
         public virtual void OnPointerDownPrecisely(PointerEventData eventData) { }
         public virtual void OnPointerUpPrecisely(PointerEventData eventData) { }
         public virtual void OnBeginDragPrecisely(PointerEventData eventData) { }
         public virtual void OnEndDragPrecisely(PointerEventData eventData) { }
+
+        // Moves the object with the pointer while the library lets handlers drag; the first step
+        // after SetCopyDragDirection also carries that offset.
+        public virtual void OnDragPrecisely(PointerEventData eventData)
+        {
+            if (!PreciseMouseEventManager.Instance.EventHandlerDragEnabled || !OperationManager.Instance.DragEnabled)
+                return;
+            transform.localPosition += (Vector3)(eventData.delta + _copyDragDirection);
+            _copyDragDirection = Vector2.zero;
+        }
+
+        public void SetCopyDragDirection(float x, float y)
+        {
+            _copyDragDirection = new Vector2(x, y);
+        }
         public virtual void OnMouseOverItem() { }
         public virtual void OnRotateUpEvent(GizmoInfo rotateGizmoInfo) { }
 

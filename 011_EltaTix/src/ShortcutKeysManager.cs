@@ -165,11 +165,12 @@ namespace EltaTix
         }
 
         /// <summary>
-        /// True when a key went down and the held keys are exactly one combination of the function.
+        /// True on a key going down or repeating while the held keys are exactly one combination of
+        /// the function; a key-up event never counts (GetShortcutKeysUp answers that).
         /// </summary>
         public bool GetShortcutKeysPressed(ShortcutKeysFunctionName name, KeyboardManager.ResonseInfo eventinfo)
         {
-            if (!Active || eventinfo == null || !eventinfo.isKeyDown || eventinfo.keys == null)
+            if (!Active || eventinfo == null || !(eventinfo.isKeyDown || eventinfo.isKeyPress) || eventinfo.keys == null)
                 return false;
             List<KeyCode[][]> list;
             if (!_table.TryGetValue(name, out list))

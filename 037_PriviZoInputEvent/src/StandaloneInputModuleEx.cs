@@ -21,11 +21,11 @@ namespace PriviZo.InputEvent
         Exit,
         // Other spellings the editor's callers use for the same events.
         MouseDown = Down, DOWN = Down, MouseLeftButtonDown = Down, Event_OnMouseDown = Down,
-        MouseUp = Up, UP = Up, MouseLeftButtonUp = Up, RightClickUp = Up,
+        MouseUp = Up, UP = Up, MouseLeftButtonUp = Up, RightClickUp = Up, EME_Up = Up,
         MOUSE_CLICK = Click, onMouseClick = Click, MIDDLECLICK = Click, UpInTarget = Click,
         DCLICK = DoubleClick, MouseDoubleClick = DoubleClick,
         MouseMove = Moving, MouseDrag = Draging,
-        MouseScrolling = Scrolling, Scroll = Scrolling
+        MouseScrolling = Scrolling, Scroll = Scrolling, EME_Scrolling = Scrolling, MouseScrollWheel = Scrolling
     }
     public enum EMouseKey : int
     {
@@ -37,8 +37,8 @@ namespace PriviZo.InputEvent
         // carry no button, so All is None.
         All = None,
         LEFT = Left, MouseLeft = Left, left = Left, LeftButton = Left, LEFT_KEY = Left, Mouse_LeftKey = Left,
-        RIGHT = Right, RightMouse = Right,
-        MIDDLE = Middle, MouseMiddle = Middle, ScrollAxis = Middle
+        RIGHT = Right, RightMouse = Right, Key_Right = Right, Button1 = Right,
+        MIDDLE = Middle, MouseMiddle = Middle, ScrollAxis = Middle, Key_Middle = Middle, Button2 = Middle
     }
 }
 

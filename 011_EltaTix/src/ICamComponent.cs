@@ -1,0 +1,11 @@
+namespace EltaTix
+{
+    /// <summary>
+    /// A camera control that CameraController runs every frame.
+    /// </summary>
+    public interface ICamComponent
+    {
+        void Init(string configPath);
+        void Update();
+    }
+}

@@ -1,8 +1,5 @@
 using Autofac;
 using BasicOperation;
-using ND.BasicOperation;
-using ND.BasicOperation.Command;
-using ND.BasicOperation.Common;
 using ND.RelationTree.Command;
 using Nd.Tools.PPTTools;
 using GalroRo;

@@ -12,7 +12,6 @@ using GarreLor;
 using _3DPPT_IMAGE;
 using GifPlugin.FreeImage;
 using Autofac;
-using Clipboard;
 using UnityEngine.Events;
 
 namespace EltaTix

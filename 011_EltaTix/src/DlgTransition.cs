@@ -22,7 +22,6 @@ using PriviZo.PPTSceneModule;
 using PRIRAVEXCommon;
 using UnityEngine.Events;
 using DG.Tweening;
-using PriviZo.BasicOperation;
 using System.Collections;
 using EltaTix.TutorialGuide;
 using PRIRAVEXEventBus;

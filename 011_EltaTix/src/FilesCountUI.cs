@@ -2,7 +2,6 @@ using GalroRo;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using EasyTouchComponent;
 using SylaTec;
 using System.Collections.Generic;
 using NdReport;

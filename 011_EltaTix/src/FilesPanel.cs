@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EasyTouchComponent;
 using GalroRo;
 using PriviZo.PPTFile;
 using NdWebPlugin;

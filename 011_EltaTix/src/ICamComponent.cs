@@ -5,7 +5,6 @@ namespace EltaTix
     /// </summary>
     public interface ICamComponent
     {
-        void Init(string configPath);
         void Update();
     }
 }

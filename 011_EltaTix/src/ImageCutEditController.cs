@@ -1,7 +1,6 @@
 using ND3DPPTCommon;
 using BasicOperation;
 using GizmoOperateDirection = BasicOperation.GizmoOperateDirection;
-using BasicOperation.CustomGizmo;
 using UnityEngine;
 using PriviZo.ItemCut;
 using GalroRo;

@@ -24,7 +24,6 @@ using PriviZo.MediaComponent;
 using PriviZo.ModelComponent;
 using PriviZo.Passer;
 using PriviZo.Passer.Command;
-using PriviZo.PositionComponent.Command;
 using PriviZo.ShapeComponent;
 using PriviZo.Snapshot;
 using PriviZo.SvgImporter;

@@ -3,7 +3,6 @@ using BasicOperation;
 using PriviZo;
 using PriviZo.DataProvider;
 using PriviZo.InputEvent;
-using PriviZo.InputEvent.EditorObjects;
 using PriviZo.Statistic;
 using PriviZo.Storage;
 using PriviZo.UndoRedo;

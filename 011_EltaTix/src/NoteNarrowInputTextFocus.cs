@@ -4,7 +4,6 @@ using Autofac.Core;
 using PriviZo;
 using PriviZo.DataProvider;
 using PriviZo.InputEvent;
-using PriviZo.InputEvent.EditorObjects;
 using PriviZo.Statistic;
 using PriviZo.Storage;
 using PriviZo.UndoRedo;

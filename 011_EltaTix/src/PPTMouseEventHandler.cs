@@ -17,7 +17,6 @@ using _3DPPT_MODEL3D;
 using GalroRo;
 using _3DPPT_IMAGE;
 using NativeCef;
-using DeviceAdapter;
 
 namespace EltaTix
 {

@@ -10,7 +10,6 @@ using PriviZo.Draw3D;
 using PriviZo.InputEvent;
 using PriviZo.Clipboard;
 using PriviZo.UndoRedo;
-using PriviZo.BasicOperation;
 using PriviZo.Statistic;
 using PriviZo.Snapshot;
 using PriviZo.WordCloud;

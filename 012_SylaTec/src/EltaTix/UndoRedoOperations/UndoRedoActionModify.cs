@@ -7,7 +7,6 @@ using PriviZo.PPTScene;
 using PriviZo.ShapeComponent;
 using PriviZo.ActionComponent;
 using PriviZo.BasicDataTypes;
-using PriviZo.BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using GalroRo;
 

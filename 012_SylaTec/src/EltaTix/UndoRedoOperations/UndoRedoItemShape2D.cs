@@ -7,7 +7,6 @@ using PriviZo.PPTPage;
 using PriviZo.PPTScene;
 using PriviZo.ShapeComponent;
 using PriviZo.BasicDataTypes;
-using PriviZo.BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using SVGImporter;
 using GalroRo;

@@ -1,4 +1,5 @@
 using BasicOperation;
+using AppUtility = PriviZo.ShapeComponent.AppUtility;
 using UnityEngine;
 using System.Collections.Generic;
 

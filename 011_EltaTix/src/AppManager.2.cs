@@ -23,6 +23,7 @@ using GalroRo;
 using PriviZo.Clipboard;
 using Autofac;
 using BasicOperation;
+using FitInCamera = DynamicSkyComponent.FitInCamera;
 
 namespace EltaTix
 {

@@ -177,6 +177,19 @@ namespace DynamicSkyComponent
         }
 
         /// <summary>
+        /// Places the backdrop, for this frame only, as it would stand for a camera at the given
+        /// pose (a snapshot of another page). The recorded pose then differs from the real
+        /// camera's, so the next LateUpdate fits it back.
+        /// </summary>
+        public void MoveToPositionOnCurFrame(Vector3 position, Quaternion rotation)
+        {
+            transform.position = position + rotation * Vector3.forward * _distance + new Vector3(0, mfYOffset, 0);
+            transform.rotation = rotation;
+            _position = position;
+            _rotation = rotation;
+        }
+
+        /// <summary>
         /// Maps major.minor to a Windows name; unknown versions fall back to the full runtime
         /// version string.
         /// </summary>

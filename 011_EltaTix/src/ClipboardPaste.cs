@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using Autofac;
+using GalroRo;
+using PriviZo.ActionComponent;
+using PriviZo.Clipboard;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.PPTPage;
+using PriviZo.UndoRedo;
+using SylaTec;
+using UnityEngine;
+
+namespace EltaTix
+{
+    /// <summary>
+    /// Pastes what ClipboardCopy put on the clipboard: copied pages go in after the current page,
+    /// copied items onto the current page with their actions, each as one undo step. Content
+    /// from other programs is left to the focused area.
+    /// </summary>
+    internal class ClipboardPaste
+    {
+        // How far, in the page's local units, each repeated paste shifts the items.
+        private static readonly Vector3 PasteStep = new Vector3(20f, -20f, 0f);
+
+        private static ClipboardPaste _instance;
+
+        public static ClipboardPaste Instance
+        {
+            get { return _instance ?? (_instance = new ClipboardPaste()); }
+        }
+
+        public event EventHandler<PagePasteEventArgs> OnPagePaste;
+
+        // Where pasted files are written before they are inserted.
+        public string TempDirctory { get; set; }
+
+        private ClipboardPaste()
+        {
+            ClipboardManager.Instance.OnPaste += OnPaste;
+        }
+
+        private void OnPaste(object sender, ClipboardPasteEventArgs e)
+        {
+            if (e == null || e.ClipboardObjects == null || FileManager.Instance.CurrentFile == null)
+                return;
+            List<PageData> pages = new List<PageData>();
+            List<BaseData> items = new List<BaseData>();
+            List<ActionData> actions = new List<ActionData>();
+            foreach (object obj in e.ClipboardObjects)
+            {
+                if (obj is PageData)
+                    pages.Add(obj as PageData);
+                else if (obj is BaseData)
+                    items.Add(obj as BaseData);
+                else if (obj is ActionData)
+                    actions.Add(obj as ActionData);
+            }
+            if (pages.Count > 0)
+                PastePages(pages);
+            else if (items.Count > 0)
+                PasteItems(items, actions);
+        }
+
+        private void PastePages(List<PageData> datas)
+        {
+            var file = FileManager.Instance.CurrentFile;
+            int index = file.CurrentPage != null ? FileManager.Instance.GetPageIndex(file, file.CurrentPage) + 1 : file.PageCount;
+            List<PageInstance> pages = new List<PageInstance>();
+            List<int> indexs = new List<int>();
+            foreach (PageData data in datas)
+            {
+                pages.Add(new PageInstance(DataConvertHelper.CopyTargetObject(data) as PageData));
+                indexs.Add(index + indexs.Count);
+            }
+            FileManager.Instance.InsertPage(file, pages, indexs);
+            UndoRedoManager.Instance.AddOperation(new UndoRedoPageAdd(file, pages));
+            if (OnPagePaste != null)
+                OnPagePaste(this, new PagePasteEventArgs { Pages = pages });
+        }
+
+        private void PasteItems(List<BaseData> datas, List<ActionData> actions)
+        {
+            var file = FileManager.Instance.CurrentFile;
+            var page = file.CurrentPage;
+            if (page == null)
+                return;
+            Vector3 offset = PasteStep * ClipboardPasteRule.Instance.NextPasteStep(page.PageID);
+            List<BaseInstance> items = new List<BaseInstance>();
+            List<ActionData> itemActions = new List<ActionData>();
+            foreach (BaseData data in datas)
+            {
+                BaseData copy = DataConvertHelper.CopyTargetObject(data) as BaseData;
+                if (copy == null)
+                    continue;
+                copy.LocalPosition += offset;
+                BaseInstance item = ItemInstanceFactory.CreateItemInstanceByItemData(copy, datas.Count);
+                if (item == null)
+                    continue;
+                items.Add(item);
+                itemActions.AddRange(actions.FindAll(action => action.itemId == data.Id));
+            }
+            if (items.Count == 0)
+                return;
+            FileManager.Instance.AddItem(file, page, items, itemActions.Count > 0 ? itemActions : null);
+            DependencyInjection.Container.Resolve<ArtificialOperationItem>().OnAddItems(file, page, items);
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(items);
+        }
+    }
+}

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace BasicOperation
 {
-    public class EasyGizmoManager
+    public class EasyGizmoManager : MonoBehaviour
     {
         public static float GIZMO_FRAME_WIDTH = 1f;
         public static float GIZMO_FRAME_PADDING = 0f;
@@ -17,7 +17,12 @@ namespace BasicOperation
 
         public static EasyGizmoManager Instance
         {
-            get { return _instance ?? (_instance = new EasyGizmoManager()); }
+            get
+            {
+                if (_instance == null)
+                    _instance = FindObjectOfType<EasyGizmoManager>() ?? new GameObject("EasyGizmoManager").AddComponent<EasyGizmoManager>();
+                return _instance;
+            }
         }
 
         // Whether the gizmos are shown.
@@ -64,7 +69,7 @@ namespace BasicOperation
             List<Gizmo2DControlInfo> infos = new List<Gizmo2DControlInfo>();
             if (targets.Count == 0)
                 return infos;
-            GameObject gizmo = _handlePrefab != null ? Object.Instantiate(_handlePrefab) : new GameObject("Gizmo2D");
+            GameObject gizmo = _handlePrefab != null ? Instantiate(_handlePrefab) : new GameObject("Gizmo2D");
             if (gizmo.GetComponent<MonGizmoScript>() == null)
                 gizmo.AddComponent<MonGizmoScript>();
             foreach (GizmoEventHandler handler in gizmo.GetComponentsInChildren<GizmoEventHandler>(true))
@@ -78,7 +83,7 @@ namespace BasicOperation
         internal void Detach()
         {
             foreach (GameObject obj in _gizmo2DObjs)
-                Object.Destroy(obj);
+                Destroy(obj);
             _gizmo2DObjs.Clear();
         }
     }

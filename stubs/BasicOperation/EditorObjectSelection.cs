@@ -23,7 +23,7 @@ namespace BasicOperation
             get
             {
                 if (_instance == null)
-                    _instance = new GameObject("EditorObjectSelection").AddComponent<EditorObjectSelection>();
+                    _instance = FindObjectOfType<EditorObjectSelection>() ?? new GameObject("EditorObjectSelection").AddComponent<EditorObjectSelection>();
                 return _instance;
             }
         }

@@ -40,9 +40,12 @@ namespace EltaTix
         }
 
         /// <summary>
-        /// The last function a pressed check matched.
+        /// The function a pressed check matched on the key event before the current one.
         /// </summary>
         public ShortcutKeysFunctionName LastFunction { get; private set; }
+
+        private KeyboardManager.ResonseInfo _currentEvent;
+        private ShortcutKeysFunctionName _currentFunction;
 
         private bool _enabled;
         private readonly List<object> _shields = new List<object>();
@@ -96,7 +99,7 @@ namespace EltaTix
             Add(ShortcutKeysFunctionName.Redo, "Ctrl+Y");
             Add(ShortcutKeysFunctionName.Hyperlink, "Ctrl+K");
             Add(ShortcutKeysFunctionName.ShowNote, "Ctrl+Shift+N");
-            Add(ShortcutKeysFunctionName.NextPage, "RightArrow", "DownArrow", "PageDown", "Space", "Return", "KeypadEnter", "N");
+            Add(ShortcutKeysFunctionName.NextPage, "RightArrow", "DownArrow", "PageDown", "Space", "N");
             Add(ShortcutKeysFunctionName.PrevPage, "LeftArrow", "UpArrow", "PageUp", "Backspace", "P");
             Add(ShortcutKeysFunctionName.ItemNextPage, "PageDown");
             Add(ShortcutKeysFunctionName.ItemPrePage, "PageUp");
@@ -179,7 +182,12 @@ namespace EltaTix
             {
                 if (Matches(combination, eventinfo.keys))
                 {
-                    LastFunction = name;
+                    if (eventinfo != _currentEvent)
+                    {
+                        LastFunction = _currentFunction;
+                        _currentEvent = eventinfo;
+                    }
+                    _currentFunction = name;
                     return true;
                 }
             }

@@ -14,10 +14,21 @@ namespace EltaTix.CursorSystem
         private static readonly List<CursorInfo> _cursorInfos = new List<CursorInfo>();
         private static CursorStyle _currentStyle = CursorStyle.Undefined;
 
+        // Refreshes every frame, since whether the pointer is over UI changes without a request.
+        private class CursorUpdater : MonoBehaviour
+        {
+            private void Update()
+            {
+                Refresh();
+            }
+        }
+
         public static void Init()
         {
             _cursorInfos.Clear();
             _currentStyle = CursorStyle.Undefined;
+            if (Object.FindObjectOfType<CursorUpdater>() == null)
+                new GameObject("CursorManager").AddComponent<CursorUpdater>();
             Refresh();
         }
 

@@ -23,6 +23,7 @@ using GalroRo;
 using PriviZo.Clipboard;
 using Autofac;
 using BasicOperation;
+using CameraManager = SylaTec.CameraManager;
 using FitInCamera = DynamicSkyComponent.FitInCamera;
 
 namespace EltaTix

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using BasicOperation;
+using CameraManager = SylaTec.CameraManager;
 using DG.Tweening;
 using PriviZo.DragFile;
 using PriviZo.ExtendFileData;

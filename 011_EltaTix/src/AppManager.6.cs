@@ -39,6 +39,7 @@ using PriviZo.InputEvent;
 using PriviZo.Layout;
 using PriviZo.UndoRedo;
 using BasicOperation;
+using CameraManager = SylaTec.CameraManager;
 using MouseEventHandler = BasicOperation.MouseEventHandler;
 using GalroRo;
 using Autofac;

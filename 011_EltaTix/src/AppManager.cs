@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading;
 using Autofac;
 using BasicOperation;
+using CameraManager = SylaTec.CameraManager;
 using EltaTix.CursorSystem;
 using SylaTec;
 using SylaTec.LO;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using BasicOperation;
+using CameraManager = SylaTec.CameraManager;
 using SylaTec;
 
 namespace EltaTix

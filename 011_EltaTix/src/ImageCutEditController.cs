@@ -1,5 +1,6 @@
 using ND3DPPTCommon;
 using BasicOperation;
+using CameraManager = SylaTec.CameraManager;
 using GizmoOperateDirection = BasicOperation.GizmoOperateDirection;
 using UnityEngine;
 using PriviZo.ItemCut;

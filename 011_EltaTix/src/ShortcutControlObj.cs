@@ -1,5 +1,6 @@
 using Autofac;
 using BasicOperation;
+using CameraManager = SylaTec.CameraManager;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.PPTFile;

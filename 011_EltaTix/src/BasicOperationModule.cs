@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using BasicOperation;
+using MouseEventHandler = BasicOperation.MouseEventHandler;
+using GizmoOperateDirection = BasicOperation.GizmoOperateDirection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Autofac;

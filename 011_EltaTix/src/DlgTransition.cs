@@ -20,7 +20,6 @@ using PriviZo.PPTSceneModule;
 using PRIRAVEXCommon;
 using UnityEngine.Events;
 using DG.Tweening;
-using PriviZo.BasicOperation;
 using System.Collections;
 using PRIRAVEXEventBus;
 

@@ -1,6 +1,7 @@
 using ND3DPPTCommon;
 using BasicOperation;
-using BasicOperation.CustomGizmo;
+using CameraManager = SylaTec.CameraManager;
+using GizmoOperateDirection = BasicOperation.GizmoOperateDirection;
 using UnityEngine;
 using PriviZo.ItemCut;
 using GalroRo;

@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 using BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.ShapeComponent;
+using PrevScaleInfo = BasicOperation.PrevScaleInfo;
 using PriviZo.Statistic;
 using PRIRAVEX_MEDIA;
 using DG.Tweening;
@@ -16,7 +17,6 @@ using _3DPPT_MODEL3D;
 using GalroRo;
 using _3DPPT_IMAGE;
 using NativeCef;
-using DeviceAdapter;
 
 namespace EltaTix
 {

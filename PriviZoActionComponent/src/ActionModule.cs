@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
 namespace PriviZo.ActionComponent
 {
     /// <summary>
@@ -30,6 +34,103 @@ namespace PriviZo.ActionComponent
         {
         }
 
+        private int lastUniqueId = 0;
+        // The action running on each target, with the target's place, turn and scale before it
+        private readonly Dictionary<GameObject, ActionData> runningActions = new Dictionary<GameObject, ActionData>();
+        private readonly Dictionary<GameObject, KeyValuePair<Vector3, Quaternion>> targetPoses = new Dictionary<GameObject, KeyValuePair<Vector3, Quaternion>>();
+
+        public string AssetPath { get; private set; }
+        public string ActionResizeDir { get; private set; }
+        public string ThumbnailDir { get; private set; }
+
+        public event EventHandler<OnFadeEventArgs> OnFadeEvent;
+        public Func<Transform> OnGetCameraTransformFunc;
+        public Func<GameObject, TextEffectStyle, object> OnGetBeforeEffectValue;
+
+        /// <summary>
+        /// A new id for an action, unique in this run.
+        /// </summary>
+        public int UniqueActionId
+        {
+            get { return ++lastUniqueId; }
+        }
+
+        /// <summary>
+        /// Takes the action bundle, the folder of the action table and the thumbnails' folder.
+        /// </summary>
+        public void Initialize(string assetPath, string actionResizeDir, string thumbnailDir, IntPtr hwnd)
+        {
+            AssetPath = assetPath;
+            ActionResizeDir = actionResizeDir;
+            ThumbnailDir = thumbnailDir;
+            DefaultAction.Instance.Load(actionResizeDir);
+        }
+
+        /// <summary>
+        /// Plays the action on the target. Nothing is drawn, so the action is read, runs and
+        /// completes at once.
+        /// </summary>
+        public void RunAction(GameObject target, ActionData action)
+        {
+            if (target == null || action == null)
+            {
+                return;
+            }
+            if (action.uniqueId == 0)
+            {
+                action.uniqueId = UniqueActionId;
+            }
+            if (!targetPoses.ContainsKey(target))
+            {
+                targetPoses[target] = new KeyValuePair<Vector3, Quaternion>(target.transform.localPosition, target.transform.localRotation);
+            }
+            runningActions[target] = action;
+            ActionModuleEvent.OnReadPlayActionEvent.Invoke(action);
+            if (runningActions.ContainsKey(target) && runningActions[target] == action)
+            {
+                runningActions.Remove(target);
+                ActionModuleEvent.OnActionCompleteEvent.Invoke(action.actionTemplateId, action.uniqueId);
+            }
+        }
+
+        /// <summary>
+        /// Stops the action running on the target, if any.
+        /// </summary>
+        public void StopAction(GameObject target)
+        {
+            ActionData action;
+            if (target != null && runningActions.TryGetValue(target, out action))
+            {
+                runningActions.Remove(target);
+                ActionModuleEvent.OnActionStopEvent.Invoke(action.actionTemplateId, action.uniqueId);
+            }
+        }
+
+        /// <summary>
+        /// Puts the target back where it stood before its actions played.
+        /// </summary>
+        public void RevertAction(GameObject target, string actionTemplateId, int uniqueId)
+        {
+            KeyValuePair<Vector3, Quaternion> pose;
+            if (target != null && targetPoses.TryGetValue(target, out pose))
+            {
+                target.transform.localPosition = pose.Key;
+                target.transform.localRotation = pose.Value;
+            }
+        }
+
+        /// <summary>
+        /// Forgets the target's actions.
+        /// </summary>
+        public void RemoveAction(GameObject target)
+        {
+            if (target != null)
+            {
+                runningActions.Remove(target);
+                targetPoses.Remove(target);
+            }
+        }
+
         /// <summary>
         /// A new action of the template for the item.
         /// </summary>
@@ -37,6 +138,7 @@ namespace PriviZo.ActionComponent
         {
             ActionData action = new ActionData();
             action.itemId = itemId;
+            action.uniqueId = UniqueActionId;
             action.actionTemplateId = actionTypeID.ToString();
             return action;
         }

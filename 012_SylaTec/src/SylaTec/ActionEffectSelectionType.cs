@@ -16,5 +16,17 @@ namespace SylaTec
         Rotation = 8,
         Times = 9,
         OneByOne = 10,
+
+        TypePoint = Point,
+        TypeDirection = Direction,
+        TypeModelDirection = ModelDirection,
+        TypeSwingTextDirection = SwingTextDirection,
+        TypeFlowDirection = FlowDirection,
+        TypeOpenDirection = OpenDirection,
+        TypeStrength = Strength,
+        TypeModelStrength = ModelStrength,
+        TypeRotation = Rotation,
+        TypeTimes = Times,
+        TypeOneByOne = OneByOne,
     }
 }

@@ -1,5 +1,4 @@
 using PriviZo.ActionComponent;
-using static SylaTec.ActionSequenceControl;
 
 namespace SylaTec
 {

@@ -1,0 +1,11 @@
+namespace PriviZo.ActionComponent
+{
+    /// <summary>
+    /// Whether an action moves along the item's own axes or the view's.
+    /// </summary>
+    public enum ActionAxis
+    {
+        AxisLocal,
+        AxisView,
+    }
+}

@@ -1,0 +1,12 @@
+namespace PriviZo.ActionComponent
+{
+    /// <summary>
+    /// How strong an action plays.
+    /// </summary>
+    public enum ActionStrength
+    {
+        StregLow,
+        StregMiddle,
+        StregHigh,
+    }
+}

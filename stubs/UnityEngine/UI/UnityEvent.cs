@@ -58,6 +58,7 @@ namespace UnityEngine.Events
                 ((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
         }
     }
+
     [Serializable]
     public partial class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {

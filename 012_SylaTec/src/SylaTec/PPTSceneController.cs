@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using GalroRo;
 using PriviZo.PPTSceneModule;
 
@@ -30,6 +31,12 @@ namespace SylaTec
         public event Action<string, bool> OnSceneLoadCompleted;
 
         private string _configPath;
+        private readonly List<ItemScene> _scenes = new List<ItemScene>();
+
+        /// <summary>
+        /// The scenes of the list, in its order.
+        /// </summary>
+        public List<ItemScene> Scenes => _scenes;
 
         public string ScenesPath { get; private set; }
 
@@ -44,7 +51,8 @@ namespace SylaTec
             _configPath = configPath;
             ScenesPath = scenesPath;
             PPTSceneManager.Instance.Initialize();
-            PPTSceneManager.Instance.LoadConfig(configPath, scenesPath, scene => { });
+            _scenes.Clear();
+            PPTSceneManager.Instance.LoadConfig(configPath, scenesPath, _scenes.Add);
             OnSceneInfoLoadComplete?.Invoke();
             created?.Invoke();
             LoadScene(GetDefaultSceneDataFolder());
@@ -134,6 +142,7 @@ namespace SylaTec
         public void Release()
         {
             IsSceneLoading = false;
+            _scenes.Clear();
             PPTSceneManager.Instance.Release();
         }
     }

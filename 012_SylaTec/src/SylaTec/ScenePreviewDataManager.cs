@@ -41,11 +41,7 @@ namespace SylaTec
         public event Action OnLoadOnlineSceneCompeleted;
         public event Action<ScenePreviewData> OnScenePreviewDownloadCompleted;
         public event Action<string> OnSceneCoverDownloadCompleted;
-        public event Action OnSceneAssetDownloadCompleted
-        {
-            add { }
-            remove { }
-        }
+        public event Action OnSceneAssetDownloadCompleted;
 
         private readonly List<ScenePreviewData> _dataList = new List<ScenePreviewData>();
         private readonly Dictionary<string, Texture2D> _textureCache = new Dictionary<string, Texture2D>();

@@ -34,5 +34,19 @@ namespace PriviZo.Model
         Success = 2,
         Fail = 3,
         Abnormal = 4,
+        OperationTypeCancle = 5,
+
+        // The editor's names of the same steps
+        AdjustValueMDA = StartImport,
+        Progress = Importing,
+        Loading = Importing,
+        Finish = Success,
+        Complete = Success,
+        OperationTypeSucc = Success,
+        ExecError = Fail,
+        DataError = Fail,
+        OperationTypeFail = Fail,
+        PlayError = Abnormal,
+        PhysicalDeviceError = Abnormal,
     }
 }// PriviZo namespace

@@ -7,5 +7,11 @@ namespace SylaTec
     {
         ShowToast = 0,
         Custom = 1,
+
+        // The editor's names: a toast text, or a named operation (CustomName)
+        Prompt = ShowToast,
+        Warning = ShowToast,
+        Operation = Custom,
+        IO = Custom,
     }
 }

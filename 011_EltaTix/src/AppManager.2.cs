@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using SylaTec;
+using CameraManager = SylaTec.CameraManager;
 using SylaTec.FSM;
 using UnityEngine;
 using EffectBackGround;

@@ -15,6 +15,7 @@ using GalroRo;
 using EltaTix;
 using EltaTix.UI.PhotoWall;
 using SylaTec;
+using CameraManager = SylaTec.CameraManager;
 using PriviZo.Model;
 using PriviZo.DataProvider.BaseData;
 using GarreLor;

@@ -1,5 +1,6 @@
 using GalroRo;
 using SylaTec;
+using CameraManager = SylaTec.CameraManager;
 using PriviZo.DataProvider.BaseData;
 using ItemCef;
 using PriviZo.InputEvent;

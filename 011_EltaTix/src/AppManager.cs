@@ -7,6 +7,7 @@ using Autofac;
 using BasicOperation;
 using EltaTix.CursorSystem;
 using SylaTec;
+using CameraManager = SylaTec.CameraManager;
 using SylaTec.LO;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData;

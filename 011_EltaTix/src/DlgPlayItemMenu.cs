@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using BasicOperation;
 using SylaTec;
+using CameraManager = SylaTec.CameraManager;
 
 namespace EltaTix
 {

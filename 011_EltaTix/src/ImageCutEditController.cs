@@ -10,6 +10,7 @@ using PriviZo.UndoRedo;
 using PriviZo.InputEvent;
 using System;
 using SylaTec;
+using CameraManager = SylaTec.CameraManager;
 using System.Collections.Generic;
 using PriviZo.PPTFile;
 using PriviZo.DataProvider.BaseData;

@@ -8,6 +8,7 @@ using PriviZo.UndoRedo;
 using EltaTix.UndoRedoOperations;
 using GalroRo;
 using SylaTec;
+using CameraManager = SylaTec.CameraManager;
 using SylaTec.PreferenceLoad;
 using System;
 using System.Collections.Generic;

@@ -17,20 +17,10 @@ namespace BasicOperation
             get { return Camera.main; }
         }
 
-        private Camera _gizmoCam;
-
-        // The camera the gizmos draw with: the scene's "GizmoCamera" object, else the main camera.
+        // The gizmos draw through the main camera.
         public Camera GizmoCam
         {
-            get
-            {
-                if (_gizmoCam == null)
-                {
-                    GameObject obj = GameObject.Find("GizmoCamera");
-                    _gizmoCam = obj != null ? obj.GetComponent<Camera>() : null;
-                }
-                return _gizmoCam != null ? _gizmoCam : MainCam;
-            }
+            get { return MainCam; }
         }
     }
 }

@@ -32,6 +32,8 @@ using Color = UnityEngine.Color;
 using Graphics = System.Drawing.Graphics;
 using ShapeArrowType = NSVGImporter.Data.ShapeArrowType;
 using FillData = NSVGImporter.Data.FillData;
+using FillType = NSVGImporter.Data.FillType;
+using FillingType = PriviZo.FlyingText3D.FillingType;
 using PriviZo.ParseFileDataAdapter.EffectBgData;
 using PriviZo.DynamicNumber;
 

@@ -1,0 +1,6 @@
+namespace PriviZo.PPTParse
+{
+    public class GradientAperture
+    {
+    }
+}

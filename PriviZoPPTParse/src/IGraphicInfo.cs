@@ -1,0 +1,6 @@
+namespace PriviZo.PPTParse
+{
+    public interface IGraphicInfo
+    {
+    }
+}

@@ -1,6 +1,0 @@
-namespace PriviZo.PPTParse
-{
-    public class GradientAperture
-    {
-    }
-}

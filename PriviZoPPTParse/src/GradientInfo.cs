@@ -3,10 +3,11 @@ using System.Collections.Generic;
 namespace PriviZo.PPTParse
 {
     /// <summary>
-    /// A gradient fill: its stops in order.
+    /// A gradient fill: its angle (degrees) and its stops in order.
     /// </summary>
     public class GradientInfo
     {
-        public List<SingleGradientInfo> gradientList = new List<SingleGradientInfo>();
+        public float angle;
+        public List<SingleGradientInfo> gradientPropList = new List<SingleGradientInfo>();
     }
 }

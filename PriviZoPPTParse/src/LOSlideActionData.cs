@@ -1,5 +1,8 @@
 namespace PriviZo.PPTParse
 {
+    /// <summary>
+    /// An action button of the slide.
+    /// </summary>
     public class LOSlideActionData : LOSlideItemData
     {
     }

@@ -1,5 +1,8 @@
 namespace PriviZo.PPTParse
 {
+    /// <summary>
+    /// The slide's background.
+    /// </summary>
     public class LOSlideBackgroundData : LOSlideItemData
     {
     }

@@ -1,5 +1,8 @@
 namespace PriviZo.PPTParse
 {
+    /// <summary>
+    /// A line or connector.
+    /// </summary>
     public class LOSlideLineData : LOSlideItemData
     {
     }

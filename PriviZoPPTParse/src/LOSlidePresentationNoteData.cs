@@ -1,6 +1,10 @@
 namespace PriviZo.PPTParse
 {
-    public class LOSlidePresentationNoteData : LOSlideItemData
+    /// <summary>
+    /// The speaker notes of a slide.
+    /// </summary>
+    public class LOSlidePresentationNoteData : LOSlideItemData, ITexter
     {
+        public TextStandardInfo TextInfo { get; set; } = new TextStandardInfo();
     }
 }

@@ -2,7 +2,6 @@ using System;
 using PriviZo.Clipboard;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.ActionComponent;
-using PriviZo.PPTScene;
 using System.Linq;
 using Autofac;
 using PriviZo.UndoRedo;

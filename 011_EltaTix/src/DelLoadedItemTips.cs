@@ -6,7 +6,6 @@ using ND3DPPTCommon.MsgDefine;
 using ND3DPPTCommon.ResHelper;
 using GalroRo.Common;
 using GalroRo.MsgDefine;
-using PPTParsePlugin.Data;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using PriviZo.InputEvent;
 using EltaTix.MultiLanguage;
-using Snapshot;
 using DG.Tweening;
 using PriviZo;
 using UnityEngine.Events;

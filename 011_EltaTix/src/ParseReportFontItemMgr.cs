@@ -9,7 +9,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using PriviZo.ActionComponent;
-using PriviZo.CameraAnim;
 using SylaTec.LO;
 using PriviZo.PPTParse;
 using DG.Tweening;

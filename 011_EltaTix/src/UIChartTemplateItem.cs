@@ -13,7 +13,6 @@ using PriviZo.ThreeDChart;
 using ndGLTF2;
 using System.Collections.Generic;
 using PriviZo.DataProvider.ModelData;
-using PriviZo.DataProvider.BaseData.Action;
 using PriviZo.DataProvider.BaseData.TransitionAction;
 using LordeMex;
 using GalroRo;

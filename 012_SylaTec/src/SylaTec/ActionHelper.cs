@@ -3,7 +3,6 @@ using System.IO;
 using Autofac;
 using PriviZo.DataProvider;
 using PriviZo.DataProvider.BaseData;
-using PriviZo.DataProvider.SceneGraph;
 using PriviZo.FlyingText3D.ItemText;
 using ItemVideo = PriviZo.MediaComponent.ItemVideo;
 using ItemChart = PriviZo.ThreeDChart.ItemChart;
@@ -11,14 +10,11 @@ using ItemAudio = PriviZo.MediaComponent.ItemAudio;
 using ItemModel = PriviZo.Model.ItemModel;
 using UnityEngine;
 using UnityEngine.UI;
-using GalroRo.Action;
 using GalroRo;
 using _3DPPT_IMAGE;
-using ActionComponent;
 using PriviZo.ActionComponent;
 using UndoRedo;
 using PriviZo.DynamicNumber;
-using HeadFoot_EditCommon.Action;
 using PriviZo.WordCloud;
 
 namespace SylaTec

@@ -10,7 +10,6 @@ using PriviZo.PPTFile;
 using PriviZo.PPTPage;
 using PriviZo.PPTSceneModule;
 using PriviZo.TransitionEffect;
-using PriviZo.TransitionEffect.EditorEffect;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Events;

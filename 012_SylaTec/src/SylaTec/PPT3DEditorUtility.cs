@@ -3,7 +3,6 @@ using UnityEngine;
 using PriviZo;
 using GalroRo;
 using SylaTec;
-using PriviZo.Serialize;
 using PriviZo.JsonData;
 using UnityEngine.Networking;
 

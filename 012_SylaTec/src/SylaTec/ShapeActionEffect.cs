@@ -1,5 +1,4 @@
 using PriviZo.ActionComponent;
-using Snapshot;
 using SVGImporter;
 using System.Collections.Generic;
 using UnityEngine.UI;

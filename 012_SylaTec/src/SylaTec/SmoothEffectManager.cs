@@ -5,7 +5,6 @@ using GalroRo;
 using EltaTix;
 using EltaTix.UndoRedoOperations;
 using PriviZo.DataProvider.BaseData;
-using PriviZo.FileDataStruct.Base;
 using PriviZo.ShapeComponent;
 using PriviZo.ThreeDChart;
 using PriviZo.UndoRedo;

@@ -1,6 +1,5 @@
 using PriviZo.ActionComponent;
 using PriviZo.MediaComponent;
-using Snapshot;
 using System.Collections.Generic;
 using UnityEngine.UI;
 

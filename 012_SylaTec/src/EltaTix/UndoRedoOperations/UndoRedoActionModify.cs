@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using PriviZo.UndoRedo;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;
-using PriviZo.PPTScene;
 using PriviZo.ShapeComponent;
 using PriviZo.ActionComponent;
 using PriviZo.BasicDataTypes;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using PriviZo.UndoRedo;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;
-using PriviZo.PPTScene;
 using PriviZo.ShapeComponent;
 using PriviZo.BasicDataTypes;
 using PriviZo.BasicOperation;

@@ -1,0 +1,11 @@
+namespace EffectBackGround
+{
+    /// <summary>
+    /// One text background style of the config: its name names the background's object
+    /// ("Textback_" + name) under the text.
+    /// </summary>
+    public class EffectBackData
+    {
+        public string name;
+    }
+}

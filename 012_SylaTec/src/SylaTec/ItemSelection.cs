@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Autofac;
 using BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using UnityEngine;
@@ -133,6 +134,22 @@ namespace SylaTec
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The registered (singleton) selection.
+        /// </summary>
+        public static ItemSelection Container
+        {
+            get { return DependencyInjection.Container.Resolve<ItemSelection>(); }
+        }
+
+        /// <summary>
+        /// The selected objects; null when nothing is selected.
+        /// </summary>
+        public List<GameObject> GetSelectedGameObjectList()
+        {
+            return SelectionManager.Instance.SelectedGameObjectList;
         }
 
         public bool HasSelection(GameObject obj)

@@ -14,6 +14,19 @@ namespace PriviZo.PPTSceneModule
         public float ClippingPlaneNear = 0.3f;
         public float ClippingPlaneFar = 1000f;
 
+        // The names the scene tracks' defaults use
+        public Vector3 Rotation
+        {
+            get { return EulerAngles; }
+            set { EulerAngles = value; }
+        }
+
+        public float FOV
+        {
+            get { return FieldOfView; }
+            set { FieldOfView = value; }
+        }
+
         /// <summary>
         /// Keys absent from the object keep their defaults.
         /// </summary>

@@ -16,6 +16,13 @@ namespace PriviZo.PPTSceneModule
         /// </summary>
         public float Ratio = 1f;
 
+        // The name the scene tracks' defaults use
+        public Vector3 Rotation
+        {
+            get { return EulerAngles; }
+            set { EulerAngles = value; }
+        }
+
         /// <summary>
         /// Keys absent from the object keep their defaults.
         /// </summary>

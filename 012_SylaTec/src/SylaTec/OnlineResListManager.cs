@@ -1,12 +1,12 @@
 using System;
 
-namespace ValsaRo
+namespace SylaTec
 {
     /// <summary>
-    /// The online resource lists of the mobile editor. It keeps no sign-in of its own: Initialize
+    /// The online resource lists of the editors. It keeps no sign-in of its own: Initialize
     /// tells LoginCompleteEvent's listeners and then the caller that the lists can be asked for.
     /// </summary>
-    class OnlineResListManager
+    public class OnlineResListManager
     {
         private static OnlineResListManager _instance;
 

@@ -1,6 +1,7 @@
 using System;
 using HighlightingSystem;
 using PriviZo.PPTParse;
+using SylaTec.LO;
 using _3DPPT_IMAGE;
 
 namespace SylaTec

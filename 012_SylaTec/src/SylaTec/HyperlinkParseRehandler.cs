@@ -1,5 +1,6 @@
 using PriviZo.Hyperlink;
 using GalroRo;
+using SylaTec.LO;
 
 namespace SylaTec
 {

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using UnityEngine;
 using System.Security.Policy;
+using OpenFileName = ValsaRo.OpenFileName;
 
 namespace RallaTor.Scripts
 {

@@ -8,6 +8,7 @@ using EffectBackGround;
 using EffectBackGround.EffectStyle.StaticBackShow9;
 using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
+using PriviZo.TextBackground;
 using DG.Tweening.Plugins.Options;
 
 namespace SylaTec

@@ -4,6 +4,7 @@ using System.IO;
 using PriviZo.ProxyData;
 using FormPlugin;
 using SylaTec;
+using PriviZo.PPTSceneModule;
 using PriviZo.Form;
 using BasicOperation;
 using PriviZo.PPTFile;

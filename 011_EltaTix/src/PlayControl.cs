@@ -10,6 +10,7 @@ using PriviZo.Utils;
 using PriviZo.Manager;
 using PriviZo.Command;
 using SylaTec;
+using PriviZo.PPTSceneModule;
 using SylaTec.DataConverter;
 using ResolverCommon;
 using SylaTec.Log;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -40,8 +41,7 @@ namespace EltaTix.UI.ParseReport.ScrollView
             ParseResultFontScrollItemView row = GetComponentInParent<ParseResultFontScrollItemView>();
             if (_dropdown != null && row != null)
             {
-                _dropdown.ClearOptions();
-                _dropdown.AddOptions(row.GetFontList());
+                _dropdown.options = new List<Dropdown.OptionData>(row.GetFontList());
                 int index = _dropdown.options.FindIndex(option => option.text == _fontName);
                 if (index >= 0)
                 {

@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using PriviZo.PPTParse;
 using UnityEngine;
+using Graphics = System.Drawing.Graphics;
 
 namespace SylaTec.LO
 {

@@ -3,7 +3,7 @@ namespace PriviZo.PPTParse
     /// <summary>
     /// A shape: its outline (SVG path, or a binary drawing), its text and where the text sits in it.
     /// </summary>
-    public class LOSlideShapeData : LOSlideItemData, ITexter, IGraphicInfo, IHyperlinker, ISvger, IBinaryInfo
+    public class LOSlideShapeData : SlideItemData, ITexter, IGraphicInfo, IHyperlinker, ISvger, IBinaryInfo
     {
         public TextStandardInfo TextInfo { get; set; }
         public FillInfo FillInfo { get; set; } = new FillInfo();

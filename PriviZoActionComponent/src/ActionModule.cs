@@ -35,13 +35,9 @@ namespace PriviZo.ActionComponent
         }
 
         private int lastUniqueId = 0;
-        // The action running on each target, with the target's place, turn and scale before it
+        // The action running on each target, and the target's place and turn before its actions
         private readonly Dictionary<GameObject, ActionData> runningActions = new Dictionary<GameObject, ActionData>();
         private readonly Dictionary<GameObject, KeyValuePair<Vector3, Quaternion>> targetPoses = new Dictionary<GameObject, KeyValuePair<Vector3, Quaternion>>();
-
-        public string AssetPath { get; private set; }
-        public string ActionResizeDir { get; private set; }
-        public string ThumbnailDir { get; private set; }
 
         public event EventHandler<OnFadeEventArgs> OnFadeEvent;
         public Func<Transform> OnGetCameraTransformFunc;
@@ -56,13 +52,11 @@ namespace PriviZo.ActionComponent
         }
 
         /// <summary>
-        /// Takes the action bundle, the folder of the action table and the thumbnails' folder.
+        /// Reads the action table from the action component's folder (actionResizeDir). Nothing is
+        /// drawn, so the bundle and the thumbnails are not loaded.
         /// </summary>
         public void Initialize(string assetPath, string actionResizeDir, string thumbnailDir, IntPtr hwnd)
         {
-            AssetPath = assetPath;
-            ActionResizeDir = actionResizeDir;
-            ThumbnailDir = thumbnailDir;
             DefaultAction.Instance.Load(actionResizeDir);
         }
 

@@ -24,13 +24,13 @@ namespace PriviZo.PPTParse
             }
         }
 
-        public bool IsInitialized { get; private set; }
-
+        /// <summary>
+        /// False: the parse library is not there.
+        /// </summary>
         public bool Initialize(string tempDirectory)
         {
-            IsInitialized = false;
             Debug.LogWarning("PPTParseModule: the PPTX parse library is not available");
-            return IsInitialized;
+            return false;
         }
 
         public void Parse(string fileId, string filePath)

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 using BasicOperation;
 using CameraManager = SylaTec.CameraManager;
 using SylaTec;
+using CameraManager = SylaTec.CameraManager;
 
 namespace EltaTix
 {

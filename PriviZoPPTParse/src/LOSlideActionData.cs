@@ -1,0 +1,9 @@
+namespace PriviZo.PPTParse
+{
+    /// <summary>
+    /// An action button of the slide.
+    /// </summary>
+    public class LOSlideActionData : LOSlideItemData
+    {
+    }
+}

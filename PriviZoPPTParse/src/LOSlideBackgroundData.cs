@@ -1,0 +1,9 @@
+namespace PriviZo.PPTParse
+{
+    /// <summary>
+    /// The slide's background.
+    /// </summary>
+    public class LOSlideBackgroundData : LOSlideItemData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PriviZo.PPTParse
+{
+    /// <summary>
+    /// A line or connector.
+    /// </summary>
+    public class LOSlideLineData : LOSlideItemData
+    {
+    }
+}

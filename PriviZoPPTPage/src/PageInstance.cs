@@ -39,6 +39,68 @@ namespace PriviZo.PPTPage
             set { m_pagedata.Id = value; }
         }
 
+        public int TrackIndex
+        {
+            get { return m_pagedata.trackIndex; }
+            set { m_pagedata.trackIndex = value; }
+        }
+
+        public string PanoramaKey
+        {
+            get { return m_pagedata.panoramaKey; }
+            set { m_pagedata.panoramaKey = value; }
+        }
+
+        public string NoteContent
+        {
+            get { return m_pagedata.noteContent; }
+            set { m_pagedata.noteContent = value; }
+        }
+
+        #region DisplayTemplate
+        public string DisplayTemplateId
+        {
+            get { return m_pagedata.displayTemplateId; }
+            set { m_pagedata.displayTemplateId = value; }
+        }
+
+        public int DisplayTemplatePageSize
+        {
+            get { return m_pagedata.displayTemplatePageSize; }
+            set { m_pagedata.displayTemplatePageSize = value; }
+        }
+
+        public float DisplayTemplatePageSizeValue
+        {
+            get { return m_pagedata.displayTemplatePageSizeValue; }
+            set { m_pagedata.displayTemplatePageSizeValue = value; }
+        }
+
+        public int DisplayTemplatePlaceType
+        {
+            get { return m_pagedata.displayTemplatePlaceType; }
+            set { m_pagedata.displayTemplatePlaceType = value; }
+        }
+
+        public Vector3 DisplayTemplatePosition
+        {
+            get { return m_pagedata.displayTemplatePosition; }
+            set { m_pagedata.displayTemplatePosition = value; }
+        }
+
+        public Vector3 DisplayTemplateRotation
+        {
+            get { return m_pagedata.displayTemplateRotation; }
+            set { m_pagedata.displayTemplateRotation = value; }
+        }
+
+        public Vector3 DisplayTemplateScale
+        {
+            get { return m_pagedata.displayTemplateScale; }
+            set { m_pagedata.displayTemplateScale = value; }
+        }
+        #endregion
+
         public List<BaseInstance> ListItems
         {
             get { return listItems; }
@@ -78,6 +140,14 @@ namespace PriviZo.PPTPage
         public BaseInstance GetItemByID(string itemId)
         {
             return listItems.Find(item => item != null && item.Data != null && item.Data.Id == itemId);
+        }
+
+        /// <summary>
+        /// The item the action plays on, or null when it is not on the page.
+        /// </summary>
+        public BaseInstance GetItemByAction(ActionData action)
+        {
+            return action != null ? GetItemByID(action.itemId) : null;
         }
 
         public bool ContainItem(BaseInstance item)

@@ -13,6 +13,7 @@ using SylaTec;
 using System.Collections.Generic;
 using PriviZo.PPTFile;
 using PriviZo.DataProvider.BaseData;
+using PriviZo.PPTPage;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;

@@ -1,0 +1,12 @@
+namespace PRIRAVEXEventBus
+{
+    public class BaseEvent
+    {
+        public BaseEventType EventType { get; private set; }
+
+        public BaseEvent(BaseEventType type)
+        {
+            EventType = type;
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+
+namespace PRIRAVEXEventBus
+{
+    /// <summary>
+    /// Sends an event to the listeners of its type, in the order they were added. A listener may
+    /// add or remove listeners while it runs; that takes effect from the next dispatch.
+    /// </summary>
+    public class EventBus
+    {
+        private static EventBus instance = null;
+
+        private Dictionary<BaseEventType, List<Delegate>> dicListeners = new Dictionary<BaseEventType, List<Delegate>>();
+
+        public static EventBus Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new EventBus();
+                }
+                return instance;
+            }
+        }
+
+        protected EventBus()
+        {
+        }
+
+        public void AddListener<T>(BaseEventType type, Action<T> callback) where T : BaseEvent
+        {
+            if (type == null || callback == null)
+            {
+                return;
+            }
+            List<Delegate> listeners;
+            if (!dicListeners.TryGetValue(type, out listeners))
+            {
+                listeners = new List<Delegate>();
+                dicListeners[type] = listeners;
+            }
+            if (!listeners.Contains(callback))
+            {
+                listeners.Add(callback);
+            }
+        }
+
+        public void RemoveListener<T>(BaseEventType type, Action<T> callback) where T : BaseEvent
+        {
+            List<Delegate> listeners;
+            if (type != null && dicListeners.TryGetValue(type, out listeners))
+            {
+                listeners.Remove(callback);
+            }
+        }
+
+        /// <summary>
+        /// False when nobody listens to the event's type.
+        /// </summary>
+        public bool DispatchEvent<T>(T e) where T : BaseEvent
+        {
+            List<Delegate> listeners;
+            if (e == null || e.EventType == null || !dicListeners.TryGetValue(e.EventType, out listeners) || listeners.Count == 0)
+            {
+                return false;
+            }
+            Delegate[] callbacks = listeners.ToArray();
+            for (int i = 0; i < callbacks.Length; i++)
+            {
+                Action<T> callback = callbacks[i] as Action<T>;
+                if (callback != null)
+                {
+                    callback(e);
+                }
+                else
+                {
+                    callbacks[i].DynamicInvoke(e);
+                }
+            }
+            return true;
+        }
+    }
+}

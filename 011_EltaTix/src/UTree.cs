@@ -405,7 +405,7 @@ namespace EltaTix
             }
             Rect view = GetWorldRect(GetViewRect());
             Rect rect = GetWorldRect(item.transform as RectTransform);
-            return view.Overlaps(rect, true);
+            return rect.xMin <= view.xMax && rect.xMax >= view.xMin && rect.yMin <= view.yMax && rect.yMax >= view.yMin;
         }
 
         /// <summary>
@@ -415,7 +415,7 @@ namespace EltaTix
         {
             Rect view = GetWorldRect(GetViewRect());
             Rect rect = GetWorldRect(rectTrans);
-            return view.Contains(rect.min) && view.Contains(rect.max);
+            return rect.xMin >= view.xMin && rect.xMax <= view.xMax && rect.yMin >= view.yMin && rect.yMax <= view.yMax;
         }
 
         private RectTransform GetViewRect()

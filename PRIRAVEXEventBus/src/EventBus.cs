@@ -31,6 +31,14 @@ namespace PRIRAVEXEventBus
 
         public void AddListener<T>(BaseEventType type, Action<T> callback) where T : BaseEvent
         {
+            AddListener(type, (Delegate)callback);
+        }
+
+        /// <summary>
+        /// The callback takes the event's own class as its one parameter.
+        /// </summary>
+        public void AddListener(BaseEventType type, Delegate callback)
+        {
             if (type == null || callback == null)
             {
                 return;
@@ -48,6 +56,11 @@ namespace PRIRAVEXEventBus
         }
 
         public void RemoveListener<T>(BaseEventType type, Action<T> callback) where T : BaseEvent
+        {
+            RemoveListener(type, (Delegate)callback);
+        }
+
+        public void RemoveListener(BaseEventType type, Delegate callback)
         {
             List<Delegate> listeners;
             if (type != null && dicListeners.TryGetValue(type, out listeners))

@@ -76,7 +76,6 @@ using PriviZo.PPTFile.SpecialOperation.ChangingItem;
 using IxnoTec;
 using SylaTec.BridgeMethod;
 using SylaTec.AndroidBridge;
-using SylaTec.PageTrack;
 using SylaTec.ScenePreview;
 using PriviZo.PPTFile.FileCache;
 

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using DG.Tweening;
 using Autofac;
 using PriviZo.PPTPage;
-using PriviZo.Draw3D;
 using PriviZo.InputEvent;
 using PriviZo.Clipboard;
 using PriviZo.UndoRedo;

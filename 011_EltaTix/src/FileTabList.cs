@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using GalroRo;
+using UnityEngine;
+using UnityEngine.UI;
+using PriviZo.PPTFile;
+
+namespace EltaTix
+{
+    /// <summary>
+    /// One tab per open file, cloned from the hidden "FileTab" child: its "Name" text shows the
+    /// file name, its "Mark" image the file's mark, and a click makes the file current.
+    /// </summary>
+    class FileTabList : MonoBehaviour
+    {
+        private GameObject _tabTemplate = null;
+        private List<GameObject> _tabs = new List<GameObject>();
+
+        private void Awake()
+        {
+            Transform template = transform.Find("FileTab");
+            if (template != null)
+            {
+                _tabTemplate = template.gameObject;
+                _tabTemplate.SetActive(false);
+            }
+            FileManager.Instance.OnFileAdd += Instance_OnFileChanged;
+            FileManager.Instance.OnFileOpenCompeleted += Instance_OnFileChanged;
+            FileManager.Instance.OnFileCloseCompeleted += Instance_OnFileChanged;
+            FileManager.Instance.OnFileSwitchCompeleted += Instance_OnFileChanged;
+            FileMarkHelper.Instance.OnFileMarkSet += Instance_OnFileChanged;
+            Refresh();
+        }
+
+        private void OnDestroy()
+        {
+            FileManager.Instance.OnFileAdd -= Instance_OnFileChanged;
+            FileManager.Instance.OnFileOpenCompeleted -= Instance_OnFileChanged;
+            FileManager.Instance.OnFileCloseCompeleted -= Instance_OnFileChanged;
+            FileManager.Instance.OnFileSwitchCompeleted -= Instance_OnFileChanged;
+            FileMarkHelper.Instance.OnFileMarkSet -= Instance_OnFileChanged;
+        }
+
+        private void Instance_OnFileChanged(object sender, System.EventArgs e)
+        {
+            Refresh();
+        }
+
+        private void Refresh()
+        {
+            for (int i = 0; i < _tabs.Count; i++)
+            {
+                Destroy(_tabs[i]);
+            }
+            _tabs.Clear();
+            if (_tabTemplate == null)
+            {
+                return;
+            }
+            for (int i = 0; i < FileManager.Instance.FileCount; i++)
+            {
+                FileInstance file = FileManager.Instance.GetFile(i);
+                GameObject tab = Instantiate(_tabTemplate, transform, false);
+                tab.SetActive(true);
+                _tabs.Add(tab);
+
+                Text name = tab.transform.Find("Name")?.GetComponent<Text>();
+                if (name != null)
+                {
+                    name.text = file.FileName;
+                }
+                Image mark = tab.transform.Find("Mark")?.GetComponent<Image>();
+                if (mark != null)
+                {
+                    mark.sprite = FileMarkHelper.Instance.GetFileMark(file);
+                    mark.gameObject.SetActive(mark.sprite != null);
+                }
+                Button btn = tab.GetComponent<Button>();
+                if (btn != null)
+                {
+                    btn.onClick.AddListener(() => FileManager.Instance.SwitchCurrentFile(file));
+                }
+            }
+        }
+    }
+}

@@ -8,12 +8,14 @@ namespace EltaTix
 {
     /// <summary>
     /// One tab per open file, cloned from the hidden "FileTab" child: its "Name" text shows the
-    /// file name, its "Mark" image the file's mark, and a click makes the file current.
+    /// file name, its "Mark" image the file's mark, and a click makes the file current. The tabs
+    /// share the list's width, none wider than the template.
     /// </summary>
     class FileTabList : MonoBehaviour
     {
         private GameObject _tabTemplate = null;
         private List<GameObject> _tabs = new List<GameObject>();
+        private float _width = -1;
 
         private void Awake()
         {
@@ -38,6 +40,30 @@ namespace EltaTix
             FileManager.Instance.OnFileCloseCompeleted -= Instance_OnFileChanged;
             FileManager.Instance.OnFileSwitchCompeleted -= Instance_OnFileChanged;
             FileMarkHelper.Instance.OnFileMarkSet -= Instance_OnFileChanged;
+        }
+
+        public void AdaptSize(float width)
+        {
+            RectTransform rect = transform as RectTransform;
+            if (rect != null)
+            {
+                rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+            }
+            _width = width;
+            RectTransform template = _tabTemplate != null ? _tabTemplate.transform as RectTransform : null;
+            if (template == null || _tabs.Count == 0)
+            {
+                return;
+            }
+            float tabWidth = Mathf.Min(width / _tabs.Count, template.rect.width);
+            for (int i = 0; i < _tabs.Count; i++)
+            {
+                RectTransform tab = _tabs[i].transform as RectTransform;
+                if (tab != null)
+                {
+                    tab.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, tabWidth);
+                }
+            }
         }
 
         private void Instance_OnFileChanged(object sender, System.EventArgs e)
@@ -79,6 +105,10 @@ namespace EltaTix
                 {
                     btn.onClick.AddListener(() => FileManager.Instance.SwitchCurrentFile(file));
                 }
+            }
+            if (_width >= 0)
+            {
+                AdaptSize(_width);
             }
         }
     }

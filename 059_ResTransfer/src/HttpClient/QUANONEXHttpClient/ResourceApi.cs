@@ -51,6 +51,8 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
         }
 
         public delegate void GetDownloadResponFinished(DownloadResponceBody info);
+        public delegate void GetResRelationIDsFinished(List<string> listID);
+        public delegate void GetTagsFinished(Dictionary<string, List<string>> dicTags);
         /// <summary>
         /// Walks relations depth first and collects related IDs. listTask holds IDs already being
         /// walked, so a relation that points back is listed but not requested again, which stops

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GestureFX;
 using SylaTec;
 using SyteNia;
-using QUASABEX.MediaPlayer;
+using ND.PPT.MediaPlayer;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using QUASABEX.MediaPlayer;
+using ND.PPT.MediaPlayer;
 using PPTPage;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,7 +67,7 @@ namespace EltaTix
             {
                 var videoGo = bg.Find("Video").gameObject;
                 
-                this._pptMediaPlayerWarp = new PPTMediaPlayerWarp(videoGo.GetComponent<QUASABEX.MediaPlayer.PPTMediaPlayer>());
+                this._pptMediaPlayerWarp = new PPTMediaPlayerWarp(videoGo.GetComponent<ND.PPT.MediaPlayer.PPTMediaPlayer>());
                 this._pptMediaPlayerWarp.OnMovieReady.AddListener(OnMovieReady);
                 this._pptMediaPlayerWarp.OnProgressChanged.AddListener(OnProgressChanged);
                 this._pptMediaPlayerWarp.OnMovieErrorOccurred.AddListener(OnMovieErrorOccurred);

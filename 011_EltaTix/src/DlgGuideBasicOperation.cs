@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using Autofac;
 using BasicOperation;
-using QUASABEX.MediaPlayer;
+using ND.PPT.MediaPlayer;
 using LordeMex;
 using GalroRo;
 using SylaTec;

@@ -339,6 +339,8 @@ namespace EltaTix
                 obj.name = uTreeItem.name;
                 UTreeItem item = obj.GetComponent<UTreeItem>();
                 item.tree = this;
+                // The data is in place before the item wakes, since its Awake may read it.
+                item.treeData = treeData;
                 treeData.treeItem = item;
                 obj.SetActive(show);
                 item.ChangeData(treeData, null);

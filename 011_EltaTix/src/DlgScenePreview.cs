@@ -157,7 +157,7 @@ namespace EltaTix
 
         private void RequestCallback(RequestGuideScenePreviewEvent data)
         {
-            PRIRAVEXEventBus.EventBus.Instance.DispatchEvent(new AnswerGuideScenePreviewEvent(AnswerGuideDlgMainEvent.Answer)
+            PRIRAVEXEventBus.EventBus.Instance.DispatchEvent(new AnswerGuideScenePreviewEvent(AnswerGuideScenePreviewEvent.Answer)
             {
                 Bg2RT = TransformHelper.FindComponent<RectTransform>(_tagBar.transform, "Mask/VerticalLayoutGroup/Bg2"),
                 SceneRT = _previewToggle.GetComponent<RectTransform>(),

@@ -32,7 +32,7 @@ namespace EltaTix
         /// <summary>
         /// For Answer only. With a wrong type the error is logged and Button stays null.
         /// </summary>
-        public RequestDlgMainBtnEvent(BaseEventType type, BtnTypeEnum btnType, Button btn) : base(type)
+        public RequestDlgMainBtnEvent(BaseEventType type, BtnTypeEnum btnType, Button btn = null) : base(type)
         {
             if (type != Answer)
             {

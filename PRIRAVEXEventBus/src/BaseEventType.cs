@@ -1,8 +1,9 @@
 namespace PRIRAVEXEventBus
 {
     /// <summary>
-    /// Key of a listener list: each event class holds its own instances, so two instances with the
-    /// same operation are still two keys.
+    /// Key of a listener list. Two instances with the same operation are the same key, so event
+    /// classes that share an operation reach each other's listeners; the bus hands an event only to
+    /// listeners that take its class.
     /// </summary>
     public class BaseEventType
     {
@@ -11,6 +12,17 @@ namespace PRIRAVEXEventBus
         public BaseEventType(EventOperationEnum operation)
         {
             Operation = operation;
+        }
+
+        public override bool Equals(object obj)
+        {
+            BaseEventType other = obj as BaseEventType;
+            return other != null && other.Operation == Operation;
+        }
+
+        public override int GetHashCode()
+        {
+            return Operation.GetHashCode();
         }
     }
 }

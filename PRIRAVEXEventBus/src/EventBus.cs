@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace PRIRAVEXEventBus
 {
     /// <summary>
-    /// Sends an event to the listeners of its type, in the order they were added. A listener may
-    /// add or remove listeners while it runs; that takes effect from the next dispatch.
+    /// Sends an event to the listeners of its type that take its class, in the order they were
+    /// added. A listener may add or remove listeners while it runs; that takes effect from the next
+    /// dispatch.
     /// </summary>
     public class EventBus
     {
@@ -70,29 +72,38 @@ namespace PRIRAVEXEventBus
         }
 
         /// <summary>
-        /// False when nobody listens to the event's type.
+        /// False when no listener of the event's type takes the event's class.
         /// </summary>
         public bool DispatchEvent<T>(T e) where T : BaseEvent
         {
             List<Delegate> listeners;
-            if (e == null || e.EventType == null || !dicListeners.TryGetValue(e.EventType, out listeners) || listeners.Count == 0)
+            if (e == null || e.EventType == null || !dicListeners.TryGetValue(e.EventType, out listeners))
             {
                 return false;
             }
+            bool handled = false;
             Delegate[] callbacks = listeners.ToArray();
             for (int i = 0; i < callbacks.Length; i++)
             {
                 Action<T> callback = callbacks[i] as Action<T>;
                 if (callback != null)
                 {
+                    handled = true;
                     callback(e);
                 }
-                else
+                else if (TakesEvent(callbacks[i], e))
                 {
+                    handled = true;
                     callbacks[i].DynamicInvoke(e);
                 }
             }
-            return true;
+            return handled;
+        }
+
+        private static bool TakesEvent(Delegate callback, BaseEvent e)
+        {
+            ParameterInfo[] parameters = callback.Method.GetParameters();
+            return parameters.Length == 1 && parameters[0].ParameterType.IsInstanceOfType(e);
         }
     }
 }

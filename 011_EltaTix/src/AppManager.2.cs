@@ -25,7 +25,6 @@ using GalroRo;
 using PriviZo.Clipboard;
 using Autofac;
 using BasicOperation;
-using CameraManager = SylaTec.CameraManager;
 using FitInCamera = DynamicSkyComponent.FitInCamera;
 
 namespace EltaTix

@@ -71,7 +71,6 @@ using PriviZo.PPTFile.SpecialOperation.ChangingItem;
 using IxnoTec;
 using SylaTec.BridgeMethod;
 using SylaTec.AndroidBridge;
-using SylaTec.PageTrack;
 using PriviZo.PPTFile.FileCache;
 
 using PPTRepairPlugin;

@@ -8,7 +8,6 @@ using BasicOperation;
 using CameraManager = SylaTec.CameraManager;
 using EltaTix.CursorSystem;
 using SylaTec;
-using CameraManager = SylaTec.CameraManager;
 using SylaTec.LO;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData;

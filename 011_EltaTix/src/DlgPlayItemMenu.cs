@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using BasicOperation;
 using CameraManager = SylaTec.CameraManager;
 using SylaTec;
-using CameraManager = SylaTec.CameraManager;
 
 namespace EltaTix
 {

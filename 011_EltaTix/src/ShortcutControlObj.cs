@@ -9,7 +9,6 @@ using PriviZo.UndoRedo;
 using EltaTix.UndoRedoOperations;
 using GalroRo;
 using SylaTec;
-using CameraManager = SylaTec.CameraManager;
 using SylaTec.PreferenceLoad;
 using System;
 using System.Collections.Generic;

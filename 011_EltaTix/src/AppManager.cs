@@ -18,7 +18,6 @@ using EltaTix.CustomEvent;
 using SylaTec.UndoRedo;
 using DeskToolsComponent;
 using SylaTec.Snapshots;
-using SylaTec.StatisticPlugin;
 using PriviZo.Statistic;
 using PriviZo.Clipboard;
 using Formplugin;

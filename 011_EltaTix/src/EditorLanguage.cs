@@ -6,7 +6,7 @@ namespace EltaTix
     /// Static accessors for interface texts; each property looks up its ID in MultiLanguageManager
     /// on every read, so a language switch takes effect on the next read without caching here.
     /// </summary>
-    internal class MultiLanguageDef
+    internal partial class MultiLanguageDef
     {
         public static string TIP_BtnBeginPlay{ 
             get{

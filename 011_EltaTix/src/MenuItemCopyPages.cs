@@ -165,7 +165,7 @@ namespace EltaTix
                     UIManager.Instance.Close<DlgContextMenu>();
                     // The statistic is recorded after the menu closes, whether or not any pages
                     // were copied.
-                    Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThumbnailsBar_CopySlide]);
+                    PriviZo.Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThumbnailsBar_CopySlide]);
                 }
             }
         }

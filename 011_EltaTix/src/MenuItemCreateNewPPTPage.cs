@@ -161,7 +161,7 @@ namespace EltaTix
                     // The menu is closed and the statistic is sent even when there is no current
                     // file and nothing was created.
                     UIManager.Instance.Close<DlgContextMenu>();
-                    Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThumbnailsBar_NewSlide]);
+                    PriviZo.Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThumbnailsBar_NewSlide]);
                 }
             }
         }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using PriviZo.InputEvent;
-using EltaTix.MultiLanguage;
+using MultiLanguage;
 using DG.Tweening;
 using PriviZo;
 using UnityEngine.Events;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using PriviZo.InputEvent;
-using EltaTix.MultiLanguage;
+using MultiLanguage;
 using Snapshot;
 using DG.Tweening;
 using PriviZo;

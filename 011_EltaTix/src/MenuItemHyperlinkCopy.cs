@@ -3,7 +3,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using PriviZo.InputEvent;
-using EltaTix.MultiLanguage;
+using MultiLanguage;
 using Snapshot;
 using DG.Tweening;
 using PriviZo;

@@ -140,7 +140,7 @@ namespace EltaTix
                     UIManager.Instance.Close<DlgContextMenu>();
                     // The usage event is sent only after a click passes both the active and target
                     // checks.
-                    Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThumbnailsBar_Transition_Change]);
+                    PriviZo.Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThumbnailsBar_Transition_Change]);
                 }
             }
         }

@@ -20,8 +20,6 @@ using ND.PPT.Activity.Question.Parameter;
 using ND.PPT.Media.Audio.Parameter;
 using ND.PPT.Media.Video.Parameter;
 using ND.PPT.Release.Common;
-using ND.PPT.Statistic;
-using ND.PPT.Statistic.StatisticAdapter;
 using ND.PPT.SysConfig;
 using GalroRo;
 using EltaTix.DataProvider;

@@ -15,7 +15,6 @@ using LordeMex;
 using GarreLor;
 using Debug = UnityEngine.Debug;
 using EltaTix.CustomEvent;
-using SylaTec.UndoRedo;
 using DeskToolsComponent;
 using SylaTec.Snapshots;
 using PriviZo.Statistic;

@@ -1,7 +1,6 @@
 using PriviZo.PPTPage;
 using UnityEngine;
 using UnityEngine.UI;
-using UndoRedo;
 using GalroRo;
 using SylaTec;
 

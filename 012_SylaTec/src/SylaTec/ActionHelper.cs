@@ -16,7 +16,6 @@ using GalroRo;
 using _3DPPT_IMAGE;
 using ActionComponent;
 using PriviZo.ActionComponent;
-using UndoRedo;
 using PriviZo.DynamicNumber;
 using HeadFoot_EditCommon.Action;
 using PriviZo.WordCloud;

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+namespace PriviZo.UndoRedo
+{
+    public class UndoEventArgs : EventArgs
+    {
+        public UndoRedoStack Stack { get; private set; }
+        public List<UndoRedoOperation> Operations { get; private set; }
+
+        public UndoEventArgs(UndoRedoStack stack, List<UndoRedoOperation> operations)
+        {
+            Stack = stack;
+            Operations = operations;
+        }
+    }
+}

@@ -19,7 +19,7 @@ namespace EltaTix
     /// Keyboard, clipboard, delete and clear-style handler for a focused table; cell coordinates in
     /// the selection are 1-based and are turned into 0-based indexes only when lists are indexed.
     /// </summary>
-    class FocusItemForm : FocusItemText
+    partial class FocusItemForm : FocusItemText
     {
         /// <summary>
         /// The caret listener is added on enable and removed on disable, so a disabled handler

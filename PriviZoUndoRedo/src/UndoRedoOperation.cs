@@ -3,11 +3,15 @@ namespace PriviZo.UndoRedo
     /// <summary>
     /// 撤销重做操作：一步可撤销的修改，记录修改前后的数据
     /// </summary>
-    public abstract class UndoRedoOperation
+    public class UndoRedoOperation
     {
-        public abstract void Undo();
+        public virtual void Undo()
+        {
+        }
 
-        public abstract void Redo();
+        public virtual void Redo()
+        {
+        }
 
         /// <summary>
         /// 操作被丢弃时调用（清空或被新操作挤出重做栈）

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PriviZo.FileManage;
 using PriviZo.PPTFile;
 using PriviZo.ShapeComponent;
 using PriviZo.UndoRedo;

@@ -21,7 +21,6 @@ using PriviZo.Statistic;
 using Common;
 using PriviZo.Localization;
 using FenviVia;
-using PriviZo.AutoBackup;
 using GalroRo;
 using Autofac;
 using PriviZo.DataProvider.Base;

@@ -42,7 +42,6 @@ using SylaTec.OnlinePPT;
 using SylaTec.OnlinePPT.Workspace;
 using SylaTec.OnlinePPT.XHTTP;
 using ND3DPPT.LOParseModel;
-using EltaTix.AutoBackups;
 
 namespace EltaTix
 {

@@ -3,7 +3,6 @@ using ND3DPPTCommon.Attribute;
 using ND3DPPTCommon.Extension;
 using ND3DPPTCommon.Log;
 using ND3DPPTCommon.MsgDefine;
-using ND3DPPTCommon.ResHelper;
 using GalroRo.Common;
 using GalroRo.MsgDefine;
 using PPTParsePlugin.Data;

@@ -15,7 +15,6 @@ using PriviZo.InputEvent;
 using PriviZo.ItemCut;
 using PriviZo.Statistic;
 using PriviZo.UndoRedo;
-using PriviZo.UndoRedo.UndoRedoOperations.Impls;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -31,7 +31,6 @@ using PriviZo.PPTPlayer.Model;
 using PriviZo.ThreeDPPT.Converter;
 using PriviZo.ThirdPartyTool;
 using PriviZo.ThreeDPPTPlayerCommon.HyperlinkProcess;
-using PriviZo.UndoRedo.UndoRedoOperations;
 using SVGImporter;
 using System;
 using System.Collections.Generic;

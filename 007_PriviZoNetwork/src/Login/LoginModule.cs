@@ -468,6 +468,8 @@ namespace PriviZo.Network.Login
             DYEJIA,
             UCWJT,
             ALPHA,
+            TEST = PREPROD,
+            RELEASE = PROD,
         }
 
         /// <summary>
@@ -478,6 +480,7 @@ namespace PriviZo.Network.Login
             v0_93 = 0,
             v1_0,
             STD,
+            VERSION_NEW = v1_0,
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using PriviZo.DataProvider.BaseData;
 using PriviZo.Form;
 using PriviZo.PPTPage;
 using PriviZo.UndoRedo;
-using PriviZo.Utility;
 using GalroRo;
 using SylaTec;
 using PRIRAVEX_3DCHART;

@@ -1,6 +1,5 @@
 using PriviZo.DataProvider.BaseData;
 using PriviZo.UndoRedo;
-using PriviZo.Utility;
 using _3DPPT_IMAGE;
 using System.Collections.Generic;
 using UnityEngine;

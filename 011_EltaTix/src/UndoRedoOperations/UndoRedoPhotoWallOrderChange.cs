@@ -1,7 +1,6 @@
 using _3DPPT_IMAGE;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.UndoRedo;
-using PriviZo.Utility;
 using EltaTix.UI.MenuBar.Format.ImageWall;
 using System.Collections.Generic;
 using UnityEngine;

@@ -14,5 +14,7 @@ namespace SylaTec
         AWSCA = 6,
         DYEJIA = 7,
         UCWJT = 8,
+        Dev = DEVELOPMENT,
+        TextBook = 9,
     }
 }

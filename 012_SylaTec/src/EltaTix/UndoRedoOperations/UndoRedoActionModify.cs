@@ -6,7 +6,6 @@ using PriviZo.PPTPage;
 using PriviZo.PPTScene;
 using PriviZo.ShapeComponent;
 using PriviZo.ActionComponent;
-using PriviZo.BasicDataTypes;
 using PriviZo.BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using GalroRo;

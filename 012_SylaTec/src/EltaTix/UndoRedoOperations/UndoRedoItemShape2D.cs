@@ -6,7 +6,6 @@ using PriviZo.PPTFile;
 using PriviZo.PPTPage;
 using PriviZo.PPTScene;
 using PriviZo.ShapeComponent;
-using PriviZo.BasicDataTypes;
 using PriviZo.BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using SVGImporter;

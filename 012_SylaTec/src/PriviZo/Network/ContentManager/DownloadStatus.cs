@@ -11,5 +11,12 @@ namespace PriviZo.Network.ContentManager
         Complete = 3,
         Error = 4,
         Remove = 5,
+        NotDownloaded = 6,
+        Waiting = Wait,
+        Success = Complete,
+        Downloaded = Complete,
+        Failed = Error,
+        downloadFail = Error,
+        notDownloaded = NotDownloaded,
     }
 }

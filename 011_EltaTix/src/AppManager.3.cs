@@ -119,7 +119,6 @@ using DrewCarlson.SkiaSharp.UnityExtensions.Shared;
 using SylaTec.Plugin;
 using GifPlugin;
 using HTTPClient;
-using UpdatePlugin;
 using FormPlugin;
 
 namespace EltaTix

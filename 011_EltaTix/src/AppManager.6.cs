@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using PRIRAVEX_Action;
-using UpdatePlugin;
 using PriviZo.PPTFile;
 using PriviZo.Statistic;
 using DefineUIMethodName;

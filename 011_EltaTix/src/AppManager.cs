@@ -23,7 +23,6 @@ using Formplugin;
 using Hyperlink;
 using ItemCutPlugin;
 using SVGImporter;
-using UpdatePlugin;
 using ND3DPPT_3DCHART;
 using ND3DPPT_TRANSITION;
 using ND3DPPT_IMAGE;

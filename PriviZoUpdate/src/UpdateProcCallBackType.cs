@@ -1,0 +1,8 @@
+namespace PriviZo.Update
+{
+    public enum UpdateProcCallBackType
+    {
+        eUpdateCoverConfirm,
+        eUpdateCoverRetry,
+    }
+}

@@ -15,7 +15,6 @@ using ResolverCommon;
 using SylaTec.Log;
 using PriviZo.UndoRedo;
 using PriviZo.InputEvent;
-using PriviZo.CrashReport;
 using SylaTec.ViewLogic;
 using PRIRAVEXSceneModule;
 using PriviZo.FilePickerComponent;

@@ -1,0 +1,12 @@
+using System;
+
+namespace EltaTix
+{
+    /// <summary>
+    /// 崩溃事件参数：崩溃时的托管调用栈
+    /// </summary>
+    public class CrashExceptionEventArgs : EventArgs
+    {
+        public string StackTraceInfo { get; set; }
+    }
+}

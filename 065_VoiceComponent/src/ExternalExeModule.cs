@@ -99,6 +99,20 @@ namespace VoiceComponent
             CloseProcess(speechExeName);
         }
 
+        /// <summary>
+        /// 关闭托管的桌面工具（语音程序以外的托管程序）
+        /// </summary>
+        public void CloseDesktopTool()
+        {
+            foreach (string name in new List<string>(_processDic.Keys))
+            {
+                if (name != speechExeName)
+                {
+                    CloseProcess(name);
+                }
+            }
+        }
+
         public void SetHwndByName(string name,IntPtr hWnd)
         {
             if (_processDic != null)

@@ -53,6 +53,15 @@ namespace HTTPClient.Module
             m_Request.Send();
         }
 
+        /// <summary>
+        /// Sends a request made elsewhere (an upload).
+        /// </summary>
+        public NDCsHttpRequest(HTTPRequest request)
+        {
+            m_Request = request;
+            m_Request.Send();
+        }
+
         public bool IsDone
         {
             get { return m_Request.State >= HTTPRequestStates.Finished; }

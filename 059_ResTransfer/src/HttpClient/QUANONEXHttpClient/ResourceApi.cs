@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using ApplicationContext;
 using ResTransfer.Common.RequestInterface;
 namespace ResTransfer.HttpClient.QUANONEXHttpClient
 {

@@ -1,0 +1,7 @@
+namespace ResTransfer.Common.RequestInterface
+{
+    public enum ResPlatform
+    {
+        ANDROID,
+    }
+}

@@ -1,0 +1,4 @@
+namespace ResTransfer.RequestService
+{
+    public delegate void UploadFileFinished(UploadFileResult result);
+}

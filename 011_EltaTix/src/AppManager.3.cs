@@ -35,8 +35,6 @@ using EltaTix.AI;
 using MilaRio;
 using LorveRex;
 using PriviZo.Common;
-using HttpDownloaderPlugin;
-using HttpDownloaderPlugin.Utility;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.Extension;
 using PPTParsePluginXtrans;

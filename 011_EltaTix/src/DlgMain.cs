@@ -9,6 +9,7 @@ using UnityEngine.EventSystems;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.PPTFile;
 using PriviZo.UndoRedo;
+using PriviZo.Network.ContentManager;
 using PriviZo.Clipboard;
 using PriviZo.PPTPage;
 using PriviZo.DataProvider;

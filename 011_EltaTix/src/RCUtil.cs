@@ -1,6 +1,5 @@
 using QuaroTia.Common;
 using PriviZo;
-using PriviZo.Asset;
 using ND3DPPTCommon;
 using GalroRo;
 using PriviZo.UndoRedo;

@@ -12,7 +12,6 @@ using PriviZo.DataProvider.BaseData;
 using EltaTix.ResourcesCenterData;
 using LordeMex.Extension;
 using EltaTix.ItemBasicOperation.Util;
-using EltaTix.Param;
 using EltaTix.ImportItem;
 
 namespace EltaTix

@@ -7,7 +7,6 @@ using PriviZo.DataProvider.BaseData;
 using PriviZo.Model;
 using PriviZo.Network;
 using PriviZo.Network.ContentManager;
-using PriviZo.Platform;
 using PriviZo.Statistic;
 using PriviZo.UndoRedo;
 using ND3DPPTCommon;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace EltaTix.ResourcesCenterData.DataModel
 {
     /// <summary>
@@ -12,6 +14,7 @@ namespace EltaTix.ResourcesCenterData.DataModel
         public string FormatType;
         public long TotalSourceSize;
         public string CoverUrl;
+        public List<string> Previews = new List<string>();
         public bool IsNewTag;
         public bool IsHotTag;
         public bool IsFineTag;

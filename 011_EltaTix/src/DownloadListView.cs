@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using PriviZo.Network.ContentManager;
 using UnityEngine;
 
 namespace EltaTix
@@ -16,14 +14,6 @@ namespace EltaTix
         public GameObject BtnDownLoadObj;
 
         public bool IsDownloadingTab { get; private set; }
-
-        public List<DownloadObjectItem> Items
-        {
-            get
-            {
-                return IsDownloadingTab ? HttpDownloadBigFileManager.Instance.DownloadingList : HttpDownloadBigFileManager.Instance.DownloadedList;
-            }
-        }
 
         /// <summary>
         /// true: 下载中；false: 已下载

@@ -25,7 +25,7 @@ namespace EltaTix
     /// 3d模型预览
     /// </summary>
     [UIResInfo(ResPath = "ThirdPlugins/3DPPTEditor/resourcecenter.ab", ResName = "DlgResourcePreview.prefab")]
-    public class ThreeDPreview : PreviewWindowBase
+    public partial class ThreeDPreview : PreviewWindowBase
     {
         protected RawImage _previewImage;
         private List<ResourceEntity> _entitys;

@@ -4,8 +4,9 @@ using PriviZo.Network.ContentManager;
 namespace EltaTix
 {
     /// <summary>
-    /// 个人资源（下载到本地的资源）：at start the download records under the download directory
-    /// are read back, so finished downloads are known and unfinished ones can go on.
+    /// 个人资源（下载到本地的资源）：once the settings are loaded, the download records under the
+    /// download directory are read back, so finished downloads are known and unfinished ones can
+    /// go on.
     /// </summary>
     public class PrivateResourcesManager
     {
@@ -25,8 +26,17 @@ namespace EltaTix
 
         public void Init()
         {
-            string resourcesDirectory = PublicSettingManager.Instance.PublicSettingModel.downloadDirectory;
-            RecordDownload.Init(Path.Combine(resourcesDirectory, "Record"), resourcesDirectory);
+            PublicSettingManager.Instance.OnLoadCompletedEvent += OnSettingLoaded;
+        }
+
+        private void OnSettingLoaded(object sender, PublicSettingArgs e)
+        {
+            PublicSettingManager.Instance.OnLoadCompletedEvent -= OnSettingLoaded;
+            string resourcesDirectory = e.Model.downloadDirectory;
+            if (!string.IsNullOrEmpty(resourcesDirectory))
+            {
+                RecordDownload.Init(Path.Combine(resourcesDirectory, "Record"), resourcesDirectory);
+            }
         }
     }
 }

@@ -63,6 +63,14 @@ namespace PriviZo.Statistic
         }
 
         /// <summary>
+        /// An event with one value, recorded under "label".
+        /// </summary>
+        public void StatisticEvent(string eventName, string label)
+        {
+            StatisticEventMap(eventName, new Dictionary<string, string> { { "label", label } });
+        }
+
+        /// <summary>
         /// Events before Initialize or after DoRelease are dropped.
         /// </summary>
         public void StatisticEventMap(string eventName, Dictionary<string, string> map)

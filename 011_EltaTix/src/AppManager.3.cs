@@ -33,8 +33,6 @@ using EltaTix.AI;
 using MilaRio;
 using LorveRex;
 using PriviZo.Common;
-using HttpDownloaderPlugin;
-using HttpDownloaderPlugin.Utility;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.Extension;
 using PriviZo.PPTFile.FileInstanceBuilder;
@@ -107,7 +105,6 @@ using DrewCarlson.SkiaSharp.UnityExtensions.Shared;
 using SylaTec.Plugin;
 using GifPlugin;
 using HTTPClient;
-using UpdatePlugin;
 using FormPlugin;
 
 namespace EltaTix

@@ -16,16 +16,13 @@ using LordeMex;
 using GarreLor;
 using Debug = UnityEngine.Debug;
 using EltaTix.CustomEvent;
-using SylaTec.UndoRedo;
 using DeskToolsComponent;
-using SylaTec.StatisticPlugin;
 using PriviZo.Statistic;
 using PriviZo.Clipboard;
 using Formplugin;
 using Hyperlink;
 using ItemCutPlugin;
 using SVGImporter;
-using UpdatePlugin;
 using ND3DPPT_3DCHART;
 using ND3DPPT_TRANSITION;
 using ND3DPPT_IMAGE;
@@ -44,7 +41,6 @@ using SylaTec.OnlinePPT;
 using SylaTec.OnlinePPT.Workspace;
 using SylaTec.OnlinePPT.XHTTP;
 using ND3DPPT.LOParseModel;
-using EltaTix.AutoBackups;
 
 namespace EltaTix
 {

@@ -16,7 +16,6 @@ using ResolverCommon;
 using SylaTec.Log;
 using PriviZo.UndoRedo;
 using PriviZo.InputEvent;
-using PriviZo.CrashReport;
 using SylaTec.ViewLogic;
 using PRIRAVEXSceneModule;
 using PriviZo.FilePickerComponent;

@@ -13,7 +13,6 @@ using UnityEngine.UI;
 using GalroRo;
 using _3DPPT_IMAGE;
 using PriviZo.ActionComponent;
-using UndoRedo;
 using PriviZo.DynamicNumber;
 using PriviZo.WordCloud;
 

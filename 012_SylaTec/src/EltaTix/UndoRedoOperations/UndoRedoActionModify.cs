@@ -5,7 +5,6 @@ using PriviZo.PPTFile;
 using PriviZo.PPTPage;
 using PriviZo.ShapeComponent;
 using PriviZo.ActionComponent;
-using PriviZo.BasicDataTypes;
 using PriviZo.DataProvider.BaseData;
 using GalroRo;
 

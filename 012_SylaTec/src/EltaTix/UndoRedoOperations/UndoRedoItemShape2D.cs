@@ -5,7 +5,6 @@ using PriviZo.UndoRedo;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;
 using PriviZo.ShapeComponent;
-using PriviZo.BasicDataTypes;
 using PriviZo.DataProvider.BaseData;
 using SVGImporter;
 using GalroRo;

@@ -1,4 +1,5 @@
 using System;
+using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 using System.Diagnostics;
 using System.IO;
 using System.Text;

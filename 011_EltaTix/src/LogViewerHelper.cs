@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using System.Runtime.InteropServices;
+using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 using UnityEngine;
 using System.Diagnostics;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 using System.Text;
 using UnityEngine;
 

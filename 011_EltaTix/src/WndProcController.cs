@@ -4,6 +4,7 @@ namespace EltaTix
     using UnityEngine;
     using System;
     using System.Runtime.InteropServices;
+    using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 
     /// <summary>
     /// Routes window messages. WM_COPYDATA goes to handlers keyed by the sender's dwData id.

@@ -1,6 +1,7 @@
 /* Stand-in for the Windows host's Shell32.dll: SHGetFileInfo hands back a blank icon of the asked
    size (32 px large, 16 px small), as an icon handle that System.Drawing under Mono (libgdiplus)
-   takes: there is no shell to draw the file type's icon. */
+   takes: there is no shell to draw the file type's icon. SetCurrentProcessExplicitAppUserModelID
+   accepts the id and answers S_OK. */
 
 typedef struct
 {
@@ -46,4 +47,10 @@ int SHGetFileInfo(const char *pszPath, unsigned int dwFileAttributes, SHFILEINFO
     GdipCreateHICONFromBitmap(bitmap, &psfi->hIcon);
     GdipDisposeImage(bitmap);
     return psfi->hIcon != 0;
+}
+
+/* The taskbar groups nothing here; the id is taken and S_OK returned. */
+long SetCurrentProcessExplicitAppUserModelID(const unsigned short *appId)
+{
+    return 0;
 }

@@ -1,0 +1,21 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace EltaTix
+{
+    /// <summary>
+    /// Win32 BROWSEINFO passed to SHBrowseForFolder; the strings are unmanaged buffers the caller frees.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct BrowseInfo
+    {
+        public IntPtr hWndOwner;
+        public IntPtr pidlRoot;
+        public IntPtr pszDisplayName;
+        public IntPtr lpszTitle;
+        public int ulFlags;
+        public IntPtr lpfn;
+        public IntPtr lParam;
+        public int iImage;
+    }
+}

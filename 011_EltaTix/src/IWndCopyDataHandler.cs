@@ -1,0 +1,16 @@
+using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
+
+namespace EltaTix
+{
+    /// <summary>
+    /// Handles the WM_COPYDATA messages whose dwData equals ExUserID (see WndProcController).
+    /// </summary>
+    public interface IWndCopyDataHandler
+    {
+        int ExUserID { get; set; }
+
+        void Excute(int id, COPYDATASTRUCT cds);
+
+        void Release();
+    }
+}

@@ -1,0 +1,9 @@
+namespace EltaTix
+{
+    public enum BatchOperationResult
+    {
+        Compeleted,
+        Canceled,
+        Failed,
+    }
+}

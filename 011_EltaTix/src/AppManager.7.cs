@@ -259,9 +259,9 @@ namespace EltaTix
             {
                 SceneTrack sceneTrack = SceneTrackController.Instance.GetSceneTrackByPage(page);
                 SceneTrackController.Instance.SetGObjByPPTPoint(page.Root, sceneTrack, e.CurrentFile.CurrentPageIndex);
-                if (CameraManager.MainCamera != null)
+                if (SylaTec.CameraManager.MainCamera != null)
                 {
-                    SceneTrackController.Instance.SetGObjByCamPoint(CameraManager.MainCamera.gameObject, sceneTrack);
+                    SceneTrackController.Instance.SetGObjByCamPoint(SylaTec.CameraManager.MainCamera.gameObject, sceneTrack);
                 }
             }
         }

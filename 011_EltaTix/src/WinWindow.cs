@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using EltaTix.CursorSystem;
+using PriviZo.DragFile;
 using UnityEngine;
 
 namespace EltaTix
 {
     /// <summary>
     /// The editor's native window (Windows only): show style, title, shadow, caption areas, and the size,
-    /// cursor and close notifications that WinMsgHandler's window procedure passes here.
+    /// cursor, close and file-drop notifications that WinMsgHandler's window procedure passes here.
     /// </summary>
     public static class WinWindow
     {
@@ -26,6 +27,7 @@ namespace EltaTix
         private const uint WM_CLOSE = 0x0010;
         private const uint WM_SETCURSOR = 0x0020;
         private const uint WM_NCHITTEST = 0x0084;
+        private const uint WM_DROPFILES = 0x0233;
         private const int HTCLIENT = 1;
         private const int HTCAPTION = 2;
         private const int SW_SHOWNORMAL = 1;
@@ -167,6 +169,9 @@ namespace EltaTix
                         OnCursorChange(HitTestCursor((int)(lParam.ToInt64() & 0xFFFF)));
                     }
                     break;
+                case WM_DROPFILES:
+                    DragFileManager.Instance.DropFiles(wParam);
+                    return IntPtr.Zero;
                 case WM_NCHITTEST:
                     if (IsOnCaption(hWnd, lParam))
                     {

@@ -1,0 +1,21 @@
+using PriviZo.DataProvider.BaseData;
+using UnityEngine;
+
+namespace EltaTix
+{
+    public static class ControlHelper
+    {
+        /// <summary>
+        /// Puts the control component on the item's root once; returns it, or null when the item has no root.
+        /// </summary>
+        public static T AddControl<T>(BaseInstance item) where T : Component
+        {
+            if (item == null || item.Root == null)
+            {
+                return null;
+            }
+            T control = item.Root.GetComponent<T>();
+            return control != null ? control : item.Root.AddComponent<T>();
+        }
+    }
+}

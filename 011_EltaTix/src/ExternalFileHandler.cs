@@ -1,0 +1,26 @@
+using GalroRo;
+using PriviZo.ExtendFileData;
+using UnityEngine.EventSystems;
+
+namespace EltaTix
+{
+    /// <summary>
+    /// Mouse handling of an attached external file's icon: as any item, and a double click opens the file
+    /// with its program.
+    /// </summary>
+    public class ExternalFileHandler : ItemHandler
+    {
+        public override void OnPointerUpPrecisely(PointerEventData eventData)
+        {
+            base.OnPointerUpPrecisely(eventData);
+            if (eventData != null && eventData.clickCount == 2)
+            {
+                ItemExtendFile item = FileManager.Instance.GetItem(gameObject) as ItemExtendFile;
+                if (item != null)
+                {
+                    item.OpenFile();
+                }
+            }
+        }
+    }
+}

@@ -15,7 +15,7 @@ namespace PriviZo.ItemCut
 
         public float ImgoriginWidth;
         public float ImgoriginHeight;
-        public Vector2 ImgoriginLocalPosition;
+        public Vector3 ImgoriginLocalPosition;
         public Vector3 ImgoriginLocalRot;
         public Vector2 ImgOriSizeData;
 

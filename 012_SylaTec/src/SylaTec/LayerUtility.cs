@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace SylaTec
 {
-    public class LayerUtility
+    public static class LayerUtility
     {
         /// <summary>
         /// 设置Transform以及它的孩子的Layer
@@ -10,7 +10,7 @@ namespace SylaTec
         /// <param name="trans"></param>
         /// <param name="layer"></param>
         /// <param name="bIncludeChild"></param>
-        public static void SetLayer(Transform trans, int layer, bool bIncludeChild = true)
+        public static void SetLayer(this Transform trans, int layer, bool bIncludeChild = true)
         {
             trans.gameObject.layer = layer;
             if (bIncludeChild)

@@ -297,5 +297,18 @@ namespace RallaTor.Scripts.View
                 return default;
             }
         }
+
+        /// <summary>
+        /// The button's texts take the normal, highlighted and pressed colors with the pointer.
+        /// </summary>
+        internal static void LinkAllButtonTextColor(this GameObject button, Color normal, Color highlighted, Color pressed)
+        {
+            var link = button.GetComponent<ButtonTextColorLink>();
+            if (link == null)
+            {
+                link = button.AddComponent<ButtonTextColorLink>();
+            }
+            link.SetColors(normal, highlighted, pressed);
+        }
     }
 }

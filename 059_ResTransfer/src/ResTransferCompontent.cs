@@ -26,5 +26,13 @@ namespace ResTransfer
         {
             FileCacheMgr.Instance.Init(root + "ResTransferCache/");
         }
+
+        /// <summary>
+        /// The content service host, as the resource classification read it from its config.
+        /// </summary>
+        public string GetCSHost()
+        {
+            return ResClassify.Scripts.ResInfoConfig.Instance.GetCsHost();
+        }
     }
 }

@@ -31,7 +31,6 @@ using PriviZo.MediaComponent;
 using EltaTix.ItemEvent;
 using SylaTec.FSM;
 using PriviZo.PPTFile;
-using VLRetrofit.Data;
 using Debug = UnityEngine.Debug;
 namespace EltaTix
 {

@@ -1,5 +1,4 @@
 using SylaTec;
-using Scene;
 
 namespace EltaTix
 {

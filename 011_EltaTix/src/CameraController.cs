@@ -6,7 +6,6 @@ using PriviZo.Statistic;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using VL.Retrofit;
 
 namespace EltaTix
 {

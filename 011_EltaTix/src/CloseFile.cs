@@ -1,5 +1,4 @@
 using ND3DPPTCommon;
-using PriviZo.FileSystem;
 using PriviZo.PPTFile;
 using PriviZo.Statistic;
 using System.Collections;

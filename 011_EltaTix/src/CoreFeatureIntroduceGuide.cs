@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using QUASABEX.MediaPlayer;
-using PPTPage;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using PRIRAVEXCommon.Extension;
 using PRIRAVEXCommon;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,4 @@
 using PRIRAVEXCommon;
-using PRIRAVEXCommon.Extension;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,11 +1,5 @@
 using ND3DPPTCommon;
-using ND3DPPTCommon.Attribute;
-using ND3DPPTCommon.Extension;
-using ND3DPPTCommon.Log;
-using ND3DPPTCommon.MsgDefine;
 using ND3DPPTCommon.ResHelper;
-using GalroRo.Common;
-using GalroRo.MsgDefine;
 using PPTParsePlugin.Data;
 using UnityEngine;
 using UnityEngine.Events;

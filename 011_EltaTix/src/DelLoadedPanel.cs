@@ -1,4 +1,3 @@
-using ND3DPPTCommon.Extension;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

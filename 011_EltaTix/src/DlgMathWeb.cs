@@ -1,6 +1,5 @@
 using System;
 using SylaTec;
-using ND3DPPTCommon.Extension;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EvvoTix.CefHelper;

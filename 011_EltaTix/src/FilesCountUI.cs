@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using EasyTouchComponent;
 using SylaTec;
 using System.Collections.Generic;
-using NdReport;
 using PriviZo.Statistic;
 namespace EltaTix
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PriviZo.Common;
 using PriviZo.InputEvent;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using PRIRAVEXCommon.Extension;
 using System;
 using System.Collections;
 using UnityEngine;

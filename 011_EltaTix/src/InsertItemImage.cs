@@ -8,7 +8,6 @@ namespace EltaTix
     using PriviZo.PPTFile;
     using PriviZo.PPTPage;
     using PriviZo.PPTSceneModule;
-    using ND3DPPT.Common.EventArg;
     using ND3DPPTCommon;
     using GalroRo;
     using SylaTec;

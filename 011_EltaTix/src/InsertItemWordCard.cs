@@ -3,7 +3,6 @@ using HyperlinkPlugin;
 using PriviZo.Model3D;
 using PriviZo.Shape;
 using EvvoTix;
-using VLRetrofit;
 
 namespace EltaTix
 {

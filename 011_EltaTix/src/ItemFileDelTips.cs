@@ -1,4 +1,3 @@
-using LordeMex.Extension;
 using EltaTix.ResourcesCenterData;
 using UnityEngine;
 using UnityEngine.Events;

@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.ShapeComponent;
-using PRIRAVEX_MEDIA;
 using DG.Tweening;
 using SVGImporter;
 using SylaTec;

@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using PriviZo.InputEvent;
 using System.Collections.Generic;
-using PPTPage;
 using PRIRAVEX_3DCHART.Model;
 using System.IO;
 using BaseDlg;

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using BaseDlg;
 using PRIRAVEXCommon;
 using MultiLanguage;
-using PPTPage;
 using System.IO;
 
 namespace EltaTix {

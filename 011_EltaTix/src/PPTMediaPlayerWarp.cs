@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ND.Scene.PlaybackScene;
 using ND.PPT.MediaPlayer;
 using UnityEngine.Events;
 using PriviZo;

@@ -5,7 +5,6 @@ using BasicOperation;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.ShapeComponent;
 using PriviZo.Statistic;
-using PRIRAVEX_MEDIA;
 using DG.Tweening;
 using SVGImporter;
 using SylaTec;

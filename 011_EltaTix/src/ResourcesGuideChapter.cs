@@ -1,5 +1,4 @@
 using System;
-using LordeMex.Extension;
 using GalroRo;
 using EltaTix;
 using EltaTix.ResourcesCenterData;

@@ -1,5 +1,4 @@
 using SylaTec;
-using PriviZo.AssetsManage;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LordeMex.Extension;
 using System;
 using MultiLanguage;
 using EltaTix.ResourcesCenterData;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using BasicOperation;
-using PRIRAVEX_MEDIA;
 using SVGImporter;
 using PriviZo.ShapeComponent;
 using PriviZo.DataProvider.BaseData;

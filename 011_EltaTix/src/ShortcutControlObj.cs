@@ -8,7 +8,6 @@ using PriviZo.UndoRedo;
 using EltaTix.UndoRedoOperations;
 using GalroRo;
 using SylaTec;
-using SylaTec.PreferenceLoad;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -10,7 +10,6 @@ using UniRx;
 using PriviZo;
 using PriviZo.DataProvider.BaseData;
 using EltaTix.ResourcesCenterData;
-using LordeMex.Extension;
 using EltaTix.ItemBasicOperation.Util;
 using EltaTix.Param;
 using EltaTix.ImportItem;

@@ -6,7 +6,6 @@ using PriviZo.EditorCommon;
 using PriviZo.EditorCommon.ClientFuncProvider;
 using PriviZo.ThreeDChart;
 using LordeMex;
-using DataProvider.BaseData.Action;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -1,6 +1,5 @@
 using System.Collections;
 using PriviZo.DataProvider.BaseData;
-using DataProvider.ExtendFileData;
 using ItemChartClient;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData;

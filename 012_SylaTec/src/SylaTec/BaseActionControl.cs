@@ -8,7 +8,6 @@ using ND3DPPTCommon;
 using GalroRo;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;
-using ND3DPPTTransform;
 using BasicOperation;
 using PriviZo.MediaComponent;
 using System.Linq;

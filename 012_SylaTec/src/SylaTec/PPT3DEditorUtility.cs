@@ -4,7 +4,6 @@ using PriviZo;
 using GalroRo;
 using SylaTec;
 using PriviZo.Serialize;
-using PriviZo.JsonData;
 using UnityEngine.Networking;
 
 namespace SylaTec

@@ -18,6 +18,7 @@ using PriviZo.PPTSceneModule;
 using PriviZo.Snapshot;
 using PriviZo.Statistic;
 using PriviZo.Update;
+using EvvoTix.CefHelper;
 using _3DPPT_IMAGE_PLUGIN;
 using GalroRo;
 using PriviZo.Clipboard;

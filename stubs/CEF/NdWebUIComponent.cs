@@ -32,6 +32,12 @@ namespace CEF
                 Load();
         }
 
+        // There is no page to run the script in; it is logged.
+        public void ExecuteJs(string js)
+        {
+            Debug.Log("[CEF] script for " + m_Url + ": " + js);
+        }
+
         public void Close()
         {
             m_Url = null;

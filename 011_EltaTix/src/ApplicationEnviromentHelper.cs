@@ -23,7 +23,7 @@ namespace EltaTix
                         root = drive.RootDirectory.FullName;
                     }
                 }
-                catch (IOException)
+                catch (System.Exception)
                 {
                 }
             }

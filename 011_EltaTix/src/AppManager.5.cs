@@ -27,7 +27,6 @@ using System.Collections.Generic;
 using PriviZo.ExtendFileData;
 using PriviZo.Action;
 using PriviZo.UndoRedo;
-using NObject = BasicOperation.NObject;
 using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.Clipboard;

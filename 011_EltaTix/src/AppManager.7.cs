@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using BasicOperation;
 using EltaTix.CursorSystem;
@@ -58,6 +59,21 @@ namespace EltaTix
             }
             LogHelper.Log($"AppManager release time {Time.realtimeSinceStartup - time}");
             Application.Quit();
+        }
+
+        /// <summary>
+        /// Quits at once, without asking about unsaved files: the modules are released and the process ends.
+        /// Queued to the main thread, as the updater's callbacks may come from another thread.
+        /// </summary>
+        private void FastQuit()
+        {
+            LordeMex.Loom.QueueOnMainThread(() =>
+            {
+                OnApplicationQuit();
+                Process process = Process.GetCurrentProcess();
+                process.CloseMainWindow();
+                process.Kill();
+            });
         }
 
         /// <summary>

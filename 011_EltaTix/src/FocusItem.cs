@@ -7,7 +7,7 @@ namespace EltaTix
     using PriviZo.Clipboard;
     using PriviZo.DataProvider.BaseData;
     using PriviZo.Hyperlink;
-    using PriviZo.InputEvent.KeyboardManager;
+    using static PriviZo.InputEvent.KeyboardManager;
     using PriviZo.PPTPage;
     using PriviZo.Statistic;
     using PriviZo.UndoRedo;

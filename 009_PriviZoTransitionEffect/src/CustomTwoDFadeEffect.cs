@@ -13,6 +13,41 @@ namespace PriviZo.TransitionEffect
     {
         public float FadeTime = .35f;
 
+        /// <summary>
+        /// One named preset: the fade out and the fade in each take FadeTime seconds.
+        /// </summary>
+        public class CustomTwoDFadeEffectData
+        {
+            public float FadeTime = .35f;
+        }
+
+        private const string EffectDataBaseKey = "base";
+        private static Dictionary<string, CustomTwoDFadeEffectData> _effectDatas;
+
+        /// <summary>
+        /// The presets by key (from the transition config); there is always a "base" one, which an unknown
+        /// key falls back to.
+        /// </summary>
+        public static Dictionary<string, CustomTwoDFadeEffectData> EffectDatas
+        {
+            get
+            {
+                if (_effectDatas == null)
+                {
+                    EffectDatas = new Dictionary<string, CustomTwoDFadeEffectData>();
+                }
+                return _effectDatas;
+            }
+            set
+            {
+                _effectDatas = value;
+                if (_effectDatas != null && !_effectDatas.ContainsKey(EffectDataBaseKey))
+                {
+                    _effectDatas.Add(EffectDataBaseKey, new CustomTwoDFadeEffectData());
+                }
+            }
+        }
+
         private float _timer = 0;
         private string _effectDatakey;
         private List<GameObject> _items = new List<GameObject>();
@@ -65,6 +100,7 @@ namespace PriviZo.TransitionEffect
 
         public override IEnumerator StartEffectAnim()
         {
+            FadeTime = GetCustomTwoDFadeEffectData(_effectDatakey).FadeTime;
             _timer = 0;
             _progress = 0;
             while (_timer < FadeTime)
@@ -91,6 +127,15 @@ namespace PriviZo.TransitionEffect
                 OnEffectComplete();
             }
             Release();
+        }
+
+        private CustomTwoDFadeEffectData GetCustomTwoDFadeEffectData(string key)
+        {
+            if (!string.IsNullOrEmpty(key) && EffectDatas.ContainsKey(key))
+            {
+                return EffectDatas[key];
+            }
+            return EffectDatas[EffectDataBaseKey];
         }
     }
 }

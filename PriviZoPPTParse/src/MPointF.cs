@@ -1,0 +1,19 @@
+namespace PriviZo.PPTParse
+{
+    /// <summary>
+    /// A point or size of the parsed slide, in floats.
+    /// </summary>
+    public struct MPointF
+    {
+        public static readonly MPointF One = new MPointF(1f, 1f);
+
+        public float x;
+        public float y;
+
+        public MPointF(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+    }
+}

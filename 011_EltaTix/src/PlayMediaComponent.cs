@@ -1,3 +1,4 @@
+using Autofac;
 using GalroRo;
 using PriviZo.PPTPage;
 using SylaTec;
@@ -13,7 +14,7 @@ namespace EltaTix
     {
         private static MediaPlayControl MediaControl
         {
-            get { return Autofac.DependencyInjection.Container.Resolve<MediaPlayControl>(); }
+            get { return DependencyInjection.Container.Resolve<MediaPlayControl>(); }
         }
 
         public void OnEnterPlayState(int curPageIndex)

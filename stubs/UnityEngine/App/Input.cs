@@ -10,11 +10,15 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> releasedThisFrame = new HashSet<KeyCode>();
         static readonly List<KeyValuePair<KeyCode, bool>> pending = new List<KeyValuePair<KeyCode, bool>>();
         static Vector2 pendingScroll;
+        static string pendingText = string.Empty;
         static Touch[] touchList = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
 
         public static Vector2 mouseScrollDelta { get; private set; }
+
+        // The characters typed this frame ('\b' for backspace).
+        public static string inputString { get; private set; } = string.Empty;
 
         public static bool touchSupported { get { return false; } }
 
@@ -57,6 +61,9 @@ namespace UnityEngine
 
         public static void SetScroll(Vector2 delta) { pendingScroll = delta; }
 
+        // Not Unity's: text typed before the next frame, which gives it as inputString.
+        public static void TypeText(string text) { lock (pending) pendingText += text; }
+
         public static void SetTouches(params Touch[] touches) { touchList = touches ?? new Touch[0]; }
 
         // Not Unity's: the frame loop calls this at each frame start; it clears last frame's Down/Up flags and scroll, then applies the queued changes.
@@ -68,6 +75,8 @@ namespace UnityEngine
             pendingScroll = default(Vector2);
             lock (pending)
             {
+                inputString = pendingText;
+                pendingText = string.Empty;
                 foreach (KeyValuePair<KeyCode, bool> change in pending)
                 {
                     if (change.Value && held.Add(change.Key))

@@ -174,12 +174,15 @@ namespace UnityEngine
                 Frame();
         }
 
+        // A Quit made while quitting (from an OnApplicationQuit) does nothing, as in Unity.
         public static void Quit()
         {
+            if (QuitRequested)
+                return;
+            QuitRequested = true;
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (mb && mb.gameObject.m_Active)
                     mb.Call("OnApplicationQuit");
-            QuitRequested = true;
         }
 
         // Destroys every object, forgets scenes, coroutines and timers, and sets time back to zero.

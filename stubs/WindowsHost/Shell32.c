@@ -1,7 +1,7 @@
 /* Stand-in for the Windows host's Shell32.dll: SHGetFileInfo hands back a blank icon of the asked
    size (32 px large, 16 px small), as an icon handle that System.Drawing under Mono (libgdiplus)
    takes: there is no shell to draw the file type's icon. SetCurrentProcessExplicitAppUserModelID
-   accepts the id and answers S_OK. */
+   accepts the id and answers S_OK; the folder browser is cancelled. */
 
 typedef struct
 {
@@ -52,5 +52,17 @@ int SHGetFileInfo(const char *pszPath, unsigned int dwFileAttributes, SHFILEINFO
 /* The taskbar groups nothing here; the id is taken and S_OK returned. */
 long SetCurrentProcessExplicitAppUserModelID(const unsigned short *appId)
 {
+    return 0;
+}
+
+/* No folder dialog is shown: it is cancelled, so no item list comes back. */
+void *SHBrowseForFolder(void *browseInfo)
+{
+    return 0;
+}
+
+int SHGetPathFromIDList(const void *idList, unsigned short *path)
+{
+    if (path) path[0] = 0;
     return 0;
 }

@@ -13,9 +13,7 @@ namespace PriviZo.TransitionEffect
     {
         public float FadeTime = .35f;
 
-        /// <summary>
-        /// One named preset: the fade out and the fade in each take FadeTime seconds.
-        /// </summary>
+        // One named preset: the fade out and the fade in each take FadeTime seconds.
         public class CustomTwoDFadeEffectData
         {
             public float FadeTime = .35f;
@@ -24,10 +22,8 @@ namespace PriviZo.TransitionEffect
         private const string EffectDataBaseKey = "base";
         private static Dictionary<string, CustomTwoDFadeEffectData> _effectDatas;
 
-        /// <summary>
-        /// The presets by key (from the transition config); there is always a "base" one, which an unknown
-        /// key falls back to.
-        /// </summary>
+        // The presets by key (from the transition config); there is always a "base" one, which an unknown
+        // key falls back to.
         public static Dictionary<string, CustomTwoDFadeEffectData> EffectDatas
         {
             get

@@ -24,10 +24,8 @@ namespace EltaTix
         private CursorStyle _wndCursorStyle = CursorStyle.Undefined;
 
         #region Release
-        /// <summary>
-        /// Releases the modules once, in the reverse order of LateInitialize, then quits. Each module is
-        /// released on its own, so one failing does not keep the others alive.
-        /// </summary>
+        // Releases the modules once, in the reverse order of LateInitialize, then quits. Each module is
+        // released on its own, so one failing does not keep the others alive.
         private void DoRelease()
         {
             if (_isReleased)
@@ -61,10 +59,8 @@ namespace EltaTix
             Application.Quit();
         }
 
-        /// <summary>
-        /// Quits at once, without asking about unsaved files: the modules are released and the process ends.
-        /// Queued to the main thread, as the updater's callbacks may come from another thread.
-        /// </summary>
+        // Quits at once, without asking about unsaved files: the modules are released and the process ends.
+        // Queued to the main thread, as the updater's callbacks may come from another thread.
         private void FastQuit()
         {
             LordeMex.Loom.QueueOnMainThread(() =>
@@ -76,11 +72,9 @@ namespace EltaTix
             });
         }
 
-        /// <summary>
-        /// The window's close (WM_CLOSE): as the close button does, unsaved files are offered for saving and
-        /// the application releases itself once they are saved. Returns true: the window does not close by
-        /// itself.
-        /// </summary>
+        // The window's close (WM_CLOSE): as the close button does, unsaved files are offered for saving and
+        // the application releases itself once they are saved. Returns true: the window does not close by
+        // itself.
         private bool OnTerminateCloseApplication()
         {
             List<FileInstance> dirtyFiles = FileManager.Instance.GetDirtyFiles();
@@ -105,10 +99,8 @@ namespace EltaTix
             }
         }
 
-        /// <summary>
-        /// At the window's border the system cursor (resize arrows) replaces the editor's own until the
-        /// pointer is back on the client area.
-        /// </summary>
+        // At the window's border the system cursor (resize arrows) replaces the editor's own until the
+        // pointer is back on the client area.
         private void OnWinWindowCursurChange(LPCSTR cursor)
         {
             CursorStyle style = ToCursorStyle(cursor);
@@ -156,9 +148,7 @@ namespace EltaTix
             DlgToast.ShowToast(message);
         }
 
-        /// <summary>
-        /// Each file gets its own undo/redo stack, keyed by the file.
-        /// </summary>
+        // Each file gets its own undo/redo stack, keyed by the file.
         private void Instance_OnFileAdd(object sender, FileAddEventArgs e)
         {
             UndoRedoManager.Instance.SetStackMappingObject(e.File, new UndoRedoStack());
@@ -206,10 +196,8 @@ namespace EltaTix
         {
         }
 
-        /// <summary>
-        /// A saved file is clean: its undo count and scene are recorded, and once it is a .3dpx it no
-        /// longer stands for the .pptx it came from.
-        /// </summary>
+        // A saved file is clean: its undo count and scene are recorded, and once it is a .3dpx it no
+        // longer stands for the .pptx it came from.
         private void Instance_OnFileSaveCompeleted(object sender, FileSavedEventArgs e)
         {
             if (!e.Result || e.File == null)
@@ -224,9 +212,7 @@ namespace EltaTix
             FileManager.Instance.SetFileIsDirty(e.File, false);
         }
 
-        /// <summary>
-        /// Parsing stops and the selection is cleared before the file's resources go.
-        /// </summary>
+        // Parsing stops and the selection is cleared before the file's resources go.
         private void Instance_OnFileCloseStart(object sender, FileCloseEventArgs e)
         {
             LOParseManager.Instance.StopParse(e.File);
@@ -251,10 +237,8 @@ namespace EltaTix
             SelectionManager.Instance.ClearSelection();
         }
 
-        /// <summary>
-        /// The undo stack follows the current file; the old file's scene is hidden and the new one shown
-        /// with its page and the camera on the page's track.
-        /// </summary>
+        // The undo stack follows the current file; the old file's scene is hidden and the new one shown
+        // with its page and the camera on the page's track.
         private void Instance_OnFileSwitchCompeleted(object sender, FileSwitchEventArgs e)
         {
             UndoRedoManager.Instance.SetCurrentUndoRedoStack(e.CurrentFile, UndoRedoManager.Instance.GetMappingObjectStack(e.CurrentFile));
@@ -290,9 +274,7 @@ namespace EltaTix
             }
         }
 
-        /// <summary>
-        /// The file as it is now counts as saved: its undo count and scene data are the reference for dirty.
-        /// </summary>
+        // The file as it is now counts as saved: its undo count and scene data are the reference for dirty.
         private void RecordFileSaved(FileInstance file)
         {
             if (file == null)

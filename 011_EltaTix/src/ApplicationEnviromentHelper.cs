@@ -5,10 +5,8 @@ namespace EltaTix
 {
     public static class ApplicationEnviromentHelper
     {
-        /// <summary>
-        /// The root of the ready fixed drive with the most free space (e.g. "D:\"), where large temporary
-        /// and downloaded files go; the persistent data folder when there is none.
-        /// </summary>
+        // The root of the ready fixed drive with the most free space (e.g. "D:\"), where large temporary
+        // and downloaded files go; the persistent data folder when there is none.
         public static string GetMaxHardDiskFreeSpace()
         {
             string root = null;

@@ -1,9 +1,7 @@
 namespace EltaTix
 {
-    /// <summary>
-    /// The editor's automation hook (data collection configuration). No automation drives the editor here;
-    /// starting it only logs.
-    /// </summary>
+    // The editor's automation hook (data collection configuration). No automation drives the editor here;
+    // starting it only logs.
     public class AutomatorManager
     {
         private static AutomatorManager _instance;

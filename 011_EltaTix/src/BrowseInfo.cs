@@ -3,9 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Win32 BROWSEINFO passed to SHBrowseForFolder; the strings are unmanaged buffers the caller frees.
-    /// </summary>
+    // Win32 BROWSEINFO passed to SHBrowseForFolder; the strings are unmanaged buffers the caller frees.
     [StructLayout(LayoutKind.Sequential)]
     public struct BrowseInfo
     {

@@ -5,9 +5,7 @@ namespace EltaTix
 {
     public static class ControlHelper
     {
-        /// <summary>
-        /// Puts the control component on the item's root once; returns it, or null when the item has no root.
-        /// </summary>
+        // Puts the control component on the item's root once; returns it, or null when the item has no root.
         public static T AddControl<T>(BaseInstance item) where T : Component
         {
             if (item == null || item.Root == null)

@@ -3,10 +3,8 @@ using PriviZo.DragFile;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Dropping files on the editor window: presentations are opened, other files inserted as items
-    /// (InsertMultiFiles).
-    /// </summary>
+    // Dropping files on the editor window: presentations are opened, other files inserted as items
+    // (InsertMultiFiles).
     public static class DragFile
     {
         public static void Register()

@@ -4,10 +4,8 @@ using UnityEngine.EventSystems;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Mouse handling of an attached external file's icon: as any item, and a double click opens the file
-    /// with its program.
-    /// </summary>
+    // Mouse handling of an attached external file's icon: as any item, and a double click opens the file
+    // with its program.
     public class ExternalFileHandler : ItemHandler
     {
         public override void OnPointerUpPrecisely(PointerEventData eventData)

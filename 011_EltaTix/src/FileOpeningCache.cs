@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// 正在打开的文件: the paths whose opening has started and not yet completed or been cancelled.
-    /// </summary>
+    // The paths whose opening has started and not yet completed or been cancelled.
     public class FileOpeningCache
     {
         static FileOpeningCache _instance;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// 文件操作记录: the file's undo count when it was last opened or saved; a different undo count now
-    /// means unsaved edits.
-    /// </summary>
+    // The file's undo count when it was last opened or saved; a different undo count now
+    // means unsaved edits.
     public class FileOperationRecord
     {
         static FileOperationRecord _instance;
@@ -35,9 +33,7 @@ namespace EltaTix
 
         FileOperationRecord() { }
 
-        /// <summary>
-        /// 记录文件的操作数
-        /// </summary>
+        // Records the file's undo count as its saved state.
         public void SetRecordCount(FileInstance file, int count)
         {
             if (null != file)
@@ -49,9 +45,7 @@ namespace EltaTix
             }
         }
 
-        /// <summary>
-        /// A file with no record counts 0.
-        /// </summary>
+        // A file with no record counts 0.
         public int GetRecordCount(FileInstance file)
         {
             int count = 0;

@@ -2,9 +2,7 @@ using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Handles the WM_COPYDATA messages whose dwData equals ExUserID (see WndProcController).
-    /// </summary>
+    // Handles the WM_COPYDATA messages whose dwData equals ExUserID (see WndProcController).
     public interface IWndCopyDataHandler
     {
         int ExUserID { get; set; }

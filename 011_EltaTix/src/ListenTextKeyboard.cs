@@ -3,10 +3,8 @@ using UnityEngine;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Types the keyboard's characters into the 3D text being edited, as the phone's text messages do
-    /// (MobileModel): backspace deletes, anything else is appended.
-    /// </summary>
+    // Types the keyboard's characters into the 3D text being edited, as the phone's text messages do
+    // (MobileModel): backspace deletes, anything else is appended.
     public class ListenTextKeyboard : MonoBehaviour
     {
         private bool _listening;

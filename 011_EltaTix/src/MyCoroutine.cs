@@ -4,9 +4,7 @@ using MEC;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// MEC coroutines the editor runs with Timing.RunCoroutine.
-    /// </summary>
+    // MEC coroutines the editor runs with Timing.RunCoroutine.
     public class MyCoroutine
     {
         private static MyCoroutine _instance;
@@ -23,9 +21,7 @@ namespace EltaTix
             }
         }
 
-        /// <summary>
-        /// Calls back after the given number of frames.
-        /// </summary>
+        // Calls back after the given number of frames.
         public IEnumerator<float> WaitFrame(int frameCount, Action callback)
         {
             for (int i = 0; i < frameCount; i++)

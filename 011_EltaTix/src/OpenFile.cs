@@ -5,15 +5,11 @@ using SylaTec.LO;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// The editor's file opening: ValsaRo.OpenFile's checks and parsing, plus the feedback when a file is not
-    /// opened, opening at a page, and stopping a parse still running.
-    /// </summary>
+    // The editor's file opening: ValsaRo.OpenFile's checks and parsing, plus the feedback when a file is not
+    // opened, opening at a page, and stopping a parse still running.
     public class OpenFile : ValsaRo.OpenFile
     {
-        /// <summary>
-        /// Raised with the reason when Open does not open the file (already open, unknown type, no parser).
-        /// </summary>
+        // Raised with the reason when Open does not open the file (already open, unknown type, no parser).
         public static event Action<string> OpenFileIgnoreFeedback;
 
         public new static string Open(string filePath, Action beforeOpenCallBack = null, params object[] args)
@@ -29,9 +25,7 @@ namespace EltaTix
             return errorMsg;
         }
 
-        /// <summary>
-        /// Opens the file at once at the given page (a .pptx is parsed from that page), then calls back.
-        /// </summary>
+        // Opens the file at once at the given page (a .pptx is parsed from that page), then calls back.
         public static string OpenSync(string filePath, Action openedCallBack, int pageIndex)
         {
             string errorMsg = Open(filePath, null, pageIndex);
@@ -42,9 +36,7 @@ namespace EltaTix
             return errorMsg;
         }
 
-        /// <summary>
-        /// Stops the parse of a file still being opened.
-        /// </summary>
+        // Stops the parse of a file still being opened.
         public static void StopOpen(string filePath)
         {
             FileInstance file = FileManager.Instance.GetFile(filePath);

@@ -5,11 +5,9 @@ using SylaTec;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Play-mode hook for the pages' video and audio: the page left stops its media (audio that plays across
-    /// pages goes on), and leaving play mode resets the media of the page shown. It never claims or delays a
-    /// page switch.
-    /// </summary>
+    // Play-mode hook for the pages' video and audio: the page left stops its media (audio that plays across
+    // pages goes on), and leaving play mode resets the media of the page shown. It never claims or delays a
+    // page switch.
     public class PlayMediaComponent : IPlayComponent
     {
         private static MediaPlayControl MediaControl

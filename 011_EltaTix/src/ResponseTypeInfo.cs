@@ -1,8 +1,6 @@
 namespace EltaTix
 {
-    /// <summary>
-    /// What HttpHelperItem hands its callback: the response's bytes or its text.
-    /// </summary>
+    // What HttpHelperItem hands its callback: the response's bytes or its text.
     public static class ResponseTypeInfo
     {
         public const string BYTE = "BYTE";

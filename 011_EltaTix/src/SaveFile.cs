@@ -6,10 +6,8 @@ using PriviZo.PPTFile;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Saving files as .3dpx through FileManager: a file without a .3dpx path asks for one first. Batches save
-    /// one file after another and report the outcome once.
-    /// </summary>
+    // Saving files as .3dpx through FileManager: a file without a .3dpx path asks for one first. Batches save
+    // one file after another and report the outcome once.
     public static class SaveFile
     {
         private const string Extension3DPX = ".3dpx";
@@ -19,10 +17,8 @@ namespace EltaTix
         // The running batch; FileManager's events hold their handlers weakly, so it is kept here.
         private static Batch _batch;
 
-        /// <summary>
-        /// onSaving runs when the save starts (before FileManager reports its end), onCancel when no path
-        /// is picked.
-        /// </summary>
+        // onSaving runs when the save starts (before FileManager reports its end), onCancel when no path
+        // is picked.
         public static void Save(FileInstance file, Action onSaving = null, Action onCancel = null)
         {
             if (file == null)
@@ -49,9 +45,7 @@ namespace EltaTix
             FileManager.Instance.Save(file, path);
         }
 
-        /// <summary>
-        /// Asks for a new path and saves there; onSaving runs only when a path was picked.
-        /// </summary>
+        // Asks for a new path and saves there; onSaving runs only when a path was picked.
         public static void SaveAs(FileInstance file, Action onSaving = null)
         {
             if (file == null)
@@ -70,10 +64,8 @@ namespace EltaTix
             FileManager.Instance.Save(file, path);
         }
 
-        /// <summary>
-        /// Asks whether to save the files: yes saves them all, no leaves them unsaved (both complete the
-        /// batch), cancel cancels it. An empty tip asks with the files' names.
-        /// </summary>
+        // Asks whether to save the files: yes saves them all, no leaves them unsaved (both complete the
+        // batch), cancel cancels it. An empty tip asks with the files' names.
         public static void BatchSave(List<FileInstance> files, string tip)
         {
             if (files == null || files.Count == 0)

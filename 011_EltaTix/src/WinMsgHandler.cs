@@ -3,11 +3,9 @@ using System.Runtime.InteropServices;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Subclasses the editor's window procedure (Windows only): every message goes to the registered
-    /// procedure and to WinWindow, minimising and restoring to their handlers, then to the window's own
-    /// procedure.
-    /// </summary>
+    // Subclasses the editor's window procedure (Windows only): every message goes to the registered
+    // procedure and to WinWindow, minimising and restoring to their handlers, then to the window's own
+    // procedure.
     public static class WinMsgHandler
     {
         public delegate bool OnWindProcDelegate(uint message, IntPtr wParam, IntPtr lParam);
@@ -71,9 +69,7 @@ namespace EltaTix
             _restore = handle;
         }
 
-        /// <summary>
-        /// Groups the process's taskbar buttons under the given id.
-        /// </summary>
+        // Groups the process's taskbar buttons under the given id.
         public static void SetAppUserModeId(string appId)
         {
             SetCurrentProcessExplicitAppUserModelID(appId);

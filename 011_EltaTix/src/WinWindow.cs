@@ -7,10 +7,8 @@ using UnityEngine;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// The editor's native window (Windows only): show style, title, shadow, caption areas, and the size,
-    /// cursor, close and file-drop notifications that WinMsgHandler's window procedure passes here.
-    /// </summary>
+    // The editor's native window (Windows only): show style, title, shadow, caption areas, and the size,
+    // cursor, close and file-drop notifications that WinMsgHandler's window procedure passes here.
     public static class WinWindow
     {
         public delegate void ChangeCursorDelegate(LPCSTR cursor);
@@ -18,9 +16,7 @@ namespace EltaTix
         public static Action<WStyle> OnWindowStyleChange;
         public static Action OnWindowSizeChange;
         public static ChangeCursorDelegate OnCursorChange;
-        /// <summary>
-        /// Asked on WM_CLOSE; true means the application closes itself, so the window does not close yet.
-        /// </summary>
+        // Asked on WM_CLOSE; true means the application closes itself, so the window does not close yet.
         public static Func<bool> OnApplicationCloseTerminateHandler;
 
         private const uint WM_SIZE = 0x0005;
@@ -124,9 +120,7 @@ namespace EltaTix
             SetWindowPos(_hWnd, new IntPtr(-1), 0, 0, 0, 0, 0x0001 | 0x0002);
         }
 
-        /// <summary>
-        /// The object's rectangle acts as the window's caption: dragging it moves the window.
-        /// </summary>
+        // The object's rectangle acts as the window's caption: dragging it moves the window.
         public static void AddNCHitTest(GameObject gObj)
         {
             if (gObj != null && !_captionObjects.Contains(gObj))
@@ -143,10 +137,8 @@ namespace EltaTix
             _hWnd = IntPtr.Zero;
         }
 
-        /// <summary>
-        /// Called by WinMsgHandler's window procedure; returns the result to give instead of the default
-        /// procedure's, or null to pass the message on.
-        /// </summary>
+        // Called by WinMsgHandler's window procedure; returns the result to give instead of the default
+        // procedure's, or null to pass the message on.
         internal static IntPtr? HandleMessage(IntPtr hWnd, uint message, IntPtr wParam, IntPtr lParam)
         {
             switch (message)

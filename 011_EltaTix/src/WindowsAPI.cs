@@ -5,9 +5,7 @@ using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Win32 calls of the editor's window, mutex and shell dialogs (Windows only).
-    /// </summary>
+    // Win32 calls of the editor's window, mutex and shell dialogs (Windows only).
     public static class WindowsAPI
     {
         public const int SW_HIDE = 0;
@@ -31,9 +29,7 @@ namespace EltaTix
         [DllImport("kernel32.dll", SetLastError = true)]
         public static extern bool CloseHandle(IntPtr hObject);
 
-        /// <summary>
-        /// The error code left by the last call above (ERROR_ALREADY_EXISTS = 183 after CreateMutex).
-        /// </summary>
+        // The error code left by the last call above (ERROR_ALREADY_EXISTS = 183 after CreateMutex).
         public static long GetLastError()
         {
             return Marshal.GetLastWin32Error();
@@ -97,9 +93,7 @@ namespace EltaTix
             SetWindowLong(hWnd, nIndex, unchecked((int)style));
         }
 
-        /// <summary>
-        /// Makes the window layered with the given alpha (0 = fully transparent), or takes the layered style off.
-        /// </summary>
+        // Makes the window layered with the given alpha (0 = fully transparent), or takes the layered style off.
         public static void SetWndTransparency(IntPtr hWnd, byte alpha, bool layered)
         {
             int exStyle = GetWindowLong(hWnd, GWL_EXSTYLE);
@@ -114,9 +108,7 @@ namespace EltaTix
             }
         }
 
-        /// <summary>
-        /// Sends a UTF-8 string to another window by WM_COPYDATA, tagged with id.
-        /// </summary>
+        // Sends a UTF-8 string to another window by WM_COPYDATA, tagged with id.
         public static void SendCopyDataMsg(IntPtr hWnd, int id, string data)
         {
             byte[] bytes = Encoding.UTF8.GetBytes(data ?? string.Empty);
@@ -135,11 +127,9 @@ namespace EltaTix
             }
         }
 
-        /// <summary>
-        /// Finds the window of the process whose title is the product name: among the host window's children
-        /// when a host handle is given, else among the top-level windows. The callback gets 0 and the handle,
-        /// or -1 and zero when none is found.
-        /// </summary>
+        // Finds the window of the process whose title is the product name: among the host window's children
+        // when a host handle is given, else among the top-level windows. The callback gets 0 and the handle,
+        // or -1 and zero when none is found.
         public static void FindWindowHandler(string title, int processId, IntPtr hostHandle, Action<int, IntPtr> callback)
         {
             IntPtr found = IntPtr.Zero;

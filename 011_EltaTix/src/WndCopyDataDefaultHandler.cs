@@ -3,9 +3,7 @@ using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Passes the copy-data block as it came to the registered callbacks.
-    /// </summary>
+    // Passes the copy-data block as it came to the registered callbacks.
     public class WndCopyDataDefaultHandler : IWndCopyDataHandler
     {
         private Action<int, object> _onCopyData;

@@ -4,10 +4,8 @@ using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 
 namespace EltaTix
 {
-    /// <summary>
-    /// Arguments sent by a second instance (id 2004, see WindowsAPI.SendCopyDataMsg): the callbacks get the
-    /// UTF-8 text of the block.
-    /// </summary>
+    // Arguments sent by a second instance (id 2004, see WindowsAPI.SendCopyDataMsg): the callbacks get the
+    // UTF-8 text of the block.
     public class WndCopyDataFileOpenHandler : WndCopyDataDefaultHandler
     {
         public override void Excute(int id, COPYDATASTRUCT cds)

@@ -1,8 +1,6 @@
 namespace EltaTix
 {
-    /// <summary>
-    /// Launcher messages (id 2001): the block goes to the launcher's data handler as it came.
-    /// </summary>
+    // Launcher messages (id 2001): the block goes to the launcher's data handler as it came.
     public class WndCopyDataLauncherHandler : WndCopyDataDefaultHandler
     {
     }

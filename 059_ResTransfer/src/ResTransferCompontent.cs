@@ -27,9 +27,7 @@ namespace ResTransfer
             FileCacheMgr.Instance.Init(root + "ResTransferCache/");
         }
 
-        /// <summary>
-        /// The content service host, as the resource classification read it from its config.
-        /// </summary>
+        // The content service host, as the resource classification read it from its config.
         public string GetCSHost()
         {
             return ResClassify.Scripts.ResInfoConfig.Instance.GetCsHost();

@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace DeskToolsComponent
 {
-    /// <summary>
-    /// DynamicSkyComponent's MonoSingletonBase under this namespace's name.
-    /// </summary>
+    // DynamicSkyComponent's MonoSingletonBase under this namespace's name.
     public class MonoSingletonBase<T> : DynamicSkyComponent.MonoSingletonBase<T> where T : MonoBehaviour
     {
     }

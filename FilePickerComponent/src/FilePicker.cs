@@ -5,10 +5,8 @@ using System.Runtime.InteropServices;
 
 namespace _FilePickerComponent
 {
-    /// <summary>
-    /// The Windows common file dialogs (comdlg32), owned by a window. Filters have the form
-    /// "description\0patterns\0...". A cancelled dialog gives an empty result.
-    /// </summary>
+    // The Windows common file dialogs (comdlg32), owned by a window. Filters have the form
+    // "description\0patterns\0...". A cancelled dialog gives an empty result.
     public class FilePicker
     {
         private const int OFN_OVERWRITEPROMPT = 0x2;
@@ -111,9 +109,7 @@ namespace _FilePickerComponent
             }
         }
 
-        /// <summary>
-        /// One path, or with multi-select "folder\0name\0name\0\0": the names are joined to the folder.
-        /// </summary>
+        // One path, or with multi-select "folder\0name\0name\0\0": the names are joined to the folder.
         private static string[] ReadFiles(IntPtr buffer)
         {
             char[] chars = new char[MaxFile];

@@ -5,10 +5,8 @@ using System.Text;
 
 namespace PriviZo.DragFile
 {
-    /// <summary>
-    /// Files dropped on the application window (Windows only): the window accepts drops while the drag
-    /// state is on, and each drop's paths go to the registered callback.
-    /// </summary>
+    // Files dropped on the application window (Windows only): the window accepts drops while the drag
+    // state is on, and each drop's paths go to the registered callback.
     public class DragFileManager
     {
         private static DragFileManager _instance;
@@ -62,9 +60,7 @@ namespace PriviZo.DragFile
             _onDropFiles = null;
         }
 
-        /// <summary>
-        /// Off while presenting: the window then takes no drops.
-        /// </summary>
+        // Off while presenting: the window then takes no drops.
         public void SetDragState(bool enable)
         {
             _dragEnabled = enable;
@@ -74,9 +70,7 @@ namespace PriviZo.DragFile
             }
         }
 
-        /// <summary>
-        /// WM_DROPFILES: reads the dropped paths from the drop handle and frees it.
-        /// </summary>
+        // WM_DROPFILES: reads the dropped paths from the drop handle and frees it.
         public void DropFiles(IntPtr hDrop)
         {
             List<string> files = new List<string>();

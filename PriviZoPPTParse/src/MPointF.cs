@@ -1,8 +1,6 @@
 namespace PriviZo.PPTParse
 {
-    /// <summary>
-    /// A point or size of the parsed slide, in floats.
-    /// </summary>
+    // A point or size of the parsed slide, in floats.
     public struct MPointF
     {
         public static readonly MPointF One = new MPointF(1f, 1f);

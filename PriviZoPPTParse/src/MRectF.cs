@@ -1,8 +1,6 @@
 namespace PriviZo.PPTParse
 {
-    /// <summary>
-    /// A rectangle of the parsed slide, in floats; Empty (all zero) means none is given.
-    /// </summary>
+    // A rectangle of the parsed slide, in floats; Empty (all zero) means none is given.
     public struct MRectF
     {
         public static readonly MRectF Empty = new MRectF();

@@ -1,8 +1,6 @@
 namespace PriviZo.PPTParse
 {
-    /// <summary>
-    /// Whether an element is flipped left-right and/or upside down.
-    /// </summary>
+    // Whether an element is flipped left-right and/or upside down.
     public class MirrorInfo
     {
         public bool horizontal;

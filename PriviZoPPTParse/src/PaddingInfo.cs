@@ -1,8 +1,6 @@
 namespace PriviZo.PPTParse
 {
-    /// <summary>
-    /// The inner margins of an element's text box.
-    /// </summary>
+    // The inner margins of an element's text box.
     public class PaddingInfo
     {
         public float paddingLeft;

@@ -2,9 +2,7 @@ using System;
 
 namespace PriviZo.Update
 {
-    /// <summary>
-    /// 更新程序已启动
-    /// </summary>
+    // The updater has started.
     public class LaunchCallBackEventArgs : EventArgs
     {
     }

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 
 namespace EltaTix.ItemEvent
 {
-    /// <summary>
-    /// An event set on an item (its extra property "ItemEvent"): the trigger (TriggerEventType) and the
-    /// parameters of the action, keyed by EventParamKey.
-    /// </summary>
+    // An event set on an item (its extra property "ItemEvent"): the trigger (TriggerEventType) and the
+    // parameters of the action, keyed by EventParamKey.
     public class EventData
     {
         public string TriggerType;

@@ -7,11 +7,9 @@ using UnityEngine.EventSystems;
 
 namespace EltaTix.ItemEvent
 {
-    /// <summary>
-    /// Runs an item's events on their triggers: a dialog (DlgName) is opened, or a method (Assembly, Class,
-    /// Method) is called, on the component of that class at Path when a path is given, else the static one,
-    /// with CustomData when it takes a string. An event with a PPTState runs only in that state.
-    /// </summary>
+    // Runs an item's events on their triggers: a dialog (DlgName) is opened, or a method (Assembly, Class,
+    // Method) is called, on the component of that class at Path when a path is given, else the static one,
+    // with CustomData when it takes a string. An event with a PPTState runs only in that state.
     public class EventListener : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler
     {
         private List<EventData> _events = new List<EventData>();

@@ -3,9 +3,7 @@ using UnityEngine.Events;
 
 namespace SylaTec
 {
-    /// <summary>
-    /// TransformHelper's lookups called on the transform itself (transform.FindComponent&lt;T&gt;(path)).
-    /// </summary>
+    // TransformHelper's lookups called on the transform itself (transform.FindComponent<T>(path)).
     public static class TransformExtension
     {
         public static T FindComponent<T>(this Transform parent, string path) where T : Component

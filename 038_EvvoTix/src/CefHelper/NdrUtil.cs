@@ -1,13 +1,9 @@
 namespace EvvoTix.CefHelper
 {
-    /// <summary>
-    /// Settings shared by the web elements.
-    /// </summary>
+    // Settings shared by the web elements.
     public static class NdrUtil
     {
-        /// <summary>
-        /// The folder of the web tool packages (CefTools/Package).
-        /// </summary>
+        // The folder of the web tool packages (CefTools/Package).
         public static string PackageDir { get; private set; }
 
         public static void SetPackageDir(string packageDir)

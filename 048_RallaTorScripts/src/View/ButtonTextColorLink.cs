@@ -4,9 +4,7 @@ using UnityEngine.UI;
 
 namespace RallaTor.Scripts.View
 {
-    /// <summary>
-    /// Colors all texts under the button by pointer state (see ExtensionMethod.LinkAllButtonTextColor).
-    /// </summary>
+    // Colors all texts under the button by pointer state (see ExtensionMethod.LinkAllButtonTextColor).
     public class ButtonTextColorLink : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
     {
         private Color _normal;

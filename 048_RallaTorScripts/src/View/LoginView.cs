@@ -298,9 +298,7 @@ namespace RallaTor.Scripts.View
             }
         }
 
-        /// <summary>
-        /// The button's texts take the normal, highlighted and pressed colors with the pointer.
-        /// </summary>
+        // The button's texts take the normal, highlighted and pressed colors with the pointer.
         internal static void LinkAllButtonTextColor(this GameObject button, Color normal, Color highlighted, Color pressed)
         {
             var link = button.GetComponent<ButtonTextColorLink>();

@@ -1,4 +1,5 @@
 using System;
+using COPYDATASTRUCT = VoiceComponent.COPYDATASTRUCT;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -15,32 +16,12 @@ using UnityEngine;
 using LordeMex;
 using GarreLor;
 using Debug = UnityEngine.Debug;
-using EltaTix.CustomEvent;
 using DeskToolsComponent;
 using PriviZo.Statistic;
 using PriviZo.Clipboard;
-using Formplugin;
 using Hyperlink;
-using ItemCutPlugin;
 using SVGImporter;
-using ND3DPPT_3DCHART;
-using ND3DPPT_TRANSITION;
-using ND3DPPT_IMAGE;
 using Newtonsoft.Json.Linq;
-using CefHelper;
-using EltaTix.UILauncher;
-using Plugins;
-using PriviZo.FileImport;
-using VLAndroidEditorLib;
-using ND3DPPT_MODERESOURCESLIB;
-using ND3DPPT_Action;
-using ND3DPPT_ANIMATION;
-using ND3DPPT_AUDIO;
-using ND3DPPT_3DChart;
-using SylaTec.OnlinePPT;
-using SylaTec.OnlinePPT.Workspace;
-using SylaTec.OnlinePPT.XHTTP;
-using ND3DPPT.LOParseModel;
 
 namespace EltaTix
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ND.PPT.MediaPlayer;
-using PPTPage;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,10 +1,4 @@
 using ND3DPPTCommon;
-using ND3DPPTCommon.Attribute;
-using ND3DPPTCommon.Extension;
-using ND3DPPTCommon.Log;
-using ND3DPPTCommon.MsgDefine;
-using GalroRo.Common;
-using GalroRo.MsgDefine;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using SylaTec;
 using System.Collections.Generic;
-using NdReport;
 using PriviZo.Statistic;
 namespace EltaTix
 {

@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using PriviZo.InputEvent;
 using System.Collections.Generic;
-using PPTPage;
 using System.IO;
 using MultiLanguage;
 using PRIRAVEXCommon;

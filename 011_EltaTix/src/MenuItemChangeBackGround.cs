@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using PRIRAVEXCommon;
 using MultiLanguage;
-using PPTPage;
 using System.IO;
 
 namespace EltaTix {

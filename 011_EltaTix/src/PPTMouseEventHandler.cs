@@ -6,7 +6,6 @@ using PriviZo.DataProvider.BaseData;
 using PriviZo.ShapeComponent;
 using PrevScaleInfo = BasicOperation.PrevScaleInfo;
 using PriviZo.Statistic;
-using PRIRAVEX_MEDIA;
 using DG.Tweening;
 using SVGImporter;
 using SylaTec;

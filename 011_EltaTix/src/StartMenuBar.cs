@@ -1,14 +1,12 @@
 using Autofac;
 using PriviZo.DataProvider;
 using ND.PPT.Shape.ShapeParameter;
-using Net.DataProvider;
 using PriviZo.Clipboard;
 using PriviZo.Statistic;
 using PriviZo.UndoRedo;
 using ND.PPT.Media.Audio.Parameter;
 using ND.PPT.Media.Video.Parameter;
 using GalroRo;
-using EltaTix.DataProvider;
 using SylaTec;
 using ND3DPPTEventBus;
 using PriviZo.PPTPage;

@@ -26,5 +26,11 @@ namespace ResTransfer
         {
             FileCacheMgr.Instance.Init(root + "ResTransferCache/");
         }
+
+        // The content service host, as the resource classification read it from its config.
+        public string GetCSHost()
+        {
+            return ResClassify.Scripts.ResInfoConfig.Instance.GetCsHost();
+        }
     }
 }

@@ -1,0 +1,9 @@
+using System;
+
+namespace PriviZo.Update
+{
+    // The updater has started.
+    public class LaunchCallBackEventArgs : EventArgs
+    {
+    }
+}

@@ -38,11 +38,5 @@ namespace BasicOperation
             _mainCam = mainCam;
             GizmoCam.cullingMask = 1 << gizmoLayerIdx;
         }
-
-        // The gizmos draw through the main camera.
-        public Camera GizmoCam
-        {
-            get { return MainCam; }
-        }
     }
 }

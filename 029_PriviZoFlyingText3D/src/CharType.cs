@@ -2,6 +2,7 @@ namespace PriviZo.FlyingText3D
 {
     public enum CharType
     {
-        Char
+        Char,
+        CHAR = Char
     }
 }

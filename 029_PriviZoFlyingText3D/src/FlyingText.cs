@@ -144,6 +144,7 @@ namespace PriviZo.FlyingText3D
             {
                 foreach (var wordInfo in lineInfo.wordInfos)
                 {
+                    wordInfo.lineIndex = lineInfo.index;
                     var glyph = wordInfo.glyphData;
                     if (glyph == null || glyph.verticeCount == 0)
                     {
@@ -182,6 +183,8 @@ namespace PriviZo.FlyingText3D
             info.realHeight = attribute.realHeight;
             info.minSize = attribute.minSize;
             info.padding = attribute.padding;
+            info.lineInfos = attribute.lineInfos;
+            info.addPos = offset;
             if (addCollider)
             {
                 var collider = textObject.GetComponent<BoxCollider>() ?? textObject.AddComponent<BoxCollider>();
@@ -189,6 +192,25 @@ namespace PriviZo.FlyingText3D
                 collider.size = new Vector3(attribute.textWidth, attribute.textHeight, Mathf.Max(attribute.richInfo.depth, 0.001f));
             }
             return textObject;
+        }
+
+        /// <summary>
+        /// 字体名换成字体列表里的名字（按字体的家族名找），找不到时原样返回
+        /// </summary>
+        public static string ConvertToCurrentLanaguageFontName(string fontName)
+        {
+            if (fontName == null || FontInfo.ContainsKey(fontName))
+            {
+                return fontName;
+            }
+            foreach (var kv in FontInfo)
+            {
+                if (kv.Value != null && kv.Value.familyName == fontName)
+                {
+                    return kv.Key;
+                }
+            }
+            return fontName;
         }
     }
 }

@@ -11,5 +11,11 @@ namespace PriviZo.FlyingText3D
         {
             return new Vector2(-attribute.realWidth * 0.5f, attribute.realHeight * 0.5f);
         }
+
+        //空白和控制字符不生成网格
+        public static bool IsCanCreateMesh(char character)
+        {
+            return !char.IsWhiteSpace(character) && !char.IsControl(character);
+        }
     }
 }

@@ -8,6 +8,8 @@ namespace PriviZo.FlyingText3D
         Right,
         Block,
         Stretch,
+        Justify = Block,
+        Full = Stretch,
         // The chart's names for a centred line
         CENTER = Center,
         Centering = Center,

@@ -3,6 +3,12 @@ namespace PriviZo.FlyingText3D
     public enum LineSpacingFormat
     {
         Multiple,
-        FixedValue
+        FixedValue,
+        Single,
+        OneAndAHalf,
+        Double,
+        Triple,
+        AbsoluteValue = FixedValue,
+        Coefficient = Multiple
     }
 }

@@ -37,5 +37,28 @@ namespace PriviZo.FlyingText3D
             r.outlineFilling = (Filling)outlineFilling.Clone();
             return r;
         }
+
+        public UnderLineType underLineType = UnderLineType.Normal;
+        public bool isUnderLineBold;
+        public StrikeLineType strikeLineType = StrikeLineType.Single;
+
+        //恢复默认样式
+        public void SetDefautValue()
+        {
+            var d = new RichInfo();
+            fontFamilyName = d.fontFamilyName;
+            size = d.size;
+            depth = d.depth;
+            characterSpacing = d.characterSpacing;
+            color = d.color;
+            textFilling = d.textFilling;
+            outlineFilling = d.outlineFilling;
+            backgroundColor = d.backgroundColor;
+            wordArtType = d.wordArtType;
+            isUnderline = isStrike = isBold = isItalic = isShadow = isSup = isSub = false;
+            underLineType = d.underLineType;
+            isUnderLineBold = false;
+            strikeLineType = d.strikeLineType;
+        }
     }
 }

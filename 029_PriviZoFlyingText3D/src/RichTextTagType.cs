@@ -4,6 +4,24 @@ namespace PriviZo.FlyingText3D
     {
         BOLD,
         ITALIC,
-        COLOR
+        COLOR,
+        Unknown,
+        FontSize,
+        FontFamilyName,
+        Underline,
+        Strike,
+        Margin,
+        Shadow,
+        Superscript,
+        Subscript,
+        Depth,
+        Wordart,
+        Direction,
+        ChangeCaseValue,
+        Bold = BOLD,
+        Italic = ITALIC,
+        FontColor = COLOR,
+        Size = FontSize,
+        FontName = FontFamilyName
     }
 }

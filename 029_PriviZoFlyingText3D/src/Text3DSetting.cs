@@ -29,6 +29,13 @@ namespace PriviZo.FlyingText3D
         public static string TextLayerName = "Default";
         //可编辑的3D文字节点的标签
         public static string TextTag = "Text3D";
+        //文字轮廓色、是否接收阴影、编辑时是否用3D光标、输入时是否自动调整文本框
+        public static Color32 OutlineColor = new Color32(0, 0, 0, 255);
+        public static bool ReceiveShadows = false;
+        public static bool UseText3DCursor = true;
+        public static bool InputAutoAdjustBorder = true;
+        //资源路径的转换（如相对路径转成当前文件下的路径），为空时不转换
+        public static Func<string, string> ConvertPath;
 
         public static event Action<bool> onInitComplete;
 

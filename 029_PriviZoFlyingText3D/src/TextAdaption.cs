@@ -6,6 +6,8 @@ namespace PriviZo.FlyingText3D
         NoAdaption,
         Grow,
         AutoAdjustAll,
-        AutoSizeFollow
+        AutoSizeFollow,
+        Button = AutoAdjustAll,
+        Show = NoAdaption
     }
 }

@@ -7,6 +7,17 @@ namespace PriviZo.FlyingText3D
         Accumulation,
         Rotate90,
         Rotate270,
-        RightLeft
+        RightLeft,
+        LeftToRight = Horizontal,
+        TopToBottom = Vertical,
+        Vertical_UpToDown = Vertical,
+        TopToTop = Vertical,
+        LeftToLeft = RightLeft,
+        Vertical270 = Rotate270,
+        LeftToRight270 = Rotate270,
+        EastAsianVertical = Rotate90,
+        RightToLeft90 = Rotate90,
+        WordArtVertical = Accumulation,
+        RightToLeft270 = Accumulation
     }
 }

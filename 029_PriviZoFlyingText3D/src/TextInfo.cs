@@ -34,6 +34,8 @@ namespace PriviZo.FlyingText3D
         public Vector2 minSize;
         public bool isAutoAdjustBorder = true;
         public bool isInfinityLineWidth;
+        //逐字拆成单独的物体（动画按字播放时）
+        public bool splitWord;
         //行宽不限时的最大行宽，0 为不限
         public float maxWidth;
         public int columnCount = 1;

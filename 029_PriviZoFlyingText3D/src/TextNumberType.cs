@@ -2,6 +2,15 @@ namespace PriviZo.FlyingText3D
 {
     public enum TextNumberType
     {
-        None
+        None,
+        NumDot,
+        RightParenthesisNumerLowercase,
+        CircleNumer,
+        AlphabeticLowercase,
+        AlphabeticCapital,
+        RomanNumeral,
+        ChineseNumerals,
+        Symbol,
+        NotSet = None
     }
 }

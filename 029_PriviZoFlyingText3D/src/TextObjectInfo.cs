@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace PriviZo.FlyingText3D
@@ -66,6 +67,64 @@ namespace PriviZo.FlyingText3D
                 halfHeight += padding.Vertical * 0.5f;
             }
             return Mathf.Abs(local.x) <= halfWidth && Mathf.Abs(local.y) <= halfHeight;
+        }
+
+        //排版后的各行，以及网格相对文本框中心的偏移
+        public List<LineInfo> lineInfos = new List<LineInfo>();
+        public Vector3 addPos;
+
+        public TextDirection textDirection
+        {
+            get { return textInfo.textDirection; }
+        }
+
+        public float width
+        {
+            get { return realWidth; }
+        }
+
+        public float GetTextBoxWidth()
+        {
+            return textInfo.textWidth;
+        }
+
+        public float GetTextBoxHeight()
+        {
+            return textInfo.textHeight;
+        }
+
+        /// <summary>
+        /// 鼠标射线落到的字符，没有时为 null；trans 为文字网格所在的节点
+        /// </summary>
+        public WordInfo GetMouseWord(Transform trans)
+        {
+            Camera camera = Camera.main;
+            if (camera == null || trans == null)
+            {
+                return null;
+            }
+            Ray ray = camera.ScreenPointToRay(Input.mousePosition);
+            Vector3 normal = trans.forward;
+            float facing = Vector3.Dot(ray.direction, normal);
+            if (Mathf.Approximately(facing, 0))
+            {
+                return null;
+            }
+            float distance = Vector3.Dot(trans.position - ray.origin, normal) / facing;
+            Vector3 local = trans.InverseTransformPoint(ray.origin + ray.direction * distance) - addPos;
+            foreach (var lineInfo in lineInfos)
+            {
+                foreach (var wordInfo in lineInfo.wordInfos)
+                {
+                    float x = wordInfo.positionX + wordInfo.meshOffset.x;
+                    float y = wordInfo.positionY + wordInfo.meshOffset.y;
+                    if (local.x >= x && local.x <= x + wordInfo.width && local.y >= y && local.y <= y + wordInfo.height)
+                    {
+                        return wordInfo;
+                    }
+                }
+            }
+            return null;
         }
     }
 }

@@ -5,6 +5,11 @@ namespace PriviZo.FlyingText3D
         UpperLeft,
         UpperCenter,
         MiddleCenter,
-        LowerCenter
+        LowerCenter,
+        Top = UpperCenter,
+        Center = MiddleCenter,
+        Bottom = LowerCenter,
+        MiddleTop = UpperCenter,
+        MiddleBottom = LowerCenter
     }
 }

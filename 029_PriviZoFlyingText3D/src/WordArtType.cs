@@ -3,6 +3,8 @@ namespace PriviZo.FlyingText3D
     public enum WordArtType
     {
         None,
-        Magma
+        Magma,
+        ElementText,
+        NoOp
     }
 }

@@ -15,6 +15,8 @@ namespace PriviZo.FlyingText3D
         /// </summary>
         /// <value>The index.</value>
         public int index;
+        //所在行的序号
+        public int lineIndex;
 
         public CharInfo charInfo;
         /// <summary>
@@ -296,6 +298,7 @@ namespace PriviZo.FlyingText3D
             w.color = w.color;
             w.fontFamilyName = this.fontFamilyName;
             w.index = this.index;
+            w.lineIndex = this.lineIndex;
             w.meshOffset = this.meshOffset;
             w.padding = this.padding;
             w.positionX = this.positionX;

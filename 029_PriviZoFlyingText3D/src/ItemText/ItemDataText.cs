@@ -23,6 +23,23 @@ namespace PriviZo.FlyingText3D.ItemText
         public bool IsAutoAdjustBorder { get; set; }
         public ItemTextBackImageType BackgroundImageType { get; set; }
         public TextBackImageData BackImageData { get; set; }
+        //文字背景：效果、底色、粒子量
+        public EffectBackTypeEnum effectBackTypeEnum { get; set; }
+        public Color32 BackColor { get; set; }
+        public float particleValue { get; set; }
+        //导入时的内边距（padding 为当前的）
+        public Padding defaultPadding { get; set; } = new Padding();
+        public bool IsInfinityLineWidth { get; set; }
+        public int ColumnCount { get; set; } = 1;
+        public float ColumnInterval { get; set; }
+        //背景铺满文本框
+        public bool FillFull { get; set; }
+
+        public Padding padding
+        {
+            get { return Padding; }
+            set { Padding = value; }
+        }
 
         public ItemDataText()
         {
@@ -46,6 +63,9 @@ namespace PriviZo.FlyingText3D.ItemText
             Width = textInfo.textWidth;
             Height = textInfo.textHeight;
             MaxWidth = textInfo.maxWidth;
+            IsInfinityLineWidth = textInfo.isInfinityLineWidth;
+            ColumnCount = textInfo.columnCount;
+            ColumnInterval = textInfo.columnInterval;
         }
 
         public TextInfo ToTextInfo()
@@ -66,6 +86,9 @@ namespace PriviZo.FlyingText3D.ItemText
             textInfo.backImageData = BackImageData ?? textInfo.backImageData;
             textInfo.textWidth = Width;
             textInfo.textHeight = Height;
+            textInfo.isInfinityLineWidth = IsInfinityLineWidth;
+            textInfo.columnCount = ColumnCount;
+            textInfo.columnInterval = ColumnInterval;
             return textInfo;
         }
     }

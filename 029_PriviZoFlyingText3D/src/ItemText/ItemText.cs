@@ -102,6 +102,41 @@ namespace PriviZo.FlyingText3D.ItemText
             get { return itemDataText.TextAdaption; }
         }
 
+        public TextDirection TextDirection
+        {
+            get { return itemDataText.TextDirection; }
+            set { itemDataText.TextDirection = value; }
+        }
+
+        public RichInfo RichInfo
+        {
+            get { return itemDataText.RichInfo; }
+        }
+
+        public EffectBackTypeEnum effectBackTypeEnum
+        {
+            get { return itemDataText.effectBackTypeEnum; }
+        }
+
+        //文字背景效果的粒子量（百分比）
+        public float particleValue
+        {
+            get { return itemDataText.particleValue; }
+        }
+
+        public Vector3 LocalScale
+        {
+            get { return Data.LocalScale; }
+            set
+            {
+                Data.LocalScale = value;
+                if (Root != null)
+                {
+                    Root.transform.localScale = value;
+                }
+            }
+        }
+
         public Vector3 LocalPosition
         {
             get { return Data.LocalPosition; }
@@ -142,6 +177,23 @@ namespace PriviZo.FlyingText3D.ItemText
             UpdateText(false);
         }
 
+        /// <summary>
+        /// 点击时执行鼠标处字符的超链接
+        /// </summary>
+        public void HyperlinkInvoke(bool isClick)
+        {
+            if (isClick)
+            {
+                IHyperlinkData data;
+                CharInfo charInfo = GetMousePositionCharHyperlink(out data);
+                if (charInfo != null && data != null)
+                {
+                    HyperlinkModule.Instance.InvokeHyperlink(data);
+                    LinkHyperlinkCharEffect(data, charInfo);
+                }
+            }
+        }
+
         public override void Create(GameObject parent)
         {
             Root = new GameObject("ItemText");
@@ -159,6 +211,18 @@ namespace PriviZo.FlyingText3D.ItemText
         /// <summary>
         /// 按数据重新生成文字网格；fitToContent 时文本框按内容定宽，不折行
         /// </summary>
+        public void UpdateText(bool fitToContent, bool keepSize)
+        {
+            float width = Width;
+            float height = Height;
+            UpdateText(fitToContent);
+            if (keepSize)
+            {
+                Width = width;
+                Height = height;
+            }
+        }
+
         public void UpdateText(bool fitToContent)
         {
             Generate(fitToContent);
@@ -171,7 +235,7 @@ namespace PriviZo.FlyingText3D.ItemText
         private void Generate(bool fitToContent)
         {
             var textInfo = itemDataText.ToTextInfo();
-            textInfo.isInfinityLineWidth = fitToContent;
+            textInfo.isInfinityLineWidth |= fitToContent;
             FlyingText.GetObject(Root, null, textInfo);
             itemDataText.ParagraphInfo = textInfo.paragraphInfo;
             Width = textInfo.textWidth;

@@ -25,8 +25,23 @@ namespace PriviZo.FlyingText3D
         public CaretPositionChangeEvent onCaretPositionChange = new CaretPositionChangeEvent();
         public SelectChangeEvent onSelectChange = new SelectChangeEvent();
 
-        //新输入文字的排版方向
-        public TextDirection textDirection;
+        //编辑的文字元素（没有时只改输入框自己的段落）
+        public ItemText.ItemText itemText;
+        private TextDirection _textDirection;
+
+        //排版方向，设置时同时改编辑的文字元素
+        public TextDirection textDirection
+        {
+            get { return itemText != null ? itemText.TextDirection : _textDirection; }
+            set
+            {
+                _textDirection = value;
+                if (itemText != null)
+                {
+                    itemText.TextDirection = value;
+                }
+            }
+        }
 
         //编辑时有焦点，结束编辑时失去焦点
         public bool IsFocus { get; private set; }

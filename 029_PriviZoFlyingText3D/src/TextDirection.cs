@@ -18,6 +18,7 @@ namespace PriviZo.FlyingText3D
         EastAsianVertical = Rotate90,
         RightToLeft90 = Rotate90,
         WordArtVertical = Accumulation,
-        RightToLeft270 = Accumulation
+        RightToLeft270 = Accumulation,
+        文本3D = Horizontal
     }
 }

@@ -4,12 +4,12 @@ using System.Reflection;
 
 namespace EltaTix
 {
-    public class EnumUtility
+    public static class EnumUtility
     {
         /// <summary>
         /// 获取枚举值上的Description
         /// </summary>
-        public static string GetDescription(Enum value)
+        public static string GetDescription(this Enum value)
         {
             Type enumType = value.GetType();
             string name = Enum.GetName(enumType, value);

@@ -7,6 +7,7 @@ using PriviZo.DataProvider.BaseData;
 using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.Form;
+using PriviZo.PPTFile;
 using UnityEngine;
 
 namespace EltaTix
@@ -62,7 +63,7 @@ namespace EltaTix
         /// </summary>
         public static void SetCaseValue(RichTextChangeCaseType caseType, Dictionary<BaseInstance, List<ItemText>> editItemTexts)
         {
-            TextInfo culture = CultureInfo.CurrentCulture.TextInfo;
+            System.Globalization.TextInfo culture = CultureInfo.CurrentCulture.TextInfo;
             foreach (var charInfos in EditItemTextExtension.CollectEditChars(editItemTexts))
             {
                 bool wordStart = true;

@@ -56,7 +56,7 @@ namespace EltaTix
 
         public IHyperlinkCopyData GetCopyHyperlinkData()
         {
-            return new HyperlinkCopyData { Content = GetString(), HyperlinkData = GetHyperlinkData() };
+            return new HyperlinkCopyData(GetHyperlinkData(), GetString());
         }
 
         public void DeleteHyperlink()

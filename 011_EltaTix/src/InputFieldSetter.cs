@@ -68,6 +68,12 @@ namespace EltaTix
             ShowValue();
         }
 
+        // Back to the minimum, for the next opening of the dialog.
+        public void Reset()
+        {
+            SetValue(minVal);
+        }
+
         private void ShowValue()
         {
             if (input != null)

@@ -13,7 +13,6 @@ using DG.Tweening.Plugins.Options;
 using JetBrains.Annotations;
 using ND3DPPTCommon;
 using UnityEngine.Serialization;
-using Feature3DPPTFlyingText3D;
 
 namespace SylaTec
 {	

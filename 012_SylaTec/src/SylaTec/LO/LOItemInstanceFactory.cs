@@ -34,6 +34,7 @@ using ShapeArrowType = NSVGImporter.Data.ShapeArrowType;
 using FillData = NSVGImporter.Data.FillData;
 using PriviZo.ParseFileDataAdapter.EffectBgData;
 using PriviZo.DynamicNumber;
+using LineInfo = PriviZo.PPTParse.LineInfo;
 
 namespace SylaTec.LO
 {

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+namespace PriviZo.PPTParse
+{
+    /// <summary>
+    /// The text of a parsed slide element: content, default font and style, colors (#RRGGBB or
+    /// "transparent"), direction, alignment ("top"/"middle"/"bottom", "left"/"center"/...),
+    /// columns, wrapping, fitting, the preset warp and the paragraphs.
+    /// </summary>
+    public class TextStandardInfo
+    {
+        public string textContent;
+        public string textFont;
+        public float textFontSize;
+        public string textColor;
+        public string textBackGroundColor;
+        public float letterSpacing;
+        public bool isTextBold;
+        public bool isTextItalic;
+        public bool isTextUnderLine;
+        public bool isTextStrikethrough;
+        public bool isTextShadowed;
+        public TextOrientationType textOrientation;
+        public bool verticalLayout;
+        public string textVerticalAlign;
+        public string textHorizontalAlign;
+        public int textColumnNumber = 1;
+        public float textColumnSpace;
+        public bool wrapOption;
+        public TextBoxArrangementType textBoxArrangementType;
+        public string prstTxWarp;
+        public List<TextParagraphInfo> textParagraphInfoList = new List<TextParagraphInfo>();
+    }
+}

@@ -177,9 +177,9 @@ namespace EltaTix
                     {
                         (HyperlinkItem as Form.ItemFormComp).HyperlinkInvoke(true);
                     }
-                    else if (HyperlinkItem is FlyingText3D.ItemText.ItemText)
+                    else if (HyperlinkItem is PriviZo.FlyingText3D.ItemText.ItemText)
                     {
-                        (HyperlinkItem as FlyingText3D.ItemText.ItemText).HyperlinkInvoke(true);
+                        (HyperlinkItem as PriviZo.FlyingText3D.ItemText.ItemText).HyperlinkInvoke(true);
                     }
                     else
                     {

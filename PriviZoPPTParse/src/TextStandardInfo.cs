@@ -12,6 +12,8 @@ namespace PriviZo.PPTParse
         public string textContent;
         public string textFont;
         public float textFontSize;
+        //the scale a fitted box applies to the character sizes
+        public float fontScale = 1f;
         public string textColor;
         public string textBackGroundColor;
         public float letterSpacing;

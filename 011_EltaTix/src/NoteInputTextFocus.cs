@@ -5,7 +5,6 @@ using PriviZo.DataProvider;
 using PriviZo.InputEvent;
 using PriviZo.InputEvent.EditorObjects;
 using PriviZo.Statistic;
-using PriviZo.Storage;
 using PriviZo.UndoRedo;
 using System;
 using System.Collections;

@@ -1,6 +1,5 @@
 using PriviZo.DataProvider;
 using PriviZo.DataProvider.BaseData;
-using PriviZo.Storage;
 
 namespace EltaTix
 {

@@ -6,10 +6,8 @@ namespace EltaTix
     using SylaTec;
     using SylaTec.LO;
     using PriviZo.DataProvider.BaseData;
-    using PriviZo.DataProvider.BaseData.Instance;
     using PriviZo.Form.Drag;
     using PriviZo.Form.Events;
-    using PriviZo.Form.Group;
     using PriviZo.FlyingText3D;
     using PriviZo.FlyingText3D.ItemText;
     using PriviZo.Snapshot;

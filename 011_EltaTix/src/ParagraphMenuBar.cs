@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autofac;
 using System.Linq;
 using EltaTix.UndoRedoOperations;
 using GalroRo;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autofac;
 
 using SylaTec;
 using PriviZo.DataProvider.BaseData;

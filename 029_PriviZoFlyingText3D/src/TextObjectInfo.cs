@@ -43,7 +43,7 @@ namespace PriviZo.FlyingText3D
         /// <summary>
         /// 鼠标射线是否落在文字框内（框以物体为中心，可含内边距）
         /// </summary>
-        public bool MouseIsInText(bool includePadding)
+        public bool MouseIsInText(bool includePadding = false)
         {
             Camera camera = Camera.main;
             if (camera == null)
@@ -94,37 +94,61 @@ namespace PriviZo.FlyingText3D
         }
 
         /// <summary>
-        /// 鼠标射线落到的字符，没有时为 null；trans 为文字网格所在的节点
+        /// 鼠标处的字符：wordInfo 为鼠标所在行里离鼠标最近的字符（没有时为 null），
+        /// isMousePositionWord 为鼠标是否正落在该字符上
         /// </summary>
-        public WordInfo GetMouseWord(Transform trans)
+        public class MouseWordInfo
         {
+            public WordInfo wordInfo;
+            public bool isMousePositionWord;
+        }
+
+        /// <summary>
+        /// 鼠标射线落到的字符；trans 为文字网格所在的节点
+        /// </summary>
+        public MouseWordInfo GetMouseWord(Transform trans)
+        {
+            var result = new MouseWordInfo();
             Camera camera = Camera.main;
             if (camera == null || trans == null)
             {
-                return null;
+                return result;
             }
             Ray ray = camera.ScreenPointToRay(Input.mousePosition);
             Vector3 normal = trans.forward;
             float facing = Vector3.Dot(ray.direction, normal);
             if (Mathf.Approximately(facing, 0))
             {
-                return null;
+                return result;
             }
             float distance = Vector3.Dot(trans.position - ray.origin, normal) / facing;
             Vector3 local = trans.InverseTransformPoint(ray.origin + ray.direction * distance) - addPos;
+            float nearest = float.MaxValue;
             foreach (var lineInfo in lineInfos)
             {
                 foreach (var wordInfo in lineInfo.wordInfos)
                 {
                     float x = wordInfo.positionX + wordInfo.meshOffset.x;
                     float y = wordInfo.positionY + wordInfo.meshOffset.y;
-                    if (local.x >= x && local.x <= x + wordInfo.width && local.y >= y && local.y <= y + wordInfo.height)
+                    if (local.y < y || local.y > y + wordInfo.height)
                     {
-                        return wordInfo;
+                        continue;
+                    }
+                    if (local.x >= x && local.x <= x + wordInfo.width)
+                    {
+                        result.wordInfo = wordInfo;
+                        result.isMousePositionWord = true;
+                        return result;
+                    }
+                    float gap = Mathf.Min(Mathf.Abs(local.x - x), Mathf.Abs(local.x - x - wordInfo.width));
+                    if (gap < nearest)
+                    {
+                        nearest = gap;
+                        result.wordInfo = wordInfo;
                     }
                 }
             }
-            return null;
+            return result;
         }
     }
 }

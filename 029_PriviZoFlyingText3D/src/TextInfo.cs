@@ -76,6 +76,11 @@ namespace PriviZo.FlyingText3D
             return data.ToTextInfo();
         }
 
+        public static TextInfo ParseTextInfo(ItemText.ItemText itemText)
+        {
+            return ParseTextInfo(itemText.itemDataText);
+        }
+
         public object Clone()
         {
             var t = (TextInfo)MemberwiseClone();

@@ -50,6 +50,7 @@ namespace PriviZo.FlyingText3D.ItemText
         public string Text
         {
             get { return itemDataText.Text; }
+            set { itemDataText.Text = value; }
         }
 
         public float Width

@@ -35,6 +35,7 @@ using FillData = NSVGImporter.Data.FillData;
 using PriviZo.ParseFileDataAdapter.EffectBgData;
 using PriviZo.DynamicNumber;
 using LineInfo = PriviZo.PPTParse.LineInfo;
+using EffectBackType = PriviZo.FlyingText3D.ItemText.EffectBackTypeEnum;
 
 namespace SylaTec.LO
 {

@@ -31,6 +31,8 @@ namespace PriviZo.PPTParse
         public bool wrapOption;
         public TextBoxArrangementType textBoxArrangementType;
         public string prstTxWarp;
+        //the text is a header or footer placeholder
+        public bool isHeadFoot;
         public List<TextParagraphInfo> textParagraphInfoList = new List<TextParagraphInfo>();
     }
 }

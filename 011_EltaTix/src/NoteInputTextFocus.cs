@@ -4,7 +4,6 @@ using PriviZo;
 using PriviZo.DataProvider;
 using PriviZo.InputEvent;
 using PriviZo.Statistic;
-using PriviZo.Storage;
 using PriviZo.UndoRedo;
 using System;
 using System.Collections;

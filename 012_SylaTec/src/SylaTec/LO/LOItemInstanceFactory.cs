@@ -36,6 +36,8 @@ using FillType = NSVGImporter.Data.FillType;
 using FillingType = PriviZo.FlyingText3D.FillingType;
 using PriviZo.ParseFileDataAdapter.EffectBgData;
 using PriviZo.DynamicNumber;
+using LineInfo = PriviZo.PPTParse.LineInfo;
+using EffectBackType = PriviZo.FlyingText3D.ItemText.EffectBackTypeEnum;
 
 namespace SylaTec.LO
 {

@@ -28,7 +28,6 @@ using PriviZo.DataProvider.Base;
 using PriviZo.DataProvider.BaseData;
 using Autofac.Core;
 using PriviZo.Encoder;
-using SylaTec.SmashScript;
 using SylaTec.LO;
 using System.Collections.Generic;
 using PriviZo.ExtendFileData;

@@ -3,16 +3,12 @@ using BasicOperation;
 using ND.BasicOperation;
 using ND.BasicOperation.Command;
 using ND.BasicOperation.Common;
-using ND.RelationTree.Command;
 using Nd.Tools.PPTTools;
 using GalroRo;
 using PriviZo;
 using PriviZo.DataProvider;
 using PriviZo.DataProvider.BaseData;
-using PriviZo.DataProvider.GroupData;
 using PriviZo.InputEvent;
-using PriviZo.Item3DModel;
-using PriviZo.ItemTransformComponent;
 using UniRx;
 using UnityEngine.Events;
 

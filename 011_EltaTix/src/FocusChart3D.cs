@@ -1,5 +1,4 @@
 using PriviZo.DataProvider.BaseData;
-using PriviZo.Media;
 using PriviZo.DataProvider;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;

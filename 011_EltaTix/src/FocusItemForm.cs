@@ -4,8 +4,6 @@ using SylaTec;
 using PriviZo.Clipboard;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.Form;
-using PriviZo.Form.ExceItemForm;
-using PriviZo.Form.Operation;
 using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.InputEvent;

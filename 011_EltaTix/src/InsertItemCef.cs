@@ -3,7 +3,6 @@ using SylaTec;
 using EvvoTix;
 using PriviZo.DataProvider.BaseData;
 using Autofac;
-using ND.Logger.Base;
 using PriviZo.ActionComponent;
 using EltaTix;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using Autofac;
 using HyperlinkPlugin;
-using PriviZo.Model3D;
-using PriviZo.Shape;
 using EvvoTix;
 using VLRetrofit;
 

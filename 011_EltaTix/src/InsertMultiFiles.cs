@@ -3,7 +3,6 @@ namespace EltaTix
     using GalroRo;
     using SylaTec;
     using PriviZo.ActionComponent;
-    using PriviZo.AnimationComponent;
     using PriviZo.DataProvider.BaseData;
     using PriviZo.ExtendFileData;
     using PriviZo.MediaComponent;

@@ -3,7 +3,6 @@ using PRIRAVEXCommon;
 using EltaTix.ResReplacer;
 using PriviZo.InputEvent;
 using SylaTec;
-using EltaTix.Package;
 using PackageUI;
 using System.Collections;
 using System.Collections.Generic;

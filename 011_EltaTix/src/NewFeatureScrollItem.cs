@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ND.PPT.Media;
 using ND.PPT.MediaPlayer;
 using System;
 using SylaTec;

@@ -8,7 +8,6 @@ using GalroRo;
 using DeskToolsComponent;
 using PriviZo.Utils;
 using PriviZo.Manager;
-using PriviZo.Command;
 using SylaTec;
 using SylaTec.DataConverter;
 using ResolverCommon;

@@ -11,7 +11,6 @@ using PriviZo;
 using PriviZo.DataProvider.BaseData;
 using EltaTix.ResourcesCenterData;
 using LordeMex.Extension;
-using EltaTix.ItemBasicOperation.Util;
 using EltaTix.Param;
 using EltaTix.ImportItem;
 

@@ -1,7 +1,6 @@
 using Autofac;
 using PriviZo.DataProvider;
 using MultiSelectBehaviourPlugin;
-using ND.PPT.Shape.ShapeParameter;
 using Net.DataProvider;
 using PriviZo.Clipboard;
 using PriviZo.Gadget.Clipboard;
@@ -17,8 +16,6 @@ using PriviZo.Statistic;
 using PriviZo.UndoRedo;
 using PriviZo.UserAction;
 using ND.PPT.Activity.Question.Parameter;
-using ND.PPT.Media.Audio.Parameter;
-using ND.PPT.Media.Video.Parameter;
 using ND.PPT.Release.Common;
 using ND.PPT.Statistic;
 using ND.PPT.Statistic.StatisticAdapter;

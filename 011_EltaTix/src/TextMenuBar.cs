@@ -9,7 +9,6 @@ namespace EltaTix
     using PriviZo.DataProvider.BaseData.Instance;
     using PriviZo.Form.Drag;
     using PriviZo.Form.Events;
-    using PriviZo.Form.Group;
     using PriviZo.FlyingText3D;
     using PriviZo.FlyingText3D.ItemText;
     using PriviZo.Snapshot;

@@ -1,9 +1,6 @@
 using PriviZo.DataProvider.BaseData;
 using ItemChartClient;
 using PriviZo.ActionComponent;
-using PriviZo.DataProvider.BaseData.TransitionAction;
-using PriviZo.EditorCommon;
-using PriviZo.EditorCommon.ClientFuncProvider;
 using PriviZo.ThreeDChart;
 using LordeMex;
 using DataProvider.BaseData.Action;

@@ -3,7 +3,6 @@ using DG.Tweening;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.MediaComponent;
 using PriviZo.ShapeComponent;
-using PriviZo.VectorEffector;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +11,6 @@ using SylaTec;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static PRIRAVEXCommon.FilePath;
 
 namespace EltaTix
 {

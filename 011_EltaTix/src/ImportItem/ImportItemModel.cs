@@ -5,8 +5,6 @@ using System.IO;
 using Autofac;
 using DG.Tweening;
 using PRIRAVEX.ServiceLocator;
-using PRIRAVEXCommon.MsgReminder;
-using PriviZo.CSharp.ExtensionMethod;
 using GalroRo;
 using UniRx;
 using UnityEngine;
@@ -23,8 +21,6 @@ using PRIRAVEX.Network;
 using PRIRAVEX.Network.ConnectionConfig;
 using Flurl;
 using EltaTix;
-using EltaTix.UI.MenuBar.InsertModel;
-using EltaTix.Player.Describe;
 namespace EltaTix.ImportItem
 {
     [Autofac.Register(Singleton = true)]

@@ -1,4 +1,5 @@
 using ND3DPPTCommon;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 using BasicOperation;
 using BasicOperation.CustomGizmo;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 using System.IO;
 using Autofac;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.IO;

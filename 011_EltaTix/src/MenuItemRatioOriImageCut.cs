@@ -1,4 +1,5 @@
 using Autofac;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 using PriviZo;
 using PriviZo.InputEvent;
 using PriviZo.ItemCut;

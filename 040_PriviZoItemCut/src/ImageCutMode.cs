@@ -8,5 +8,15 @@ namespace PriviZo.ItemCut
         Free = 0,
         ByShape,
         InProportion,
+        None,
+
+        // The names the editor's cut menus use for the same modes.
+        Normal = Free,
+        自由变形 = Free,
+        Shape = ByShape,
+        CutShape = ByShape,
+        Scale = InProportion,
+        AspectRatio = InProportion,
+        ImageSizeToOriginal = InProportion,
     }
 }

@@ -36,6 +36,18 @@ namespace PriviZo.ItemCut
         public bool IsCutting;
         public bool IsCutted;
 
+        // The editor's bookkeeping of a cut: the picture file, the id of the first cut of the
+        // picture, the instance mark, and the scale and drag done since the cut.
+        public string ResFile;
+        public string ImgoriginCutId;
+        public int MarkInstanceID;
+        public Vector2 CutImageConvertSize;
+        public Vector2 ImageScalePosDelta;
+        public Vector2 AfaterScaleSize;
+        public Vector3 AfaterDragPosDelta;
+        public Vector2 AfaterImageScaleSize;
+        public Vector2 AfaterImageScaleLocalPos;
+
         public ItemImgCutData Clone()
         {
             return (ItemImgCutData)MemberwiseClone();

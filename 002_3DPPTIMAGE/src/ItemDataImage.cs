@@ -42,5 +42,17 @@ namespace _3DPPT_IMAGE
         public string BackgroundImagePath { get; set; }
 
         public IHyperlinkData Hyperlink { get; set; }
+
+        /// <summary>
+        /// The picture's cut, serialized and Base64 encoded; empty when it is not cut.
+        /// </summary>
+        public string CutImageData { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The id of the item the cut was first made on.
+        /// </summary>
+        public string CutImageID { get; set; }
+
+        public CutImageSaveData SaveAsCutImageData { get; set; }
     }
 }

@@ -15,5 +15,14 @@ namespace PriviZo.ItemCut
         public class ShowAlertEvent : UnityEvent<string, bool>
         {
         }
+
+        /// <summary>
+        /// A picture's page was snapshotted: the item id.
+        /// </summary>
+        public static UnityEvent<string> OnSnapShotEvent = new SnapShotEvent();
+
+        public class SnapShotEvent : UnityEvent<string>
+        {
+        }
     }
 }

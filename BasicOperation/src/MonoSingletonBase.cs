@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace BasicOperation
+{
+    /// <summary>
+    /// DynamicSkyComponent's MonoSingletonBase under this namespace's name.
+    /// </summary>
+    public class MonoSingletonBase<T> : DynamicSkyComponent.MonoSingletonBase<T> where T : MonoBehaviour
+    {
+    }
+}

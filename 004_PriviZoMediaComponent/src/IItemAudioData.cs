@@ -9,6 +9,13 @@ namespace PriviZo.MediaComponent
 	{
 		click,
 		auto,
+
+		// The names the editor and the PPTX import use for the same start types.
+		CLICK = click,
+		StartAtUserClick = click,
+		AUTO = auto,
+		Auto = auto,
+		StartInPPTAutomatically = auto,
 	}
 
 	public interface IItemAudioData

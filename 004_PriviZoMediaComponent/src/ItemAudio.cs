@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using ND.PPT.MediaPlayer;
@@ -20,6 +21,61 @@ namespace PriviZo.MediaComponent
         [Regardless]
         private UIMediaPlayerCtrlPanel _panel;
         private UnityAction _onAudioCreateCompleted;
+        [Regardless]
+        private bool _isReady;
+
+        /// <summary>
+        /// Raised when an audio file fails to load.
+        /// </summary>
+        public static UnityAction<Exception, ItemAudio> OnLoadError { get; set; }
+
+        /// <summary>
+        /// Called one frame after the item is created.
+        /// </summary>
+        public UnityAction OnAudioCreateCompletedCallback
+        {
+            get { return _onAudioCreateCompleted; }
+            set { _onAudioCreateCompleted = value; }
+        }
+
+        /// <summary>
+        /// The control panel; null until created, or when the panel's prefab is missing.
+        /// </summary>
+        public UIMediaPlayerCtrlPanel AudioController
+        {
+            get { return _panel; }
+        }
+
+        public AudioStartType StartType
+        {
+            get { return ItemDataAudio.startType; }
+            set { ItemDataAudio.startType = value; }
+        }
+
+        public bool IsLoop
+        {
+            get { return ItemDataAudio.isLoop; }
+            set
+            {
+                ItemDataAudio.isLoop = value;
+                if (_player != null)
+                {
+                    _player.Isloop = value;
+                }
+            }
+        }
+
+        public bool IsCrossPPTPlay
+        {
+            get { return ItemDataAudio.isCrossPPTPlay; }
+            set { ItemDataAudio.isCrossPPTPlay = value; }
+        }
+
+        public bool IsHideWhenPlay
+        {
+            get { return ItemDataAudio.isHideWhenPlay; }
+            set { ItemDataAudio.isHideWhenPlay = value; }
+        }
 
         public ItemDataAudio ItemDataAudio
         {
@@ -52,6 +108,7 @@ namespace PriviZo.MediaComponent
                 _player.OnMovieReady.AddListener(OnAudioReady);
                 _player.OnProgressChanged.AddListener(OnProgressChanged);
                 _player.OnMovieEnd.AddListener(() => _panel.SetState(PlayerState.psEnd));
+                _player.OnMovieErrorOccurred.AddListener(OnAudioError);
 
                 GameObject panelPrefab = MediaResources.MEDIACONTROLPANELUI;
                 if (panelPrefab != null)
@@ -104,6 +161,54 @@ namespace PriviZo.MediaComponent
             }
         }
 
+        /// <summary>
+        /// Plays the audio; false while it is not loaded yet.
+        /// </summary>
+        public bool Play()
+        {
+            if (_player == null || !_isReady)
+            {
+                return false;
+            }
+            PlayOrPause(true);
+            return true;
+        }
+
+        public void Stop()
+        {
+            if (_player != null)
+            {
+                _player.Stop();
+            }
+            if (_panel != null)
+            {
+                _panel.SetState(PlayerState.psEnd);
+            }
+        }
+
+        /// <summary>
+        /// Deactivating also hides the control panel, but activating does not show it again.
+        /// </summary>
+        public void SetActive(bool active)
+        {
+            if (Root != null)
+            {
+                Root.SetActive(active);
+            }
+            if (!active)
+            {
+                SetMediaPlrCtrlsVisible(false);
+            }
+        }
+
+        private void OnAudioError(Exception e)
+        {
+            if (OnLoadError != null)
+            {
+                OnLoadError(e, this);
+            }
+        }
+
         private IEnumerator AudioDelayCompleted()
         {
             yield return new WaitForEndOfFrame();
@@ -118,6 +223,7 @@ namespace PriviZo.MediaComponent
         /// </summary>
         private void OnAudioReady()
         {
+            _isReady = true;
             if (_panel != null)
             {
                 _panel.SetTotalTime(_player.mediaInfo.duration);

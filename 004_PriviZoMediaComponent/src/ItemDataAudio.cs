@@ -14,5 +14,10 @@ namespace PriviZo.MediaComponent
         public AudioStartType startType = AudioStartType.click;
         public float volume = 5;
         public float controlTimer = 0;
+        // The cut of the audio (seconds from the start) and its icon, as imported.
+        public bool bCutAudio = false;
+        public float startLocation = 0;
+        public float endLocation = 0;
+        public string iconPath = string.Empty;
     }
 }

@@ -10,6 +10,10 @@ namespace PriviZo.MediaComponent
 		STOP_ENDFRAME,
 		SOUND,
 		BLURPLAY,
+
+		// The names the editor uses: a video shown in its frame, and one that keeps playing.
+		INNER_RECTANGULAR = STOP_FIRSTFRAME,
+		STREAMING = PLAY_WITHOUTAUDIO,
 	}
 
 	public enum PLAYING_MODE
@@ -25,12 +29,20 @@ namespace PriviZo.MediaComponent
 		CLICK_TO_END,
 		END_STOP,
 		END_FLASHBACK,
+
+		// The names the editor and the PPTX import use for the same settings.
+		CLICK = CLICK_TO_PLAY,
+		AUTO = AUTO_PLAY,
+		AUTO_START = AUTO_PLAY,
 	}
 
 	public enum PPT_MODE
 	{
 		PLAY_MODE,
 		EDIT_MODE,
+
+		PLAY = PLAY_MODE,
+		EDIT = EDIT_MODE,
 	}
 
 	public enum PlayerState
@@ -45,5 +57,13 @@ namespace PriviZo.MediaComponent
 		NoneStyle,
 		Entity,
 		Concept,
+
+		// The names the editor's style lists use: the plain video, the framed styles offered
+		// for any page, and the concept styles.
+		NONE_STYLE = NoneStyle,
+		VideoOnly = NoneStyle,
+		ENTITY_STYLE = Entity,
+		AnyTime = Entity,
+		CONCEPT_STYLE = Concept,
 	}
 }

@@ -85,6 +85,11 @@ namespace PriviZo.MediaComponent
         /// <summary>
         /// A panel whose controls are hidden (SetEnable false) stays hidden.
         /// </summary>
+        public void ShowControlPanel(bool isShow)
+        {
+            SetVisible(isShow);
+        }
+
         public void SetVisible(bool visible)
         {
             gameObject.SetActive(visible && _ctrlsEnabled);

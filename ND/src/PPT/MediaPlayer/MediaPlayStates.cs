@@ -10,5 +10,7 @@ namespace ND.PPT.MediaPlayer
         PAUSE,
         STOP,
         Closed,
+
+        Playing = PLAY,
     }
 }

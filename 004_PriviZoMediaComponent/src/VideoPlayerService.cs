@@ -10,6 +10,7 @@ namespace PriviZo.MediaComponent
     public class VideoPlayerService
     {
         private MediaPlayerController _mpCtrl;
+        private ItemVideo _item;
 
         public MediaPlayerController MpCtrl
         {
@@ -18,6 +19,7 @@ namespace PriviZo.MediaComponent
 
         public Transform CreateMediaPlayer(ItemVideo item, Transform parent, string prefViewPath, string prefControllerPath, string prefPlayerPath)
         {
+            _item = item;
             _mpCtrl = new MediaPlayerController();
             return _mpCtrl.Create(item, prefViewPath, prefControllerPath, prefPlayerPath, parent);
         }
@@ -165,6 +167,39 @@ namespace PriviZo.MediaComponent
         public void SetCtlPanelTag(string tag)
         {
             AppUtility.SetGameObjectAllChildTag(_mpCtrl.MediaPlayerView.PlayerPanel.transform, tag);
+        }
+
+        public event System.Action OnLoadMovieCompletedEvent
+        {
+            add { _mpCtrl.OnLoadMovieCompletedEvent += value; }
+            remove { _mpCtrl.OnLoadMovieCompletedEvent -= value; }
+        }
+
+        /// <summary>
+        /// Calls back with the item once its video has loaded, at once when it has already.
+        /// </summary>
+        public void SetAfterLoadCallback(UnityAction<ItemVideo> callback)
+        {
+            if (_mpCtrl.infoReady)
+            {
+                callback(_item);
+                return;
+            }
+            System.Action onLoaded = null;
+            onLoaded = () =>
+            {
+                _mpCtrl.OnLoadMovieCompletedEvent -= onLoaded;
+                callback(_item);
+            };
+            _mpCtrl.OnLoadMovieCompletedEvent += onLoaded;
+        }
+
+        /// <summary>
+        /// The video's size in pixels.
+        /// </summary>
+        public Vector2 GetVideoSize()
+        {
+            return _mpCtrl.GetVideoPixelSize();
         }
 
         public void SetCtrlPanelLayer(int layer)

@@ -1282,7 +1282,11 @@ namespace PriviZo.Form{
             eFixedUpperLeft,
             eFixedUpperRight,
             eFixedLowerRight,
-            eFixedLowerLeft
+            eFixedLowerLeft,
+
+            // The names the editor uses: the centre stays (no corner fixed), the upper left stays.
+            CENTER = eFixedNone,
+            LU = eFixedUpperLeft
         }
     }
 }

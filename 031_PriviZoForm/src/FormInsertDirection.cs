@@ -5,6 +5,14 @@ namespace PriviZo.Form
         UpSide,
         UnderSide,
         Left,
-        Right
+        Right,
+
+        // The names the editor's table menus use for the same directions.
+        FormInsertDirection_UP = UpSide,
+        FormInsertDirection_DOWN = UnderSide,
+        BOTTOM = UnderSide,
+        FormInsertDirection_LEFT = Left,
+        FormInsertDirection_RIGHT = Right,
+        RIGHT = Right
     }
 }

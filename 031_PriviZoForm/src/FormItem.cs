@@ -183,6 +183,14 @@ namespace PriviZo.Form
         }
 
         /// <summary>
+        /// 清空单元格的文字，单元格本身保留；重新排版后显示
+        /// </summary>
+        public void ClearItemFormCellData()
+        {
+            cellData.CellFillStr = new CellFillStr();
+        }
+
+        /// <summary>
         /// 隐藏该单元格（行列减少时），对象留作再用
         /// </summary>
         public void ClearUp()

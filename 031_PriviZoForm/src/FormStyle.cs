@@ -5,7 +5,7 @@ namespace PriviZo.Form
     /// <summary>
     /// 表格样式：分割线宽度与颜色、标题行与间隔行颜色
     /// </summary>
-    public class FormStyle
+    public class FormStyle : System.ICloneable
     {
         public float NormalPartLineWidth { get; set; }
         public float BigPartLineWidth { get; set; }
@@ -19,6 +19,10 @@ namespace PriviZo.Form
         public Color32 TitleRowColor { get; set; }
         public Color32 IntervalRowColor1 { get; set; }
         public Color32 IntervalRowColor2 { get; set; }
+        public bool TitleRowTextIsBold { get; set; }
+        public Color32 TitleRowTextColor { get; set; }
+        public bool OtherRowTextIsBold { get; set; }
+        public Color32 OtherRowTextColor { get; set; }
 
         public FormStyle()
         {
@@ -33,6 +37,14 @@ namespace PriviZo.Form
             TitleRowColor = new Color32(200, 200, 200, 255);
             IntervalRowColor1 = new Color32(255, 255, 255, 255);
             IntervalRowColor2 = new Color32(240, 240, 240, 255);
+            TitleRowTextIsBold = true;
+            TitleRowTextColor = new Color32(0, 0, 0, 255);
+            OtherRowTextColor = new Color32(0, 0, 0, 255);
+        }
+
+        public object Clone()
+        {
+            return MemberwiseClone();
         }
     }
 }

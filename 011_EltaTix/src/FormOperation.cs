@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using EltaTix.UndoRedoOperations;
 using PriviZo.Form;
+using PriviZo.Form.Events;
 using PriviZo.UndoRedo;
 using UnityEngine;
 

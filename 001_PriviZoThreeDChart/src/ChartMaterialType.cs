@@ -5,6 +5,10 @@ namespace PriviZo.ThreeDChart
         Pure,
         Color,
         Gradient,
-        Texture
+        Texture,
+
+        // The editor's names: one colour, and a textured (shader) material without colours.
+        Single = Color,
+        Shader = Texture
     }
 }

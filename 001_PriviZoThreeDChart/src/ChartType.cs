@@ -5,6 +5,10 @@ namespace PriviZo.ThreeDChart
         None,
         Histogram,
         Line,
-        Pie
+        Pie,
+
+        ChartColumn = Histogram,
+        ChartLine = Line,
+        ChartPie = Pie
     }
 }

@@ -11,6 +11,17 @@ namespace PriviZo.Hyperlink
         SwitchNextPage,
         SwitchPreviousPage,
         SwitchTitlePage,
+
+        // The names the editor and the PPTX import use: first, last, next and previous page,
+        // and a page picked by its index.
+        FirstPage = SwitchFirstPage,
+        LastPage = SwitchLastPage,
+        NextPage = SwitchNextPage,
+        PrevPage = SwitchPreviousPage,
+        SwitchToSpecPage = SwitchTitlePage,
+        TargetPage = SwitchTitlePage,
+        CustomPage = SwitchTitlePage,
+        FirstFile = SwitchTitlePage,
     }
 
     /// <summary>

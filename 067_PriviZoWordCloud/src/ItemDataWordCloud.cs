@@ -13,6 +13,9 @@ namespace PriviZo.WordCloud
         public float Radius { get; set; }
         //转一圈的秒数
         public float LoopTime { get; set; }
+        public WordCloudColorType ColorType { get; set; }
+        //文字是否重复铺满球面
+        public bool Repeat { get; set; }
 
         public ItemDataWordCloud()
         {

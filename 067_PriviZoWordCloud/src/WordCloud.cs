@@ -4,6 +4,8 @@ namespace PriviZo.WordCloud
     {
         Unknow,
         Sphere,
+
+        Staggered = Sphere,
     }
 
     public enum PlayEventType
@@ -22,7 +24,8 @@ namespace PriviZo.WordCloud
         Unknow = -1,
         Standard,
         SkyBlue,
-        Orange
+        Orange,
+        Random
     }
 
     public enum WordCloudPlayType

@@ -6,6 +6,8 @@ namespace EltaTix
     using PriviZo.DataProvider.BaseData;
     using PriviZo.ExtendFileData;
     using PriviZo.MediaComponent;
+    using PPTMode = PriviZo.MediaComponent.PPT_MODE;
+    using static Autofac.DependencyInjection;
     using PriviZo.Model;
     using PriviZo.PPTSceneModule;
     using System;

@@ -41,7 +41,13 @@ namespace PriviZo.Model
             /// <summary>
             /// 有进度。
             /// </summary>
-            YES
+            YES,
+
+            // The editor's names: a model still loading shows progress, a converted one not.
+            Loading = YES,
+            LOADING = YES,
+            NoProcess = NO,
+            Converted = NO
         }
     }
 }

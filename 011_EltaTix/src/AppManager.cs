@@ -22,7 +22,6 @@ using SylaTec.StatisticPlugin;
 using PriviZo.Statistic;
 using PriviZo.Clipboard;
 using Formplugin;
-using Hyperlink;
 using ItemCutPlugin;
 using SVGImporter;
 using UpdatePlugin;

@@ -3,7 +3,6 @@ using BasicOperation;
 using ND.BasicOperation;
 using ND.BasicOperation.Command;
 using ND.BasicOperation.Common;
-using Nd.Tools.PPTTools;
 using GalroRo;
 using PriviZo;
 using PriviZo.DataProvider;

@@ -2,7 +2,6 @@ using _3DPPT_IMAGE;
 using Autofac;
 using BasicOperation;
 using Common;
-using HyperlinkPlugin;
 using MultiLanguage;
 using PriviZo;
 using PriviZo.Clipboard;

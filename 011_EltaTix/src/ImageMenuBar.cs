@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Autofac;
 using DG.Tweening;
-using DV.Multilanguage;
 using _3DPPT_IMAGE;
 using ND3DPPTCommon;
 using GalroRo;

@@ -7,7 +7,6 @@ using PriviZo.ActionComponent;
 using EltaTix;
 using UnityEngine;
 using GarreLor;
-using VLStorage;
 
 namespace EltaTix
 {

@@ -1,5 +1,4 @@
 using Autofac;
-using HyperlinkPlugin;
 using EvvoTix;
 using VLRetrofit;
 

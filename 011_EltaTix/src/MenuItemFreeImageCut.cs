@@ -10,7 +10,6 @@ using _3DPPT_IMAGE;
 using PriviZo.ItemCut;
 using PriviZo.PPTFile;
 using PriviZo.DataProvider.BaseData;
-using HyperlinkPlugin;
 
 namespace EltaTix
 {

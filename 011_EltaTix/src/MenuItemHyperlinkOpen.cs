@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using PriviZo;
+using Form = PriviZo.Form;
+using Hyperlink = PriviZo.Hyperlink;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

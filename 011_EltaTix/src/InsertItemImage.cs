@@ -2,7 +2,6 @@ namespace EltaTix
 {
     using Autofac;
     using BasicOperation;
-    using Cef.Item;
     using PriviZo.ActionComponent;
     using PriviZo.DataProvider.BaseData;
     using PriviZo.PPTFile;

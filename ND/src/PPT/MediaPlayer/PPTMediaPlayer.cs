@@ -82,9 +82,15 @@ namespace ND.PPT.MediaPlayer
             }
         }
 
+        /// <summary>
+        /// The file last loaded.
+        /// </summary>
+        public string VideoPath { get; private set; }
+
         public void Load(string path)
         {
             _error = null;
+            VideoPath = path;
             Player.OpenVideoFromFile(RenderHeads.Media.AVProVideo.MediaPlayer.FileLocation.AbsolutePathOrURL, path, false);
             // Closing the clip before raised Closed; this one is not ready yet.
             _state = MediaPlayStates.NONE;

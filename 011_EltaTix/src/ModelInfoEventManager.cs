@@ -66,4 +66,38 @@ namespace EltaTix
 
     }
     #endregion
+
+    /// <summary>
+    /// The 3D model view's events: the panel's wheel slider and reset, and the camera's distance
+    /// back to the panel. Listeners are held weakly.
+    /// </summary>
+    public class ModelInfoEventManager
+    {
+        private static readonly ModelInfoEventManager _instance = new ModelInfoEventManager();
+
+        public static ModelInfoEventManager Instance
+        {
+            get { return _instance; }
+        }
+
+        public PRIRAVEXCommon.WeakEvent<EventHandler<ModelScrollWhellEventArgs>> ScrollWhellWeakEvent = new PRIRAVEXCommon.WeakEvent<EventHandler<ModelScrollWhellEventArgs>>();
+
+        public PRIRAVEXCommon.WeakEvent<EventHandler> RestRotationWeakEvent = new PRIRAVEXCommon.WeakEvent<EventHandler>();
+
+        public PRIRAVEXCommon.WeakEvent<EventHandler<ModelDistanceChangeEventArgs>> DistanceChangeWeakEvent = new PRIRAVEXCommon.WeakEvent<EventHandler<ModelDistanceChangeEventArgs>>();
+
+        public PRIRAVEXCommon.WeakEvent<EventHandler<ModelInitScrollDistanceEventArgs>> InitScrollDistanceWeakEvent = new PRIRAVEXCommon.WeakEvent<EventHandler<ModelInitScrollDistanceEventArgs>>();
+
+        public event EventHandler<ModelDistanceChangeEventArgs> OnDistanceChangeEventHandler
+        {
+            add { DistanceChangeWeakEvent.Add(value); }
+            remove { DistanceChangeWeakEvent.Remove(value); }
+        }
+
+        public event EventHandler<ModelInitScrollDistanceEventArgs> OnInitScrollDistanceEventHandler
+        {
+            add { InitScrollDistanceWeakEvent.Add(value); }
+            remove { InitScrollDistanceWeakEvent.Remove(value); }
+        }
+    }
 }

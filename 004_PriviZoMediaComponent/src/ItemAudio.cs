@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.IO;
 using ND.PPT.MediaPlayer;
@@ -27,7 +26,7 @@ namespace PriviZo.MediaComponent
         /// <summary>
         /// Raised when an audio file fails to load.
         /// </summary>
-        public static UnityAction<Exception, ItemAudio> OnLoadError { get; set; }
+        public static UnityAction<System.Exception, ItemAudio> OnLoadError { get; set; }
 
         /// <summary>
         /// Called one frame after the item is created.
@@ -201,7 +200,7 @@ namespace PriviZo.MediaComponent
             }
         }
 
-        private void OnAudioError(Exception e)
+        private void OnAudioError(System.Exception e)
         {
             if (OnLoadError != null)
             {

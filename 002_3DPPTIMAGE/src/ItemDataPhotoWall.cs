@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using PriviZo.DataProvider.BaseData;
 
 namespace _3DPPT_IMAGE
@@ -9,8 +10,17 @@ namespace _3DPPT_IMAGE
     /// </summary>
     public class ItemDataPhotoWall : BaseData
     {
-        public List<string> ResFiles { get; set; }
+        public List<string> ResFiles { get; set; } = new List<string>();
 
         public List<string> ImgPathList { get; set; }
+
+        public PhotoWallShowType ShowType { get; set; }
+
+        public PhotoWallPlayMode PlayMode { get; set; }
+
+        /// <summary>
+        /// The wall's size on screen when it was inserted.
+        /// </summary>
+        public Vector2 ScreenSize { get; set; }
     }
 }

@@ -14,5 +14,14 @@ namespace _3DPPT_IMAGE
             itemDataImage = data;
             itemDataMath = data;
         }
+
+        /// <summary>
+        /// Shows the formula again from the image file its data names now.
+        /// </summary>
+        public void ReflushMath()
+        {
+            itemDataImage = itemDataMath;
+            ReflushImage();
+        }
     }
 }

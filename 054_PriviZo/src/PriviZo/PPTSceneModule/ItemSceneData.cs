@@ -18,5 +18,7 @@ namespace PriviZo.PPTSceneModule
         public List<string> Icons = new List<string>();
         public Dictionary<string, string> PreviewDict;
         public Dictionary<string, string> NameDict;
+        public List<string> Effects = new List<string>();
+        public List<string> Tags = new List<string>();
     }
 }

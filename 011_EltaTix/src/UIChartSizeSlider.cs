@@ -1,5 +1,4 @@
 using PriviZo.DataProvider.BaseData;
-using ItemChartClient;
 using PriviZo.ActionComponent;
 using PriviZo.ThreeDChart;
 using LordeMex;

@@ -1,7 +1,6 @@
 using System.Collections;
 using PriviZo.DataProvider.BaseData;
 using DataProvider.ExtendFileData;
-using ItemChartClient;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.HotfixFramework.HotfixInstance;

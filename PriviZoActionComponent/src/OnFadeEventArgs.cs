@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace PriviZo.ActionComponent
+{
+    /// <summary>
+    /// A fade animation on an item: the item's object and the graphics the fade drives, which
+    /// handlers may take out of it.
+    /// </summary>
+    public class OnFadeEventArgs : EventArgs
+    {
+        public GameObject Target { get; set; }
+
+        public List<Graphic> ListGraphics { get; set; }
+    }
+}

@@ -7,7 +7,7 @@ namespace PriviZo.ActionComponent
 {
     /// <summary>
     /// A fade animation on an item: the item's object and the graphics the fade drives, which
-    /// handlers may take out of it.
+    /// handlers add to or take out of.
     /// </summary>
     public class OnFadeEventArgs : EventArgs
     {

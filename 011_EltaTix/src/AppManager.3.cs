@@ -115,7 +115,6 @@ using SylaTec.Plugin;
 using GifPlugin;
 using HTTPClient;
 using UpdatePlugin;
-using FormPlugin;
 
 namespace EltaTix
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using PriviZo.InputEvent;
 using System.IO;
 using PriviZo.ProxyData;
-using FormPlugin;
 using SylaTec;
 using PriviZo.Form;
 using BasicOperation;

@@ -1,4 +1,3 @@
-using WelteVel;
 using PriviZo;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.InputEvent;

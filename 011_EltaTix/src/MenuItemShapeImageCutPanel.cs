@@ -1,5 +1,4 @@
 using Autofac;
-using WelteVel;
 using SylaTec;
 using PriviZo;
 using PriviZo.DataProvider.BaseData;

@@ -8,7 +8,7 @@ namespace _3DPPT_IMAGE
     /// Data of a photo wall: its images' resource ids and the local paths they resolve to, in the
     /// same order.
     /// </summary>
-    public class ItemDataPhotoWall : BaseData
+    public class ItemDataPhotoWall : BaseData, IItemDataPhotoWall
     {
         public List<string> ResFiles { get; set; } = new List<string>();
 
@@ -17,6 +17,8 @@ namespace _3DPPT_IMAGE
         public PhotoWallShowType ShowType { get; set; }
 
         public PhotoWallPlayMode PlayMode { get; set; }
+
+        public ItemImageShowType ImageShowType { get; set; }
 
         /// <summary>
         /// The wall's size on screen when it was inserted.

@@ -111,6 +111,12 @@ namespace _3DPPT_IMAGE
             ReshImgListState(true);
         }
 
+        public void SetAllImageSize(ItemImageShowType imageShowType)
+        {
+            itemDataPhotoWall.ImageShowType = imageShowType;
+            ReshImgListState(false);
+        }
+
         public void SetPhotoWallPlayMode(PhotoWallPlayMode playMode)
         {
             itemDataPhotoWall.PlayMode = playMode;

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using PriviZo;
-using Form = PriviZo.Form;
-using Hyperlink = PriviZo.Hyperlink;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Form = PriviZo.Form;
+using Hyperlink = PriviZo.Hyperlink;
 
 namespace EltaTix
 {

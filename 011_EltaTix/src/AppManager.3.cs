@@ -27,24 +27,18 @@ using EvvoTix;
 using PriviZo.PPTFile;
 using PriviZo.InputEvent;
 using PriviZo.DataProvider;
-using PhotoWall;
 using Boo.Lang;
-using Hyperlink;
 
 using PriviZo.PPTPage;
 using Tomato;
-using SmashPlayer;
 using TriLib;
 using UnityEngine.UI;
-using PhotoWallAnimStyle;
 using DG.Tweening;
 using TMPro;
-using VideoPlayerEx;
 using DrewCarlson.SkiaSharp.UnityExtensions;
 using DrewCarlson.SkiaSharp.UnityExtensions.Shared;
 using GifPlugin;
 using HTTPClient;
-using FormPlugin;
 
 namespace EltaTix
 {

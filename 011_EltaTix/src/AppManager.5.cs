@@ -1,7 +1,6 @@
 using UnityEngine;
 using PriviZo.InputEvent;
 using System.IO;
-using FormPlugin;
 using SylaTec;
 using PriviZo.PPTSceneModule;
 using PriviZo.Form;
@@ -20,7 +19,6 @@ using GalroRo;
 using Autofac;
 using PriviZo.DataProvider.BaseData;
 using Autofac.Core;
-using SylaTec.SmashScript;
 using SylaTec.LO;
 using System.Collections.Generic;
 using PriviZo.ExtendFileData;

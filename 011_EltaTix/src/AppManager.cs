@@ -19,7 +19,6 @@ using Debug = UnityEngine.Debug;
 using DeskToolsComponent;
 using PriviZo.Statistic;
 using PriviZo.Clipboard;
-using Hyperlink;
 using SVGImporter;
 using Newtonsoft.Json.Linq;
 

@@ -3,7 +3,6 @@ using Autofac;
 using BasicOperation;
 using GizmoOperateDirection = BasicOperation.GizmoOperateDirection;
 using Common;
-using HyperlinkPlugin;
 using MultiLanguage;
 using PriviZo;
 using PriviZo.Clipboard;

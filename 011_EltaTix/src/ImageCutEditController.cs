@@ -1,4 +1,5 @@
 using ND3DPPTCommon;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 using BasicOperation;
 using CameraManager = SylaTec.CameraManager;
 using GizmoOperateDirection = BasicOperation.GizmoOperateDirection;
@@ -18,8 +19,6 @@ using PriviZo.PPTPage;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
-using EltaTix.PPTInit;
-using KeyData = SylaTec.KeyData;
 using UnityEngine.UI;
 using Autofac;
 using Common;

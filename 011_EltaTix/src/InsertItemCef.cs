@@ -3,12 +3,10 @@ using SylaTec;
 using EvvoTix;
 using PriviZo.DataProvider.BaseData;
 using Autofac;
-using ND.Logger.Base;
 using PriviZo.ActionComponent;
 using EltaTix;
 using UnityEngine;
 using GarreLor;
-using VLStorage;
 
 namespace EltaTix
 {

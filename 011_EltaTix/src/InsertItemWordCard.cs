@@ -1,7 +1,4 @@
 using Autofac;
-using HyperlinkPlugin;
-using PriviZo.Model3D;
-using PriviZo.Shape;
 using EvvoTix;
 
 namespace EltaTix

@@ -3,10 +3,11 @@ namespace EltaTix
     using GalroRo;
     using SylaTec;
     using PriviZo.ActionComponent;
-    using PriviZo.AnimationComponent;
     using PriviZo.DataProvider.BaseData;
     using PriviZo.ExtendFileData;
     using PriviZo.MediaComponent;
+    using PPTMode = PriviZo.MediaComponent.PPT_MODE;
+    using static Autofac.DependencyInjection;
     using PriviZo.Model;
     using PriviZo.PPTSceneModule;
     using System;

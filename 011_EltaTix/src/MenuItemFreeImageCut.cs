@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CutShapeBasicType = PriviZo.ShapeComponent.ShapeBasicType;
 using System.IO;
 using Autofac;
 using UnityEngine;
@@ -9,7 +10,6 @@ using _3DPPT_IMAGE;
 using PriviZo.ItemCut;
 using PriviZo.PPTFile;
 using PriviZo.DataProvider.BaseData;
-using HyperlinkPlugin;
 
 namespace EltaTix
 {

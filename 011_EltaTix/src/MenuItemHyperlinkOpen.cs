@@ -4,6 +4,8 @@ using InputEvent = PriviZo.InputEvent;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Form = PriviZo.Form;
+using Hyperlink = PriviZo.Hyperlink;
 
 namespace EltaTix
 {

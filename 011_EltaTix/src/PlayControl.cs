@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using GalroRo;
 using DeskToolsComponent;
-using PriviZo.Command;
 using SylaTec;
 using PriviZo.PPTSceneModule;
 using PriviZo.UndoRedo;

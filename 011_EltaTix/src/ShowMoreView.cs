@@ -10,7 +10,6 @@ using UniRx;
 using PriviZo;
 using PriviZo.DataProvider.BaseData;
 using EltaTix.ResourcesCenterData;
-using EltaTix.ItemBasicOperation.Util;
 using EltaTix.ImportItem;
 
 namespace EltaTix

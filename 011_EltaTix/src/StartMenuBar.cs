@@ -1,11 +1,8 @@
 using Autofac;
 using PriviZo.DataProvider;
-using ND.PPT.Shape.ShapeParameter;
 using PriviZo.Clipboard;
 using PriviZo.Statistic;
 using PriviZo.UndoRedo;
-using ND.PPT.Media.Audio.Parameter;
-using ND.PPT.Media.Video.Parameter;
 using GalroRo;
 using SylaTec;
 using ND3DPPTEventBus;

@@ -1,17 +1,11 @@
 using System.Collections;
 using PriviZo.DataProvider.BaseData;
-using ItemChartClient;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData;
-using PriviZo.DataProvider.Service;
-using PriviZo.EditorCommon;
-using PriviZo.EditorCommon.ClientFuncProvider;
 using PriviZo.Statistic;
 using PriviZo.ThreeDChart;
 using ndGLTF2;
 using System.Collections.Generic;
-using PriviZo.DataProvider.ModelData;
-using PriviZo.DataProvider.BaseData.TransitionAction;
 using LordeMex;
 using GalroRo;
 using UnityEngine;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using Autofac;
 using DG.Tweening;
-using PRIRAVEXCommon.MsgReminder;
-using PriviZo.CSharp.ExtensionMethod;
 using GalroRo;
 using UniRx;
 using UnityEngine;
@@ -20,8 +18,6 @@ using System.Threading.Tasks;
 using PriviZo.PPTFile;
 using Flurl;
 using EltaTix;
-using EltaTix.UI.MenuBar.InsertModel;
-using EltaTix.Player.Describe;
 namespace EltaTix.ImportItem
 {
     [Autofac.Register(Singleton = true)]

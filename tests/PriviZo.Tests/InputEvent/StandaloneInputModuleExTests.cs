@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using PriviZo.InputEvent;
 using UnityEngine;
@@ -12,9 +13,15 @@ namespace PriviZo.Tests.InputEvent
         private readonly List<string> events = new List<string>();
         private readonly List<MouseManager.ResonseInfo> infos = new List<MouseManager.ResonseInfo>();
 
+        // The first name declared for the value: the enum also holds the editor's other spellings.
+        private static string CanonicalName(EMouseEvent e)
+        {
+            return typeof(EMouseEvent).GetFields().First(f => f.IsStatic && f.GetValue(null).Equals(e)).Name;
+        }
+
         private void OnMouse(MouseManager.ResonseInfo info)
         {
-            events.Add(info.eventtype + (info.objTarget != null ? ":" + info.objTarget.name : ""));
+            events.Add(CanonicalName(info.eventtype) + (info.objTarget != null ? ":" + info.objTarget.name : ""));
             infos.Add(new MouseManager.ResonseInfo { eventtype = info.eventtype, delta = info.delta, isEventBegin = info.isEventBegin, isEventEnd = info.isEventEnd, isScrollUp = info.isScrollUp, isScrollDown = info.isScrollDown });
         }
 

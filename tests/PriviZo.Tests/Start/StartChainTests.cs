@@ -68,11 +68,12 @@ namespace PriviZo.Tests.Start
                 Assert.True((bool)domain.GetData("manager"));
                 Assert.Contains(typeof(HeadFootPlugin.HeadFootModule).FullName, (string[])domain.GetData("plugins"));
                 Assert.True((bool)domain.GetData("canvas"));
-                // Launcher.config's objects, and its modules asked for by name: 3DPPTEditor is not in the
-                // build, so reported; 066's WeatherModule is loaded and initialized.
+                // Launcher.config's objects, and its modules asked for by name: the editor's 3DPPTEditor
+                // and 066's WeatherModule are loaded and initialized.
                 Assert.Equal(new[] { "3DPPTEditor", "WeatherModule" }, (string[])domain.GetData("dllNames"));
                 Assert.True((bool)domain.GetData("menu"));
-                Assert.Contains("Tomato LoadModule 3DPPTEditor is failed.", log);
+                Assert.Contains(log, l => l.StartsWith("EltaTixModule Initialize time"));
+                Assert.DoesNotContain("Tomato LoadModule 3DPPTEditor is failed.", log);
                 Assert.DoesNotContain("Tomato LoadModule WeatherModule is failed.", log);
                 Assert.Contains("<color=yellow>Weather Factory Initialize</color>", log);
                 Assert.Contains(log, l => l.StartsWith("MenuManager: menus of ") && l.Contains("HeadFootPlugin"));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -80,7 +81,14 @@ namespace PriviZo.ActionComponent
             }
             runningActions[target] = action;
             ActionModuleEvent.OnReadPlayActionEvent.Invoke(action);
-            if (runningActions.ContainsKey(target) && runningActions[target] == action)
+            ND3DPPTCommon.Task.CreateTask(CompleteAction(target, action));
+        }
+
+        // Nothing is animated: the action plays for one frame, then completes unless it was stopped or replaced.
+        private IEnumerator CompleteAction(GameObject target, ActionData action)
+        {
+            yield return null;
+            if (target != null && runningActions.ContainsKey(target) && runningActions[target] == action)
             {
                 runningActions.Remove(target);
                 ActionModuleEvent.OnActionCompleteEvent.Invoke(action.actionTemplateId, action.uniqueId);

@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Autofac;
+using GalroRo;
+using PriviZo.ActionComponent;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.ExtendFileData;
+using PriviZo.PPTFile;
+using PriviZo.Tests.DataProvider;
+using RenleNix.TomatoModule;
+using SylaTec;
+using Tomato.Modularity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace PriviZo.Tests.Editor
+{
+    public class PlayTests
+    {
+        private static void Frame(int count = 1)
+        {
+            for (int i = 0; i < count; i++)
+                EngineLoop.Frame();
+        }
+
+        // One finger (the left mouse button) down at fromX, moved to toX, lifted.
+        private static void Swipe(float fromX, float toX)
+        {
+            Input.mousePosition = new Vector3(fromX, 300f, 0f);
+            Input.SetMouseButton(0, true);
+            Frame();
+            Input.mousePosition = new Vector3(toX, 300f, 0f);
+            Frame();
+            Input.SetMouseButton(0, false);
+            Frame();
+        }
+
+        private static Touch Finger(int id, float x)
+        {
+            return new Touch { fingerId = id, position = new Vector2(x, 300f), phase = TouchPhase.Moved };
+        }
+
+        // The mobile shell ("3DPPTMobileEditor", 013) as its module loader starts it, in the main scene's objects as
+        // the Launcher makes them, with a new 3-page file. Returns the main camera.
+        private static Camera StartMobileShellWithThreePages()
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 0.1f;
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "privizo-play-" + Guid.NewGuid().ToString("N"));
+            new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster)).tag = "MainCanvas";
+            new GameObject("UICamera", typeof(Camera));
+            Camera camera = new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>();
+            camera.tag = "MainCamera";
+            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            var loader = new UIEditorBootstrapper();
+            loader.Run();
+            loader.Container.Resolve<IModuleManager>().LoadModule("3DPPTMobileEditor", null);
+            Frame();
+
+            FileManager manager = FileManager.Instance;
+            manager.Create(true);
+            manager.CreateBlankPage(manager.CurrentFile);
+            manager.CreateBlankPage(manager.CurrentFile);
+            return camera;
+        }
+
+        // DlgFilePageView's play button: from the first page.
+        private static void Play()
+        {
+            FileManager.Instance.SwitchCurrentPage(FileManager.Instance.CurrentFile, 0);
+            PPTStateManager.Instance.Transite(FSMStateEnum.Play);
+            Frame();
+        }
+
+        // Played with the gestures EasyTouch reads from the engine's input. Each shell test in a domain of its own:
+        // the process's one state machine (PPTStateManager) takes the states of the first shell that starts.
+        private static void PlayWithGesturesInTheMobileShell()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            Camera camera = StartMobileShellWithThreePages();
+            FileManager manager = FileManager.Instance;
+            Play();
+            domain.SetData("played", PPTStateManager.Instance.CurState == FSMStateEnum.Play && GameObject.Find("DlgPlayState") != null);
+
+            var pages = new List<int>();
+            Swipe(600f, 200f);
+            pages.Add(manager.CurrentFile.CurrentPageIndex);
+            Swipe(600f, 200f);
+            pages.Add(manager.CurrentFile.CurrentPageIndex);
+            Swipe(200f, 600f);
+            pages.Add(manager.CurrentFile.CurrentPageIndex);
+            domain.SetData("pages", pages.ToArray());
+
+            // Two fingers moving apart by 100 px in one frame zoom in, up to the 1.5 the shell allows.
+            float cameraZ = camera.transform.position.z;
+            Input.SetTouches(Finger(0, 400f), Finger(1, 500f));
+            Frame();
+            Input.SetTouches(Finger(0, 350f), Finger(1, 550f));
+            Frame();
+            Input.SetTouches();
+            Frame();
+            domain.SetData("scale", PageScaleController.Instance.CurrentPageScale);
+            domain.SetData("cameraMoved", camera.transform.position.z - cameraZ);
+
+            // Next on the last page ends the show (its end screen), and a left swipe there returns to editing.
+            Swipe(600f, 200f);
+            Swipe(600f, 200f);
+            domain.SetData("lastPage", manager.CurrentFile.CurrentPageIndex);
+            domain.SetData("ended", GameObject.Find("DlgPlayState") == null && GameObject.Find("DlgPlayStateEnd") != null);
+            Swipe(600f, 200f);
+            domain.SetData("edit", PPTStateManager.Instance.CurState == FSMStateEnum.Edit);
+            domain.SetData("editPage", manager.CurrentFile.CurrentPageIndex);
+            domain.SetData("touchGone", GameObject.Find("EasyTouch") == null);
+        }
+
+        // Page 1 holds an item with an enter action: it is hidden when the show starts, the first swipe plays the
+        // action (the page stays), a swipe back rolls it back, and once played the next swipe turns the page.
+        private static void PlayAnActionInTheMobileShell()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            StartMobileShellWithThreePages();
+            BaseInstanceTests.LoadItemTemplate();
+            FileManager manager = FileManager.Instance;
+            FileInstance file = manager.CurrentFile;
+            var item = new ItemExtendFile(new ItemDataExtendFile { fileName = "a.txt" });
+            manager.AddItem(file, file.GetPage(0), item);
+            ActionData action = manager.AddAction(file, file.GetPage(0), new List<BaseInstance> { item }, ActionTypeID.ActionItem_FlyIn)[0];
+            // The action table's group of a fly-in: an enter action.
+            action.groupId = 1;
+            Play();
+
+            var shown = new List<bool> { item.Root.activeSelf };
+            var pages = new List<int> { file.CurrentPageIndex };
+            foreach (bool left in new[] { true, false, true, true })
+            {
+                if (left)
+                    Swipe(600f, 200f);
+                else
+                    Swipe(200f, 600f);
+                shown.Add(item.Root.activeSelf);
+                pages.Add(file.CurrentPageIndex);
+            }
+            domain.SetData("shown", shown.ToArray());
+            domain.SetData("pages", pages.ToArray());
+        }
+
+        [Fact]
+        public void AnEnterActionPlaysOnTheNextSwipeAndRollsBackOnTheSwipeBack()
+        {
+            AppDomain domain = AppDomain.CreateDomain("mobile-action", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(PlayAnActionInTheMobileShell);
+
+                Assert.Equal(new[] { false, true, false, true, true }, (bool[])domain.GetData("shown"));
+                Assert.Equal(new[] { 0, 0, 0, 0, 1 }, (int[])domain.GetData("pages"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        [Fact]
+        public void SwipesTurnThePagesPinchZoomsAndTheEndScreenReturnsToEditing()
+        {
+            AppDomain domain = AppDomain.CreateDomain("mobile-play", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(PlayWithGesturesInTheMobileShell);
+
+                Assert.True((bool)domain.GetData("played"));
+                // Left, left, right: pages 2, 3, 2 (indices 1, 2, 1).
+                Assert.Equal(new[] { 1, 2, 1 }, (int[])domain.GetData("pages"));
+                Assert.Equal(1.5f, (float)domain.GetData("scale"));
+                Assert.True((float)domain.GetData("cameraMoved") > 0f);
+                Assert.Equal(2, (int)domain.GetData("lastPage"));
+                Assert.True((bool)domain.GetData("ended"));
+                Assert.True((bool)domain.GetData("edit"));
+                Assert.Equal(0, (int)domain.GetData("editPage"));
+                Assert.True((bool)domain.GetData("touchGone"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+    }
+}

@@ -95,7 +95,7 @@ namespace PriviZo.Tests.Editor
             domain.SetData("pages", pages.ToArray());
 
             // Two fingers moving apart by 100 px in one frame zoom in, up to the 1.5 the shell allows.
-            float cameraZ = camera.transform.position.z;
+            Vector3 cameraAt = camera.transform.position;
             Input.SetTouches(Finger(0, 400f), Finger(1, 500f));
             Frame();
             Input.SetTouches(Finger(0, 350f), Finger(1, 550f));
@@ -103,7 +103,8 @@ namespace PriviZo.Tests.Editor
             Input.SetTouches();
             Frame();
             domain.SetData("scale", PageScaleController.Instance.CurrentPageScale);
-            domain.SetData("cameraMoved", camera.transform.position.z - cameraZ);
+            // The camera moves toward the page along its view.
+            domain.SetData("cameraMoved", Vector3.Dot(camera.transform.position - cameraAt, camera.transform.forward));
 
             // Next on the last page ends the show (its end screen), and a left swipe there returns to editing.
             Swipe(600f, 200f);
@@ -176,7 +177,7 @@ namespace PriviZo.Tests.Editor
                 // Left, left, right: pages 2, 3, 2 (indices 1, 2, 1).
                 Assert.Equal(new[] { 1, 2, 1 }, (int[])domain.GetData("pages"));
                 Assert.Equal(1.5f, (float)domain.GetData("scale"));
-                Assert.True((float)domain.GetData("cameraMoved") > 0f);
+                Assert.Equal(5f, (float)domain.GetData("cameraMoved"), 3);
                 Assert.Equal(2, (int)domain.GetData("lastPage"));
                 Assert.True((bool)domain.GetData("ended"));
                 Assert.True((bool)domain.GetData("edit"));

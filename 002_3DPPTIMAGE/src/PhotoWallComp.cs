@@ -19,6 +19,8 @@ namespace _3DPPT_IMAGE
 
         public List<PhotoWallImageItem> imageItemList = new List<PhotoWallImageItem>();
 
+        public PWAnimStyle currentPWAnimStyle = new PWAnimStyle();
+
         /// <summary>
         /// Raised one frame after the wall's pictures are laid out.
         /// </summary>

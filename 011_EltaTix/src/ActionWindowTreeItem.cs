@@ -9,6 +9,7 @@ using PriviZo.Statistic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using ExecuteEvents = UnityEngine.EventSystems.ExecuteEvents;
 
 namespace EltaTix
 {

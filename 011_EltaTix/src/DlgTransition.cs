@@ -23,6 +23,8 @@ using DG.Tweening;
 using System.Collections;
 using PRIRAVEXEventBus;
 
+using WWWUtility = SylaTec.WWWUtility;
+
 namespace EltaTix
 {
     [UIResInfo(ResPath = "ThirdPlugins/3DPPTEditor/dlgtransition.ab")]

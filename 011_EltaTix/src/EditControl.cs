@@ -1404,7 +1404,7 @@ namespace EltaTix
 				shortcutAxisMoveGizmoInfo.controlType = GizmoControlType.AxisMove;
 				shortcutAxisMoveGizmoInfo.screenBounds = GizmoGeneral.GetGizmo2DBounds(new List<GameObject>(shortcutAxisMoveGizmoInfo.allObjs), false);
 				ShortcutAxisMove shortcutAxisMove = new ShortcutAxisMove();
-				List<GameObject> gizmo2DObjList = MonoSingletonBase<EasyGizmoManager>.Instance.GetGizmo2DObjList();
+				List<GameObject> gizmo2DObjList = BasicOperation.MonoSingletonBase<EasyGizmoManager>.Instance.GetGizmo2DObjList();
 				if (gizmo2DObjList != null)
 				{
 					MonGizmoScript component = gizmo2DObjList[0].GetComponent<MonGizmoScript>();

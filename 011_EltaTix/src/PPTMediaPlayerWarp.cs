@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using ND.PPT.MediaPlayer;
+using SmashPlayer.Src.UnityComponent;
 using UnityEngine.Events;
 using PriviZo;
 using UnityEngine.UI;

@@ -10,6 +10,7 @@ using PriviZo.MediaComponent;
 using UnityEngine;
 using UnityEngine.UI;
 using _3DPPT_IMAGE;
+using SmashPlayer.Src.UnityComponent;
 
 namespace EltaTix
 {

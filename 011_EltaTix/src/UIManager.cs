@@ -240,7 +240,7 @@ namespace EltaTix
         /// <summary>
         /// 隐藏或显示一个对话框
         /// </summary>
-        public void ShowDlg(DlgBase dlg, bool isShow)
+        public void ShowDlg(DlgBase dlg, bool isShow = true)
         {
             BaseUIManager.Instance.ShowDlg(dlg, isShow);
         }

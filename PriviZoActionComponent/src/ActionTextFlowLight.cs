@@ -17,6 +17,7 @@ namespace PriviZo.ActionComponent
 
         public class FlowLightParam
         {
+            public GameObject Target;
             public Param Param = new Param();
             public float Width;
             public int Direction;

@@ -3,7 +3,7 @@ namespace PriviZo.PPTParse
     /// <summary>
     /// A text box.
     /// </summary>
-    public class LOSlideTextData : LOSlideItemData, ITexter, IGraphicInfo, IHyperlinker
+    public class LOSlideTextData : LOSlideItemData, ITexter, IGraphicInfo, IHyperlinker, ISvger
     {
         public TextStandardInfo TextInfo { get; set; }
         public FillInfo FillInfo { get; set; } = new FillInfo();
@@ -12,6 +12,7 @@ namespace PriviZo.PPTParse
         public MirrorInfo MirrorInfo { get; set; } = new MirrorInfo();
         public PaddingInfo PaddingInfo { get; set; } = new PaddingInfo();
         public HyperlinkInfo HyperlinkInfo { get; set; }
+        public SvgInfo SvgInfo { get; set; } = new SvgInfo();
         // True when the text is a formula the editor leaves as a picture
         public bool mathSkip;
     }

@@ -8,12 +8,15 @@ namespace BasicOperation
     {
         private Vector2 _copyDragDirection;
 
+        // True from the start of a drag on the object to its end.
+        protected bool isDrag;
+
         public virtual void OnPointerEnterPrecisely(PointerEventData eventData) { }
         public virtual void OnPointerExitPrecisely(PointerEventData eventData) { }
         public virtual void OnPointerDownPrecisely(PointerEventData eventData) { }
         public virtual void OnPointerUpPrecisely(PointerEventData eventData) { }
-        public virtual void OnBeginDragPrecisely(PointerEventData eventData) { }
-        public virtual void OnEndDragPrecisely(PointerEventData eventData) { }
+        public virtual void OnBeginDragPrecisely(PointerEventData eventData) { isDrag = true; }
+        public virtual void OnEndDragPrecisely(PointerEventData eventData) { isDrag = false; }
 
         // Moves the object with the pointer while the library lets handlers drag; the first step
         // after SetCopyDragDirection also carries that offset.

@@ -115,7 +115,7 @@ namespace SylaTec
 			FileManager.Instance.CurrentFile.CurrentPage.SetActive(true);
 			// Going back uses twice the fixed step, so per-step advances are doubled in that
 			// direction.
-			_deltaTime = back ? Time.fixedDeltaTime * 2 : Time.fixedDeltaTime;
+			_timeStep = back ? Time.fixedDeltaTime * 2 : Time.fixedDeltaTime;
 			_smoothEffectManager.Back = back;
 
 

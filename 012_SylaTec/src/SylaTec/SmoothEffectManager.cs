@@ -456,7 +456,7 @@ namespace  SylaTec
             var fromphotoWallComp = fromItem as _3DPPT_IMAGE.PhotoWallComp;
             var itemDataPhotoWall = fromphotoWallComp.itemDataPhotoWall;
 
-            int fromShowType = itemDataPhotoWall.ShowType;
+            int fromShowType = (int)itemDataPhotoWall.ShowType;
             return 1;
         }
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using BasicOperation;
 using EffectBackGround;
-using EffectBackGround.EffectStyle.StaticBackShow9;
 using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.TextBackground;

@@ -38,6 +38,7 @@ using PriviZo.ParseFileDataAdapter.EffectBgData;
 using PriviZo.DynamicNumber;
 using LineInfo = PriviZo.PPTParse.LineInfo;
 using EffectBackType = PriviZo.FlyingText3D.ItemText.EffectBackTypeEnum;
+using GradientColor = PriviZo.FlyingText3D.GradientColor;
 
 namespace SylaTec.LO
 {

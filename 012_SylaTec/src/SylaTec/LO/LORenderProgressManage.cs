@@ -184,12 +184,12 @@ namespace SylaTec.LO
         /// 加入未支持的其他元素
         /// </summary>
         /// <param name="lOSlideItemData"></param>
-        /// <param name="instance"></param>
-        public void AddOtherUnsupportedElementDic(LOSlideItemData lOSlideItemData, List<BaseInstance> instance)
+        /// <param name="itemList"></param>
+        public void AddOtherUnsupportedElementDic(LOSlideItemData lOSlideItemData, List<BaseInstance> itemList)
         {
             OtherUnsupportedElement unsupportedElement = new OtherUnsupportedElement()
             {
-                instance = instance,
+                instance = itemList,
                 lOSlideItemData = lOSlideItemData
             };
             _args.otherUnsupportedElements.Add(unsupportedElement);

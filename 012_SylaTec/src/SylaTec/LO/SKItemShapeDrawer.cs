@@ -9,7 +9,12 @@ namespace SylaTec.LO
     /// </summary>
     public class SKItemShapeDrawer : ISKItemDrawer
     {
-        public SlideItemData ItemData { get; set; }
+        public LOSlideItemData ItemData { get; set; }
+
+        // The image box relative to the element's box (grown for line caps) and where it starts.
+        public MPointF SizeScale { get; set; } = MPointF.One;
+
+        public MPointF Offset { get; set; }
 
         public SKPaintFactory SKPaintFactory { get; set; }
 
@@ -21,8 +26,10 @@ namespace SylaTec.LO
             {
                 return null;
             }
-            int width = (int)System.Math.Ceiling(ItemData.rect.width * UnitConverter.ImageDpiRatio);
-            int height = (int)System.Math.Ceiling(ItemData.rect.height * UnitConverter.ImageDpiRatio);
+            float pathWidth = ItemData.rect.width * UnitConverter.ImageDpiRatio;
+            float pathHeight = ItemData.rect.height * UnitConverter.ImageDpiRatio;
+            int width = (int)System.Math.Ceiling(pathWidth * SizeScale.x);
+            int height = (int)System.Math.Ceiling(pathHeight * SizeScale.y);
             // "N" ends a sub-path without a line in the importer's paths; Skia's parser knows no N.
             using (SKPath path = SKPath.ParseSvgPathData(svger.SvgInfo.svgPath.Replace("N", string.Empty)))
             using (SKBitmap bitmap = new SKBitmap(System.Math.Max(width, 1), System.Math.Max(height, 1)))
@@ -34,7 +41,8 @@ namespace SylaTec.LO
                 }
                 canvas.Clear(SKColors.Transparent);
                 MPointF viewbox = svger.SvgInfo.viewbox;
-                canvas.Scale(viewbox.x > 0 ? width / viewbox.x : 1f, viewbox.y > 0 ? height / viewbox.y : 1f);
+                canvas.Translate(-Offset.x * UnitConverter.ImageDpiRatio, -Offset.y * UnitConverter.ImageDpiRatio);
+                canvas.Scale(viewbox.x > 0 ? pathWidth / viewbox.x : 1f, viewbox.y > 0 ? pathHeight / viewbox.y : 1f);
                 using (SKPaint fill = SKPaintFactory.CreateFillPaint(graphicInfo?.FillInfo))
                 {
                     if (fill != null)
@@ -42,8 +50,8 @@ namespace SylaTec.LO
                         canvas.DrawPath(path, fill);
                     }
                 }
-                LOSlideShapeData shape = ItemData as LOSlideShapeData;
-                using (SKPaint stroke = SKPaintFactory.CreateStrokePaint(shape?.LineInfo))
+                LineInfo lineInfo = (ItemData as LOSlideShapeData)?.LineInfo ?? (ItemData as LOSlideTextData)?.LineInfo;
+                using (SKPaint stroke = SKPaintFactory.CreateStrokePaint(lineInfo))
                 {
                     if (stroke != null)
                     {

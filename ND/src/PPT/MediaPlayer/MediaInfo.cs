@@ -10,5 +10,10 @@ namespace ND.PPT.MediaPlayer
         public float duration;
         public bool hasVideo;
         public bool hasAudio;
+
+        public SmashPlayer.Src.Core.Video.VideoInfo videoInfo
+        {
+            get { return new SmashPlayer.Src.Core.Video.VideoInfo { width = (int)videoWidth, height = (int)videoHeight }; }
+        }
     }
 }

@@ -21,6 +21,7 @@ namespace PriviZo.ShapeComponent
         /// svg资源名字
         /// </summary>
         public string svgResName;
+        public string uiResName;
         
         /// <summary>
         /// 默认高度

@@ -4,13 +4,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
-using _3DPPT_3DCHART;
-using _3DPPT_Action;
 using _3DPPT_IMAGE;
-using _3DPPT_Model3D;
-using _3DPPT_MEDIA;
-using _3DPPT_SHAPE;
-using _3DPPT_TRANSITION;
 using AssimpTriLib;
 using UnityAsyncAwaitUtil;
 using BasicOperation;
@@ -38,6 +32,7 @@ using TMPro;
 using DrewCarlson.SkiaSharp.UnityExtensions;
 using DrewCarlson.SkiaSharp.UnityExtensions.Shared;
 using GifPlugin;
+using PhotoWallAnimStyle;
 using HTTPClient;
 
 namespace EltaTix

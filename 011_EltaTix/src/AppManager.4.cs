@@ -33,6 +33,7 @@ using EltaTix.ItemEvent;
 using SylaTec.FSM;
 using PriviZo.PPTFile;
 using Debug = UnityEngine.Debug;
+using ItemBounds = PriviZo.ShapeComponent.ItemBounds;
 namespace EltaTix
 {
     /// <summary>

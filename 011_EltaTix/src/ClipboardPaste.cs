@@ -9,6 +9,7 @@ using PriviZo.PPTPage;
 using PriviZo.UndoRedo;
 using SylaTec;
 using UnityEngine;
+using EltaTix.UndoRedoOperations;
 
 namespace EltaTix
 {

@@ -59,7 +59,7 @@ namespace EltaTix
             if (_webContentTr != null)
             {
                 string url = $"file:///{Application.dataPath}/../CefTools/formula/index.html";
-                _webComponent.OpenUrl(url,(int)_webContentTr.rect.width, (int)_webContentTr.rect.height);
+                _webComponent.OpenUrl(url,(int)_webContentTr.rect.width, (int)_webContentTr.rect.height, CEF.UrlType.KH);
                 LogHelper.Log("## InitWeb: "+url);
             }
             _formula = formula;

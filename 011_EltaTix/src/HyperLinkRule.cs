@@ -77,7 +77,7 @@ public class HyperLinkRule
             }
             else if (item is ItemFormComp)
             {
-                (item as ItemFormComp).GetMousePositionCharHyperlink(ref hyperlinkData);
+                (item as ItemFormComp).GetMousePositionCharHyperlink(out hyperlinkData);
                 if (hyperlinkData != null)
                 {
                     isGetHyperlinkData = false;
@@ -175,7 +175,7 @@ public class HyperLinkRule
                         if (flyingText3dInput != null && flyingText3dInput.IsFocus)
                         {
                             IHyperlinkData hyperlinkData = null;
-                            CharInfo charInfo = (item as ItemFormComp).GetMousePositionCharHyperlink(ref hyperlinkData);
+                            CharInfo charInfo = (item as ItemFormComp).GetMousePositionCharHyperlink(out hyperlinkData);
                             if (hyperlinkData != null)
                             {
                                 // 存在选中文字 且当前鼠标位置下的字符在已选中文字范围外时 可以触发超链接
@@ -200,7 +200,7 @@ public class HyperLinkRule
                         else
                         {
                             IHyperlinkData hyperlinkData = null;
-                            CharInfo charInfo = (item as ItemFormComp).GetMousePositionCharHyperlink(ref hyperlinkData);
+                            CharInfo charInfo = (item as ItemFormComp).GetMousePositionCharHyperlink(out hyperlinkData);
                             // Unlike ItemText, an unfocused form component fires only from a
                             // linked character. There is no whole-object fallback when no
                             // character is under the mouse.

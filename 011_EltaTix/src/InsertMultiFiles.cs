@@ -18,6 +18,8 @@ namespace EltaTix
     using UnityEngine.UI;
     using GarreLor;
     using _3DPPT_IMAGE;
+    using Autofac;
+    using Image = System.Drawing.Image;
     internal sealed class InsertMultiFiles
     {
         private static InsertMultiFiles instance = null;
@@ -199,7 +201,7 @@ namespace EltaTix
                                  }
                              }
                          }
-                     }, null);
+                     });
                 }
             }
             else if (listPPTFiles.Count > 0)

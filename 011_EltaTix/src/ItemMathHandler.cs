@@ -9,7 +9,6 @@ using GalroRo;
 using UnityEngine.EventSystems;
 using SylaTec;
 using EltaTix;
-using _3DPPT_CHART;
 
 namespace EltaTix
 {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using PriviZo.ItemCut;
 using EasyTouchNamespace;
 using PriviZo.InputEvent;
-using _3DPPT_EVENTBUS;
 using _3DPPT_IMAGE;
 using SylaTec;
 using Autofac;

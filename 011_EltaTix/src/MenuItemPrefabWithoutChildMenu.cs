@@ -6,14 +6,11 @@ using System.IO;
 using PriviZo.InputEvent;
 using SylaTec;
 using LitJson;
-using _3DPPT_3DCHART;
 using PriviZo.DataProvider.BaseData;
 using _3DPPT_IMAGE;
 using GalroRo;
 using PriviZo.MediaComponent;
 using SVGImporter;
-using _3DPPT_SHAPE;
-using _3DPPT_LINE;
 
 namespace EltaTix
 {

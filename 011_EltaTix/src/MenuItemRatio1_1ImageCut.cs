@@ -9,7 +9,6 @@ using PriviZo.InputEvent;
 using _3DPPT_IMAGE;
 using Autofac;
 
-using _3DPPT_EVENTBUS;
 
 
 namespace EltaTix

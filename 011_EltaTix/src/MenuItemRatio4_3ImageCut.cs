@@ -6,7 +6,6 @@ using System.IO;
 using PriviZo.ItemCut;
 using EasyTouchNamespace;
 using PriviZo.InputEvent;
-using _3DPPT_EVENTBUS;
 using _3DPPT_IMAGE;
 using Autofac;
 

@@ -2,6 +2,7 @@ using System.Diagnostics;
 using UnityEngine;
 using System.IO;
 using PriviZo.Clipboard;
+using Debug = UnityEngine.Debug;
 
 namespace EltaTix
 {

@@ -88,7 +88,7 @@ namespace EltaTix
             {
                 Vector3 intersectPoint = Vector3.zero;
 
-                if (MathfHelper.CalPlaneLineIntersectPoint(CameraManager.MainCamera.transform.forward, item.Root.transform.position, CameraManager.MainCamera.transform.forward, CameraManager.MainCamera.transform.position, ref intersectPoint))
+                if (MathfHelper.CalPlaneLineIntersectPoint(CameraManager.MainCamera.transform.forward, item.Root.transform.position, CameraManager.MainCamera.transform.forward, CameraManager.MainCamera.transform.position, out intersectPoint))
                 {
                     float dis = Vector3.Distance(intersectPoint, CameraManager.MainCamera.transform.position);
 

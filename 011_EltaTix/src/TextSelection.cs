@@ -184,7 +184,7 @@ namespace EltaTix
                             // Cell heights are refreshed before the table position, which depends
                             // on them.
                             FormDisplayManager.Instance.RefCellTextHeight(itemFormComp);
-                            FormDisplayManager.Instance.ReCalcFormPosition(itemFormComp);
+                            FormDisplayManager.Instance.ReCalcFormPosition(itemFormComp, FormDisplayManager.eFixedFormCorner.eFixedUpperLeft, false, false);
 
                             List<FormItem> formItems = itemFormComp.GetSelectedFormItemList();
                             if (formItems != null && formItems.Count > 0)

@@ -5,6 +5,7 @@ namespace PriviZo.DynamicNumber
         Unknow,
         Clock,
         GrowthClock,
-        Dislocation
+        Dislocation,
+        SKY_RUNNING
     }
 }

@@ -1,8 +1,11 @@
+using System.IO;
 using DG.Tweening;
+using Newtonsoft.Json;
+using PriviZo.FlyingText3D.ItemText;
 using UnityEngine;
 
 namespace PriviZo.DynamicNumber {
-    class DynamicNumberUtility {
+    public class DynamicNumberUtility {
         /// <summary>
         /// Sets the culling ratio and direction on every material that has those properties.
         /// up2Down true maps to 1 and false to -1.
@@ -31,5 +34,28 @@ namespace PriviZo.DynamicNumber {
         public const string CullingRatio = "_CullingRatio";
         public const string CullingDirection = "_CullingDirection";
         public const string MainTex = "_MainTex";
+
+        public static string JsonPath {
+            get { return Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/DynamicNumber/DynamicNumber.json"); }
+        }
+
+        /// <summary>
+        /// The dynamic numbers offered for insertion; null when the config is missing.
+        /// </summary>
+        public static DynamicNumberJson GetJson() {
+            if (!File.Exists(JsonPath)) {
+                return null;
+            }
+            return JsonConvert.DeserializeObject<DynamicNumberJson>(File.ReadAllText(JsonPath));
+        }
+
+        /// <summary>
+        /// A text item carrying the number's text styling, so the text format tools can edit it.
+        /// </summary>
+        public static ItemText ConvertToItemText(ItemDynamicNumber item) {
+            ItemDataText data = new ItemDataText();
+            data.CopyFrom((PriviZo.FlyingText3D.TextInfo)item.ItemData.numberData.textInfo.Clone());
+            return new ItemText(data);
+        }
     }
 }

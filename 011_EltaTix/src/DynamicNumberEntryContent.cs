@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace EltaTix
+{
+    /// <summary>
+    /// Marks the tip view of the dynamic number entry.
+    /// </summary>
+    public class DynamicNumberEntryContent : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PriviZo.DynamicNumber
+{
+    public class DynamicNumberItemBaseJson
+    {
+        public DynamicNumberType numberType;
+    }
+}

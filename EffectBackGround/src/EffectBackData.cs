@@ -4,7 +4,7 @@ namespace EffectBackGround
     /// One text background style of the config: its name names the background's object
     /// ("Textback_" + name) under the text.
     /// </summary>
-    public class EffectBackData
+    public class EffectBackData : PriviZo.FlyingText3D.TextBackImageData
     {
         public string name;
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Autofac;
 using GalroRo;
 using PriviZo.ActionComponent;
@@ -183,6 +184,77 @@ namespace PriviZo.Tests.Editor
                 Assert.True((bool)domain.GetData("edit"));
                 Assert.Equal(0, (int)domain.GetData("editPage"));
                 Assert.True((bool)domain.GetData("touchGone"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        // The desktop editor ("3DPPTEditor", 011) as the Launcher starts it, run until its AppManager has
+        // initialised, with its blank file grown to 3 pages.
+        private static FileInstance StartTheEditorWithThreePages()
+        {
+            bool initComplete = false;
+            EltaTix.AppManager.OnInitComplete += () => initComplete = true;
+            EngineLoop.FixedStep = 0.1f;
+            Launcher.Program.RegisterScenes();
+            EngineLoop.Start();
+            if (!EngineLoop.RunUntil(() => initComplete, 60f))
+                throw new Exception("The editor did not initialise.");
+            FileInstance file = FileManager.Instance.CurrentFile;
+            FileManager.Instance.CreateBlankPage(file);
+            FileManager.Instance.CreateBlankPage(file);
+            Frame();
+            return file;
+        }
+
+        private static void ClickIn(MonoBehaviour dlg, string path)
+        {
+            dlg.transform.Find(path).GetComponent<Button>().onClick.Invoke();
+            Frame();
+        }
+
+        // The main window's play button (from the first page), then the slideshow's page buttons: next, next,
+        // previous; next on the last page shows the end tip and keeps the page, and the next after it ends the show.
+        private static void PlayInTheDesktopEditor()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            FileInstance file = StartTheEditorWithThreePages();
+            FileManager.Instance.SwitchCurrentPage(file, 2);
+            var main = EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgMain>();
+            main.GetComponentsInChildren<Button>(true).First(b => b.name == "BtnPlay").onClick.Invoke();
+            Frame();
+            var dlg = EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgPlayMode>();
+            domain.SetData("played", PPTStateManager.Instance.CurState == FSMStateEnum.Play && dlg != null);
+
+            var pages = new List<int> { file.CurrentPageIndex };
+            foreach (string button in new[] { "RightNextPageBtn", "RightNextPageBtn", "RightPrevPageBtn", "RightNextPageBtn", "RightNextPageBtn" })
+            {
+                ClickIn(dlg, "PlayerControlPanel/RightBtnContainer/" + button);
+                pages.Add(file.CurrentPageIndex);
+            }
+            domain.SetData("pages", pages.ToArray());
+            domain.SetData("tip", dlg.transform.Find("BtnPlayOverTip").gameObject.activeSelf && EltaTix.PlayControl.Instance.IsTailPage);
+            ClickIn(dlg, "PlayerControlPanel/RightBtnContainer/RightNextPageBtn");
+            domain.SetData("edit", PPTStateManager.Instance.CurState == FSMStateEnum.Edit);
+            domain.SetData("closed", EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgPlayMode>() == null);
+            Application.Quit();
+        }
+
+        [Fact]
+        public void PlayTurnsThePagesWithTheSlideshowButtonsAndEndsAfterTheLastPage()
+        {
+            AppDomain domain = AppDomain.CreateDomain("desktop-play", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(PlayInTheDesktopEditor);
+
+                Assert.True((bool)domain.GetData("played"));
+                Assert.Equal(new[] { 0, 1, 2, 1, 2, 2 }, (int[])domain.GetData("pages"));
+                Assert.True((bool)domain.GetData("tip"));
+                Assert.True((bool)domain.GetData("edit"));
+                Assert.True((bool)domain.GetData("closed"));
             }
             finally
             {

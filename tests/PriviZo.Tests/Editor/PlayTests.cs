@@ -261,5 +261,47 @@ namespace PriviZo.Tests.Editor
                 AppDomain.Unload(domain);
             }
         }
+
+        // The start bar's transition button, a transition picked in the dialog's list (its second), applied to
+        // all pages; then the main window's undo.
+        private static void ApplyATransitionToAllPages()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            FileInstance file = StartTheEditorWithThreePages();
+            domain.SetData("themed", EngineLoop.RunUntil(() => DependencyInjection.Container.Resolve<CustomTransitionManager>().CurrTransitionDatas != null, 20f));
+            var main = EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgMain>();
+            main.GetComponentsInChildren<Transform>(true).First(t => t.name == "StartMenuBar").Find("RightContainer/BtnTransition").GetComponent<Button>().onClick.Invoke();
+            Frame();
+            var dlg = EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgTransition>();
+            Transform content = dlg.transform.Find("Container/MainContainer/TransitionContainer/Left/Scroll View/Viewport/Content");
+            content.Cast<Transform>().Where(t => t.gameObject.activeSelf).ElementAt(1).Find("Main/Icon").GetComponent<Button>().onClick.Invoke();
+            Frame();
+            ClickIn(dlg, "Container/MainContainer/TransitionContainer/Right/Bottom/BtnApplyAll");
+            domain.SetData("applied", Enumerable.Range(0, file.PageCount).Select(i => file.GetPage(i).pageData.EffectType).ToArray());
+            domain.SetData("closed", EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgTransition>() == null);
+            main.GetComponentsInChildren<Button>(true).First(b => b.name == "BtnUndo").onClick.Invoke();
+            Frame();
+            domain.SetData("undone", Enumerable.Range(0, file.PageCount).Select(i => file.GetPage(i).pageData.EffectType).ToArray());
+            Application.Quit();
+        }
+
+        [Fact]
+        public void ATransitionAppliedToAllPagesIsStoredOnEachAndUndone()
+        {
+            AppDomain domain = AppDomain.CreateDomain("transition", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(ApplyATransitionToAllPages);
+
+                Assert.True((bool)domain.GetData("themed"));
+                Assert.Equal(new[] { 2, 2, 2 }, (int[])domain.GetData("applied"));
+                Assert.True((bool)domain.GetData("closed"));
+                Assert.Equal(new[] { 0, 0, 0 }, (int[])domain.GetData("undone"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
     }
 }

@@ -268,6 +268,7 @@ namespace PriviZo.Tests.Editor
         {
             AppDomain domain = AppDomain.CurrentDomain;
             FileInstance file = StartTheEditorWithThreePages();
+            // The transitions come with the scene theme, once the file's scene has loaded.
             domain.SetData("themed", EngineLoop.RunUntil(() => DependencyInjection.Container.Resolve<CustomTransitionManager>().CurrTransitionDatas != null, 20f));
             var main = EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgMain>();
             main.GetComponentsInChildren<Transform>(true).First(t => t.name == "StartMenuBar").Find("RightContainer/BtnTransition").GetComponent<Button>().onClick.Invoke();

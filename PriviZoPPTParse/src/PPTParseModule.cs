@@ -1,15 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using NSVGImporter.Data;
 using UnityEngine;
+using A = DocumentFormat.OpenXml.Drawing;
+using P = DocumentFormat.OpenXml.Presentation;
 
 namespace PriviZo.PPTParse
 {
     /// <summary>
-    /// The PPTX reader and writer. It runs on the native LO parse library
-    /// (Plugins/ThirdPlugins/PPTParse), which this build does not ship: it does not start, so
-    /// LOParseManager reports the parser disabled and a .pptx is refused; a save is refused too
-    /// (LOSaveFactory then reports the failure).
+    /// The PPTX reader and writer. Parse reads a .pptx on a worker thread into LOSlide*Data (sizes
+    /// in points) and raises OnParseCompletedEvent, or OnParseFailedEvent for a file it cannot read;
+    /// the pictures are written under the temp directory. Save writes the slides it is handed back
+    /// to a .pptx and raises OnSaveCompletedEvent.
     /// </summary>
-    public class PPTParseModule
+    public partial class PPTParseModule
     {
+        private const float EmuPerPoint = 12700f;
+
         private static PPTParseModule _instance;
 
         public static PPTParseModule Instance
@@ -24,23 +36,516 @@ namespace PriviZo.PPTParse
             }
         }
 
-        /// <summary>
-        /// False: the parse library is not there.
-        /// </summary>
+        // fileId, the slides in order
+        public event Action<string, List<LOSlideData>> OnParseCompletedEvent;
+        // fileId, the error
+        public event Action<string, string> OnParseFailedEvent;
+
+        private string _tempDirectory;
+
         public bool Initialize(string tempDirectory)
         {
-            Debug.LogWarning("PPTParseModule: the PPTX parse library is not available");
-            return false;
+            _tempDirectory = tempDirectory;
+            return true;
         }
 
         public void Parse(string fileId, string filePath)
         {
-            Debug.LogError("PPTParseModule: cannot parse " + filePath);
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                List<LOSlideData> slides;
+                try
+                {
+                    slides = ReadFile(filePath);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogErrorFormat("PPTParseModule: cannot parse {0}: {1}", filePath, e.Message);
+                    OnParseFailedEvent?.Invoke(fileId, e.Message);
+                    return;
+                }
+                OnParseCompletedEvent?.Invoke(fileId, slides);
+            });
         }
 
-        public void Save(string fileData)
+        private List<LOSlideData> ReadFile(string filePath)
         {
-            Debug.LogError("PPTParseModule: cannot save a PPTX file");
+            string imageDirectory = Path.Combine(_tempDirectory, Path.GetFileNameWithoutExtension(filePath).Trim());
+            Directory.CreateDirectory(imageDirectory);
+            var slides = new List<LOSlideData>();
+            using (PresentationDocument document = PresentationDocument.Open(filePath, false))
+            {
+                PresentationPart presentationPart = document.PresentationPart;
+                P.Presentation presentation = presentationPart.Presentation;
+                // PowerPoint's default slide, 10 x 7.5 inches, when the file names none
+                float width = (presentation.SlideSize?.Cx?.Value ?? 9144000) / EmuPerPoint;
+                float height = (presentation.SlideSize?.Cy?.Value ?? 6858000) / EmuPerPoint;
+                foreach (P.SlideId slideId in presentation.SlideIdList?.Elements<P.SlideId>() ?? Enumerable.Empty<P.SlideId>())
+                {
+                    var slidePart = (SlidePart)presentationPart.GetPartById(slideId.RelationshipId);
+                    var reader = new SlideReader(slidePart, imageDirectory);
+                    var slide = new LOSlideData();
+                    slide.PageData.Width = width;
+                    slide.PageData.Height = height;
+                    reader.ReadTree(slidePart.Slide.CommonSlideData.ShapeTree, Transform.Identity, slide.ItemList);
+                    slides.Add(slide);
+                }
+            }
+            return slides;
+        }
+
+        /// <summary>
+        /// Maps a group's child coordinates (EMU) onto the slide, in points.
+        /// </summary>
+        private struct Transform
+        {
+            public static readonly Transform Identity = new Transform { scaleX = 1f / EmuPerPoint, scaleY = 1f / EmuPerPoint };
+
+            public float offsetX;
+            public float offsetY;
+            public float scaleX;
+            public float scaleY;
+
+            public SlideRect Apply(long x, long y, long cx, long cy)
+            {
+                return new SlideRect { x = offsetX + x * scaleX, y = offsetY + y * scaleY, width = cx * scaleX, height = cy * scaleY };
+            }
+        }
+
+        private class SlideReader
+        {
+            private readonly SlidePart _slidePart;
+            private readonly string _imageDirectory;
+            private readonly A.ColorScheme _colorScheme;
+
+            public SlideReader(SlidePart slidePart, string imageDirectory)
+            {
+                _slidePart = slidePart;
+                _imageDirectory = imageDirectory;
+                _colorScheme = slidePart.SlideLayoutPart?.SlideMasterPart?.ThemePart?.Theme?.ThemeElements?.ColorScheme;
+            }
+
+            public void ReadTree(OpenXmlCompositeElement tree, Transform transform, List<LOSlideItemData> items)
+            {
+                foreach (OpenXmlElement element in tree.ChildElements)
+                {
+                    LOSlideItemData item = null;
+                    if (element is P.Shape)
+                    {
+                        item = ReadShape((P.Shape)element, transform);
+                    }
+                    else if (element is P.Picture)
+                    {
+                        item = ReadPicture((P.Picture)element, transform);
+                    }
+                    else if (element is P.GraphicFrame)
+                    {
+                        item = ReadTable((P.GraphicFrame)element, transform);
+                    }
+                    else if (element is P.GroupShape)
+                    {
+                        item = ReadGroup((P.GroupShape)element, transform);
+                    }
+                    if (item != null)
+                    {
+                        items.Add(item);
+                    }
+                }
+            }
+
+            private LOSlideItemData ReadGroup(P.GroupShape group, Transform transform)
+            {
+                A.TransformGroup xfrm = group.GroupShapeProperties?.TransformGroup;
+                var combo = new LOSlideComboData();
+                combo.xmlId = group.NonVisualGroupShapeProperties?.NonVisualDrawingProperties?.Id?.Value.ToString();
+                Transform inner = transform;
+                if (xfrm?.Offset != null && xfrm.Extents != null && xfrm.ChildOffset != null && xfrm.ChildExtents != null)
+                {
+                    combo.rect = transform.Apply(xfrm.Offset.X, xfrm.Offset.Y, xfrm.Extents.Cx, xfrm.Extents.Cy);
+                    float sx = xfrm.ChildExtents.Cx.Value == 0 ? 1f : (float)xfrm.Extents.Cx.Value / xfrm.ChildExtents.Cx.Value;
+                    float sy = xfrm.ChildExtents.Cy.Value == 0 ? 1f : (float)xfrm.Extents.Cy.Value / xfrm.ChildExtents.Cy.Value;
+                    inner.scaleX = transform.scaleX * sx;
+                    inner.scaleY = transform.scaleY * sy;
+                    inner.offsetX = combo.rect.x - xfrm.ChildOffset.X * inner.scaleX;
+                    inner.offsetY = combo.rect.y - xfrm.ChildOffset.Y * inner.scaleY;
+                }
+                ReadTree(group, inner, combo.slideItemList);
+                return combo;
+            }
+
+            private LOSlideItemData ReadShape(P.Shape shape, Transform transform)
+            {
+                P.PlaceholderShape placeholder = shape.NonVisualShapeProperties?.ApplicationNonVisualDrawingProperties?.PlaceholderShape;
+                A.Transform2D xfrm = shape.ShapeProperties?.Transform2D ?? FindPlaceholderTransform(placeholder);
+                A.PresetGeometry geometry = shape.ShapeProperties?.GetFirstChild<A.PresetGeometry>();
+                bool isTextBox = shape.NonVisualShapeProperties?.NonVisualShapeDrawingProperties?.TextBox?.Value == true;
+                TextStandardInfo textInfo = ReadText(shape.TextBody);
+
+                LOSlideItemData item;
+                FillInfo fillInfo = ReadFill(shape.ShapeProperties, shape.ShapeStyle?.FillReference);
+                LineInfo lineInfo = ReadLine(shape.ShapeProperties?.GetFirstChild<A.Outline>(), shape.ShapeStyle?.LineReference);
+                if (isTextBox || placeholder != null || geometry == null)
+                {
+                    var text = new LOSlideTextData { TextInfo = textInfo ?? new TextStandardInfo(), FillInfo = fillInfo, LineInfo = lineInfo };
+                    text.PaddingInfo = ReadPadding(shape.TextBody?.BodyProperties);
+                    text.MirrorInfo = ReadMirror(xfrm);
+                    item = text;
+                }
+                else
+                {
+                    var shapeData = new LOSlideShapeData { TextInfo = textInfo, FillInfo = fillInfo, LineInfo = lineInfo };
+                    shapeData.PaddingInfo = ReadPadding(shape.TextBody?.BodyProperties);
+                    shapeData.MirrorInfo = ReadMirror(xfrm);
+                    shapeData.SvgInfo = GeometryPath(geometry.Preset?.Value ?? A.ShapeTypeValues.Rectangle, xfrm);
+                    item = shapeData;
+                }
+                item.xmlId = shape.NonVisualShapeProperties?.NonVisualDrawingProperties?.Id?.Value.ToString();
+                item.presentationClass = PresentationClass(placeholder);
+                ReadTransform(item, xfrm, transform);
+                return item;
+            }
+
+            private LOSlideItemData ReadPicture(P.Picture picture, Transform transform)
+            {
+                var image = new LOSlideImageData();
+                image.xmlId = picture.NonVisualPictureProperties?.NonVisualDrawingProperties?.Id?.Value.ToString();
+                image.LineInfo.type = LineInfo.LineType.No;
+                A.Transform2D xfrm = picture.ShapeProperties?.Transform2D;
+                ReadTransform(image, xfrm, transform);
+                image.MirrorInfo = ReadMirror(xfrm);
+                string relationshipId = picture.BlipFill?.Blip?.Embed?.Value;
+                if (!string.IsNullOrEmpty(relationshipId) && _slidePart.GetPartById(relationshipId) is ImagePart)
+                {
+                    var imagePart = (ImagePart)_slidePart.GetPartById(relationshipId);
+                    image.imagePath = Path.Combine(_imageDirectory, string.Format("Image_{0}{1}", Guid.NewGuid(), Path.GetExtension(imagePart.Uri.OriginalString)));
+                    using (Stream source = imagePart.GetStream(FileMode.Open, FileAccess.Read))
+                    using (FileStream target = File.Create(image.imagePath))
+                    {
+                        source.CopyTo(target);
+                    }
+                    image.IsValid = new FileInfo(image.imagePath).Length > 0;
+                }
+                return image;
+            }
+
+            private LOSlideItemData ReadTable(P.GraphicFrame frame, Transform transform)
+            {
+                A.Table table = frame.Graphic?.GraphicData?.GetFirstChild<A.Table>();
+                if (table == null)
+                {
+                    return null;
+                }
+                var tableData = new LOSlideTableData();
+                tableData.xmlId = frame.NonVisualGraphicFrameProperties?.NonVisualDrawingProperties?.Id?.Value.ToString();
+                P.Transform xfrm = frame.Transform;
+                if (xfrm?.Offset != null && xfrm.Extents != null)
+                {
+                    tableData.rect = transform.Apply(xfrm.Offset.X, xfrm.Offset.Y, xfrm.Extents.Cx, xfrm.Extents.Cy);
+                }
+                List<long> columnWidths = table.TableGrid.Elements<A.GridColumn>().Select(c => c.Width.Value).ToList();
+                List<A.TableRow> rows = table.Elements<A.TableRow>().ToList();
+                tableData.rowCount = rows.Count;
+                tableData.columnCount = columnWidths.Count;
+                for (int r = 0; r < rows.Count; r++)
+                {
+                    List<A.TableCell> cells = rows[r].Elements<A.TableCell>().ToList();
+                    for (int c = 0; c < cells.Count && c < columnWidths.Count; c++)
+                    {
+                        A.TableCell cell = cells[c];
+                        var cellData = new TableCellData
+                        {
+                            tableRowIndex = r,
+                            tableColumnIndex = c,
+                            numberRowsSpanned = cell.RowSpan?.Value ?? 1,
+                            numberColumnsSpanned = cell.GridSpan?.Value ?? 1,
+                            isCovered = cell.HorizontalMerge?.Value == true || cell.VerticalMerge?.Value == true,
+                            tableCellWidth = columnWidths[c] * transform.scaleX,
+                            tableCellHeight = rows[r].Height.Value * transform.scaleY,
+                            cellBackColor = ReadColor(cell.TableCellProperties?.GetFirstChild<A.SolidFill>())?.color,
+                            TextInfo = ReadText(cell.TextBody)
+                        };
+                        tableData.tableCellList.Add(cellData);
+                    }
+                }
+                return tableData;
+            }
+
+            private void ReadTransform(LOSlideItemData item, A.Transform2D xfrm, Transform transform)
+            {
+                if (xfrm?.Offset != null && xfrm.Extents != null)
+                {
+                    item.rect = transform.Apply(xfrm.Offset.X, xfrm.Offset.Y, xfrm.Extents.Cx, xfrm.Extents.Cy);
+                    item.rotation = (xfrm.Rotation?.Value ?? 0) / 60000f;
+                }
+            }
+
+            private static MirrorInfo ReadMirror(A.Transform2D xfrm)
+            {
+                return new MirrorInfo { horizontal = xfrm?.HorizontalFlip?.Value == true, vertical = xfrm?.VerticalFlip?.Value == true };
+            }
+
+            private static PaddingInfo ReadPadding(A.BodyProperties bodyProperties)
+            {
+                // PowerPoint's default insets: 0.1 inch left and right, 0.05 inch top and bottom
+                return new PaddingInfo
+                {
+                    paddingLeft = (bodyProperties?.LeftInset?.Value ?? 91440) / EmuPerPoint,
+                    paddingRight = (bodyProperties?.RightInset?.Value ?? 91440) / EmuPerPoint,
+                    paddingTop = (bodyProperties?.TopInset?.Value ?? 45720) / EmuPerPoint,
+                    paddingBottom = (bodyProperties?.BottomInset?.Value ?? 45720) / EmuPerPoint,
+                };
+            }
+
+            // A placeholder without its own box takes the box of the layout's, else the master's, placeholder of its kind.
+            private A.Transform2D FindPlaceholderTransform(P.PlaceholderShape placeholder)
+            {
+                if (placeholder == null)
+                {
+                    return null;
+                }
+                var trees = new List<P.ShapeTree>
+                {
+                    _slidePart.SlideLayoutPart?.SlideLayout?.CommonSlideData?.ShapeTree,
+                    _slidePart.SlideLayoutPart?.SlideMasterPart?.SlideMaster?.CommonSlideData?.ShapeTree
+                };
+                foreach (P.ShapeTree tree in trees.Where(t => t != null))
+                {
+                    foreach (P.Shape shape in tree.Elements<P.Shape>())
+                    {
+                        P.PlaceholderShape other = shape.NonVisualShapeProperties?.ApplicationNonVisualDrawingProperties?.PlaceholderShape;
+                        A.Transform2D xfrm = shape.ShapeProperties?.Transform2D;
+                        if (other != null && xfrm != null && PlaceholderType(other) == PlaceholderType(placeholder)
+                            && (placeholder.Index == null || other.Index == null || other.Index.Value == placeholder.Index.Value || tree != trees[0]))
+                        {
+                            return xfrm;
+                        }
+                    }
+                }
+                return null;
+            }
+
+            private static P.PlaceholderValues PlaceholderType(P.PlaceholderShape placeholder)
+            {
+                P.PlaceholderValues type = placeholder.Type?.Value ?? P.PlaceholderValues.Body;
+                return type == P.PlaceholderValues.CenteredTitle ? P.PlaceholderValues.Title : type;
+            }
+
+            private static string PresentationClass(P.PlaceholderShape placeholder)
+            {
+                if (placeholder == null)
+                {
+                    return null;
+                }
+                P.PlaceholderValues type = placeholder.Type?.Value ?? P.PlaceholderValues.Body;
+                if (type == P.PlaceholderValues.Title || type == P.PlaceholderValues.CenteredTitle) return "title";
+                if (type == P.PlaceholderValues.SubTitle) return "subtitle";
+                if (type == P.PlaceholderValues.Footer) return "footer";
+                if (type == P.PlaceholderValues.DateAndTime) return "date-time";
+                if (type == P.PlaceholderValues.SlideNumber) return "page-number";
+                if (type == P.PlaceholderValues.Header) return "header";
+                return "outline";
+            }
+
+            private static SvgInfo GeometryPath(A.ShapeTypeValues preset, A.Transform2D xfrm)
+            {
+                float w = (xfrm?.Extents?.Cx?.Value ?? EmuPerPoint) / EmuPerPoint;
+                float h = (xfrm?.Extents?.Cy?.Value ?? EmuPerPoint) / EmuPerPoint;
+                string path;
+                if (preset == A.ShapeTypeValues.Ellipse)
+                {
+                    path = string.Format(System.Globalization.CultureInfo.InvariantCulture, "M 0 {1} A {0} {1} 0 1 1 {2} {1} A {0} {1} 0 1 1 0 {1} Z", w / 2, h / 2, w);
+                }
+                else if (preset == A.ShapeTypeValues.Triangle)
+                {
+                    path = string.Format(System.Globalization.CultureInfo.InvariantCulture, "M {0} 0 L {1} {2} L 0 {2} Z", w / 2, w, h);
+                }
+                else
+                {
+                    // A rectangle, and the outline of a preset this reader does not draw
+                    path = string.Format(System.Globalization.CultureInfo.InvariantCulture, "M 0 0 L {0} 0 L {0} {1} L 0 {1} Z", w, h);
+                }
+                return new SvgInfo { svgPath = path, viewbox = new MPointF(w, h) };
+            }
+
+            private FillInfo ReadFill(OpenXmlCompositeElement properties, A.FillReference styleFill)
+            {
+                var fill = new FillInfo { type = FillType.No };
+                if (properties?.GetFirstChild<A.SolidFill>() != null)
+                {
+                    fill.type = FillType.Color;
+                    fill.colorInfo = ReadColor(properties.GetFirstChild<A.SolidFill>());
+                }
+                else if (properties?.GetFirstChild<A.NoFill>() == null && styleFill != null && (styleFill.Index?.Value ?? 0) > 0)
+                {
+                    fill.type = FillType.Color;
+                    fill.colorInfo = ReadColor(styleFill);
+                }
+                return fill;
+            }
+
+            private LineInfo ReadLine(A.Outline outline, A.LineReference styleLine)
+            {
+                var line = new LineInfo { type = LineInfo.LineType.No };
+                if (outline?.GetFirstChild<A.NoFill>() != null)
+                {
+                    return line;
+                }
+                if (outline?.GetFirstChild<A.SolidFill>() != null)
+                {
+                    line.type = LineInfo.LineType.Single;
+                    line.colorInfo = ReadColor(outline.GetFirstChild<A.SolidFill>());
+                }
+                else if (styleLine != null && (styleLine.Index?.Value ?? 0) > 0)
+                {
+                    line.type = LineInfo.LineType.Single;
+                    line.colorInfo = ReadColor(styleLine);
+                }
+                // PowerPoint's default line is 0.75 pt
+                line.width = line.type == LineInfo.LineType.No ? 0f : (outline?.Width?.Value ?? 9525) / EmuPerPoint;
+                return line;
+            }
+
+            // The colour of a fill: an RGB value, or a colour of the theme's scheme, with its alpha.
+            private ColorInfo ReadColor(OpenXmlCompositeElement fill)
+            {
+                if (fill == null)
+                {
+                    return null;
+                }
+                string hex = null;
+                OpenXmlCompositeElement color = fill.GetFirstChild<A.RgbColorModelHex>();
+                if (color != null)
+                {
+                    hex = ((A.RgbColorModelHex)color).Val?.Value;
+                }
+                else if ((color = fill.GetFirstChild<A.SchemeColor>()) != null)
+                {
+                    hex = SchemeColor(((A.SchemeColor)color).Val?.Value);
+                }
+                if (hex == null)
+                {
+                    return new ColorInfo { color = "#000000" };
+                }
+                A.Alpha alpha = color.GetFirstChild<A.Alpha>();
+                return new ColorInfo { color = "#" + hex.ToUpperInvariant(), Transparency = alpha == null ? 0f : 1f - alpha.Val.Value / 100000f };
+            }
+
+            private string SchemeColor(A.SchemeColorValues? value)
+            {
+                if (_colorScheme == null || value == null)
+                {
+                    return null;
+                }
+                A.SchemeColorValues v = value.Value;
+                OpenXmlCompositeElement entry = null;
+                if (v == A.SchemeColorValues.Text1 || v == A.SchemeColorValues.Dark1) entry = _colorScheme.Dark1Color;
+                else if (v == A.SchemeColorValues.Background1 || v == A.SchemeColorValues.Light1) entry = _colorScheme.Light1Color;
+                else if (v == A.SchemeColorValues.Text2 || v == A.SchemeColorValues.Dark2) entry = _colorScheme.Dark2Color;
+                else if (v == A.SchemeColorValues.Background2 || v == A.SchemeColorValues.Light2) entry = _colorScheme.Light2Color;
+                else if (v == A.SchemeColorValues.Accent1) entry = _colorScheme.Accent1Color;
+                else if (v == A.SchemeColorValues.Accent2) entry = _colorScheme.Accent2Color;
+                else if (v == A.SchemeColorValues.Accent3) entry = _colorScheme.Accent3Color;
+                else if (v == A.SchemeColorValues.Accent4) entry = _colorScheme.Accent4Color;
+                else if (v == A.SchemeColorValues.Accent5) entry = _colorScheme.Accent5Color;
+                else if (v == A.SchemeColorValues.Accent6) entry = _colorScheme.Accent6Color;
+                else if (v == A.SchemeColorValues.Hyperlink) entry = _colorScheme.Hyperlink;
+                else if (v == A.SchemeColorValues.FollowedHyperlink) entry = _colorScheme.FollowedHyperlinkColor;
+                return entry?.GetFirstChild<A.RgbColorModelHex>()?.Val?.Value ?? entry?.GetFirstChild<A.SystemColor>()?.LastColor?.Value;
+            }
+
+            // The text of a text body: paragraphs joined by '\n' (the break ends its paragraph), each with its runs.
+            private TextStandardInfo ReadText(OpenXmlCompositeElement textBody)
+            {
+                if (textBody == null)
+                {
+                    return null;
+                }
+                var info = new TextStandardInfo { textFontSize = 18f, textColor = "#000000", textVerticalAlign = "top", textHorizontalAlign = "left" };
+                A.BodyProperties bodyProperties = textBody.GetFirstChild<A.BodyProperties>();
+                if (bodyProperties != null)
+                {
+                    A.TextAnchoringTypeValues anchor = bodyProperties.Anchor?.Value ?? A.TextAnchoringTypeValues.Top;
+                    info.textVerticalAlign = anchor == A.TextAnchoringTypeValues.Center ? "middle" : anchor == A.TextAnchoringTypeValues.Bottom ? "bottom" : "top";
+                    info.wrapOption = bodyProperties.Wrap?.Value == A.TextWrappingValues.None;
+                    A.NormalAutoFit autoFit = bodyProperties.GetFirstChild<A.NormalAutoFit>();
+                    if (autoFit != null)
+                    {
+                        info.textBoxArrangementType = TextBoxArrangementType.AdjustedFontSize;
+                        info.fontScale = (autoFit.FontScale?.Value ?? 100000) / 100000f;
+                    }
+                    else if (bodyProperties.GetFirstChild<A.ShapeAutoFit>() != null)
+                    {
+                        info.textBoxArrangementType = TextBoxArrangementType.FlexibleAdjustment;
+                    }
+                }
+                var text = new System.Text.StringBuilder();
+                List<A.Paragraph> paragraphs = textBody.Elements<A.Paragraph>().ToList();
+                for (int i = 0; i < paragraphs.Count; i++)
+                {
+                    var paragraphInfo = new TextParagraphInfo { startIndex = text.Length, adjust = "start" };
+                    A.ParagraphProperties properties = paragraphs[i].ParagraphProperties;
+                    if (properties?.Alignment != null)
+                    {
+                        A.TextAlignmentTypeValues alignment = properties.Alignment.Value;
+                        paragraphInfo.adjust = alignment == A.TextAlignmentTypeValues.Center ? "center" : alignment == A.TextAlignmentTypeValues.Right ? "end"
+                            : alignment == A.TextAlignmentTypeValues.Justified ? "justify" : alignment == A.TextAlignmentTypeValues.Distributed ? "distribute" : "start";
+                    }
+                    foreach (OpenXmlElement child in paragraphs[i].ChildElements)
+                    {
+                        string runText = child is A.Run ? ((A.Run)child).Text?.Text : child is A.Break ? "\n" : child is A.Field ? ((A.Field)child).Text?.Text : null;
+                        if (string.IsNullOrEmpty(runText))
+                        {
+                            continue;
+                        }
+                        var charAttr = ReadRunProperties(child.GetFirstChild<A.RunProperties>() ?? (OpenXmlCompositeElement)paragraphs[i].GetFirstChild<A.EndParagraphRunProperties>());
+                        charAttr.startIndex = text.Length;
+                        text.Append(runText);
+                        charAttr.endIndex = text.Length;
+                        paragraphInfo.charAttrSetList.Add(charAttr);
+                    }
+                    if (i < paragraphs.Count - 1)
+                    {
+                        text.Append('\n');
+                    }
+                    paragraphInfo.endIndex = Math.Max(paragraphInfo.startIndex, text.Length - 1);
+                    info.textParagraphInfoList.Add(paragraphInfo);
+                }
+                info.textContent = text.ToString();
+                if (info.textParagraphInfoList.Count > 0)
+                {
+                    info.textHorizontalAlign = info.textParagraphInfoList[0].adjust == "start" ? "left" : info.textParagraphInfoList[0].adjust == "end" ? "right" : info.textParagraphInfoList[0].adjust;
+                }
+                CharAttrSet first = info.textParagraphInfoList.SelectMany(p => p.charAttrSetList).FirstOrDefault();
+                if (first != null)
+                {
+                    info.textFont = first.font;
+                    info.textFontSize = first.size;
+                    info.textColor = first.FillInfo.colorInfo.color;
+                    info.isTextBold = first.isBold;
+                    info.isTextItalic = first.isItalic;
+                    info.isTextUnderLine = first.isUnderLine;
+                }
+                return info;
+            }
+
+            private CharAttrSet ReadRunProperties(OpenXmlCompositeElement properties)
+            {
+                var charAttr = new CharAttrSet { size = 18f };
+                charAttr.FillInfo.type = FillType.Color;
+                charAttr.FillInfo.colorInfo = ReadColor(properties?.GetFirstChild<A.SolidFill>()) ?? new ColorInfo { color = "#000000" };
+                charAttr.LineInfo.type = LineInfo.LineType.No;
+                var run = properties as A.TextCharacterPropertiesType;
+                if (run != null)
+                {
+                    charAttr.size = run.FontSize != null ? run.FontSize.Value / 100f : 18f;
+                    charAttr.isBold = run.Bold?.Value == true;
+                    charAttr.isItalic = run.Italic?.Value == true;
+                    charAttr.isUnderLine = run.Underline != null && run.Underline.Value != A.TextUnderlineValues.None;
+                    charAttr.isStrikethrough = run.Strike != null && run.Strike.Value != A.TextStrikeValues.NoStrike;
+                    charAttr.font = run.GetFirstChild<A.LatinFont>()?.Typeface?.Value;
+                }
+                return charAttr;
+            }
         }
     }
 }

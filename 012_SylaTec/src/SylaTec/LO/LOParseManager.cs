@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using GalroRo;
+using ND3DPPTCommon;
 using PriviZo.PPTFile;
+using PriviZo.PPTPage;
 using PriviZo.PPTParse;
 using UnityEngine;
 
@@ -52,6 +54,9 @@ namespace SylaTec.LO
             LORenderProgressManager.OnPageItemAddCompleted += OnPageItemAddCompleted;
             LORenderManager.Instance.Init();
             IsEnable = PPTParseModule.Instance.Initialize(TempDirectory);
+            PPTParseModule.Instance.OnParseCompletedEvent += OnPPTParseCompletedEvent;
+            PPTParseModule.Instance.OnParseFailedEvent += OnPPTParseFailedEvent;
+            PPTParseModule.Instance.OnSaveCompletedEvent += OnPPTSaveCompletedEvent;
         }
 
         /// <summary>
@@ -72,6 +77,98 @@ namespace SylaTec.LO
             info.pageIndex = pageIndex;
             _parseInfos[info.fileId] = info;
             PPTParseModule.Instance.Parse(info.fileId, filePath);
+        }
+
+        // The parser answers on its own thread; the file is built on the main thread.
+        private void OnPPTParseCompletedEvent(string parseId, List<LOSlideData> slides)
+        {
+            Loom.QueueOnMainThread(() => InsertPages(parseId, slides));
+        }
+
+        private void OnPPTParseFailedEvent(string parseId, string error)
+        {
+            Loom.QueueOnMainThread(() =>
+            {
+                if (_parseInfos.Remove(parseId))
+                {
+                    OnFileBrokenEvent?.Invoke(this, EventArgs.Empty);
+                }
+            });
+        }
+
+        private void OnPPTSaveCompletedEvent(string fileId, string savePath, string error, bool result)
+        {
+            LOSaveFactory.GetInstance(fileId ?? string.Empty).SaveCompleted(savePath, error, result);
+        }
+
+        /// <summary>
+        /// Makes the new file with a page for each slide, then hands each slide's elements to the
+        /// item factory, whose items the render manager adds to their pages frame by frame.
+        /// </summary>
+        private void InsertPages(string parseId, List<LOSlideData> slides)
+        {
+            LOParseInfo info;
+            // A parse stopped meanwhile is dropped; a file without slides is refused as broken.
+            if (!_parseInfos.TryGetValue(parseId, out info))
+            {
+                return;
+            }
+            _parseInfos.Remove(parseId);
+            if (slides.Count == 0)
+            {
+                OnFileBrokenEvent?.Invoke(this, EventArgs.Empty);
+                return;
+            }
+            FileManager fileManager = FileManager.Instance;
+            FileInstance file = fileManager.AddNewFile();
+            fileManager.InvokeFileOpenStart(file, info.filePath);
+            fileManager.SwitchCurrentFile(file);
+            info.fileId = file.Data.Id;
+            _parseInfos[info.fileId] = info;
+
+            var pages = new List<PageInstance>();
+            for (int i = 0; i < slides.Count; i++)
+            {
+                PageInstance page = fileManager.CreateBlankPage(file, i);
+                page.Data.Width = slides[i].PageData.Width;
+                page.Data.Height = slides[i].PageData.Height;
+                pages.Add(page);
+                _parsingPages.Add(page.PageID);
+                OnParsePageInsertCompletedEvent?.Invoke(page.PageID);
+            }
+            OnParsePagesInsertCompletedEvent?.Invoke(this, EventArgs.Empty);
+            fileManager.SwitchCurrentPage(file, info.pageIndex >= 0 && info.pageIndex < slides.Count ? info.pageIndex : 0);
+
+            for (int i = 0; i < slides.Count; i++)
+            {
+                var factory = new LOItemInstanceFactory(info.fileId, pages[i].PageID)
+                {
+                    PageData = slides[i].PageData,
+                    PageIndex = i,
+                    PrevPageIndex = i - 1,
+                    FilePath = info.filePath,
+                    SvgDrawer = new WindowsSvgDrawer { PageIndex = i },
+                };
+                int count = 0;
+                foreach (LOSlideItemData slideItem in slides[i].ItemList)
+                {
+                    count += factory.GetSlideItemParseResultCount(slideItem);
+                }
+                if (count == 0)
+                {
+                    OnPageItemAddCompleted(info.fileId, pages[i].PageID, null);
+                    continue;
+                }
+                LORenderProgressManager.GetInstance(info.fileId).SetPageItemCount(pages[i].PageID, count);
+                string pageId = pages[i].PageID;
+                List<AnimData> animList = slides[i].AnimList;
+                foreach (LOSlideItemData slideItem in slides[i].ItemList)
+                {
+                    factory.ParseSlideItem(slideItem, (item, itemData) => LORenderManager.Instance.AddRenderTask(info.fileId, pageId, itemData.xmlId, item, animList, itemData));
+                }
+            }
+            LORenderManager.Instance.DoParse();
+            fileManager.InvokeFileOpenCompeleted(file, info.filePath, true);
         }
 
         private void OnPageItemAddCompleted(string fileId, string pageId, List<LORenderManager.RenderItemInstance> items)
@@ -108,6 +205,9 @@ namespace SylaTec.LO
         public void DoRelease(bool keepRenderSdk = false)
         {
             LORenderProgressManager.OnPageItemAddCompleted -= OnPageItemAddCompleted;
+            PPTParseModule.Instance.OnParseCompletedEvent -= OnPPTParseCompletedEvent;
+            PPTParseModule.Instance.OnParseFailedEvent -= OnPPTParseFailedEvent;
+            PPTParseModule.Instance.OnSaveCompletedEvent -= OnPPTSaveCompletedEvent;
             LORenderManager.Instance.StopRenderTask();
             if (!keepRenderSdk)
             {

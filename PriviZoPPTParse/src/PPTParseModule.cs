@@ -275,7 +275,18 @@ namespace PriviZo.PPTParse
                 if (xfrm?.Offset != null && xfrm.Extents != null)
                 {
                     item.rect = transform.Apply(xfrm.Offset.X, xfrm.Offset.Y, xfrm.Extents.Cx, xfrm.Extents.Cy);
-                    item.rotation = (xfrm.Rotation?.Value ?? 0) / 60000f;
+                    float turn = (xfrm.Rotation?.Value ?? 0) / 60000f;
+                    if (turn != 0)
+                    {
+                        // The file turns the box clockwise about its centre; the item data takes the
+                        // turn anticlockwise and the box's place as its turned top-left corner.
+                        item.rotation = -turn;
+                        double angle = turn * Math.PI / 180;
+                        float halfWidth = item.rect.width / 2, halfHeight = item.rect.height / 2;
+                        float centerX = item.rect.x + halfWidth, centerY = item.rect.y + halfHeight;
+                        item.rect.x = centerX - (float)(halfWidth * Math.Cos(angle) - halfHeight * Math.Sin(angle));
+                        item.rect.y = centerY - (float)(halfWidth * Math.Sin(angle) + halfHeight * Math.Cos(angle));
+                    }
                 }
             }
 
@@ -530,7 +541,7 @@ namespace PriviZo.PPTParse
 
             private CharAttrSet ReadRunProperties(OpenXmlCompositeElement properties)
             {
-                var charAttr = new CharAttrSet { size = 18f };
+                var charAttr = new CharAttrSet { size = 18f, textPosition = "0%" };
                 charAttr.FillInfo.type = FillType.Color;
                 charAttr.FillInfo.colorInfo = ReadColor(properties?.GetFirstChild<A.SolidFill>()) ?? new ColorInfo { color = "#000000" };
                 charAttr.LineInfo.type = LineInfo.LineType.No;
@@ -541,7 +552,13 @@ namespace PriviZo.PPTParse
                     charAttr.isBold = run.Bold?.Value == true;
                     charAttr.isItalic = run.Italic?.Value == true;
                     charAttr.isUnderLine = run.Underline != null && run.Underline.Value != A.TextUnderlineValues.None;
+                    charAttr.underLineStyle = "solid";
+                    charAttr.underLineType = run.Underline?.Value == A.TextUnderlineValues.Double ? "double" : "single";
+                    charAttr.underLineColor = charAttr.FillInfo.colorInfo.color;
                     charAttr.isStrikethrough = run.Strike != null && run.Strike.Value != A.TextStrikeValues.NoStrike;
+                    charAttr.strikeLineType = run.Strike?.Value == A.TextStrikeValues.DoubleStrike ? "double" : "single";
+                    // The baseline shift is in thousandths of a percent
+                    charAttr.textPosition = ((run.Baseline?.Value ?? 0) / 1000f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "%";
                     charAttr.font = run.GetFirstChild<A.LatinFont>()?.Typeface?.Value;
                 }
                 return charAttr;

@@ -184,16 +184,17 @@ namespace PriviZo.PPTParse
                 LOSlideItemData item;
                 FillInfo fillInfo = ReadFill(shape.ShapeProperties, shape.ShapeStyle?.FillReference);
                 LineInfo lineInfo = ReadLine(shape.ShapeProperties?.GetFirstChild<A.Outline>(), shape.ShapeStyle?.LineReference);
+                HyperlinkInfo hyperlinkInfo = ReadHyperlink(shape.NonVisualShapeProperties?.NonVisualDrawingProperties?.GetFirstChild<A.HyperlinkOnClick>());
                 if (isTextBox || placeholder != null || geometry == null)
                 {
-                    var text = new LOSlideTextData { TextInfo = textInfo ?? new TextStandardInfo(), FillInfo = fillInfo, LineInfo = lineInfo };
+                    var text = new LOSlideTextData { TextInfo = textInfo ?? new TextStandardInfo(), FillInfo = fillInfo, LineInfo = lineInfo, HyperlinkInfo = hyperlinkInfo };
                     text.PaddingInfo = ReadPadding(shape.TextBody?.BodyProperties);
                     text.MirrorInfo = ReadMirror(xfrm);
                     item = text;
                 }
                 else
                 {
-                    var shapeData = new LOSlideShapeData { TextInfo = textInfo, FillInfo = fillInfo, LineInfo = lineInfo };
+                    var shapeData = new LOSlideShapeData { TextInfo = textInfo, FillInfo = fillInfo, LineInfo = lineInfo, HyperlinkInfo = hyperlinkInfo };
                     shapeData.PaddingInfo = ReadPadding(shape.TextBody?.BodyProperties);
                     shapeData.MirrorInfo = ReadMirror(xfrm);
                     shapeData.SvgInfo = GeometryPath(geometry.Preset?.Value ?? A.ShapeTypeValues.Rectangle, xfrm);
@@ -210,6 +211,7 @@ namespace PriviZo.PPTParse
                 var image = new LOSlideImageData();
                 image.xmlId = picture.NonVisualPictureProperties?.NonVisualDrawingProperties?.Id?.Value.ToString();
                 image.LineInfo.type = LineInfo.LineType.No;
+                image.HyperlinkInfo = ReadHyperlink(picture.NonVisualPictureProperties?.NonVisualDrawingProperties?.GetFirstChild<A.HyperlinkOnClick>());
                 A.Transform2D xfrm = picture.ShapeProperties?.Transform2D;
                 ReadTransform(image, xfrm, transform);
                 image.MirrorInfo = ReadMirror(xfrm);
@@ -268,6 +270,21 @@ namespace PriviZo.PPTParse
                     }
                 }
                 return tableData;
+            }
+
+            // A click's link: its action ("ppaction://hlinkfile", ...; none for a web address), its target and tip.
+            private HyperlinkInfo ReadHyperlink(A.HyperlinkOnClick click)
+            {
+                var info = new HyperlinkInfo();
+                if (click != null)
+                {
+                    info.action = click.Action?.Value;
+                    info.tooltip = click.Tooltip?.Value;
+                    string relationshipId = click.Id?.Value;
+                    HyperlinkRelationship relationship = string.IsNullOrEmpty(relationshipId) ? null : _slidePart.HyperlinkRelationships.FirstOrDefault(r => r.Id == relationshipId);
+                    info.target = relationship?.Uri.OriginalString;
+                }
+                return info;
             }
 
             private void ReadTransform(LOSlideItemData item, A.Transform2D xfrm, Transform transform)
@@ -509,6 +526,7 @@ namespace PriviZo.PPTParse
                             continue;
                         }
                         var charAttr = ReadRunProperties(child.GetFirstChild<A.RunProperties>() ?? (OpenXmlCompositeElement)paragraphs[i].GetFirstChild<A.EndParagraphRunProperties>());
+                        charAttr.HyperlinkInfo = ReadHyperlink(child.GetFirstChild<A.RunProperties>()?.GetFirstChild<A.HyperlinkOnClick>());
                         charAttr.startIndex = text.Length;
                         text.Append(runText);
                         charAttr.endIndex = text.Length;

@@ -11,6 +11,8 @@ using PriviZo.PPTFile;
 using PriviZo.PPTPage;
 using PriviZo.PPTParse;
 using PriviZo.Tests.Document;
+using PriviZo.Tests.FlyingText3D;
+using PriviZo.Tests.Images;
 using SylaTec.LO;
 using UnityEngine;
 using Xunit;
@@ -33,8 +35,12 @@ namespace PriviZo.Tests.Editor
 
         private void Start()
         {
-            EngineLoop.Reset();
+            // The text and image modules as the program's loader starts them
+            TextTests.StartTextModule();
+            ImageItemTests.StartImageModule("pptx");
             _ = s_Initialized.Value;
+            // The engine's reset ended the render loop of an earlier test's file; a closed file stops it so.
+            LORenderManager.Instance.StopRenderTask();
             // The editor's start makes the main-thread dispatcher before any work is queued.
             _ = Loom.Current;
             LOParseManager.Instance.OnParsePageCompletedEvent += OnPageCompleted;
@@ -72,7 +78,7 @@ namespace PriviZo.Tests.Editor
 
             FileInstance file = FileManager.Instance.CurrentFile;
             Assert.Equal(filesBefore + 1, FileManager.Instance.FileCount);
-            Assert.Equal("deck", Path.GetFileNameWithoutExtension(file.FileName));
+            Assert.Equal(Path.GetFileNameWithoutExtension(path), file.FileName);
             Assert.Equal(2, file.PageCount);
             Assert.Equal(new[] { file.GetPage(0).PageID, file.GetPage(1).PageID }, _completedPages);
             Assert.Equal(new[] { 960f, 540f }, new[] { file.GetPage(0).Data.Width, file.GetPage(0).Data.Height });

@@ -83,7 +83,7 @@ namespace PriviZo.PPTParse
                 foreach (P.SlideId slideId in presentation.SlideIdList?.Elements<P.SlideId>() ?? Enumerable.Empty<P.SlideId>())
                 {
                     var slidePart = (SlidePart)presentationPart.GetPartById(slideId.RelationshipId);
-                    var reader = new SlideReader(slidePart, imageDirectory);
+                    var reader = new SlideReader(slidePart, imageDirectory, presentation.DefaultTextStyle);
                     var slide = new LOSlideData();
                     slide.PageData.Width = width;
                     slide.PageData.Height = height;
@@ -117,12 +117,19 @@ namespace PriviZo.PPTParse
             private readonly SlidePart _slidePart;
             private readonly string _imageDirectory;
             private readonly A.ColorScheme _colorScheme;
+            private readonly A.FontScheme _fontScheme;
+            private readonly P.DefaultTextStyle _defaultTextStyle;
+            // The run properties a text takes where its runs name none, the nearest first
+            private List<A.TextCharacterPropertiesType> _runDefaults;
 
-            public SlideReader(SlidePart slidePart, string imageDirectory)
+            public SlideReader(SlidePart slidePart, string imageDirectory, P.DefaultTextStyle defaultTextStyle)
             {
                 _slidePart = slidePart;
                 _imageDirectory = imageDirectory;
+                _defaultTextStyle = defaultTextStyle;
                 _colorScheme = slidePart.SlideLayoutPart?.SlideMasterPart?.ThemePart?.Theme?.ThemeElements?.ColorScheme;
+                _fontScheme = slidePart.SlideLayoutPart?.SlideMasterPart?.ThemePart?.Theme?.ThemeElements?.FontScheme;
+                _runDefaults = RunDefaults(null, null, new List<P.Shape>());
             }
 
             public void ReadTree(OpenXmlCompositeElement tree, Transform transform, List<LOSlideItemData> items)
@@ -176,10 +183,14 @@ namespace PriviZo.PPTParse
             private LOSlideItemData ReadShape(P.Shape shape, Transform transform)
             {
                 P.PlaceholderShape placeholder = shape.NonVisualShapeProperties?.ApplicationNonVisualDrawingProperties?.PlaceholderShape;
-                A.Transform2D xfrm = shape.ShapeProperties?.Transform2D ?? FindPlaceholderTransform(placeholder);
+                List<P.Shape> inherited = FindPlaceholderShapes(placeholder);
+                A.Transform2D xfrm = shape.ShapeProperties?.Transform2D ?? inherited.Select(s => s.ShapeProperties?.Transform2D).FirstOrDefault(x => x != null);
                 A.PresetGeometry geometry = shape.ShapeProperties?.GetFirstChild<A.PresetGeometry>();
                 bool isTextBox = shape.NonVisualShapeProperties?.NonVisualShapeDrawingProperties?.TextBox?.Value == true;
+                List<A.TextCharacterPropertiesType> runDefaults = _runDefaults;
+                _runDefaults = RunDefaults(shape, placeholder, inherited);
                 TextStandardInfo textInfo = ReadText(shape.TextBody);
+                _runDefaults = runDefaults;
 
                 LOSlideItemData item;
                 FillInfo fillInfo = ReadFill(shape.ShapeProperties, shape.ShapeStyle?.FillReference);
@@ -324,12 +335,14 @@ namespace PriviZo.PPTParse
                 };
             }
 
-            // A placeholder without its own box takes the box of the layout's, else the master's, placeholder of its kind.
-            private A.Transform2D FindPlaceholderTransform(P.PlaceholderShape placeholder)
+            // The layout's and the master's placeholders of a placeholder's kind, whose box and text style it takes
+            // where it has none of its own.
+            private List<P.Shape> FindPlaceholderShapes(P.PlaceholderShape placeholder)
             {
+                var found = new List<P.Shape>();
                 if (placeholder == null)
                 {
-                    return null;
+                    return found;
                 }
                 var trees = new List<P.ShapeTree>
                 {
@@ -338,18 +351,52 @@ namespace PriviZo.PPTParse
                 };
                 foreach (P.ShapeTree tree in trees.Where(t => t != null))
                 {
-                    foreach (P.Shape shape in tree.Elements<P.Shape>())
+                    P.Shape match = tree.Elements<P.Shape>().FirstOrDefault(shape =>
                     {
                         P.PlaceholderShape other = shape.NonVisualShapeProperties?.ApplicationNonVisualDrawingProperties?.PlaceholderShape;
-                        A.Transform2D xfrm = shape.ShapeProperties?.Transform2D;
-                        if (other != null && xfrm != null && PlaceholderType(other) == PlaceholderType(placeholder)
-                            && (placeholder.Index == null || other.Index == null || other.Index.Value == placeholder.Index.Value || tree != trees[0]))
-                        {
-                            return xfrm;
-                        }
+                        return other != null && PlaceholderType(other) == PlaceholderType(placeholder)
+                            && (placeholder.Index == null || other.Index == null || other.Index.Value == placeholder.Index.Value || tree != trees[0]);
+                    });
+                    if (match != null)
+                    {
+                        found.Add(match);
                     }
                 }
-                return null;
+                return found;
+            }
+
+            // The run properties of a shape's text, the nearest first: its own list style, its placeholder's on the
+            // layout and master, the master's text style of its kind (title, body or other), the presentation's.
+            private List<A.TextCharacterPropertiesType> RunDefaults(P.Shape shape, P.PlaceholderShape placeholder, List<P.Shape> inherited)
+            {
+                var styles = new List<OpenXmlCompositeElement>();
+                if (shape != null)
+                {
+                    styles.Add(shape.TextBody?.ListStyle);
+                }
+                styles.AddRange(inherited.Select(s => (OpenXmlCompositeElement)s.TextBody?.ListStyle));
+                P.TextStyles textStyles = _slidePart.SlideLayoutPart?.SlideMasterPart?.SlideMaster?.TextStyles;
+                if (placeholder == null)
+                {
+                    styles.Add(_defaultTextStyle);
+                    styles.Add(textStyles?.OtherStyle);
+                }
+                else
+                {
+                    P.PlaceholderValues type = PlaceholderType(placeholder);
+                    styles.Add(type == P.PlaceholderValues.Title ? (OpenXmlCompositeElement)textStyles?.TitleStyle
+                        : type == P.PlaceholderValues.Body || type == P.PlaceholderValues.SubTitle || type == P.PlaceholderValues.Object ? textStyles?.BodyStyle : textStyles?.OtherStyle);
+                }
+                var defaults = styles.Where(style => style != null)
+                    .Select(style => (A.TextCharacterPropertiesType)style.GetFirstChild<A.Level1ParagraphProperties>()?.GetFirstChild<A.DefaultRunProperties>())
+                    .Where(properties => properties != null).ToList();
+                // A shape's style names the colour of its text (PowerPoint's shapes: white on the accent fill)
+                OpenXmlElement styleColor = (OpenXmlElement)shape?.ShapeStyle?.FontReference?.GetFirstChild<A.SchemeColor>() ?? shape?.ShapeStyle?.FontReference?.GetFirstChild<A.RgbColorModelHex>();
+                if (styleColor != null)
+                {
+                    defaults.Insert(0, new A.DefaultRunProperties(new A.SolidFill(styleColor.CloneNode(true))));
+                }
+                return defaults;
             }
 
             private static P.PlaceholderValues PlaceholderType(P.PlaceholderShape placeholder)
@@ -458,6 +505,20 @@ namespace PriviZo.PPTParse
                 return new ColorInfo { color = "#" + hex.ToUpperInvariant(), Transparency = alpha == null ? 0f : 1f - alpha.Val.Value / 100000f };
             }
 
+            // A typeface, or the theme's heading (+mj-lt) or body (+mn-lt) font
+            private string FontName(string typeface)
+            {
+                if (typeface == "+mj-lt")
+                {
+                    return _fontScheme?.MajorFont?.LatinFont?.Typeface?.Value;
+                }
+                if (typeface == "+mn-lt")
+                {
+                    return _fontScheme?.MinorFont?.LatinFont?.Typeface?.Value;
+                }
+                return typeface;
+            }
+
             private string SchemeColor(A.SchemeColorValues? value)
             {
                 if (_colorScheme == null || value == null)
@@ -560,25 +621,29 @@ namespace PriviZo.PPTParse
             private CharAttrSet ReadRunProperties(OpenXmlCompositeElement properties)
             {
                 var charAttr = new CharAttrSet { size = 18f, textPosition = "0%" };
-                charAttr.FillInfo.type = FillType.Color;
-                charAttr.FillInfo.colorInfo = ReadColor(properties?.GetFirstChild<A.SolidFill>()) ?? new ColorInfo { color = "#000000" };
-                charAttr.LineInfo.type = LineInfo.LineType.No;
-                var run = properties as A.TextCharacterPropertiesType;
-                if (run != null)
+                var chain = new List<A.TextCharacterPropertiesType>();
+                if (properties is A.TextCharacterPropertiesType)
                 {
-                    charAttr.size = run.FontSize != null ? run.FontSize.Value / 100f : 18f;
-                    charAttr.isBold = run.Bold?.Value == true;
-                    charAttr.isItalic = run.Italic?.Value == true;
-                    charAttr.isUnderLine = run.Underline != null && run.Underline.Value != A.TextUnderlineValues.None;
-                    charAttr.underLineStyle = "solid";
-                    charAttr.underLineType = run.Underline?.Value == A.TextUnderlineValues.Double ? "double" : "single";
-                    charAttr.underLineColor = charAttr.FillInfo.colorInfo.color;
-                    charAttr.isStrikethrough = run.Strike != null && run.Strike.Value != A.TextStrikeValues.NoStrike;
-                    charAttr.strikeLineType = run.Strike?.Value == A.TextStrikeValues.DoubleStrike ? "double" : "single";
-                    // The baseline shift is in thousandths of a percent
-                    charAttr.textPosition = ((run.Baseline?.Value ?? 0) / 1000f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "%";
-                    charAttr.font = run.GetFirstChild<A.LatinFont>()?.Typeface?.Value;
+                    chain.Add((A.TextCharacterPropertiesType)properties);
                 }
+                chain.AddRange(_runDefaults);
+                charAttr.FillInfo.type = FillType.Color;
+                charAttr.FillInfo.colorInfo = ReadColor(chain.Select(c => c.GetFirstChild<A.SolidFill>()).FirstOrDefault(f => f != null)) ?? new ColorInfo { color = "#000000" };
+                charAttr.LineInfo.type = LineInfo.LineType.No;
+                charAttr.size = (chain.Select(c => c.FontSize?.Value).FirstOrDefault(v => v != null) ?? 1800) / 100f;
+                charAttr.isBold = chain.Select(c => c.Bold?.Value).FirstOrDefault(v => v != null) == true;
+                charAttr.isItalic = chain.Select(c => c.Italic?.Value).FirstOrDefault(v => v != null) == true;
+                A.TextUnderlineValues? underline = chain.Select(c => c.Underline?.Value).FirstOrDefault(v => v != null);
+                charAttr.isUnderLine = underline != null && underline != A.TextUnderlineValues.None;
+                charAttr.underLineStyle = "solid";
+                charAttr.underLineType = underline == A.TextUnderlineValues.Double ? "double" : "single";
+                charAttr.underLineColor = charAttr.FillInfo.colorInfo.color;
+                A.TextStrikeValues? strike = chain.Select(c => c.Strike?.Value).FirstOrDefault(v => v != null);
+                charAttr.isStrikethrough = strike != null && strike != A.TextStrikeValues.NoStrike;
+                charAttr.strikeLineType = strike == A.TextStrikeValues.DoubleStrike ? "double" : "single";
+                // The baseline shift is in thousandths of a percent
+                charAttr.textPosition = ((chain.Select(c => c.Baseline?.Value).FirstOrDefault(v => v != null) ?? 0) / 1000f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "%";
+                charAttr.font = FontName(chain.Select(c => c.GetFirstChild<A.LatinFont>()?.Typeface?.Value).FirstOrDefault(v => v != null));
                 return charAttr;
             }
         }

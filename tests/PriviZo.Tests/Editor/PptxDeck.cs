@@ -10,7 +10,8 @@ using P = DocumentFormat.OpenXml.Presentation;
 namespace PriviZo.Tests.Editor
 {
     // A small 16:9 deck as PowerPoint lays one out: slide 1 holds a title placeholder (its box only in
-    // the layout), a picture and a filled rectangle; slide 2 a text box of two paragraphs.
+    // the layout, its size and weight only in the master's title style), a picture and a filled rectangle;
+    // slide 2 a text box of two paragraphs.
     internal static class PptxDeck
     {
         internal const long Emu = 12700;
@@ -57,7 +58,9 @@ namespace PriviZo.Tests.Editor
                     new P.ColorMap { Background1 = A.ColorSchemeIndexValues.Light1, Text1 = A.ColorSchemeIndexValues.Dark1, Background2 = A.ColorSchemeIndexValues.Light2, Text2 = A.ColorSchemeIndexValues.Dark2,
                         Accent1 = A.ColorSchemeIndexValues.Accent1, Accent2 = A.ColorSchemeIndexValues.Accent2, Accent3 = A.ColorSchemeIndexValues.Accent3, Accent4 = A.ColorSchemeIndexValues.Accent4,
                         Accent5 = A.ColorSchemeIndexValues.Accent5, Accent6 = A.ColorSchemeIndexValues.Accent6, Hyperlink = A.ColorSchemeIndexValues.Hyperlink, FollowedHyperlink = A.ColorSchemeIndexValues.FollowedHyperlink },
-                    new P.SlideLayoutIdList(new P.SlideLayoutId { Id = 2147483649U, RelationshipId = "rId1" }));
+                    new P.SlideLayoutIdList(new P.SlideLayoutId { Id = 2147483649U, RelationshipId = "rId1" }),
+                    // The master's title style: 44 pt bold
+                    new P.TextStyles(new P.TitleStyle(new A.Level1ParagraphProperties(new A.DefaultRunProperties { FontSize = 4400, Bold = true })), new P.BodyStyle(), new P.OtherStyle()));
                 presentationPart.Presentation = new P.Presentation(
                     new P.SlideMasterIdList(new P.SlideMasterId { Id = 2147483648U, RelationshipId = "rId1" }),
                     new P.SlideIdList(new P.SlideId { Id = 256U, RelationshipId = "rId3" }, new P.SlideId { Id = 257U, RelationshipId = "rId4" }),
@@ -77,7 +80,7 @@ namespace PriviZo.Tests.Editor
                             new P.ApplicationNonVisualDrawingProperties(new P.PlaceholderShape { Type = P.PlaceholderValues.Title })),
                         new P.ShapeProperties(),
                         new P.TextBody(new A.BodyProperties(), new A.Paragraph(
-                            new A.Run(new A.RunProperties(new A.SolidFill(new A.RgbColorModelHex { Val = "C00000" })) { FontSize = 4400, Bold = true }, new A.Text("Quarterly Report"))))),
+                            new A.Run(new A.RunProperties(new A.SolidFill(new A.RgbColorModelHex { Val = "C00000" })), new A.Text("Quarterly Report"))))),
                     new P.Picture(
                         new P.NonVisualPictureProperties(new P.NonVisualDrawingProperties { Id = 3U, Name = "Picture 2" }, new P.NonVisualPictureDrawingProperties(), new P.ApplicationNonVisualDrawingProperties()),
                         new P.BlipFill(new A.Blip { Embed = "rId2" }, new A.Stretch(new A.FillRectangle())),

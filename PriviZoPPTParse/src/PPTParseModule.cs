@@ -119,8 +119,8 @@ namespace PriviZo.PPTParse
             private readonly A.ColorScheme _colorScheme;
             private readonly A.FontScheme _fontScheme;
             private readonly P.DefaultTextStyle _defaultTextStyle;
-            // The run properties a text takes where its runs name none, the nearest first
-            private List<A.TextCharacterPropertiesType> _runDefaults;
+            // The first level's paragraph and run properties a text takes where it names none, the nearest first
+            private List<A.Level1ParagraphProperties> _textStyles;
 
             public SlideReader(SlidePart slidePart, string imageDirectory, P.DefaultTextStyle defaultTextStyle)
             {
@@ -129,7 +129,7 @@ namespace PriviZo.PPTParse
                 _defaultTextStyle = defaultTextStyle;
                 _colorScheme = slidePart.SlideLayoutPart?.SlideMasterPart?.ThemePart?.Theme?.ThemeElements?.ColorScheme;
                 _fontScheme = slidePart.SlideLayoutPart?.SlideMasterPart?.ThemePart?.Theme?.ThemeElements?.FontScheme;
-                _runDefaults = RunDefaults(null, null, new List<P.Shape>());
+                _textStyles = TextStyles(null, null, new List<P.Shape>());
             }
 
             public void ReadTree(OpenXmlCompositeElement tree, Transform transform, List<LOSlideItemData> items)
@@ -187,10 +187,10 @@ namespace PriviZo.PPTParse
                 A.Transform2D xfrm = shape.ShapeProperties?.Transform2D ?? inherited.Select(s => s.ShapeProperties?.Transform2D).FirstOrDefault(x => x != null);
                 A.PresetGeometry geometry = shape.ShapeProperties?.GetFirstChild<A.PresetGeometry>();
                 bool isTextBox = shape.NonVisualShapeProperties?.NonVisualShapeDrawingProperties?.TextBox?.Value == true;
-                List<A.TextCharacterPropertiesType> runDefaults = _runDefaults;
-                _runDefaults = RunDefaults(shape, placeholder, inherited);
+                List<A.Level1ParagraphProperties> textStyles = _textStyles;
+                _textStyles = TextStyles(shape, placeholder, inherited);
                 TextStandardInfo textInfo = ReadText(shape.TextBody);
-                _runDefaults = runDefaults;
+                _textStyles = textStyles;
 
                 LOSlideItemData item;
                 FillInfo fillInfo = ReadFill(shape.ShapeProperties, shape.ShapeStyle?.FillReference);
@@ -365,9 +365,9 @@ namespace PriviZo.PPTParse
                 return found;
             }
 
-            // The run properties of a shape's text, the nearest first: its own list style, its placeholder's on the
+            // The text styles of a shape's text, the nearest first: its own list style, its placeholder's on the
             // layout and master, the master's text style of its kind (title, body or other), the presentation's.
-            private List<A.TextCharacterPropertiesType> RunDefaults(P.Shape shape, P.PlaceholderShape placeholder, List<P.Shape> inherited)
+            private List<A.Level1ParagraphProperties> TextStyles(P.Shape shape, P.PlaceholderShape placeholder, List<P.Shape> inherited)
             {
                 var styles = new List<OpenXmlCompositeElement>();
                 if (shape != null)
@@ -388,13 +388,13 @@ namespace PriviZo.PPTParse
                         : type == P.PlaceholderValues.Body || type == P.PlaceholderValues.SubTitle || type == P.PlaceholderValues.Object ? textStyles?.BodyStyle : textStyles?.OtherStyle);
                 }
                 var defaults = styles.Where(style => style != null)
-                    .Select(style => (A.TextCharacterPropertiesType)style.GetFirstChild<A.Level1ParagraphProperties>()?.GetFirstChild<A.DefaultRunProperties>())
+                    .Select(style => style.GetFirstChild<A.Level1ParagraphProperties>())
                     .Where(properties => properties != null).ToList();
                 // A shape's style names the colour of its text (PowerPoint's shapes: white on the accent fill)
                 OpenXmlElement styleColor = (OpenXmlElement)shape?.ShapeStyle?.FontReference?.GetFirstChild<A.SchemeColor>() ?? shape?.ShapeStyle?.FontReference?.GetFirstChild<A.RgbColorModelHex>();
                 if (styleColor != null)
                 {
-                    defaults.Insert(0, new A.DefaultRunProperties(new A.SolidFill(styleColor.CloneNode(true))));
+                    defaults.Insert(0, new A.Level1ParagraphProperties(new A.DefaultRunProperties(new A.SolidFill(styleColor.CloneNode(true)))));
                 }
                 return defaults;
             }
@@ -572,10 +572,9 @@ namespace PriviZo.PPTParse
                 for (int i = 0; i < paragraphs.Count; i++)
                 {
                     var paragraphInfo = new TextParagraphInfo { startIndex = text.Length, adjust = "start" };
-                    A.ParagraphProperties properties = paragraphs[i].ParagraphProperties;
-                    if (properties?.Alignment != null)
+                    A.TextAlignmentTypeValues? alignment = paragraphs[i].ParagraphProperties?.Alignment?.Value ?? _textStyles.Select(l => l.Alignment?.Value).FirstOrDefault(v => v != null);
+                    if (alignment != null)
                     {
-                        A.TextAlignmentTypeValues alignment = properties.Alignment.Value;
                         paragraphInfo.adjust = alignment == A.TextAlignmentTypeValues.Center ? "center" : alignment == A.TextAlignmentTypeValues.Right ? "end"
                             : alignment == A.TextAlignmentTypeValues.Justified ? "justify" : alignment == A.TextAlignmentTypeValues.Distributed ? "distribute" : "start";
                     }
@@ -626,7 +625,7 @@ namespace PriviZo.PPTParse
                 {
                     chain.Add((A.TextCharacterPropertiesType)properties);
                 }
-                chain.AddRange(_runDefaults);
+                chain.AddRange(_textStyles.Select(l => l.GetFirstChild<A.DefaultRunProperties>()).Where(d => d != null));
                 charAttr.FillInfo.type = FillType.Color;
                 charAttr.FillInfo.colorInfo = ReadColor(chain.Select(c => c.GetFirstChild<A.SolidFill>()).FirstOrDefault(f => f != null)) ?? new ColorInfo { color = "#000000" };
                 charAttr.LineInfo.type = LineInfo.LineType.No;

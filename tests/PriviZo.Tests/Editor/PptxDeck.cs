@@ -10,7 +10,7 @@ using P = DocumentFormat.OpenXml.Presentation;
 namespace PriviZo.Tests.Editor
 {
     // A small 16:9 deck as PowerPoint lays one out: slide 1 holds a title placeholder (its box only in
-    // the layout, its size and weight only in the master's title style), a picture and a filled rectangle;
+    // the layout, its alignment, size and weight only in the master's title style), a picture and a filled rectangle;
     // slide 2 a text box of two paragraphs.
     internal static class PptxDeck
     {
@@ -59,8 +59,9 @@ namespace PriviZo.Tests.Editor
                         Accent1 = A.ColorSchemeIndexValues.Accent1, Accent2 = A.ColorSchemeIndexValues.Accent2, Accent3 = A.ColorSchemeIndexValues.Accent3, Accent4 = A.ColorSchemeIndexValues.Accent4,
                         Accent5 = A.ColorSchemeIndexValues.Accent5, Accent6 = A.ColorSchemeIndexValues.Accent6, Hyperlink = A.ColorSchemeIndexValues.Hyperlink, FollowedHyperlink = A.ColorSchemeIndexValues.FollowedHyperlink },
                     new P.SlideLayoutIdList(new P.SlideLayoutId { Id = 2147483649U, RelationshipId = "rId1" }),
-                    // The master's title style: 44 pt bold
-                    new P.TextStyles(new P.TitleStyle(new A.Level1ParagraphProperties(new A.DefaultRunProperties { FontSize = 4400, Bold = true })), new P.BodyStyle(), new P.OtherStyle()));
+                    // The master's title style: centred, 44 pt bold
+                    new P.TextStyles(new P.TitleStyle(new A.Level1ParagraphProperties(new A.DefaultRunProperties { FontSize = 4400, Bold = true }) { Alignment = A.TextAlignmentTypeValues.Center }),
+                        new P.BodyStyle(), new P.OtherStyle()));
                 presentationPart.Presentation = new P.Presentation(
                     new P.SlideMasterIdList(new P.SlideMasterId { Id = 2147483648U, RelationshipId = "rId1" }),
                     new P.SlideIdList(new P.SlideId { Id = 256U, RelationshipId = "rId3" }, new P.SlideId { Id = 257U, RelationshipId = "rId4" }),

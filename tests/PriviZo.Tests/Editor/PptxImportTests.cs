@@ -6,6 +6,7 @@ using _3DPPT_IMAGE;
 using GalroRo;
 using ND3DPPTCommon;
 using Newtonsoft.Json;
+using Justify = PriviZo.FlyingText3D.Justify;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;
@@ -88,6 +89,7 @@ namespace PriviZo.Tests.Editor
             Assert.Equal("Quarterly Report", title.Text);
             Assert.Equal(Center(36, 18, 888, 90).x, title.Data.LocalPosition.x, 2);
             Assert.Equal(Center(36, 18, 888, 90).y, title.Data.LocalPosition.y, 2);
+            Assert.Equal(Justify.Center, title.ParagraphInfo[0].justify);
             Assert.Equal(44f, title.ParagraphInfo[0].charInfos[0].richInfo.size);
             Assert.True(title.ParagraphInfo[0].charInfos[0].richInfo.isBold);
             Assert.Equal(new Color32(192, 0, 0, 255), title.ParagraphInfo[0].charInfos[0].richInfo.textFilling.color);

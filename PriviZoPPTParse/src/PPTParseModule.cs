@@ -80,10 +80,11 @@ namespace PriviZo.PPTParse
                 // PowerPoint's default slide, 10 x 7.5 inches, when the file names none
                 float width = (presentation.SlideSize?.Cx?.Value ?? 9144000) / EmuPerPoint;
                 float height = (presentation.SlideSize?.Cy?.Value ?? 6858000) / EmuPerPoint;
-                foreach (P.SlideId slideId in presentation.SlideIdList?.Elements<P.SlideId>() ?? Enumerable.Empty<P.SlideId>())
+                List<SlidePart> slideParts = (presentation.SlideIdList?.Elements<P.SlideId>() ?? Enumerable.Empty<P.SlideId>())
+                    .Select(slideId => (SlidePart)presentationPart.GetPartById(slideId.RelationshipId)).ToList();
+                foreach (SlidePart slidePart in slideParts)
                 {
-                    var slidePart = (SlidePart)presentationPart.GetPartById(slideId.RelationshipId);
-                    var reader = new SlideReader(slidePart, imageDirectory, presentation.DefaultTextStyle);
+                    var reader = new SlideReader(slidePart, imageDirectory, presentation.DefaultTextStyle, slideParts);
                     var slide = new LOSlideData();
                     slide.PageData.Width = width;
                     slide.PageData.Height = height;
@@ -119,12 +120,14 @@ namespace PriviZo.PPTParse
             private readonly A.ColorScheme _colorScheme;
             private readonly A.FontScheme _fontScheme;
             private readonly P.DefaultTextStyle _defaultTextStyle;
+            private readonly List<SlidePart> _slideParts;
             // The first level's paragraph and run properties a text takes where it names none, the nearest first
             private List<A.Level1ParagraphProperties> _textStyles;
 
-            public SlideReader(SlidePart slidePart, string imageDirectory, P.DefaultTextStyle defaultTextStyle)
+            public SlideReader(SlidePart slidePart, string imageDirectory, P.DefaultTextStyle defaultTextStyle, List<SlidePart> slideParts)
             {
                 _slidePart = slidePart;
+                _slideParts = slideParts;
                 _imageDirectory = imageDirectory;
                 _defaultTextStyle = defaultTextStyle;
                 _colorScheme = slidePart.SlideLayoutPart?.SlideMasterPart?.ThemePart?.Theme?.ThemeElements?.ColorScheme;
@@ -227,9 +230,10 @@ namespace PriviZo.PPTParse
                 ReadTransform(image, xfrm, transform);
                 image.MirrorInfo = ReadMirror(xfrm);
                 string relationshipId = picture.BlipFill?.Blip?.Embed?.Value;
-                if (!string.IsNullOrEmpty(relationshipId) && _slidePart.GetPartById(relationshipId) is ImagePart)
+                OpenXmlPart part;
+                if (!string.IsNullOrEmpty(relationshipId) && _slidePart.TryGetPartById(relationshipId, out part) && part is ImagePart)
                 {
-                    var imagePart = (ImagePart)_slidePart.GetPartById(relationshipId);
+                    var imagePart = (ImagePart)part;
                     image.imagePath = Path.Combine(_imageDirectory, string.Format("Image_{0}{1}", Guid.NewGuid(), Path.GetExtension(imagePart.Uri.OriginalString)));
                     using (Stream source = imagePart.GetStream(FileMode.Open, FileAccess.Read))
                     using (FileStream target = File.Create(image.imagePath))
@@ -283,7 +287,8 @@ namespace PriviZo.PPTParse
                 return tableData;
             }
 
-            // A click's link: its action ("ppaction://hlinkfile", ...; none for a web address), its target and tip.
+            // A click's link: its action ("ppaction://hlinkfile", ...; none for a web address), its target (a jump's
+            // slide as "slideN.xml", N its place from 1) and tip.
             private HyperlinkInfo ReadHyperlink(A.HyperlinkOnClick click)
             {
                 var info = new HyperlinkInfo();
@@ -294,6 +299,11 @@ namespace PriviZo.PPTParse
                     string relationshipId = click.Id?.Value;
                     HyperlinkRelationship relationship = string.IsNullOrEmpty(relationshipId) ? null : _slidePart.HyperlinkRelationships.FirstOrDefault(r => r.Id == relationshipId);
                     info.target = relationship?.Uri.OriginalString;
+                    OpenXmlPart slide;
+                    if (relationship == null && !string.IsNullOrEmpty(relationshipId) && _slidePart.TryGetPartById(relationshipId, out slide) && slide is SlidePart)
+                    {
+                        info.target = string.Format("slide{0}.xml", _slideParts.IndexOf((SlidePart)slide) + 1);
+                    }
                 }
                 return info;
             }

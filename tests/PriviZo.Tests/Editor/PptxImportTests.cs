@@ -8,6 +8,7 @@ using ND3DPPTCommon;
 using Newtonsoft.Json;
 using Justify = PriviZo.FlyingText3D.Justify;
 using PriviZo.FlyingText3D.ItemText;
+using PriviZo.Hyperlink;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;
 using PriviZo.PPTParse;
@@ -108,11 +109,12 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { 0x00, 0xB0, 0x50 }, new int[] { middle.R, middle.G, middle.B });
             }
 
-            // Slide 2: one text box of two paragraphs, the second centred and in italics.
+            // Slide 2: one text box of two paragraphs, the first a jump to slide 1, the second centred and in italics.
             ItemText text = Assert.IsType<ItemText>(Assert.Single(file.GetPage(1).ListItems));
             Assert.Equal("Second page\nLine two", text.Text);
             Assert.Equal(2, text.ParagraphInfo.Count);
             Assert.Equal(24f, text.ParagraphInfo[0].charInfos[0].richInfo.size);
+            Assert.Equal(0, Assert.IsType<HyperlinkSwitchPageData>(text.ParagraphInfo[0].charInfos[0].hyperlinkInfo.hyperlinkData).PageIndex);
             Assert.True(text.ParagraphInfo[1].charInfos[0].richInfo.isItalic);
             Assert.Equal(Center(80, 300, 400, 60).y, text.Data.LocalPosition.y, 2);
             Assert.Equal(0, _broken);

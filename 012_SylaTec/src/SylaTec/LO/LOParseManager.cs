@@ -108,12 +108,13 @@ namespace SylaTec.LO
         private void InsertPages(string parseId, List<LOSlideData> slides)
         {
             LOParseInfo info;
-            // A parse stopped meanwhile is dropped; a file without slides is refused as broken.
+            // A parse stopped meanwhile is dropped.
             if (!_parseInfos.TryGetValue(parseId, out info))
             {
                 return;
             }
             _parseInfos.Remove(parseId);
+            // A file without slides is refused as broken.
             if (slides.Count == 0)
             {
                 OnFileBrokenEvent?.Invoke(this, EventArgs.Empty);
@@ -145,7 +146,7 @@ namespace SylaTec.LO
                 {
                     PageData = slides[i].PageData,
                     PageIndex = i,
-                    PrevPageIndex = i - 1,
+                    PrevPageIndex = info.prevPageIndex,
                     FilePath = info.filePath,
                     SvgDrawer = new WindowsSvgDrawer { PageIndex = i },
                 };

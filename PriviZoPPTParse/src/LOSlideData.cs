@@ -2,9 +2,7 @@ using System.Collections.Generic;
 
 namespace PriviZo.PPTParse
 {
-    /// <summary>
-    /// One parsed slide: the page, its elements in drawing order and its animations.
-    /// </summary>
+    // One parsed slide: the page, its elements in drawing order and its animations.
     public class LOSlideData
     {
         public LOSlidePageData PageData = new LOSlidePageData();

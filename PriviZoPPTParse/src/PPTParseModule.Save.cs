@@ -15,10 +15,8 @@ namespace PriviZo.PPTParse
 {
     public partial class PPTParseModule
     {
-        /// <summary>
-        /// What Save is handed (JSON, the elements with their types): the file's id, the path to
-        /// write and its slides.
-        /// </summary>
+        // What Save is handed (JSON, the elements with their types): the file's id, the path to
+        // write and its slides.
         public class SaveData
         {
             public string fileId;

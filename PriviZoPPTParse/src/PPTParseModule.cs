@@ -12,12 +12,10 @@ using P = DocumentFormat.OpenXml.Presentation;
 
 namespace PriviZo.PPTParse
 {
-    /// <summary>
-    /// The PPTX reader and writer. Parse reads a .pptx on a worker thread into LOSlide*Data (sizes
-    /// in points) and raises OnParseCompletedEvent, or OnParseFailedEvent for a file it cannot read;
-    /// the pictures are written under the temp directory. Save writes the slides it is handed back
-    /// to a .pptx and raises OnSaveCompletedEvent.
-    /// </summary>
+    // The PPTX reader and writer. Parse reads a .pptx on a worker thread into LOSlide*Data (sizes
+    // in points) and raises OnParseCompletedEvent, or OnParseFailedEvent for a file it cannot read;
+    // the pictures are written under the temp directory. Save writes the slides it is handed back
+    // to a .pptx and raises OnSaveCompletedEvent.
     public partial class PPTParseModule
     {
         private const float EmuPerPoint = 12700f;
@@ -95,9 +93,7 @@ namespace PriviZo.PPTParse
             return slides;
         }
 
-        /// <summary>
-        /// Maps a group's child coordinates (EMU) onto the slide, in points.
-        /// </summary>
+        // Maps a group's child coordinates (EMU) onto the slide, in points.
         private struct Transform
         {
             public static readonly Transform Identity = new Transform { scaleX = 1f / EmuPerPoint, scaleY = 1f / EmuPerPoint };

@@ -101,10 +101,8 @@ namespace SylaTec.LO
             LOSaveFactory.GetInstance(fileId ?? string.Empty).SaveCompleted(savePath, error, result);
         }
 
-        /// <summary>
-        /// Makes the new file with a page for each slide, then hands each slide's elements to the
-        /// item factory, whose items the render manager adds to their pages frame by frame.
-        /// </summary>
+        // Makes the new file with a page for each slide, then hands each slide's elements to the
+        // item factory, whose items the render manager adds to their pages frame by frame.
         private void InsertPages(string parseId, List<LOSlideData> slides)
         {
             LOParseInfo info;

@@ -79,6 +79,8 @@ namespace PriviZo.Tests.Editor
             Assert.True(EngineLoop.RunUntil(() => _completed > 0, 10f));
 
             FileInstance file = FileManager.Instance.CurrentFile;
+            // It shows its first page
+            Assert.Equal(0, file.CurrentPageIndex);
             Assert.Equal(filesBefore + 1, FileManager.Instance.FileCount);
             Assert.Equal(Path.GetFileNameWithoutExtension(path), file.FileName);
             Assert.Equal(2, file.PageCount);

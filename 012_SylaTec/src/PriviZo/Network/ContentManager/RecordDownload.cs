@@ -251,8 +251,9 @@ namespace PriviZo.Network.ContentManager
         {
             listDontDownload = new List<DownloadObjectItem>();
             listDownloaded = new List<RecordDownloadInfo>();
-            // Throws if the directory does not exist. A file that fails to load is logged and
+            // The directory is made on the first start. A file that fails to load is logged and
             // skipped, so one bad record does not stop the rest.
+            Directory.CreateDirectory(HttpDownloadBigFileManager.RecordDownloadDirectoryPath);
             string[] listJsonPath = Directory.GetFiles(HttpDownloadBigFileManager.RecordDownloadDirectoryPath, "*.json");
             for (int i = 0; i < listJsonPath.Length; i++)
             {

@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using EltaTix;
 using GalroRo;
+using PriviZo.PPTFile;
+using PriviZo.Tests.Document;
 using UnityEngine;
+using Application = UnityEngine.Application;
 using Xunit;
 
 namespace PriviZo.Tests.Editor
@@ -85,6 +89,76 @@ namespace PriviZo.Tests.Editor
             {
                 AppDomain.Unload(domain);
             }
+        }
+
+        // The file scene the document adapter makes for a new file.
+        private const string BlankFileMade = "ND3DPAdapter.CreateSceneNode 文件场景节点创建完成";
+
+        // The program itself, as a user starts it with a file: the Launcher beside the tests, run for a few
+        // seconds under Mono with its own roaming and mutex folders; its console log comes back.
+        private static string RunTheProgram(string argument)
+        {
+            string home = DocumentTests.TempPath("home");
+            Directory.CreateDirectory(home);
+            var info = new ProcessStartInfo("mono", "Launcher.exe \"" + argument + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+            };
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
+            info.EnvironmentVariables["TMPDIR"] = home;
+            info.EnvironmentVariables["LAUNCHER_RUN_SECONDS"] = "5";
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
+        }
+
+        [Fact]
+        public void AFileOnTheCommandLineIsOpenedInsteadOfABlankFile()
+        {
+            EngineLoop.Reset();
+            _ = FileManagerTests.s_Initialized.Value;
+            string path = DocumentTests.TempPath("start.3dpx");
+            FileManager manager = FileManager.Instance;
+            manager.Create(true);
+            FileInstance file = manager.CurrentFile;
+            manager.CreateBlankPage(file);
+            manager.CreateBlankPage(file);
+            manager.Save(file, path);
+            manager.CloseFile(file);
+
+            string output = RunTheProgram(path);
+
+            Assert.Contains("CommandLineArgs 1 " + path, output);
+            Assert.DoesNotContain(BlankFileMade, output);
+            Assert.Contains("Open start load " + path, output);
+            Assert.Contains("Open compeleted " + path, output);
+            // Its three pages, in order.
+            Assert.Equal(new[] { "0", "1", "2" }, Regex.Matches(output, @"ND3DPAdapter\.LoadPageScene \S+?(\d+) ").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Contains("SendInitSuccess", output);
+        }
+
+        // A .3dpx argument stands for the file to open, so no blank file is made even when it is missing
+        // (the editor starts with no file); a file of another type gets the blank file. Neither is opened.
+        [Theory]
+        [InlineData("missing.3dpx", false, false)]
+        [InlineData("notes.txt", true, true)]
+        public void AMissingOrUnknownFileOnTheCommandLineIsNotOpened(string name, bool exists, bool blankFile)
+        {
+            string path = DocumentTests.TempPath(name);
+            if (exists)
+                File.WriteAllText(path, "notes");
+
+            string output = RunTheProgram(path);
+
+            Assert.Contains("CommandLineArgs 1 " + path, output);
+            Assert.Equal(blankFile, output.Contains(BlankFileMade));
+            Assert.DoesNotContain("Open start load", output);
+            Assert.Contains("SendInitSuccess", output);
         }
     }
 }

@@ -8,6 +8,7 @@ using EltaTix;
 using GalroRo;
 using PriviZo.PPTFile;
 using PriviZo.Tests.Document;
+using Tomato.Modularity;
 using UnityEngine;
 using Application = UnityEngine.Application;
 using Xunit;
@@ -159,6 +160,49 @@ namespace PriviZo.Tests.Editor
             Assert.Equal(blankFile, output.Contains(BlankFileMade));
             Assert.DoesNotContain("Open start load", output);
             Assert.Contains("SendInitSuccess", output);
+        }
+
+        // Loads the mobile shell's module "3DPPTMobileEditor" as the module loader does (its IModule's
+        // Initialize), in a scene that holds the main scene's canvas and cameras, and runs its start.
+        private static void StartTheMobileShell()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            var log = new List<string>();
+            Application.logMessageReceived += (condition, stackTrace, type) => log.Add(condition);
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 0.1f;
+            new GameObject("Canvas", typeof(Canvas)).tag = "MainCanvas";
+            new GameObject("UICamera", typeof(Camera));
+            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            Type module = typeof(ValsaRo.DlgBase).Assembly.GetTypes().Single(t => typeof(IModule).IsAssignableFrom(t)
+                && ((ModuleAttribute)Attribute.GetCustomAttribute(t, typeof(ModuleAttribute)))?.ModuleName == "3DPPTMobileEditor");
+            ((IModule)Activator.CreateInstance(module, true)).Initialize(null);
+            EngineLoop.RunFor(2f);
+            domain.SetData("log", log.ToArray());
+            domain.SetData("dlgs", ValsaRo.BaseUIManager.Instance.GetExistDlgs().Select(d => d.GetType().Name).ToArray());
+        }
+
+        [Fact]
+        public void TheMobileShellStartsItsComponentsAndOpensItsMainViewInEditState()
+        {
+            AppDomain domain = AppDomain.CreateDomain("mobile", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(StartTheMobileShell);
+                var log = (string[])domain.GetData("log");
+                // Its components, each started once and in order; the state one last.
+                Assert.Equal(new[] { "FileManager", "LO解析", "场景", "截图", "转场特效", "PPT状态" },
+                    log.Where(l => l.Contains(" init at ")).Select(l => l.Substring(0, l.IndexOf(" init at "))));
+                Assert.Contains(log, l => l.StartsWith("YanYi Mobile Start At "));
+                // Entering Edit opens the main view; its bottom menu opens the Recent tab with its top bar
+                // and file list.
+                Assert.Equal(new[] { "DlgDownMenuBar", "DlgRecentTopMenubar", "DlgRecentFileView", "DlgRecentMainView", "DlgMain" },
+                    (string[])domain.GetData("dlgs"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
         }
     }
 }

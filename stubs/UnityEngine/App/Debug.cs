@@ -28,7 +28,9 @@ namespace UnityEngine
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
-            Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            // A finalizer that logs while the program exits finds the console closed; the log goes nowhere.
+            if (!Environment.HasShutdownStarted)
+                Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
             Application.CallLogCallback(text, type);
         }
     }

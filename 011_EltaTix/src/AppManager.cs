@@ -609,8 +609,8 @@ namespace EltaTix
                     Directory.CreateDirectory(tempDirctory);
                 }
                 // The temp folder is emptied at every start, so nothing left in it from an earlier
-                // session survives.
-                FileIOHelper.DeleteDirectoryContent(tempDirctory);
+                // session survives; the folder itself stays for the modules that cache in it.
+                FileIOHelper.DeleteDirectoryContent(tempDirctory, false);
             }
             catch (Exception ex)
             {

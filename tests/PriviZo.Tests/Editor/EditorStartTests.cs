@@ -8,6 +8,7 @@ using EltaTix;
 using GalroRo;
 using PriviZo.PPTFile;
 using PriviZo.Tests.Document;
+using PriviZo.Tests.Start;
 using Tomato.Modularity;
 using UnityEngine;
 using Application = UnityEngine.Application;
@@ -40,29 +41,6 @@ namespace PriviZo.Tests.Editor
             Application.Quit();
         }
 
-        // Each start in a fresh application domain, as each start of the program is a fresh process, with its
-        // own roaming folder (the user's ApplicationData) and its own folder for the single-instance mutex.
-        private static AppDomain Start()
-        {
-            string home = Path.Combine(Path.GetTempPath(), "privizo-editor-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            string tmp = Environment.GetEnvironmentVariable("TMPDIR");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            Environment.SetEnvironmentVariable("TMPDIR", home);
-            try
-            {
-                AppDomain domain = AppDomain.CreateDomain("editor", null, AppDomain.CurrentDomain.SetupInformation);
-                domain.DoCallBack(StartTheEditor);
-                return domain;
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
-                Environment.SetEnvironmentVariable("TMPDIR", tmp);
-            }
-        }
-
         // An exception a module's initialisation caught and logged (LogHelper.LogError of the exception).
         private static bool IsException(string line)
         {
@@ -72,12 +50,14 @@ namespace PriviZo.Tests.Editor
         [Fact]
         public void TheStartReachesInitSuccessWithOneBlankFileOfOnePageAndTheMainWindowWithItsMenuBars()
         {
-            AppDomain domain = Start();
+            AppDomain domain = StartChainTests.StartInItsOwnFolders(StartTheEditor);
             try
             {
                 var log = (string[])domain.GetData("log");
                 Assert.True((bool)domain.GetData("initialised"));
                 Assert.DoesNotContain(log, IsException);
+                // The temp folder the image module caches in is emptied, not removed.
+                Assert.DoesNotContain(log, l => l.Contains("cache Path is not Exist"));
                 Assert.Contains(log, l => l.StartsWith("EltaTixModule Initialize time"));
                 Assert.Contains(log, l => l.StartsWith("AppManager Initialize total time"));
                 Assert.Equal(1, (int)domain.GetData("files"));

@@ -50,10 +50,32 @@ namespace PriviZo.Tests.Start
         // the framework's singletons (ResFactory, AssemblyMgr, the bootstrapper) take one start only.
         private static AppDomain Start()
         {
-            AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
-            domain.DoCallBack(StartLikeTheLauncher);
+            AppDomain domain = StartInItsOwnFolders(StartLikeTheLauncher);
             Assert.True((bool)domain.GetData("woke"));
             return domain;
+        }
+
+        // A start in a fresh domain with its own roaming folder (the user's ApplicationData) and its own
+        // folder for the editor's single-instance mutex, which a start that does not quit keeps.
+        internal static AppDomain StartInItsOwnFolders(CrossAppDomainDelegate start)
+        {
+            string home = Path.Combine(Path.GetTempPath(), "privizo-start-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            string tmp = Environment.GetEnvironmentVariable("TMPDIR");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            Environment.SetEnvironmentVariable("TMPDIR", home);
+            try
+            {
+                AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+                domain.DoCallBack(start);
+                return domain;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+                Environment.SetEnvironmentVariable("TMPDIR", tmp);
+            }
         }
 
         [Fact]

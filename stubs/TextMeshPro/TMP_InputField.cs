@@ -208,6 +208,26 @@ namespace TMPro
             base.OnDisable();
         }
 
+        // While focused, the characters typed this frame (the engine stand-in's Input.inputString) replace the
+        // selection at the caret: a backspace deletes, a return starts a new line.
+        protected virtual void LateUpdate()
+        {
+            string typed = Input.inputString;
+            if (!m_AllowInput || string.IsNullOrEmpty(typed))
+                return;
+            foreach (char c in typed)
+            {
+                int start = Math.Min(m_StringPosition, m_StringSelectPosition);
+                int end = Math.Max(m_StringPosition, m_StringSelectPosition);
+                if (c == '\b' && start == end && start > 0)
+                    start--;
+                string insert = c == '\b' ? string.Empty : c == '\r' ? "\n" : c.ToString();
+                m_StringPosition = m_StringSelectPosition = start;
+                text = m_Text.Substring(0, start) + insert + m_Text.Substring(end);
+                caretPosition = start + insert.Length;
+            }
+        }
+
         // The selection runs from the anchor to the caret; a selection that starts or ends is reported.
         private void SetSelection(int anchor, int caret)
         {

@@ -42,7 +42,8 @@ namespace UnityEngine
             set { cachePath = value; }
         }
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        // Not Unity's setter: a test sets WindowsPlayer to run a Windows player's branches, whose host calls stubs/WindowsHost answers.
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static bool isEditor { get { return false; } }
 

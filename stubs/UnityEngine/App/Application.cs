@@ -42,7 +42,7 @@ namespace UnityEngine
             set { cachePath = value; }
         }
 
-        // Not Unity's setter: a test sets WindowsPlayer to run a Windows player's branches, whose host calls stubs/WindowsHost answers.
+        // Tests may set it: a Windows player takes the code's Windows branches, which stubs/WindowsHost answers.
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static bool isEditor { get { return false; } }

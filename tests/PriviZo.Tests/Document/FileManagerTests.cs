@@ -48,7 +48,7 @@ namespace PriviZo.Tests.Document
         // Initialize subscribes FileOeration each time it runs, so it runs once in the process. It
         // moves the process's one resource cache into its directory and sizes the editor's panorama
         // sphere; the resource and panorama tests get theirs back after it.
-        private static readonly Lazy<bool> s_Initialized = new Lazy<bool>(() =>
+        internal static readonly Lazy<bool> s_Initialized = new Lazy<bool>(() =>
         {
             string root = ResFactoryTests.s_Root.Value;
             float radius = SceneThemePanoramaMgr.radius;

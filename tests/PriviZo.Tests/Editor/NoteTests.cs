@@ -1,0 +1,88 @@
+using EltaTix;
+using GalroRo;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace PriviZo.Tests.Editor
+{
+    public class NoteTests
+    {
+        private const string Input = "DlgNotePanel/ScrollView/ViewPort/InputArea";
+
+        // The main window's bottom panel with its note buttons (dlgmain.ab), handed to the note manager as
+        // DlgMain's OnEnter does; the note panel opens beside the right container.
+        private static Transform EnterNote()
+        {
+            var main = new GameObject("DlgMain", typeof(RectTransform)).transform;
+            Transform bottom = EditSession.Node(main, "BottomPanel").transform;
+            foreach (string toggle in new[] { "Note_Hide/BtnNote", "Note_Hide/BtnArrow", "Note_Light/BtnNote", "Note_Light/BtnArrow", "NoteMenuPanel/ShowOrHideNote" })
+            {
+                EditSession.Node(bottom, toggle, typeof(Toggle)).GetComponent<Toggle>().isOn = true;
+                EditSession.Node(bottom, toggle + "/Background", typeof(Image));
+                EditSession.Node(bottom, toggle + "/Background/Icon", typeof(Image));
+                EditSession.Node(bottom, toggle + "/Background/Checkmark", typeof(Image));
+            }
+            foreach (string button in new[] { "NoteMenuPanel/DeleteCurNote", "NoteMenuPanel/DeleteAllNote" })
+            {
+                EditSession.Node(bottom, button, typeof(Image), typeof(Button));
+                EditSession.Node(bottom, button + "/Label", typeof(Text));
+            }
+            NoteManager.Instance.EnterNote(bottom, EditSession.Node(main, "OptionPanel/Right").transform);
+            return bottom;
+        }
+
+        private static void ExitNote()
+        {
+            UIManager.Instance.Close<NotePanelView>();
+            NoteManager.Instance.ExitNote();
+        }
+
+        private static void Press(GameObject target, ExecuteEvents.EventFunction<IPointerClickHandler> handler)
+        {
+            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), handler);
+        }
+
+        [Fact]
+        public void NoteTypedInTheNotePanelIsStoredOnTheCurrentPage()
+        {
+            using (var session = new EditSession("note"))
+            {
+                Transform bottom = EnterNote();
+                try
+                {
+                    Press(bottom.Find("Note_Hide/BtnNote").gameObject, ExecuteEvents.pointerClickHandler);
+                    var view = UIManager.Instance.GetExistDlg<NotePanelView>();
+                    Assert.NotNull(view);
+                    var input = view.transform.Find(Input).GetComponent<TMP_InputField>();
+                    ExecuteEvents.Execute(input.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+                    Assert.True(input.isFocused);
+
+                    UnityEngine.Input.TypeText("first line\rsecondd\b");
+                    EngineLoop.RunFor(0.5f);
+
+                    Assert.Equal("first line\nsecond", session.File.CurrentPage.NoteContent);
+                    Assert.Equal("first line\nsecond", input.textComponent.text);
+                    Assert.Equal(string.Empty, session.File.GetPage(0).NoteContent ?? string.Empty);
+                    // A page with a note lights the note button.
+                    Assert.True(bottom.Find("Note_Light").gameObject.activeSelf);
+                    Assert.False(bottom.Find("Note_Hide").gameObject.activeSelf);
+
+                    // The first page's (empty) note is shown when it becomes current, and the typed one again after.
+                    FileManager.Instance.SwitchCurrentPage(session.File, 0);
+                    EngineLoop.RunFor(0.2f);
+                    Assert.Equal(string.Empty, input.text);
+                    FileManager.Instance.SwitchCurrentPage(session.File, 1);
+                    EngineLoop.RunFor(0.2f);
+                    Assert.Equal("first line\nsecond", input.text);
+                }
+                finally
+                {
+                    ExitNote();
+                }
+            }
+        }
+    }
+}

@@ -150,7 +150,7 @@ namespace EltaTix
 
             togShowOrHideNote = noteMenuPanel.Find("ShowOrHideNote").GetComponent<Toggle>();
             togShowOrHideNote.gameObject.AddComponent<NoteTogListener>();
-            menuIcon = togShowOrHideNote.transform.Find("Background").GetComponentsInChildren<Image>();
+            menuIcon = togShowOrHideNote.transform.Find("Background").GetComponentsInChildren<Image>(true);
             menuIcon[2].gameObject.SetActive(false);
             togShowOrHideNote.onValueChanged.AddListener(ChangeIcon);
 

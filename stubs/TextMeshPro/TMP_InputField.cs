@@ -31,9 +31,9 @@ namespace TMPro
         {
         }
 
-        private RectTransform m_TextViewport;
-        private TMP_Text m_TextComponent;
-        private Scrollbar m_VerticalScrollbar;
+        [SerializeField] private RectTransform m_TextViewport;
+        [SerializeField] private TMP_Text m_TextComponent;
+        [SerializeField] private Scrollbar m_VerticalScrollbar;
         private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         private SubmitEvent m_OnEndEdit = new SubmitEvent();
         private SelectionEvent m_OnSelect = new SelectionEvent();

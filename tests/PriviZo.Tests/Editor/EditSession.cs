@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using _3DPPT_IMAGE;
+using _3DPPT_IMAGE_PLUGIN;
 using Autofac;
 using GalroRo;
 using PriviZo.PPTFile;
@@ -60,7 +60,7 @@ namespace PriviZo.Tests.Editor
             }
             foreach (Type type in components)
             {
-                if (t.GetComponent(type) == null)
+                if (t.gameObject.GetComponent(type) == null)
                     t.gameObject.AddComponent(type);
             }
             return t.gameObject;

@@ -40,9 +40,9 @@ namespace PriviZo.Tests.Editor
             NoteManager.Instance.ExitNote();
         }
 
-        private static void Press(GameObject target, ExecuteEvents.EventFunction<IPointerClickHandler> handler)
+        private static void Click(GameObject target)
         {
-            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), handler);
+            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
         [Fact]
@@ -53,7 +53,7 @@ namespace PriviZo.Tests.Editor
                 Transform bottom = EnterNote();
                 try
                 {
-                    Press(bottom.Find("Note_Hide/BtnNote").gameObject, ExecuteEvents.pointerClickHandler);
+                    Click(bottom.Find("Note_Hide/BtnNote").gameObject);
                     var view = UIManager.Instance.GetExistDlg<NotePanelView>();
                     Assert.NotNull(view);
                     var input = view.transform.Find(Input).GetComponent<TMP_InputField>();

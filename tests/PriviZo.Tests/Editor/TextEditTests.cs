@@ -11,6 +11,8 @@ namespace PriviZo.Tests.Editor
         [Fact]
         public void TextInsertedFromTheBarTakesTwoTypedLines()
         {
+            // The 3D text module has read its font, as at the program's start.
+            FlyingText3D.TextTests.StartTextModule();
             using (var session = new EditSession("text"))
             {
                 var bar = InsertTests.InsertBar();

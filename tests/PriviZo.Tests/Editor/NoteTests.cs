@@ -20,7 +20,8 @@ namespace PriviZo.Tests.Editor
             Transform bottom = EditSession.Node(main, "BottomPanel").transform;
             foreach (string toggle in new[] { "Note_Hide/BtnNote", "Note_Hide/BtnArrow", "Note_Light/BtnNote", "Note_Light/BtnArrow", "NoteMenuPanel/ShowOrHideNote" })
             {
-                EditSession.Node(bottom, toggle, typeof(Toggle)).GetComponent<Toggle>().isOn = true;
+                // The note toggles start on (the panel hidden), the arrows off (the menu closed).
+                EditSession.Node(bottom, toggle, typeof(Toggle)).GetComponent<Toggle>().isOn = !toggle.EndsWith("BtnArrow");
                 EditSession.Node(bottom, toggle + "/Background", typeof(Image));
                 EditSession.Node(bottom, toggle + "/Background/Icon", typeof(Image));
                 EditSession.Node(bottom, toggle + "/Background/Checkmark", typeof(Image));
@@ -77,6 +78,44 @@ namespace PriviZo.Tests.Editor
                     FileManager.Instance.SwitchCurrentPage(session.File, 1);
                     EngineLoop.RunFor(0.2f);
                     Assert.Equal("first line\nsecond", input.text);
+                }
+                finally
+                {
+                    ExitNote();
+                }
+            }
+        }
+
+        [Fact]
+        public void DeletingAllNotesFromTheNoteMenuClearsEveryPage()
+        {
+            using (var session = new EditSession("notes"))
+            {
+                Transform bottom = EnterNote();
+                try
+                {
+                    Click(bottom.Find("Note_Hide/BtnNote").gameObject);
+                    var input = UIManager.Instance.GetExistDlg<NotePanelView>().transform.Find(Input).GetComponent<TMP_InputField>();
+                    ExecuteEvents.Execute(input.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+                    UnityEngine.Input.TypeText("second page");
+                    EngineLoop.RunFor(0.5f);
+                    FileManager.Instance.SwitchCurrentPage(session.File, 0);
+                    ExecuteEvents.Execute(input.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+                    UnityEngine.Input.TypeText("first page");
+                    EngineLoop.RunFor(0.5f);
+                    Assert.Equal(new[] { "first page", "second page" }, new[] { session.File.GetPage(0).NoteContent, session.File.GetPage(1).NoteContent });
+
+                    var deleteAll = bottom.Find("NoteMenuPanel/DeleteAllNote").GetComponent<Button>();
+                    Assert.True(deleteAll.interactable);
+                    Click(bottom.Find("Note_Light/BtnArrow").gameObject);
+                    Click(deleteAll.gameObject);
+                    var popup = UIManager.Instance.GetExistDlg<DlgPopupWindowView>();
+                    Assert.NotNull(popup);
+                    Click(popup.transform.Find("Panel/WindowDown/BtnConfirm").gameObject);
+
+                    Assert.Equal(new[] { "", "" }, new[] { session.File.GetPage(0).NoteContent, session.File.GetPage(1).NoteContent });
+                    Assert.Equal(string.Empty, input.text);
+                    Assert.Null(UIManager.Instance.GetExistDlg<DlgPopupWindowView>());
                 }
                 finally
                 {

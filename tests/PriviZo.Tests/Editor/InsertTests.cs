@@ -93,5 +93,27 @@ namespace PriviZo.Tests.Editor
                 Assert.Empty(session.File.CurrentPage.ListItems);
             }
         }
+
+        [Fact]
+        public void ModelPickedFromAFileLandsOnTheCurrentPage()
+        {
+            using (var session = new EditSession("model"))
+            {
+                var bar = InsertBar();
+                string obj = Path.Combine(session.Dir, "tri.obj");
+                File.WriteAllText(obj, "o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+                var page = session.File.CurrentPage;
+
+                EditSession.Pick(obj);
+                EditSession.Click(bar, Top + "Insert3DModel/BtnInsert3DModel");
+                Assert.True(EngineLoop.RunUntil(() => page.ListItems.Count == 1, 5f));
+
+                var model = Assert.IsType<PriviZo.Model.ItemModel>(page.ListItems[0]);
+                var data = (PriviZo.Model.ItemDataModel)model.Data;
+                Assert.Equal(File.ReadAllText(obj), File.ReadAllText(data.AbsolutePath));
+                Assert.False(string.IsNullOrEmpty(data.ResFile));
+                Assert.Empty(session.File.GetPage(0).ListItems);
+            }
+        }
     }
 }

@@ -31,9 +31,9 @@ namespace TMPro
         {
         }
 
-        private RectTransform m_TextViewport;
-        private TMP_Text m_TextComponent;
-        private Scrollbar m_VerticalScrollbar;
+        [SerializeField] private RectTransform m_TextViewport;
+        [SerializeField] private TMP_Text m_TextComponent;
+        [SerializeField] private Scrollbar m_VerticalScrollbar;
         private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         private SubmitEvent m_OnEndEdit = new SubmitEvent();
         private SelectionEvent m_OnSelect = new SelectionEvent();
@@ -206,6 +206,26 @@ namespace TMPro
         {
             DeactivateInputField();
             base.OnDisable();
+        }
+
+        // While focused, the characters typed this frame (the engine stand-in's Input.inputString) replace the
+        // selection at the caret: a backspace deletes, a return starts a new line.
+        protected virtual void LateUpdate()
+        {
+            string typed = Input.inputString;
+            if (!m_AllowInput || string.IsNullOrEmpty(typed))
+                return;
+            foreach (char c in typed)
+            {
+                int start = Math.Min(m_StringPosition, m_StringSelectPosition);
+                int end = Math.Max(m_StringPosition, m_StringSelectPosition);
+                if (c == '\b' && start == end && start > 0)
+                    start--;
+                string insert = c == '\b' ? string.Empty : c == '\r' ? "\n" : c.ToString();
+                m_StringPosition = m_StringSelectPosition = start;
+                text = m_Text.Substring(0, start) + insert + m_Text.Substring(end);
+                caretPosition = start + insert.Length;
+            }
         }
 
         // The selection runs from the anchor to the caret; a selection that starts or ends is reported.

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
 namespace ResClassifyServer
@@ -18,6 +19,9 @@ namespace ResClassifyServer
         private readonly string host;
         private readonly Dictionary<string, string> sessions = new Dictionary<string, string>();
         private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+
+        // The content service's files by path (e.g. "/resources/<id>", a resource's download); uploads land here too.
+        public Dictionary<string, byte[]> Files { get { return files; } }
 
         // host: the base address the client's settings name, e.g. http://127.0.0.1:18056
         public CatalogueServer(string host)
@@ -49,7 +53,7 @@ namespace ResClassifyServer
             byte[] answer;
             try
             {
-                answer = Answer(ctx.Request, ref status);
+                answer = Answer(ctx, ref status);
             }
             catch (ArgumentException e)
             {
@@ -66,17 +70,30 @@ namespace ResClassifyServer
             ctx.Response.Close();
         }
 
-        private byte[] Answer(HttpListenerRequest request, ref int status)
+        private byte[] Answer(HttpListenerContext ctx, ref int status)
         {
+            HttpListenerRequest request = ctx.Request;
             string path = request.Url.AbsolutePath;
             string method = request.HttpMethod;
+            if (method == "POST" && path == "/v0.1/sessions")
+                return Session(request);
             if (method == "POST" && path == "/v0.1/upload")
                 return Upload(request, ref status);
             if (method == "GET" && path.StartsWith("/v0.1/static/"))
             {
                 byte[] file;
                 lock (files)
-                    return files.TryGetValue(Uri.UnescapeDataString(path.Substring("/v0.1/static".Length)), out file) ? file : null;
+                    if (!files.TryGetValue(Uri.UnescapeDataString(path.Substring("/v0.1/static".Length)), out file))
+                        return null;
+                Match range = Regex.Match(request.Headers["Range"] ?? "", @"^bytes=(\d+)-$");
+                int from = range.Success ? int.Parse(range.Groups[1].Value) : 0;
+                if (from <= 0 || from >= file.Length)
+                    return file;
+                status = 206;
+                ctx.Response.AddHeader("Content-Range", "bytes " + from + "-" + (file.Length - 1) + "/" + file.Length);
+                byte[] rest = new byte[file.Length - from];
+                Array.Copy(file, from, rest, 0, rest.Length);
+                return rest;
             }
             // The REST client sends its language with every call.
             if (string.IsNullOrEmpty(request.Headers["language"]))
@@ -121,6 +138,12 @@ namespace ResClassifyServer
                     return new JObject { ["session"] = session, ["path"] = sessions[session] };
             }
             const string resources = "/v1.0/front_end_categories/resources/";
+            if (path.StartsWith(resources) && path.EndsWith("/download_info"))
+            {
+                string id = path.Substring(resources.Length, path.Length - resources.Length - "/download_info".Length);
+                lock (files)
+                    return files.ContainsKey("/resources/" + id) ? new JObject { ["url"] = host + "/v0.1/static/resources/" + id } : null;
+            }
             if (path.StartsWith(resources) && path.EndsWith("/relation_resources"))
             {
                 string id = path.Substring(resources.Length, path.Length - resources.Length - "/relation_resources".Length);
@@ -152,10 +175,36 @@ namespace ResClassifyServer
                 return Error("CS/FORBIDDEN", distPath + " is outside the session's folder " + folder);
             }
             string stored = distPath.TrimEnd('/') + "/" + Encoding.UTF8.GetString(name);
+            byte[] pos;
             lock (files)
+            {
+                byte[] before;
+                // A file sent in chunks: each chunk must start where the chunks before it ended.
+                if (parts.TryGetValue("pos", out pos) && Number(Encoding.UTF8.GetString(pos), "pos") > 0)
+                {
+                    if (!files.TryGetValue(stored, out before) || before.Length != Number(Encoding.UTF8.GetString(pos), "pos"))
+                        throw new ArgumentException("chunk at " + Encoding.UTF8.GetString(pos) + " is out of order");
+                    byte[] joined = new byte[before.Length + data.Length];
+                    before.CopyTo(joined, 0);
+                    data.CopyTo(joined, before.Length);
+                    data = joined;
+                }
                 files[stored] = data;
+            }
             var answer = new JObject { ["dentry_id"] = Guid.NewGuid().ToString(), ["path"] = stored, ["name"] = Encoding.UTF8.GetString(name), ["type"] = 1, ["scope"] = 1 };
             return Encoding.UTF8.GetBytes(answer.ToString());
+        }
+
+        // An upload session for the folder the JSON body's "path" names.
+        private byte[] Session(HttpListenerRequest request)
+        {
+            JObject body;
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                body = JObject.Parse(reader.ReadToEnd());
+            string session = Guid.NewGuid().ToString("N");
+            lock (sessions)
+                sessions[session] = Required((string)body["path"], "path");
+            return Encoding.UTF8.GetBytes(new JObject { ["session"] = session, ["path"] = sessions[session] }.ToString());
         }
 
         private static Dictionary<string, byte[]> ReadForm(HttpListenerRequest request)

@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Text;
 using EltaTix.ResourcesCenterData.DataModel;
 using GarreLor;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using PriviZo.Network.ContentManager;
+using ResClassify.Scripts;
+using ResClassify.Scripts.Bean;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Events;
@@ -15,13 +14,11 @@ using UnityEngine.Events;
 namespace EltaTix.ResourcesCenterData
 {
     /// <summary>
-    /// 资源中心数据：queries the resource server (NdrHost of ResFactory/ResManagerConfig.json) for
-    /// tags, pages of resources, search words and counts, as JSON on a worker thread with the answer
-    /// handed back on the main thread. Without a host or on a failed request the answer is empty
-    /// (a page answer has StatusCode -1). Files come from the download manager or the ResFactory
-    /// cache. Routes under the host:
-    ///   v0.1/{category}/tags?parent=   v0.1/tags/{tag}/total   v0.1/{category}/resources?tag=&amp;page=&amp;size=&amp;words=
-    ///   v0.1/resources/{id}/statistics   v0.1/resources/{id}/download   v0.1/search/words?words=&amp;limit=
+    /// 资源中心数据：the online catalogue's client (ResClassify, 056) asked for the resource store's
+    /// categories, pages of resources, search results and download addresses, with the answer handed
+    /// back on the main thread. Its service reads the hosts of ResClassify/ResClassifyConfig.json; a
+    /// failed or unanswered request answers null (a page answer has StatusCode -1). Files come from the
+    /// download manager or the ResFactory cache.
     /// </summary>
     public class ResourcesCenterDataMgr
     {
@@ -41,46 +38,34 @@ namespace EltaTix.ResourcesCenterData
 
         private const int PageSize = 20;
 
+        // The catalogue client logs a failed request without answering, so a request is given up after this.
+        private static readonly TimeSpan RequestTimeout = TimeSpan.FromSeconds(15);
+
         // 与 ItemModel 能导入的模型格式一致
         private static readonly HashSet<string> SupportedThreeDFormats = new HashSet<string> { "ab", "assetbundle", "dae", "obj", "fbx", "3ds", "3mf" };
 
-        private string _host;
         private int _searchCode;
+        private List<Action<bool>> _waitingInit;
 
         public ResourceResultEntity CurrentResourceResultEntity { get; private set; }
 
-        private string Host
-        {
-            get
-            {
-                if (_host == null)
-                {
-                    _host = string.Empty;
-                    try
-                    {
-                        string file = Path.Combine(Application.streamingAssetsPath, "ResFactory/ResManagerConfig.json");
-                        if (File.Exists(file))
-                        {
-                            _host = (string)JObject.Parse(File.ReadAllText(file))["NdrHost"] ?? string.Empty;
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        LogHelper.LogError(ex, "");
-                    }
-                }
-                return _host;
-            }
-        }
-
         public void RefreshThreeModeCategories(string category, string parentId, Action<List<ResourceTag>> callback)
         {
-            Request(string.Format("v0.1/{0}/tags?parent={1}", Escape(category), Escape(parentId)), json => json == null ? null : JsonConvert.DeserializeObject<List<ResourceTag>>(json), callback);
+            FrontCategoryFliter fliter = new FrontCategoryFliter().SetDimensionId(ResInfoConfig.CATEGORY_RESOURCE_STORE)
+                .SetTagId(string.IsNullOrEmpty(parentId) ? category : parentId);
+            Request(() => ResClassifyData.Instance.GetFrontCategory(fliter), items => callback(items == null ? null :
+                items.ConvertAll(item => new ResourceTag { Identifier = item.id, Title = item.name })));
         }
 
         public void LoadThreeDTagTotal(string tagId, Action<int> callback)
         {
-            Request(string.Format("v0.1/tags/{0}/total", Escape(tagId)), json => json == null ? 0 : JsonConvert.DeserializeObject<int>(json), callback);
+            Request(() => ResClassifyData.Instance.GetFrontCategoryList(ResourceFliter(tagId, null, 1, 1)), result =>
+            {
+                if (result != null)
+                {
+                    callback(result.total);
+                }
+            });
         }
 
         /// <summary>
@@ -89,41 +74,42 @@ namespace EltaTix.ResourcesCenterData
         /// </summary>
         public void LoadThreeModes(string category, string tagId, Action<ResourceResultEntity> callback, int page, string keyword)
         {
-            string path = string.Format("v0.1/{0}/resources?tag={1}&page={2}&size={3}&words={4}", Escape(category), Escape(tagId), page, PageSize, Escape(keyword));
-            Request(path, json =>
+            Request(() => ResClassifyData.Instance.GetFrontCategoryList(ResourceFliter(tagId, keyword, page, PageSize)), answer =>
             {
-                ResourceResultEntity result = json == null ? new ResourceResultEntity { StatusCode = -1 } : JsonConvert.DeserializeObject<ResourceResultEntity>(json);
-                result.TagId = tagId;
-                result.PageNumber = page;
-                result.PageSize = PageSize;
-                return result;
-            }, result =>
-            {
+                ResourceResultEntity result = new ResourceResultEntity { TagId = tagId, PageNumber = page, PageSize = PageSize, StatusCode = answer == null ? -1 : 0 };
+                if (answer != null && answer.items != null)
+                {
+                    result.Count = answer.total;
+                    result.Items = answer.items.ConvertAll(item => new ResourceEntity
+                    {
+                        Identifier = item.id,
+                        Title = item.name,
+                        Author = item.author,
+                        FormatType = item.formatType,
+                        CoverUrl = item.cover,
+                    });
+                }
                 CurrentResourceResultEntity = result;
                 callback(result);
             });
         }
 
+        /// <summary>
+        /// The catalogue tells no download or like counts of a resource, so nothing is answered.
+        /// </summary>
         public void UpdateDownloadsAndLikes(string identifier, Action<ResourceStatistics> callback)
         {
-            Request(string.Format("v0.1/resources/{0}/statistics", Escape(identifier)), json => json == null ? null : JsonConvert.DeserializeObject<ResourceStatistics>(json), info =>
-            {
-                if (info != null)
-                {
-                    callback(info);
-                }
-            });
         }
 
         /// <summary>
-        /// Asks for at most count words starting like the text; returns the request's code, which
-        /// the callback gets back with the text and the words.
+        /// Searches the store for at most count resources like the text; returns the request's code,
+        /// which the callback gets back with the text and the resources' titles.
         /// </summary>
         public int OnSearchAssoicate(string words, Action<int, string, string[]> callback, int count)
         {
             int code = ++_searchCode;
-            Request(string.Format("v0.1/search/words?words={0}&limit={1}", Escape(words), count),
-                json => json == null ? new string[0] : JsonConvert.DeserializeObject<string[]>(json), result => callback(code, words, result));
+            Request(() => ResClassifyData.Instance.GetResSearchDetail(ResourceFliter(null, words, 1, count)), result =>
+                callback(code, words, result == null || result.items == null ? new string[0] : result.items.ConvertAll(item => item.name).ToArray()));
             return code;
         }
 
@@ -173,16 +159,16 @@ namespace EltaTix.ResourcesCenterData
         /// </summary>
         public void DownloadFile(string category, ResourceEntity entity)
         {
-            Request(string.Format("v0.1/resources/{0}/download", Escape(entity.Identifier)), json => json == null ? null : (string)JObject.Parse(json)["url"], url =>
+            Request(() => ResClassifyData.Instance.GetFrontCategoryResourcesUrl(entity.Identifier, category, ""), info =>
             {
-                if (string.IsNullOrEmpty(url))
+                if (info == null || string.IsNullOrEmpty(info.url))
                 {
                     LogHelper.LogError("No download address for " + entity.Identifier);
                     return;
                 }
                 string savePath = Path.Combine(Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, category),
                     entity.Identifier + "." + (entity.FormatType ?? string.Empty).Trim().TrimStart('.'));
-                HttpDownloadBigFileManager.Instance.LoadObjects(entity.Title, entity.Title, entity.Identifier, new List<string> { url }, new List<string> { savePath },
+                HttpDownloadBigFileManager.Instance.LoadObjects(entity.Title, entity.Title, entity.Identifier, new List<string> { info.url }, new List<string> { savePath },
                     DownloadPriority.Middle, entity.CoverUrl, category, entity.FormatType, entity, string.Empty, false);
             });
         }
@@ -217,27 +203,66 @@ namespace EltaTix.ResourcesCenterData
             HttpDownloadBigFileManager.Instance.OnObjectStatusChangeEvent.RemoveListener(listener);
         }
 
-        private void Request<T>(string path, Func<string, T> parse, Action<T> callback)
+        // Pages of the store count from 0 at the service.
+        private static FrontCategoryResFliter ResourceFliter(string tagId, string words, int page, int size)
         {
-            string host = Host;
-            Observable.Start(() =>
+            return new FrontCategoryResFliter().SetDimensionId(ResInfoConfig.CATEGORY_RESOURCE_STORE).SettagId(tagId).SetWords(words).SetPage(page - 1).SetSize(size);
+        }
+
+        private void Request<T>(Func<IObservable<T>> call, Action<T> callback) where T : class
+        {
+            WhenReady(ready =>
             {
-                string json = null;
-                if (!string.IsNullOrEmpty(host))
+                bool answered = false;
+                Action<T> answer = result =>
                 {
-                    byte[] bytes = Download(host.TrimEnd('/') + "/" + path);
-                    json = bytes == null ? null : Encoding.UTF8.GetString(bytes);
-                }
-                try
+                    if (!answered)
+                    {
+                        answered = true;
+                        callback(result);
+                    }
+                };
+                if (!ready)
                 {
-                    return parse(json);
+                    answer(null);
+                    return;
                 }
-                catch (Exception ex)
+                Observable.Timer(RequestTimeout).Subscribe(_ => answer(null));
+                call().ObserveOnMainThread().Subscribe(answer, ex =>
                 {
                     LogHelper.LogError(ex, "");
-                    return parse(null);
+                    answer(null);
+                });
+            });
+        }
+
+        /// <summary>
+        /// Starts the catalogue client once (it fetches the project's tag dimensions); on failure its
+        /// service object is dropped, so the next request starts it again.
+        /// </summary>
+        private void WhenReady(Action<bool> then)
+        {
+            if (_waitingInit != null)
+            {
+                _waitingInit.Add(then);
+                return;
+            }
+            if (GameObject.Find("ServerObj") != null)
+            {
+                then(true);
+                return;
+            }
+            _waitingInit = new List<Action<bool>> { then };
+            ResClassifyComponent.Instance.Init(ok => Observable.Start(() => ok).ObserveOnMainThread().Subscribe(ready =>
+            {
+                List<Action<bool>> waiting = _waitingInit;
+                _waitingInit = null;
+                if (!ready)
+                {
+                    GameObject.DestroyImmediate(GameObject.Find("ServerObj"));
                 }
-            }).ObserveOnMainThread().Subscribe(callback);
+                waiting.ForEach(action => action(ready));
+            }));
         }
 
         private static byte[] Download(string url)
@@ -256,9 +281,5 @@ namespace EltaTix.ResourcesCenterData
             }
         }
 
-        private static string Escape(string value)
-        {
-            return Uri.EscapeDataString(value ?? string.Empty);
-        }
     }
 }

@@ -35,6 +35,8 @@ namespace EltaTix
             string resourcesDirectory = e.Model.downloadDirectory;
             if (!string.IsNullOrEmpty(resourcesDirectory))
             {
+                // The records' folder is read at once and written on each download's progress.
+                Directory.CreateDirectory(Path.Combine(resourcesDirectory, "Record"));
                 RecordDownload.Init(Path.Combine(resourcesDirectory, "Record"), resourcesDirectory);
             }
         }

@@ -66,6 +66,7 @@ namespace ResClassifyServer
                 answer = Error("VR_LIFE/RESOURCE_NOT_FOUND", ctx.Request.Url.AbsolutePath + " not found");
             }
             ctx.Response.StatusCode = status;
+            ctx.Response.ContentLength64 = answer.Length;
             ctx.Response.OutputStream.Write(answer, 0, answer.Length);
             ctx.Response.Close();
         }

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using EltaTix;
+using EltaTix.ResourcesCenterData;
+using EltaTix.ResourcesCenterData.DataModel;
+using Newtonsoft.Json.Linq;
+using PriviZo.Network.ContentManager;
+using ResClassifyServer;
+using UnityEngine;
+using Xunit;
+
+namespace PriviZo.Tests.Editor
+{
+    // The resource centre as its view asks it (ShowMoreView, SearchWidget, InsertPlaceholder): ResourcesCenterDataMgr over
+    // the catalogue client, whose hosts (ResClassify/ResClassifyConfig.json) name the stand-in server started here, and
+    // the download manager, whose records go under the download folder of the loaded settings.
+    public class ResourceCentreTests
+    {
+        private static readonly string s_Roaming = Path.Combine(Path.GetTempPath(), "rescentre-" + Guid.NewGuid().ToString("N"));
+
+        private static string Host()
+        {
+            return (string)JObject.Parse(File.ReadAllText(Application.streamingAssetsPath + "/ResClassify/ResClassifyConfig.json"))["CsHost"];
+        }
+
+        private static void Start()
+        {
+            EngineLoop.Reset();
+            // As in the program, where sign-in has used BestHTTP first, BestHTTP is set going on the main thread.
+            new BestHTTP.HTTPRequest(new Uri(Host() + "/v0.1/static/none")).Send();
+            // As at the editor's start: the settings name the download folder, whose records the download manager reads.
+            Directory.CreateDirectory(Path.Combine(s_Roaming, "Config"));
+            PublicSettingManager.Instance.TempDirectory = Path.Combine(s_Roaming, "Temp");
+            File.WriteAllText(PublicSettingManager.Instance.PublicSettingConfigPath,
+                new JObject { ["downloadDirectory"] = Path.Combine(s_Roaming, "Downloads") }.ToString());
+            PrivateResourcesManager.Instance.Init();
+            PublicSettingManager.Instance.LoadConfig();
+        }
+
+        private static T Wait<T>(Action<Action<T>> call) where T : class
+        {
+            T result = null;
+            call(r => result = r);
+            Assert.True(EngineLoop.RunUntil(() => result != null, 20f), "no answer");
+            return result;
+        }
+
+        [Fact]
+        public void TheStoresCategoriesAPageAndASearchComeFromTheCatalogueAndAResourceDownloadsResumedAfterAPause()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                ResourcesCenterDataMgr centre = ResourcesCenterDataMgr.Instance;
+
+                List<ResourceTag> tags = Wait<List<ResourceTag>>(cb => centre.RefreshThreeModeCategories("ThreeModel", "", cb));
+                Assert.Equal(new[] { "ThreeModel.1", "ThreeModel.2", "ThreeModel.3" }, tags.Select(t => t.Identifier));
+                Assert.Equal("category 2 of ThreeModel", tags[1].Title);
+
+                ResourceResultEntity page = Wait<ResourceResultEntity>(cb => centre.LoadThreeModes("ThreeModel", "ThreeModel.2", cb, 2, "castle"));
+                Assert.Equal(0, page.StatusCode);
+                Assert.Equal(20, page.Items.Count);
+                Assert.Equal("ThreeModel.2-20", page.Items[0].Identifier);
+                Assert.Equal("castle 21", page.Items[1].Title);
+                Assert.Equal(3, page.TotalPage());
+                Assert.Same(page, centre.CurrentResourceResultEntity);
+
+                string[] words = null;
+                int code = 0;
+                code = centre.OnSearchAssoicate("cas", (c, text, found) => words = c == code && text == "cas" ? found : null, 3);
+                Assert.True(EngineLoop.RunUntil(() => words != null, 20f));
+                Assert.Equal(new[] { "cas 0", "cas 1", "cas 2" }, words);
+
+                // The resource's file is big enough to be cut by a pause while it arrives.
+                ResourceEntity entity = page.Items[1];
+                byte[] file = new byte[24 << 20];
+                new System.Random(7).NextBytes(file);
+                server.Files["/resources/" + entity.Identifier] = file;
+                List<string> done = null;
+                int pausedAt = -1, lowestAfter = int.MaxValue;
+                centre.AddDownloadFinishEventListener((id, paths) => done = id == entity.Identifier ? paths : done);
+                centre.AddProgressEventListener((id, item) =>
+                {
+                    if (pausedAt < 0 && item.downloaded[0] > 0 && item.downloaded[0] < file.Length)
+                    {
+                        pausedAt = item.downloaded[0];
+                        HttpDownloadBigFileManager.Instance.PauseObject(item);
+                    }
+                    else if (pausedAt >= 0 && item.downloadStatus == DownloadStatus.Downloading)
+                    {
+                        lowestAfter = Math.Min(lowestAfter, item.downloaded[0]);
+                    }
+                });
+                centre.DownloadFile("ThreeModel", entity);
+                Assert.True(EngineLoop.RunUntil(() => HttpDownloadBigFileManager.Instance.IsPause(entity.Identifier), 20f), "not paused");
+                HttpDownloadBigFileManager.Instance.UnPauseObject(entity.Identifier);
+                Assert.True(EngineLoop.RunUntil(() => done != null, 30f), "download did not finish");
+
+                Assert.True(lowestAfter >= pausedAt, "the download started again from " + lowestAfter + " after a pause at " + pausedAt);
+                Assert.Equal(Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel", entity.Identifier + ".3dpx"), done[0]);
+                Assert.Equal(file, File.ReadAllBytes(done[0]));
+                Assert.Equal(done[0], centre.LoadFile("ThreeModel", entity.Identifier));
+            }
+        }
+
+        [Fact]
+        public void WithTheServerDownTheCategoriesAndAPageAreReportedFailed()
+        {
+            Start();
+            ResourcesCenterDataMgr centre = ResourcesCenterDataMgr.Instance;
+            bool answered = false;
+            List<ResourceTag> tags = new List<ResourceTag>();
+            centre.RefreshThreeModeCategories("ThreeModel", "", t => { tags = t; answered = true; });
+            Assert.True(EngineLoop.RunUntil(() => answered, 20f), "no answer");
+            Assert.Null(tags);
+
+            ResourceResultEntity page = Wait<ResourceResultEntity>(cb => centre.LoadThreeModes("ThreeModel", "ThreeModel.1", cb, 1, ""));
+            Assert.Equal(-1, page.StatusCode);
+            Assert.Empty(page.Items);
+
+            // Once the server is up, the next request starts the catalogue client again.
+            using (new CatalogueServer(Host()))
+            {
+                page = Wait<ResourceResultEntity>(cb => centre.LoadThreeModes("ThreeModel", "ThreeModel.1", cb, 1, ""));
+                Assert.Equal(0, page.StatusCode);
+                Assert.Equal("ThreeModel.1-0", page.Items[0].Identifier);
+            }
+        }
+    }
+}

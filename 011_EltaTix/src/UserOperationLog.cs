@@ -1,17 +1,13 @@
 using System;
 using System.IO;
-using System.Net;
-using Newtonsoft.Json.Linq;
 using UniRx;
-using UnityEngine;
 
 namespace EltaTix
 {
     /// <summary>
-    /// 日志上传：the log files of the log directory go one by one to the log server
-    /// ("host" in Config/LogUpload/log_server.json) as {host}/v0.1/logs?version=; the outcome is
-    /// reported on the main thread. No log file: UpLoadNoneEvent; no host or a failed upload:
-    /// UpLoadFailedEvent.
+    /// 日志上传：the log files of the log directory would go to a log server, but none is named
+    /// to this editor, so with log files the upload is reported failed; without any,
+    /// UpLoadNoneEvent. The outcome is reported on the main thread.
     /// </summary>
     public class UserOperationLog
     {
@@ -19,20 +15,16 @@ namespace EltaTix
         public event Action UpLoadFailedEvent;
         public event Action UpLoadNoneEvent;
 
-        private enum Result
-        {
-            Success,
-            Failed,
-            None,
-        }
-
         public void UploadFile(string version)
         {
             string logDirectory = LogHelper.GetLogDirectory();
-            string configFile = Path.Combine(Application.streamingAssetsPath, "Config/LogUpload/log_server.json");
-            Observable.Start(() => Upload(logDirectory, configFile, version)).ObserveOnMainThread().Subscribe(result =>
+            Observable.Start(() => HasLogs(logDirectory)).ObserveOnMainThread().Subscribe(hasLogs =>
             {
-                Action handler = result == Result.Success ? UpLoadSuccessEvent : result == Result.None ? UpLoadNoneEvent : UpLoadFailedEvent;
+                if (hasLogs)
+                {
+                    LogHelper.LogError("No log server to upload the logs of version " + version + " to");
+                }
+                Action handler = hasLogs ? UpLoadFailedEvent : UpLoadNoneEvent;
                 if (handler != null)
                 {
                     handler();
@@ -40,49 +32,9 @@ namespace EltaTix
             });
         }
 
-        private static Result Upload(string logDirectory, string configFile, string version)
+        private static bool HasLogs(string logDirectory)
         {
-            if (string.IsNullOrEmpty(logDirectory) || !Directory.Exists(logDirectory))
-            {
-                return Result.None;
-            }
-            string[] files = Directory.GetFiles(logDirectory, "*.log");
-            if (files.Length == 0)
-            {
-                return Result.None;
-            }
-            try
-            {
-                string host = File.Exists(configFile) ? (string)JObject.Parse(File.ReadAllText(configFile))["host"] : null;
-                if (string.IsNullOrEmpty(host))
-                {
-                    return Result.Failed;
-                }
-                string url = string.Format("{0}/v0.1/logs?version={1}", host.TrimEnd('/'), Uri.EscapeDataString(version ?? string.Empty));
-                using (WebClient client = new WebClient())
-                {
-                    foreach (string file in files)
-                    {
-                        // 正在写的日志文件：先复制再上传
-                        string copy = Path.GetTempFileName();
-                        File.Copy(file, copy, true);
-                        try
-                        {
-                            client.UploadFile(url, copy);
-                        }
-                        finally
-                        {
-                            File.Delete(copy);
-                        }
-                    }
-                }
-                return Result.Success;
-            }
-            catch (Exception ex)
-            {
-                LogHelper.LogError(ex, "");
-                return Result.Failed;
-            }
+            return !string.IsNullOrEmpty(logDirectory) && Directory.Exists(logDirectory) && Directory.GetFiles(logDirectory, "*.log").Length > 0;
         }
     }
 }

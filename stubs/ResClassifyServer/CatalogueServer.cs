@@ -121,13 +121,14 @@ namespace ResClassifyServer
                     return categories;
                 case "/v1.0/front_end_categories/resources":
                 case "/v1.0/online_opuses/actions/query":
-                    Required(q["tag_dimension_id"], "tag_dimension_id");
+                    // The resource store holds 3D models; the other dimensions, documents.
+                    string format = Required(q["tag_dimension_id"], "tag_dimension_id").EndsWith("/RESOURCE_STORE") ? "obj" : "3dpx";
                     int page = Number(q["page"], "page"), size = Number(q["size"], "size");
                     if (size <= 0)
                         throw new ArgumentException("size must be positive");
                     var items = new JArray();
                     for (int i = 0; i < size; i++)
-                        items.Add(Resource(q["tag_id"] + "-" + (page * size + i), (q["words"] ?? "") + " " + (page * size + i)));
+                        items.Add(Resource(q["tag_id"] + "-" + (page * size + i), (q["words"] ?? "") + " " + (page * size + i), format));
                     return new JObject { ["total_count"] = size * (page + 2), ["item_count"] = size, ["items"] = items };
                 case "/v1.0/client_version_logs":
                     string version = Required(q["version"], "version"), type = Required(q["file_type"], "file_type");
@@ -150,7 +151,7 @@ namespace ResClassifyServer
                 string id = path.Substring(resources.Length, path.Length - resources.Length - "/relation_resources".Length);
                 if (!id.StartsWith("res-"))
                     return null;
-                return new JArray(Resource(id + ".a", Required(q["format_type"], "format_type")), Resource(id + ".b", q["format_type"]));
+                return new JArray(Resource(id + ".a", Required(q["format_type"], "format_type"), "3dpx"), Resource(id + ".b", q["format_type"], "3dpx"));
             }
             return null;
         }
@@ -231,9 +232,9 @@ namespace ResClassifyServer
             return parts;
         }
 
-        private static JObject Resource(string id, string title)
+        private static JObject Resource(string id, string title, string format)
         {
-            return new JObject { ["id"] = id, ["title"] = title, ["format_type"] = "3dpx", ["update_time"] = "2026-01-02T03:04:05", ["score"] = 4.5 };
+            return new JObject { ["id"] = id, ["title"] = title, ["format_type"] = format, ["update_time"] = "2026-01-02T03:04:05", ["score"] = 4.5 };
         }
 
         private static string Required(string value, string name)

@@ -99,7 +99,7 @@ namespace PriviZo.Tests.Editor
                 Assert.True(EngineLoop.RunUntil(() => done != null, 30f), "download did not finish");
 
                 Assert.True(lowestAfter >= pausedAt, "the download started again from " + lowestAfter + " after a pause at " + pausedAt);
-                Assert.Equal(Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel", entity.Identifier + ".3dpx"), done[0]);
+                Assert.Equal(Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel", entity.Identifier + ".obj"), done[0]);
                 Assert.Equal(file, File.ReadAllBytes(done[0]));
                 Assert.Equal(done[0], centre.LoadFile("ThreeModel", entity.Identifier));
             }

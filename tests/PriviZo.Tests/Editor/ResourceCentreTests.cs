@@ -5,10 +5,14 @@ using System.Linq;
 using EltaTix;
 using EltaTix.ResourcesCenterData;
 using EltaTix.ResourcesCenterData.DataModel;
+using GalroRo;
 using Newtonsoft.Json.Linq;
+using PriviZo.Model;
 using PriviZo.Network.ContentManager;
+using PriviZo.PPTPage;
 using ResClassifyServer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace PriviZo.Tests.Editor
@@ -102,6 +106,41 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel", entity.Identifier + ".obj"), done[0]);
                 Assert.Equal(file, File.ReadAllBytes(done[0]));
                 Assert.Equal(done[0], centre.LoadFile("ThreeModel", entity.Identifier));
+            }
+        }
+
+        [Fact]
+        public void TheResourceCentreListsTheFirstCategorysModelsAndInsertsADownloadedOneOnThePage()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                // The resource cache as the editor's start sets it up.
+                _ = PriviZo.Tests.Res.ResFactoryTests.s_Root.Value;
+                FileManager.Instance.Create(true);
+                PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+                // As the insert menu's resource button opens it.
+                ShowMoreView dlg = UIManager.Instance.GetExistDlg<ShowMoreView>() ?? UIManager.Instance.Open<ShowMoreView>();
+                EngineLoop.Frame();
+                dlg.Init();
+                Transform tags = dlg.transform.Find("ShowMore/Content/TagPanel/Scroll View/Viewport/Content");
+                Transform items = dlg.transform.Find("ShowMore/Content/RightPanel/DataPanel/Scroll View/Viewport/Content");
+                Assert.True(EngineLoop.RunUntil(() => items.childCount == 20, 20f), "no resources listed");
+
+                Assert.Equal(new[] { "ThreeModel.1", "ThreeModel.2", "ThreeModel.3" }, Enumerable.Range(0, tags.childCount).Select(i => tags.GetChild(i).name));
+                Assert.True(tags.GetChild(0).GetComponent<Toggle>().isOn);
+                Assert.Equal(" 1", items.GetChild(1).Find("Mask/NameBg/Name").GetComponent<Text>().text);
+
+                string obj = "o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n";
+                server.Files["/resources/ThreeModel.1-1"] = System.Text.Encoding.ASCII.GetBytes(obj);
+                items.GetChild(1).Find("Bottom/Menu/InsertBtn").GetComponent<Button>().onClick.Invoke();
+                Assert.True(EngineLoop.RunUntil(() => page.ListItems.Count == 1, 20f), "nothing inserted");
+
+                string path = Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel", "ThreeModel.1-1.obj");
+                Assert.Equal(obj, File.ReadAllText(path));
+                // The model is taken into the document's resource cache from the downloaded file.
+                Assert.IsType<ItemModel>(page.ListItems[0]);
+                Assert.EndsWith(".obj", ((ItemDataModel)page.ListItems[0].Data).AbsolutePath);
             }
         }
 

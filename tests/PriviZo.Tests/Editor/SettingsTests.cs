@@ -2,59 +2,50 @@ using System;
 using System.IO;
 using EltaTix;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace PriviZo.Tests.Editor
 {
-    // The public settings as the settings dialog applies them (the model's values, then SaveConfig) and the editor's
-    // start reads them (LoadConfig), in <roaming>/Config/PublicSetting.json beside the roaming Temp folder.
+    // The public settings as their dialog applies them and the editor's start reads them (LoadConfig), in
+    // <roaming>/Config/PublicSetting.json beside the roaming Temp folder.
     public class SettingsTests
     {
         private static readonly string s_Roaming = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
 
         [Fact]
-        public void AppliedSettingsAreSavedAndReadBackAtTheNextStartWithTheLanguageReset()
+        public void SettingsAppliedInTheDialogAreSavedAndReadBackAtTheNextStartWithTheLanguageReset()
         {
+            EngineLoop.Reset();
             PublicSettingManager manager = PublicSettingManager.Instance;
             manager.TempDirectory = Path.Combine(s_Roaming, "Temp");
             File.WriteAllText(Path.Combine(manager.ConfigPath, "PublicSetting.json"),
-                new JObject { ["downloadDirectory"] = Path.Combine(s_Roaming, "Downloads"), ["FrameRate"] = 30 }.ToString());
+                new JObject { ["downloadDirectory"] = Path.Combine(s_Roaming, "Downloads"), ["FrameRate"] = 30, ["language"] = 2 }.ToString());
             manager.LoadConfig();
-            PublicSettingArgs applied = null;
-            EventHandler<PublicSettingArgs> onApply = (s, e) => applied = e;
-            manager.OnApplyProcessEvent += onApply;
-            try
-            {
-                PublicSettingModel model = manager.PublicSettingModel;
-                model.downloadDirectory = Path.Combine(s_Roaming, "Mine");
-                model.FrameRate = 60;
-                model.recorderResolutionLevel = 2;
-                model.language = LanguageType.English;
-                model.autoBackupConfig = new AutoBackupConfig { isSysEnable = false, autoBackupTimeInterval = 15 * 60 };
-                manager.SaveConfig();
-                Assert.Same(model, applied.Model);
 
-                JObject saved = JObject.Parse(File.ReadAllText(Path.Combine(s_Roaming, "Config", "PublicSetting.json")));
-                Assert.Equal(60, (int)saved["FrameRate"]);
-                Assert.Equal((int)LanguageType.English, (int)saved["language"]);
+            // As the logo menu's general settings button opens it.
+            DlgPublicSetup dlg = UIManager.Instance.Open<DlgPublicSetup>();
+            EngineLoop.Frame();
+            Transform view = dlg.transform;
+            Assert.StartsWith(Path.Combine(s_Roaming, "Downloads"), view.FindDeepChildComponent<InputField>("DownloadDir").text);
+            view.FindDeepChildComponent<InputField>("DownloadDir").text = Path.Combine(s_Roaming, "Mine");
+            view.FindDeepChildComponent<Toggle>("STEnableBySelect").isOn = false;
+            view.FindDeepChildComponent<Button>("BtnApply").onClick.Invoke();
 
-                // The next start: what is in memory is gone, the file is read.
-                model.FrameRate = 1;
-                manager.LoadConfig();
-                PublicSettingModel read = manager.PublicSettingModel;
-                Assert.Equal(Path.Combine(s_Roaming, "Mine"), read.downloadDirectory);
-                Assert.True(Directory.Exists(read.downloadDirectory));
-                Assert.Equal(60, read.FrameRate);
-                Assert.Equal(2, read.recorderResolutionLevel);
-                Assert.False(read.autoBackupConfig.isSysEnable);
-                Assert.Equal(900, read.autoBackupConfig.autoBackupTimeInterval);
-                // Whatever the file holds, the language starts as Simplified Chinese.
-                Assert.Equal(LanguageType.SimplifiedChinese, read.language);
-            }
-            finally
-            {
-                manager.OnApplyProcessEvent -= onApply;
-            }
+            JObject saved = JObject.Parse(File.ReadAllText(Path.Combine(s_Roaming, "Config", "PublicSetting.json")));
+            Assert.Equal(Path.Combine(s_Roaming, "Mine"), (string)saved["downloadDirectory"]);
+            Assert.False((bool)saved["EnableShortcutToolBySelect"]);
+
+            // The next start: the file is read; whatever it holds, the language starts as Simplified Chinese.
+            manager.PublicSettingModel.EnableShortcutToolBySelect = true;
+            manager.LoadConfig();
+            PublicSettingModel read = manager.PublicSettingModel;
+            Assert.Equal(Path.Combine(s_Roaming, "Mine"), read.downloadDirectory);
+            Assert.True(Directory.Exists(read.downloadDirectory));
+            Assert.False(read.EnableShortcutToolBySelect);
+            Assert.Equal(30, read.FrameRate);
+            Assert.Equal(LanguageType.SimplifiedChinese, read.language);
         }
     }
 }

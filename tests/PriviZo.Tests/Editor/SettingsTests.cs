@@ -24,9 +24,12 @@ namespace PriviZo.Tests.Editor
                 new JObject { ["downloadDirectory"] = Path.Combine(s_Roaming, "Downloads"), ["FrameRate"] = 30, ["language"] = 2 }.ToString());
             manager.LoadConfig();
 
-            // As the logo menu's general settings button opens it.
-            DlgPublicSetup dlg = UIManager.Instance.Open<DlgPublicSetup>();
+            // The logo's menu, then its general settings button.
+            Dlg3DPPTSetting menu = UIManager.Instance.Open<Dlg3DPPTSetting>();
             EngineLoop.Frame();
+            menu.transform.FindDeepChildComponent<Button>("BtnPublicSetup").onClick.Invoke();
+            EngineLoop.Frame();
+            DlgPublicSetup dlg = UIManager.Instance.GetExistDlg<DlgPublicSetup>();
             Transform view = dlg.transform;
             Assert.StartsWith(Path.Combine(s_Roaming, "Downloads"), view.FindDeepChildComponent<InputField>("DownloadDir").text);
             view.FindDeepChildComponent<InputField>("DownloadDir").text = Path.Combine(s_Roaming, "Mine");

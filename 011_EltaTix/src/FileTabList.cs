@@ -3,12 +3,14 @@ using GalroRo;
 using UnityEngine;
 using UnityEngine.UI;
 using PriviZo.PPTFile;
+using PriviZo.InputEvent;
 
 namespace EltaTix
 {
     /// <summary>
     /// One tab per open file, cloned from the hidden "FileTab" child: its "Name" text shows the
-    /// file name, its "Mark" image the file's mark, and a click makes the file current. The tabs
+    /// file name, its "Mark" image the file's mark, a click makes the file current and its
+    /// "BtnClose" closes the file. A right click on a tab opens the file's menu. The tabs
     /// share the list's width, none wider than the template.
     /// </summary>
     class FileTabList : MonoBehaviour
@@ -30,6 +32,7 @@ namespace EltaTix
             FileManager.Instance.OnFileCloseCompeleted += Instance_OnFileChanged;
             FileManager.Instance.OnFileSwitchCompeleted += Instance_OnFileChanged;
             FileMarkHelper.Instance.OnFileMarkSet += Instance_OnFileChanged;
+            MouseManager.Instance.AddMouseEventListener(EMouseEvent.Up, EMouseKey.Right, OnMouseRightUp);
             Refresh();
         }
 
@@ -40,6 +43,27 @@ namespace EltaTix
             FileManager.Instance.OnFileCloseCompeleted -= Instance_OnFileChanged;
             FileManager.Instance.OnFileSwitchCompeleted -= Instance_OnFileChanged;
             FileMarkHelper.Instance.OnFileMarkSet -= Instance_OnFileChanged;
+            MouseManager.Instance.RemoveMouseEventListener(EMouseEvent.Up, EMouseKey.Right, OnMouseRightUp);
+        }
+
+        private void OnMouseRightUp(MouseManager.ResonseInfo eventinfo)
+        {
+            for (int i = 0; eventinfo.objTarget != null && i < _tabs.Count && i < FileManager.Instance.FileCount; i++)
+            {
+                if (eventinfo.objTarget.transform.IsChildOf(_tabs[i].transform))
+                {
+                    FileInstance file = FileManager.Instance.GetFile(i);
+                    DlgContextMenu menu = UIManager.Instance.Open<DlgContextMenu>();
+                    menu.CreateMenu(new List<MenuElement>
+                    {
+                        new MenuItemSaveAs(file),
+                        new MenuItemSaveAllFiles(),
+                        new MenuItemCloseOtherFiles(file),
+                        new MenuItemCloseAllFiles(),
+                    });
+                    return;
+                }
+            }
         }
 
         public void AdaptSize(float width)
@@ -104,6 +128,11 @@ namespace EltaTix
                 if (btn != null)
                 {
                     btn.onClick.AddListener(() => FileManager.Instance.SwitchCurrentFile(file));
+                }
+                Button btnClose = tab.transform.Find("BtnClose")?.GetComponent<Button>();
+                if (btnClose != null)
+                {
+                    btnClose.onClick.AddListener(() => CloseFile.Close(file));
                 }
             }
             if (_width >= 0)

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using GalroRo;
 using PriviZo.PPTFile;
 using SylaTec.LO;
@@ -9,14 +10,17 @@ namespace EltaTix
     // opened, opening at a page, and stopping a parse still running.
     public class OpenFile : ValsaRo.OpenFile
     {
-        // Raised with the reason when Open does not open the file (already open, unknown type, no parser).
+        // Raised with the reason when Open does not open the file (already open, missing, unknown type, no parser).
         public static event Action<string> OpenFileIgnoreFeedback;
 
         public new static string Open(string filePath, Action beforeOpenCallBack = null, params object[] args)
         {
             // A file still opening counts as open already: it is not opened twice.
+            // A path given but not on disk is reported (ValsaRo.OpenFile passes it over silently).
             string errorMsg = FileOpeningCache.Instance.Contains(filePath)
                 ? "已经打开该文档"
+                : !string.IsNullOrEmpty(filePath) && !File.Exists(filePath)
+                ? "本地文件不存在"
                 : ValsaRo.OpenFile.Open(filePath, beforeOpenCallBack, args);
             if (!string.IsNullOrEmpty(errorMsg) && OpenFileIgnoreFeedback != null)
             {

@@ -42,7 +42,8 @@ namespace UnityEngine
             set { cachePath = value; }
         }
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        // Tests may set it: a Windows player takes the code's Windows branches, which stubs/WindowsHost answers.
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static bool isEditor { get { return false; } }
 

@@ -9,6 +9,7 @@ using PriviZo.PPTPage;
 using PriviZo.UndoRedo;
 using SylaTec;
 using UnityEngine;
+using EltaTix.UndoRedoOperations;
 
 namespace EltaTix
 {
@@ -69,7 +70,16 @@ namespace EltaTix
             List<int> indexs = new List<int>();
             foreach (PageData data in datas)
             {
-                pages.Add(new PageInstance(DataConvertHelper.CopyTargetObject(data) as PageData));
+                PageInstance page = new PageInstance(DataConvertHelper.CopyTargetObject(data) as PageData);
+                // The copied page's items are made again from its data; they come to the scene with the page.
+                foreach (BaseData itemData in page.pageData.ItemDatas)
+                {
+                    BaseInstance item = ItemInstanceFactory.CreateItemInstanceByItemData(itemData, page.pageData.ItemDatas.Count);
+                    if (item != null)
+                        page.AddItem(item, "");
+                }
+                page.pageData.ItemDatas.Clear();
+                pages.Add(page);
                 indexs.Add(index + indexs.Count);
             }
             FileManager.Instance.InsertPage(file, pages, indexs);

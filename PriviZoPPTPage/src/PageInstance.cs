@@ -265,6 +265,10 @@ namespace PriviZo.PPTPage
                     listItems[i].SyncData();
                 }
             }
+            // The data carries the items' data too, so a page copied by its data (the clipboard's
+            // copy of a page) keeps its items; a file's pages drop them on load, as each item is
+            // its own node there.
+            m_pagedata.ItemDatas = listItems.FindAll(item => item != null && item.Data != null).ConvertAll(item => item.Data);
         }
 
         public override void Create(GameObject parent)

@@ -75,6 +75,7 @@ namespace EltaTix
             {
                 _btnOpen = leftContainer.FindDeepChildComponent<Button>("EditCommonPanel/BtnOpenPanel/BtnOpen");
                 _btnOpen.onClick.AddListener(OnBtnOpenClick);
+                BindButton("LeftContainer/EditCommonPanel/BtnCreatePanel/BtnCreate", OnBtnCreateClick);
                 _textOpen = leftContainer.FindDeepChildComponent<Text>("EditCommonPanel/BtnOpenPanel/BtnOpen/Text");
 
                 _btnPlayBegin = leftContainer.FindDeepChildComponent<Button>("EditCommonPanel/BtnPlayPanel/BtnBeginPlay");

@@ -61,7 +61,8 @@ namespace Launcher
             canvas.tag = "MainCanvas";
             new GameObject("UICamera", typeof(Camera));
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+            // The editor's input module, which hands the mouse and keys to its MouseManager and KeyboardManager.
+            new GameObject("EventSystem", typeof(EventSystem), typeof(PriviZo.InputEvent.StandaloneInputModuleEx));
             new GameObject("FrameworkShell").AddComponent<FrameworkShellBehaviour>();
         }
     }

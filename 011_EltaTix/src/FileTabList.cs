@@ -9,9 +9,9 @@ namespace EltaTix
 {
     /// <summary>
     /// One tab per open file, cloned from the hidden "FileTab" child: its "Name" text shows the
-    /// file name, its "Mark" image the file's mark, a click makes the file current and its
-    /// "BtnClose" closes the file. A right click on a tab opens the file's menu. The tabs
-    /// share the list's width, none wider than the template.
+    /// file name (again after a save, which may rename it), its "Mark" image the file's mark, a
+    /// click makes the file current and its "BtnClose" closes the file. A right click on a tab
+    /// opens the file's menu. The tabs share the list's width, none wider than the template.
     /// </summary>
     class FileTabList : MonoBehaviour
     {
@@ -30,6 +30,7 @@ namespace EltaTix
             FileManager.Instance.OnFileAdd += Instance_OnFileChanged;
             FileManager.Instance.OnFileOpenCompeleted += Instance_OnFileChanged;
             FileManager.Instance.OnFileCloseCompeleted += Instance_OnFileChanged;
+            FileManager.Instance.OnFileSaveCompeleted += Instance_OnFileChanged;
             FileManager.Instance.OnFileSwitchCompeleted += Instance_OnFileChanged;
             FileMarkHelper.Instance.OnFileMarkSet += Instance_OnFileChanged;
             MouseManager.Instance.AddMouseEventListener(EMouseEvent.Up, EMouseKey.Right, OnMouseRightUp);
@@ -41,6 +42,7 @@ namespace EltaTix
             FileManager.Instance.OnFileAdd -= Instance_OnFileChanged;
             FileManager.Instance.OnFileOpenCompeleted -= Instance_OnFileChanged;
             FileManager.Instance.OnFileCloseCompeleted -= Instance_OnFileChanged;
+            FileManager.Instance.OnFileSaveCompeleted -= Instance_OnFileChanged;
             FileManager.Instance.OnFileSwitchCompeleted -= Instance_OnFileChanged;
             FileMarkHelper.Instance.OnFileMarkSet -= Instance_OnFileChanged;
             MouseManager.Instance.RemoveMouseEventListener(EMouseEvent.Up, EMouseKey.Right, OnMouseRightUp);

@@ -214,6 +214,9 @@ namespace UnityEngine
                 else if (go.GetComponent(type) == null)
                     go.AddComponent(type);
             }
+            // A prefab's UI object is on the UI layer (5), where Unity's editor puts it.
+            if (go.GetComponent<RectTransform>() != null)
+                go.layer = 5;
             foreach (Dictionary<string, object> child in List(e, "children"))
                 BuildNode(child, go, nodes);
             object active;

@@ -547,9 +547,9 @@ namespace EltaTix
             MonoSingleton<AutoBackupSystem>.Instance.AutoBackupConfig = e.Model.autoBackupConfig;
             MultiLanguageManager.Instance.SetLanguage(MultiLanguageDef.ConvertLanguage(e.Model.language));
             int tmpId = (int)e.Model.language;
-            // The language must have an entry in UpdateLanguageDic, or the indexer throws
-            // KeyNotFoundException.
-            UpdateManager.Instance.SetOptionW(PriviZo.Update.OptionType.language, UpdateLanguageDic[tmpId]);
+            // UpdateLanguageDic is filled only when the updater was loaded (Windows, with its SDK).
+            if (UpdateLanguageDic.ContainsKey(tmpId))
+                UpdateManager.Instance.SetOptionW(PriviZo.Update.OptionType.language, UpdateLanguageDic[tmpId]);
             BasicOperationModule.Instance.EnableShortcut(e.Model.EnableBasicOperationShortcut);
             FrameUtility.SetFrameRate(e.Model.FrameRate);
         }

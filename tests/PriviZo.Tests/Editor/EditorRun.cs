@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using EltaTix;
+using GalroRo;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.ExtendFileData;
+using PriviZo.PPTFile;
+using PriviZo.PPTPage;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace PriviZo.Tests.Editor
+{
+    // Starts the program as the Launcher does, in an application domain of its own (a start of the
+    // program is a process of its own: the editor's singletons take one start), runs a job there once
+    // the editor has initialised, and quits the program. What the job sets with Set is read with
+    // domain.GetData after.
+    internal static class EditorRun
+    {
+        [DllImport("Comdlg32.dll", CharSet = CharSet.Unicode)]
+        private static extern void HostStandIn_PickFile(string path);
+
+        private static readonly List<string> s_Log = new List<string>();
+
+        // The editor's single-instance mutex is a locked file in the host's temp folder (stubs/WindowsHost):
+        // a folder of this process's own keeps the test runs of other processes from holding it.
+        private static readonly Lazy<bool> s_OwnTempFolder = new Lazy<bool>(() =>
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "privizo-editor-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("TMPDIR", dir);
+            return true;
+        });
+
+        // Runs the job in a started editor, then checks what it set in the domain.
+        internal static void Run(CrossAppDomainDelegate job, Action<AppDomain> check)
+        {
+            _ = s_OwnTempFolder.Value;
+            AppDomain domain = AppDomain.CreateDomain("editor", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.SetData("job", job);
+                domain.DoCallBack(StartAndRunJob);
+                check(domain);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void StartAndRunJob()
+        {
+            try
+            {
+                Application.logMessageReceived += (condition, stackTrace, type) => s_Log.Add(condition);
+                bool initComplete = false;
+                AppManager.OnInitComplete += () => initComplete = true;
+                EngineLoop.FixedStep = 0.1f;
+                Launcher.Program.RegisterScenes();
+                EngineLoop.Start();
+                if (!EngineLoop.RunUntil(() => initComplete, 60f))
+                    throw new Exception("The editor did not initialise.");
+                ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))();
+            }
+            catch (Exception e)
+            {
+                // The job's failure, with what the program logged, as an exception every domain can read.
+                throw new Exception(e + "\n--- log:\n" + string.Join("\n", s_Log.Skip(Math.Max(0, s_Log.Count - 60))));
+            }
+            finally
+            {
+                Application.Quit();
+            }
+        }
+
+        internal static void Set(string name, object value)
+        {
+            AppDomain.CurrentDomain.SetData(name, value);
+        }
+
+        internal static List<string> Log { get { return s_Log; } }
+
+        internal static Type EditorType(string name)
+        {
+            return typeof(AppManager).Assembly.GetType("EltaTix." + name, true);
+        }
+
+        internal static string TempPath(string name)
+        {
+            return Path.Combine(Path.GetTempPath(), "privizo-editor-" + Guid.NewGuid().ToString("N") + "-" + name);
+        }
+
+        // The next open or save dialog answers with this path, as the user's pick.
+        internal static void PickFile(string path)
+        {
+            HostStandIn_PickFile(path);
+        }
+
+        // The named UI objects under the parent (a path of names), the last with the components given.
+        internal static Transform Node(Transform parent, string path, params Type[] components)
+        {
+            foreach (string name in path.Split('/'))
+            {
+                Transform child = parent.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name, typeof(RectTransform)).transform;
+                    child.gameObject.layer = LayerMask.NameToLayer("UI");
+                    child.SetParent(parent, false);
+                }
+                parent = child;
+            }
+            foreach (Type type in components)
+                if (!parent.GetComponents<Component>().Any(type.IsInstanceOfType))
+                    parent.gameObject.AddComponent(type);
+            return parent;
+        }
+
+        private static Transform Canvas { get { return GameObject.FindGameObjectWithTag("MainCanvas").transform; } }
+
+        // The start bar as the main window holds it: its open and create buttons, play buttons,
+        // clipboard panel and right container.
+        internal static MonoBehaviour StartMenuBar()
+        {
+            Transform bar = Node(Canvas, "StartMenuBar");
+            bar.gameObject.SetActive(false);
+            foreach (string button in new[] { "BtnOpenPanel/BtnOpen", "BtnCreatePanel/BtnCreate", "BtnPlayPanel/BtnBeginPlay", "BtnPlayPanel/BtnNowOnPlay", "BtnPlayPanel/BtnMorePlay",
+                "Panel/BtnPaste", "Panel/BtnCut", "Panel/BtnCopy", "Panel/BtnFormat" })
+            {
+                Node(bar, "LeftContainer/EditCommonPanel/" + button, typeof(Image), typeof(Button));
+                Node(bar, "LeftContainer/EditCommonPanel/" + button + "/Text", typeof(Text));
+                if (button.StartsWith("Panel/"))
+                    Node(bar, "LeftContainer/EditCommonPanel/" + button, EditorType("MultiSelectBehaviour"));
+            }
+            foreach (string button in new[] { "EditBackgroundPanel", "BtnTransition", "BtnDisplayTemplatePanel" })
+            {
+                Node(bar, "RightContainer/" + button, typeof(Image), typeof(Button));
+                Node(bar, "RightContainer/" + button + "/Text", typeof(Text));
+            }
+            var menuBar = (MonoBehaviour)bar.gameObject.AddComponent(EditorType("StartMenuBar"));
+            bar.gameObject.SetActive(true);
+            return menuBar;
+        }
+
+        internal static void Click(MonoBehaviour owner, string path)
+        {
+            Transform button = owner.transform.Find(path);
+            if (button == null)
+                throw new Exception(path + " is not under " + owner.name);
+            Click(button);
+        }
+
+        internal static void Click(Transform button)
+        {
+            button.GetComponent<Button>().onClick.Invoke();
+            EngineLoop.Frame();
+        }
+
+        // The title bar's tab list: one tab a file, cloned from its hidden "FileTab" with a name and a close button.
+        internal static MonoBehaviour FileTabList()
+        {
+            Transform list = Node(Canvas, "FileTabList");
+            Node(list, "FileTab", typeof(Image), typeof(Button));
+            Node(list, "FileTab/Name", typeof(Text));
+            Node(list, "FileTab/BtnClose", typeof(Image), typeof(Button));
+            return (MonoBehaviour)list.gameObject.AddComponent(EditorType("FileTabList"));
+        }
+
+        // The file's tab, found by its shown name.
+        internal static Transform Tab(MonoBehaviour tabList, FileInstance file)
+        {
+            return tabList.transform.Cast<Transform>().First(t => t.gameObject.activeSelf && t.Find("Name").GetComponent<Text>().text == file.FileName);
+        }
+
+        // A context menu of the given items, as the editor opens one on a right click.
+        internal static void ContextMenu(params object[] items)
+        {
+            DlgBase menu = UIManager.Instance.Open(EditorType("DlgContextMenu"));
+            Type elementType = EditorType("MenuElement");
+            var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
+            foreach (object item in items)
+                list.Add(item);
+            menu.GetType().GetMethod("CreateMenu").Invoke(menu, new object[] { list });
+        }
+
+        internal static object MenuItem(string name, params object[] args)
+        {
+            return Activator.CreateInstance(EditorType(name), args);
+        }
+
+        // Moves the mouse onto the object and clicks it with the button, through the editor's input module.
+        internal static void MouseClick(Transform target, int button = 0)
+        {
+            target.SetAsLastSibling();
+            Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, target.position);
+            EngineLoop.Frame();
+            Input.SetMouseButton(button, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(button, false);
+            EngineLoop.Frame();
+        }
+
+        // The open context menu's row showing the text.
+        internal static Transform MenuRow(string text)
+        {
+            DlgBase menu = UIManager.Instance.GetExistDlg(EditorType("DlgContextMenu"));
+            return menu.transform.Cast<Transform>().First(row => row.Find("Container/Name").GetComponent<Text>().text == text);
+        }
+
+        // The open context menu's row at the index.
+        internal static Transform MenuRow(int index)
+        {
+            return UIManager.Instance.GetExistDlg(EditorType("DlgContextMenu")).transform.GetChild(index);
+        }
+
+        internal static void Keys(params KeyCode[] keys)
+        {
+            foreach (KeyCode key in keys)
+                Input.SetKey(key, true);
+            EngineLoop.Frame();
+            foreach (KeyCode key in keys)
+                Input.SetKey(key, false);
+            EngineLoop.Frame();
+        }
+
+        internal static BaseInstance ExtendFile(string name)
+        {
+            return new ItemExtendFile(new ItemDataExtendFile { fileName = name });
+        }
+
+        // Each page's items, by their file names.
+        internal static string[][] Items(FileInstance file)
+        {
+            var pages = new List<string[]>();
+            for (int i = 0; i < file.PageCount; i++)
+                pages.Add(file.GetPage(i).ListItems.Select(item => ((ItemDataExtendFile)item.Data).fileName).ToArray());
+            return pages.ToArray();
+        }
+
+        internal static string[] PageIds(FileInstance file)
+        {
+            var ids = new List<string>();
+            for (int i = 0; i < file.PageCount; i++)
+                ids.Add(file.GetPage(i).PageID);
+            return ids.ToArray();
+        }
+    }
+}

@@ -33,7 +33,7 @@ namespace PriviZo.Tests.Editor
             FileInstance file = FileManager.Instance.CurrentFile;
             foreach (string old in Backups(dir, file))
                 File.Delete(old);
-            Click(startBar, "LeftContainer/EditCommonPanel/BtnCreatePanel/BtnCreate");
+            CreatePage(startBar);
 
             ApplyAutoBackup(false, 1);
             EngineLoop.RunFor(1.5f);

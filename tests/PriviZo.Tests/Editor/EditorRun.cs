@@ -146,6 +146,12 @@ namespace PriviZo.Tests.Editor
             return menuBar;
         }
 
+        // The start bar's create button: a blank page after the current one.
+        internal static void CreatePage(MonoBehaviour startBar)
+        {
+            Click(startBar, "LeftContainer/EditCommonPanel/BtnCreatePanel/BtnCreate");
+        }
+
         internal static void Click(MonoBehaviour owner, string path)
         {
             Transform button = owner.transform.Find(path);

@@ -42,7 +42,7 @@ namespace PriviZo.Tests.Editor
             MonoBehaviour tabs = FileTabList();
             FileInstance file = FileManager.Instance.CurrentFile;
             // A second page after the first, and an item on each.
-            Click(startBar, "LeftContainer/EditCommonPanel/BtnCreatePanel/BtnCreate");
+            CreatePage(startBar);
             FileManager.Instance.AddItem(file, file.GetPage(0), ExtendFile("a.txt"));
             FileManager.Instance.AddItem(file, file.GetPage(1), ExtendFile("b.txt"));
             string[] ids = PageIds(file);
@@ -63,7 +63,7 @@ namespace PriviZo.Tests.Editor
 
             // An edit: a new page after the current (first) one. The save menu's save writes it to the
             // file's path, asking for none.
-            Click(startBar, "LeftContainer/EditCommonPanel/BtnCreatePanel/BtnCreate");
+            CreatePage(startBar);
             Set("dirtyAfterEdit", FileManager.Instance.GetFileIsDirty(file));
             Click(UIManager.Instance.Open(EditorType("DlgSaveMenu")), "BtnSave");
             EngineLoop.Frames(2);
@@ -109,7 +109,7 @@ namespace PriviZo.Tests.Editor
             MonoBehaviour startBar = StartMenuBar();
             MonoBehaviour tabs = FileTabList();
             FileInstance file = FileManager.Instance.CurrentFile;
-            Click(startBar, "LeftContainer/EditCommonPanel/BtnCreatePanel/BtnCreate");
+            CreatePage(startBar);
             Set("dirty", FileManager.Instance.GetFileIsDirty(file));
 
             // Cancel: the question goes, the file stays open.
@@ -146,7 +146,7 @@ namespace PriviZo.Tests.Editor
             // A second file, as the title bar's add button makes it, with an unsaved new page.
             FileManager.Instance.Create(true);
             FileInstance dirty = FileManager.Instance.CurrentFile;
-            Click(startBar, "LeftContainer/EditCommonPanel/BtnCreatePanel/BtnCreate");
+            CreatePage(startBar);
 
             MouseClick(Tab(tabs, clean), 1);
             MouseClick(MenuRow("关闭所有文档"));

@@ -23,7 +23,7 @@ namespace PriviZo.Tests.Editor
         {
             MonoBehaviour startBar = StartMenuBar();
             FileInstance file = FileManager.Instance.CurrentFile;
-            Click(startBar, "LeftContainer/EditCommonPanel/BtnCreatePanel/BtnCreate");
+            CreatePage(startBar);
             PageInstance a = file.GetPage(0), b = file.GetPage(1);
             FileManager.Instance.AddItem(file, b, ExtendFile("b.txt"));
             var orders = new List<string[]>();

@@ -171,6 +171,38 @@ namespace PriviZo.Tests.Editor
             });
         }
 
+        private static void SaveAllFromATabsMenu()
+        {
+            string first = TempPath("first.3dpx"), second = TempPath("second.3dpx");
+            MonoBehaviour startBar = StartMenuBar();
+            MonoBehaviour tabs = FileTabList();
+            FileInstance saved = FileManager.Instance.CurrentFile;
+            PickFile(first);
+            Click(UIManager.Instance.Open(EditorType("DlgSaveMenu")), "BtnSaveAs");
+            CreatePage(startBar);
+            long size = new FileInfo(first).Length;
+            FileManager.Instance.Create(true);
+            FileInstance unsaved = FileManager.Instance.CurrentFile;
+
+            // The saved file goes to its path, the unsaved one to the path its dialog gives.
+            PickFile(second);
+            MouseClick(Tab(tabs, unsaved), 1);
+            MouseClick(MenuRow("保存所有文档"));
+            EngineLoop.Frames(3);
+            Set("firstRewritten", new FileInfo(first).Length != size && !FileManager.Instance.GetFileIsDirty(saved));
+            Set("secondSaved", File.Exists(second) && unsaved.FilePath == second);
+        }
+
+        [Fact]
+        public void SaveAllOnATabsMenuSavesAChangedFileToItsPathAndAsksWhereForANewOne()
+        {
+            Run(SaveAllFromATabsMenu, domain =>
+            {
+                Assert.True((bool)domain.GetData("firstRewritten"));
+                Assert.True((bool)domain.GetData("secondSaved"));
+            });
+        }
+
         private static void OpenWhatCannotBeOpened()
         {
             MonoBehaviour startBar = StartMenuBar();

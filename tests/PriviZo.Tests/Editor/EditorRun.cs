@@ -25,20 +25,16 @@ namespace PriviZo.Tests.Editor
 
         private static readonly List<string> s_Log = new List<string>();
 
-        // The editor's single-instance mutex is a locked file in the host's temp folder (stubs/WindowsHost):
-        // a folder of this process's own keeps the test runs of other processes from holding it.
-        private static readonly Lazy<bool> s_OwnTempFolder = new Lazy<bool>(() =>
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "privizo-editor-" + System.Diagnostics.Process.GetCurrentProcess().Id);
-            Directory.CreateDirectory(dir);
-            Environment.SetEnvironmentVariable("TMPDIR", dir);
-            return true;
-        });
-
-        // Runs the job in a started editor, then checks what it set in the domain.
+        // Runs the job in a started editor, then checks what it set in the domain. The editor's
+        // single-instance mutex is a locked file in the host's temp folder (stubs/WindowsHost): a
+        // folder of the run's own keeps a start that never quit (another test's, another process's)
+        // from holding it.
         internal static void Run(CrossAppDomainDelegate job, Action<AppDomain> check)
         {
-            _ = s_OwnTempFolder.Value;
+            string tmp = Environment.GetEnvironmentVariable("TMPDIR");
+            string dir = TempPath("host");
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("TMPDIR", dir);
             AppDomain domain = AppDomain.CreateDomain("editor", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
@@ -49,6 +45,7 @@ namespace PriviZo.Tests.Editor
             finally
             {
                 AppDomain.Unload(domain);
+                Environment.SetEnvironmentVariable("TMPDIR", tmp);
             }
         }
 

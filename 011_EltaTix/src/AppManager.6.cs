@@ -547,9 +547,9 @@ namespace EltaTix
             MonoSingleton<AutoBackupSystem>.Instance.AutoBackupConfig = e.Model.autoBackupConfig;
             MultiLanguageManager.Instance.SetLanguage(MultiLanguageDef.ConvertLanguage(e.Model.language));
             int tmpId = (int)e.Model.language;
-            // UpdateLanguageDic is filled only where the updater started (Windows, with its SDK).
+            // UpdateLanguageDic is filled only when the updater was loaded (Windows, with its SDK).
             if (UpdateLanguageDic.ContainsKey(tmpId))
-            UpdateManager.Instance.SetOptionW(PriviZo.Update.OptionType.language, UpdateLanguageDic[tmpId]);
+                UpdateManager.Instance.SetOptionW(PriviZo.Update.OptionType.language, UpdateLanguageDic[tmpId]);
             BasicOperationModule.Instance.EnableShortcut(e.Model.EnableBasicOperationShortcut);
             FrameUtility.SetFrameRate(e.Model.FrameRate);
         }

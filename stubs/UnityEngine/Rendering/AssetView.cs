@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.dll): reads the JSON view files that stand for asset bundles and
-// Resources assets (format in README-views.md) and builds their assets: blank art placeholders and prefab templates.
+// Resources assets (format in the README) and builds their assets: blank art placeholders and prefab templates.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -188,7 +188,10 @@ namespace UnityEngine
                 {
                     var type = FindType(Str(c, "type"));
                     if (type != null)
+                    {
                         SetFields(n.Value.GetComponent(type), c, go);
+                        AddCalls(n.Value.GetComponent(type), c, go);
+                    }
                 }
             return go;
         }
@@ -223,6 +226,18 @@ namespace UnityEngine
             if (parent != null && e.TryGetValue("active", out active) && !(bool)active)
                 go.SetActive(false);
             return go;
+        }
+
+        // "calls": [{"event": name, "target": path, "method": name}], a prefab's persistent listeners: the
+        // method of the GameObject at the path (from the prefab's root) is called with the event's argument
+        // (a Toggle's onValueChanged -> SetActive shows the tab's bar).
+        void AddCalls(Component component, Dictionary<string, object> c, GameObject prefab)
+        {
+            foreach (Dictionary<string, object> call in List(c, "calls"))
+            {
+                var ev = (UnityEngine.Events.UnityEventBase)component.GetType().GetField(Str(call, "event")).GetValue(component);
+                ev.AddPersistentCall(prefab.transform.Find(Str(call, "target")).gameObject, Str(call, "method"));
+            }
         }
 
         // "fields": {"name": value}, set on fields or settable properties (public or not) of the target.

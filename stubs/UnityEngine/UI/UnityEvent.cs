@@ -12,6 +12,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls();
             foreach (var call in GetCalls())
                 ((UnityAction)call)();
         }
@@ -26,6 +27,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls(arg0);
             foreach (var call in GetCalls())
                 ((UnityAction<T0>)call)(arg0);
         }
@@ -40,6 +42,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistentCalls(arg0, arg1);
             foreach (var call in GetCalls())
                 ((UnityAction<T0, T1>)call)(arg0, arg1);
         }
@@ -54,6 +57,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
+            InvokePersistentCalls(arg0, arg1, arg2);
             foreach (var call in GetCalls())
                 ((UnityAction<T0, T1, T2>)call)(arg0, arg1, arg2);
         }
@@ -68,6 +72,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
         {
+            InvokePersistentCalls(arg0, arg1, arg2, arg3);
             foreach (var call in GetCalls())
                 ((UnityAction<T0, T1, T2, T3>)call)(arg0, arg1, arg2, arg3);
         }

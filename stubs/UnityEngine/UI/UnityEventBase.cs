@@ -8,6 +8,27 @@ namespace UnityEngine.Events
     public abstract partial class UnityEventBase
     {
         private readonly List<Delegate> m_Calls = new List<Delegate>();
+        // A view's persistent listeners: they are copied with the object (their targets remapped to the
+        // clones), which runtime listeners are not, and run first.
+        private readonly List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        [Serializable]
+        private sealed class PersistentCall
+        {
+            public Object target;
+            public string method;
+        }
+
+        internal void AddPersistentCall(Object target, string method)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, method = method });
+        }
+
+        protected void InvokePersistentCalls(params object[] args)
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+                call.target.GetType().GetMethod(call.method, Array.ConvertAll(args, a => a.GetType())).Invoke(call.target, args);
+        }
 
         protected void AddCall(Delegate call)
         {

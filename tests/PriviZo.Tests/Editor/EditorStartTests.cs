@@ -11,6 +11,7 @@ using PriviZo.Tests.Document;
 using PriviZo.Tests.Start;
 using Tomato.Modularity;
 using UnityEngine;
+using UnityEngine.UI;
 using Application = UnityEngine.Application;
 using Xunit;
 
@@ -38,6 +39,13 @@ namespace PriviZo.Tests.Editor
             domain.SetData("dlgMain", dlgMain != null && dlgMain.gameObject.activeInHierarchy);
             domain.SetData("menuBars", dlgMain == null ? new string[0] : dlgMain.GetComponentsInChildren<MenuBarBase>(true).Select(m => m.GetType().Name).ToArray());
             domain.SetData("activeMenuBars", dlgMain == null ? new string[0] : dlgMain.GetComponentsInChildren<MenuBarBase>().Select(m => m.GetType().Name).ToArray());
+            // A click on the insert tab shows its bar in place of the start bar.
+            if (dlgMain != null)
+            {
+                dlgMain.transform.Find("ToggleMenuPanel/InsertToggle").GetComponent<Toggle>().isOn = true;
+                EngineLoop.Frame();
+                domain.SetData("afterInsertTab", dlgMain.GetComponentsInChildren<MenuBarBase>().Select(m => m.GetType().Name).ToArray());
+            }
             Application.Quit();
         }
 
@@ -65,6 +73,7 @@ namespace PriviZo.Tests.Editor
                 Assert.True((bool)domain.GetData("dlgMain"));
                 Assert.Equal(new[] { "StartMenuBar", "InsertMenuBar", "AnimationMenuBar", "FormatMenuBar" }, (string[])domain.GetData("menuBars"));
                 Assert.Equal(new[] { "StartMenuBar" }, (string[])domain.GetData("activeMenuBars"));
+                Assert.Equal(new[] { "InsertMenuBar" }, (string[])domain.GetData("afterInsertTab"));
             }
             finally
             {

@@ -16,6 +16,8 @@ namespace PriviZo.Tests.Core
             // As AppManager.OnApplicationStart sets it up.
             Loom.ConcurrentActionCount = 5;
             Loom _ = Loom.Current;
+            // Work that earlier tests' threads left queued runs first, so it takes none of this test's slots.
+            EngineLoop.Frames(3);
             int mainThread = Thread.CurrentThread.ManagedThreadId;
             List<int> ranOn = new List<int>();
             Action dropped = () => ranOn.Add(-1);

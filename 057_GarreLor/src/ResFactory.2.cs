@@ -167,7 +167,8 @@ namespace GarreLor
 
         /// <summary>
         /// Copies the models' files into the cache with their LOD, style and category; a file
-        /// already cached with the same content keeps its resource id (m_bDuplicate).
+        /// already cached with the same content keeps its resource id (m_bDuplicate). A model
+        /// that names a resource id is cached under that id.
         /// </summary>
         public void SaveLocalResAndInfoToCache(List<BasicModel> models, LocalResourcesInfoAddFinishs finished)
         {
@@ -235,7 +236,7 @@ namespace GarreLor
             foreach (FileCacheData data in cacheMgr.GetAllFileCache())
             {
                 string cachedPath = cacheMgr.GetFilePath(data);
-                if (data.IsLocal && data.Md5Code == info.m_md5 && string.Equals(Path.GetExtension(cachedPath), extension, StringComparison.OrdinalIgnoreCase) && File.Exists(cachedPath))
+                if (data.IsLocal && data.Md5Code == info.m_md5 && (string.IsNullOrEmpty(model.ResourceId) || data.ResourceId == model.ResourceId) && string.Equals(Path.GetExtension(cachedPath), extension, StringComparison.OrdinalIgnoreCase) && File.Exists(cachedPath))
                 {
                     info.m_ResourceId = data.ResourceId;
                     info.m_filePath = cachedPath;
@@ -243,7 +244,7 @@ namespace GarreLor
                     return info;
                 }
             }
-            info.m_ResourceId = Guid.NewGuid().ToString();
+            info.m_ResourceId = string.IsNullOrEmpty(model.ResourceId) ? Guid.NewGuid().ToString() : model.ResourceId;
             string relativePath = cacheMgr.CACHE_LOCAL_PATH + info.m_ResourceId + extension;
             info.m_filePath = cacheMgr.GetLocalFileCacheFloder() + info.m_ResourceId + extension;
             File.Copy(sourcePath, info.m_filePath, true);

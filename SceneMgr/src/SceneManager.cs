@@ -205,12 +205,12 @@ namespace SceneMgr
         }
 
         /// <summary>
-        /// The package's resource files go into the resource cache, which gives a file the same
-        /// id again for the same content.
+        /// The package's resource files go into the resource cache under the ids the package
+        /// names, whatever the cache held before.
         /// </summary>
         private void ExtractResources(ZipFile zipFile)
         {
-            List<string> files = new List<string>();
+            List<BasicModel> files = new List<BasicModel>();
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             foreach (ZipEntry entry in zipFile)
             {
@@ -223,12 +223,13 @@ namespace SceneMgr
                     {
                         input.CopyTo(output);
                     }
-                    files.Add(path);
+                    string resourceId = entry.Name.Substring(ResFolder.Length).Split('/')[0];
+                    files.Add(new BasicModel(path, LODValue.LOD0, ResStyle.NONE, FileCategory.NONE) { ResourceId = resourceId });
                 }
             }
             if (files.Count > 0)
             {
-                ResFactory.Instance.SaveLocalResourcesToCache(files, (resDic, error) =>
+                ResFactory.Instance.SaveLocalResAndInfoToCache(files, (infos, error) =>
                 {
                     if (!string.IsNullOrEmpty(error))
                     {

@@ -28,13 +28,24 @@ namespace PriviZo.Tests.Editor
         // Runs the job in a started editor, then checks what it set in the domain. The editor's
         // single-instance mutex is a locked file in the host's temp folder (stubs/WindowsHost): a
         // folder of the run's own keeps a start that never quit (another test's, another process's)
-        // from holding it.
-        internal static void Run(CrossAppDomainDelegate job, Action<AppDomain> check)
+        // from holding it. The roaming folder is the run's own too: by default that of a user who has
+        // been through the start guides, else the one given (a first start, while it is empty).
+        internal static void Run(CrossAppDomainDelegate job, Action<AppDomain> check, string roaming = null)
         {
             string tmp = Environment.GetEnvironmentVariable("TMPDIR");
+            string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             string dir = TempPath("host");
             Directory.CreateDirectory(dir);
+            if (roaming == null)
+            {
+                roaming = TempPath("roaming");
+                string guide = Directory.CreateDirectory(Path.Combine(roaming, "PriviZo", "Config", "Guide")).FullName;
+                File.WriteAllText(Path.Combine(guide, "GuideConfig.json"), "{\"CoreFeatureIntro\": false, \"OperationIntro\": false}");
+                File.WriteAllText(Path.Combine(guide, "DetailGuideConfig.json"), "{\"DetailGuide\": {\"ScenePreivew\": true, \"Transition\": true}, " +
+                    "\"BasicOperationGuide\": {\"RotateX\": true, \"RotateY\": true, \"RoteteZ\": true, \"MoveStep\": true}}");
+            }
             Environment.SetEnvironmentVariable("TMPDIR", dir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", roaming);
             AppDomain domain = AppDomain.CreateDomain("editor", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
@@ -46,6 +57,7 @@ namespace PriviZo.Tests.Editor
             {
                 AppDomain.Unload(domain);
                 Environment.SetEnvironmentVariable("TMPDIR", tmp);
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using EltaTix;
 using GalroRo;
@@ -84,9 +85,10 @@ namespace PriviZo.Tests.Editor
         // The file scene the document adapter makes for a new file.
         private const string BlankFileMade = "ND3DPAdapter.CreateSceneNode 文件场景节点创建完成";
 
-        // The program itself, as a user starts it with a file: the Launcher beside the tests, run for a few
-        // seconds under Mono with its own roaming and mutex folders; its console log comes back.
-        private static string RunTheProgram(string argument)
+        // The program itself, as a user starts it with a file: the Launcher beside the tests, under Mono with
+        // its own roaming and mutex folders, until its console log holds every outcome line, then it is ended
+        // (at the latest it quits itself after a generous ceiling); its console log comes back.
+        private static string RunTheProgram(string argument, params string[] outcomes)
         {
             string home = DocumentTests.TempPath("home");
             Directory.CreateDirectory(home);
@@ -98,13 +100,22 @@ namespace PriviZo.Tests.Editor
             };
             info.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
             info.EnvironmentVariables["TMPDIR"] = home;
-            info.EnvironmentVariables["LAUNCHER_RUN_SECONDS"] = "5";
+            info.EnvironmentVariables["LAUNCHER_RUN_SECONDS"] = "300";
+            var output = new StringBuilder();
+            var awaited = new List<string>(outcomes);
             using (Process process = Process.Start(info))
             {
-                string output = process.StandardOutput.ReadToEnd();
+                string line;
+                while (awaited.Count > 0 && (line = process.StandardOutput.ReadLine()) != null)
+                {
+                    output.AppendLine(line);
+                    awaited.RemoveAll(line.Contains);
+                }
+                if (!process.HasExited)
+                    process.Kill();
                 process.WaitForExit();
-                return output;
             }
+            return output.ToString();
         }
 
         [Fact]
@@ -121,7 +132,7 @@ namespace PriviZo.Tests.Editor
             manager.Save(file, path);
             manager.CloseFile(file);
 
-            string output = RunTheProgram(path);
+            string output = RunTheProgram(path, "Open compeleted " + path, "SendInitSuccess");
 
             Assert.Contains("CommandLineArgs 1 " + path, output);
             Assert.DoesNotContain(BlankFileMade, output);
@@ -143,7 +154,8 @@ namespace PriviZo.Tests.Editor
             if (exists)
                 File.WriteAllText(path, "notes");
 
-            string output = RunTheProgram(path);
+            // The start applies the command line before it reports its success.
+            string output = RunTheProgram(path, "SendInitSuccess");
 
             Assert.Contains("CommandLineArgs 1 " + path, output);
             Assert.Equal(blankFile, output.Contains(BlankFileMade));

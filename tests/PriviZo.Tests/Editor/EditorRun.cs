@@ -71,7 +71,7 @@ namespace PriviZo.Tests.Editor
                 EngineLoop.FixedStep = 0.1f;
                 Launcher.Program.RegisterScenes();
                 EngineLoop.Start();
-                if (!EngineLoop.RunUntil(() => initComplete, 60f))
+                if (!RunUntil(() => initComplete))
                     throw new Exception("The editor did not initialise.");
                 ((CrossAppDomainDelegate)AppDomain.CurrentDomain.GetData("job"))();
             }
@@ -84,6 +84,16 @@ namespace PriviZo.Tests.Editor
             {
                 Application.Quit();
             }
+        }
+
+        // Frames until the outcome, however many it takes: the start and some jobs hand work to threads
+        // (the window's restyle after a pause, file reads), which a loaded machine runs late. The ceiling
+        // is two minutes.
+        internal static bool RunUntil(Func<bool> done)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            EngineLoop.RunUntil(() => done() || clock.Elapsed.TotalMinutes > 2, float.MaxValue);
+            return done();
         }
 
         internal static void Set(string name, object value)

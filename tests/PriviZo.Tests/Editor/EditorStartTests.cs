@@ -32,7 +32,7 @@ namespace PriviZo.Tests.Editor
             EngineLoop.FixedStep = 0.1f;
             Launcher.Program.RegisterScenes();
             EngineLoop.Start();
-            domain.SetData("initialised", EngineLoop.RunUntil(() => initComplete && log.Contains("SendInitSuccess"), 60f));
+            domain.SetData("initialised", EditorRun.RunUntil(() => initComplete && log.Contains("SendInitSuccess")));
             domain.SetData("log", log.ToArray());
             domain.SetData("files", FileManager.Instance.FileCount);
             domain.SetData("pages", FileManager.Instance.CurrentFile == null ? -1 : FileManager.Instance.CurrentFile.PageCount);

@@ -31,11 +31,6 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
         }
 
-        private static bool RunUntil(Func<bool> done)
-        {
-            return EngineLoop.RunUntil(done, 600f);
-        }
-
         // The first start: a picture, a video and a dynamic number, one a page, inserted from the main
         // window's insert bar, then saved with the title bar's save button.
         private static void MakeAndSave()

@@ -1,6 +1,7 @@
 /* Stand-in for the Windows host's Comdlg32.dll: no dialog is shown. A path queued with
    HostStandIn_PickFile (UTF-16, zero-ended) is handed to the next open or save dialog as the user's
-   choice; with none queued the dialog is cancelled (FALSE). */
+   choice; with none queued the dialog is cancelled (FALSE). The W forms answer in UTF-16, the A forms
+   in UTF-8 (the 8-bit form that Mono marshals for CharSet.Ansi and, off Windows, CharSet.Auto). */
 #include <string.h>
 
 typedef unsigned short wchar16;
@@ -40,12 +41,48 @@ static int pick(struct OpenFileName *ofn)
     return 1;
 }
 
-int GetOpenFileName(struct OpenFileName *ofn)
+/* The queued path in UTF-8, into a buffer of nMaxFile bytes. */
+static int pickUtf8(struct OpenFileName *ofn)
+{
+    unsigned char *out;
+    int i = 0, n = 0;
+    if (!hasPicked || !ofn || !ofn->lpstrFile || ofn->nMaxFile < 2) return 0;
+    hasPicked = 0;
+    out = (unsigned char *)ofn->lpstrFile;
+    for (; picked[i]; i++)
+    {
+        unsigned int c = picked[i];
+        if (c >= 0xD800 && c < 0xDC00 && picked[i + 1] >= 0xDC00 && picked[i + 1] < 0xE000)
+            c = 0x10000 + ((c - 0xD800) << 10) + (picked[++i] - 0xDC00);
+        int len = c < 0x80 ? 1 : c < 0x800 ? 2 : c < 0x10000 ? 3 : 4;
+        if (n + len > ofn->nMaxFile - 2) break;
+        if (len == 1) out[n++] = c;
+        else
+        {
+            out[n++] = (len == 2 ? 0xC0 : len == 3 ? 0xE0 : 0xF0) | (c >> (6 * (len - 1)));
+            for (int k = len - 2; k >= 0; k--) out[n++] = 0x80 | ((c >> (6 * k)) & 0x3F);
+        }
+    }
+    out[n] = out[n + 1] = 0;
+    return 1;
+}
+
+int GetOpenFileNameW(struct OpenFileName *ofn)
 {
     return pick(ofn);
 }
 
-int GetSaveFileName(struct OpenFileName *ofn)
+int GetSaveFileNameW(struct OpenFileName *ofn)
 {
     return pick(ofn);
+}
+
+int GetOpenFileNameA(struct OpenFileName *ofn)
+{
+    return pickUtf8(ofn);
+}
+
+int GetSaveFileNameA(struct OpenFileName *ofn)
+{
+    return pickUtf8(ofn);
 }

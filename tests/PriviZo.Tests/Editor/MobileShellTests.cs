@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Linq;
+using GalroRo;
+using PriviZo.PPTFile;
+using SylaTec;
+using Tomato.Modularity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace PriviZo.Tests.Editor
+{
+    // The mobile shell (module "3DPPTMobileEditor") started as the module loader starts it, with its user data
+    // (the recent-file records) in a folder of the test's own.
+    public class MobileShellTests
+    {
+        private static ValsaRo.DlgBase Dlg(string name)
+        {
+            return ValsaRo.UIManager.Instance.GetExistDlg(typeof(ValsaRo.DlgBase).Assembly.GetType("ValsaRo." + name, true));
+        }
+
+        private static void Start()
+        {
+            EngineLoop.Reset();
+            EngineLoop.FixedStep = 0.1f;
+            new GameObject("Canvas", typeof(Canvas)).tag = "MainCanvas";
+            new GameObject("UICamera", typeof(Camera));
+            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            Type module = typeof(ValsaRo.DlgBase).Assembly.GetTypes().Single(t => typeof(IModule).IsAssignableFrom(t)
+                && ((ModuleAttribute)Attribute.GetCustomAttribute(t, typeof(ModuleAttribute)))?.ModuleName == "3DPPTMobileEditor");
+            ((IModule)Activator.CreateInstance(module, true)).Initialize(null);
+            EngineLoop.RunFor(2f);
+        }
+
+        // Two documents of one and two pages, saved and recorded as the shell's recent files.
+        private static void SaveTwoFiles()
+        {
+            Start();
+            string dir = (string)AppDomain.CurrentDomain.GetData("dir");
+            for (int pages = 1; pages <= 2; pages++)
+            {
+                FileManager.Instance.Create(true);
+                FileInstance file = FileManager.Instance.CurrentFile;
+                if (pages == 2)
+                    FileManager.Instance.CreateBlankPage(file);
+                string path = Path.Combine(dir, "deck" + pages + ".3dpx");
+                FileManager.Instance.Save(file, path);
+                EngineLoop.RunUntil(() => File.Exists(path), 10f);
+                // Opening a file is what records it as recent.
+                FileManager.Instance.CloseFile(file);
+                ValsaRo.OpenFile.Open(path);
+                EngineLoop.RunUntil(() => FileManager.Instance.CurrentFile?.FilePath == path, 10f);
+            }
+        }
+
+        // The Recent tab's rows; the two-page file opened from its row, its pages shown, and played.
+        private static void OpenFromTheRecentTab()
+        {
+            Start();
+            Transform view = Dlg("DlgRecentFileView").transform;
+            var rows = view.GetComponentsInChildren<Button>().Where(b => b.transform.Find("MoreBtn") != null).ToArray();
+            AppDomain.CurrentDomain.SetData("rows", rows.Select(r => r.transform.Find("Name").GetComponent<Text>().text).OrderBy(n => n).ToArray());
+            rows.First(r => r.transform.Find("Name").GetComponent<Text>().text == "deck2").onClick.Invoke();
+            EngineLoop.RunUntil(() => FileManager.Instance.CurrentFile?.PageCount == 2, 10f);
+            EngineLoop.RunFor(1f);
+            var pageView = Dlg("DlgFilePageView");
+            AppDomain.CurrentDomain.SetData("pages", pageView.transform.Find("Scroll View/Viewport/Content").Cast<Transform>().Count(t => t.gameObject.activeSelf));
+            pageView.transform.Find("TopPanel/PlayBtn").GetComponent<Button>().onClick.Invoke();
+            EngineLoop.RunFor(1f);
+            AppDomain.CurrentDomain.SetData("state", PPTStateManager.Instance.CurState.ToString());
+        }
+
+        [Fact]
+        public void TwoSavedFilesAreListedInTheRecentTabAndOneOpensFromItsRowShowsItsPagesAndPlays()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "privizo-mobile-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string persistent = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+            try
+            {
+                AppDomain first = AppDomain.CreateDomain("mobile-save", null, AppDomain.CurrentDomain.SetupInformation);
+                first.SetData("dir", dir);
+                first.DoCallBack(SaveTwoFiles);
+                AppDomain.Unload(first);
+
+                AppDomain second = AppDomain.CreateDomain("mobile-open", null, AppDomain.CurrentDomain.SetupInformation);
+                try
+                {
+                    second.DoCallBack(OpenFromTheRecentTab);
+                    Assert.Equal(new[] { "deck1", "deck2" }, (string[])second.GetData("rows"));
+                    Assert.Equal(2, (int)second.GetData("pages"));
+                    Assert.Equal("PlayState", (string)second.GetData("state"));
+                }
+                finally
+                {
+                    AppDomain.Unload(second);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
+            }
+        }
+    }
+}

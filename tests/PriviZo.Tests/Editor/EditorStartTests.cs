@@ -178,7 +178,7 @@ namespace PriviZo.Tests.Editor
             Type module = typeof(ValsaRo.DlgBase).Assembly.GetTypes().Single(t => typeof(IModule).IsAssignableFrom(t)
                 && ((ModuleAttribute)Attribute.GetCustomAttribute(t, typeof(ModuleAttribute)))?.ModuleName == "3DPPTMobileEditor");
             ((IModule)Activator.CreateInstance(module, true)).Initialize(null);
-            EngineLoop.RunFor(2f);
+            EditorRun.RunUntil(() => new[] { "DlgRecentMainView", "DlgMain" }.All(ValsaRo.BaseUIManager.Instance.GetExistDlgs().Select(d => d.GetType().Name).Contains));
             domain.SetData("log", log.ToArray());
             domain.SetData("dlgs", ValsaRo.BaseUIManager.Instance.GetExistDlgs().Select(d => d.GetType().Name).ToArray());
         }

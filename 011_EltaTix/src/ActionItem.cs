@@ -32,7 +32,7 @@ namespace EltaTix
             Index = index;
             // The label and the object name both show the index plus one, so index 0 appears as
             // "1".
-            name = GetComponentInChildren<Text>().text = (index + 1).ToString();
+            name = GetComponentInChildren<Text>(true).text = (index + 1).ToString();
         }
 
         public bool isPressed = false;

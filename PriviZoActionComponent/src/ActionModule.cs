@@ -134,7 +134,7 @@ namespace PriviZo.ActionComponent
         }
 
         /// <summary>
-        /// A new action of the template for the item.
+        /// A new action of the template for the item; an effect template's gets its options.
         /// </summary>
         public ActionData CreateAction(string itemId, ActionTypeID actionTypeID)
         {
@@ -142,6 +142,11 @@ namespace PriviZo.ActionComponent
             action.itemId = itemId;
             action.uniqueId = UniqueActionId;
             action.actionTemplateId = actionTypeID.ToString();
+            // The effect templates carry their options
+            if (actionTypeID >= ActionTypeID.ActionEffect_FlyText3D && actionTypeID <= ActionTypeID.ActionEffect_SelfieSelection)
+            {
+                action.baseParam = new ActionEffectParam();
+            }
             return action;
         }
     }

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using _3DPPT_IMAGE;
+using Autofac;
+using EltaTix;
+using GalroRo;
+using PriviZo.ActionComponent;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.PPTFile;
+using PriviZo.Tests.Images;
+using SylaTec;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static PriviZo.Tests.Editor.EditorRun;
+using SColor = System.Drawing.Color;
+
+namespace PriviZo.Tests.Animation
+{
+    public class ActionTabTests
+    {
+        // An image on the current page, with an action of the template (FileManager's own call: no view adds one).
+        private static BaseInstance ImageWithAction(FileInstance file, ActionTypeID template, out ActionData action)
+        {
+            string png = ImageFiles.Write(Path.Combine(ImageFiles.NewDir("action"), "a.png"), 40, 30, SColor.Red, SColor.Blue, ImageFormat.Png);
+            var item = new ItemImageComp(new ItemDataImage { AbsolutePath = png, Width = 200, Height = 150, Frameid = "" });
+            FileManager.Instance.AddItem(file, file.CurrentPage, new List<BaseInstance> { item });
+            action = FileManager.Instance.AddAction(file, file.CurrentPage, new List<BaseInstance> { item }, template)[0];
+            EngineLoop.Frame();
+            EngineLoop.Frame();
+            return item;
+        }
+
+        // The Action tab lists the page's action with its number, the item shows its number label, and the
+        // effect options of the selected item's action change the action's options.
+        private static void EditAnActionsEffect()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            ActionData action;
+            BaseInstance item = ImageWithAction(file, ActionTypeID.ActionEffect_FlyText3D, out action);
+            DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
+            main.transform.Find("ToggleMenuPanel/ActionToggle").GetComponent<Toggle>().isOn = true;
+            EngineLoop.Frame();
+            Transform bar = main.transform.Find("EditPanelMask/EditPanel/AnimationMenuBar");
+            Set("bar", bar.gameObject.activeInHierarchy);
+            Set("rows", bar.Find("ActionList/Viewport/Content").Cast<Transform>().Where(t => t.gameObject.activeSelf)
+                .Select(t => t.Find("Number").GetComponent<Text>().text).ToArray());
+            Set("label", GameObject.Find(item.Data.Id).GetComponentsInChildren<Text>().Select(t => t.text).ToArray());
+
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { item });
+            EngineLoop.Frame();
+            Click(bar.Find("BtnActionEffectSelection"));
+            var dlg = UIManager.Instance.GetExistDlg<DlgActionEffectSelection>();
+            Set("groups", dlg.transform.Find("Container").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray());
+            dlg.transform.Find("Container/Direction/Items/Up").GetComponent<Toggle>().isOn = true;
+            EngineLoop.Frame();
+            Set("axis", ((ActionEffectParam)action.baseParam).rotateAxis);
+            Set("closed", UIManager.Instance.GetExistDlg<DlgActionEffectSelection>() == null);
+        }
+
+        [Fact]
+        public void TheActionTabListsThePagesActionsAndItsEffectOptionsChangeTheSelectedAction()
+        {
+            Run(EditAnActionsEffect, domain =>
+            {
+                Assert.True((bool)domain.GetData("bar"));
+                Assert.Equal(new[] { "1" }, (string[])domain.GetData("rows"));
+                Assert.Equal(new[] { "1" }, (string[])domain.GetData("label"));
+                // A 2D item's fly-in options: no entry point nor per-character run (those are a text's).
+                Assert.Equal(new[] { "Direction", "Strength", "Rotation" }, (string[])domain.GetData("groups"));
+                Assert.Equal(ActionRotateAxis.UpAxis, (ActionRotateAxis)domain.GetData("axis"));
+                Assert.True((bool)domain.GetData("closed"));
+            });
+        }
+
+        private static string State()
+        {
+            return PPTStateManager.Instance.CurState + " " + FileManager.Instance.CurrentFile.CurrentPageIndex;
+        }
+
+        // The start bar's more-play menu from the current (second) page, the play item menu on a selected item,
+        // Escape, then more-play from the first page; nothing logs an exception on the way.
+        private static void PlayFromTheMorePlayMenu()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            FileManager.Instance.CreateBlankPage(file);
+            FileManager.Instance.SwitchCurrentPage(file, 1);
+            ActionData action;
+            BaseInstance item = ImageWithAction(file, ActionTypeID.ActionItem_FlyIn, out action);
+            int logged = Log.Count;
+            Transform morePlay = UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("EditPanelMask/EditPanel/StartMenuBar/LeftContainer/EditCommonPanel/BtnPlayPanel/BtnMorePlay");
+            var states = new List<string>();
+            foreach (string button in new[] { "BtnNowOnPlay", "BtnBeginPlay" })
+            {
+                Click(morePlay);
+                Click(UIManager.Instance.GetExistDlg(EditorType("DlgMorePlay")).transform.Find("container/items/" + button));
+                states.Add(State());
+                DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { item });
+                EngineLoop.Frame();
+                DlgBase menu = UIManager.Instance.GetExistDlg(EditorType("DlgPlayItemMenu"));
+                if (menu != null)
+                {
+                    Click(menu.transform.Find("Container/BtnOpen"));
+                    states.Add("menu " + (UIManager.Instance.GetExistDlg(EditorType("DlgNoFocusContextMenu")) != null));
+                }
+                Keys(KeyCode.Escape);
+                states.Add(State());
+            }
+            Set("states", states.ToArray());
+            Set("exceptions", Log.Skip(logged).Where(l => Regex.IsMatch(l, @"^[\w.]+Exception: |Invoke Delegate Error")).ToArray());
+        }
+
+        [Fact]
+        public void MorePlayStartsFromTheCurrentOrFirstPageAndThePlayItemMenuOpensOnASelectedItem()
+        {
+            Run(PlayFromTheMorePlayMenu, domain =>
+            {
+                Assert.Equal(new[] { "PlayState 1", "menu True", "STATE_EDIT 1", "PlayState 0", "menu True", "STATE_EDIT 0" },
+                    (string[])domain.GetData("states"));
+                Assert.Empty((string[])domain.GetData("exceptions"));
+            });
+        }
+    }
+}

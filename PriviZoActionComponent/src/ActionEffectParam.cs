@@ -10,7 +10,7 @@ namespace PriviZo.ActionComponent
         public ActionRotateAxis rotateAxis;
         public BlendDirection blendDirection;
         public BlendAnchor blendAnchor;
-        public ActionStrength strength = ActionStrength.StregMiddle;
+        public ActionStrength strength;
         public ActionAxis axis;
         // How often it plays (0: on and on); for a model's one-time effects, how far it turns (0.5: half)
         public float times = 1;

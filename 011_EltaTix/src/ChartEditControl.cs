@@ -1,5 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
+using Autofac;
+using PriviZo.DataProvider.BaseData;
 using PriviZo.ThreeDChart;
+using SylaTec;
 using UnityEngine;
 
 namespace EltaTix
@@ -7,7 +11,7 @@ namespace EltaTix
     /// <summary>
     /// The editor's control of the chart being edited: where the chart settings and UI assets are,
     /// and changing the chart's template (colours and type) while its data stay, for real or as a
-    /// preview that can be reverted.
+    /// preview that can be reverted. A chart selected alone is the one edited.
     /// </summary>
     public class ChartEditControl
     {
@@ -53,11 +57,36 @@ namespace EltaTix
         public void Init()
         {
             ABPath = Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DPPTEditor/chartedit.ab");
+            DependencyInjection.Container.Resolve<ItemSelection>().onSelectedItemsChanged += OnSelectedItemsChanged;
         }
 
         public void Release()
         {
+            DependencyInjection.Container.Resolve<ItemSelection>().onSelectedItemsChanged -= OnSelectedItemsChanged;
             RevertPreview();
+        }
+
+        /// <summary>
+        /// The chart's own GraphAndChart takes it into editing (InEditChart), after the chart
+        /// edited before has left it.
+        /// </summary>
+        private void OnSelectedItemsChanged(List<BaseInstance> items)
+        {
+            ItemChart selected = items != null && items.Count == 1 ? items[0] as ItemChart : null;
+            ItemChart current = CurrItemChart;
+            if (selected == current)
+            {
+                return;
+            }
+            if (current != null && current.Root != null)
+            {
+                RevertPreview();
+                current.Root.GetComponentInChildren<GraphAndChart>()?.ExitEditChart();
+            }
+            if (selected != null && selected.Root != null)
+            {
+                selected.Root.GetComponentInChildren<GraphAndChart>()?.OnSelectItem(selected);
+            }
         }
 
         /// <summary>
@@ -88,7 +117,7 @@ namespace EltaTix
                 _previewOrigin = null;
             }
             chart.ChartInfo = WithTemplate(chart.ChartInfo, template);
-            chart.UpdateChart();
+            Rebuild(chart);
         }
 
         /// <summary>
@@ -112,10 +141,28 @@ namespace EltaTix
             if (_previewChart != null)
             {
                 _previewChart.ChartInfo = _previewOrigin;
-                _previewChart.UpdateChart();
+                Rebuild(_previewChart);
             }
             _previewChart = null;
             _previewOrigin = null;
+        }
+
+        /// <summary>
+        /// Builds the chart's model anew: the parts of one template's model (a column's cube, say)
+        /// are not those of another's. The new model is the one edited.
+        /// </summary>
+        private static void Rebuild(ItemChart chart)
+        {
+            GraphAndChart graph = chart.Root.GetComponentInChildren<GraphAndChart>();
+            if (graph != null)
+            {
+                Object.DestroyImmediate(graph.gameObject);
+            }
+            chart.UpdateChart();
+            if (chart == InEditChart.itemChart)
+            {
+                chart.Root.GetComponentInChildren<GraphAndChart>().OnSelectItem(chart);
+            }
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using PriviZo.Statistic;
 using PriviZo.ThreeDChart;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,18 +8,43 @@ namespace EltaTix
 {
     /// <summary>
     /// Data panel of the chart being edited (ChartEditControl.CurrItemChart): one input a table
-    /// cell; an edited cell is written to the table and the chart is rebuilt.
+    /// cell; an edited cell is written to the table and the chart is rebuilt. Its buttons add a
+    /// series (a table column) or a category (a table row) after the last one.
     /// </summary>
     [UIResInfo(ResPath = "ThirdPlugins/3DPPTEditor/uichartedit.ab")]
     public class UIChartEdit : DlgBase
     {
+        private Transform _grid;
+        private Transform _prefab;
+
         protected override void OnEnter()
         {
             base.OnEnter();
-            ItemChart chart = ChartEditControl.Instance.CurrItemChart;
-            Transform grid = transform.FindDeepChild("Grid", true);
-            Transform prefab = grid.Find("Cell");
-            prefab.gameObject.SetActive(false);
+            _grid = transform.FindDeepChild("Grid", true);
+            _prefab = _grid.Find("Cell");
+            _prefab.gameObject.SetActive(false);
+            transform.FindDeepChildComponent<Button>("BtnAddSeries", true).onClick.AddListener(OnBtnAddSeriesClick);
+            transform.FindDeepChildComponent<Button>("BtnAddRow", true).onClick.AddListener(OnBtnAddRowClick);
+            // The chart calls SetChartData when its table changes shape or another chart is edited.
+            SingletonBase<ChartEvents>.Instance.SetChartData += Refresh;
+            Refresh(ChartEditControl.Instance.CurrItemChart);
+        }
+
+        protected override void OnExit()
+        {
+            SingletonBase<ChartEvents>.Instance.SetChartData -= Refresh;
+            base.OnExit();
+        }
+
+        private void Refresh(ItemChart chart)
+        {
+            for (int i = _grid.childCount - 1; i >= 0; i--)
+            {
+                if (_grid.GetChild(i) != _prefab)
+                {
+                    Destroy(_grid.GetChild(i).gameObject);
+                }
+            }
             if (chart == null || chart.ChartInfo == null || chart.ChartInfo.table == null)
             {
                 return;
@@ -26,7 +53,7 @@ namespace EltaTix
             {
                 foreach (var cell in row.RowItems)
                 {
-                    GameObject go = Instantiate(prefab.gameObject, grid, false);
+                    GameObject go = Instantiate(_prefab.gameObject, _grid, false);
                     go.SetActive(true);
                     go.name = cell.RowIndex + "_" + cell.ColumnIndex;
                     InputField input = go.GetComponent<InputField>();
@@ -38,6 +65,26 @@ namespace EltaTix
                         chart.UpdateChart();
                     });
                 }
+            }
+        }
+
+        private void OnBtnAddSeriesClick()
+        {
+            ChartInfo info = InEditChart.chartInfo;
+            if (info != null)
+            {
+                // Indices are of the chart, one less than the table's: a new series after the last.
+                InEditChart.OnAddHistogram(0, info.table.columnCount - 2);
+            }
+        }
+
+        private void OnBtnAddRowClick()
+        {
+            ChartInfo info = InEditChart.chartInfo;
+            if (info != null)
+            {
+                InEditChart.OnAddLine(info.table.rowCount - 2, 0);
+                StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.InsertMenu_ChartEditMenu_AddRow]);
             }
         }
     }

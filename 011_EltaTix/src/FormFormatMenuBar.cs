@@ -1,9 +1,83 @@
+using System.Collections.Generic;
+using Autofac;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.Form;
+using PriviZo.Form.Drag;
+using SylaTec;
+using static Autofac.DependencyInjection;
+
 namespace EltaTix
 {
     /// <summary>
-    /// 表格格式菜单条
+    /// 表格格式菜单条: rows and columns put in beside the selected cells of the selected table, or
+    /// taken out, as the table's context menu does.
     /// </summary>
     internal sealed class FormFormatMenuBar : MenuBarBase
     {
+        protected override void OnInitialise()
+        {
+            base.OnInitialise();
+            BindButton("BtnInsertRowUp", () => Operate(op => op.InsertRow(FormInsertDirection.FormInsertDirection_UP)));
+            BindButton("BtnInsertRowDown", () => Operate(op => op.InsertRow(FormInsertDirection.FormInsertDirection_DOWN)));
+            BindButton("BtnInsertColumnLeft", () => Operate(op => op.InsertColumn(FormInsertDirection.FormInsertDirection_LEFT)));
+            BindButton("BtnInsertColumnRight", () => Operate(op => op.InsertColumn(FormInsertDirection.FormInsertDirection_RIGHT)));
+            BindButton("BtnDeleteRow", () => Operate(op => op.DeleteRow()));
+            BindButton("BtnDeleteColumn", () => Operate(op => op.DeleteColumn()));
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            RefreshPanel();
+        }
+
+        protected override void OnSelectedItemsChange(List<BaseInstance> items)
+        {
+            RefreshPanel();
+        }
+
+        /// <summary>
+        /// The selected tables are the ones the form part's operations act on.
+        /// </summary>
+        protected override void RefreshPanel()
+        {
+            base.RefreshPanel();
+            List<ItemFormComp> forms = Container.Resolve<ItemSelection>().GetSelectedItems().FindAll(item => item is ItemFormComp).ConvertAll(item => (ItemFormComp)item);
+            FormModule.Instance.CurrentSelectedItemFormList = forms;
+            FormModule.Instance.CurrentSelectedItemForm = forms.Count == 1 ? forms[0] : null;
+        }
+
+        /// <summary>
+        /// Without selected cells the operation takes the cell being typed in (a new table's first);
+        /// without that, nothing is done. A failed operation is logged, as the context menu's items do.
+        /// </summary>
+        private void Operate(System.Action<FormOperation> operation)
+        {
+            ItemFormComp form = FormModule.Instance.CurrentSelectedItemForm;
+            if (form == null)
+            {
+                return;
+            }
+            FormItemDrag.SelectedItemCellData cells = form.FormItemDrag.SelectedCellData;
+            if (cells.startRow <= 0 || cells.startCol <= 0)
+            {
+                FormItem edited = FormDisplayManager.Instance.CurrentEditeCell;
+                if (edited == null || edited.ItemForm != form)
+                {
+                    return;
+                }
+                cells.startRow = cells.endRow = edited.RowId;
+                cells.startCol = cells.endCol = edited.ColumnId;
+                form.FormItemDrag.SelectedCellData = cells;
+            }
+            try
+            {
+                operation(new FormOperation());
+            }
+            catch (System.Exception e)
+            {
+                LogHelper.LogError(e, "");
+            }
+        }
     }
 }

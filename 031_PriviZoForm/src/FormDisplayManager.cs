@@ -571,7 +571,7 @@ namespace PriviZo.Form{
         /// <param name="mItemForm"></param>
         /// <param name="rowIndex"></param>
         /// <returns></returns>
-        private float GetCellHeight(ItemFormComp mItemForm, int rowIndex)
+        internal float GetCellHeight(ItemFormComp mItemForm, int rowIndex)
         {
             // In preview every row has the fixed CellHeight and the stored row data is ignored.
             if (IsPreView)
@@ -590,7 +590,7 @@ namespace PriviZo.Form{
         /// <param name="mItemForm"></param>
         /// <param name="columnIndex"></param>
         /// <returns></returns>
-        private float GetCellWidth(ItemFormComp mItemForm, int columnIndex)
+        internal float GetCellWidth(ItemFormComp mItemForm, int columnIndex)
         {
             if (IsPreView)
             {

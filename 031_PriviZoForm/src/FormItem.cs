@@ -56,15 +56,16 @@ namespace PriviZo.Form
             float width = 0;
             for (int i = col - 1; i < col + data.ContiansAddColumn; i++)
             {
-                width += ItemForm.itemDataForm.ColumnWidthList[i];
+                width += FormDisplayManager.Instance.GetCellWidth(ItemForm, i);
             }
             float height = 0;
             for (int j = row - 1; j < row + data.ContiansAddRow; j++)
             {
-                height += FormDisplayManager.Instance.GetRealCellHeight(ItemForm, j + 1);
+                height += FormDisplayManager.Instance.GetCellHeight(ItemForm, j);
             }
-            // y is the lower edge of this row; a merge reaches further down
-            CurrentTrans.anchoredPosition = new Vector2(x, y - (height - FormDisplayManager.Instance.GetRealCellHeight(ItemForm, row)));
+            // y is the lower edge of this row; a merge reaches further down. A preview's sizes are
+            // the display manager's, as its lists are empty until the table is inserted.
+            CurrentTrans.anchoredPosition = new Vector2(x, y - (height - FormDisplayManager.Instance.GetCellHeight(ItemForm, row - 1)));
             CurrentTrans.sizeDelta = new Vector2(width, height);
             _mask.rectTransform.sizeDelta = CurrentTrans.sizeDelta;
             UpdateColor();

@@ -41,7 +41,8 @@ namespace PriviZo.ShapeComponent {
 		}
 
 		private void AdjustBoxCollider() {
-			if (_boxCollider == null)
+			// An item without a rect (a 3D chart) sizes its collider itself.
+			if (_boxCollider == null || _rectTrans == null)
 				return;
 			Vector3 scale = _rectTrans.sizeDelta;
 

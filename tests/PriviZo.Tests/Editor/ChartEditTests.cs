@@ -80,6 +80,7 @@ namespace PriviZo.Tests.Editor
             InsertAndEdit("BtnHistogram");
             InsertAndEdit("BtnLine");
             InsertAndEdit("BtnPie");
+            Set("log", string.Join("\n", Log.Where(l => l.Contains("Exception"))));
         }
 
         [Fact]
@@ -89,6 +90,7 @@ namespace PriviZo.Tests.Editor
             {
                 // Two templates a type; a new chart has its template's type and palette colours (ChartTemplate.json,
                 // ChartColor.json), and the panel closes.
+                Assert.Equal("", (string)domain.GetData("log"));
                 Assert.Equal(2, (int)domain.GetData("BtnHistogramtiles"));
                 Assert.Equal(new[] { "Histogram 2", "2F6FD6,F28C28,7F7F7F", "True", "9", "6x5 30", "3 3BAA4A,8A4FC8,D63A3A,D63A3A" }, (string[])domain.GetData("BtnHistogram"));
                 Assert.Equal(new[] { "Line 1", "2F6FD6,F28C28,7F7F7F", "True", "9", "6x5 30", "0 D63A3A,3BAA4A,8A4FC8,D63A3A" }, (string[])domain.GetData("BtnLine"));

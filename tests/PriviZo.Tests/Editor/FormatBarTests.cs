@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac;
@@ -19,11 +18,6 @@ namespace PriviZo.Tests.Editor
 {
     public class FormatBarTests
     {
-        private static MonoBehaviour Bar(string type)
-        {
-            return ChartEditTests.Bar(type);
-        }
-
         // Selected as the user's click on it selects it; the format tab shows the item's bar.
         private static void Select(BaseInstance item)
         {
@@ -44,9 +38,10 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
             var form = (ItemFormComp)page.ListItems.Last();
             Set("table", form.FormRowCount + "x" + form.FormColumnCount);
+            // The new table's first cell takes the typing half a second later; the bar's row goes below it.
             EngineLoop.RunFor(1f);
             Select(form);
-            Click(Bar("FormFormatMenuBar"), "BtnInsertRowDown");
+            Click(ChartEditTests.Bar("FormFormatMenuBar"), "BtnInsertRowDown");
             Set("tableAfter", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.RowHeightList.Count);
 
             // The grid's button for a size of the user's own: the insert dialog, with its row count typed.
@@ -59,18 +54,93 @@ namespace PriviZo.Tests.Editor
             Click(dialog.Find("BtnSure"));
             form = (ItemFormComp)page.ListItems.Last();
             Set("customTable", page.ListItems.Count + " " + form.FormRowCount + "x" + form.FormColumnCount);
-            Set("log", string.Join("\n", Log.Where(l => l.Contains("Exception")))); System.IO.File.WriteAllText("/tmp/wtchart-log.txt", string.Join("\n", Log));
+        }
+
+        private static string Text(MonoBehaviour bar, string path)
+        {
+            return bar.transform.FindDeepChildComponent<InputField>(path, true).text;
+        }
+
+        private static void Type(MonoBehaviour bar, string path, string text)
+        {
+            InputField input = bar.transform.FindDeepChildComponent<InputField>(path, true);
+            input.text = text;
+            input.onEndEdit.Invoke(text);
+            EngineLoop.Frame();
+        }
+
+        // A rectangle from the shape picker, placed with a click on the page; its bar's third fill colour and an outline width.
+        private static void InsertAndFormatAShape()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertShape/BtnInsertShape");
+            Transform picker = UIManager.Instance.GetExistDlg<DlgGeometryView>().transform.Find("ItemGroup");
+            Transform[] items = picker.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();
+            Set("icons", items.Select(t => t.Find("icon").GetComponent<Image>().sprite != null).ToArray());
+            Click(items.First(t => t.name == "2_4"));
+            PriviZo.ShapeComponent.Shape2DManager.Instance.OnMouseClick(Vector3.zero);
+            var shape = (PriviZo.ShapeComponent.ItemShape2D)page.ListItems.Last();
+            Select(shape);
+            MonoBehaviour bar = ChartEditTests.Bar("ShapeMenuBar");
+            Click(bar.transform.Find("FillColorGroup").GetChild(3));
+            Type(bar, "LineWidthInput", "4");
+            var property = shape.CurrentType.Property;
+            Set("shape", new[] { property.FillProperty.FillData.SvgColor.color.ToString(), property.LineStyleProperty.LineData.Width.ToString() });
+        }
+
+        // A word cloud from the insert bar, its words edited in its bar's text panel.
+        private static void InsertAndEditAWordCloud()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Second/WordCloud/InsertWordCloud");
+            var cloud = (PriviZo.WordCloud.ItemWordCloud)page.ListItems.Last();
+            Select(cloud);
+            MonoBehaviour bar = ChartEditTests.Bar("WordCloudMenuBar");
+            string before = Text(bar, "TextInput");
+            Type(bar, "TextInput", "alpha\nbeta\n");
+            Set("wordCloud", new[] { bar.transform.Find("EditTextPanel").gameObject.activeSelf.ToString(), before,
+                string.Join(",", cloud.ItemData.Texts.Select(t => t.text)) });
+        }
+
+        // A dynamic number on the page (its insert entry is hidden), its values edited in its bar.
+        private static void EditADynamicNumber()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            var number = new PriviZo.DynamicNumber.ItemDynamicNumber(new PriviZo.DynamicNumber.ItemDynamicNumberData());
+            FileManager.Instance.AddItem(FileManager.Instance.CurrentFile, page, number);
+            Select(number);
+            MonoBehaviour bar = ChartEditTests.Bar("DynamicNumberFormatMenuBar");
+            string before = Text(bar, "StartValueInput") + "-" + Text(bar, "EndValueInput") + " " + Text(bar, "TimeInput");
+            Type(bar, "StartValueInput", "100");
+            Type(bar, "TimeInput", "2.5");
+            var data = number.ItemData.numberData;
+            Set("dynamicNumber", new[] { before, data.startValue + "-" + data.endValue + " " + data.time });
+        }
+
+        private static void FormatItems()
+        {
+            InsertATable();
+            InsertAndFormatAShape();
+            InsertAndEditAWordCloud();
+            EditADynamicNumber();
+            Set("log", string.Join("\n", Log.Where(l => l.Contains("Exception"))));
         }
 
         [Fact]
-        public void Table()
+        public void TableShapeWordCloudAndDynamicNumberAreFormattedThroughTheirBars()
         {
-            Run(InsertATable, domain =>
+            Run(FormatItems, domain =>
             {
                 Assert.Equal("", (string)domain.GetData("log"));
+                // A 3x2 table from the insert grid, a row from its bar, and a 2x3 one from the insert dialog.
                 Assert.Equal("3x2", (string)domain.GetData("table"));
                 Assert.Equal("4x2 4", (string)domain.GetData("tableAfter"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
+                // Each shape of the picker has its icon (shapeicon.ab); the palette's third colour fills the shape.
+                Assert.Equal(new[] { true, true, true, true }, (bool[])domain.GetData("icons"));
+                Assert.Equal(new[] { new Color(0xD6 / 255f, 0x3A / 255f, 0x3A / 255f).ToString(), "4" }, (string[])domain.GetData("shape"));
+                Assert.Equal(new[] { "True", "3D文字云", "alpha,beta" }, (string[])domain.GetData("wordCloud"));
+                Assert.Equal(new[] { "10-1 1", "100-1 2.5" }, (string[])domain.GetData("dynamicNumber"));
             });
         }
     }

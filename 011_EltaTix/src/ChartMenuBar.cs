@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PriviZo.DataProvider.BaseData;
 using PriviZo.ThreeDChart;
 using UnityEngine;
 
@@ -9,7 +8,7 @@ namespace EltaTix
     /// 图表格式菜单条: the templates of the edited chart's type, each a tile that changes the
     /// chart's template (UIChartTemplateItem), and the button opening the chart's data panel.
     /// </summary>
-    internal sealed class ChartMenuBar : MenuBarBase
+    internal sealed class ChartMenuBar : ItemFormatMenuBar
     {
         private Transform _styleGroup;
         private GameObject _styleItemPrefab;
@@ -22,17 +21,6 @@ namespace EltaTix
             _styleItemPrefab = _styleGroup.Find("StyleItem").gameObject;
             _styleItemPrefab.SetActive(false);
             BindButton("BtnEditData", OnBtnEditDataClick);
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            RefreshPanel();
-        }
-
-        protected override void OnSelectedItemsChange(List<BaseInstance> items)
-        {
-            RefreshPanel();
         }
 
         /// <summary>

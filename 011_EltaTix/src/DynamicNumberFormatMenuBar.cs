@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using Autofac;
-using PriviZo.DataProvider.BaseData;
 using PriviZo.DynamicNumber;
 using SylaTec;
 using UnityEngine.UI;
@@ -13,7 +12,7 @@ namespace EltaTix
     /// 动态数字格式菜单条: the selected dynamic number's start and end values and its time, shown and
     /// edited; an edit is applied to every selected dynamic number.
     /// </summary>
-    internal sealed class DynamicNumberFormatMenuBar : MenuBarBase
+    internal sealed class DynamicNumberFormatMenuBar : ItemFormatMenuBar
     {
         private InputField _inputStart;
         private InputField _inputEnd;
@@ -35,17 +34,6 @@ namespace EltaTix
                     Apply(data => data.time = time);
                 }
             });
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            RefreshPanel();
-        }
-
-        protected override void OnSelectedItemsChange(List<BaseInstance> items)
-        {
-            RefreshPanel();
         }
 
         protected override void RefreshPanel()

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autofac;
-using PriviZo.DataProvider.BaseData;
 using PriviZo.Form;
 using PriviZo.Form.Drag;
 using SylaTec;
@@ -12,7 +11,7 @@ namespace EltaTix
     /// 表格格式菜单条: rows and columns put in beside the selected cells of the selected table, or
     /// taken out, as the table's context menu does.
     /// </summary>
-    internal sealed class FormFormatMenuBar : MenuBarBase
+    internal sealed class FormFormatMenuBar : ItemFormatMenuBar
     {
         protected override void OnInitialise()
         {
@@ -23,17 +22,6 @@ namespace EltaTix
             BindButton("BtnInsertColumnRight", () => Operate(op => op.InsertColumn(FormInsertDirection.FormInsertDirection_RIGHT)));
             BindButton("BtnDeleteRow", () => Operate(op => op.DeleteRow()));
             BindButton("BtnDeleteColumn", () => Operate(op => op.DeleteColumn()));
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            RefreshPanel();
-        }
-
-        protected override void OnSelectedItemsChange(List<BaseInstance> items)
-        {
-            RefreshPanel();
         }
 
         /// <summary>

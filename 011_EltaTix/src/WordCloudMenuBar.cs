@@ -15,7 +15,7 @@ namespace EltaTix
     /// 文字云格式菜单条: its text edit panel holds the selected word cloud's words, one a line; the
     /// edited lines become the cloud's words.
     /// </summary>
-    internal sealed class WordCloudMenuBar : MenuBarBase
+    internal sealed class WordCloudMenuBar : ItemFormatMenuBar
     {
         private InputField _inputText;
 
@@ -24,17 +24,6 @@ namespace EltaTix
             base.OnInitialise();
             _inputText = transform.FindDeepChildComponent<InputField>("TextInput", true);
             _inputText.onEndEdit.AddListener(OnTextEndEdit);
-        }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            RefreshPanel();
-        }
-
-        protected override void OnSelectedItemsChange(List<BaseInstance> items)
-        {
-            RefreshPanel();
         }
 
         protected override void RefreshPanel()

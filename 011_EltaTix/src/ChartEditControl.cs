@@ -153,6 +153,10 @@ namespace EltaTix
         /// </summary>
         private static void Rebuild(ItemChart chart)
         {
+            if (chart.Root == null)
+            {
+                return;
+            }
             GraphAndChart graph = chart.Root.GetComponentInChildren<GraphAndChart>();
             if (graph != null)
             {

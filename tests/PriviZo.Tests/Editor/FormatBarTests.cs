@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autofac;
+using EltaTix;
+using GalroRo;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.Form;
+using PriviZo.PPTPage;
+using SylaTec;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using ExecuteEvents = UnityEngine.EventSystems.ExecuteEvents;
+using Xunit;
+using static PriviZo.Tests.Editor.EditorRun;
+
+namespace PriviZo.Tests.Editor
+{
+    public class FormatBarTests
+    {
+        // Selected as the user's click on it selects it; the format tab shows the item's bar.
+        private static void Select(BaseInstance item)
+        {
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { item });
+            UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("ToggleMenuPanel/FormatToggle").GetComponent<Toggle>().isOn = true;
+            EngineLoop.Frame();
+        }
+
+        private static void InsertATable()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
+            Transform grid = UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content");
+            // The grid's cell of the second column, third row (ten to a row, after the hidden prefab).
+            Transform cell = grid.GetChild(1 + 2 * 10 + 1);
+            ExecuteEvents.Execute(cell.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            ExecuteEvents.Execute(cell.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            EngineLoop.Frame();
+            var form = (ItemFormComp)page.ListItems.Last();
+            Set("table", form.FormRowCount + "x" + form.FormColumnCount);
+            // The new table's first cell takes the typing half a second later; the bar's row goes below it.
+            EngineLoop.RunFor(1f);
+            Select(form);
+            Click(ChartEditTests.Bar("FormFormatMenuBar"), "BtnInsertRowDown");
+            Set("tableAfter", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.RowHeightList.Count);
+
+            // The grid's button for a size of the user's own: the insert dialog, with its row count typed.
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
+            Click(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Button"));
+            Transform dialog = UIManager.Instance.GetExistDlg(EditorType("DlgFormInsert")).transform.Find("Container");
+            InputField rows = dialog.Find("InputGroup/RowInputField").GetComponent<InputField>();
+            rows.text = "2";
+            rows.onEndEdit.Invoke("2");
+            Click(dialog.Find("BtnSure"));
+            form = (ItemFormComp)page.ListItems.Last();
+            Set("customTable", page.ListItems.Count + " " + form.FormRowCount + "x" + form.FormColumnCount);
+        }
+
+        private static string Text(MonoBehaviour bar, string path)
+        {
+            return bar.transform.FindDeepChildComponent<InputField>(path, true).text;
+        }
+
+        private static void Type(MonoBehaviour bar, string path, string text)
+        {
+            InputField input = bar.transform.FindDeepChildComponent<InputField>(path, true);
+            input.text = text;
+            input.onEndEdit.Invoke(text);
+            EngineLoop.Frame();
+        }
+
+        // A rectangle from the shape picker, placed with a click on the page; its bar's third fill colour and an outline width.
+        private static void InsertAndFormatAShape()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertShape/BtnInsertShape");
+            Transform picker = UIManager.Instance.GetExistDlg<DlgGeometryView>().transform.Find("ItemGroup");
+            Transform[] items = picker.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();
+            Set("icons", items.Select(t => t.Find("icon").GetComponent<Image>().sprite != null).ToArray());
+            Click(items.First(t => t.name == "2_4"));
+            PriviZo.ShapeComponent.Shape2DManager.Instance.OnMouseClick(Vector3.zero);
+            var shape = (PriviZo.ShapeComponent.ItemShape2D)page.ListItems.Last();
+            Select(shape);
+            MonoBehaviour bar = ChartEditTests.Bar("ShapeMenuBar");
+            Click(bar.transform.Find("FillColorGroup").GetChild(3));
+            Type(bar, "LineWidthInput", "4");
+            var property = shape.CurrentType.Property;
+            Set("shape", new[] { property.FillProperty.FillData.SvgColor.color.ToString(), property.LineStyleProperty.LineData.Width.ToString() });
+        }
+
+        // A word cloud from the insert bar, its words edited in its bar's text panel.
+        private static void InsertAndEditAWordCloud()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Second/WordCloud/InsertWordCloud");
+            var cloud = (PriviZo.WordCloud.ItemWordCloud)page.ListItems.Last();
+            Select(cloud);
+            MonoBehaviour bar = ChartEditTests.Bar("WordCloudMenuBar");
+            string before = Text(bar, "TextInput");
+            Type(bar, "TextInput", "alpha\nbeta\n");
+            Set("wordCloud", new[] { bar.transform.Find("EditTextPanel").gameObject.activeSelf.ToString(), before,
+                string.Join(",", cloud.ItemData.Texts.Select(t => t.text)) });
+        }
+
+        // A dynamic number on the page (its insert entry is hidden), its values edited in its bar.
+        private static void EditADynamicNumber()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            var number = new PriviZo.DynamicNumber.ItemDynamicNumber(new PriviZo.DynamicNumber.ItemDynamicNumberData());
+            FileManager.Instance.AddItem(FileManager.Instance.CurrentFile, page, number);
+            Select(number);
+            MonoBehaviour bar = ChartEditTests.Bar("DynamicNumberFormatMenuBar");
+            string before = Text(bar, "StartValueInput") + "-" + Text(bar, "EndValueInput") + " " + Text(bar, "TimeInput");
+            Type(bar, "StartValueInput", "100");
+            Type(bar, "TimeInput", "2.5");
+            var data = number.ItemData.numberData;
+            Set("dynamicNumber", new[] { before, data.startValue + "-" + data.endValue + " " + data.time });
+        }
+
+        private static void FormatItems()
+        {
+            InsertATable();
+            InsertAndFormatAShape();
+            InsertAndEditAWordCloud();
+            EditADynamicNumber();
+            Set("log", string.Join("\n", Log.Where(l => l.Contains("Exception"))));
+        }
+
+        [Fact]
+        public void TableShapeWordCloudAndDynamicNumberAreFormattedThroughTheirBars()
+        {
+            Run(FormatItems, domain =>
+            {
+                Assert.Equal("", (string)domain.GetData("log"));
+                // A 3x2 table from the insert grid, a row from its bar, and a 2x3 one from the insert dialog.
+                Assert.Equal("3x2", (string)domain.GetData("table"));
+                Assert.Equal("4x2 4", (string)domain.GetData("tableAfter"));
+                Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
+                // Each shape of the picker has its icon (shapeicon.ab); the palette's third colour fills the shape.
+                Assert.Equal(new[] { true, true, true, true }, (bool[])domain.GetData("icons"));
+                Assert.Equal(new[] { new Color(0xD6 / 255f, 0x3A / 255f, 0x3A / 255f).ToString(), "4" }, (string[])domain.GetData("shape"));
+                Assert.Equal(new[] { "True", "3D文字云", "alpha,beta" }, (string[])domain.GetData("wordCloud"));
+                Assert.Equal(new[] { "10-1 1", "100-1 2.5" }, (string[])domain.GetData("dynamicNumber"));
+            });
+        }
+    }
+}

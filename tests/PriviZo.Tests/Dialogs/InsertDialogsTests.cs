@@ -1,0 +1,93 @@
+using System.IO;
+using System.Linq;
+using _3DPPT_IMAGE;
+using Autofac;
+using EltaTix;
+using GalroRo;
+using Newtonsoft.Json.Linq;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.Hyperlink;
+using PriviZo.PPTPage;
+using ResClassifyServer;
+using SylaTec;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static PriviZo.Tests.Editor.EditorRun;
+
+namespace PriviZo.Tests.Dialogs
+{
+    // The insert bar's dialogs in a started editor: its model menu to the resource centre, its formula and its hyperlink.
+    public class InsertDialogsTests
+    {
+        private const string Bar = "EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/";
+
+        private static Transform Main { get { return UIManager.Instance.GetExistDlg<DlgMain>().transform; } }
+
+        private static Transform Dlg(string type)
+        {
+            DlgBase dlg = UIManager.Instance.GetExistDlg(EditorType(type));
+            return dlg != null && dlg.gameObject.activeInHierarchy ? dlg.transform : null;
+        }
+
+        private static void ModelFormulaAndHyperlink()
+        {
+            int start = Log.Count;
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            Main.Find("ToggleMenuPanel/InsertToggle").GetComponent<Toggle>().isOn = true;
+            EngineLoop.Frame();
+
+            // The model menu's online button opens the resource centre; a model inserted there lands on the page.
+            string host = (string)JObject.Parse(File.ReadAllText(Application.streamingAssetsPath + "/ResClassify/ResClassifyConfig.json"))["CsHost"];
+            using (var server = new CatalogueServer(host))
+            {
+                server.Files["/resources/ThreeModel.1-1"] = System.Text.Encoding.ASCII.GetBytes("o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+                Click(Main.Find(Bar + "Second/ThreeModelResources/BtnMoreModel"));
+                Set("menu", Dlg("DlgMoreModel") != null);
+                Click(Dlg("DlgMoreModel").Find("Items/BtnInsertNDR"));
+                Set("menuClosed", Dlg("DlgMoreModel") == null);
+                Transform items = Dlg("ShowMoreView").Find("ShowMore/Content/RightPanel/DataPanel/Scroll View/Viewport/Content");
+                EngineLoop.RunUntil(() => items.childCount == 20, 20f);
+                Click(items.GetChild(1).Find("Bottom/Menu/InsertBtn"));
+                EngineLoop.RunUntil(() => page.ListItems.Count == 1, 20f);
+                Set("model", page.ListItems.Select(i => i.GetType().Name).ToArray());
+            }
+            UIManager.Instance.Close(UIManager.Instance.GetExistDlg<ShowMoreView>());
+
+            // The formula button opens the formula page and inserts its default formula.
+            Click(Main.Find(Bar + "Top/InsertMath/BtnInsertMath"));
+            EngineLoop.RunUntil(() => page.ListItems.Count == 2, 5f);
+            Set("formula", page.ListItems.Count == 2 && page.ListItems[1] is ItemMathComp && Dlg("DlgMathWeb") != null);
+            UIManager.Instance.Close(UIManager.Instance.GetExistDlg(EditorType("DlgMathWeb")));
+
+            // The hyperlink button on the selected formula: the link typed is stored on it.
+            BaseInstance formula = page.ListItems[1];
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(new System.Collections.Generic.List<BaseInstance> { formula });
+            EngineLoop.Frame();
+            Click(Main.Find(Bar + "Top/InsertHyperlink/BtnInsertHyperlink"));
+            Transform link = Dlg("DlgHyperlinkMain");
+            link.Find("UrlInput").GetComponent<InputField>().text = "http://127.0.0.1/lesson";
+            link.Find("TipInput").GetComponent<InputField>().text = "the lesson";
+            Click(link.Find("BtnConfirm"));
+            var data = ((IHyperlinkInstance)formula).GetHyperlinkData() as IHyperlinkOpenURLData;
+            Set("link", data == null ? null : data.Url + " " + data.HyperlinkTipText);
+            Set("linkClosed", Dlg("DlgHyperlinkMain") == null);
+            Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("no view") || l.Contains("Unable to open")).ToArray());
+        }
+
+        [Fact]
+        public void TheModelMenuReachesTheResourceCentreAndTheFormulaAndHyperlinkButtonsDoTheirJobs()
+        {
+            Run(ModelFormulaAndHyperlink, domain =>
+            {
+                Assert.Equal(new string[0], (string[])domain.GetData("errors"));
+                Assert.True((bool)domain.GetData("menu"));
+                Assert.True((bool)domain.GetData("menuClosed"));
+                Assert.Equal(new[] { "ItemModel" }, (string[])domain.GetData("model"));
+                Assert.True((bool)domain.GetData("formula"));
+                Assert.Equal("http://127.0.0.1/lesson the lesson", (string)domain.GetData("link"));
+                Assert.True((bool)domain.GetData("linkClosed"));
+            });
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System.Linq;
+using EltaTix;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static PriviZo.Tests.Editor.EditorRun;
+
+namespace PriviZo.Tests.Dialogs
+{
+    // The scene theme chooser and the page background panel as the start bar's button and the page's menu open them
+    // in a started editor.
+    public class SceneDialogsTests
+    {
+        private static Transform Dlg(string type)
+        {
+            DlgBase dlg = UIManager.Instance.GetExistDlg(EditorType(type));
+            return dlg != null && dlg.gameObject.activeInHierarchy ? dlg.transform : null;
+        }
+
+        private static string[] Themes(Transform chooser)
+        {
+            return chooser.Find("Scroll View/Viewport/Content").Cast<Transform>().Where(i => i.gameObject.activeSelf)
+                .Select(i => i.Find("Title").GetComponent<Text>().text).ToArray();
+        }
+
+        private static void OpenTheChoosers()
+        {
+            // Once the start's theme has loaded.
+            EngineLoop.RunUntil(() => !SylaTec.PPTSceneController.Instance.IsSceneLoading, 30f);
+            int start = Log.Count;
+            Click(UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
+            EngineLoop.Frame();
+            Set("themes", Themes(Dlg("DlgScenePreview")));
+            Click(Dlg("DlgScenePreview").Find("Top/Close"));
+            Set("closed", Dlg("DlgScenePreview") == null);
+
+            // The page menu's background row opens the background panel, whose button opens the chooser again.
+            Input.mousePosition = new Vector3(Screen.width - 2, 2, 0);
+            EngineLoop.Frame();
+            Input.SetMouseButton(1, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(1, false);
+            EngineLoop.Frame();
+            EngineLoop.Frame();
+            MouseClick(MenuRow(5));
+            Set("panel", Dlg("DlgBackgroundChange") != null);
+            Click(Dlg("DlgBackgroundChange").Find("Container/Bottom/More"));
+            EngineLoop.Frame();
+            Set("themesAgain", Themes(Dlg("DlgScenePreview")));
+            Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("view for DlgScenePreview") || l.Contains("view for DlgBackgroundChange")).ToArray());
+        }
+
+        [Fact]
+        public void TheStartBarsSceneButtonAndThePageMenusBackgroundRowOpenTheSceneChooser()
+        {
+            Run(OpenTheChoosers, domain =>
+            {
+                Assert.Equal(new string[0], (string[])domain.GetData("errors"));
+                Assert.Equal(new[] { "Harbour" }, (string[])domain.GetData("themes"));
+                Assert.True((bool)domain.GetData("closed"));
+                Assert.True((bool)domain.GetData("panel"));
+                Assert.Equal(new[] { "Harbour" }, (string[])domain.GetData("themesAgain"));
+            });
+        }
+    }
+}

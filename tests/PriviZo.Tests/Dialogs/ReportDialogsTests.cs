@@ -1,0 +1,50 @@
+using System.Linq;
+using EltaTix;
+using PriviZo.Tests.Document;
+using PriviZo.Tests.Editor;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static PriviZo.Tests.Editor.EditorRun;
+
+namespace PriviZo.Tests.Dialogs
+{
+    // The import report of a .pptx opened in a started editor: its tip's button opens the detail, whose upload button
+    // opens the upload.
+    public class ReportDialogsTests
+    {
+        private static Transform Dlg(string type)
+        {
+            DlgBase dlg = UIManager.Instance.GetExistDlg(EditorType(type));
+            return dlg != null && dlg.gameObject.activeInHierarchy ? dlg.transform : null;
+        }
+
+        private static void ReportDetailToUpload()
+        {
+            string path = DocumentTests.TempPath("report.pptx");
+            PptxDeck.Write(path);
+            int start = Log.Count;
+            OpenFile.Open(path);
+            EngineLoop.RunUntil(() => Dlg("DlgParseReportTip") != null, 20f);
+            Click(Dlg("DlgParseReportTip").Find("ViewBtn"));
+            Transform detail = Dlg("DlgParseReportDetail");
+            // A row for the deck's text, whose font (none named in its runs) is not among the editor's.
+            Set("fonts", detail.Find("BG/BG/ShowPanel/Panel/FontPanel/BG/Scroll View/Viewport/Content").Cast<Transform>()
+                .Count(row => row.gameObject.activeSelf && row.Find("OldFontName").GetComponent<Text>() != null));
+            Click(detail.Find("BG/BG/UploadBtn"));
+            Set("upload", Dlg("DlgUploadPPT") != null);
+            Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("no view") || l.Contains("Unable to open") || l.Contains("LoadAsset failed")).ToArray());
+        }
+
+        [Fact]
+        public void TheImportReportsDetailListsTheTextWithAMissingFontAndLeadsToTheUpload()
+        {
+            Run(ReportDetailToUpload, domain =>
+            {
+                Assert.Equal(new string[0], (string[])domain.GetData("errors"));
+                Assert.Equal(1, (int)domain.GetData("fonts"));
+                Assert.True((bool)domain.GetData("upload"));
+            });
+        }
+    }
+}

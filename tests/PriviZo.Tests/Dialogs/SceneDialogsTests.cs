@@ -44,6 +44,12 @@ namespace PriviZo.Tests.Dialogs
             EngineLoop.Frame();
             MouseClick(MenuRow(5));
             Set("panel", Dlg("DlgBackgroundChange") != null);
+            // Its second background, applied to all pages: each page takes the theme's second track.
+            Transform rows = Dlg("DlgBackgroundChange").Find("Container/Scroll View/Viewport/Content");
+            EngineLoop.Frame();
+            Set("backgrounds", rows.Cast<Transform>().Count(r => r.gameObject.activeSelf));
+            Click(rows.Cast<Transform>().Where(r => r.gameObject.activeSelf).ElementAt(1).Find("Apply/BtnApplyAll"));
+            Set("track", GalroRo.FileManager.Instance.CurrentFile.CurrentPage.TrackIndex);
             Click(Dlg("DlgBackgroundChange").Find("Container/Bottom/More"));
             EngineLoop.Frame();
             Set("themesAgain", Themes(Dlg("DlgScenePreview")));
@@ -51,7 +57,7 @@ namespace PriviZo.Tests.Dialogs
         }
 
         [Fact]
-        public void TheStartBarsSceneButtonAndThePageMenusBackgroundRowOpenTheSceneChooser()
+        public void TheStartBarsSceneButtonAndThePageMenusBackgroundRowOpenTheSceneChooserAndThePanelAppliesABackground()
         {
             Run(OpenTheChoosers, domain =>
             {
@@ -59,6 +65,8 @@ namespace PriviZo.Tests.Dialogs
                 Assert.Equal(new[] { "Harbour" }, (string[])domain.GetData("themes"));
                 Assert.True((bool)domain.GetData("closed"));
                 Assert.True((bool)domain.GetData("panel"));
+                Assert.Equal(2, (int)domain.GetData("backgrounds"));
+                Assert.Equal(1, (int)domain.GetData("track"));
                 Assert.Equal(new[] { "Harbour" }, (string[])domain.GetData("themesAgain"));
             });
         }

@@ -17,7 +17,8 @@ using static PriviZo.Tests.Editor.EditorRun;
 
 namespace PriviZo.Tests.Dialogs
 {
-    // The insert bar's dialogs in a started editor: its model menu to the resource centre, its formula and its hyperlink.
+    // The insert bar's dialogs in a started editor: its model menu (to the resource centre, and a local model with the
+    // import dialog), its formula and its hyperlink.
     public class InsertDialogsTests
     {
         private const string Bar = "EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/";
@@ -54,14 +55,24 @@ namespace PriviZo.Tests.Dialogs
             }
             UIManager.Instance.Close(UIManager.Instance.GetExistDlg<ShowMoreView>());
 
+            // The model menu's local button: the picked model is imported with the import dialog shown.
+            string obj = TempPath("local.obj");
+            File.WriteAllText(obj, "o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+            PickFile(obj);
+            Click(Main.Find(Bar + "Second/ThreeModelResources/BtnMoreModel"));
+            Click(Dlg("DlgMoreModel").Find("Items/BtnInsertLocal"));
+            bool importShown = false;
+            EngineLoop.RunUntil(() => (importShown |= Dlg("DlgImportModel") != null) && page.ListItems.Count == 2 && Dlg("DlgImportModel") == null, 20f);
+            Set("local", importShown + " " + page.ListItems.Count);
+
             // The formula button opens the formula page and inserts its default formula.
             Click(Main.Find(Bar + "Top/InsertMath/BtnInsertMath"));
-            EngineLoop.RunUntil(() => page.ListItems.Count == 2, 5f);
-            Set("formula", page.ListItems.Count == 2 && page.ListItems[1] is ItemMathComp && Dlg("DlgMathWeb") != null);
+            EngineLoop.RunUntil(() => page.ListItems.Count == 3, 5f);
+            Set("formula", page.ListItems.Count == 3 && page.ListItems[2] is ItemMathComp && Dlg("DlgMathWeb") != null);
             UIManager.Instance.Close(UIManager.Instance.GetExistDlg(EditorType("DlgMathWeb")));
 
             // The hyperlink button on the selected formula: the link typed is stored on it.
-            BaseInstance formula = page.ListItems[1];
+            BaseInstance formula = page.ListItems[2];
             DependencyInjection.Container.Resolve<ItemSelection>().Select(new System.Collections.Generic.List<BaseInstance> { formula });
             EngineLoop.Frame();
             Click(Main.Find(Bar + "Top/InsertHyperlink/BtnInsertHyperlink"));
@@ -84,6 +95,7 @@ namespace PriviZo.Tests.Dialogs
                 Assert.True((bool)domain.GetData("menu"));
                 Assert.True((bool)domain.GetData("menuClosed"));
                 Assert.Equal(new[] { "ItemModel" }, (string[])domain.GetData("model"));
+                Assert.Equal("True 2", (string)domain.GetData("local"));
                 Assert.True((bool)domain.GetData("formula"));
                 Assert.Equal("http://127.0.0.1/lesson the lesson", (string)domain.GetData("link"));
                 Assert.True((bool)domain.GetData("linkClosed"));

@@ -83,6 +83,12 @@ namespace PriviZo.Tests.Dialogs
             var data = ((IHyperlinkInstance)formula).GetHyperlinkData() as IHyperlinkOpenURLData;
             Set("link", data == null ? null : data.Url + " " + data.HyperlinkTipText);
             Set("linkClosed", Dlg("DlgHyperlinkMain") == null);
+            // The item menu's open-link row follows it, as far as this host's opener goes (README).
+            ContextMenu(MenuItem("MenuItemHyperlinkOpen", formula));
+            EngineLoop.Frame();
+            MouseClick(MenuRow(0));
+            EngineLoop.RunFor(1f);
+            Set("followed", Log.Skip(start).Any(l => l.Contains("开始执行网址超链接")));
             Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("no view") || l.Contains("Unable to open")).ToArray());
         }
 
@@ -99,6 +105,7 @@ namespace PriviZo.Tests.Dialogs
                 Assert.True((bool)domain.GetData("formula"));
                 Assert.Equal("http://127.0.0.1/lesson the lesson", (string)domain.GetData("link"));
                 Assert.True((bool)domain.GetData("linkClosed"));
+                Assert.True((bool)domain.GetData("followed"));
             });
         }
     }

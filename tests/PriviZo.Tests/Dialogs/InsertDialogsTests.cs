@@ -14,6 +14,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
+using static PriviZo.Tests.Dialogs.Views;
 
 namespace PriviZo.Tests.Dialogs
 {
@@ -22,14 +23,6 @@ namespace PriviZo.Tests.Dialogs
     public class InsertDialogsTests
     {
         private const string Bar = "EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/";
-
-        private static Transform Main { get { return UIManager.Instance.GetExistDlg<DlgMain>().transform; } }
-
-        private static Transform Dlg(string type)
-        {
-            DlgBase dlg = UIManager.Instance.GetExistDlg(EditorType(type));
-            return dlg != null && dlg.gameObject.activeInHierarchy ? dlg.transform : null;
-        }
 
         private static void ModelFormulaAndHyperlink()
         {
@@ -89,7 +82,7 @@ namespace PriviZo.Tests.Dialogs
             MouseClick(MenuRow(0));
             EngineLoop.RunFor(1f);
             Set("followed", Log.Skip(start).Any(l => l.Contains("开始执行网址超链接")));
-            Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("no view") || l.Contains("Unable to open")).ToArray());
+            Set("errors", Faults(start));
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
+using static PriviZo.Tests.Dialogs.Views;
 
 namespace PriviZo.Tests.Dialogs
 {
@@ -12,14 +13,6 @@ namespace PriviZo.Tests.Dialogs
     public class MainWindowDialogsTests
     {
         private const string Right = "Titlebar/TitleRightBtnPanel/";
-
-        private static Transform Main { get { return UIManager.Instance.GetExistDlg<DlgMain>().transform; } }
-
-        private static Transform Dlg(string type)
-        {
-            DlgBase dlg = UIManager.Instance.GetExistDlg(EditorType(type));
-            return dlg != null && dlg.gameObject.activeInHierarchy ? dlg.transform : null;
-        }
 
         private static void TitleBarAndContextMenu()
         {
@@ -51,17 +44,11 @@ namespace PriviZo.Tests.Dialogs
             Click(Main.Find(Right + "FilesCount"));
 
             // The page's right-click menu: an object for each of its rows, the split line too, and each row's icon.
-            Input.mousePosition = new Vector3(Screen.width - 2, 2, 0);
-            EngineLoop.Frame();
-            Input.SetMouseButton(1, true);
-            EngineLoop.Frame();
-            Input.SetMouseButton(1, false);
-            EngineLoop.Frame();
-            EngineLoop.Frame();
+            RightClickEmptySpace();
             Transform menu = Dlg("DlgContextMenu");
             Set("rows", menu.Cast<Transform>().Select(row => row.Find("Container/Icon") == null ? "line"
                 : row.Find("Container/Icon").GetComponent<Image>().sprite == null ? "no icon" : "row").ToArray());
-            Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("no view") || l.Contains("Unable to open") || l.Contains("LoadAsset failed")).ToArray());
+            Set("errors", Faults(start).Concat(Log.Skip(start).Where(l => l.Contains("LoadAsset failed"))).ToArray());
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
+using static PriviZo.Tests.Dialogs.Views;
 
 namespace PriviZo.Tests.Dialogs
 {
@@ -13,12 +14,6 @@ namespace PriviZo.Tests.Dialogs
     // opens the upload.
     public class ReportDialogsTests
     {
-        private static Transform Dlg(string type)
-        {
-            DlgBase dlg = UIManager.Instance.GetExistDlg(EditorType(type));
-            return dlg != null && dlg.gameObject.activeInHierarchy ? dlg.transform : null;
-        }
-
         private static void ReportDetailToUpload()
         {
             string path = DocumentTests.TempPath("report.pptx");
@@ -33,7 +28,7 @@ namespace PriviZo.Tests.Dialogs
                 .Count(row => row.gameObject.activeSelf && row.Find("OldFontName").GetComponent<Text>() != null));
             Click(detail.Find("BG/BG/UploadBtn"));
             Set("upload", Dlg("DlgUploadPPT") != null);
-            Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("no view") || l.Contains("Unable to open") || l.Contains("LoadAsset failed")).ToArray());
+            Set("errors", Faults(start).Concat(Log.Skip(start).Where(l => l.Contains("LoadAsset failed"))).ToArray());
         }
 
         [Fact]

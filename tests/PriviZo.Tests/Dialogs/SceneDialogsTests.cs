@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
+using static PriviZo.Tests.Dialogs.Views;
 
 namespace PriviZo.Tests.Dialogs
 {
@@ -11,12 +12,6 @@ namespace PriviZo.Tests.Dialogs
     // in a started editor.
     public class SceneDialogsTests
     {
-        private static Transform Dlg(string type)
-        {
-            DlgBase dlg = UIManager.Instance.GetExistDlg(EditorType(type));
-            return dlg != null && dlg.gameObject.activeInHierarchy ? dlg.transform : null;
-        }
-
         private static string[] Themes(Transform chooser)
         {
             return chooser.Find("Scroll View/Viewport/Content").Cast<Transform>().Where(i => i.gameObject.activeSelf)
@@ -35,13 +30,7 @@ namespace PriviZo.Tests.Dialogs
             Set("closed", Dlg("DlgScenePreview") == null);
 
             // The page menu's background row opens the background panel, whose button opens the chooser again.
-            Input.mousePosition = new Vector3(Screen.width - 2, 2, 0);
-            EngineLoop.Frame();
-            Input.SetMouseButton(1, true);
-            EngineLoop.Frame();
-            Input.SetMouseButton(1, false);
-            EngineLoop.Frame();
-            EngineLoop.Frame();
+            RightClickEmptySpace();
             MouseClick(MenuRow(5));
             Set("panel", Dlg("DlgBackgroundChange") != null);
             // Its second background, applied to all pages: each page takes the theme's second track.

@@ -152,6 +152,7 @@ namespace EltaTix
                 CameraController.Instance.Initialize();
                 PPTSceneController.Instance.OnSceneLoadStart += OnSceneLoadStart;
                 PPTSceneController.Instance.OnSceneLoadCompleted += OnPPTSceneLoadCompleted;
+                PPTSceneController.Instance.OnSceneLoadCompleted += ScenePreviewDataManager.Instance.OnSceneLoadCompletedEvent;
                 SceneTrackController.Instance.OnPageTrackChanged += Instance_OnPageTrackChanged;
                 ScenePreviewDataManager.Instance.Init(Path.Combine(Application.streamingAssetsPath, "Config"));
                 ThemeManager.Instance.Init(Path.Combine(Application.streamingAssetsPath, "Config"));
@@ -180,6 +181,7 @@ namespace EltaTix
                 CameraController.Instance.Release();
                 PPTSceneController.Instance.OnSceneLoadStart -= OnSceneLoadStart;
                 PPTSceneController.Instance.OnSceneLoadCompleted -= OnPPTSceneLoadCompleted;
+                PPTSceneController.Instance.OnSceneLoadCompleted -= ScenePreviewDataManager.Instance.OnSceneLoadCompletedEvent;
                 SceneTrackController.Instance.OnPageTrackChanged -= Instance_OnPageTrackChanged;
                 ScenePreviewDataManager.Instance.Release();
                 ThemeManager.Instance.Release();

@@ -6,6 +6,7 @@ using PriviZo.PPTFile;
 using PriviZo.PPTPage;
 using PriviZo.PPTSceneModule;
 using GalroRo;
+using GarreLor;
 using UnityEngine;
 
 namespace SylaTec
@@ -78,21 +79,38 @@ namespace SylaTec
 
         /// <summary>
         /// Builds the list again from the scenes PPTSceneController has read; the shown scene is
-        /// the default.
+        /// the default. A scene of the program's own folders is in the resource cache under its
+        /// Guid (its SceneInfo.json), as a downloaded one is, so the choosers can apply it.
         /// </summary>
         private void RefreshDataList()
         {
             _dataList.Clear();
             string defaultGuid = PPTSceneController.Instance.GetDefaultSceneDataGuid();
+            List<BasicModel> uncached = new List<BasicModel>();
             for (int i = 0; i < PPTSceneController.Instance.Scenes.Count; i++)
             {
                 ItemScene scene = PPTSceneController.Instance.Scenes[i];
+                string sceneInfo = Path.Combine(Path.Combine(PPTSceneController.Instance.ScenesPath, scene.ItemSceneData.Folder), SceneConstStr.SceneInfoFileName);
+                if (!string.IsNullOrEmpty(scene.ItemSceneData.Guid) && File.Exists(sceneInfo) && string.IsNullOrEmpty(ResFactory.Instance.GetFilePathByResourceId(scene.ItemSceneData.Guid)))
+                {
+                    uncached.Add(new BasicModel(sceneInfo, LODValue.LOD0, ResStyle.NONE, FileCategory.NONE) { ResourceId = scene.ItemSceneData.Guid });
+                }
                 ScenePreviewData data = new ScenePreviewData();
                 data.Data = scene.ItemSceneData;
                 data.Local = true;
                 data.TimeRank = i;
                 data.Default = scene.ItemSceneData.Guid == defaultGuid;
                 _dataList.Add(data);
+            }
+            if (uncached.Count > 0)
+            {
+                ResFactory.Instance.SaveLocalResAndInfoToCache(uncached, (infos, error) =>
+                {
+                    if (!string.IsNullOrEmpty(error))
+                    {
+                        LogHelper.LogError(error);
+                    }
+                });
             }
         }
 

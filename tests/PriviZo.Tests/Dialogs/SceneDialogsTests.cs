@@ -1,6 +1,7 @@
 using System.Linq;
 using EltaTix;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
@@ -42,21 +43,41 @@ namespace PriviZo.Tests.Dialogs
             Click(Dlg("DlgBackgroundChange").Find("Container/Bottom/More"));
             EngineLoop.Frame();
             Set("themesAgain", Themes(Dlg("DlgScenePreview")));
+            Click(Dlg("DlgScenePreview").Find("Top/Close"));
+            Set("applied", new[] { ApplyTheme("Lagoon"), ApplyTheme("Harbour") });
             Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("view for DlgScenePreview") || l.Contains("view for DlgBackgroundChange")).ToArray());
         }
 
+        // Picks the theme in the chooser the start bar's scene button opens and applies it: whether Apply was
+        // shown, and whether the file's theme is then the theme's scene.
+        private static string ApplyTheme(string name)
+        {
+            Click(Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
+            Transform item = Dlg("DlgScenePreview").Find("Scroll View/Viewport/Content").Cast<Transform>()
+                .First(i => i.gameObject.activeSelf && i.Find("Title").GetComponent<Text>().text == name);
+            ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            EngineLoop.Frame();
+            Transform apply = Dlg("DlgScenePreview").Find("Bottom/ApplyBtn");
+            bool shown = apply.gameObject.activeSelf && apply.GetComponent<Button>().interactable;
+            Click(apply);
+            RunUntil(() => !SylaTec.PPTSceneController.Instance.IsSceneLoading && Dlg("DlgScenePreview") == null);
+            var scene = PriviZo.PPTSceneModule.PPTSceneManager.Instance.GetSceneByDataFolder(name);
+            return shown + " " + (GalroRo.FileManager.Instance.CurrentFile.SceneThemeId == scene.SceneID && scene.SceneID != null);
+        }
+
         [Fact]
-        public void TheStartBarsSceneButtonAndThePageMenusBackgroundRowOpenTheSceneChooserAndThePanelAppliesABackground()
+        public void TheStartBarsSceneButtonAndThePageMenusBackgroundRowOpenTheSceneChooserThatSwitchesTheThemeAndThePanelAppliesABackground()
         {
             Run(OpenTheChoosers, domain =>
             {
                 Assert.Equal(new string[0], (string[])domain.GetData("errors"));
-                Assert.Equal(new[] { "Harbour" }, (string[])domain.GetData("themes"));
+                Assert.Equal(new[] { "Harbour", "Lagoon" }, (string[])domain.GetData("themes"));
                 Assert.True((bool)domain.GetData("closed"));
                 Assert.True((bool)domain.GetData("panel"));
                 Assert.Equal(2, (int)domain.GetData("backgrounds"));
                 Assert.Equal(1, (int)domain.GetData("track"));
-                Assert.Equal(new[] { "Harbour" }, (string[])domain.GetData("themesAgain"));
+                Assert.Equal(new[] { "Harbour", "Lagoon" }, (string[])domain.GetData("themesAgain"));
+                Assert.Equal(new[] { "True True", "True True" }, (string[])domain.GetData("applied"));
             });
         }
     }

@@ -45,6 +45,14 @@ namespace PriviZo.Tests.Dialogs
                 Click(items.GetChild(1).Find("Bottom/Menu/InsertBtn"));
                 EngineLoop.RunUntil(() => page.ListItems.Count == 1, 20f);
                 Set("model", page.ListItems.Select(i => i.GetType().Name).ToArray());
+                // The title bar's download list, opened after the download, lists it on its downloaded page.
+                Click(Main.Find("Titlebar/TitleRightBtnPanel/BtnDownLoad"));
+                Transform list = Dlg("DownloadListView");
+                UnityEngine.EventSystems.ExecuteEvents.Execute(list.Find("Tabs/Downloaded").gameObject,
+                    new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+                Set("downloads", list.Find("List").Cast<Transform>().Where(row => row.gameObject.activeSelf)
+                    .Select(row => row.name + " " + row.Find("Name").GetComponent<Text>().text).ToArray());
+                Click(Main.Find("Titlebar/TitleRightBtnPanel/BtnDownLoad"));
             }
             UIManager.Instance.Close(UIManager.Instance.GetExistDlg<ShowMoreView>());
 
@@ -94,6 +102,7 @@ namespace PriviZo.Tests.Dialogs
                 Assert.True((bool)domain.GetData("menu"));
                 Assert.True((bool)domain.GetData("menuClosed"));
                 Assert.Equal(new[] { "ItemModel" }, (string[])domain.GetData("model"));
+                Assert.Equal(new[] { "ThreeModel.1-1  1" }, (string[])domain.GetData("downloads"));
                 Assert.Equal("True 2", (string)domain.GetData("local"));
                 Assert.True((bool)domain.GetData("formula"));
                 Assert.Equal("http://127.0.0.1/lesson the lesson", (string)domain.GetData("link"));

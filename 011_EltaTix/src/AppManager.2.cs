@@ -456,6 +456,7 @@ namespace EltaTix
                 Log.Callback += Show3DTextMessage;
                 EffectCommon.Instance.InitData();
                 EffectCommon.UpdateRender += OnEffectUpdateRender;
+                PriviZo.TextBackground.TextBackground.Init(Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/TextBackground/textbackground.ab"));
                 MonoSingleton<ListenTextKeyboard>.Instance.Init();
             }
             catch (System.Exception ex)

@@ -80,5 +80,45 @@ namespace PriviZo.Tests.Editor
         {
             EditorRun.Run(StyleJob, domain => { });
         }
+
+        private static void ParagraphJob()
+        {
+            DlgMain dlgMain = UIManager.Instance.GetExistDlg<DlgMain>();
+            ItemText text = TypedAndSelectedText(dlgMain, "Hello");
+            EditorRun.Click(Format(dlgMain, "BtnCenterAlign"));
+            Assert.Equal(Justify.Center, text.ParagraphInfo[0].justify);
+
+            // The paragraph dialog: 6 pt more before the paragraph, confirmed.
+            EditorRun.Click(Format(dlgMain, "BtnParagraph"));
+            Transform paragraph = UIManager.Instance.GetExistDlg<DlgParagraph>().transform;
+            EditorRun.Click(paragraph.Find("Container/SetupPanel/Spacing/Options/Option0/InputField/BtnAdd"));
+            EditorRun.Click(paragraph.Find("Container/BottomBar/BtnOk"));
+            Assert.Equal(SylaTec.LO.ParagraphUnitConverter.PoundToPixel(6f), text.ParagraphInfo[0].paragraphExtend.beforeParagraphLineSpacing, 3);
+            Assert.Null(UIManager.Instance.GetExistDlg<DlgParagraph>());
+
+            // Word art: the panel lists the configured styles; a click sets one on the text.
+            EditorRun.Click(Format(dlgMain, "BtnWordArt"));
+            Transform magma = UIManager.Instance.GetExistDlg<DlgWordArt>().GetComponentsInChildren<WordArtItem>().First(i => i.wordArtType == WordArtType.Magma).transform;
+            ExecuteEvents.Execute(magma.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Assert.All(Chars(text), c => Assert.Equal(WordArtType.Magma, c.richInfo.wordArtType));
+
+            // The text background panel, as the text's context menu opens it: a 2D, then a 3D background.
+            UIManager.Instance.Open<DlgTextBackground>();
+            EditorRun.Click(UIManager.Instance.GetExistDlg<DlgTextBackground>().transform.Find("Container/Items/BG2D"));
+            Assert.Equal(ItemTextBackImageType.BG2D, text.BackgroundImageType);
+            Assert.Equal("Bubble", text.Root.transform.Find("TextBG2D").GetComponent<Image>().sprite.name);
+            Assert.True(text.Width >= 200);
+            UIManager.Instance.Open<DlgTextBackground>();
+            EditorRun.Click(UIManager.Instance.GetExistDlg<DlgTextBackground>().transform.Find("Container/Items/BG3D"));
+            Assert.Equal(ItemTextBackImageType.BG3D, text.BackgroundImageType);
+            Assert.NotNull(text.Root.transform.Find("TextBG3D/Content/Middle"));
+            Assert.Null(text.Root.transform.Find("TextBG2D"));
+        }
+
+        [Fact]
+        public void AlignmentParagraphWordArtAndBackgroundsComeOnTheSelectedText()
+        {
+            EditorRun.Run(ParagraphJob, domain => { });
+        }
     }
 }

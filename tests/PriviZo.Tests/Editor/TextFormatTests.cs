@@ -1,17 +1,24 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
+using _3DPPT_IMAGE;
 using Autofac;
 using EltaTix;
 using GalroRo;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
+using PriviZo.MediaComponent;
+using PriviZo.Tests.Images;
+using PriviZo.Tests.Media;
 using ItemSelection = SylaTec.ItemSelection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using SColor = System.Drawing.Color;
 
 namespace PriviZo.Tests.Editor
 {
@@ -119,6 +126,51 @@ namespace PriviZo.Tests.Editor
         public void AlignmentParagraphWordArtAndBackgroundsComeOnTheSelectedText()
         {
             EditorRun.Run(ParagraphJob, domain => { });
+        }
+
+        private static void InsertJob()
+        {
+            DlgMain dlgMain = UIManager.Instance.GetExistDlg<DlgMain>();
+            var page = FileManager.Instance.CurrentFile.CurrentPage;
+            Transform shortcut = dlgMain.GetComponentsInChildren<Transform>().First(t => t.name.StartsWith("shortcutinsertmenubar"));
+            EditorRun.Click(shortcut.Find("InsertText/BtnInsertText"));
+            EditorRun.Click(shortcut.Find("InsertText/BtnMoreText"));
+            EditorRun.Click(UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgMoreText")).transform.Find("container/items/BtnVerticalText"));
+            Assert.Null(UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgMoreText")));
+            Assert.Equal(new[] { TextDirection.Horizontal, TextDirection.Vertical }, page.ListItems.Cast<ItemText>().Select(t => t.TextDirection).ToArray());
+
+            // The text format bar's more-text button, on the selected text.
+            ItemText text = TypedAndSelectedText(dlgMain, "Hello");
+            EditorRun.Click(Format(dlgMain, "BtnMoreText"));
+            EditorRun.Click(UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgMoreText")).transform.Find("container/items/BtnHorizontalText"));
+            Assert.Equal(4, page.ListItems.Count);
+
+            // The shortcut bar's image, video and model buttons insert the picked files; its more-image
+            // and shape buttons open their panels.
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            string dir = EditorRun.TempPath("insert");
+            Directory.CreateDirectory(dir);
+            EditorRun.PickFile(ImageFiles.Write(Path.Combine(dir, "photo.png"), 30, 20, SColor.Red, SColor.Blue, ImageFormat.Png));
+            EditorRun.Click(shortcut.Find("InsertImage/BtnInsertImage"));
+            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is ItemImageComp, 5f));
+            EditorRun.PickFile(MediaFiles.WriteMp4("clip.mp4", 1, 64, 36, dir));
+            EditorRun.Click(shortcut.Find("InsertVedio/BtnInsertVedio"));
+            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is ItemVideo, 5f));
+            string obj = Path.Combine(dir, "tri.obj");
+            File.WriteAllText(obj, "o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+            EditorRun.PickFile(obj);
+            EditorRun.Click(shortcut.Find("ThreeModelResources/BtnModelResources"));
+            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is PriviZo.Model.ItemModel, 5f));
+            EditorRun.Click(shortcut.Find("InsertImage/BtnMoreImage"));
+            Assert.NotNull(UIManager.Instance.GetExistDlg<DlgMoreImage>());
+            EditorRun.Click(shortcut.Find("InsertShape/BtnInsertShape"));
+            Assert.NotNull(UIManager.Instance.GetExistDlg<DlgGeometryView>());
+        }
+
+        [Fact]
+        public void MoreTextAndTheShortcutInsertBarInsertIntoTheCurrentPage()
+        {
+            EditorRun.Run(InsertJob, domain => { });
         }
     }
 }

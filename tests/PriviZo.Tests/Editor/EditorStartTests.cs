@@ -71,8 +71,9 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(1, (int)domain.GetData("files"));
                 Assert.Equal(1, (int)domain.GetData("pages"));
                 Assert.True((bool)domain.GetData("dlgMain"));
-                Assert.Equal(new[] { "StartMenuBar", "InsertMenuBar", "AnimationMenuBar", "FormatMenuBar" }, (string[])domain.GetData("menuBars"));
-                Assert.Equal(new[] { "StartMenuBar" }, (string[])domain.GetData("activeMenuBars"));
+                // The start bar holds the text, paragraph and shortcut insert bars it loads.
+                Assert.Equal(new[] { "StartMenuBar", "TextMenuBar", "ParagraphMenuBar", "ShortcutInsertMenubar", "InsertMenuBar", "AnimationMenuBar", "FormatMenuBar" }, (string[])domain.GetData("menuBars"));
+                Assert.Equal(new[] { "StartMenuBar", "TextMenuBar", "ParagraphMenuBar", "ShortcutInsertMenubar" }, (string[])domain.GetData("activeMenuBars"));
                 Assert.Equal(new[] { "InsertMenuBar" }, (string[])domain.GetData("afterInsertTab"));
             }
             finally

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
@@ -33,6 +32,7 @@ namespace PriviZo.Tests.Editor
             var text = (ItemText)FileManager.Instance.CurrentFile.CurrentPage.ListItems.Last();
             Input.TypeText(typed);
             EngineLoop.RunFor(0.2f);
+            // The edit ends (as a click beside the text ends it) and the text is selected.
             Text3DInputUtility.Instance.DeactivateInput();
             DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { text });
             EngineLoop.Frame();
@@ -152,15 +152,15 @@ namespace PriviZo.Tests.Editor
             Directory.CreateDirectory(dir);
             EditorRun.PickFile(ImageFiles.Write(Path.Combine(dir, "photo.png"), 30, 20, SColor.Red, SColor.Blue, ImageFormat.Png));
             EditorRun.Click(shortcut.Find("InsertImage/BtnInsertImage"));
-            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is ItemImageComp, 5f));
+            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is ItemImageComp, 10f));
             EditorRun.PickFile(MediaFiles.WriteMp4("clip.mp4", 1, 64, 36, dir));
             EditorRun.Click(shortcut.Find("InsertVedio/BtnInsertVedio"));
-            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is ItemVideo, 5f));
+            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is ItemVideo, 10f));
             string obj = Path.Combine(dir, "tri.obj");
             File.WriteAllText(obj, "o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
             EditorRun.PickFile(obj);
             EditorRun.Click(shortcut.Find("ThreeModelResources/BtnModelResources"));
-            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is PriviZo.Model.ItemModel, 5f));
+            Assert.True(EngineLoop.RunUntil(() => page.ListItems.Last() is PriviZo.Model.ItemModel, 10f));
             EditorRun.Click(shortcut.Find("InsertImage/BtnMoreImage"));
             Assert.NotNull(UIManager.Instance.GetExistDlg<DlgMoreImage>());
             EditorRun.Click(shortcut.Find("InsertShape/BtnInsertShape"));

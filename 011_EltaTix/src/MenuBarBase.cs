@@ -52,8 +52,12 @@ namespace EltaTix
         {
         }
 
+        /// <summary>
+        /// Follows the selection while enabled: the panel is refreshed for the new selection.
+        /// </summary>
         protected virtual void OnSelectedItemsChange(List<BaseInstance> items)
         {
+            RefreshPanel();
         }
 
         protected virtual void InteractableAll(bool interactable)

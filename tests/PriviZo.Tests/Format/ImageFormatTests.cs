@@ -32,7 +32,7 @@ namespace PriviZo.Tests.Format
         }
 
         // Selects the items through the editor's selection, which opens the format tab on their bar.
-        internal static MenuBarBase Format(params BaseInstance[] items)
+        internal static MenuBarBase FormatBar(params BaseInstance[] items)
         {
             DependencyInjection.Container.Resolve<ItemSelection>().Select(items.ToList());
             EngineLoop.Frame();
@@ -63,7 +63,7 @@ namespace PriviZo.Tests.Format
             var data = (ItemDataImage)image.Data;
             Set("size", new[] { data.Width, data.Height });
 
-            MenuBarBase bar = Format(image);
+            MenuBarBase bar = FormatBar(image);
             Set("bar", bar.GetType().Name);
             Transform style = bar.transform.Find("BorderStyleGroupPanel/2");
             ExecuteEvents.Execute(style.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);

@@ -30,12 +30,22 @@ void HostStandIn_PickFile(const wchar16 *path)
     hasPicked = path != 0;
 }
 
+/* Several files for a multi-select dialog, as its buffer holds them: the folder, then each file name,
+   each zero-ended, with an empty string at the end. */
+void HostStandIn_PickFiles(const wchar16 *list)
+{
+    int n = 0;
+    while (list && (list[n] || list[n + 1]) && n < 4094) { picked[n] = list[n]; n++; }
+    picked[n] = picked[n + 1] = 0;
+    hasPicked = list != 0;
+}
+
 static int pick(struct OpenFileName *ofn)
 {
     int n = 0;
     if (!hasPicked || !ofn || !ofn->lpstrFile || ofn->nMaxFile < 2) return 0;
     hasPicked = 0;
-    while (picked[n] && n < ofn->nMaxFile - 2) { ofn->lpstrFile[n] = picked[n]; n++; }
+    while ((picked[n] || picked[n + 1]) && n < ofn->nMaxFile - 2) { ofn->lpstrFile[n] = picked[n]; n++; }
     ofn->lpstrFile[n] = ofn->lpstrFile[n + 1] = 0;
     return 1;
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using _3DPPT_IMAGE;
 using Autofac;
 using EltaTix;
@@ -22,6 +23,9 @@ namespace PriviZo.Tests.Format
 {
     public class ImageFormatTests
     {
+        [DllImport("Comdlg32.dll", CharSet = CharSet.Unicode)]
+        private static extern void HostStandIn_PickFiles(char[] list);
+
         // The main window's bar of the tab: the toggle's click shows it.
         internal static MenuBarBase Tab(string toggle)
         {
@@ -78,10 +82,29 @@ namespace PriviZo.Tests.Format
             Click(bar, "BtnImageCut");
             Click(bar, "BtnImageCut");
             Set("cut", data.CutImageData);
+
+            // A photo wall of two pictures from the insert bar's image drop-down, in the style chosen
+            // in its dialog, then the style from the photo wall bar.
+            PriviZo.PPTPage.PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            Click(Tab("InsertToggle"), "InsertPanel/Top/InsertImage/BtnMoreImage");
+            Click(UIManager.Instance.GetExistDlg<DlgMoreImage>().transform.Find("BtnPhotoWall"));
+            DlgBase dialog = UIManager.Instance.GetExistDlg<DlgSelectPhotoWall>();
+            string second = ImageFiles.Write(TempPath("second.png"), 200, 100, SColor.Green, SColor.Red, ImageFormat.Png);
+            HostStandIn_PickFiles((Path.GetDirectoryName(png) + "\0" + Path.GetFileName(png) + "\0" + Path.GetFileName(second) + "\0\0").ToCharArray());
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            Click(dialog.transform.Find("Panel/BtnConfirm"));
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            var wall = (PhotoWallComp)page.ListItems.Last();
+            Set("wall", new object[] { wall.itemDataPhotoWall.ImgPathList.Count, wall.itemDataPhotoWall.ShowType.ToString() });
+            bar = FormatBar(wall);
+            Set("wallBar", bar.GetType().Name);
+            Click(bar, "BtnStyle");
+            ExecuteEvents.Execute(bar.transform.Find("StylePanel/Group/order1").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Set("wallStyle", wall.itemDataPhotoWall.ShowType.ToString() + " " + bar.transform.Find("StylePanel").gameObject.activeSelf);
         }
 
         [Fact]
-        public void APictureKeepsItsProportionsAndTheImageBarFramesAndCropsIt()
+        public void APictureKeepsItsProportionsAndTheImageAndPhotoWallBarsFormatThem()
         {
             Run(InsertAndFormatAPicture, domain =>
             {
@@ -92,6 +115,9 @@ namespace PriviZo.Tests.Format
                 Assert.Equal(0.9f, (float)domain.GetData("frameSize"), 3);
                 Assert.Equal("", domain.GetData("cleared"));
                 Assert.NotEmpty((string)domain.GetData("cut"));
+                Assert.Equal(new object[] { 2, "order1" }, (object[])domain.GetData("wall"));
+                Assert.Equal("PhotoWallBar", domain.GetData("wallBar"));
+                Assert.Equal("order1 False", domain.GetData("wallStyle"));
             });
         }
     }

@@ -59,7 +59,12 @@ namespace Launcher
         {
             GameObject canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
             canvas.tag = "MainCanvas";
-            new GameObject("UICamera", typeof(Camera));
+            // The UI camera faces the canvas, whose objects stand at their screen pixels, so a point of
+            // the UI maps through it to the same point of the screen.
+            Camera uiCamera = new GameObject("UICamera", typeof(Camera)).GetComponent<Camera>();
+            uiCamera.orthographic = true;
+            uiCamera.orthographicSize = Screen.height / 2f;
+            uiCamera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -1000f);
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
             // The editor's input module, which hands the mouse and keys to its MouseManager and KeyboardManager.
             new GameObject("EventSystem", typeof(EventSystem), typeof(PriviZo.InputEvent.StandaloneInputModuleEx));

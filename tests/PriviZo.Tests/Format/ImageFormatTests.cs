@@ -3,11 +3,14 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Runtime.Serialization.Formatters.Binary;
 using _3DPPT_IMAGE;
 using Autofac;
 using EltaTix;
 using GalroRo;
 using PriviZo.DataProvider.BaseData;
+using PriviZo.ItemCut;
+using PriviZo.ShapeComponent;
 using PriviZo.PPTFile;
 using PriviZo.Tests.Images;
 using SylaTec;
@@ -101,6 +104,65 @@ namespace PriviZo.Tests.Format
             Click(bar, "BtnStyle");
             ExecuteEvents.Execute(bar.transform.Find("StylePanel/Group/order1").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Set("wallStyle", wall.itemDataPhotoWall.ShowType.ToString() + " " + bar.transform.Find("StylePanel").gameObject.activeSelf);
+        }
+
+        // Hovers the open menu's row with the mouse, which opens its child menu.
+        private static void Hover(Transform row)
+        {
+            row.SetAsLastSibling();
+            Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, row.position);
+            EngineLoop.Frame();
+            EngineLoop.Frame();
+        }
+
+        // The picture's saved crop: its mode, proportion, shape and size.
+        private static string Cut(ItemDataImage data)
+        {
+            using (var stream = new MemoryStream(System.Convert.FromBase64String(data.CutImageData)))
+            {
+                var cut = (ItemCutSaveData)new BinaryFormatter().Deserialize(stream);
+                return Cut(cut.CutMode, cut.CutProportion, cut.CutShapeId) + cut.CutSize.x + "x" + cut.CutSize.y;
+            }
+        }
+
+        private static string Cut(ImageCutMode mode, CutProportionType proportion, ShapeBasicType shape)
+        {
+            return (int)mode + " " + (int)proportion + " " + (int)shape + " ";
+        }
+
+        private static void CropAPictureInProportionAndByAShape()
+        {
+            string png = ImageFiles.Write(TempPath("photo.png"), 320, 240, SColor.Red, SColor.Blue, ImageFormat.Png);
+            var image = (ItemImageComp)Insert("InsertImage/BtnInsertImage", png);
+            var data = (ItemDataImage)image.Data;
+            MenuBarBase bar = FormatBar(image);
+
+            Click(bar, "BtnMoreImageCut");
+            Transform ratioRow = MenuRow(1);
+            Hover(ratioRow);
+            MouseClick(ratioRow.Find("ImageCutSecondRank").GetChild(1));
+            Click(bar, "BtnImageCut");
+            Set("ratio", Cut(data));
+
+            bar = FormatBar(image);
+            Click(bar, "BtnMoreImageCut");
+            Transform shapeRow = MenuRow(2);
+            Hover(shapeRow);
+            Transform panel = shapeRow.GetComponentsInChildren<Transform>(true).First(t => t.name.StartsWith("DlgImageCutShapeView"));
+            Click(panel.GetComponentsInChildren<Transform>().First(t => t.name == "3_13"));
+            Click(bar, "BtnImageCut");
+            Set("shape", Cut(data));
+        }
+
+        [Fact]
+        public void TheImageBarsMoreCropMenuCropsInProportionAndByAShape()
+        {
+            Run(CropAPictureInProportionAndByAShape, domain =>
+            {
+                // 1:1 from the 320 by 240 picture; then the oval the shape panel offers (its basic shapes' group, 3_13).
+                Assert.Equal(Cut(ImageCutMode.InProportion, CutProportionType.InOneByOne, ShapeBasicType.star_FivePoint) + "240x240", domain.GetData("ratio"));
+                Assert.StartsWith(Cut(ImageCutMode.ByShape, CutProportionType.InOneByOne, ShapeBasicType.ellipse), (string)domain.GetData("shape"));
+            });
         }
 
         [Fact]

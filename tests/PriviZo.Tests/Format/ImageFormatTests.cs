@@ -50,8 +50,8 @@ namespace PriviZo.Tests.Format
         // and waits for its item on the page.
         internal static BaseInstance Insert(string button, string file)
         {
-            // The format tab has woken once before (its bar registers its child bars then), as the
-            // Windows player checks each bar's view file there.
+            // The format tab wakes first on this Linux player (its bar registers its child bars then):
+            // on a Windows player the registration checks every bar's view file, the text bars' too.
             UIManager.Instance.GetExistDlg<DlgMain>().OnSwitchToMenuBar(EditorType("FormatMenuBar"));
             Application.platform = RuntimePlatform.WindowsPlayer;
             PriviZo.PPTPage.PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;

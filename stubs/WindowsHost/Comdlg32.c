@@ -1,6 +1,6 @@
 /* Stand-in for the Windows host's Comdlg32.dll: no dialog is shown. A path queued with
    HostStandIn_PickFile (UTF-16, zero-ended) is handed to the next open or save dialog as the user's
-   choice; with none queued the dialog is cancelled (FALSE). */
+   choice (several files with HostStandIn_PickFiles); with none queued the dialog is cancelled (FALSE). */
 #include <string.h>
 
 typedef unsigned short wchar16;

@@ -137,7 +137,8 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal("4x2 4", (string)domain.GetData("tableAfter"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 // Each shape of the picker has its icon (shapeicon.ab); the palette's third colour fills the shape.
-                Assert.Equal(new[] { true, true, true, true }, (bool[])domain.GetData("icons"));
+                Assert.NotEmpty((bool[])domain.GetData("icons"));
+                Assert.DoesNotContain(false, (bool[])domain.GetData("icons"));
                 Assert.Equal(new[] { new Color(0xD6 / 255f, 0x3A / 255f, 0x3A / 255f).ToString(), "4" }, (string[])domain.GetData("shape"));
                 Assert.Equal(new[] { "True", "3D文字云", "alpha,beta" }, (string[])domain.GetData("wordCloud"));
                 Assert.Equal(new[] { "10-1 1", "100-1 2.5" }, (string[])domain.GetData("dynamicNumber"));

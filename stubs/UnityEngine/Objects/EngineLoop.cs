@@ -137,6 +137,7 @@ namespace UnityEngine
             StepCoroutines(Coroutine.Phase.Update);
             RunStarts();
             CallAll("LateUpdate");
+            UI.LayoutRebuilder.RebuildChanged();
             StepCoroutines(Coroutine.Phase.EndOfFrame);
 
             foreach (KeyValuePair<Object, double> d in s_PendingDestroys.ToArray())

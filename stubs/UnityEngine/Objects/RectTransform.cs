@@ -11,6 +11,9 @@ namespace UnityEngine
         private Vector2 m_SizeDelta = new Vector2(100f, 100f);
         private Vector2 m_AnchoredPosition;
 
+        // What the layout pass last laid this rect out from, when it is a layout root (UI.LayoutRebuilder).
+        internal long m_LayoutInputs;
+
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; hasChanged = true; } }
 
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; hasChanged = true; } }

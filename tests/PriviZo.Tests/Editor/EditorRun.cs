@@ -163,14 +163,10 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
         }
 
-        // The title bar's tab list: one tab a file, cloned from its hidden "FileTab" with a name and a close button.
+        // The title bar's tab list, as the main window's files panel binds it: one tab a file, cloned from its hidden "FileTab".
         internal static MonoBehaviour FileTabList()
         {
-            Transform list = Node(Canvas, "FileTabList");
-            Node(list, "FileTab", typeof(Image), typeof(Button));
-            Node(list, "FileTab/Name", typeof(Text));
-            Node(list, "FileTab/BtnClose", typeof(Image), typeof(Button));
-            return (MonoBehaviour)list.gameObject.AddComponent(EditorType("FileTabList"));
+            return (MonoBehaviour)Canvas.GetComponentInChildren(EditorType("FileTabList"));
         }
 
         // The file's tab, found by its shown name.
@@ -198,7 +194,6 @@ namespace PriviZo.Tests.Editor
         // Moves the mouse onto the object and clicks it with the button, through the editor's input module.
         internal static void MouseClick(Transform target, int button = 0)
         {
-            target.SetAsLastSibling();
             Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, target.position);
             EngineLoop.Frame();
             Input.SetMouseButton(button, true);

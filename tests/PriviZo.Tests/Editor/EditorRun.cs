@@ -166,7 +166,7 @@ namespace PriviZo.Tests.Editor
         // The title bar's tab list, as the main window's files panel binds it: one tab a file, cloned from its hidden "FileTab".
         internal static MonoBehaviour FileTabList()
         {
-            return (MonoBehaviour)Canvas.GetComponentInChildren(EditorType("FileTabList"));
+            return Canvas.GetComponentsInChildren<MonoBehaviour>().First(b => b.GetType() == EditorType("FileTabList"));
         }
 
         // The file's tab, found by its shown name.

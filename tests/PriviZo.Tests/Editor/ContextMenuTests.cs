@@ -20,7 +20,7 @@ namespace PriviZo.Tests.Editor
         // its menu a frame after the mouse-up, in a coroutine run by MEC's Timing.
         private static string[] RightClickEmptySpace()
         {
-            Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+            Input.mousePosition = new Vector3(1615, 35, 0);
             EngineLoop.Frame();
             Input.SetMouseButton(1, true);
             EngineLoop.Frame();

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autofac;
+using EltaTix;
+using GalroRo;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.PPTFile;
+using SylaTec;
+using UnityEngine;
+using Xunit;
+using static PriviZo.Tests.Editor.EditorRun;
+
+namespace PriviZo.Tests.Editor
+{
+    public class LayoutTests
+    {
+        private static float ScreenY(Transform t)
+        {
+            return RectTransformUtility.WorldToScreenPoint(null, t.position).y;
+        }
+
+        // As a user with the mouse: the first page's thumbnail clicked at its centre, its page menu, the menu's
+        // delete row clicked, then a click on the stage and an arrow key for a selected item.
+        private static void ClickThumbnailsMenuRowAndArrowKey()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            FileManager.Instance.CreateBlankPage(file);
+            FileManager.Instance.CreateBlankPage(file);
+            EngineLoop.Frames(3);
+            Transform content = GameObject.FindGameObjectWithTag("MainCanvas").transform.Find("DlgMain/OptionPanel/Left/LeftContainer/PageViewList/Scroll View/Viewport/Content");
+            List<Transform> thumbnails = content.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+            MouseClick(thumbnails[0]);
+            Set("picked", FileManager.Instance.GetPageIndex(file, file.CurrentPage));
+
+            string[] ids = PageIds(file);
+            MouseClick(thumbnails[0], 1);
+            Transform menu = UIManager.Instance.GetExistDlg(EditorType("DlgContextMenu")).transform;
+            // The menu's layout group stacks its rows down from the pointer, one row height apart.
+            Set("rowSteps", Enumerable.Range(1, menu.childCount - 1).Select(i => ScreenY(menu.GetChild(i - 1)) - ScreenY(menu.GetChild(i))).Distinct().ToArray());
+            MouseClick(MenuRow(MultiLanguage.MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_DELETE")));
+            Set("left", PageIds(file).SequenceEqual(new[] { ids[1], ids[2] }));
+
+            Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+            EngineLoop.Frame();
+            Input.SetMouseButton(0, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Frame();
+            BaseInstance item = ExtendFile("x.txt");
+            FileManager.Instance.AddItem(file, file.CurrentPage, new List<BaseInstance> { item });
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { item });
+            EngineLoop.Frame();
+            float x = item.Root.transform.localPosition.x;
+            Keys(KeyCode.RightArrow);
+            Set("moved", item.Root.transform.localPosition.x - x);
+        }
+
+        [Fact]
+        public void ClicksLandOnAThumbnailAndAMenuRowAndArrowKeysMoveWithTheMouseOverTheStage()
+        {
+            Run(ClickThumbnailsMenuRowAndArrowKey, domain =>
+            {
+                Assert.Equal(0, (int)domain.GetData("picked"));
+                Assert.Equal(new[] { 32f }, (float[])domain.GetData("rowSteps"));
+                Assert.True((bool)domain.GetData("left"));
+                Assert.Equal(10f, (float)domain.GetData("moved"), 3);
+            });
+        }
+    }
+}

@@ -19,8 +19,8 @@ namespace PriviZo.Tests.Editor
             return RectTransformUtility.WorldToScreenPoint(null, t.position).y;
         }
 
-        // As a user with the mouse: the first page's thumbnail clicked at its centre, its page menu, the menu's
-        // delete row clicked, then a click on the stage and an arrow key for a selected item.
+        // As a user with the mouse: each page's thumbnail clicked at its centre, the second one's page menu, the
+        // menu's delete row clicked, then a click on the stage and an arrow key for a selected item.
         private static void ClickThumbnailsMenuRowAndArrowKey()
         {
             FileInstance file = FileManager.Instance.CurrentFile;
@@ -29,16 +29,21 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frames(3);
             Transform content = GameObject.FindGameObjectWithTag("MainCanvas").transform.Find("DlgMain/OptionPanel/Left/LeftContainer/PageViewList/Scroll View/Viewport/Content");
             List<Transform> thumbnails = content.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
-            MouseClick(thumbnails[0]);
-            Set("picked", FileManager.Instance.GetPageIndex(file, file.CurrentPage));
+            var picked = new List<int>();
+            foreach (int i in new[] { 1, 0, 2 })
+            {
+                MouseClick(thumbnails[i]);
+                picked.Add(FileManager.Instance.GetPageIndex(file, file.CurrentPage));
+            }
+            Set("picked", picked.ToArray());
 
             string[] ids = PageIds(file);
-            MouseClick(thumbnails[0], 1);
+            MouseClick(thumbnails[1], 1);
             Transform menu = UIManager.Instance.GetExistDlg(EditorType("DlgContextMenu")).transform;
             // The menu's layout group stacks its rows down from the pointer, one row height apart.
             Set("rowSteps", Enumerable.Range(1, menu.childCount - 1).Select(i => ScreenY(menu.GetChild(i - 1)) - ScreenY(menu.GetChild(i))).Distinct().ToArray());
             MouseClick(MenuRow(MultiLanguage.MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_DELETE")));
-            Set("left", PageIds(file).SequenceEqual(new[] { ids[1], ids[2] }));
+            Set("left", PageIds(file).SequenceEqual(new[] { ids[0], ids[2] }));
 
             Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
             EngineLoop.Frame();
@@ -56,11 +61,11 @@ namespace PriviZo.Tests.Editor
         }
 
         [Fact]
-        public void ClicksLandOnAThumbnailAndAMenuRowAndArrowKeysMoveWithTheMouseOverTheStage()
+        public void ClicksLandOnEachThumbnailAndOnTheMenuRowAndArrowKeysMoveWithTheMouseOverTheStage()
         {
             Run(ClickThumbnailsMenuRowAndArrowKey, domain =>
             {
-                Assert.Equal(0, (int)domain.GetData("picked"));
+                Assert.Equal(new[] { 1, 0, 2 }, (int[])domain.GetData("picked"));
                 Assert.Equal(new[] { 32f }, (float[])domain.GetData("rowSteps"));
                 Assert.True((bool)domain.GetData("left"));
                 Assert.Equal(10f, (float)domain.GetData("moved"), 3);

@@ -137,7 +137,6 @@ namespace UnityEngine
             StepCoroutines(Coroutine.Phase.Update);
             RunStarts();
             CallAll("LateUpdate");
-            UI.LayoutRebuilder.RebuildChanged();
             StepCoroutines(Coroutine.Phase.EndOfFrame);
 
             foreach (KeyValuePair<Object, double> d in s_PendingDestroys.ToArray())
@@ -147,6 +146,8 @@ namespace UnityEngine
                     if (d.Key)
                         d.Key.DestroyNow();
                 }
+            // Before rendering, as Unity's canvas update: after the frame's destroys.
+            UI.LayoutRebuilder.RebuildChanged();
         }
 
         public static void Frames(int n)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.dll): LayoutRebuilder, which lays out a layout root: the widths top down, then
-// the heights. Each frame, after LateUpdate as Unity's canvas update, it lays out again the roots whose inputs changed
+// the heights. At each frame's end (after its destroys, as Unity's canvas update) it lays out again the roots whose inputs changed
 // (their children, their own or the children's sizes, their settings); ForceRebuildLayoutImmediate lays one out at once.
 using System;
 using System.Collections.Generic;

@@ -14,9 +14,12 @@ namespace PriviZo.Tests.Editor
 {
     public class LayoutTests
     {
-        private static float ScreenY(Transform t)
+        // The bottom (corner 0) or top (corner 1) of the row on screen.
+        private static float Edge(Transform t, int corner)
         {
-            return RectTransformUtility.WorldToScreenPoint(null, t.position).y;
+            var corners = new Vector3[4];
+            ((RectTransform)t).GetWorldCorners(corners);
+            return corners[corner].y;
         }
 
         // As a user with the mouse: each page's thumbnail clicked at its centre, the second one's page menu, the
@@ -40,8 +43,8 @@ namespace PriviZo.Tests.Editor
             string[] ids = PageIds(file);
             MouseClick(thumbnails[1], 1);
             Transform menu = UIManager.Instance.GetExistDlg(EditorType("DlgContextMenu")).transform;
-            // The menu's layout group stacks its rows down from the pointer, one row height apart.
-            Set("rowSteps", Enumerable.Range(1, menu.childCount - 1).Select(i => ScreenY(menu.GetChild(i - 1)) - ScreenY(menu.GetChild(i))).Distinct().ToArray());
+            // The menu's layout group stacks its rows down from the pointer, each starting where the one above ends.
+            Set("rowGaps", Enumerable.Range(1, menu.childCount - 1).Select(i => Edge(menu.GetChild(i - 1), 0) - Edge(menu.GetChild(i), 1)).Distinct().ToArray());
             MouseClick(MenuRow(MultiLanguage.MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_DELETE")));
             Set("left", PageIds(file).SequenceEqual(new[] { ids[0], ids[2] }));
 
@@ -66,7 +69,7 @@ namespace PriviZo.Tests.Editor
             Run(ClickThumbnailsMenuRowAndArrowKey, domain =>
             {
                 Assert.Equal(new[] { 1, 0, 2 }, (int[])domain.GetData("picked"));
-                Assert.Equal(new[] { 32f }, (float[])domain.GetData("rowSteps"));
+                Assert.Equal(new[] { 0f }, (float[])domain.GetData("rowGaps"));
                 Assert.True((bool)domain.GetData("left"));
                 Assert.Equal(10f, (float)domain.GetData("moved"), 3);
             });

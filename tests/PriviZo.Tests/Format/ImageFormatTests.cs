@@ -109,7 +109,6 @@ namespace PriviZo.Tests.Format
         // Hovers the open menu's row with the mouse, which opens its child menu.
         private static void Hover(Transform row)
         {
-            row.SetAsLastSibling();
             Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, row.position);
             EngineLoop.Frame();
             EngineLoop.Frame();

@@ -20,7 +20,7 @@ namespace PriviZo.Tests.Dialogs
         // A right click on the page's empty space, through the editor's input module: its menu comes a frame after.
         internal static void RightClickEmptySpace()
         {
-            Input.mousePosition = new Vector3(Screen.width - 2, 2, 0);
+            Input.mousePosition = new Vector3(1615, 35, 0);
             EngineLoop.Frame();
             Input.SetMouseButton(1, true);
             EngineLoop.Frame();

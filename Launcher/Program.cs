@@ -60,7 +60,8 @@ namespace Launcher
             GameObject canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
             canvas.tag = "MainCanvas";
             new GameObject("UICamera", typeof(Camera));
-            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            // The page camera reports the 3D items under the pointer to the input module (its objTarget).
+            new GameObject("Main Camera", typeof(Camera), typeof(PhysicsRaycaster)).tag = "MainCamera";
             // The editor's input module, which hands the mouse and keys to its MouseManager and KeyboardManager.
             new GameObject("EventSystem", typeof(EventSystem), typeof(PriviZo.InputEvent.StandaloneInputModuleEx));
             new GameObject("FrameworkShell").AddComponent<FrameworkShellBehaviour>();

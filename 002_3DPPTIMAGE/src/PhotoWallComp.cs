@@ -29,6 +29,12 @@ namespace _3DPPT_IMAGE
         /// <summary>
         /// An image that cannot be read leaves its cell empty.
         /// </summary>
+        public override void SyncData()
+        {
+            base.SyncData();
+            SyncPlace();
+        }
+
         public override void Create(GameObject parent)
         {
             if (Root == null)

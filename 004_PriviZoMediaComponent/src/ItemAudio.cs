@@ -92,6 +92,12 @@ namespace PriviZo.MediaComponent
             _onAudioCreateCompleted = onAudioCreateCompleted;
         }
 
+        public override void SyncData()
+        {
+            base.SyncData();
+            SyncPlace();
+        }
+
         public override void Create(GameObject parent)
         {
             if (Root == null)

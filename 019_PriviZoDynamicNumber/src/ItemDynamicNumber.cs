@@ -20,6 +20,12 @@ namespace PriviZo.DynamicNumber
 
         public DynamicNumber Number { get; private set; }
 
+        public override void SyncData()
+        {
+            base.SyncData();
+            SyncPlace();
+        }
+
         public override void Create(GameObject parent)
         {
             Root = new GameObject("ItemDynamicNumber");

@@ -36,8 +36,9 @@ namespace PriviZo.InputEvent
         // Other spellings the editor's callers use for the same buttons; enter and exit events
         // carry no button, so All is None.
         All = None,
-        LEFT = Left, MouseLeft = Left, left = Left, LeftButton = Left, LEFT_KEY = Left, Mouse_LeftKey = Left,
-        RIGHT = Right, RightMouse = Right, Key_Right = Right, Button1 = Right,
+        // The page list asks for its menu's right click as (RightClickUp, LeftButton).
+        LEFT = Left, MouseLeft = Left, left = Left, LEFT_KEY = Left, Mouse_LeftKey = Left,
+        RIGHT = Right, RightMouse = Right, Key_Right = Right, Button1 = Right, LeftButton = Right,
         MIDDLE = Middle, MouseMiddle = Middle, ScrollAxis = Middle, Key_Middle = Middle, Button2 = Middle
     }
 }

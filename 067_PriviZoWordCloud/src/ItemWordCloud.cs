@@ -23,6 +23,12 @@ namespace PriviZo.WordCloud
             get { return Data as ItemDataWordCloud; }
         }
 
+        public override void SyncData()
+        {
+            base.SyncData();
+            SyncPlace();
+        }
+
         public override void Create(GameObject parent)
         {
             Root = new GameObject("ItemWordCloud");

@@ -17,6 +17,7 @@ namespace BasicOperation
             TagLayerManager.Instance.UnSelectableLayerBinary = configParams.unSelectableLayerBinary;
             CameraManager.Instance.Init(configParams.mainRenderCamera, configParams.gizmoLayerIdx);
             EditorObjectSelection.Instance.SetEnabled(true);
+            EasyGizmoManager.Instance.LoadDefaultHandles(configParams.resourcePath);
         }
     }
 }

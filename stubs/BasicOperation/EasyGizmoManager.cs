@@ -1,6 +1,9 @@
-// Stand-in for BasicOperation (the editor's operation library): the 2D gizmo objects put on the selection.
+// Stand-in for BasicOperation (the editor's operation library): the 2D gizmo objects put on the selection. Its
+// own handles are the prefab "Gizmo2D" of the resource bundle the plug-in is started with; the gizmos stand on
+// a screen canvas of their own, where the event system finds their handles.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace BasicOperation
 {
@@ -13,6 +16,8 @@ namespace BasicOperation
         private static EasyGizmoManager _instance;
         private readonly List<GameObject> _gizmo2DObjs = new List<GameObject>();
         private GameObject _handlePrefab;
+        private GameObject _defaultHandlePrefab;
+        private Canvas _canvas;
         private bool _interactable = true;
 
         public static EasyGizmoManager Instance
@@ -45,6 +50,26 @@ namespace BasicOperation
             }
         }
 
+        // The library's own handles, from its resource bundle.
+        internal void LoadDefaultHandles(string resourcePath)
+        {
+            AssetBundle bundle = string.IsNullOrEmpty(resourcePath) ? null : AssetBundle.LoadFromFile(resourcePath);
+            _defaultHandlePrefab = bundle != null ? bundle.LoadAsset<GameObject>("Gizmo2D") : null;
+        }
+
+        private Canvas GizmoCanvas
+        {
+            get
+            {
+                if (_canvas == null)
+                {
+                    _canvas = new GameObject("Gizmo2DCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)).GetComponent<Canvas>();
+                    _canvas.renderMode = RenderMode.ScreenSpaceOverlay;
+                }
+                return _canvas;
+            }
+        }
+
         // Gizmos made from now on use the library's own handles.
         public void UseDefaultGizmoHandlePrefab()
         {
@@ -69,9 +94,11 @@ namespace BasicOperation
             List<Gizmo2DControlInfo> infos = new List<Gizmo2DControlInfo>();
             if (targets.Count == 0)
                 return infos;
-            GameObject gizmo = _handlePrefab != null ? Instantiate(_handlePrefab) : new GameObject("Gizmo2D");
-            if (gizmo.GetComponent<MonGizmoScript>() == null)
-                gizmo.AddComponent<MonGizmoScript>();
+            GameObject prefab = _handlePrefab != null ? _handlePrefab : _defaultHandlePrefab;
+            GameObject gizmo = prefab != null ? Instantiate(prefab, GizmoCanvas.transform, false) : new GameObject("Gizmo2D");
+            MonGizmoScript script = gizmo.GetComponent<MonGizmoScript>() ?? gizmo.AddComponent<MonGizmoScript>();
+            script.Targets = new List<GameObject>(targets);
+            script.Place();
             foreach (GizmoEventHandler handler in gizmo.GetComponentsInChildren<GizmoEventHandler>(true))
                 handler.Interactable = _interactable;
             gizmo.SetActive(Benable);

@@ -1,5 +1,11 @@
 // Stand-in for BasicOperation (the editor's operation library): picking objects with the mouse and how the selection box is drawn.
+// A left click on a selectable object selects it (with Ctrl or Shift it is added, or taken out again), a click
+// on empty space clears the selection, and a drag moves the selection through the objects' handlers; the
+// move's end is reported to the move-end listeners. Clicks on the UI are the UI's.
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace BasicOperation
 {
@@ -48,6 +54,123 @@ namespace BasicOperation
         public void ClearSelection(bool allowUndoRedo)
         {
             SelectionManager.Instance.ClearSelection();
+        }
+
+        private MouseEventHandler _pressed;
+        private bool _dragging;
+        private Vector2 _pressPosition;
+        private Vector2 _lastPosition;
+        private readonly Dictionary<GameObject, Vector3> _dragStarts = new Dictionary<GameObject, Vector3>();
+
+        private void Update()
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                if (!OverUI())
+                    Press();
+            }
+            else if (_pressed != null && Input.GetMouseButton(0))
+            {
+                Drag();
+            }
+            else if (_pressed != null)
+            {
+                Release();
+            }
+        }
+
+        // Whether a UI graphic is under the mouse.
+        private static bool OverUI()
+        {
+            if (EventSystem.current == null)
+                return false;
+            List<RaycastResult> results = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(Data(Vector2.zero), results);
+            return results.Exists(r => r.module is GraphicRaycaster);
+        }
+
+        private static PointerEventData Data(Vector2 delta)
+        {
+            return new PointerEventData(EventSystem.current) { position = Input.mousePosition, delta = delta };
+        }
+
+        private void Press()
+        {
+            GameObject picked = GetPickedObject();
+            MouseEventHandler handler = picked != null ? picked.GetComponentInParent<MouseEventHandler>() : null;
+            bool additive = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl)
+                || Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+            if (handler == null)
+            {
+                if (!additive && enabled)
+                    ClearSelection(true);
+                return;
+            }
+            List<GameObject> selected = new List<GameObject>(SelectionManager.Instance.SelectedGameObjectList);
+            if (additive)
+            {
+                if (!selected.Remove(handler.gameObject))
+                    selected.Add(handler.gameObject);
+                SelectionManager.Instance.Select(selected);
+            }
+            else if (!selected.Contains(handler.gameObject))
+            {
+                SelectionManager.Instance.Select(new List<GameObject> { handler.gameObject });
+            }
+            _pressed = handler;
+            _pressPosition = _lastPosition = Input.mousePosition;
+            handler.OnPointerDownPrecisely(Data(Vector2.zero));
+        }
+
+        private void Drag()
+        {
+            Vector2 position = Input.mousePosition;
+            int threshold = EventSystem.current != null ? EventSystem.current.pixelDragThreshold : 10;
+            if (!_dragging && (position - _pressPosition).magnitude >= threshold)
+            {
+                _dragging = true;
+                foreach (MouseEventHandler handler in SelectedHandlers())
+                {
+                    _dragStarts[handler.gameObject] = handler.transform.position;
+                    handler.OnBeginDragPrecisely(Data(Vector2.zero));
+                }
+            }
+            if (_dragging && position != _lastPosition)
+            {
+                foreach (MouseEventHandler handler in SelectedHandlers())
+                    handler.OnDragPrecisely(Data(position - _lastPosition));
+            }
+            _lastPosition = position;
+        }
+
+        private void Release()
+        {
+            if (_dragging)
+            {
+                foreach (MouseEventHandler handler in SelectedHandlers())
+                {
+                    handler.OnEndDragPrecisely(Data(Vector2.zero));
+                    if (_dragStarts.ContainsKey(handler.gameObject))
+                        OperationManager.Instance.RaiseMoveEnd(handler.gameObject, _dragStarts[handler.gameObject], handler.transform.position);
+                }
+            }
+            if (_pressed != null)
+                _pressed.OnPointerUpPrecisely(Data(Vector2.zero));
+            _pressed = null;
+            _dragging = false;
+            _dragStarts.Clear();
+        }
+
+        private static List<MouseEventHandler> SelectedHandlers()
+        {
+            List<MouseEventHandler> handlers = new List<MouseEventHandler>();
+            foreach (GameObject obj in SelectionManager.Instance.SelectedGameObjectList)
+            {
+                MouseEventHandler handler = obj != null ? obj.GetComponent<MouseEventHandler>() : null;
+                if (handler != null)
+                    handlers.Add(handler);
+            }
+            return handlers;
         }
     }
 }

@@ -81,17 +81,26 @@ namespace BasicOperation
 
         public void OnBeginDrag(PointerEventData eventData)
         {
+            MonGizmoScript gizmo = _interactable ? GetComponentInParent<MonGizmoScript>() : null;
+            if (gizmo != null)
+                gizmo.BeginOperate(this, eventData);
             isDraging = true;
             Raise(OnGMouseBeginDrag, eventData);
         }
 
         public void OnDrag(PointerEventData eventData)
         {
+            MonGizmoScript gizmo = _interactable ? GetComponentInParent<MonGizmoScript>() : null;
+            if (gizmo != null)
+                gizmo.Operate(this, eventData);
             Raise(OnGMouseDrag, eventData);
         }
 
         public void OnEndDrag(PointerEventData eventData)
         {
+            MonGizmoScript gizmo = _interactable ? GetComponentInParent<MonGizmoScript>() : null;
+            if (gizmo != null)
+                gizmo.EndOperate(this, eventData);
             isDraging = false;
             Raise(OnGMouseEndDrag, eventData);
         }

@@ -51,6 +51,35 @@ namespace BasicOperation
         public void AddGizmo2DEventListener(Action<GizmoKind, GizmoEventType> listener) { OnGizmo2DEvent += listener; }
         public void RemoveGizmo2DEventListener(Action<GizmoKind, GizmoEventType> listener) { OnGizmo2DEvent -= listener; }
 
+        internal PrevScaleInfo RaisePreScale(GameObject obj, GizmoOperateDirection direction)
+        {
+            return OnPreScale != null ? OnPreScale(obj, direction) : new PrevScaleInfo();
+        }
+
+        internal void RaiseScale(GameObject obj, Vector2 prevScale, Vector2 afterScale, GizmoOperateDirection direction)
+        {
+            if (OnScale != null)
+                OnScale(obj, prevScale, afterScale, direction);
+        }
+
+        internal void RaiseRotate(GameObject obj)
+        {
+            if (OnRotate != null)
+                OnRotate(obj);
+        }
+
+        internal void RaiseControlOver(GizmoKind kind, GizmoOperateDirection direction, List<GameObject> objs)
+        {
+            if (OnControlOver != null)
+                OnControlOver(kind, direction, objs);
+        }
+
+        internal void RaiseMoveEnd(GameObject obj, Vector3 preLocation, Vector3 afterLocation)
+        {
+            if (OnMoveEnd != null)
+                OnMoveEnd(obj, preLocation, afterLocation);
+        }
+
         internal void RaiseAttachGizmo(List<Gizmo2DControlInfo> gizmos)
         {
             if (OnAttachGizmo != null)

@@ -195,6 +195,12 @@ namespace PriviZo.FlyingText3D.ItemText
             }
         }
 
+        public override void SyncData()
+        {
+            base.SyncData();
+            SyncPlace();
+        }
+
         public override void Create(GameObject parent)
         {
             Root = new GameObject("ItemText");

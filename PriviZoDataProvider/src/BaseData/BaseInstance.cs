@@ -35,5 +35,19 @@ namespace PriviZo.DataProvider.BaseData
         public virtual void SyncData()
         {
         }
+
+        /// <summary>
+        /// Copies the Root's place (local position, rotation and scale) into Data, for the elements
+        /// whose Root stands where their data says.
+        /// </summary>
+        protected void SyncPlace()
+        {
+            if (Root != null)
+            {
+                Data.LocalPosition = Root.transform.localPosition;
+                Data.LocalRotation = Root.transform.localEulerAngles;
+                Data.LocalScale = Root.transform.localScale;
+            }
+        }
     }
 }

@@ -1,0 +1,144 @@
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using Autofac;
+using BasicOperation;
+using EltaTix;
+using GalroRo;
+using PriviZo.DataProvider.BaseData;
+using PriviZo.PPTPage;
+using PriviZo.Tests.Images;
+using SylaTec;
+using UnityEngine;
+using Xunit;
+using static PriviZo.Tests.Editor.EditorRun;
+using SColor = System.Drawing.Color;
+
+namespace PriviZo.Tests.Editor
+{
+    // The mouse through the input module on the items of a started editor: the operation library selects,
+    // drags and scales them, and the editor's undo puts them back.
+    public class MouseEditTests
+    {
+        private static void MouseTo(Vector2 at)
+        {
+            Input.mousePosition = at;
+            EngineLoop.Frame();
+        }
+
+        private static void Button(bool down)
+        {
+            Input.SetMouseButton(0, down);
+            EngineLoop.Frame();
+        }
+
+        // Presses at from, moves to to in steps, releases.
+        private static void DragFromTo(Vector2 from, Vector2 to)
+        {
+            MouseTo(from);
+            Button(true);
+            for (int i = 1; i <= 4; i++)
+                MouseTo(from + (to - from) * (i / 4f));
+            Button(false);
+        }
+
+        private static Vector2 OnScreen(Transform t)
+        {
+            return Camera.main.WorldToScreenPoint(t.position);
+        }
+
+        private static BaseInstance InsertPicture(PageInstance page)
+        {
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            var main = UIManager.Instance.GetExistDlg<DlgMain>();
+            main.GetComponentsInChildren<UnityEngine.UI.Toggle>(true).First(t => t.name == "InsertToggle").isOn = true;
+            Transform bar = main.GetComponentsInChildren<Transform>(true).First(t => t.name == "InsertMenuBar");
+            PickFile(ImageFiles.Write(Path.Combine(ImageFiles.NewDir("mouse"), "photo.png"), 320, 240, SColor.Red, SColor.Blue, ImageFormat.Png));
+            Click(bar.Find("InsertPanel/Top/InsertImage/BtnInsertImage"));
+            EngineLoop.RunUntil(() => page.ListItems.Count == 1, 10f);
+            return page.ListItems[0];
+        }
+
+        private static void SelectDragAndUndo()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            BaseInstance image = InsertPicture(page);
+            var selection = DependencyInjection.Container.Resolve<ItemSelection>();
+            Vector3 start = image.Root.transform.localPosition;
+            Vector2 centre = OnScreen(image.Root.transform);
+
+            // Ctrl+click adds the picture to the selection and takes it out again.
+            Input.SetKey(KeyCode.LeftControl, true);
+            MouseTo(centre);
+            Button(true);
+            Button(false);
+            Set("ctrlAdds", SelectionManager.Instance.SelectedGameObjectList.Contains(image.Root));
+            Button(true);
+            Button(false);
+            Input.SetKey(KeyCode.LeftControl, false);
+            Set("ctrlRemoves", selection.GetSelectedItems()?.Count ?? 0);
+            Button(true);
+            Button(false);
+            Set("clickSelects", selection.GetSelectedItems()?.Count == 1 && selection.GetSelectedItems()[0] == image);
+
+            DragFromTo(centre, centre + new Vector2(60f, 0f));
+            Set("moved", image.Root.transform.localPosition.x - start.x);
+            Set("dataMoved", image.Data.LocalPosition.x - start.x);
+            Keys(KeyCode.LeftControl, KeyCode.Z);
+            Set("undone", image.Root.transform.localPosition == start);
+
+        }
+
+        [Fact]
+        public void AClickSelectsAPictureCtrlClickTogglesItADragMovesItAndUndoPutsItBack()
+        {
+            Run(SelectDragAndUndo, domain =>
+            {
+                Assert.True((bool)domain.GetData("ctrlAdds"));
+                Assert.Equal(0, (int)domain.GetData("ctrlRemoves"));
+                Assert.True((bool)domain.GetData("clickSelects"));
+                Assert.True((float)domain.GetData("moved") > 0f);
+                Assert.Equal((float)domain.GetData("moved"), (float)domain.GetData("dataMoved"));
+                Assert.True((bool)domain.GetData("undone"));
+            });
+        }
+
+        private static void ScaleRotateAndWheel()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            BaseInstance image = InsertPicture(page);
+            MouseTo(OnScreen(image.Root.transform));
+            Button(true);
+            Button(false);
+            var width = ((RectTransform)image.Root.transform).sizeDelta.x;
+            var gizmo = EasyGizmoManager.Instance.GetGizmo2DObjList()[0].GetComponent<MonGizmoScript>().GizmoComponent;
+            Vector2 corner = gizmo.TwoDScaleballSet[(int)GizmoOperateDirection.LowerRight].transform.position;
+            DragFromTo(corner, corner + new Vector2(40f, -40f));
+            Set("wider", ((RectTransform)image.Root.transform).sizeDelta.x > width);
+            Set("dataWidth", image.Data.Width == ((RectTransform)image.Root.transform).sizeDelta.x);
+
+            Vector2 rotate = gizmo.RotateByZAxis.position;
+            DragFromTo(rotate, rotate + new Vector2(80f, -20f));
+            Set("turned", image.Root.transform.localEulerAngles.z != 0f);
+
+            Input.SetKey(KeyCode.LeftControl, true);
+            Input.SetScroll(new Vector2(0f, 1f));
+            EngineLoop.Frame();
+            Input.SetKey(KeyCode.LeftControl, false);
+            EngineLoop.Frame();
+            Set("errors", Log.Count(l => l.Contains("NullReferenceException")));
+        }
+
+        [Fact]
+        public void TheGizmoCornerScalesTheRotateHandleTurnsAndCtrlWheelActs()
+        {
+            Run(ScaleRotateAndWheel, domain =>
+            {
+                Assert.True((bool)domain.GetData("wider"));
+                Assert.True((bool)domain.GetData("dataWidth"));
+                Assert.True((bool)domain.GetData("turned"));
+                Assert.Equal(0, (int)domain.GetData("errors"));
+            });
+        }
+    }
+}

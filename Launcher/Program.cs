@@ -65,7 +65,8 @@ namespace Launcher
             uiCamera.orthographic = true;
             uiCamera.orthographicSize = Screen.height / 2f;
             uiCamera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -1000f);
-            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            // The page camera reports the 3D items under the pointer to the input module (its objTarget).
+            new GameObject("Main Camera", typeof(Camera), typeof(PhysicsRaycaster)).tag = "MainCamera";
             // The editor's input module, which hands the mouse and keys to its MouseManager and KeyboardManager.
             new GameObject("EventSystem", typeof(EventSystem), typeof(PriviZo.InputEvent.StandaloneInputModuleEx));
             new GameObject("FrameworkShell").AddComponent<FrameworkShellBehaviour>();

@@ -22,6 +22,21 @@ namespace BasicOperation
         private readonly Dictionary<GameObject, PrevScaleInfo> _limits = new Dictionary<GameObject, PrevScaleInfo>();
         private Vector2 _last;
 
+        // The handles by their names: the scale balls in GizmoOperateDirection order, then the move step and
+        // the rotate handle.
+        private void Awake()
+        {
+            foreach (string name in new[] { "ScaleUpperLeft", "ScaleUpperCenter", "ScaleUpperRight", "ScaleMiddleLeft",
+                "ScaleMiddleRight", "ScaleLowerLeft", "ScaleLowerCenter", "ScaleLowerRight" })
+            {
+                Transform ball = transform.Find(name);
+                if (ball != null)
+                    GizmoComponent.TwoDScaleballSet.Add(ball.gameObject);
+            }
+            GizmoComponent.MoveStep = transform.Find("MoveStep") as RectTransform;
+            GizmoComponent.RotateByZAxis = transform.Find("RotateByZAxis") as RectTransform;
+        }
+
         private void LateUpdate()
         {
             Place();

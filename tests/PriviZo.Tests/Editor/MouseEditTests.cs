@@ -140,5 +140,39 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(0, (int)domain.GetData("errors"));
             });
         }
+        // A typed 3D text: a click on it selects it, Escape then ends its input, the right arrow moves it in its
+        // data too, and undo puts it back.
+        private static void NudgeATypedText()
+        {
+            var main = UIManager.Instance.GetExistDlg<DlgMain>();
+            main.transform.Find("ToggleMenuPanel/InsertToggle").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            EngineLoop.Frame();
+            Click(main.transform.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Top/InsertText/BtnInsertText"));
+            BaseInstance text = FileManager.Instance.CurrentFile.CurrentPage.ListItems.Last();
+            Input.TypeText("Hi");
+            EngineLoop.RunFor(0.2f);
+            MouseTo(OnScreen(text.Root.transform));
+            Button(true);
+            Button(false);
+            Keys(KeyCode.Escape);
+            Set("inputEnded", !Text3DInputUtility.Instance.isFocus);
+            Vector3 start = text.Root.transform.localPosition;
+            MouseTo(new Vector2(1615f, 200f));
+            Keys(KeyCode.RightArrow);
+            Set("moved", text.Data.LocalPosition != start && text.Data.LocalPosition == text.Root.transform.localPosition);
+            Keys(KeyCode.LeftControl, KeyCode.Z);
+            Set("undone", text.Root.transform.localPosition == start && text.Data.LocalPosition == start);
+        }
+
+        [Fact]
+        public void ATypedTextClickedAndLeftWithEscapeKeepsItsArrowKeyMoveInItsDataAndUndoesIt()
+        {
+            Run(NudgeATypedText, domain =>
+            {
+                Assert.True((bool)domain.GetData("inputEnded"));
+                Assert.True((bool)domain.GetData("moved"));
+                Assert.True((bool)domain.GetData("undone"));
+            });
+        }
     }
 }

@@ -41,10 +41,13 @@ namespace Launcher
         }
 
         /// <summary>
-        /// The scenes in build order: the splash, which Start loads first, then "Main".
+        /// The player, a Windows player as the editor was built for (its host calls go to
+        /// stubs/WindowsHost), and the scenes in build order: the splash, which Start loads first,
+        /// then "Main".
         /// </summary>
         public static void RegisterScenes()
         {
+            Application.platform = RuntimePlatform.WindowsPlayer;
             EngineLoop.RegisterScene("Splash", BuildSplash);
             EngineLoop.RegisterScene("Main", BuildMain);
         }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using UnityEngine;
 
 namespace SylaTec
@@ -6,6 +7,9 @@ namespace SylaTec
     public class PingNetChecker : INetworkChecker
     {
         private const string ServerIP = "163.177.151.110";
+        // The address pinged: the one Config/NetCheck.json names, else ServerIP.
+        private const string ConfigPath = "Config/NetCheck.json";
+        private readonly string _serverIP = LoadServerIP();
         private bool _preStatus = true;
         private bool _curStatus = true;
 
@@ -18,7 +22,7 @@ namespace SylaTec
                 // The loop waits 3 seconds before each ping.
                 yield return deltaSecond;
 
-                Ping ping = new Ping(ServerIP);
+                Ping ping = new Ping(_serverIP);
                 float pingTime = 0;
                 while (!ping.isDone)
                 {
@@ -41,6 +45,17 @@ namespace SylaTec
                 }
                 ping.DestroyPing();
             }
+        }
+
+        private class NetCheckConfig
+        {
+            public string ServerIP;
+        }
+
+        private static string LoadServerIP()
+        {
+            var config = JsonHelper.LoadConfig<NetCheckConfig>(Path.Combine(Application.streamingAssetsPath, ConfigPath));
+            return string.IsNullOrEmpty(config?.ServerIP) ? ServerIP : config.ServerIP;
         }
 
         public void Record()

@@ -42,7 +42,7 @@ namespace UnityEngine
             set { cachePath = value; }
         }
 
-        // Tests may set it: a Windows player takes the code's Windows branches, which stubs/WindowsHost answers.
+        // The Launcher sets a Windows player, as tests may: it takes the code's Windows branches, which stubs/WindowsHost answers.
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static bool isEditor { get { return false; } }

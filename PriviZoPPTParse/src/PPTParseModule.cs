@@ -250,6 +250,8 @@ namespace PriviZo.PPTParse
                 }
                 var tableData = new LOSlideTableData();
                 tableData.xmlId = frame.NonVisualGraphicFrameProperties?.NonVisualDrawingProperties?.Id?.Value.ToString();
+                // The table's DrawingML: the source the render SDK draws the table's picture from.
+                tableData.BinaryData = frame.OuterXml;
                 P.Transform xfrm = frame.Transform;
                 if (xfrm?.Offset != null && xfrm.Extents != null)
                 {

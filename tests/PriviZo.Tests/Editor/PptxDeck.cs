@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using A = DocumentFormat.OpenXml.Drawing;
@@ -104,6 +105,32 @@ namespace PriviZo.Tests.Editor
                             new A.Paragraph(new A.ParagraphProperties { Alignment = A.TextAlignmentTypeValues.Center },
                                 new A.Run(new A.RunProperties { FontSize = 1800, Italic = true }, new A.Text("Line two"))))))));
                 presentationPart.Presentation.Save();
+            }
+        }
+
+        // The deck, with a table of the rows and columns on the first slide, in the box (points).
+        internal static void WriteWithTable(string path, int rows, int columns, long x, long y, long width, long height)
+        {
+            Write(path);
+            using (PresentationDocument document = PresentationDocument.Open(path, true))
+            {
+                var grid = new A.TableGrid();
+                for (int c = 0; c < columns; c++)
+                    grid.Append(new A.GridColumn { Width = width * Emu / columns });
+                var table = new A.Table(new A.TableProperties(), grid);
+                for (int r = 0; r < rows; r++)
+                {
+                    var row = new A.TableRow { Height = height * Emu / rows };
+                    for (int c = 0; c < columns; c++)
+                        row.Append(new A.TableCell(new A.TextBody(new A.BodyProperties(), new A.Paragraph(new A.Run(new A.Text("r" + r + "c" + c)))), new A.TableCellProperties()));
+                    table.Append(row);
+                }
+                P.Slide slide = document.PresentationPart.SlideParts.First(p => p.Slide.CommonSlideData.ShapeTree.Elements<P.Picture>().Any()).Slide;
+                slide.CommonSlideData.ShapeTree.Append(new P.GraphicFrame(
+                    new P.NonVisualGraphicFrameProperties(new P.NonVisualDrawingProperties { Id = 5U, Name = "Table 4" }, new P.NonVisualGraphicFrameDrawingProperties(), new P.ApplicationNonVisualDrawingProperties()),
+                    new P.Transform(new A.Offset { X = x * Emu, Y = y * Emu }, new A.Extents { Cx = width * Emu, Cy = height * Emu }),
+                    new A.Graphic(new A.GraphicData(table) { Uri = "http://schemas.openxmlformats.org/drawingml/2006/table" })));
+                slide.Save();
             }
         }
 

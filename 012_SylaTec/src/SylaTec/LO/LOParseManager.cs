@@ -138,6 +138,9 @@ namespace SylaTec.LO
             OnParsePagesInsertCompletedEvent?.Invoke(this, EventArgs.Empty);
             fileManager.SwitchCurrentPage(file, info.pageIndex >= 0 && info.pageIndex < slides.Count ? info.pageIndex : 0);
 
+            // The render manager runs before the elements go to the factory: a picture the render SDK
+            // sends back while later slides are still being handed over is taken, not dropped.
+            LORenderManager.Instance.DoParse();
             for (int i = 0; i < slides.Count; i++)
             {
                 var factory = new LOItemInstanceFactory(info.fileId, pages[i].PageID)
@@ -166,7 +169,6 @@ namespace SylaTec.LO
                     factory.ParseSlideItem(slideItem, (item, itemData) => LORenderManager.Instance.AddRenderTask(info.fileId, pageId, itemData.xmlId, item, animList, itemData));
                 }
             }
-            LORenderManager.Instance.DoParse();
             fileManager.InvokeFileOpenCompeleted(file, info.filePath, true);
         }
 

@@ -232,7 +232,7 @@ namespace SylaTec.LO
                     if (target != null)
                     {
                         var byteSource = System.Text.Encoding.Unicode.GetBytes(source);
-                        var byteOutPath = System.Text.Encoding.Unicode.GetBytes(outPath);
+                        var byteOutPath = System.Text.Encoding.Unicode.GetBytes(outPath + "\0"); // zero-ended: the library reads the path up to it
                         var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString());
                         var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString());
                         var byteZoomRate = System.Text.Encoding.Unicode.GetBytes(zoomRate.ToString());
@@ -285,7 +285,7 @@ namespace SylaTec.LO
                     if (target != null)
                     {
                         var byteSource = System.Text.Encoding.Unicode.GetBytes(source);
-                        var byteOutPath = System.Text.Encoding.Unicode.GetBytes(outPath);
+                        var byteOutPath = System.Text.Encoding.Unicode.GetBytes(outPath + "\0"); // zero-ended: the library reads the path up to it
                         var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString());
                         var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString());
                         var byteObjectType = System.Text.Encoding.Unicode.GetBytes(objectType);

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Autofac;
 using GalroRo;
 using PriviZo.ActionComponent;
 using PriviZo.Clipboard;
 using PriviZo.DataProvider.BaseData;
+using PriviZo.FlyingText3D.ItemText;
 using PriviZo.PPTPage;
 using PriviZo.UndoRedo;
 using SylaTec;
@@ -15,8 +17,8 @@ namespace EltaTix
 {
     /// <summary>
     /// Pastes what ClipboardCopy put on the clipboard: copied pages go in after the current page,
-    /// copied items onto the current page with their actions, each as one undo step. Content
-    /// from other programs is left to the focused area.
+    /// copied items onto the current page with their actions, each as one undo step. A text or a
+    /// picture copied in another program becomes a text or an image item on the current page.
     /// </summary>
     internal class ClipboardPaste
     {
@@ -60,6 +62,49 @@ namespace EltaTix
                 PastePages(pages);
             else if (items.Count > 0)
                 PasteItems(items, actions);
+            else if (e.ClipboardObjects[0] is ClipboardTextData)
+                PasteText((e.ClipboardObjects[0] as ClipboardTextData).Content);
+            else if (e.ClipboardObjects[0] is ClipboardImageData)
+                PasteImage((e.ClipboardObjects[0] as ClipboardImageData).Content);
+        }
+
+        // A text box holding the text, at the page's centre.
+        private void PasteText(string text)
+        {
+            var file = FileManager.Instance.CurrentFile;
+            if (file.CurrentPage == null || string.IsNullOrEmpty(text))
+                return;
+            PriviZo.FlyingText3D.TextInfo textInfo = PriviZo.FlyingText3D.TextInfo.DefaultTextInfo();
+            textInfo.text = text;
+            PriviZo.FlyingText3D.TextDataConversionUtility.AssembleParagraphs(ref textInfo);
+            ItemDataText data = new ItemDataText();
+            data.CopyFrom(textInfo);
+            ItemText item = new ItemText(data);
+            FileManager.Instance.AddItem(file, file.CurrentPage, item);
+            DependencyInjection.Container.Resolve<ArtificialOperationItem>().OnAddItem(file, file.CurrentPage, item);
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { item });
+        }
+
+        // The picture is written as a PNG under the temp folder, then inserted as a picked image file is.
+        private void PasteImage(byte[] picture)
+        {
+            if (FileManager.Instance.CurrentFile.CurrentPage == null || picture == null || picture.Length == 0)
+                return;
+            try
+            {
+                Directory.CreateDirectory(TempDirctory);
+                string path = Path.Combine(TempDirctory, Guid.NewGuid().ToString("N") + ".png");
+                using (var stream = new MemoryStream(picture))
+                using (var image = System.Drawing.Image.FromStream(stream))
+                {
+                    image.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+                }
+                DependencyInjection.Container.Resolve<InsertItemImage>().Insert(path);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.LogError(ex);
+            }
         }
 
         private void PastePages(List<PageData> datas)

@@ -1,7 +1,10 @@
 /* Stand-in for the Windows host's Shell32.dll: SHGetFileInfo hands back a blank icon of the asked
    size (32 px large, 16 px small), as an icon handle that System.Drawing under Mono (libgdiplus)
    takes: there is no shell to draw the file type's icon. SetCurrentProcessExplicitAppUserModelID
-   accepts the id and answers S_OK; the folder browser is cancelled. */
+   accepts the id and answers S_OK. No folder dialog is shown: a folder queued with HostStandIn_PickFolder
+   (UTF-16, zero-ended) is the next folder browser's choice; with none queued it is cancelled. */
+#include <stdlib.h>
+#include <string.h>
 
 typedef struct
 {
@@ -55,14 +58,37 @@ long SetCurrentProcessExplicitAppUserModelID(const unsigned short *appId)
     return 0;
 }
 
-/* No folder dialog is shown: it is cancelled, so no item list comes back. */
+static unsigned short pickedFolder[4096];
+static int hasPickedFolder;
+
+void HostStandIn_PickFolder(const unsigned short *path)
+{
+    int n = 0;
+    while (path && path[n] && n < 4095) { pickedFolder[n] = path[n]; n++; }
+    pickedFolder[n] = 0;
+    hasPickedFolder = path != 0;
+}
+
+/* The item list handed back is the queued folder's path, allocated for the caller to free. */
 void *SHBrowseForFolder(void *browseInfo)
 {
-    return 0;
+    unsigned short *idList;
+    if (!hasPickedFolder)
+        return 0;
+    hasPickedFolder = 0;
+    idList = malloc(sizeof(pickedFolder));
+    if (idList)
+        memcpy(idList, pickedFolder, sizeof(pickedFolder));
+    return idList;
 }
 
 int SHGetPathFromIDList(const void *idList, unsigned short *path)
 {
-    if (path) path[0] = 0;
-    return 0;
+    const unsigned short *folder = idList;
+    int n = 0;
+    if (!path)
+        return 0;
+    while (folder && folder[n] && n < 4095) { path[n] = folder[n]; n++; }
+    path[n] = 0;
+    return folder != 0 && n > 0;
 }

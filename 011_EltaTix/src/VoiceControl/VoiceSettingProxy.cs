@@ -19,6 +19,8 @@ namespace EltaTix.VoiceControl
             string exePath = Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/Voice/SpeechTool.exe");
             if (File.Exists(exePath))
             {
+                // The process plug-in that starts the tool is loaded first; the editor's release quits it.
+                module.Init();
                 module.OpenSpeechTool(exePath);
             }
             else

@@ -3,12 +3,16 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
 using EltaTix;
 using EltaTix.ResourcesCenterData;
 using EltaTix.ResourcesCenterData.DataModel;
 using GalroRo;
 using Newtonsoft.Json.Linq;
+using PriviZo.FlyingText3D.ItemText;
 using PriviZo.Tests.Images;
+using PriviZo.Tests.Voice;
 using ResClassifyServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -83,25 +87,108 @@ namespace PriviZo.Tests.Editor
             }
         }
 
-        [Fact]
-        public void AResourceDownloadedFromTheResourceCentreLandsUnderTheUsersFolders()
+        // A start with a new user's roaming folder, so the settings are made anew and what a job saves stays there.
+        private static void RunInANewHome(CrossAppDomainDelegate job, Action<AppDomain> check)
         {
-            // A new user's roaming folder, so the settings are made anew at the start.
             string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", EditorRun.TempPath("home"));
             try
             {
-                EditorRun.Run(DownloadAResource, domain =>
-                {
-                    string path = (string)domain.GetData("path");
-                    Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "/", path);
-                    Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(path));
-                });
+                EditorRun.Run(job, check);
             }
             finally
             {
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             }
+        }
+
+        [Fact]
+        public void AResourceDownloadedFromTheResourceCentreLandsUnderTheUsersFolders()
+        {
+            RunInANewHome(DownloadAResource, domain =>
+            {
+                string path = (string)domain.GetData("path");
+                Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "/", path);
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(path));
+            });
+        }
+
+        [DllImport("ClipboardWin")]
+        private static extern void HostStandIn_SetClipboard(byte[] data, int type, int length);
+
+        // A text (type 1), then a PNG (type 8) copied in another program, each pasted with Ctrl+V.
+        private static void PasteWhatAnotherProgramCopied()
+        {
+            var page = FileManager.Instance.CurrentFile.CurrentPage;
+            byte[] text = Encoding.UTF8.GetBytes("Copied elsewhere");
+            HostStandIn_SetClipboard(text, 1, text.Length);
+            EditorRun.Keys(KeyCode.LeftControl, KeyCode.V);
+            byte[] png = File.ReadAllBytes(ImageFiles.Write(EditorRun.TempPath("copied.png"), 60, 40, SColor.Red, SColor.Blue, ImageFormat.Png));
+            HostStandIn_SetClipboard(png, 8, png.Length);
+            EditorRun.Keys(KeyCode.LeftControl, KeyCode.V);
+            EngineLoop.RunUntil(() => page.ListItems.Count == 2, 10f);
+            EditorRun.Set("items", page.ListItems.Select(i => i is ItemText ? "text " + ((ItemText)i).Text : i.GetType().Name + " " + PictureSize(i.Data.AbsolutePath)).ToArray());
+        }
+
+        private static string PictureSize(string path)
+        {
+            using (var picture = new System.Drawing.Bitmap(path))
+                return picture.Width + "x" + picture.Height;
+        }
+
+        [Fact]
+        public void ATextAndAPictureCopiedInAnotherProgramArePastedOntoThePage()
+        {
+            EditorRun.Run(PasteWhatAnotherProgramCopied, domain =>
+                Assert.Equal(new[] { "text Copied elsewhere", "ItemImageComp 60x40" }, (string[])domain.GetData("items")));
+        }
+
+        [DllImport("Shell32.dll", CharSet = CharSet.Unicode)]
+        private static extern void HostStandIn_PickFolder(string path);
+
+        // The settings' download folder, changed with the folder browser and applied.
+        private static void PickTheDownloadFolder()
+        {
+            string folder = EditorRun.TempPath("downloads");
+            Directory.CreateDirectory(folder);
+            Dlg3DPPTSetting menu = UIManager.Instance.Open<Dlg3DPPTSetting>();
+            EngineLoop.Frame();
+            menu.transform.FindDeepChildComponent<Button>("BtnPublicSetup").onClick.Invoke();
+            EngineLoop.Frame();
+            Transform view = UIManager.Instance.GetExistDlg<DlgPublicSetup>().transform;
+            HostStandIn_PickFolder(folder);
+            view.FindDeepChildComponent<Button>("BtnChangeDir").onClick.Invoke();
+            view.FindDeepChildComponent<Button>("BtnApply").onClick.Invoke();
+            // The dialog ends the folder with a backslash, as on Windows.
+            EditorRun.Set("kept", PublicSettingManager.Instance.PublicSettingModel.downloadDirectory.TrimEnd('\\') == folder);
+        }
+
+        [Fact]
+        public void TheFolderPickedForDownloadsIsKept()
+        {
+            RunInANewHome(PickTheDownloadFolder, domain => Assert.True((bool)domain.GetData("kept")));
+        }
+
+        // The title bar's voice button starts the speech tool; a microphone command goes to its window.
+        private static void OpenTheSpeechTool()
+        {
+            int start = HostRecords.Count;
+            DlgMain dlgMain = UIManager.Instance.GetExistDlg<DlgMain>();
+            EditorRun.Click(dlgMain.GetComponentsInChildren<Button>(true).First(b => b.name == "BtnVoice").transform);
+            VoiceComponent.ExternalExeModule.Instance.SpeechShell.SetMicroPhoneEnable(true);
+            EditorRun.Set("records", HostRecords.Since(start).ToArray());
+        }
+
+        [Fact]
+        public void TheVoiceButtonOpensTheSpeechToolWhichTakesACommand()
+        {
+            EditorRun.Run(OpenTheSpeechTool, domain =>
+            {
+                var records = (string[])domain.GetData("records");
+                Assert.StartsWith("StartProcess ", records[0]);
+                Assert.Contains("|SpeechTool.exe|", records[0]);
+                Assert.Matches("^SendMessage \\d+ WM_COPYDATA ", records[1]);
+            });
         }
     }
 }

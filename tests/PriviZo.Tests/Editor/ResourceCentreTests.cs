@@ -144,6 +144,27 @@ namespace PriviZo.Tests.Editor
             }
         }
 
+        // A new user's settings, made when there are none, put downloads under the user's folders.
+        [Fact]
+        public void WithNewSettingsAResourceIsDownloadedUnderTheUsersFolders()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                File.Delete(PublicSettingManager.Instance.PublicSettingConfigPath);
+                PublicSettingManager.Instance.LoadConfig();
+                ResourcesCenterDataMgr centre = ResourcesCenterDataMgr.Instance;
+                ResourceEntity entity = Wait<ResourceResultEntity>(cb => centre.LoadThreeModes("ThreeModel", "ThreeModel.1", cb, 1, "")).Items[1];
+                server.Files["/resources/" + entity.Identifier] = new byte[] { 1, 2, 3 };
+                List<string> done = null;
+                centre.AddDownloadFinishEventListener((id, paths) => done = id == entity.Identifier ? paths : done);
+                centre.DownloadFile("ThreeModel", entity);
+                Assert.True(EngineLoop.RunUntil(() => done != null, 20f), "download did not finish");
+                Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "/", done[0]);
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(done[0]));
+            }
+        }
+
         [Fact]
         public void WithTheServerDownTheCategoriesAndAPageAreReportedFailed()
         {

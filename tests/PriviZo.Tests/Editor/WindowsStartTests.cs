@@ -1,19 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using EltaTix;
-using EltaTix.ResourcesCenterData;
-using EltaTix.ResourcesCenterData.DataModel;
 using GalroRo;
-using Newtonsoft.Json.Linq;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.Tests.Images;
 using PriviZo.Tests.Voice;
-using ResClassifyServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -68,25 +63,6 @@ namespace PriviZo.Tests.Editor
             });
         }
 
-        // A model downloaded from the resource centre, with the download folder the start chose in the new settings.
-        private static void DownloadAResource()
-        {
-            string host = (string)JObject.Parse(File.ReadAllText(Application.streamingAssetsPath + "/ResClassify/ResClassifyConfig.json"))["CsHost"];
-            using (var server = new CatalogueServer(host))
-            {
-                ResourcesCenterDataMgr centre = ResourcesCenterDataMgr.Instance;
-                ResourceResultEntity page = null;
-                centre.LoadThreeModes("ThreeModel", "ThreeModel.1", r => page = r, 1, "");
-                EngineLoop.RunUntil(() => page != null, 20f);
-                server.Files["/resources/" + page.Items[1].Identifier] = new byte[] { 1, 2, 3 };
-                List<string> done = null;
-                centre.AddDownloadFinishEventListener((id, paths) => done = paths);
-                centre.DownloadFile("ThreeModel", page.Items[1]);
-                EngineLoop.RunUntil(() => done != null, 20f);
-                EditorRun.Set("path", done[0]);
-            }
-        }
-
         // A start with a new user's roaming folder, so the settings are made anew and what a job saves stays there.
         private static void RunInANewHome(CrossAppDomainDelegate job, Action<AppDomain> check)
         {
@@ -100,17 +76,6 @@ namespace PriviZo.Tests.Editor
             {
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             }
-        }
-
-        [Fact]
-        public void AResourceDownloadedFromTheResourceCentreLandsUnderTheUsersFolders()
-        {
-            RunInANewHome(DownloadAResource, domain =>
-            {
-                string path = (string)domain.GetData("path");
-                Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "/", path);
-                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(path));
-            });
         }
 
         [DllImport("ClipboardWin")]

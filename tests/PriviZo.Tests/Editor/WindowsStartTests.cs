@@ -63,21 +63,6 @@ namespace PriviZo.Tests.Editor
             });
         }
 
-        // A start with a new user's roaming folder, so the settings are made anew and what a job saves stays there.
-        private static void RunInANewHome(CrossAppDomainDelegate job, Action<AppDomain> check)
-        {
-            string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", EditorRun.TempPath("home"));
-            try
-            {
-                EditorRun.Run(job, check);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
-            }
-        }
-
         [DllImport("ClipboardWin")]
         private static extern void HostStandIn_SetClipboard(byte[] data, int type, int length);
 
@@ -131,7 +116,7 @@ namespace PriviZo.Tests.Editor
         [Fact]
         public void TheFolderPickedForDownloadsIsKept()
         {
-            RunInANewHome(PickTheDownloadFolder, domain => Assert.True((bool)domain.GetData("kept")));
+            EditorRun.Run(PickTheDownloadFolder, domain => Assert.True((bool)domain.GetData("kept")));
         }
 
         // The title bar's voice button starts the speech tool; a microphone command goes to its window.

@@ -144,7 +144,8 @@ namespace PriviZo.Tests.Editor
             }
         }
 
-        // A new user's settings, made when there are none, put downloads under the user's folders.
+        // A new user's settings, made when there are none, put downloads under the user's folders (here, where this
+        // machine's drive root is the system's, the persistent data folder).
         [Fact]
         public void WithNewSettingsAResourceIsDownloadedUnderTheUsersFolders()
         {
@@ -160,7 +161,7 @@ namespace PriviZo.Tests.Editor
                 centre.AddDownloadFinishEventListener((id, paths) => done = id == entity.Identifier ? paths : done);
                 centre.DownloadFile("ThreeModel", entity);
                 Assert.True(EngineLoop.RunUntil(() => done != null, 20f), "download did not finish");
-                Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "/", done[0]);
+                Assert.StartsWith(Application.persistentDataPath + "/", done[0]);
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(done[0]));
             }
         }

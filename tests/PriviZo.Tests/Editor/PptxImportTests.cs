@@ -122,6 +122,28 @@ namespace PriviZo.Tests.Editor
             Assert.Equal(0, _broken);
         }
 
+        // A table's picture comes from the render SDK (stubs/WindowsHost's stand-in), which a Windows player's start
+        // loads (LORenderManager.Init); its page is done once the picture is back.
+        [Fact]
+        public void APageHoldingATableIsDoneWithTheTablesItemAndAPictureOfItsSize()
+        {
+            Start();
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            RenderSdkApi.Load();
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            // Real time: the picture comes back from the SDK's own thread.
+            EngineLoop.FixedStep = 0f;
+            string path = DocumentTests.TempPath("table.pptx");
+            PptxDeck.WriteWithTable(path, 2, 3, 100, 400, 300, 90);
+
+            Assert.Equal(string.Empty, EltaTix.OpenFile.Open(path));
+            Assert.True(EngineLoop.RunUntil(() => _completed > 0, 10f), "not done");
+            PageInstance page = FileManager.Instance.CurrentFile.GetPage(0);
+            Assert.Contains(page.PageID, _completedPages);
+            var table = Assert.Single(page.ListItems.OfType<PriviZo.Form.ItemFormComp>());
+            Assert.Contains("viewBox=\"0 0 300 90\"", table.itemDataForm.svgContent);
+        }
+
         [Fact]
         public void ACorruptPptxIsReportedBrokenAndNothingIsOpened()
         {

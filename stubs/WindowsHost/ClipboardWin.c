@@ -33,9 +33,17 @@ void Release(void)
     listener = 0;
 }
 
+/* No data empties the clipboard, as it is at the host's start. */
 void HostStandIn_SetClipboard(const void *data, int type, int length)
 {
-    unsigned char *copy = malloc(length > 0 ? length : 1);
+    unsigned char *copy;
+    if (!data)
+    {
+        free(content);
+        content = 0;
+        return;
+    }
+    copy = malloc(length > 0 ? length : 1);
     if (!copy)
         return;
     if (length > 0)

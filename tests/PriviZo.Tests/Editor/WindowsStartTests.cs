@@ -77,6 +77,8 @@ namespace PriviZo.Tests.Editor
             HostStandIn_SetClipboard(png, 8, png.Length);
             EditorRun.Keys(KeyCode.LeftControl, KeyCode.V);
             EngineLoop.RunUntil(() => page.ListItems.Count == 2, 10f);
+            // The host's clipboard outlives the program: later starts find it empty.
+            HostStandIn_SetClipboard(null, 0, 0);
             EditorRun.Set("items", page.ListItems.Select(i => i is ItemText ? "text " + ((ItemText)i).Text : i.GetType().Name + " " + PictureSize(i.Data.AbsolutePath)).ToArray());
         }
 

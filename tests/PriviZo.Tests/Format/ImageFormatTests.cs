@@ -135,6 +135,8 @@ namespace PriviZo.Tests.Format
             var image = (ItemImageComp)Insert("InsertImage/BtnInsertImage", png);
             var data = (ItemDataImage)image.Data;
             MenuBarBase bar = FormatBar(image);
+            float side = Mathf.Min(data.Width, data.Height);
+            Set("side", side + "x" + side);
 
             Click(bar, "BtnMoreImageCut");
             Transform ratioRow = MenuRow(1);
@@ -158,8 +160,9 @@ namespace PriviZo.Tests.Format
         {
             Run(CropAPictureInProportionAndByAShape, domain =>
             {
-                // 1:1 from the 320 by 240 picture; then the oval the shape panel offers (its basic shapes' group, 3_13).
-                Assert.Equal(Cut(ImageCutMode.InProportion, CutProportionType.InOneByOne, ShapeBasicType.star_FivePoint) + "240x240", domain.GetData("ratio"));
+                // 1:1 from the 320 by 240 picture as the insert placed it (fitted to the free space beside the page list):
+                // a square of its shorter side; then the oval the shape panel offers (its basic shapes' group, 3_13).
+                Assert.Equal(Cut(ImageCutMode.InProportion, CutProportionType.InOneByOne, ShapeBasicType.star_FivePoint) + domain.GetData("side"), domain.GetData("ratio"));
                 Assert.StartsWith(Cut(ImageCutMode.ByShape, CutProportionType.InOneByOne, ShapeBasicType.ellipse), (string)domain.GetData("shape"));
             });
         }

@@ -156,7 +156,7 @@ namespace PriviZo.MobileControl
         /// <param name="ob"></param>
         private void OnloginFaild(HTTPRequest request, object[] ob)
         {
-            LogHelper.Log("Login failed !! " + request.Response.DataAsText, LogHelper.LogType.INFO);
+            LogHelper.Log("Login failed !! " + request.Response?.DataAsText, LogHelper.LogType.INFO);
         }
 
         /// <summary>

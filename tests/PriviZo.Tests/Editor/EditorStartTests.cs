@@ -171,15 +171,7 @@ namespace PriviZo.Tests.Editor
             AppDomain domain = AppDomain.CurrentDomain;
             var log = new List<string>();
             Application.logMessageReceived += (condition, stackTrace, type) => log.Add(condition);
-            EngineLoop.Reset();
-            EngineLoop.FixedStep = 0.1f;
-            new GameObject("Canvas", typeof(Canvas)).tag = "MainCanvas";
-            new GameObject("UICamera", typeof(Camera));
-            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-            Type module = typeof(ValsaRo.DlgBase).Assembly.GetTypes().Single(t => typeof(IModule).IsAssignableFrom(t)
-                && ((ModuleAttribute)Attribute.GetCustomAttribute(t, typeof(ModuleAttribute)))?.ModuleName == "3DPPTMobileEditor");
-            ((IModule)Activator.CreateInstance(module, true)).Initialize(null);
-            EditorRun.RunUntil(() => new[] { "DlgRecentMainView", "DlgMain" }.All(ValsaRo.BaseUIManager.Instance.GetExistDlgs().Select(d => d.GetType().Name).Contains));
+            MobileShellTests.Start();
             domain.SetData("log", log.ToArray());
             domain.SetData("dlgs", ValsaRo.BaseUIManager.Instance.GetExistDlgs().Select(d => d.GetType().Name).ToArray());
         }

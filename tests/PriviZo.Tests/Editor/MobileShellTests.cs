@@ -20,7 +20,9 @@ namespace PriviZo.Tests.Editor
             return ValsaRo.UIManager.Instance.GetExistDlg(typeof(ValsaRo.DlgBase).Assembly.GetType("ValsaRo." + name, true));
         }
 
-        private static void Start()
+        // The scene's canvas and cameras, then the module's Initialize, as the module loader calls it; runs until
+        // its main view and Recent tab are open.
+        internal static void Start()
         {
             EngineLoop.Reset();
             EngineLoop.FixedStep = 0.1f;
@@ -30,7 +32,7 @@ namespace PriviZo.Tests.Editor
             Type module = typeof(ValsaRo.DlgBase).Assembly.GetTypes().Single(t => typeof(IModule).IsAssignableFrom(t)
                 && ((ModuleAttribute)Attribute.GetCustomAttribute(t, typeof(ModuleAttribute)))?.ModuleName == "3DPPTMobileEditor");
             ((IModule)Activator.CreateInstance(module, true)).Initialize(null);
-            EngineLoop.RunFor(2f);
+            EditorRun.RunUntil(() => new[] { "DlgRecentMainView", "DlgMain" }.All(ValsaRo.BaseUIManager.Instance.GetExistDlgs().Select(d => d.GetType().Name).Contains));
         }
 
         // Two documents of one and two pages, saved and recorded as the shell's recent files.

@@ -26,6 +26,7 @@ namespace PriviZo.Tests.Editor
         {
             EngineLoop.Reset();
             EngineLoop.FixedStep = 0.1f;
+            Application.platform = RuntimePlatform.WindowsPlayer;
             new GameObject("Canvas", typeof(Canvas)).tag = "MainCanvas";
             new GameObject("UICamera", typeof(Camera));
             new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
@@ -56,14 +57,23 @@ namespace PriviZo.Tests.Editor
             }
         }
 
-        // The Recent tab's rows; the two-page file opened from its row, its pages shown, and played.
+        // The Recent tab's rows; the one-page file opened from the top bar's open button; the two-page file opened
+        // from its row, its pages shown, and played.
         private static void OpenFromTheRecentTab()
         {
             Start();
             Transform view = Dlg("DlgRecentFileView").transform;
             var rows = view.GetComponentsInChildren<Button>().Where(b => b.transform.Find("MoreBtn") != null).ToArray();
             AppDomain.CurrentDomain.SetData("rows", rows.Select(r => r.transform.Find("Name").GetComponent<Text>().text).OrderBy(n => n).ToArray());
-            rows.First(r => r.transform.Find("Name").GetComponent<Text>().text == "deck2").onClick.Invoke();
+            // The top bar's open button takes the file picked in the host's open dialog.
+            EditorRun.PickFile(Path.Combine((string)AppDomain.CurrentDomain.GetData("dir"), "deck1.3dpx"));
+            Dlg("DlgRecentTopMenubar").transform.Find("Panel/OpenFileBtn").GetComponent<Button>().onClick.Invoke();
+            EngineLoop.RunUntil(() => FileManager.Instance.CurrentFile?.FilePath?.EndsWith("deck1.3dpx") == true && FileManager.Instance.CurrentFile.PageCount == 1, 10f);
+            AppDomain.CurrentDomain.SetData("picked", FileManager.Instance.CurrentFile?.PageCount ?? 0);
+            Dlg("DlgFilePageView").transform.Find("TopPanel/BackBtn").GetComponent<Button>().onClick.Invoke();
+            EngineLoop.Frame();
+            view = Dlg("DlgRecentFileView").transform;
+            view.GetComponentsInChildren<Button>().First(b => b.transform.Find("Name")?.GetComponent<Text>().text == "deck2").onClick.Invoke();
             EngineLoop.RunUntil(() => FileManager.Instance.CurrentFile?.PageCount == 2, 10f);
             EngineLoop.RunFor(1f);
             var pageView = Dlg("DlgFilePageView");
@@ -74,7 +84,7 @@ namespace PriviZo.Tests.Editor
         }
 
         [Fact]
-        public void TwoSavedFilesAreListedInTheRecentTabAndOneOpensFromItsRowShowsItsPagesAndPlays()
+        public void TwoSavedFilesAreListedAndOpenFromTheOpenButtonAndFromTheirRowWithTheirPagesAndPlay()
         {
             string dir = Path.Combine(Path.GetTempPath(), "privizo-mobile-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -88,10 +98,12 @@ namespace PriviZo.Tests.Editor
                 AppDomain.Unload(first);
 
                 AppDomain second = AppDomain.CreateDomain("mobile-open", null, AppDomain.CurrentDomain.SetupInformation);
+                second.SetData("dir", dir);
                 try
                 {
                     second.DoCallBack(OpenFromTheRecentTab);
                     Assert.Equal(new[] { "deck1", "deck2" }, (string[])second.GetData("rows"));
+                    Assert.Equal(1, (int)second.GetData("picked"));
                     Assert.Equal(2, (int)second.GetData("pages"));
                     Assert.Equal("PlayState", (string)second.GetData("state"));
                 }

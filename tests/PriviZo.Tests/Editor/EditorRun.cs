@@ -119,50 +119,12 @@ namespace PriviZo.Tests.Editor
             HostStandIn_PickFile(path);
         }
 
-        // The named UI objects under the parent (a path of names), the last with the components given.
-        internal static Transform Node(Transform parent, string path, params Type[] components)
-        {
-            foreach (string name in path.Split('/'))
-            {
-                Transform child = parent.Find(name);
-                if (child == null)
-                {
-                    child = new GameObject(name, typeof(RectTransform)).transform;
-                    child.gameObject.layer = LayerMask.NameToLayer("UI");
-                    child.SetParent(parent, false);
-                }
-                parent = child;
-            }
-            foreach (Type type in components)
-                if (!parent.GetComponents<Component>().Any(type.IsInstanceOfType))
-                    parent.gameObject.AddComponent(type);
-            return parent;
-        }
-
         private static Transform Canvas { get { return GameObject.FindGameObjectWithTag("MainCanvas").transform; } }
 
-        // The start bar as the main window holds it: its open and create buttons, play buttons,
-        // clipboard panel and right container.
+        // The start bar as the main window binds it from its view (shown at the start).
         internal static MonoBehaviour StartMenuBar()
         {
-            Transform bar = Node(Canvas, "StartMenuBar");
-            bar.gameObject.SetActive(false);
-            foreach (string button in new[] { "BtnOpenPanel/BtnOpen", "BtnCreatePanel/BtnCreate", "BtnPlayPanel/BtnBeginPlay", "BtnPlayPanel/BtnNowOnPlay", "BtnPlayPanel/BtnMorePlay",
-                "Panel/BtnPaste", "Panel/BtnCut", "Panel/BtnCopy", "Panel/BtnFormat" })
-            {
-                Node(bar, "LeftContainer/EditCommonPanel/" + button, typeof(Image), typeof(Button));
-                Node(bar, "LeftContainer/EditCommonPanel/" + button + "/Text", typeof(Text));
-                if (button.StartsWith("Panel/"))
-                    Node(bar, "LeftContainer/EditCommonPanel/" + button, EditorType("MultiSelectBehaviour"));
-            }
-            foreach (string button in new[] { "EditBackgroundPanel", "BtnTransition", "BtnDisplayTemplatePanel" })
-            {
-                Node(bar, "RightContainer/" + button, typeof(Image), typeof(Button));
-                Node(bar, "RightContainer/" + button + "/Text", typeof(Text));
-            }
-            var menuBar = (MonoBehaviour)bar.gameObject.AddComponent(EditorType("StartMenuBar"));
-            bar.gameObject.SetActive(true);
-            return menuBar;
+            return UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("EditPanelMask/EditPanel/StartMenuBar").GetComponents<MonoBehaviour>().First(b => b.GetType() == EditorType("StartMenuBar"));
         }
 
         // The start bar's create button: a blank page after the current one.
@@ -185,36 +147,16 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
         }
 
-        // The title bar's tab list: one tab a file, cloned from its hidden "FileTab" with a name and a close button.
+        // The title bar's tab list, as the main window's files panel binds it: one tab a file, cloned from its hidden "FileTab".
         internal static MonoBehaviour FileTabList()
         {
-            Transform list = Node(Canvas, "FileTabList");
-            Node(list, "FileTab", typeof(Image), typeof(Button));
-            Node(list, "FileTab/Name", typeof(Text));
-            Node(list, "FileTab/BtnClose", typeof(Image), typeof(Button));
-            return (MonoBehaviour)list.gameObject.AddComponent(EditorType("FileTabList"));
+            return Canvas.GetComponentsInChildren<MonoBehaviour>().First(b => b.GetType() == EditorType("FileTabList"));
         }
 
         // The file's tab, found by its shown name.
         internal static Transform Tab(MonoBehaviour tabList, FileInstance file)
         {
             return tabList.transform.Cast<Transform>().First(t => t.gameObject.activeSelf && t.Find("Name").GetComponent<Text>().text == file.FileName);
-        }
-
-        // A context menu of the given items, as the editor opens one on a right click.
-        internal static void ContextMenu(params object[] items)
-        {
-            DlgBase menu = UIManager.Instance.Open(EditorType("DlgContextMenu"));
-            Type elementType = EditorType("MenuElement");
-            var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
-            foreach (object item in items)
-                list.Add(item);
-            menu.GetType().GetMethod("CreateMenu").Invoke(menu, new object[] { list });
-        }
-
-        internal static object MenuItem(string name, params object[] args)
-        {
-            return Activator.CreateInstance(EditorType(name), args);
         }
 
         // Moves the mouse onto the object and clicks it with the button, through the editor's input module.

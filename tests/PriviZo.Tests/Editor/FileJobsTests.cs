@@ -28,6 +28,13 @@ namespace PriviZo.Tests.Editor
             }
         }
 
+        // The title bar's save menu, opened with its more button, and the menu's button.
+        private static void SaveMenu(string button)
+        {
+            Click(UIManager.Instance.GetExistDlg<DlgMain>(), "Titlebar/BtnMenuPanel/BtnSavePanel/BtnSaveMore");
+            Click(UIManager.Instance.GetExistDlg(EditorType("DlgSaveMenu")), button);
+        }
+
         private static bool Opened(string path)
         {
             // The editor keeps the path among the files opening until the open completes.
@@ -49,7 +56,7 @@ namespace PriviZo.Tests.Editor
 
             // Save as, from the title bar's save menu: the dialog gives the path without its extension.
             PickFile(path.Substring(0, path.Length - ".3dpx".Length));
-            Click(UIManager.Instance.Open(EditorType("DlgSaveMenu")), "BtnSaveAs");
+            SaveMenu("BtnSaveAs");
             Set("savedAs", File.Exists(path) && file.FilePath == path);
             Set("dirtyAfterSave", FileManager.Instance.GetFileIsDirty(file));
             Click(Tab(tabs, file).Find("BtnClose"));
@@ -65,7 +72,7 @@ namespace PriviZo.Tests.Editor
             // file's path, asking for none.
             CreatePage(startBar);
             Set("dirtyAfterEdit", FileManager.Instance.GetFileIsDirty(file));
-            Click(UIManager.Instance.Open(EditorType("DlgSaveMenu")), "BtnSave");
+            SaveMenu("BtnSave");
             EngineLoop.Frames(2);
             Set("dirtyAfterSecondSave", FileManager.Instance.GetFileIsDirty(file));
             string[] editedIds = PageIds(file);
@@ -178,7 +185,7 @@ namespace PriviZo.Tests.Editor
             MonoBehaviour tabs = FileTabList();
             FileInstance saved = FileManager.Instance.CurrentFile;
             PickFile(first);
-            Click(UIManager.Instance.Open(EditorType("DlgSaveMenu")), "BtnSaveAs");
+            SaveMenu("BtnSaveAs");
             CreatePage(startBar);
             long size = new FileInfo(first).Length;
             FileManager.Instance.Create(true);

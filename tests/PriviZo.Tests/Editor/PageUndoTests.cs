@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using EltaTix;
 using GalroRo;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;
@@ -12,11 +13,15 @@ namespace PriviZo.Tests.Editor
 {
     public class PageUndoTests
     {
-        // Clicks the one item of a context menu made of it, as the page list's right click shows them.
-        private static void MenuClick(object item)
+        // The page's thumbnail in the main window's page list clicked, then right-clicked, and the row of the
+        // page menu that opens clicked, through the input module.
+        private static void MenuClick(FileInstance file, PageInstance page, string row)
         {
-            ContextMenu(item);
-            MouseClick(MenuRow(0));
+            Transform content = UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("OptionPanel/Left/LeftContainer/PageViewList/Scroll View/Viewport/Content");
+            Transform thumbnail = content.Cast<Transform>().Where(t => t.gameObject.activeSelf).ElementAt(FileManager.Instance.GetPageIndex(file, page));
+            MouseClick(thumbnail);
+            MouseClick(thumbnail, 1);
+            MouseClick(MenuRow(MultiLanguage.MultiLanguageManager.Instance.GetStringByID(row)));
         }
 
         private static void AddCopyPasteDeleteUndoRedo()
@@ -30,12 +35,11 @@ namespace PriviZo.Tests.Editor
             // The pages by name: a page put back in gets a new scene node, and so a new id.
             Func<string[]> order = () => Enumerable.Range(0, file.PageCount).Select(i => file.GetPage(i) == a ? "a" : file.GetPage(i) == b ? "b" : "copy").ToArray();
 
-            MenuClick(MenuItem("MenuItemCopyPages", new List<PageInstance> { b }));
-            FileManager.Instance.SwitchCurrentPage(file, a);
-            MenuClick(MenuItem("MenuItemPastePages", true));
+            MenuClick(file, b, "RM_MENUCONST_COPY");
+            MenuClick(file, a, "RM_MENUCONST_PASTE");
             orders.Add(order());
             Set("pastedItems", Items(file));
-            MenuClick(MenuItem("MenuItemDeletePages", new List<PageInstance> { a }));
+            MenuClick(file, a, "RM_MENUCONST_DELETE");
             orders.Add(order());
             for (int i = 0; i < 3; i++)
             {

@@ -159,6 +159,22 @@ namespace PriviZo.Tests.Editor
             return tabList.transform.Cast<Transform>().First(t => t.gameObject.activeSelf && t.Find("Name").GetComponent<Text>().text == file.FileName);
         }
 
+        // A context menu of the given items, as the editor opens one on a right click.
+        internal static void ContextMenu(params object[] items)
+        {
+            DlgBase menu = UIManager.Instance.Open(EditorType("DlgContextMenu"));
+            Type elementType = EditorType("MenuElement");
+            var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
+            foreach (object item in items)
+                list.Add(item);
+            menu.GetType().GetMethod("CreateMenu").Invoke(menu, new object[] { list });
+        }
+
+        internal static object MenuItem(string name, params object[] args)
+        {
+            return Activator.CreateInstance(EditorType(name), args);
+        }
+
         // Moves the mouse onto the object and clicks it with the button, through the editor's input module.
         internal static void MouseClick(Transform target, int button = 0)
         {

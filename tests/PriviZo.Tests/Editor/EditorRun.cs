@@ -187,11 +187,11 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
         }
 
-        // The open context menu's row showing the text.
+        // The open context menu's row showing the text (a split line shows none).
         internal static Transform MenuRow(string text)
         {
             DlgBase menu = UIManager.Instance.GetExistDlg(EditorType("DlgContextMenu"));
-            return menu.transform.Cast<Transform>().First(row => row.Find("Container/Name").GetComponent<Text>().text == text);
+            return menu.transform.Cast<Transform>().First(row => row.Find("Container/Name") != null && row.Find("Container/Name").GetComponent<Text>().text == text);
         }
 
         // The open context menu's row at the index.

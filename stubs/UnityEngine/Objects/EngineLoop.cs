@@ -146,6 +146,8 @@ namespace UnityEngine
                     if (d.Key)
                         d.Key.DestroyNow();
                 }
+            // Before rendering, as Unity's canvas update: after the frame's destroys.
+            UI.LayoutRebuilder.RebuildChanged();
         }
 
         public static void Frames(int n)

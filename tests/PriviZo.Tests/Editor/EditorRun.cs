@@ -178,7 +178,6 @@ namespace PriviZo.Tests.Editor
         // Moves the mouse onto the object and clicks it with the button, through the editor's input module.
         internal static void MouseClick(Transform target, int button = 0)
         {
-            target.SetAsLastSibling();
             Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, target.position);
             EngineLoop.Frame();
             Input.SetMouseButton(button, true);

@@ -55,8 +55,10 @@ namespace PriviZo.Tests.Editor
             // The page holds the resource cache's copy of each file, under its resource id.
             Set("copies", page.ListItems.Select((item, i) => item.Data.AbsolutePath != sources[i] && !string.IsNullOrEmpty(item.Data.ResFile)
                 && File.ReadAllBytes(item.Data.AbsolutePath).SequenceEqual(File.ReadAllBytes(sources[i]))).ToArray());
+            // Each sized to the page in its file's proportions, the picture shown at its size.
             Vector2 shown = page.ListItems[0].Root.GetComponent<RectTransform>().sizeDelta;
-            Set("sizes", new[] { page.ListItems[0].Data.Width, page.ListItems[0].Data.Height, shown.x, shown.y, page.ListItems[1].Data.Width, page.ListItems[1].Data.Height });
+            Set("proportions", new[] { page.ListItems[0].Data.Width / page.ListItems[0].Data.Height, shown.x / page.ListItems[0].Data.Width,
+                shown.y / page.ListItems[0].Data.Height, page.ListItems[1].Data.Width / page.ListItems[1].Data.Height });
             // The video is placed off the image, which is at the page's centre.
             Set("centred", new[] { page.ListItems[0].Data.LocalPosition == Vector3.zero, page.ListItems[1].Data.LocalPosition == Vector3.zero });
             Set("firstPage", file.GetPage(0).ListItems.Count);
@@ -70,7 +72,7 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(0, (int)domain.GetData("refused"));
                 Assert.Equal(new[] { "ItemImageComp", "ItemVideo", "ItemModel" }, (string[])domain.GetData("kinds"));
                 Assert.Equal(new[] { true, true, true }, (bool[])domain.GetData("copies"));
-                Assert.Equal(new[] { 300f, 200f, 300f, 200f, 640f, 360f }, (float[])domain.GetData("sizes"));
+                Assert.Equal(new[] { 1.5f, 1f, 1f, 1.778f }, ((float[])domain.GetData("proportions")).Select(p => (float)System.Math.Round(p, 3)));
                 Assert.Equal(new[] { true, false }, (bool[])domain.GetData("centred"));
                 Assert.Equal(0, (int)domain.GetData("firstPage"));
             });

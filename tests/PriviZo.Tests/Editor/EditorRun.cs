@@ -119,50 +119,12 @@ namespace PriviZo.Tests.Editor
             HostStandIn_PickFile(path);
         }
 
-        // The named UI objects under the parent (a path of names), the last with the components given.
-        internal static Transform Node(Transform parent, string path, params Type[] components)
-        {
-            foreach (string name in path.Split('/'))
-            {
-                Transform child = parent.Find(name);
-                if (child == null)
-                {
-                    child = new GameObject(name, typeof(RectTransform)).transform;
-                    child.gameObject.layer = LayerMask.NameToLayer("UI");
-                    child.SetParent(parent, false);
-                }
-                parent = child;
-            }
-            foreach (Type type in components)
-                if (!parent.GetComponents<Component>().Any(type.IsInstanceOfType))
-                    parent.gameObject.AddComponent(type);
-            return parent;
-        }
-
         private static Transform Canvas { get { return GameObject.FindGameObjectWithTag("MainCanvas").transform; } }
 
-        // The start bar as the main window holds it: its open and create buttons, play buttons,
-        // clipboard panel and right container.
+        // The start bar as the main window binds it from its view (shown at the start).
         internal static MonoBehaviour StartMenuBar()
         {
-            Transform bar = Node(Canvas, "StartMenuBar");
-            bar.gameObject.SetActive(false);
-            foreach (string button in new[] { "BtnOpenPanel/BtnOpen", "BtnCreatePanel/BtnCreate", "BtnPlayPanel/BtnBeginPlay", "BtnPlayPanel/BtnNowOnPlay", "BtnPlayPanel/BtnMorePlay",
-                "Panel/BtnPaste", "Panel/BtnCut", "Panel/BtnCopy", "Panel/BtnFormat" })
-            {
-                Node(bar, "LeftContainer/EditCommonPanel/" + button, typeof(Image), typeof(Button));
-                Node(bar, "LeftContainer/EditCommonPanel/" + button + "/Text", typeof(Text));
-                if (button.StartsWith("Panel/"))
-                    Node(bar, "LeftContainer/EditCommonPanel/" + button, EditorType("MultiSelectBehaviour"));
-            }
-            foreach (string button in new[] { "EditBackgroundPanel", "BtnTransition", "BtnDisplayTemplatePanel" })
-            {
-                Node(bar, "RightContainer/" + button, typeof(Image), typeof(Button));
-                Node(bar, "RightContainer/" + button + "/Text", typeof(Text));
-            }
-            var menuBar = (MonoBehaviour)bar.gameObject.AddComponent(EditorType("StartMenuBar"));
-            bar.gameObject.SetActive(true);
-            return menuBar;
+            return UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("EditPanelMask/EditPanel/StartMenuBar").GetComponents<MonoBehaviour>().First(b => b.GetType() == EditorType("StartMenuBar"));
         }
 
         // The start bar's create button: a blank page after the current one.
@@ -224,7 +186,7 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
         }
 
-        // The open context menu's row showing the text.
+        // The open context menu's row showing the text (a split line shows none).
         internal static Transform MenuRow(string text)
         {
             DlgBase menu = UIManager.Instance.GetExistDlg(EditorType("DlgContextMenu"));

@@ -14,10 +14,11 @@ namespace PriviZo.Tests.Dialogs
     // opens the upload.
     public class ReportDialogsTests
     {
+        private const string DeckVariable = "PRIVIZO_TEST_REPORT_DECK";
+
         private static void ReportDetailToUpload()
         {
-            string path = DocumentTests.TempPath("report.pptx");
-            PptxDeck.Write(path);
+            string path = System.Environment.GetEnvironmentVariable(DeckVariable);
             int start = Log.Count;
             OpenFile.Open(path);
             EngineLoop.RunUntil(() => Dlg("DlgParseReportTip") != null, 20f);
@@ -34,6 +35,11 @@ namespace PriviZo.Tests.Dialogs
         [Fact]
         public void TheImportReportsDetailListsTheTextWithAMissingFontAndLeadsToTheUpload()
         {
+            // The deck is written here, so that the document library is loaded in the test's own domain before a
+            // started editor's domain loads and unloads it (Mono then fails the test domain's first use of it).
+            string path = DocumentTests.TempPath("report.pptx");
+            PptxDeck.Write(path);
+            System.Environment.SetEnvironmentVariable(DeckVariable, path);
             Run(ReportDetailToUpload, domain =>
             {
                 Assert.Equal(new string[0], (string[])domain.GetData("errors"));

@@ -32,6 +32,10 @@ namespace PriviZo.Tests.Editor
         // been through the start guides, else the one given (a first start, while it is empty).
         internal static void Run(CrossAppDomainDelegate job, Action<AppDomain> check, string roaming = null)
         {
+            // Mono fails a domain's first use of a library that a started editor's domain loaded and unloaded
+            // before it (the document library, the reactive extensions): the test's own domain takes them first.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DocumentFormat.OpenXml.Packaging.PresentationDocument).TypeHandle);
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(Type.GetType("System.Reactive.Linq.Observable, System.Reactive", true).TypeHandle);
             string tmp = Environment.GetEnvironmentVariable("TMPDIR");
             string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             string dir = TempPath("host");

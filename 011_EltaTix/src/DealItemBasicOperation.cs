@@ -9,7 +9,8 @@ namespace EltaTix
 {
     /// <summary>
     /// Records an item that the move gizmo has moved as one undo step. The gizmo reports world
-    /// positions; the undo step keeps local ones.
+    /// positions; the undo step keeps local ones. A resize or turn by the gizmo's other handles is
+    /// one undo step too, bracketed as the keyboard's are.
     /// </summary>
     [Register(Singleton = true)]
     public class DealItemBasicOperation
@@ -17,11 +18,27 @@ namespace EltaTix
         public void RegistListener()
         {
             OperationManager.Instance.RegisterCustomGizmoEventObjectsMoveEndListener(OnMoveEnd);
+            GizmoEventHandler.OnGMouseBeginDrag += OnGizmoBeginDrag;
+            GizmoEventHandler.OnGMouseEndDrag += OnGizmoEndDrag;
         }
 
         public void RemoveListener()
         {
             OperationManager.Instance.RemoveCustomGizmoEventObjectsMoveEndListener(OnMoveEnd);
+            GizmoEventHandler.OnGMouseBeginDrag -= OnGizmoBeginDrag;
+            GizmoEventHandler.OnGMouseEndDrag -= OnGizmoEndDrag;
+        }
+
+        private void OnGizmoBeginDrag(GizmoEventInfo eventInfo)
+        {
+            if (eventInfo.gizmoKind != GizmoKind.GizmoZMove)
+                ShortcutKeysManager.Instance.shorcutControlObj.SetOldProp();
+        }
+
+        private void OnGizmoEndDrag(GizmoEventInfo eventInfo)
+        {
+            if (eventInfo.gizmoKind != GizmoKind.GizmoZMove)
+                ShortcutKeysManager.Instance.shorcutControlObj.SetUndoRedo();
         }
 
         private void OnMoveEnd(GameObject obj, Vector3 preLocation, Vector3 afterLocation)

@@ -132,9 +132,10 @@ namespace BasicOperation
         {
             if (handle.gizmoKind == GizmoKind.GizmoKind2DSize)
                 OperationManager.Instance.RaiseControlOver(handle.gizmoKind, Direction(handle), new List<GameObject>(Targets));
+            // A move end reports the move handle's change of distance; a resize or turn reports none.
             foreach (GameObject target in Targets)
             {
-                if (_starts.ContainsKey(target))
+                if (handle.gizmoKind == GizmoKind.GizmoZMove && _starts.ContainsKey(target))
                     OperationManager.Instance.RaiseMoveEnd(target, _starts[target], target.transform.position);
             }
         }

@@ -20,13 +20,7 @@ namespace PriviZo.Tests.Editor
         // its menu a frame after the mouse-up, in a coroutine run by MEC's Timing.
         private static string[] RightClickEmptySpace()
         {
-            Input.mousePosition = new Vector3(1615, 35, 0);
-            EngineLoop.Frame();
-            Input.SetMouseButton(1, true);
-            EngineLoop.Frame();
-            Input.SetMouseButton(1, false);
-            EngineLoop.Frame();
-            EngineLoop.Frame();
+            Dialogs.Views.RightClickEmptySpace();
             DlgBase menu = UIManager.Instance.GetExistDlg(EditorType("DlgContextMenu"));
             if (menu == null || !menu.gameObject.activeSelf)
                 return new[] { "no menu" };

@@ -86,11 +86,14 @@ namespace PriviZo.Tests.Editor
             Set("dataMoved", image.Data.LocalPosition.x - start.x);
             Keys(KeyCode.LeftControl, KeyCode.Z);
             Set("undone", image.Root.transform.localPosition == start);
-
+            MouseTo(new Vector2(1615f, 35f));
+            Button(true);
+            Button(false);
+            Set("emptyClears", selection.GetSelectedItems()?.Count ?? 0);
         }
 
         [Fact]
-        public void AClickSelectsAPictureCtrlClickTogglesItADragMovesItAndUndoPutsItBack()
+        public void AClickSelectsAPictureCtrlClickTogglesItADragMovesItUndoPutsItBackAndAnEmptyClickClears()
         {
             Run(SelectDragAndUndo, domain =>
             {
@@ -100,6 +103,7 @@ namespace PriviZo.Tests.Editor
                 Assert.True((float)domain.GetData("moved") > 0f);
                 Assert.Equal((float)domain.GetData("moved"), (float)domain.GetData("dataMoved"));
                 Assert.True((bool)domain.GetData("undone"));
+                Assert.Equal(0, (int)domain.GetData("emptyClears"));
             });
         }
 
@@ -120,6 +124,10 @@ namespace PriviZo.Tests.Editor
             Vector2 rotate = gizmo.RotateByZAxis.position;
             DragFromTo(rotate, rotate + new Vector2(80f, -20f));
             Set("turned", image.Root.transform.localEulerAngles.z != 0f);
+            Keys(KeyCode.LeftControl, KeyCode.Z);
+            Set("turnUndone", image.Root.transform.localEulerAngles.z == 0f && image.Data.Width != width);
+            Keys(KeyCode.LeftControl, KeyCode.Z);
+            Set("scaleUndone", ((RectTransform)image.Root.transform).sizeDelta.x == width && image.Data.Width == width);
 
             Input.SetKey(KeyCode.LeftControl, true);
             Input.SetScroll(new Vector2(0f, 1f));
@@ -130,13 +138,15 @@ namespace PriviZo.Tests.Editor
         }
 
         [Fact]
-        public void TheGizmoCornerScalesTheRotateHandleTurnsAndCtrlWheelActs()
+        public void TheGizmoCornerScalesTheRotateHandleTurnsEachUndoneAndCtrlWheelActs()
         {
             Run(ScaleRotateAndWheel, domain =>
             {
                 Assert.True((bool)domain.GetData("wider"));
                 Assert.True((bool)domain.GetData("dataWidth"));
                 Assert.True((bool)domain.GetData("turned"));
+                Assert.True((bool)domain.GetData("turnUndone"));
+                Assert.True((bool)domain.GetData("scaleUndone"));
                 Assert.Equal(0, (int)domain.GetData("errors"));
             });
         }

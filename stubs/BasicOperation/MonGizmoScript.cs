@@ -12,7 +12,7 @@ namespace BasicOperation
     public class MonGizmoScript : MonoBehaviour
     {
         private const float HandleGap = 30f;
-        private const float MoveStepPerPixel = 0.01f;
+        private const float MoveStepPerPixel = 1f;
 
         public GizmoComponent GizmoComponent = new GizmoComponent();
 

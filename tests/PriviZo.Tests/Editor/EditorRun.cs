@@ -30,12 +30,11 @@ namespace PriviZo.Tests.Editor
         // folder of the run's own keeps a start that never quit (another test's, another process's)
         // from holding it. The roaming folder is the run's own too: by default that of a user who has
         // been through the start guides, else the one given (a first start, while it is empty).
+        // The domain is not unloaded, here or in the tests that make their own: after Mono unloaded domains that
+        // had run the program, later domains crashed the test host in generic code they shared (the reactive
+        // extensions, the snapshot's weak events). A quit start's domain stays until the test run ends.
         internal static void Run(CrossAppDomainDelegate job, Action<AppDomain> check, string roaming = null)
         {
-            // Mono fails a domain's first use of a library that a started editor's domain loaded and unloaded
-            // before it (the document library, the reactive extensions): the test's own domain takes them first.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DocumentFormat.OpenXml.Packaging.PresentationDocument).TypeHandle);
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(Type.GetType("System.Reactive.Linq.Observable, System.Reactive", true).TypeHandle);
             string tmp = Environment.GetEnvironmentVariable("TMPDIR");
             string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             string dir = TempPath("host");
@@ -59,7 +58,6 @@ namespace PriviZo.Tests.Editor
             }
             finally
             {
-                AppDomain.Unload(domain);
                 Environment.SetEnvironmentVariable("TMPDIR", tmp);
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             }

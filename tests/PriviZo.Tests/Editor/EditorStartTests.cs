@@ -60,27 +60,20 @@ namespace PriviZo.Tests.Editor
         public void TheStartReachesInitSuccessWithOneBlankFileOfOnePageAndTheMainWindowWithItsMenuBars()
         {
             AppDomain domain = StartChainTests.StartInItsOwnFolders(StartTheEditor);
-            try
-            {
-                var log = (string[])domain.GetData("log");
-                Assert.True((bool)domain.GetData("initialised"));
-                Assert.DoesNotContain(log, IsException);
-                // The temp folder the image module caches in is emptied, not removed.
-                Assert.DoesNotContain(log, l => l.Contains("cache Path is not Exist"));
-                Assert.Contains(log, l => l.StartsWith("EltaTixModule Initialize time"));
-                Assert.Contains(log, l => l.StartsWith("AppManager Initialize total time"));
-                Assert.Equal(1, (int)domain.GetData("files"));
-                Assert.Equal(1, (int)domain.GetData("pages"));
-                Assert.True((bool)domain.GetData("dlgMain"));
-                // The start bar holds the text, paragraph and shortcut insert bars it loads.
-                Assert.Equal(new[] { "StartMenuBar", "TextMenuBar", "ParagraphMenuBar", "ShortcutInsertMenubar", "InsertMenuBar", "AnimationMenuBar", "FormatMenuBar" }, (string[])domain.GetData("menuBars"));
-                Assert.Equal(new[] { "StartMenuBar", "TextMenuBar", "ParagraphMenuBar", "ShortcutInsertMenubar" }, (string[])domain.GetData("activeMenuBars"));
-                Assert.Equal(new[] { "InsertMenuBar" }, (string[])domain.GetData("afterInsertTab"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            var log = (string[])domain.GetData("log");
+            Assert.True((bool)domain.GetData("initialised"));
+            Assert.DoesNotContain(log, IsException);
+            // The temp folder the image module caches in is emptied, not removed.
+            Assert.DoesNotContain(log, l => l.Contains("cache Path is not Exist"));
+            Assert.Contains(log, l => l.StartsWith("EltaTixModule Initialize time"));
+            Assert.Contains(log, l => l.StartsWith("AppManager Initialize total time"));
+            Assert.Equal(1, (int)domain.GetData("files"));
+            Assert.Equal(1, (int)domain.GetData("pages"));
+            Assert.True((bool)domain.GetData("dlgMain"));
+            // The start bar holds the text, paragraph and shortcut insert bars it loads.
+            Assert.Equal(new[] { "StartMenuBar", "TextMenuBar", "ParagraphMenuBar", "ShortcutInsertMenubar", "InsertMenuBar", "AnimationMenuBar", "FormatMenuBar" }, (string[])domain.GetData("menuBars"));
+            Assert.Equal(new[] { "StartMenuBar", "TextMenuBar", "ParagraphMenuBar", "ShortcutInsertMenubar" }, (string[])domain.GetData("activeMenuBars"));
+            Assert.Equal(new[] { "InsertMenuBar" }, (string[])domain.GetData("afterInsertTab"));
         }
 
         // The file scene the document adapter makes for a new file.
@@ -180,23 +173,16 @@ namespace PriviZo.Tests.Editor
         public void TheMobileShellStartsItsComponentsAndOpensItsMainViewInEditState()
         {
             AppDomain domain = AppDomain.CreateDomain("mobile", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(StartTheMobileShell);
-                var log = (string[])domain.GetData("log");
-                // Its components, each started once and in order; the state one last.
-                Assert.Equal(new[] { "FileManager", "LO解析", "场景", "截图", "转场特效", "PPT状态" },
-                    log.Where(l => l.Contains(" init at ")).Select(l => l.Substring(0, l.IndexOf(" init at "))));
-                Assert.Contains(log, l => l.StartsWith("YanYi Mobile Start At "));
-                // Entering Edit opens the main view; its bottom menu opens the Recent tab with its top bar
-                // and file list.
-                Assert.Equal(new[] { "DlgDownMenuBar", "DlgRecentTopMenubar", "DlgRecentFileView", "DlgRecentMainView", "DlgMain" },
-                    (string[])domain.GetData("dlgs"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            domain.DoCallBack(StartTheMobileShell);
+            var log = (string[])domain.GetData("log");
+            // Its components, each started once and in order; the state one last.
+            Assert.Equal(new[] { "FileManager", "LO解析", "场景", "截图", "转场特效", "PPT状态" },
+                log.Where(l => l.Contains(" init at ")).Select(l => l.Substring(0, l.IndexOf(" init at "))));
+            Assert.Contains(log, l => l.StartsWith("YanYi Mobile Start At "));
+            // Entering Edit opens the main view; its bottom menu opens the Recent tab with its top bar
+            // and file list.
+            Assert.Equal(new[] { "DlgDownMenuBar", "DlgRecentTopMenubar", "DlgRecentFileView", "DlgRecentMainView", "DlgMain" },
+                (string[])domain.GetData("dlgs"));
         }
     }
 }

@@ -95,22 +95,14 @@ namespace PriviZo.Tests.Editor
                 AppDomain first = AppDomain.CreateDomain("mobile-save", null, AppDomain.CurrentDomain.SetupInformation);
                 first.SetData("dir", dir);
                 first.DoCallBack(SaveTwoFiles);
-                AppDomain.Unload(first);
 
                 AppDomain second = AppDomain.CreateDomain("mobile-open", null, AppDomain.CurrentDomain.SetupInformation);
                 second.SetData("dir", dir);
-                try
-                {
-                    second.DoCallBack(OpenFromTheRecentTab);
-                    Assert.Equal(new[] { "deck1", "deck2" }, (string[])second.GetData("rows"));
-                    Assert.Equal(1, (int)second.GetData("picked"));
-                    Assert.Equal(2, (int)second.GetData("pages"));
-                    Assert.Equal("PlayState", (string)second.GetData("state"));
-                }
-                finally
-                {
-                    AppDomain.Unload(second);
-                }
+                second.DoCallBack(OpenFromTheRecentTab);
+                Assert.Equal(new[] { "deck1", "deck2" }, (string[])second.GetData("rows"));
+                Assert.Equal(1, (int)second.GetData("picked"));
+                Assert.Equal(2, (int)second.GetData("pages"));
+                Assert.Equal("PlayState", (string)second.GetData("state"));
             }
             finally
             {

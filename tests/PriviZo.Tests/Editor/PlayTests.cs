@@ -153,42 +153,28 @@ namespace PriviZo.Tests.Editor
         public void AnEnterActionPlaysOnTheNextSwipeAndRollsBackOnTheSwipeBack()
         {
             AppDomain domain = AppDomain.CreateDomain("mobile-action", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(PlayAnActionInTheMobileShell);
+            domain.DoCallBack(PlayAnActionInTheMobileShell);
 
-                Assert.Equal(new[] { false, true, false, true, true }, (bool[])domain.GetData("shown"));
-                Assert.Equal(new[] { 0, 0, 0, 0, 1 }, (int[])domain.GetData("pages"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            Assert.Equal(new[] { false, true, false, true, true }, (bool[])domain.GetData("shown"));
+            Assert.Equal(new[] { 0, 0, 0, 0, 1 }, (int[])domain.GetData("pages"));
         }
 
         [Fact]
         public void SwipesTurnThePagesPinchZoomsAndTheEndScreenReturnsToEditing()
         {
             AppDomain domain = AppDomain.CreateDomain("mobile-play", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(PlayWithGesturesInTheMobileShell);
+            domain.DoCallBack(PlayWithGesturesInTheMobileShell);
 
-                Assert.True((bool)domain.GetData("played"));
-                // Left, left, right: pages 2, 3, 2 (indices 1, 2, 1).
-                Assert.Equal(new[] { 1, 2, 1 }, (int[])domain.GetData("pages"));
-                Assert.Equal(1.5f, (float)domain.GetData("scale"));
-                Assert.Equal(5f, (float)domain.GetData("cameraMoved"), 3);
-                Assert.Equal(2, (int)domain.GetData("lastPage"));
-                Assert.True((bool)domain.GetData("ended"));
-                Assert.True((bool)domain.GetData("edit"));
-                Assert.Equal(0, (int)domain.GetData("editPage"));
-                Assert.True((bool)domain.GetData("touchGone"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            Assert.True((bool)domain.GetData("played"));
+            // Left, left, right: pages 2, 3, 2 (indices 1, 2, 1).
+            Assert.Equal(new[] { 1, 2, 1 }, (int[])domain.GetData("pages"));
+            Assert.Equal(1.5f, (float)domain.GetData("scale"));
+            Assert.Equal(5f, (float)domain.GetData("cameraMoved"), 3);
+            Assert.Equal(2, (int)domain.GetData("lastPage"));
+            Assert.True((bool)domain.GetData("ended"));
+            Assert.True((bool)domain.GetData("edit"));
+            Assert.Equal(0, (int)domain.GetData("editPage"));
+            Assert.True((bool)domain.GetData("touchGone"));
         }
 
         // The desktop editor ("3DPPTEditor", 011) as the Launcher starts it, run until its AppManager has
@@ -246,20 +232,13 @@ namespace PriviZo.Tests.Editor
         public void PlayTurnsThePagesWithTheSlideshowButtonsAndEndsAfterTheLastPage()
         {
             AppDomain domain = AppDomain.CreateDomain("desktop-play", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(PlayInTheDesktopEditor);
+            domain.DoCallBack(PlayInTheDesktopEditor);
 
-                Assert.True((bool)domain.GetData("played"));
-                Assert.Equal(new[] { 0, 1, 2, 1, 2, 2 }, (int[])domain.GetData("pages"));
-                Assert.True((bool)domain.GetData("tip"));
-                Assert.True((bool)domain.GetData("edit"));
-                Assert.True((bool)domain.GetData("closed"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            Assert.True((bool)domain.GetData("played"));
+            Assert.Equal(new[] { 0, 1, 2, 1, 2, 2 }, (int[])domain.GetData("pages"));
+            Assert.True((bool)domain.GetData("tip"));
+            Assert.True((bool)domain.GetData("edit"));
+            Assert.True((bool)domain.GetData("closed"));
         }
 
         // The start bar's transition button, a transition picked in the dialog's list (its second), applied to
@@ -290,19 +269,12 @@ namespace PriviZo.Tests.Editor
         public void ATransitionAppliedToAllPagesIsStoredOnEachAndUndone()
         {
             AppDomain domain = AppDomain.CreateDomain("transition", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(ApplyATransitionToAllPages);
+            domain.DoCallBack(ApplyATransitionToAllPages);
 
-                Assert.True((bool)domain.GetData("themed"));
-                Assert.Equal(new[] { 2, 2, 2 }, (int[])domain.GetData("applied"));
-                Assert.True((bool)domain.GetData("closed"));
-                Assert.Equal(new[] { 0, 0, 0 }, (int[])domain.GetData("undone"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            Assert.True((bool)domain.GetData("themed"));
+            Assert.Equal(new[] { 2, 2, 2 }, (int[])domain.GetData("applied"));
+            Assert.True((bool)domain.GetData("closed"));
+            Assert.Equal(new[] { 0, 0, 0 }, (int[])domain.GetData("undone"));
         }
     }
 }

@@ -83,17 +83,10 @@ namespace PriviZo.Tests.Res
         private static string FindInRestartedProgram(string root, string id)
         {
             AppDomain domain = AppDomain.CreateDomain("restarted", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.SetData("root", root);
-                domain.SetData("id", id);
-                domain.DoCallBack(FindAfterRestart);
-                return (string)domain.GetData("path");
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            domain.SetData("root", root);
+            domain.SetData("id", id);
+            domain.DoCallBack(FindAfterRestart);
+            return (string)domain.GetData("path");
         }
 
         [Fact]

@@ -161,30 +161,23 @@ namespace PriviZo.Tests.Scene
         public void WeatherModuleLoadsTheSkyFromItsConfigAndResources()
         {
             AppDomain domain = AppDomain.CreateDomain("weather", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(LoadWeather);
-                var log = (string[])domain.GetData("log");
-                Assert.True((bool)domain.GetData("loaded"), string.Join("\n", log));
-                Assert.True((bool)domain.GetData("module"));
-                Assert.True((bool)domain.GetData("ok"), string.Join("\n", log));
-                Assert.Equal(630, (int)domain.GetData("time"));
-                Assert.Equal(0.75f, (float)domain.GetData("rain"));
-                Assert.True((bool)domain.GetData("buildParam"));
-                Assert.Equal(6, (int)domain.GetData("thunder"));
-                Assert.True((bool)domain.GetData("library"));
-                Assert.True((bool)domain.GetData("sunOff"));
-                Assert.True((bool)domain.GetData("same"));
-                string saved = (string)domain.GetData("saved");
-                Assert.Contains("\"name\":\"night sky\"", saved);
-                Assert.Contains("\"currentHour\":19", saved);
-                Assert.True((bool)domain.GetData("broken"));
-                Assert.True((bool)domain.GetData("sunBack"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            domain.DoCallBack(LoadWeather);
+            var log = (string[])domain.GetData("log");
+            Assert.True((bool)domain.GetData("loaded"), string.Join("\n", log));
+            Assert.True((bool)domain.GetData("module"));
+            Assert.True((bool)domain.GetData("ok"), string.Join("\n", log));
+            Assert.Equal(630, (int)domain.GetData("time"));
+            Assert.Equal(0.75f, (float)domain.GetData("rain"));
+            Assert.True((bool)domain.GetData("buildParam"));
+            Assert.Equal(6, (int)domain.GetData("thunder"));
+            Assert.True((bool)domain.GetData("library"));
+            Assert.True((bool)domain.GetData("sunOff"));
+            Assert.True((bool)domain.GetData("same"));
+            string saved = (string)domain.GetData("saved");
+            Assert.Contains("\"name\":\"night sky\"", saved);
+            Assert.Contains("\"currentHour\":19", saved);
+            Assert.True((bool)domain.GetData("broken"));
+            Assert.True((bool)domain.GetData("sunBack"));
         }
     }
 }

@@ -82,28 +82,21 @@ namespace PriviZo.Tests.Start
         public void ShellAwakeWithTheShippedConfigMakesItsObjectsAndLoadsItsModulesByName()
         {
             AppDomain domain = Start();
-            try
-            {
-                var log = (string[])domain.GetData("log");
-                // The bootstrapper's Run started the modules that are not on demand.
-                Assert.Equal(1, (int)domain.GetData("runs"));
-                Assert.True((bool)domain.GetData("manager"));
-                Assert.Contains(typeof(HeadFootPlugin.HeadFootModule).FullName, (string[])domain.GetData("plugins"));
-                Assert.True((bool)domain.GetData("canvas"));
-                // Launcher.config's objects, and its modules asked for by name: the editor's 3DPPTEditor
-                // and 066's WeatherModule are loaded and initialized.
-                Assert.Equal(new[] { "3DPPTEditor", "WeatherModule" }, (string[])domain.GetData("dllNames"));
-                Assert.True((bool)domain.GetData("menu"));
-                Assert.Contains(log, l => l.StartsWith("EltaTixModule Initialize time"));
-                Assert.DoesNotContain("Tomato LoadModule 3DPPTEditor is failed.", log);
-                Assert.DoesNotContain("Tomato LoadModule WeatherModule is failed.", log);
-                Assert.Contains("<color=yellow>Weather Factory Initialize</color>", log);
-                Assert.Contains(log, l => l.StartsWith("MenuManager: menus of ") && l.Contains("HeadFootPlugin"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            var log = (string[])domain.GetData("log");
+            // The bootstrapper's Run started the modules that are not on demand.
+            Assert.Equal(1, (int)domain.GetData("runs"));
+            Assert.True((bool)domain.GetData("manager"));
+            Assert.Contains(typeof(HeadFootPlugin.HeadFootModule).FullName, (string[])domain.GetData("plugins"));
+            Assert.True((bool)domain.GetData("canvas"));
+            // Launcher.config's objects, and its modules asked for by name: the editor's 3DPPTEditor
+            // and 066's WeatherModule are loaded and initialized.
+            Assert.Equal(new[] { "3DPPTEditor", "WeatherModule" }, (string[])domain.GetData("dllNames"));
+            Assert.True((bool)domain.GetData("menu"));
+            Assert.Contains(log, l => l.StartsWith("EltaTixModule Initialize time"));
+            Assert.DoesNotContain("Tomato LoadModule 3DPPTEditor is failed.", log);
+            Assert.DoesNotContain("Tomato LoadModule WeatherModule is failed.", log);
+            Assert.Contains("<color=yellow>Weather Factory Initialize</color>", log);
+            Assert.Contains(log, l => l.StartsWith("MenuManager: menus of ") && l.Contains("HeadFootPlugin"));
         }
 
         [Theory]
@@ -130,8 +123,6 @@ namespace PriviZo.Tests.Start
             {
                 File.Delete(ConfigPath);
                 File.Move(saved, ConfigPath);
-                if (domain != null)
-                    AppDomain.Unload(domain);
             }
         }
 

@@ -32,9 +32,12 @@ namespace PriviZo.Tests.Editor
         // been through the start guides, else the one given (a first start, while it is empty).
         // The domain is not unloaded, here or in the tests that make their own: after Mono unloaded domains that
         // had run the program, later domains crashed the test host in generic code they shared (the reactive
-        // extensions, the snapshot's weak events). A quit start's domain stays until the test run ends.
+        // extensions, the snapshot's weak events). A quit start's domain stays until the test run ends, and so
+        // does its background work on the process's thread pool: the pool makes new threads at once, not one by
+        // one, so that later tests' work is not kept waiting behind it.
         internal static void Run(CrossAppDomainDelegate job, Action<AppDomain> check, string roaming = null)
         {
+            System.Threading.ThreadPool.SetMinThreads(128, 128);
             string tmp = Environment.GetEnvironmentVariable("TMPDIR");
             string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             string dir = TempPath("host");

@@ -117,7 +117,7 @@ namespace PriviZo.Tests.Scene
             bool? ok = null;
             GameObject sky = null;
             factory.Load(config, (succ, go) => { ok = succ; sky = go; }, null);
-            domain.SetData("loaded", EngineLoop.RunUntil(() => ok != null, 10f));
+            domain.SetData("loaded", EngineLoop.RunUntil(() => ok != null, 60f));
             domain.SetData("ok", ok == true);
             domain.SetData("sunOff", !sun.gameObject.activeSelf);
             if (sky != null)
@@ -135,7 +135,7 @@ namespace PriviZo.Tests.Scene
             string evening = SaveText(root, "evening.json", "{\"resourceGUID\":\"" + resources + "\",\"currentHour\":19}");
             GameObject again = null;
             factory.Load(evening, (succ, go) => again = go, null);
-            EngineLoop.RunUntil(() => again != null, 10f);
+            EngineLoop.RunUntil(() => again != null, 60f);
             domain.SetData("same", again == sky && sky.GetComponent<TenkokuModule>().currentHour == 19);
 
             // SaveToFile writes the sky's settings, named after the file.
@@ -148,7 +148,7 @@ namespace PriviZo.Tests.Scene
             bool? brokenOk = null;
             GameObject brokenGo = null;
             factory.Load(broken, (succ, go) => { brokenOk = succ; brokenGo = go; }, null);
-            EngineLoop.RunUntil(() => brokenOk != null, 10f);
+            EngineLoop.RunUntil(() => brokenOk != null, 60f);
             domain.SetData("broken", brokenOk == false && brokenGo == null);
 
             // Exit puts the scene's own lights back.

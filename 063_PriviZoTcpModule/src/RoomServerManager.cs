@@ -270,7 +270,6 @@ namespace PriviZo.TcpModule
             // once registered. This keeps repeated calls from opening a second connection.
             if (connInfo == null || isPPTShellRegister == true)
                 return;
-            socketClient.AsynConnect(connInfo);
             //注册连接回调函数，执行发送注册信息
             socketClient.connectCompleteCallback = delegate()
             {
@@ -282,6 +281,7 @@ namespace PriviZo.TcpModule
                 headInfo.controllerType = type;
                 SendData(headInfo);
             };
+            socketClient.AsynConnect(connInfo);
         }
 
         public void PPTShellUnRegister()

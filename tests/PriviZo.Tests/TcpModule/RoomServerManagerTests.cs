@@ -12,7 +12,7 @@ namespace PriviZo.Tests.TcpModule
     public class RoomServerManagerTests
     {
         [Fact]
-        public void TheShellFetchesItsRoomAndRegistersThereOverTcp()
+        public void TheShellFetchesItsRoomAndRegistersThereOverTcpEachTime()
         {
             using (var fixture = new SignInFixture())
             using (var room = new RoomServer.RoomServer(fixture.Server))
@@ -38,6 +38,17 @@ namespace PriviZo.Tests.TcpModule
                 manager.PPTShellUnRegister();
                 Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return !manager.IsPPTShellRegister; }, 10));
                 Assert.Equal(new[] { 0x20u, 0x22u }, room.Received.Select(m => m.CommHeader.CommandId));
+
+                // Each registration after that connects anew and registers there, however soon the connection completes.
+                for (int i = 0; i < 9; i++)
+                {
+                    manager.PPTShellRegister();
+                    Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return manager.IsPPTShellRegister; }, 10), "registration " + (i + 2));
+                    manager.PPTShellUnRegister();
+                    Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return !manager.IsPPTShellRegister; }, 10));
+                }
+                Assert.Equal(10, registered);
+                Assert.Equal(10, room.Received.Count(m => m.CommHeader.CommandId == 0x20u));
                 manager.Dispose();
             }
         }

@@ -174,6 +174,7 @@ namespace EltaTix
             Transform trans = base.transform;
             trans.AddComponent<FormBounce>();
 
+            _btnOk = trans.FindDeepChildComponent<Button>("BtnOk");
             _btnCancel = trans.FindDeepChildComponent<Button>("BtnCancel");
             _btnApply = trans.FindDeepChildComponent<Button>("BtnApply");
             _btnClose = trans.FindDeepChildComponent<Button>("BtnClose");
@@ -183,6 +184,7 @@ namespace EltaTix
             _txtBtnCancel = trans.FindDeepChildComponent<Text>("BtnCancel/Text");
             _txtBtnApply = trans.FindDeepChildComponent<Text>("BtnApply/Text");
 
+            _btnOk.onClick.AddListener(OnBtnSaveClick);
             _btnCancel.onClick.AddListener(OnBtnCancelClick);
             _btnApply.onClick.AddListener(OnBtnApplyClick);
             _btnClose.onClick.AddListener(OnBtnCloseClick);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): InputField, an editable text: text, focus, caret and selection, and its events (no keyboard is read)
+// Stand-in for Unity's engine (UnityEngine.dll): InputField, an editable text: text, focus, caret and selection, and its events, and the characters typed while it is focused (Input.inputString)
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -51,19 +51,32 @@ namespace UnityEngine.UI
             set { SetText(value, true); }
         }
 
-        // onValidateInput filters each character as typed input would be; characterLimit cuts the rest.
+        // The filter of each character typed or set: onValidateInput, else the content type's (IntegerNumber takes
+        // digits, and '-' only first).
+        private OnValidateInput Validator
+        {
+            get
+            {
+                if (m_OnValidateInput != null || m_ContentType != ContentType.IntegerNumber)
+                    return m_OnValidateInput;
+                return (current, charIndex, c) => c >= '0' && c <= '9' || c == '-' && charIndex == 0 ? c : '\0';
+            }
+        }
+
+        // The validator filters each character as typed input would be; characterLimit cuts the rest.
         private void SetText(string value, bool sendCallback)
         {
             if (m_Text == value)
                 return;
             value = (value ?? string.Empty).Replace("\0", string.Empty);
             int limit = m_CharacterLimit > 0 ? Math.Min(m_CharacterLimit, value.Length) : value.Length;
-            if (m_OnValidateInput != null)
+            OnValidateInput validate = Validator;
+            if (validate != null)
             {
                 m_Text = string.Empty;
                 for (int i = 0; i < limit; ++i)
                 {
-                    char c = m_OnValidateInput(m_Text, m_Text.Length, value[i]);
+                    char c = validate(m_Text, m_Text.Length, value[i]);
                     if (c != 0)
                         m_Text += c;
                 }
@@ -219,6 +232,27 @@ namespace UnityEngine.UI
         {
             DeactivateInputField();
             base.OnDisable();
+        }
+
+        // While focused, each character typed this frame replaces the selection at the caret, if the validator takes
+        // it there; a backspace deletes.
+        protected virtual void LateUpdate()
+        {
+            if (!m_AllowInput)
+                return;
+            OnValidateInput validate = Validator;
+            foreach (char typed in Input.inputString)
+            {
+                int start = Math.Min(m_CaretPosition, m_CaretSelectPosition), end = Math.Max(m_CaretPosition, m_CaretSelectPosition);
+                if (typed == '\b' && start == end && start > 0)
+                    start--;
+                char c = typed == '\b' || validate == null ? typed : validate(m_Text, start, typed);
+                if (c == 0)
+                    continue;
+                string insert = c == '\b' ? string.Empty : c.ToString();
+                text = m_Text.Substring(0, start) + insert + m_Text.Substring(end);
+                caretPosition = start + insert.Length;
+            }
         }
 
         // A password shows as asterisks; the placeholder shows while the text is empty.

@@ -3,7 +3,6 @@ using EltaTix;
 using GalroRo;
 using PriviZo.PPTFile;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
@@ -11,8 +10,8 @@ using static PriviZo.Tests.Dialogs.Views;
 
 namespace PriviZo.Tests.Dialogs
 {
-    // Jobs of the main window's own views in a started editor: a display template from the start bar, the settings'
-    // backup interval, and a file tab's close button.
+    // Jobs of the main window's own views in a started editor: a display template from the start bar, the settings
+    // (backup interval, download folder, OK and Apply), and a file tab's close button.
     public class MainWindowJobsTests
     {
         // The file's tab: the tabs stand in the files' order.
@@ -34,18 +33,30 @@ namespace PriviZo.Tests.Dialogs
             Click(group.Find("Stand"));
             Set("template", file.CurrentPage.DisplayTemplateId + " " + (Dlg("DlgDisplayTemplate") == null));
 
-            // The settings' backup interval, typed and left, then applied.
+            // The settings, clicked with the mouse: the backup interval typed (its letters refused), the downloads tab, a
+            // folder picked, then OK; opened again, an option changed and applied.
             Click(Main.Find("Titlebar/LogoPanel"));
             Click(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnPublicSetup").transform);
-            InputField interval = Dlg("DlgPublicSetup").FindDeepChildComponent<InputField>("InputFieldBackTime");
-            ExecuteEvents.Execute(interval.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            interval.text = "1";
-            interval.text = "15";
-            EventSystem.current.SetSelectedGameObject(null);
+            Transform setup = Dlg("DlgPublicSetup");
+            MouseClick(setup.FindDeepChild("InputFieldBackTime"));
+            Input.TypeText("1abc5");
             EngineLoop.RunFor(1.5f);
-            Set("typed", interval.text);
-            Click(Dlg("DlgPublicSetup").FindDeepChildComponent<Button>("BtnApply").transform);
-            Set("interval", PublicSettingManager.Instance.PublicSettingModel.autoBackupConfig.autoBackupTimeInterval);
+            Set("typed", setup.FindDeepChildComponent<InputField>("InputFieldBackTime").text);
+            MouseClick(setup.FindDeepChild("DownloadSetup"));
+            Set("tab", setup.FindDeepChildComponent<Toggle>("DownloadSetup").isOn);
+            string folder = System.IO.Directory.CreateDirectory(TempPath("downloads")).FullName;
+            PickFolder(folder);
+            MouseClick(setup.FindDeepChild("BtnChangeDir"));
+            MouseClick(setup.FindDeepChild("BtnOk"));
+            PublicSettingModel model = PublicSettingManager.Instance.PublicSettingModel;
+            // The dialog ends the folder with a backslash, as on Windows.
+            Set("ok", model.autoBackupConfig.autoBackupTimeInterval + " " + (model.downloadDirectory.TrimEnd('\\') == folder) + " " + (Dlg("DlgPublicSetup") == null));
+            Click(Main.Find("Titlebar/LogoPanel"));
+            Click(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnPublicSetup").transform);
+            bool bySelect = model.EnableShortcutToolBySelect;
+            MouseClick(Dlg("DlgPublicSetup").FindDeepChild("STEnableBySelect"));
+            MouseClick(Dlg("DlgPublicSetup").FindDeepChild("BtnApply"));
+            Set("applied", model.EnableShortcutToolBySelect != bySelect && Dlg("DlgPublicSetup") == null);
 
             // A new, clean file closes from its tab at once; the first, dirty one asks first.
             FileManager.Instance.Create(true);
@@ -71,7 +82,9 @@ namespace PriviZo.Tests.Dialogs
                 Assert.Equal(new[] { "Easel", "Stand" }, (string[])domain.GetData("templates"));
                 Assert.Equal("Stand True", (string)domain.GetData("template"));
                 Assert.Equal("15", (string)domain.GetData("typed"));
-                Assert.Equal(15 * 60, (int)domain.GetData("interval"));
+                Assert.True((bool)domain.GetData("tab"));
+                Assert.Equal("900 True True", (string)domain.GetData("ok"));
+                Assert.True((bool)domain.GetData("applied"));
                 Assert.True((bool)domain.GetData("cleanClosed"));
                 Assert.True((bool)domain.GetData("dirty"));
                 Assert.True((bool)domain.GetData("dirtyAsked"));

@@ -23,6 +23,9 @@ namespace PriviZo.Tests.Editor
         [DllImport("Comdlg32.dll", CharSet = CharSet.Unicode)]
         private static extern void HostStandIn_PickFile(string path);
 
+        [DllImport("Shell32.dll", CharSet = CharSet.Unicode)]
+        private static extern void HostStandIn_PickFolder(string path);
+
         private static readonly List<string> s_Log = new List<string>();
 
         // Runs the job in a started editor, then checks what it set in the domain. The editor's
@@ -122,6 +125,12 @@ namespace PriviZo.Tests.Editor
         internal static void PickFile(string path)
         {
             HostStandIn_PickFile(path);
+        }
+
+        // The next folder browser answers with this folder, as the user's pick.
+        internal static void PickFolder(string path)
+        {
+            HostStandIn_PickFolder(path);
         }
 
         private static Transform Canvas { get { return GameObject.FindGameObjectWithTag("MainCanvas").transform; } }

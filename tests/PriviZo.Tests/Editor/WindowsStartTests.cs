@@ -95,32 +95,6 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { "text Copied elsewhere", "ItemImageComp 60x40" }, (string[])domain.GetData("items")));
         }
 
-        [DllImport("Shell32.dll", CharSet = CharSet.Unicode)]
-        private static extern void HostStandIn_PickFolder(string path);
-
-        // The settings' download folder, changed with the folder browser and applied.
-        private static void PickTheDownloadFolder()
-        {
-            string folder = EditorRun.TempPath("downloads");
-            Directory.CreateDirectory(folder);
-            Dlg3DPPTSetting menu = UIManager.Instance.Open<Dlg3DPPTSetting>();
-            EngineLoop.Frame();
-            menu.transform.FindDeepChildComponent<Button>("BtnPublicSetup").onClick.Invoke();
-            EngineLoop.Frame();
-            Transform view = UIManager.Instance.GetExistDlg<DlgPublicSetup>().transform;
-            HostStandIn_PickFolder(folder);
-            view.FindDeepChildComponent<Button>("BtnChangeDir").onClick.Invoke();
-            view.FindDeepChildComponent<Button>("BtnApply").onClick.Invoke();
-            // The dialog ends the folder with a backslash, as on Windows.
-            EditorRun.Set("kept", PublicSettingManager.Instance.PublicSettingModel.downloadDirectory.TrimEnd('\\') == folder);
-        }
-
-        [Fact]
-        public void TheFolderPickedForDownloadsIsKept()
-        {
-            EditorRun.Run(PickTheDownloadFolder, domain => Assert.True((bool)domain.GetData("kept")));
-        }
-
         // The title bar's voice button starts the speech tool; a microphone command goes to its window.
         private static void OpenTheSpeechTool()
         {

@@ -134,14 +134,21 @@ namespace PriviZo.ActionComponent
         }
 
         /// <summary>
-        /// A new action of the template for the item; an effect template's gets its options.
+        /// A new action of the template for the item, with the template's fields from the action
+        /// table (an id the table lacks names its template itself); an effect template's gets its options.
         /// </summary>
         public ActionData CreateAction(string itemId, ActionTypeID actionTypeID)
         {
             ActionData action = new ActionData();
             action.itemId = itemId;
             action.uniqueId = UniqueActionId;
-            action.actionTemplateId = actionTypeID.ToString();
+            DefaultActionInfo info = null;
+            if (DefaultAction.Instance.AllActionInfoDic != null)
+            {
+                DefaultAction.Instance.AllActionInfoDic.TryGetValue((int)actionTypeID, out info);
+            }
+            action.actionTemplateId = info != null ? info.actionTemplateId : actionTypeID.ToString();
+            action.SyncTemplateData();
             // The effect templates carry their options
             if (actionTypeID >= ActionTypeID.ActionEffect_FlyText3D && actionTypeID <= ActionTypeID.ActionEffect_SelfieSelection)
             {

@@ -2,7 +2,7 @@ namespace PriviZo.ActionComponent
 {
     /// <summary>
     /// The animation templates. The item actions carry the numeric ids of the action table
-    /// (Config/DefaultAction.ini): 1xx enter, 2xx emphasis, 3xx exit, 4xx motion paths.
+    /// (ThirdPlugins/ActionComponent/DefaultAction.json): 1xx enter, 2xx emphasis, 3xx exit, 4xx motion paths.
     /// </summary>
     public enum ActionTypeID
     {

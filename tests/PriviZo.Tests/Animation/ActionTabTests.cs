@@ -10,6 +10,7 @@ using GalroRo;
 using PriviZo.ActionComponent;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.PPTFile;
+using PriviZo.PPTPage;
 using PriviZo.Tests.Images;
 using SylaTec;
 using UnityEngine;
@@ -74,6 +75,90 @@ namespace PriviZo.Tests.Animation
                 Assert.Equal(ActionRotateAxis.UpAxis, (ActionRotateAxis)domain.GetData("axis"));
                 Assert.True((bool)domain.GetData("closed"));
             });
+        }
+
+        private static string InHome(string name)
+        {
+            return Path.Combine(System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), name);
+        }
+
+        // The first start: a picture with an enter action (fly-in) and a typed 3D text with an emphasis (enlarge)
+        // and an exit action (fade-out), added by FileManager's own call, then saved with the title bar's save button.
+        private static void MakeActionsAndSave()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
+            ActionData action;
+            ImageWithAction(file, ActionTypeID.ActionItem_FlyIn, out action);
+            MouseClick(main.transform.Find("ToggleMenuPanel/InsertToggle"));
+            MouseClick(main.transform.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Top/InsertText/BtnInsertText"));
+            Input.TypeText("Hi");
+            EngineLoop.RunFor(0.2f);
+            Text3DInputUtility.Instance.DeactivateInput();
+            var text = new List<BaseInstance> { file.CurrentPage.ListItems.Last() };
+            FileManager.Instance.AddAction(file, file.CurrentPage, text, ActionTypeID.Action_Item_EnlargeShrink);
+            FileManager.Instance.AddAction(file, file.CurrentPage, text, ActionTypeID.ActionItem_FadeOut);
+            PickFile(InHome("actions.3dpx"));
+            MouseClick(main.transform.Find("Titlebar/BtnMenuPanel/BtnSavePanel/BtnSave"));
+            Set("saved", RunUntil(() => !FileManager.Instance.GetFileIsDirty(file)));
+        }
+
+        private static string Shown(PageInstance page)
+        {
+            return string.Join(" ", page.ListItems.Select(item => item.Root.activeSelf));
+        }
+
+        // The second start opens it from the title bar: the Action tab's rows (name, icon, the effect options a
+        // picked row's template offers), then play mode, stepped with the space key.
+        private static void OpenListAndPlayTheActions()
+        {
+            DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
+            PickFile(InHome("actions.3dpx"));
+            MouseClick(main.transform.Find("Titlebar/BtnMenuPanel/BtnOpen"));
+            FileInstance file = null;
+            RunUntil(() => (file = FileManager.Instance.GetFile(InHome("actions.3dpx"))) != null && !FileOpeningCache.Instance.Contains(InHome("actions.3dpx")));
+            MouseClick(main.transform.Find("ToggleMenuPanel/ActionToggle"));
+            Transform bar = main.transform.Find("EditPanelMask/EditPanel/AnimationMenuBar");
+            var rows = new List<string>();
+            foreach (Transform row in bar.Find("ActionList/Viewport/Content").Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList())
+            {
+                MouseClick(row);
+                MouseClick(bar.Find("BtnActionEffectSelection"));
+                var dlg = UIManager.Instance.GetExistDlg<DlgActionEffectSelection>();
+                rows.Add(row.Find("Name").GetComponent<Text>().text + " " + row.Find("Image").GetComponent<Image>().sprite?.name + " "
+                    + (dlg == null ? "-" : string.Join(",", dlg.transform.Find("Container").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name))));
+            }
+            Set("rows", rows.ToArray());
+
+            var played = new List<string>();
+            ActionModuleEvent.OnReadPlayActionEvent.AddListener(a => played.Add(a.actionTemplateId));
+            MouseClick(main.transform.Find("Titlebar/BtnMenuPanel/BtnPlay"));
+            var shown = new List<string> { Shown(file.CurrentPage) };
+            for (int i = 0; i < 3; i++)
+            {
+                Keys(KeyCode.Space);
+                EngineLoop.RunFor(0.5f);
+                shown.Add(Shown(file.CurrentPage));
+            }
+            Set("played", played.ToArray());
+            Set("shown", shown.ToArray());
+        }
+
+        [Fact]
+        public void ADocumentsEnterEmphasisAndExitActionsAreListedWithTheirTemplatesAndPlayInANewStart()
+        {
+            string home = TempPath("home");
+            Directory.CreateDirectory(home);
+            Run(MakeActionsAndSave, domain => Assert.True((bool)domain.GetData("saved")), home);
+            Run(OpenListAndPlayTheActions, domain =>
+            {
+                // The templates of the fly-in, enlarge and fade-out have no effect options: the button does nothing.
+                Assert.Equal(new[] { "飞入 Action_Item_FlyIn -", "放大缩小 Action_Item_EnlargeShrink -", "淡出 Action_Item_FadeOut -" },
+                    (string[])domain.GetData("rows"));
+                Assert.Equal(new[] { "ActionFlyIn", "ActionEnlargeIn", "ActionFadeOut" }, (string[])domain.GetData("played"));
+                // The picture enters on the first step (hidden before it), the text leaves on the last.
+                Assert.Equal(new[] { "False True", "True True", "True True", "True False" }, (string[])domain.GetData("shown"));
+            }, home);
         }
 
         private static string State()

@@ -37,7 +37,8 @@ namespace EltaTix
 
         /// <summary>
         /// Without selected cells the operation takes the cell being typed in (a new table's first);
-        /// without that, nothing is done. A failed operation is logged, as the context menu's items do.
+        /// without that, nothing is done. The cells it acts on are the table's selection. A failed
+        /// operation is logged, as the context menu's items do.
         /// </summary>
         private void Operate(System.Action<FormOperation> operation)
         {
@@ -56,8 +57,9 @@ namespace EltaTix
                 }
                 cells.startRow = cells.endRow = edited.RowId;
                 cells.startCol = cells.endCol = edited.ColumnId;
-                form.FormItemDrag.SelectedCellData = cells;
             }
+            cells.isSelected = true;
+            form.FormItemDrag.SelectedCellData = cells;
             try
             {
                 operation(new FormOperation());

@@ -33,6 +33,7 @@ namespace EltaTix
             if (cloud != null)
             {
                 _inputText.text = string.Join("\n", cloud.ItemData.Texts.Select(t => t.text).ToArray());
+                _inputText.transform.parent.gameObject.SetActive(true);
             }
         }
 
@@ -52,7 +53,7 @@ namespace EltaTix
         private ItemWordCloud Selected()
         {
             List<BaseInstance> items = Container.Resolve<ItemSelection>().GetSelectedItems();
-            return items.Count == 1 ? items[0] as ItemWordCloud : null;
+            return items != null && items.Count == 1 ? items[0] as ItemWordCloud : null;
         }
 
         /// <summary>

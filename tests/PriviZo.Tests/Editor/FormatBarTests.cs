@@ -41,8 +41,13 @@ namespace PriviZo.Tests.Editor
             // The new table's first cell takes the typing half a second later; the bar's row goes below it.
             EngineLoop.RunFor(1f);
             Select(form);
-            Click(ChartEditTests.Bar("FormFormatMenuBar"), "BtnInsertRowDown");
+            MonoBehaviour bar = ChartEditTests.Bar("FormFormatMenuBar");
+            Click(bar, "BtnInsertRowDown");
             Set("tableAfter", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.RowHeightList.Count);
+            // Columns left and right of the cell the bar acted on (the table's selected cell now), clicked with the mouse.
+            MouseClick(bar.transform.Find("BtnInsertColumnLeft"));
+            MouseClick(bar.transform.Find("BtnInsertColumnRight"));
+            Set("columns", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.ColumnWidthList.Count);
 
             // The grid's button for a size of the user's own: the insert dialog, with its row count typed.
             Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
@@ -54,6 +59,11 @@ namespace PriviZo.Tests.Editor
             Click(dialog.Find("BtnSure"));
             form = (ItemFormComp)page.ListItems.Last();
             Set("customTable", page.ListItems.Count + " " + form.FormRowCount + "x" + form.FormColumnCount);
+            // A column right of the cell being typed in (the new table's first).
+            EngineLoop.RunFor(1f);
+            Select(form);
+            MouseClick(bar.transform.Find("BtnInsertColumnRight"));
+            Set("customColumns", form.FormRowCount + "x" + form.FormColumnCount);
         }
 
         private static string Text(MonoBehaviour bar, string path)
@@ -88,18 +98,29 @@ namespace PriviZo.Tests.Editor
             Set("shape", new[] { property.FillProperty.FillData.SvgColor.color.ToString(), property.LineStyleProperty.LineData.Width.ToString() });
         }
 
-        // A word cloud from the insert bar, its words edited in its bar's text panel.
+        // A word cloud from the insert bar, its words edited in its bar's text panel; deselected, another item
+        // selected and the cloud again, its words are edited there anew.
         private static void InsertAndEditAWordCloud()
         {
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
             Click(ChartEditTests.InsertBar(), "InsertPanel/Second/WordCloud/InsertWordCloud");
             var cloud = (PriviZo.WordCloud.ItemWordCloud)page.ListItems.Last();
+            var states = new List<string>();
             Select(cloud);
             MonoBehaviour bar = ChartEditTests.Bar("WordCloudMenuBar");
             string before = Text(bar, "TextInput");
+            states.Add(bar.transform.Find("EditTextPanel").gameObject.activeSelf.ToString());
             Type(bar, "TextInput", "alpha\nbeta\n");
-            Set("wordCloud", new[] { bar.transform.Find("EditTextPanel").gameObject.activeSelf.ToString(), before,
-                string.Join(",", cloud.ItemData.Texts.Select(t => t.text)) });
+            states.Add(string.Join(",", cloud.ItemData.Texts.Select(t => t.text)));
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(null);
+            EngineLoop.Frame();
+            Select(page.ListItems.First());
+            Select(cloud);
+            bar = ChartEditTests.Bar("WordCloudMenuBar");
+            states.Add(bar.transform.Find("EditTextPanel").gameObject.activeSelf.ToString());
+            Type(bar, "TextInput", Text(bar, "TextInput") + "\ngamma");
+            states.Add(string.Join(",", cloud.ItemData.Texts.Select(t => t.text)));
+            Set("wordCloud", new[] { before }.Concat(states).ToArray());
         }
 
         // A dynamic number on the page (its insert entry is hidden), its values edited in its bar.
@@ -132,15 +153,17 @@ namespace PriviZo.Tests.Editor
             Run(FormatItems, domain =>
             {
                 Assert.Equal("", (string)domain.GetData("log"));
-                // A 3x2 table from the insert grid, a row from its bar, and a 2x3 one from the insert dialog.
+                // A 3x2 table from the insert grid, a row and two columns from its bar, and a 2x3 one from the insert dialog, a column.
                 Assert.Equal("3x2", (string)domain.GetData("table"));
                 Assert.Equal("4x2 4", (string)domain.GetData("tableAfter"));
+                Assert.Equal("4x4 4", (string)domain.GetData("columns"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
+                Assert.Equal("2x4", (string)domain.GetData("customColumns"));
                 // Each shape of the picker has its icon (shapeicon.ab); the palette's third colour fills the shape.
                 Assert.NotEmpty((bool[])domain.GetData("icons"));
                 Assert.DoesNotContain(false, (bool[])domain.GetData("icons"));
                 Assert.Equal(new[] { new Color(0xD6 / 255f, 0x3A / 255f, 0x3A / 255f).ToString(), "4" }, (string[])domain.GetData("shape"));
-                Assert.Equal(new[] { "True", "3D文字云", "alpha,beta" }, (string[])domain.GetData("wordCloud"));
+                Assert.Equal(new[] { "3D文字云", "True", "alpha,beta", "True", "alpha,beta,gamma" }, (string[])domain.GetData("wordCloud"));
                 Assert.Equal(new[] { "10-1 1", "100-1 2.5" }, (string[])domain.GetData("dynamicNumber"));
             });
         }

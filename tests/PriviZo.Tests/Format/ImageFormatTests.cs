@@ -92,6 +92,8 @@ namespace PriviZo.Tests.Format
             Click(Tab("InsertToggle"), "InsertPanel/Top/InsertImage/BtnMoreImage");
             Click(UIManager.Instance.GetExistDlg<DlgMoreImage>().transform.Find("BtnPhotoWall"));
             DlgBase dialog = UIManager.Instance.GetExistDlg<DlgSelectPhotoWall>();
+            // The user sees the style's preview before confirming.
+            Set("preview", RunUntil(() => dialog.transform.Find("Panel/Body/PanelRight/GifContent").GetComponentsInChildren<RawImage>().Any(r => r.texture != null)));
             string second = ImageFiles.Write(TempPath("second.png"), 200, 100, SColor.Green, SColor.Red, ImageFormat.Png);
             HostStandIn_PickFiles((Path.GetDirectoryName(png) + "\0" + Path.GetFileName(png) + "\0" + Path.GetFileName(second) + "\0\0").ToCharArray());
             Application.platform = RuntimePlatform.WindowsPlayer;
@@ -104,6 +106,11 @@ namespace PriviZo.Tests.Format
             Click(bar, "BtnStyle");
             ExecuteEvents.Execute(bar.transform.Find("StylePanel/Group/order1").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Set("wallStyle", wall.itemDataPhotoWall.ShowType.ToString() + " " + bar.transform.Find("StylePanel").gameObject.activeSelf);
+            // A picture never framed, selected after the wall, takes the image bar anew.
+            var plain = Insert("InsertImage/BtnInsertImage", second);
+            FormatBar(wall);
+            FormatBar(plain);
+            Set("log", string.Join("\n", Log.Where(l => l.Contains("Exception"))));
         }
 
         // Hovers the open menu's row with the mouse, which opens its child menu.
@@ -182,6 +189,9 @@ namespace PriviZo.Tests.Format
                 Assert.Equal(new object[] { 2, "order1" }, (object[])domain.GetData("wall"));
                 Assert.Equal("PhotoWallBar", domain.GetData("wallBar"));
                 Assert.Equal("order1 False", domain.GetData("wallStyle"));
+                Assert.True((bool)domain.GetData("preview"));
+                // Pictures selected framed and not, and the photo wall inserted, log no exception.
+                Assert.Equal("", domain.GetData("log"));
             });
         }
     }

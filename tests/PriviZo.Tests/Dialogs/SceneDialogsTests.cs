@@ -45,7 +45,7 @@ namespace PriviZo.Tests.Dialogs
             Set("themesAgain", Themes(Dlg("DlgScenePreview")));
             Click(Dlg("DlgScenePreview").Find("Top/Close"));
             Set("applied", new[] { ApplyTheme("Lagoon"), ApplyTheme("Harbour") });
-            Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("view for DlgScenePreview") || l.Contains("view for DlgBackgroundChange")).ToArray());
+            Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("view for DlgScenePreview") || l.Contains("view for DlgBackgroundChange") || l.Contains("背景加载失败")).ToArray());
         }
 
         // Picks the theme in the chooser the start bar's scene button opens and applies it: whether Apply was

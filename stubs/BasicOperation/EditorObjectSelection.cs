@@ -1,7 +1,8 @@
 // Stand-in for BasicOperation (the editor's operation library): picking objects with the mouse and how the selection box is drawn.
 // A left click on a selectable object selects it (with Ctrl or Shift it is added, or taken out again), a click
 // on empty space clears the selection, and a drag moves the selection through the objects' handlers; the
-// move's end is reported to the move-end listeners. Clicks on the UI are the UI's.
+// move's end is reported to the move-end listeners. Clicks on the UI are the UI's. The handler of the object under
+// the mouse (off the UI) is told when the mouse comes onto it and leaves it, and each frame it stays there.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -61,9 +62,11 @@ namespace BasicOperation
         private Vector2 _pressPosition;
         private Vector2 _lastPosition;
         private readonly Dictionary<GameObject, Vector3> _dragStarts = new Dictionary<GameObject, Vector3>();
+        private MouseEventHandler _hovered;
 
         private void Update()
         {
+            Hover();
             if (Input.GetMouseButtonDown(0))
             {
                 if (!OverUI())
@@ -159,6 +162,22 @@ namespace BasicOperation
             _pressed = null;
             _dragging = false;
             _dragStarts.Clear();
+        }
+
+        private void Hover()
+        {
+            GameObject picked = OverUI() ? null : GetPickedObject();
+            MouseEventHandler handler = picked != null ? picked.GetComponentInParent<MouseEventHandler>() : null;
+            if (handler != _hovered)
+            {
+                if (_hovered != null)
+                    _hovered.OnPointerExitPrecisely(Data(Vector2.zero));
+                _hovered = handler;
+                if (handler != null)
+                    handler.OnPointerEnterPrecisely(Data(Vector2.zero));
+            }
+            if (_hovered != null)
+                _hovered.OnMouseOverItem();
         }
 
         private static List<MouseEventHandler> SelectedHandlers()

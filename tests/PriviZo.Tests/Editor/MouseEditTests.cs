@@ -150,6 +150,87 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(0, (int)domain.GetData("errors"));
             });
         }
+        // A point on the item a fifth of its size from its lower left corner (left of the stage's centre).
+        private static Vector2 LeftPart(BaseInstance item)
+        {
+            Bounds bounds = item.Root.GetComponentInChildren<Collider>().bounds;
+            Vector2 lowerLeft = Camera.main.WorldToScreenPoint(bounds.min);
+            return lowerLeft + ((Vector2)Camera.main.WorldToScreenPoint(bounds.max) - lowerLeft) * 0.2f;
+        }
+
+        // Whether each row of the menu a right click at the point opens has its icon.
+        private static void RightClickAndTakeIcons(Vector2 at, System.Collections.Generic.List<string> rows)
+        {
+            MouseTo(at);
+            Input.SetMouseButton(1, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(1, false);
+            EngineLoop.RunFor(0.2f);
+            Transform menu = Dialogs.Views.Dlg("DlgContextMenu");
+            rows.AddRange(menu.Cast<Transform>().Where(row => row.Find("Container/Icon") != null)
+                .Select(row => row.Find("Container/Name").GetComponent<UnityEngine.UI.Text>().text + (row.Find("Container/Icon").GetComponent<UnityEngine.UI.Image>().sprite == null ? " no icon" : "")));
+            UIManager.Instance.Close(menu.GetComponent<DlgBase>());
+            EngineLoop.Frame();
+        }
+
+        // A linked picture: the mouse resting on it shows the link's tip. The picture's, a text's and a page
+        // thumbnail's right-click menus show each row's icon.
+        private static void HoverALinkedPictureAndOpenTheMenus()
+        {
+            int start = Log.Count;
+            BaseInstance image = InsertPicture(FileManager.Instance.CurrentFile.CurrentPage);
+            Vector2 onPicture = LeftPart(image);
+            MouseTo(onPicture);
+            Button(true);
+            Button(false);
+            Transform main = UIManager.Instance.GetExistDlg<DlgMain>().transform;
+            Click(main.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Top/InsertHyperlink/BtnInsertHyperlink"));
+            Transform link = Dialogs.Views.Dlg("DlgHyperlinkMain");
+            link.Find("UrlInput").GetComponent<UnityEngine.UI.InputField>().text = "http://127.0.0.1/lesson";
+            link.Find("TipInput").GetComponent<UnityEngine.UI.InputField>().text = "the lesson";
+            Click(link.Find("BtnConfirm"));
+            MouseTo(new Vector2(1615f, 35f));
+            Button(true);
+            Button(false);
+            MouseTo(onPicture);
+            EngineLoop.RunFor(1.2f);
+            Transform tip = Dialogs.Views.Dlg("DlgHyperlinkShowTip");
+            Set("tip", tip == null ? null : tip.Find("Panel/Tip").GetComponent<UnityEngine.UI.Text>().text);
+
+            var rows = new System.Collections.Generic.List<string>();
+            Button(true);
+            Button(false);
+            RightClickAndTakeIcons(onPicture, rows);
+            MouseTo(new Vector2(1615f, 35f));
+            Button(true);
+            Button(false);
+            Click(main.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Top/InsertText/BtnInsertText"));
+            Input.TypeText("Hi");
+            EngineLoop.RunFor(0.2f);
+            MouseTo(LeftPart(FileManager.Instance.CurrentFile.CurrentPage.ListItems.Last()));
+            Button(true);
+            Button(false);
+            Keys(KeyCode.Escape);
+            RightClickAndTakeIcons(new Vector2(1615f, 35f), rows);
+            Transform thumbnail = main.Find("OptionPanel/Left/LeftContainer/PageViewList/Scroll View/Viewport/Content").Cast<Transform>().First(t => t.gameObject.activeSelf);
+            RightClickAndTakeIcons(RectTransformUtility.WorldToScreenPoint(null, thumbnail.position), rows);
+            Set("rows", rows.ToArray());
+            Set("errors", Log.Skip(start).Where(l => l.Contains("LoadAsset failed") || l.Contains("no view")).ToArray());
+        }
+
+        [Fact]
+        public void ALinkedPictureShowsItsTipUnderTheMouseAndThePictureTextAndPageMenusShowEachRowsIcon()
+        {
+            Run(HoverALinkedPictureAndOpenTheMenus, domain =>
+            {
+                Assert.Equal(new string[0], (string[])domain.GetData("errors"));
+                Assert.Equal("the lesson\n按住Crtl并单击可访问链接", (string)domain.GetData("tip"));
+                string[] rows = (string[])domain.GetData("rows");
+                Assert.Equal(11 + 8 + 7, rows.Length);
+                Assert.DoesNotContain(rows, row => row.EndsWith(" no icon"));
+            });
+        }
+
         // A typed 3D text: a click on it selects it, Escape then ends its input, the right arrow moves it in its
         // data too, and undo puts it back.
         private static void NudgeATypedText()

@@ -87,6 +87,8 @@ namespace EltaTix.ResourcesCenterData
                         Author = item.author,
                         FormatType = item.formatType,
                         CoverUrl = item.cover,
+                        // The catalogue names no picture but the cover, which is the preview too.
+                        Previews = new List<string> { item.cover },
                     });
                 }
                 CurrentResourceResultEntity = result;

@@ -144,6 +144,43 @@ namespace PriviZo.Tests.Editor
             }
         }
 
+        // In a started editor, a model row's preview opens the preview window on it, whose play button downloads the
+        // model and shows it in the model control panel.
+        private static void PreviewAModel()
+        {
+            int start = EditorRun.Log.Count;
+            Transform main = UIManager.Instance.GetExistDlg<DlgMain>().transform;
+            main.Find("ToggleMenuPanel/InsertToggle").GetComponent<Toggle>().isOn = true;
+            EngineLoop.Frame();
+            using (var server = new CatalogueServer(Host()))
+            {
+                server.Files["/resources/ThreeModel.1-1"] = System.Text.Encoding.ASCII.GetBytes("o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+                EditorRun.Click(main.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Second/ThreeModelResources/BtnMoreModel"));
+                EditorRun.Click(Dialogs.Views.Dlg("DlgMoreModel").Find("Items/BtnInsertNDR"));
+                Transform items = Dialogs.Views.Dlg("ShowMoreView").Find("ShowMore/Content/RightPanel/DataPanel/Scroll View/Viewport/Content");
+                EngineLoop.RunUntil(() => items.childCount == 20, 20f);
+                EditorRun.MouseClick(items.GetChild(1).Find("Bottom/Menu/PreViewBtn"));
+                Transform preview = Dialogs.Views.Dlg("ThreeDPreview");
+                EditorRun.Set("title", preview == null ? null : preview.Find("Title").GetComponent<Text>().text);
+                EditorRun.MouseClick(preview.Find("BtnPlay"));
+                EditorRun.RunUntil(() => Dialogs.Views.Dlg("ModelControlPanel") != null);
+                Transform panel = Dialogs.Views.Dlg("ModelControlPanel");
+                EditorRun.Set("panel", panel != null && panel.IsChildOf(preview));
+            }
+            EditorRun.Set("errors", Dialogs.Views.Faults(start));
+        }
+
+        [Fact]
+        public void AModelRowsPreviewPlaysTheModelInItsControlPanel()
+        {
+            EditorRun.Run(PreviewAModel, domain =>
+            {
+                Assert.Equal(new string[0], (string[])domain.GetData("errors"));
+                Assert.Equal(" 1", (string)domain.GetData("title"));
+                Assert.True((bool)domain.GetData("panel"));
+            });
+        }
+
         // A new user's settings, made when there are none, put downloads under the user's folders (here, where this
         // machine's drive root is the system's, the persistent data folder).
         [Fact]

@@ -36,13 +36,24 @@ namespace BasicOperation
             return max.x < min.x ? new float[2] : new[] { max.x - min.x, max.y - min.y };
         }
 
-        // The world corners of the object's rect, or its position four times when it has none.
+        // The world corners of the object's rect; without one, the eight corners of the box its renderers cover
+        // (its position four times when it has none).
         public Vector3[] GetGObjPointsPos(GameObject obj)
         {
             Vector3[] corners = new Vector3[4];
             RectTransform rect = obj.transform as RectTransform;
+            Renderer[] renderers = obj.GetComponentsInChildren<Renderer>();
             if (rect != null)
                 rect.GetWorldCorners(corners);
+            else if (renderers.Length > 0)
+            {
+                Bounds b = renderers[0].bounds;
+                foreach (Renderer r in renderers)
+                    b.Encapsulate(r.bounds);
+                corners = new Vector3[8];
+                for (int i = 0; i < 8; i++)
+                    corners[i] = new Vector3((i & 1) == 0 ? b.min.x : b.max.x, (i & 2) == 0 ? b.min.y : b.max.y, (i & 4) == 0 ? b.min.z : b.max.z);
+            }
             else
                 corners[0] = corners[1] = corners[2] = corners[3] = obj.transform.position;
             return corners;

@@ -12,17 +12,11 @@ namespace BasicOperation
             Camera cam = CameraManager.Instance.MainCam;
             Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
             Vector2 max = new Vector2(float.MinValue, float.MinValue);
-            Vector3[] corners = new Vector3[4];
             foreach (GameObject obj in objs)
             {
                 if (obj == null || cam == null || (!includeInactive && !obj.activeInHierarchy))
                     continue;
-                RectTransform rect = obj.transform as RectTransform;
-                if (rect != null)
-                    rect.GetWorldCorners(corners);
-                else
-                    corners[0] = corners[1] = corners[2] = corners[3] = obj.transform.position;
-                foreach (Vector3 corner in corners)
+                foreach (Vector3 corner in BoundsManager.Instance.GetGObjPointsPos(obj))
                 {
                     Vector3 p = cam.WorldToScreenPoint(corner);
                     min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));

@@ -109,6 +109,8 @@ namespace UnityEngine
             }
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
+            RectTransform rt = this as RectTransform;
+            Vector2 size = rt != null ? rt.rect.size : Vector2.zero;
             SetParentRaw(parent);
             if (worldPositionStays)
             {
@@ -118,6 +120,11 @@ namespace UnityEngine
             }
             hasChanged = true;
             gameObject.RefreshActive();
+            // A rect its new parent sizes otherwise tells its scripts, as Unity does.
+            if (rt != null && rt.rect.size != size && gameObject.activeInHierarchy)
+                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+                    if (mb.enabled)
+                        mb.Call("OnRectTransformDimensionsChange");
         }
 
         internal void SetParentRaw(Transform p)

@@ -22,7 +22,7 @@ namespace PriviZo.Tests.Editor
             return corners[corner].y;
         }
 
-        // As a user with the mouse: each page's thumbnail clicked at its centre, the second one's page menu, the
+        // As a user with the mouse: the page list collapsed and expanded, each page's thumbnail clicked at its centre, the second one's page menu, the
         // menu's delete row clicked, then a click on the stage and an arrow key for a selected item.
         private static void ClickThumbnailsMenuRowAndArrowKey()
         {
@@ -30,7 +30,16 @@ namespace PriviZo.Tests.Editor
             FileManager.Instance.CreateBlankPage(file);
             FileManager.Instance.CreateBlankPage(file);
             EngineLoop.Frames(3);
-            Transform content = GameObject.FindGameObjectWithTag("MainCanvas").transform.Find("DlgMain/OptionPanel/Left/LeftContainer/PageViewList/Scroll View/Viewport/Content");
+            Transform list = GameObject.FindGameObjectWithTag("MainCanvas").transform.Find("DlgMain/OptionPanel/Left/LeftContainer/PageViewList");
+            // The page list stands at the screen's left, and its collapse and expand take clicks.
+            var corners = new Vector3[4];
+            ((RectTransform)list).GetWorldCorners(corners);
+            MouseClick(list.Find("BtnCollapse"));
+            EngineLoop.RunFor(0.6f);
+            MouseClick(list.Find("BtnExpand"));
+            EngineLoop.RunFor(0.6f);
+            Set("listX", new[] { corners[0].x, corners[2].x, list.localPosition.x });
+            Transform content = list.Find("Scroll View/Viewport/Content");
             List<Transform> thumbnails = content.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
             var picked = new List<int>();
             foreach (int i in new[] { 1, 0, 2 })
@@ -68,6 +77,7 @@ namespace PriviZo.Tests.Editor
         {
             Run(ClickThumbnailsMenuRowAndArrowKey, domain =>
             {
+                Assert.Equal(new[] { 0f, 220f, 0f }, (float[])domain.GetData("listX"));
                 Assert.Equal(new[] { 1, 0, 2 }, (int[])domain.GetData("picked"));
                 Assert.Equal(new[] { 0f }, (float[])domain.GetData("rowGaps"));
                 Assert.True((bool)domain.GetData("left"));

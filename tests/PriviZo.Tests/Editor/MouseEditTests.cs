@@ -47,7 +47,7 @@ namespace PriviZo.Tests.Editor
             return Camera.main.WorldToScreenPoint(t.position);
         }
 
-        private static BaseInstance InsertPicture(PageInstance page)
+        internal static BaseInstance InsertPicture(PageInstance page)
         {
             Application.platform = RuntimePlatform.WindowsPlayer;
             var main = UIManager.Instance.GetExistDlg<DlgMain>();
@@ -150,8 +150,8 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(0, (int)domain.GetData("errors"));
             });
         }
-        // A typed 3D text: a click on it selects it, Escape then ends its input, the right arrow moves it in its
-        // data too, and undo puts it back.
+        // A typed 3D text: a click on it selects it, Escape then ends its input, the right arrow with the mouse still
+        // on it moves it in its data too, and undo puts it back.
         private static void NudgeATypedText()
         {
             var main = UIManager.Instance.GetExistDlg<DlgMain>();
@@ -167,7 +167,6 @@ namespace PriviZo.Tests.Editor
             Keys(KeyCode.Escape);
             Set("inputEnded", !Text3DInputUtility.Instance.isFocus);
             Vector3 start = text.Root.transform.localPosition;
-            MouseTo(new Vector2(1615f, 200f));
             Keys(KeyCode.RightArrow);
             Set("moved", text.Data.LocalPosition != start && text.Data.LocalPosition == text.Root.transform.localPosition);
             Keys(KeyCode.LeftControl, KeyCode.Z);

@@ -23,8 +23,13 @@ namespace PriviZo.Tests.Dialogs
             Set("contact", Dlg("DlgContractUs").FindDeepChildComponent<Transform>("QqQunGroup").Cast<Transform>()
                 .Select(row => row.GetComponentInChildren<Text>().text).ToArray());
             Click(Dlg("DlgContractUs").FindDeepChildComponent<Button>("BtnClose").transform);
-            Click(Main.Find("Titlebar/LogoPanel"));
-            Click(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnAboutUs").transform);
+            // Clicked with the mouse, each of its buttons opens its own dialog.
+            MouseClick(Main.Find("Titlebar/LogoPanel"));
+            MouseClick(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnPublicSetup").transform);
+            Set("setup", Dlg("DlgPublicSetup") != null && Dlg("DlgAboutUs") == null);
+            Click(Dlg("DlgPublicSetup").FindDeepChildComponent<Button>("BtnClose").transform);
+            MouseClick(Main.Find("Titlebar/LogoPanel"));
+            MouseClick(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnAboutUs").transform);
             Set("version", Dlg("DlgAboutUs").Find("Background/TxtPPT/Version/Text").GetComponent<Text>().text);
             Click(Dlg("DlgAboutUs").Find("Background/BtnClose"));
             Set("closed", Dlg("DlgAboutUs") == null && Dlg("DlgContractUs") == null);
@@ -58,6 +63,7 @@ namespace PriviZo.Tests.Dialogs
             {
                 Assert.Equal(new string[0], (string[])domain.GetData("errors"));
                 Assert.Equal(new[] { "1群（未开放）" }, (string[])domain.GetData("contact"));
+                Assert.True((bool)domain.GetData("setup"));
                 Assert.Equal("1.0.0.0", (string)domain.GetData("version"));
                 Assert.True((bool)domain.GetData("closed"));
                 Assert.True((bool)domain.GetData("downloads"));

@@ -241,6 +241,44 @@ namespace PriviZo.Tests.Editor
             Assert.True((bool)domain.GetData("closed"));
         }
 
+        // Played from the title bar with the mouse: a click on the first page's picture opens the play item menu
+        // and keeps the page, a click on the empty stage turns it.
+        private static void ClickAnItemAndTheStageInPlay()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            BaseInstance image = MouseEditTests.InsertPicture(file.CurrentPage);
+            FileManager.Instance.CreateBlankPage(file);
+            var main = EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgMain>();
+            EditorRun.MouseClick(main.transform.Find("Titlebar/BtnMenuPanel/BtnPlay"));
+            EngineLoop.RunFor(1f);
+            ClickAt(Camera.main.WorldToScreenPoint(image.Root.transform.position));
+            EditorRun.Set("menu", EltaTix.UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgPlayItemMenu")) != null && file.CurrentPageIndex == 0);
+            EngineLoop.RunFor(0.5f);
+            ClickAt(new Vector3(1500f, 800f, 0f));
+            EngineLoop.RunFor(1f);
+            EditorRun.Set("page", file.CurrentPageIndex);
+        }
+
+        private static void ClickAt(Vector3 at)
+        {
+            Input.mousePosition = at;
+            Frame();
+            Input.SetMouseButton(0, true);
+            Frame();
+            Input.SetMouseButton(0, false);
+            Frame();
+        }
+
+        [Fact]
+        public void InPlayAClickOnAnItemOpensItsMenuAndAClickOnTheStageTurnsThePage()
+        {
+            EditorRun.Run(ClickAnItemAndTheStageInPlay, domain =>
+            {
+                Assert.True((bool)domain.GetData("menu"));
+                Assert.Equal(1, (int)domain.GetData("page"));
+            });
+        }
+
         // The start bar's transition button, a transition picked in the dialog's list (its second), applied to
         // all pages; then the main window's undo.
         private static void ApplyATransitionToAllPages()

@@ -40,6 +40,12 @@ namespace _3DPPT_IMAGE
             if (Root == null)
             {
                 Root = new GameObject("PhotoWall" + Data.Id, typeof(RectTransform));
+                // A new wall (the insert dialog's) is given its size as ScreenSize.
+                if (Data.Width <= 0 || Data.Height <= 0)
+                {
+                    Data.Width = itemDataPhotoWall.ScreenSize.x;
+                    Data.Height = itemDataPhotoWall.ScreenSize.y;
+                }
                 Root.GetComponent<RectTransform>().sizeDelta = new Vector2(Data.Width, Data.Height);
                 ReshImgListState(true);
                 Root.transform.localPosition = Data.LocalPosition;

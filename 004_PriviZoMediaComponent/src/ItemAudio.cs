@@ -102,7 +102,9 @@ namespace PriviZo.MediaComponent
         {
             if (Root == null)
             {
-                Root = new GameObject("Audio=" + Data.Id);
+                // Shown as its icon, a rect of the data's size (the editor sizes the audio's collider to it).
+                Root = new GameObject("Audio=" + Data.Id, typeof(RectTransform));
+                Root.GetComponent<RectTransform>().sizeDelta = new Vector2(Data.Width, Data.Height);
                 Root.transform.SetParent(parent != null ? parent.transform : null, false);
                 Root.transform.localPosition = Data.LocalPosition;
                 Root.transform.localRotation = Quaternion.Euler(Data.LocalRotation);

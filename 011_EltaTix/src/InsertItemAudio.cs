@@ -18,6 +18,9 @@ namespace EltaTix
     [Register(Singleton = true)]
     internal sealed class InsertItemAudio : IInsertItem
     {
+        // The width and height of a new audio's icon, in page units.
+        private const float AudioIconSize = 100f;
+
         /// <summary>
         /// Raised after each inserted audio element is on its page.
         /// </summary>
@@ -61,6 +64,8 @@ namespace EltaTix
                         itemData.LocalPosition = Vector3.zero;
                         itemData.LocalRotation = Vector3.zero;
                         itemData.LocalScale = Vector3.one;
+                        itemData.Width = AudioIconSize;
+                        itemData.Height = AudioIconSize;
                         Insert(itemData, resSpot, callback);
                     }
                 }

@@ -195,8 +195,8 @@ namespace EltaTix
         }
 
         /// <summary>
-        /// True when a key of one of the function's combinations went up while the rest of it,
-        /// with the released keys, made the whole combination.
+        /// True when a key of one of the function's combinations went up; the caller reads from
+        /// the event which keys went up and which are still held.
         /// </summary>
         public bool GetShortcutKeysUp(ShortcutKeysFunctionName name, KeyboardManager.ResonseInfo eventinfo)
         {
@@ -205,9 +205,6 @@ namespace EltaTix
             List<KeyCode[][]> list;
             if (!_table.TryGetValue(name, out list))
                 return false;
-            List<KeyCode> held = new List<KeyCode>(eventinfo.upKeys);
-            if (eventinfo.keys != null)
-                held.AddRange(eventinfo.keys);
             foreach (KeyCode[][] combination in list)
             {
                 bool released = false;
@@ -216,7 +213,7 @@ namespace EltaTix
                     foreach (KeyCode code in key)
                         released |= eventinfo.upKeys.Contains(code);
                 }
-                if (released && ContainsAll(combination, held))
+                if (released)
                     return true;
             }
             return false;

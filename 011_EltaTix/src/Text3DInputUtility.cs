@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using Autofac;
+using PriviZo.DataProvider.BaseData;
 using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
+using SylaTec;
 using UnityEngine;
 
 namespace EltaTix
@@ -33,6 +36,23 @@ namespace EltaTix
         private event Action<int, int> _onSelectChange;
         private event Action<Transform, string> _onValueChange;
         private readonly HashSet<FlyingText3DInput> _boundInputs = new HashSet<FlyingText3DInput>();
+
+        private Text3DInputUtility()
+        {
+            DependencyInjection.Container.Resolve<ItemSelection>().onSelectedItemsChanged += OnSelectedItemsChanged;
+        }
+
+        /// <summary>
+        /// A text's input ends when the text leaves the selection (a click on empty stage, another
+        /// item chosen); a table cell's input belongs to its table.
+        /// </summary>
+        private void OnSelectedItemsChanged(List<BaseInstance> items)
+        {
+            if (isFocus && !(input is FormText3DInput) && (items == null || !items.Contains(itemText)))
+            {
+                DeactivateInput();
+            }
+        }
 
         /// <summary>
         /// The input last shown; it stays set after editing ends.

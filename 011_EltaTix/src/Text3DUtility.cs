@@ -8,6 +8,7 @@ using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.Form;
 using PriviZo.PPTFile;
+using SylaTec;
 using UnityEngine;
 
 namespace EltaTix
@@ -23,7 +24,7 @@ namespace EltaTix
         public static Action onShortcutKeyTextChange;
 
         /// <summary>
-        /// Adds an empty text box with this direction to the current page and starts editing it.
+        /// Adds an empty text box with this direction to the current page, selects it and starts editing it.
         /// An empty box is removed again when it loses the selection (AutoDeleteText).
         /// </summary>
         public static void CreateTextByDirection(TextDirection direction)
@@ -39,6 +40,7 @@ namespace EltaTix
             ItemText itemText = new ItemText(data);
             FileManager.Instance.AddItem(file, file.CurrentPage, itemText);
             DependencyInjection.Container.Resolve<ArtificialOperationItem>().OnAddItem(file, file.CurrentPage, itemText);
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { itemText });
             Text3DInputUtility.Instance.ShowInput<FlyingText3DInput>(itemText);
         }
 

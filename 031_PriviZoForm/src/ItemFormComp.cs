@@ -633,6 +633,7 @@ namespace PriviZo.Form
             InitCollider( TableSize);
             FormItemDrag.ParseToItemForm(this);
             var cav = TransModel.gameObject.AddComponent<Canvas>();
+            cav.renderMode = RenderMode.WorldSpace;
             cav.overrideSorting = false;
             TransModel.gameObject.AddComponent<GraphicRaycaster>();
         }

@@ -76,6 +76,9 @@ namespace PriviZo.WordCloud
                 rotate.Play(new WordCloudSpherePlayData { rotateAixs = Vector3.up, time = ItemData.LoopTime, space = Space.Self });
             }
             RefreshTransfrom();
+            // The collider covers the sphere the words turn on, so a click on the cloud picks it.
+            var box = Root.GetComponent<BoxCollider>() ?? Root.AddComponent<BoxCollider>();
+            box.size = Vector3.one * 2 * ItemData.Radius;
         }
 
         /// <summary>

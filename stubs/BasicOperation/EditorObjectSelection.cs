@@ -1,7 +1,7 @@
 // Stand-in for BasicOperation (the editor's operation library): picking objects with the mouse and how the selection box is drawn.
 // A left click on a selectable object selects it (with Ctrl or Shift it is added, or taken out again), a click
 // on empty space clears the selection, and a drag moves the selection through the objects' handlers; the
-// move's end is reported to the move-end listeners. Clicks on the UI are the UI's.
+// move's end is reported to the move-end listeners. Clicks on the screen's UI are the UI's.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -79,14 +79,14 @@ namespace BasicOperation
             }
         }
 
-        // Whether a UI graphic is under the mouse.
+        // Whether a graphic of the screen's UI is under the mouse (a world space canvas is an item's own, on the stage).
         private static bool OverUI()
         {
             if (EventSystem.current == null)
                 return false;
             List<RaycastResult> results = new List<RaycastResult>();
             EventSystem.current.RaycastAll(Data(Vector2.zero), results);
-            return results.Exists(r => r.module is GraphicRaycaster);
+            return results.Exists(r => r.module is GraphicRaycaster && r.module.GetComponent<Canvas>().rootCanvas.renderMode != RenderMode.WorldSpace);
         }
 
         private static PointerEventData Data(Vector2 delta)

@@ -6,22 +6,23 @@ namespace BasicOperation
 {
     public static class GizmoGeneral
     {
-        // The screen rectangle around the objects: a rect's four corners, else the object's position.
+        // The screen rectangle around the objects: a rect's four corners, else the corners of the object's
+        // collider, else of its renderers' bounds, else its position.
         public static GizmoControlBounds GetGizmo2DBounds(List<GameObject> objs, bool includeInactive)
         {
             Camera cam = CameraManager.Instance.MainCam;
             Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
             Vector2 max = new Vector2(float.MinValue, float.MinValue);
-            Vector3[] corners = new Vector3[4];
             foreach (GameObject obj in objs)
             {
                 if (obj == null || cam == null || (!includeInactive && !obj.activeInHierarchy))
                     continue;
+                Vector3[] corners = new Vector3[4];
                 RectTransform rect = obj.transform as RectTransform;
                 if (rect != null)
                     rect.GetWorldCorners(corners);
                 else
-                    corners[0] = corners[1] = corners[2] = corners[3] = obj.transform.position;
+                    corners = BoundsCorners(obj);
                 foreach (Vector3 corner in corners)
                 {
                     Vector3 p = cam.WorldToScreenPoint(corner);
@@ -41,6 +42,21 @@ namespace BasicOperation
             bounds.width = max.x - min.x;
             bounds.height = max.y - min.y;
             return bounds;
+        }
+
+        private static Vector3[] BoundsCorners(GameObject obj)
+        {
+            Collider collider = obj.GetComponent<Collider>();
+            Bounds b = new Bounds(obj.transform.position, Vector3.zero);
+            if (collider != null)
+                b = collider.bounds;
+            else
+                foreach (Renderer renderer in obj.GetComponentsInChildren<Renderer>())
+                    b.Encapsulate(renderer.bounds);
+            Vector3[] corners = new Vector3[8];
+            for (int i = 0; i < 8; i++)
+                corners[i] = b.center + new Vector3((i & 1) == 0 ? -b.extents.x : b.extents.x, (i & 2) == 0 ? -b.extents.y : b.extents.y, (i & 4) == 0 ? -b.extents.z : b.extents.z);
+            return corners;
         }
     }
 }

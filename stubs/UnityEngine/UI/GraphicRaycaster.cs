@@ -34,7 +34,8 @@ namespace UnityEngine.UI
                 var root = canvas != null ? canvas.rootCanvas : null;
                 if (root == null || root.renderMode == RenderMode.ScreenSpaceOverlay)
                     return null;
-                return root.worldCamera;
+                // A world space canvas without a camera of its own takes the main camera's events, as Unity's does.
+                return root.worldCamera != null || root.renderMode != RenderMode.WorldSpace ? root.worldCamera : Camera.main;
             }
         }
 

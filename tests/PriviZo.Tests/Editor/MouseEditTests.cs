@@ -1,15 +1,21 @@
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Autofac;
 using BasicOperation;
 using EltaTix;
 using GalroRo;
 using PriviZo.DataProvider.BaseData;
+using PriviZo.FlyingText3D.ItemText;
 using PriviZo.PPTPage;
+using PriviZo.Tests.Format;
 using PriviZo.Tests.Images;
+using PriviZo.Tests.Media;
 using SylaTec;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using ExecuteEvents = UnityEngine.EventSystems.ExecuteEvents;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
 using SColor = System.Drawing.Color;
@@ -20,6 +26,9 @@ namespace PriviZo.Tests.Editor
     // drags and scales them, and the editor's undo puts them back.
     public class MouseEditTests
     {
+        [DllImport("Comdlg32.dll", CharSet = CharSet.Unicode)]
+        private static extern void HostStandIn_PickFiles(char[] list);
+
         private static void MouseTo(Vector2 at)
         {
             Input.mousePosition = at;
@@ -86,14 +95,36 @@ namespace PriviZo.Tests.Editor
             Set("dataMoved", image.Data.LocalPosition.x - start.x);
             Keys(KeyCode.LeftControl, KeyCode.Z);
             Set("undone", image.Root.transform.localPosition == start);
+
+            // After that plain drag, Ctrl+click takes the picture out and adds it again, copying nothing; an
+            // empty click clears the selection, and a Ctrl+drag (held past the key repeat's delay) drops a copy.
+            Input.SetKey(KeyCode.LeftControl, true);
+            MouseTo(centre);
+            Button(true);
+            Button(false);
+            Set("ctrlOut", selection.GetSelectedItems()?.Count ?? 0);
+            Button(true);
+            Button(false);
+            Set("ctrlIn", selection.GetSelectedItems()?.Count == 1 ? page.ListItems.Count : 0);
+            Input.SetKey(KeyCode.LeftControl, false);
             MouseTo(new Vector2(1615f, 35f));
             Button(true);
             Button(false);
             Set("emptyClears", selection.GetSelectedItems()?.Count ?? 0);
+            Input.SetKey(KeyCode.LeftControl, true);
+            MouseTo(centre);
+            Button(true);
+            MouseTo(centre + new Vector2(30f, 0f));
+            EngineLoop.RunFor(0.5f);
+            MouseTo(centre + new Vector2(60f, 0f));
+            Button(false);
+            Input.SetKey(KeyCode.LeftControl, false);
+            EngineLoop.Frame();
+            Set("copied", page.ListItems.Count);
         }
 
         [Fact]
-        public void AClickSelectsAPictureCtrlClickTogglesItADragMovesItUndoPutsItBackAndAnEmptyClickClears()
+        public void AClickSelectsAPictureCtrlClickTogglesItADragMovesItUndoPutsItBackCtrlDragCopiesAndAnEmptyClickClears()
         {
             Run(SelectDragAndUndo, domain =>
             {
@@ -103,6 +134,9 @@ namespace PriviZo.Tests.Editor
                 Assert.True((float)domain.GetData("moved") > 0f);
                 Assert.Equal((float)domain.GetData("moved"), (float)domain.GetData("dataMoved"));
                 Assert.True((bool)domain.GetData("undone"));
+                Assert.Equal(0, (int)domain.GetData("ctrlOut"));
+                Assert.Equal(1, (int)domain.GetData("ctrlIn"));
+                Assert.Equal(2, (int)domain.GetData("copied"));
                 Assert.Equal(0, (int)domain.GetData("emptyClears"));
             });
         }
@@ -150,39 +184,114 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(0, (int)domain.GetData("errors"));
             });
         }
-        // A typed 3D text: a click on it selects it, Escape then ends its input, the right arrow moves it in its
-        // data too, and undo puts it back.
-        private static void NudgeATypedText()
+        // A text inserted and typed: Escape ends its input and the bold button acts on it; its gizmo's corner
+        // scales it, its rotate handle turns it and a drag from its centre moves it, each undone; the right
+        // arrow moves it in its data too. A second text's input ends with a click on empty stage.
+        private static void EditATypedText()
         {
             var main = UIManager.Instance.GetExistDlg<DlgMain>();
             main.transform.Find("ToggleMenuPanel/InsertToggle").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
             EngineLoop.Frame();
-            Click(main.transform.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Top/InsertText/BtnInsertText"));
-            BaseInstance text = FileManager.Instance.CurrentFile.CurrentPage.ListItems.Last();
+            Transform insertText = main.transform.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Top/InsertText/BtnInsertText");
+            Click(insertText);
+            var text = (ItemText)FileManager.Instance.CurrentFile.CurrentPage.ListItems.Last();
             Input.TypeText("Hi");
             EngineLoop.RunFor(0.2f);
-            MouseTo(OnScreen(text.Root.transform));
-            Button(true);
-            Button(false);
             Keys(KeyCode.Escape);
             Set("inputEnded", !Text3DInputUtility.Instance.isFocus);
-            Vector3 start = text.Root.transform.localPosition;
+            Click(main.transform.Find("EditPanelMask/EditPanel/FormatMenuBar").GetComponentsInChildren<Transform>().First(t => t.name == "BtnBold"));
+            Set("bold", text.ParagraphInfo.SelectMany(p => p.charInfos).All(c => c.richInfo.isBold));
+
+            Transform t3 = text.Root.transform;
+            var gizmo = EasyGizmoManager.Instance.GetGizmo2DObjList()[0].GetComponent<MonGizmoScript>().GizmoComponent;
+            Vector2 corner = gizmo.TwoDScaleballSet[(int)GizmoOperateDirection.LowerRight].transform.position;
+            DragFromTo(corner, corner + new Vector2(40f, -40f));
+            Set("scaled", t3.localScale.x > 1f);
+            Keys(KeyCode.LeftControl, KeyCode.Z);
+            Set("scaleUndone", t3.localScale == Vector3.one);
+            Vector2 rotate = EasyGizmoManager.Instance.GetGizmo2DObjList()[0].GetComponent<MonGizmoScript>().GizmoComponent.RotateByZAxis.position;
+            DragFromTo(rotate, rotate + new Vector2(80f, -20f));
+            Set("turned", t3.localEulerAngles.z != 0f);
+            Keys(KeyCode.LeftControl, KeyCode.Z);
+            Set("turnUndone", t3.localEulerAngles.z == 0f);
+            Vector3 start = t3.localPosition;
+            DragFromTo(OnScreen(t3), OnScreen(t3) + new Vector2(-60f, 0f));
+            Set("dragged", t3.localPosition.x < start.x && text.Data.LocalPosition == t3.localPosition);
+            Keys(KeyCode.LeftControl, KeyCode.Z);
+            Set("dragUndone", t3.localPosition == start);
+
             MouseTo(new Vector2(1615f, 200f));
             Keys(KeyCode.RightArrow);
-            Set("moved", text.Data.LocalPosition != start && text.Data.LocalPosition == text.Root.transform.localPosition);
+            Set("moved", text.Data.LocalPosition != start && text.Data.LocalPosition == t3.localPosition);
             Keys(KeyCode.LeftControl, KeyCode.Z);
-            Set("undone", text.Root.transform.localPosition == start && text.Data.LocalPosition == start);
+            Set("undone", t3.localPosition == start && text.Data.LocalPosition == start);
+
+            Click(insertText);
+            Input.TypeText("Yo");
+            EngineLoop.RunFor(0.2f);
+            MouseTo(new Vector2(1615f, 35f));
+            Button(true);
+            Button(false);
+            Set("clickEnded", !Text3DInputUtility.Instance.isFocus);
         }
 
         [Fact]
-        public void ATypedTextClickedAndLeftWithEscapeKeepsItsArrowKeyMoveInItsDataAndUndoesIt()
+        public void ATypedTextEndsItsInputWithEscapeOrAnEmptyClickAndItsGizmoScalesTurnsAndMovesItUndoably()
         {
-            Run(NudgeATypedText, domain =>
+            Run(EditATypedText, domain =>
             {
-                Assert.True((bool)domain.GetData("inputEnded"));
-                Assert.True((bool)domain.GetData("moved"));
-                Assert.True((bool)domain.GetData("undone"));
+                foreach (string name in new[] { "inputEnded", "bold", "scaled", "scaleUndone", "turned", "turnUndone", "dragged", "dragUndone", "moved", "undone", "clickEnded" })
+                    Assert.True((bool)domain.GetData(name), name);
             });
+        }
+
+        // Each alone on the page, a photo wall, an audio, a word cloud and a table are selected by a click on
+        // them beside their centre after a click on empty stage cleared the selection (then deleted).
+        private static void ClickEachKind()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            var selection = DependencyInjection.Container.Resolve<ItemSelection>();
+            var picked = new System.Collections.Generic.List<string>();
+            System.Action<Vector2> press = at =>
+            {
+                MouseTo(at);
+                Button(true);
+                Button(false);
+            };
+            System.Action<BaseInstance> click = item =>
+            {
+                press(new Vector2(1615f, 35f));
+                bool cleared = selection.GetSelectedItems() == null;
+                Vector2 at = OnScreen(item.Root.transform) - new Vector2(40f, 0f);
+                press(at);
+                picked.Add(cleared && at.x > 0f && at.x < Screen.width && at.y > 0f && at.y < Screen.height && selection.GetSelectedItems()?.Count == 1 && selection.GetSelectedItems()[0] == item ? item.GetType().Name : "none");
+                Keys(KeyCode.Delete);
+            };
+            string dir = ImageFiles.NewDir("kinds");
+            ImageFiles.Write(Path.Combine(dir, "a.png"), 200, 100, SColor.Green, SColor.Red, ImageFormat.Png);
+            ImageFiles.Write(Path.Combine(dir, "b.png"), 200, 100, SColor.Blue, SColor.Red, ImageFormat.Png);
+            Click(ImageFormatTests.Tab("InsertToggle"), "InsertPanel/Top/InsertImage/BtnMoreImage");
+            Click(UIManager.Instance.GetExistDlg<DlgMoreImage>().transform.Find("BtnPhotoWall"));
+            HostStandIn_PickFiles((dir + "\0a.png\0b.png\0\0").ToCharArray());
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            Click(UIManager.Instance.GetExistDlg<DlgSelectPhotoWall>().transform.Find("Panel/BtnConfirm"));
+            click(page.ListItems.Last());
+            click(ImageFormatTests.Insert("InsertAudio/BtnInsertAudio", MediaFiles.WriteText("sound.mp3", "ID3")));
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Second/WordCloud/InsertWordCloud");
+            click(page.ListItems.Last());
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
+            Transform cell = UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 2 * 10 + 1);
+            ExecuteEvents.Execute(cell.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            ExecuteEvents.Execute(cell.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            EngineLoop.RunFor(1f);
+            click(page.ListItems.Last());
+            Set("picked", picked.ToArray());
+        }
+
+        [Fact]
+        public void AClickSelectsAPhotoWallAnAudioAWordCloudAndATable()
+        {
+            Run(ClickEachKind, domain => Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked")));
         }
     }
 }

@@ -133,9 +133,13 @@ namespace PriviZo.Tests.Editor
             DlgMain dlgMain = UIManager.Instance.GetExistDlg<DlgMain>();
             var page = FileManager.Instance.CurrentFile.CurrentPage;
             Transform shortcut = dlgMain.GetComponentsInChildren<Transform>().First(t => t.name.StartsWith("shortcutinsertmenubar"));
+            // Each text typed into, as an empty one is removed when it leaves the selection.
             EditorRun.Click(shortcut.Find("InsertText/BtnInsertText"));
+            Input.TypeText("a");
             EditorRun.Click(shortcut.Find("InsertText/BtnMoreText"));
             EditorRun.Click(UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgMoreText")).transform.Find("container/items/BtnVerticalText"));
+            Input.TypeText("b");
+            EngineLoop.RunFor(0.2f);
             Assert.Null(UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgMoreText")));
             Assert.Equal(new[] { TextDirection.Horizontal, TextDirection.Vertical }, page.ListItems.Cast<ItemText>().Select(t => t.TextDirection).ToArray());
 

@@ -6,7 +6,8 @@ namespace BasicOperation
 {
     public static class GizmoGeneral
     {
-        // The screen rectangle around the objects: a rect's four corners, else the object's position.
+        // The screen rectangle around the objects: a rect's four corners, else the corners of the box its
+        // renderers cover, else its position (BoundsManager's points).
         public static GizmoControlBounds GetGizmo2DBounds(List<GameObject> objs, bool includeInactive)
         {
             Camera cam = CameraManager.Instance.MainCam;

@@ -784,6 +784,7 @@ namespace EltaTix
 						{
 							list3.Add(new MenuItemImageCut());
 						}
+						list3.Add(new MenuItemReplaceResTo());
 						list3.Add(new MenuItemCustomAnimation());
 						list3.Add(new MenuItemSplitLine());
 						if (selectedItems.Count <= 1 && baseInstance is IHyperlinkInstance)
@@ -957,6 +958,7 @@ namespace EltaTix
 						list6.Add(new MenuItemSplitLine());
 						list6.Add(new MenuItemCustomAnimation());
 						list6.Add(new MenuItemSplitLine());
+						list6.Add(new MenuItemReplaceResTo());
 						dlgContextMenu6.CreateMenu(list6);
 						break;
 					}

@@ -30,7 +30,7 @@ namespace EltaTix
         protected override void RefreshPanel()
         {
             base.RefreshPanel();
-            List<ItemFormComp> forms = Container.Resolve<ItemSelection>().GetSelectedItems().FindAll(item => item is ItemFormComp).ConvertAll(item => (ItemFormComp)item);
+            List<ItemFormComp> forms = (Container.Resolve<ItemSelection>().GetSelectedItems() ?? new List<PriviZo.DataProvider.BaseData.BaseInstance>()).FindAll(item => item is ItemFormComp).ConvertAll(item => (ItemFormComp)item);
             FormModule.Instance.CurrentSelectedItemFormList = forms;
             FormModule.Instance.CurrentSelectedItemForm = forms.Count == 1 ? forms[0] : null;
         }

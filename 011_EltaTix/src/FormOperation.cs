@@ -58,8 +58,8 @@ namespace EltaTix
         }
 
         /// <summary>
-        /// Opens text input on the table's first cell half a second later; a table without cells
-        /// is left as it is.
+        /// Selects the table's first cell, the cells its operations act on, and opens text input on
+        /// it half a second later; a table without cells is left as it is.
         /// </summary>
         public static void SelectFirstCell(ItemFormComp itemForm)
         {
@@ -68,6 +68,10 @@ namespace EltaTix
                 return;
             }
             FormItem item = itemForm.VerticalContentList[0].FormItemList[0];
+            PriviZo.Form.Drag.FormItemDrag.SelectedItemCellData cells = itemForm.FormItemDrag.SelectedCellData;
+            cells.startCol = cells.endCol = cells.startRow = cells.endRow = 1;
+            cells.isSelected = true;
+            itemForm.FormItemDrag.SelectedCellData = cells;
             if (FormEventManager.Instance.SetIsInputingEvent != null)
             {
                 FormEventManager.Instance.SetIsInputingEvent(false);

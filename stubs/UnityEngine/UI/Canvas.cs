@@ -16,11 +16,12 @@ namespace UnityEngine
 
         public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
 
-        // Unity drives a root overlay canvas's rect to cover the screen, so its world space is screen pixels.
+        // Unity drives a root overlay canvas's rect to cover the screen, so its world space is screen pixels. A canvas
+        // whose object hangs under another (an item's own canvas: a table's) stays in its parent's space.
         internal void PlaceOverlayRect()
         {
             var rect = transform as RectTransform;
-            if (rect == null || renderMode != RenderMode.ScreenSpaceOverlay || rootCanvas != this)
+            if (rect == null || renderMode != RenderMode.ScreenSpaceOverlay || rootCanvas != this || transform.parent != null)
                 return;
             rect.anchorMin = Vector2.zero;
             rect.anchorMax = Vector2.zero;

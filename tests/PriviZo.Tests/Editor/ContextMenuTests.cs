@@ -6,7 +6,9 @@ using Autofac;
 using EltaTix;
 using GalroRo;
 using PriviZo.DataProvider.BaseData;
+using PriviZo.Form;
 using PriviZo.PPTFile;
+using PriviZo.PPTPage;
 using SylaTec;
 using UnityEngine;
 using Xunit;
@@ -60,6 +62,67 @@ namespace PriviZo.Tests.Editor
                     (string[])domain.GetData("empty"));
                 Assert.Equal(new[] { "MenuItemCopyItems (off)", "MenuItemCutItems (off)", "MenuItemPasteItems", "MenuItemSplitLine", "MenuItemOnTransition", "MenuItemChangeBackGround" },
                     (string[])domain.GetData("copied"));
+            });
+        }
+
+        private static void Press(int button, Vector2 at)
+        {
+            Input.mousePosition = at;
+            EngineLoop.Frame();
+            Input.SetMouseButton(button, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(button, false);
+            EngineLoop.RunFor(0.2f);
+        }
+
+        // The item clicked and right-clicked with the mouse, the mouse then resting on its menu's row: that row's
+        // child rows (with " no icon" where one lacks its icon).
+        private static Transform[] ChildRows(BaseInstance item, string row)
+        {
+            Press(0, MouseEditTests.LeftPart(item));
+            Press(1, MouseEditTests.LeftPart(item));
+            Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, MenuRow(row).position);
+            EngineLoop.Frame();
+            EngineLoop.Frame();
+            return MenuRow(row).Find("ResReplacer2").Cast<Transform>().ToArray();
+        }
+
+        private static string[] Names(Transform[] rows)
+        {
+            return rows.Select(r => r.Find("Container/Name").GetComponent<UnityEngine.UI.Text>().text
+                + (r.Find("Container/Icon").GetComponent<UnityEngine.UI.Image>().sprite == null ? " no icon" : "")).ToArray();
+        }
+
+        // A table from the insert dialog (its first cell selected): its menu's insert row shows its child rows, and a
+        // click on the right-column one inserts a column. A picture's menu shows its replace row's child row.
+        private static void InsertAColumnFromATablesMenuAndOpenAPicturesReplaceRow()
+        {
+            int start = Log.Count;
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
+            Click(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Button"));
+            Click(UIManager.Instance.GetExistDlg(EditorType("DlgFormInsert")).transform.Find("Container/BtnSure"));
+            EngineLoop.RunFor(1f);
+            var form = (ItemFormComp)page.ListItems.Last();
+            Transform[] rows = ChildRows(form, "插入");
+            Set("table", Names(rows));
+            MouseClick(rows[1]);
+            Set("columns", form.FormRowCount + "x" + form.FormColumnCount + " " + (Dialogs.Views.Dlg("DlgContextMenu") == null));
+
+            CreatePage(StartMenuBar());
+            Set("picture", Names(ChildRows(MouseEditTests.InsertPicture(FileManager.Instance.CurrentFile.CurrentPage), "替换为")));
+            Set("errors", Log.Skip(start).Where(l => l.Contains("LoadAsset failed") || l.Contains("Exception")).ToArray());
+        }
+
+        [Fact]
+        public void ATablesInsertRowAndAPicturesReplaceRowOpenTheirChildRowsAndTheRightColumnRowInsertsAColumn()
+        {
+            Run(InsertAColumnFromATablesMenuAndOpenAPicturesReplaceRow, domain =>
+            {
+                Assert.Equal(new string[0], (string[])domain.GetData("errors"));
+                Assert.Equal(new[] { "从左侧插入列", "从右侧插入列", "从上方插入行", "从下方插入行" }, (string[])domain.GetData("table"));
+                Assert.Equal("3x4 True", (string)domain.GetData("columns"));
+                Assert.Equal(new[] { "视频" }, (string[])domain.GetData("picture"));
             });
         }
     }

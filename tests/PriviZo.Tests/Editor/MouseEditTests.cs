@@ -151,7 +151,7 @@ namespace PriviZo.Tests.Editor
             });
         }
         // A point on the item a fifth of its size from its lower left corner (left of the stage's centre).
-        private static Vector2 LeftPart(BaseInstance item)
+        internal static Vector2 LeftPart(BaseInstance item)
         {
             Bounds bounds = item.Root.GetComponentInChildren<Collider>().bounds;
             Vector2 lowerLeft = Camera.main.WorldToScreenPoint(bounds.min);
@@ -226,7 +226,7 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new string[0], (string[])domain.GetData("errors"));
                 Assert.Equal("the lesson\n按住Crtl并单击可访问链接", (string)domain.GetData("tip"));
                 string[] rows = (string[])domain.GetData("rows");
-                Assert.Equal(11 + 8 + 7, rows.Length);
+                Assert.Equal(12 + 8 + 7, rows.Length);
                 Assert.DoesNotContain(rows, row => row.EndsWith(" no icon"));
             });
         }

@@ -35,8 +35,8 @@ namespace PriviZo.Tests.Dialogs
 
             // The settings, clicked with the mouse: the backup interval typed (its letters refused), the downloads tab, a
             // folder picked, then OK; opened again, an option changed and applied.
-            Click(Main.Find("Titlebar/LogoPanel"));
-            Click(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnPublicSetup").transform);
+            MouseClick(Main.Find("Titlebar/LogoPanel"));
+            MouseClick(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnPublicSetup").transform);
             Transform setup = Dlg("DlgPublicSetup");
             MouseClick(setup.FindDeepChild("InputFieldBackTime"));
             Input.TypeText("1abc5");
@@ -51,8 +51,8 @@ namespace PriviZo.Tests.Dialogs
             PublicSettingModel model = PublicSettingManager.Instance.PublicSettingModel;
             // The dialog ends the folder with a backslash, as on Windows.
             Set("ok", model.autoBackupConfig.autoBackupTimeInterval + " " + (model.downloadDirectory.TrimEnd('\\') == folder) + " " + (Dlg("DlgPublicSetup") == null));
-            Click(Main.Find("Titlebar/LogoPanel"));
-            Click(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnPublicSetup").transform);
+            MouseClick(Main.Find("Titlebar/LogoPanel"));
+            MouseClick(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnPublicSetup").transform);
             bool bySelect = model.EnableShortcutToolBySelect;
             MouseClick(Dlg("DlgPublicSetup").FindDeepChild("STEnableBySelect"));
             MouseClick(Dlg("DlgPublicSetup").FindDeepChild("BtnApply"));

@@ -1,10 +1,12 @@
-// Stand-in for Unity's engine (UnityEngine.dll): Slider, a value kept between minValue and maxValue, firing onValueChanged
+// Stand-in for Unity's engine (UnityEngine.dll): Slider, a value kept between minValue and maxValue, firing onValueChanged;
+// a press or drag sets it from the pointer's place left to right across the handle's parent rect (none without a handle)
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public partial class Slider : Selectable
+    public partial class Slider : Selectable, IDragHandler
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float>
@@ -53,6 +55,8 @@ namespace UnityEngine.UI
             set { Set(value); }
         }
 
+        public RectTransform handleRect { get; set; }
+
         public SliderEvent onValueChanged
         {
             get { return m_OnValueChanged; }
@@ -78,6 +82,29 @@ namespace UnityEngine.UI
             m_Value = newValue;
             if (sendCallback)
                 m_OnValueChanged.Invoke(newValue);
+        }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable() || eventData.button != PointerEventData.InputButton.Left)
+                return;
+            base.OnPointerDown(eventData);
+            UpdateDrag(eventData);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable() && eventData.button == PointerEventData.InputButton.Left)
+                UpdateDrag(eventData);
+        }
+
+        private void UpdateDrag(PointerEventData eventData)
+        {
+            RectTransform clickRect = handleRect != null ? handleRect.parent as RectTransform : null;
+            Vector2 local;
+            if (clickRect == null || clickRect.rect.width <= 0 || !RectTransformUtility.ScreenPointToLocalPointInRectangle(clickRect, eventData.position, eventData.pressEventCamera, out local))
+                return;
+            value = Mathf.Lerp(minValue, maxValue, Mathf.Clamp01((local.x - clickRect.rect.x) / clickRect.rect.width));
         }
     }
 }

@@ -145,7 +145,7 @@ namespace PriviZo.Tests.Editor
         }
 
         // In a started editor, a model row's preview opens the preview window on it, whose play button downloads the
-        // model and shows it in the model control panel.
+        // model and shows it in the model control panel, whose controls take the mouse.
         private static void PreviewAModel()
         {
             int start = EditorRun.Log.Count;
@@ -166,6 +166,24 @@ namespace PriviZo.Tests.Editor
                 EditorRun.RunUntil(() => Dialogs.Views.Dlg("ModelControlPanel") != null);
                 Transform panel = Dialogs.Views.Dlg("ModelControlPanel");
                 EditorRun.Set("panel", panel != null && panel.IsChildOf(preview));
+                // A drag across the preview turns its camera round the model, the slider's middle takes it half way out, the
+                // panel's reset button puts it back.
+                Transform camera = GameObject.Find("Preview Camera").transform;
+                Vector3 from = camera.position, model = from + camera.forward * panel.Find("ModelInfoPanel/Panel/Slider").GetComponent<Slider>().value;
+                Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, panel.position);
+                EngineLoop.Frame();
+                Input.SetMouseButton(0, true);
+                EngineLoop.Frame();
+                Input.mousePosition += new Vector3(100, 0, 0);
+                EngineLoop.Frame();
+                Input.SetMouseButton(0, false);
+                bool turned = camera.position != from;
+                EditorRun.MouseClick(panel.Find("ModelInfoPanel/Panel/Slider"));
+                EditorRun.Set("zoomed", Vector3.Distance(camera.position, model));
+                EditorRun.MouseClick(panel.Find("ModelInfoPanel/Panel/Button"));
+                EditorRun.Set("reset", turned && camera.position == from);
+                EditorRun.MouseClick(panel.Find("ModelInfoPanel/SwitchIcon"));
+                EditorRun.Set("hidden", !panel.Find("ModelInfoPanel/Panel").gameObject.activeSelf);
             }
             EditorRun.Set("errors", Dialogs.Views.Faults(start));
         }
@@ -178,6 +196,9 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new string[0], (string[])domain.GetData("errors"));
                 Assert.Equal(" 1", (string)domain.GetData("title"));
                 Assert.True((bool)domain.GetData("panel"));
+                Assert.Equal(5.05f, (float)domain.GetData("zoomed"), 3);
+                Assert.True((bool)domain.GetData("reset"));
+                Assert.True((bool)domain.GetData("hidden"));
             });
         }
 

@@ -47,6 +47,7 @@ namespace PriviZo.Form
                 CurrentTrans.anchorMax = new Vector2(0, 1);
                 CurrentTrans.pivot = Vector2.zero;
                 _background = go.AddComponent<Image>();
+                go.AddComponent<FormItemListener>().Item = this;
                 _mask = new GameObject("Mask").AddComponent<Image>();
                 _mask.rectTransform.SetParent(CurrentTrans, false);
                 _mask.gameObject.SetActive(false);

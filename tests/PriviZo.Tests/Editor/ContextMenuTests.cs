@@ -77,10 +77,10 @@ namespace PriviZo.Tests.Editor
 
         // The item clicked and right-clicked with the mouse, the mouse then resting on its menu's row: that row's
         // child rows (with " no icon" where one lacks its icon).
-        private static Transform[] ChildRows(BaseInstance item, string row)
+        private static Transform[] ChildRows(Vector2 at, string row)
         {
-            Press(0, MouseEditTests.LeftPart(item));
-            Press(1, MouseEditTests.LeftPart(item));
+            Press(0, at);
+            Press(1, at);
             Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, MenuRow(row).position);
             EngineLoop.Frame();
             EngineLoop.Frame();
@@ -93,8 +93,9 @@ namespace PriviZo.Tests.Editor
                 + (r.Find("Container/Icon").GetComponent<UnityEngine.UI.Image>().sprite == null ? " no icon" : "")).ToArray();
         }
 
-        // A table from the insert dialog (its first cell selected): its menu's insert row shows its child rows, and a
-        // click on the right-column one inserts a column. A picture's menu shows its replace row's child row.
+        // A table from the insert dialog (its first cell selected): a click on its second column's lowest cell selects
+        // that cell, a second one types into it; its menu's insert row shows its child rows, and a click on the
+        // right-column one inserts a column beside that cell. A picture's menu shows its replace row's child row.
         private static void InsertAColumnFromATablesMenuAndOpenAPicturesReplaceRow()
         {
             int start = Log.Count;
@@ -104,13 +105,20 @@ namespace PriviZo.Tests.Editor
             Click(UIManager.Instance.GetExistDlg(EditorType("DlgFormInsert")).transform.Find("Container/BtnSure"));
             EngineLoop.RunFor(1f);
             var form = (ItemFormComp)page.ListItems.Last();
-            Transform[] rows = ChildRows(form, "插入");
+            Vector2 cell = Camera.main.WorldToScreenPoint(form.VerticalContentList[1].FormItemList[2].itemFormCell.itemText.Root.transform.position);
+            Press(0, cell);
+            Set("cell", form.FormItemDrag.SelectedCellData.startCol + "," + form.FormItemDrag.SelectedCellData.startRow);
+            Press(0, cell);
+            Input.TypeText("X");
+            EngineLoop.RunFor(0.2f);
+            Transform[] rows = ChildRows(cell, "插入");
             Set("table", Names(rows));
             MouseClick(rows[1]);
-            Set("columns", form.FormRowCount + "x" + form.FormColumnCount + " " + (Dialogs.Views.Dlg("DlgContextMenu") == null));
+            Set("columns", form.FormRowCount + "x" + form.FormColumnCount + " " + (Dialogs.Views.Dlg("DlgContextMenu") == null) + " "
+                + string.Join("|", form.VerticalContentDataList.Select(c => PriviZo.FlyingText3D.ParagraphHelper.GetText(c.FormCellDataList[2].CellFillStr.Text.ParagraphInfo))));
 
             CreatePage(StartMenuBar());
-            Set("picture", Names(ChildRows(MouseEditTests.InsertPicture(FileManager.Instance.CurrentFile.CurrentPage), "替换为")));
+            Set("picture", Names(ChildRows(MouseEditTests.LeftPart(MouseEditTests.InsertPicture(FileManager.Instance.CurrentFile.CurrentPage)), "替换为")));
             Set("errors", Log.Skip(start).Where(l => l.Contains("LoadAsset failed") || l.Contains("Exception")).ToArray());
         }
 
@@ -121,7 +129,8 @@ namespace PriviZo.Tests.Editor
             {
                 Assert.Equal(new string[0], (string[])domain.GetData("errors"));
                 Assert.Equal(new[] { "从左侧插入列", "从右侧插入列", "从上方插入行", "从下方插入行" }, (string[])domain.GetData("table"));
-                Assert.Equal("3x4 True", (string)domain.GetData("columns"));
+                Assert.Equal("2,3", (string)domain.GetData("cell"));
+                Assert.Equal("3x4 True |X||", (string)domain.GetData("columns"));
                 Assert.Equal(new[] { "视频" }, (string[])domain.GetData("picture"));
             });
         }

@@ -5,7 +5,8 @@ using UnityEngine.EventSystems;
 namespace PriviZo.Form
 {
     /// <summary>
-    /// 单元格的鼠标处理：按下时选中该单元格，拖动时选区的终点随鼠标下的单元格变化；其余交给表格的 FormItemDrag
+    /// A cell's mouse handling: a press selects the cell, a drag moves the selection's end to the cell under the
+    /// mouse; the rest goes to the table's FormItemDrag.
     /// </summary>
     public class FormItemListener : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {

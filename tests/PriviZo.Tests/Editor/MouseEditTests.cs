@@ -42,7 +42,7 @@ namespace PriviZo.Tests.Editor
         }
 
         // Presses at from, moves to to in steps, releases.
-        private static void DragFromTo(Vector2 from, Vector2 to)
+        internal static void DragFromTo(Vector2 from, Vector2 to)
         {
             MouseTo(from);
             Button(true);

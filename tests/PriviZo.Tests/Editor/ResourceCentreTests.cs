@@ -170,13 +170,8 @@ namespace PriviZo.Tests.Editor
                 // panel's reset button puts it back.
                 Transform camera = GameObject.Find("Preview Camera").transform;
                 Vector3 from = camera.position, model = from + camera.forward * panel.Find("ModelInfoPanel/Panel/Slider").GetComponent<Slider>().value;
-                Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, panel.position);
-                EngineLoop.Frame();
-                Input.SetMouseButton(0, true);
-                EngineLoop.Frame();
-                Input.mousePosition += new Vector3(100, 0, 0);
-                EngineLoop.Frame();
-                Input.SetMouseButton(0, false);
+                Vector2 centre = RectTransformUtility.WorldToScreenPoint(null, panel.position);
+                MouseEditTests.DragFromTo(centre, centre + new Vector2(100, 0));
                 bool turned = camera.position != from;
                 EditorRun.MouseClick(panel.Find("ModelInfoPanel/Panel/Slider"));
                 EditorRun.Set("zoomed", Vector3.Distance(camera.position, model));

@@ -29,6 +29,8 @@ namespace PriviZo.Tests.InputEvent
         private static StandaloneInputModuleEx MakeScene()
         {
             EngineLoop.Reset();
+            // A button another test let go of is up before this scene's first frame.
+            Input.BeginFrame();
             EngineLoop.FixedStep = 0.05f;
             var system = new GameObject("EventSystem");
             system.AddComponent<EventSystem>();

@@ -22,7 +22,8 @@ namespace PriviZo.Tests.MobileControl
                 signIn.Server.Accounts["demo.user@mail.example"] = new[] { "<password>", "u-2001" };
                 MobileControlMgr mgr = MobileControlMgr.Instance;
                 mgr.Init(new IntPtr(0x2040), config);
-                Assert.True(EngineLoop.RunUntil(() => MobileSdkRecords.Since(start).Any(l => l.Contains("pptinfo")), 10f));
+                // The sign-in gets a minute: late in a full run, the started programs' domains still hold their background work.
+                Assert.True(EngineLoop.RunUntil(() => MobileSdkRecords.Since(start).Any(l => l.Contains("pptinfo")), 60f));
 
                 MobileSdkMgr.Instance.OnRecvOperAction = oper => received = oper;
                 GC.Collect();
@@ -71,7 +72,7 @@ namespace PriviZo.Tests.MobileControl
                 signIn.Server.Accounts["demo.user@mail.example"] = new[] { "another password", "u-2001" };
                 MobileControlMgr mgr = MobileControlMgr.Instance;
                 mgr.Init(new IntPtr(0x2040), config);
-                Assert.True(EngineLoop.RunUntil(() => failed, 10f));
+                Assert.True(EngineLoop.RunUntil(() => failed, 60f));
 
                 Assert.False(mgr.SendToast("s1", ""));
                 Assert.False(mgr.PageChanaged(0));

@@ -241,6 +241,7 @@ namespace PriviZo.Tests.ThreeDChart
             {
                 SingletonBase<ChartEvents>.Instance.OnPushFocusChartDataColumn = null;
                 Input.SetMouseButton(0, false);
+                Input.BeginFrame();
             }
         }
 

@@ -32,7 +32,8 @@ namespace PriviZo.Tests.Editor
         // single-instance mutex is a locked file in the host's temp folder (stubs/WindowsHost): a
         // folder of the run's own keeps a start that never quit (another test's, another process's)
         // from holding it. The roaming folder is the run's own too: by default that of a user who has
-        // been through the start guides, else the one given (a first start, while it is empty).
+        // been through the start guides, else the one given (a first start, while it is empty). The player's
+        // persistent data folder (download records and the like) is kept under the roaming folder, not the user's.
         // The domain is not unloaded, here or in the tests that make their own: after Mono unloaded domains that
         // had run the program, later domains crashed the test host in generic code they shared (the reactive
         // extensions, the snapshot's weak events). A quit start's domain stays until the test run ends, and so
@@ -43,6 +44,7 @@ namespace PriviZo.Tests.Editor
             System.Threading.ThreadPool.SetMinThreads(128, 128);
             string tmp = Environment.GetEnvironmentVariable("TMPDIR");
             string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            string persistent = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
             string dir = TempPath("host");
             Directory.CreateDirectory(dir);
             if (roaming == null)
@@ -55,6 +57,7 @@ namespace PriviZo.Tests.Editor
             }
             Environment.SetEnvironmentVariable("TMPDIR", dir);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", roaming);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(roaming, "unity3d"));
             AppDomain domain = AppDomain.CreateDomain("editor", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
@@ -66,6 +69,7 @@ namespace PriviZo.Tests.Editor
             {
                 Environment.SetEnvironmentVariable("TMPDIR", tmp);
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
             }
         }
 

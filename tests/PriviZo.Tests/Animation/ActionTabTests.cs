@@ -181,14 +181,14 @@ namespace PriviZo.Tests.Animation
             foreach (string button in new[] { "BtnNowOnPlay", "BtnBeginPlay" })
             {
                 Click(morePlay);
-                Click(UIManager.Instance.GetExistDlg(EditorType("DlgMorePlay")).transform.Find("container/items/" + button));
+                MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgMorePlay")).transform.Find("container/items/" + button));
                 states.Add(State());
                 DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { item });
                 EngineLoop.Frame();
                 DlgBase menu = UIManager.Instance.GetExistDlg(EditorType("DlgPlayItemMenu"));
                 if (menu != null)
                 {
-                    Click(menu.transform.Find("Container/BtnOpen"));
+                    MouseClick(menu.transform.Find("Container/BtnOpen"));
                     states.Add("menu " + (UIManager.Instance.GetExistDlg(EditorType("DlgNoFocusContextMenu")) != null));
                 }
                 Keys(KeyCode.Escape);

@@ -252,7 +252,12 @@ namespace PriviZo.Tests.Editor
             EditorRun.MouseClick(main.transform.Find("Titlebar/BtnMenuPanel/BtnPlay"));
             EngineLoop.RunFor(1f);
             ClickAt(Camera.main.WorldToScreenPoint(image.Root.transform.position));
-            EditorRun.Set("menu", EltaTix.UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgPlayItemMenu")) != null && file.CurrentPageIndex == 0);
+            EltaTix.DlgBase menu = EltaTix.UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgPlayItemMenu"));
+            EditorRun.Set("menu", menu != null && Dialogs.Views.Unreached(menu.transform).Length == 0 && file.CurrentPageIndex == 0);
+            // Its open button shows the item's rows beside it, and the close button in its place.
+            EditorRun.MouseClick(menu.transform.Find("Container/BtnOpen"));
+            EditorRun.Set("rows", EltaTix.UIManager.Instance.GetExistDlg(EditorRun.EditorType("DlgNoFocusContextMenu")).transform.childCount);
+            EditorRun.Set("close", menu.transform.Find("Container/BtnClose").gameObject.activeSelf);
             EngineLoop.RunFor(0.5f);
             ClickAt(new Vector3(1500f, 800f, 0f));
             EngineLoop.RunFor(1f);
@@ -275,6 +280,8 @@ namespace PriviZo.Tests.Editor
             EditorRun.Run(ClickAnItemAndTheStageInPlay, domain =>
             {
                 Assert.True((bool)domain.GetData("menu"));
+                Assert.Equal(3, (int)domain.GetData("rows"));
+                Assert.True((bool)domain.GetData("close"));
                 Assert.Equal(1, (int)domain.GetData("page"));
             });
         }

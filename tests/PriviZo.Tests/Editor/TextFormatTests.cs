@@ -24,7 +24,7 @@ namespace PriviZo.Tests.Editor
     public class TextFormatTests
     {
         // A text typed after the insert bar's text button, then selected: the main window shows its format bar.
-        private static ItemText TypedAndSelectedText(DlgMain dlgMain, string typed)
+        internal static ItemText TypedAndSelectedText(DlgMain dlgMain, string typed)
         {
             dlgMain.transform.Find("ToggleMenuPanel/InsertToggle").GetComponent<Toggle>().isOn = true;
             EngineLoop.Frame();
@@ -40,7 +40,7 @@ namespace PriviZo.Tests.Editor
         }
 
         // The shown format bar's object of the name.
-        private static Transform Format(DlgMain dlgMain, string name)
+        internal static Transform Format(DlgMain dlgMain, string name)
         {
             return dlgMain.transform.Find("EditPanelMask/EditPanel/FormatMenuBar").GetComponentsInChildren<Transform>().First(t => t.name == name);
         }

@@ -25,15 +25,26 @@ namespace EltaTix
             _prefab.gameObject.SetActive(false);
             transform.FindDeepChildComponent<Button>("BtnAddSeries", true).onClick.AddListener(OnBtnAddSeriesClick);
             transform.FindDeepChildComponent<Button>("BtnAddRow", true).onClick.AddListener(OnBtnAddRowClick);
-            // The chart calls SetChartData when its table changes shape or another chart is edited.
-            SingletonBase<ChartEvents>.Instance.SetChartData += Refresh;
+            // The chart calls SetChartData when its table changes shape or another chart is edited,
+            // and with null when it leaves editing.
+            SingletonBase<ChartEvents>.Instance.SetChartData += OnSetChartData;
             Refresh(ChartEditControl.Instance.CurrItemChart);
         }
 
         protected override void OnExit()
         {
-            SingletonBase<ChartEvents>.Instance.SetChartData -= Refresh;
+            SingletonBase<ChartEvents>.Instance.SetChartData -= OnSetChartData;
             base.OnExit();
+        }
+
+        /// <summary>
+        /// The chart leaving editing hides the panel (GraphAndChart's hideChartPanel); the chart
+        /// taken into editing shows it again.
+        /// </summary>
+        private void OnSetChartData(ItemChart chart)
+        {
+            UIManager.Instance.ShowDlg(this, chart != null);
+            Refresh(chart);
         }
 
         private void Refresh(ItemChart chart)

@@ -27,6 +27,7 @@ namespace PriviZo.Tests.Dialogs
         private static void ModelFormulaAndHyperlink()
         {
             int start = Log.Count;
+            var unreached = new System.Collections.Generic.List<string>();
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
             Main.Find("ToggleMenuPanel/InsertToggle").GetComponent<Toggle>().isOn = true;
             EngineLoop.Frame();
@@ -36,34 +37,41 @@ namespace PriviZo.Tests.Dialogs
             using (var server = new CatalogueServer(host))
             {
                 server.Files["/resources/ThreeModel.1-1"] = System.Text.Encoding.ASCII.GetBytes("o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
-                Click(Main.Find(Bar + "Second/ThreeModelResources/BtnMoreModel"));
+                MouseClick(Main.Find(Bar + "Second/ThreeModelResources/BtnMoreModel"));
                 Set("menu", Dlg("DlgMoreModel") != null);
-                Click(Dlg("DlgMoreModel").Find("Items/BtnInsertNDR"));
+                unreached.AddRange(Unreached(Dlg("DlgMoreModel")));
+                MouseClick(Dlg("DlgMoreModel").Find("Items/BtnInsertNDR"));
                 Set("menuClosed", Dlg("DlgMoreModel") == null);
                 Transform items = Dlg("ShowMoreView").Find("ShowMore/Content/RightPanel/DataPanel/Scroll View/Viewport/Content");
                 EngineLoop.RunUntil(() => items.childCount == 20, 20f);
-                Click(items.GetChild(1).Find("Bottom/Menu/InsertBtn"));
+                unreached.AddRange(Unreached(Dlg("ShowMoreView")));
+                MouseClick(items.GetChild(1).Find("Bottom/Menu/InsertBtn"));
                 EngineLoop.RunUntil(() => page.ListItems.Count == 1, 20f);
                 Set("model", page.ListItems.Select(i => i.GetType().Name).ToArray());
                 // The title bar's download list, opened after the download, lists it on its downloaded page.
-                Click(Main.Find("Titlebar/TitleRightBtnPanel/BtnDownLoad"));
+                MouseClick(Main.Find("Titlebar/TitleRightBtnPanel/BtnDownLoad"));
                 Transform list = Dlg("DownloadListView");
-                UnityEngine.EventSystems.ExecuteEvents.Execute(list.Find("Tabs/Downloaded").gameObject,
-                    new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+                unreached.AddRange(Unreached(list));
+                MouseClick(list.Find("Tabs/Downloaded"));
                 Set("downloads", list.Find("List").Cast<Transform>().Where(row => row.gameObject.activeSelf)
                     .Select(row => row.name + " " + row.Find("Name").GetComponent<Text>().text).ToArray());
-                Click(Main.Find("Titlebar/TitleRightBtnPanel/BtnDownLoad"));
+                MouseClick(Main.Find("Titlebar/TitleRightBtnPanel/BtnDownLoad"));
+                MouseClick(Dlg("ShowMoreView").Find("ShowMore/TitlePanel/BtnClose"));
             }
-            UIManager.Instance.Close(UIManager.Instance.GetExistDlg<ShowMoreView>());
 
             // The model menu's local button: the picked model is imported with the import dialog shown.
             string obj = TempPath("local.obj");
             File.WriteAllText(obj, "o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
             PickFile(obj);
-            Click(Main.Find(Bar + "Second/ThreeModelResources/BtnMoreModel"));
-            Click(Dlg("DlgMoreModel").Find("Items/BtnInsertLocal"));
+            MouseClick(Main.Find(Bar + "Second/ThreeModelResources/BtnMoreModel"));
+            MouseClick(Dlg("DlgMoreModel").Find("Items/BtnInsertLocal"));
             bool importShown = false;
-            EngineLoop.RunUntil(() => (importShown |= Dlg("DlgImportModel") != null) && page.ListItems.Count == 2 && Dlg("DlgImportModel") == null, 20f);
+            EngineLoop.RunUntil(() =>
+            {
+                if (!importShown && (importShown = Dlg("DlgImportModel") != null))
+                    unreached.AddRange(Unreached(Dlg("DlgImportModel")));
+                return importShown && page.ListItems.Count == 2 && Dlg("DlgImportModel") == null;
+            }, 20f);
             Set("local", importShown + " " + page.ListItems.Count);
 
             // The formula button opens the formula page and inserts its default formula.
@@ -91,6 +99,7 @@ namespace PriviZo.Tests.Dialogs
             EngineLoop.RunFor(1f);
             Set("followed", Log.Skip(start).Any(l => l.Contains("开始执行网址超链接")));
             Set("errors", Faults(start));
+            Set("unreached", unreached.ToArray());
         }
 
         [Fact]
@@ -99,6 +108,7 @@ namespace PriviZo.Tests.Dialogs
             Run(ModelFormulaAndHyperlink, domain =>
             {
                 Assert.Equal(new string[0], (string[])domain.GetData("errors"));
+                Assert.Equal(new string[0], (string[])domain.GetData("unreached"));
                 Assert.True((bool)domain.GetData("menu"));
                 Assert.True((bool)domain.GetData("menuClosed"));
                 Assert.Equal(new[] { "ItemModel" }, (string[])domain.GetData("model"));

@@ -8,9 +8,7 @@ using PriviZo.Form;
 using PriviZo.PPTPage;
 using SylaTec;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using ExecuteEvents = UnityEngine.EventSystems.ExecuteEvents;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
 
@@ -29,13 +27,11 @@ namespace PriviZo.Tests.Editor
         private static void InsertATable()
         {
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
-            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
+            MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertTable/BtnInsertTable"));
             Transform grid = UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content");
-            // The grid's cell of the second column, third row (ten to a row, after the hidden prefab).
-            Transform cell = grid.GetChild(1 + 2 * 10 + 1);
-            ExecuteEvents.Execute(cell.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
-            ExecuteEvents.Execute(cell.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            EngineLoop.Frame();
+            Set("gridUnreached", Dialogs.Views.Unreached(grid.parent.parent));
+            // The grid's cell of the second column, third row (ten to a row, after the hidden prefab), hovered and clicked.
+            MouseClick(grid.GetChild(1 + 2 * 10 + 1));
             var form = (ItemFormComp)page.ListItems.Last();
             Set("table", form.FormRowCount + "x" + form.FormColumnCount);
             // The new table's first cell takes the typing half a second later; the bar's row goes below it.
@@ -49,14 +45,13 @@ namespace PriviZo.Tests.Editor
             MouseClick(bar.transform.Find("BtnInsertColumnRight"));
             Set("columns", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.ColumnWidthList.Count);
 
-            // The grid's button for a size of the user's own: the insert dialog, with its row count typed.
-            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
-            Click(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Button"));
+            // The grid's button for a size of the user's own: the insert dialog, its rows down from three to two.
+            MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertTable/BtnInsertTable"));
+            MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Button"));
             Transform dialog = UIManager.Instance.GetExistDlg(EditorType("DlgFormInsert")).transform.Find("Container");
-            InputField rows = dialog.Find("InputGroup/RowInputField").GetComponent<InputField>();
-            rows.text = "2";
-            rows.onEndEdit.Invoke("2");
-            Click(dialog.Find("BtnSure"));
+            Set("insertUnreached", Dialogs.Views.Unreached(dialog.parent));
+            MouseClick(dialog.Find("InputGroup/RowInputField/BtnDown"));
+            MouseClick(dialog.Find("BtnSure"));
             form = (ItemFormComp)page.ListItems.Last();
             Set("customTable", page.ListItems.Count + " " + form.FormRowCount + "x" + form.FormColumnCount);
             // A column right of the cell being typed in (the new table's first).
@@ -154,6 +149,8 @@ namespace PriviZo.Tests.Editor
             {
                 Assert.Equal("", (string)domain.GetData("log"));
                 // A 3x2 table from the insert grid, a row and two columns from its bar, and a 2x3 one from the insert dialog, a column.
+                Assert.Equal(new string[0], (string[])domain.GetData("gridUnreached"));
+                Assert.Equal(new string[0], (string[])domain.GetData("insertUnreached"));
                 Assert.Equal("3x2", (string)domain.GetData("table"));
                 Assert.Equal("4x2 4", (string)domain.GetData("tableAfter"));
                 Assert.Equal("4x4 4", (string)domain.GetData("columns"));

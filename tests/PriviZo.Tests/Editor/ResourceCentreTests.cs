@@ -155,8 +155,8 @@ namespace PriviZo.Tests.Editor
             using (var server = new CatalogueServer(Host()))
             {
                 server.Files["/resources/ThreeModel.1-1"] = System.Text.Encoding.ASCII.GetBytes("o Tri\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
-                EditorRun.Click(main.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Second/ThreeModelResources/BtnMoreModel"));
-                EditorRun.Click(Dialogs.Views.Dlg("DlgMoreModel").Find("Items/BtnInsertNDR"));
+                EditorRun.MouseClick(main.Find("EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/Second/ThreeModelResources/BtnMoreModel"));
+                EditorRun.MouseClick(Dialogs.Views.Dlg("DlgMoreModel").Find("Items/BtnInsertNDR"));
                 Transform items = Dialogs.Views.Dlg("ShowMoreView").Find("ShowMore/Content/RightPanel/DataPanel/Scroll View/Viewport/Content");
                 EngineLoop.RunUntil(() => items.childCount == 20, 20f);
                 EditorRun.MouseClick(items.GetChild(1).Find("Bottom/Menu/PreViewBtn"));

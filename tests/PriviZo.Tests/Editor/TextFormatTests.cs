@@ -56,7 +56,7 @@ namespace PriviZo.Tests.Editor
             ItemText text = TypedAndSelectedText(dlgMain, "Hello");
             Assert.Equal("Hello", text.itemDataText.Text);
             float width = text.Root.GetComponent<MeshFilter>().mesh.bounds.size.x;
-            EditorRun.Click(Format(dlgMain, "BtnBold"));
+            EditorRun.MouseClick(Format(dlgMain, "BtnBold"));
             EditorRun.Click(Format(dlgMain, "BtnItalic"));
             EditorRun.Click(Format(dlgMain, "BtnUnderline"));
             Assert.All(Chars(text), c => Assert.True(c.richInfo.isBold && c.richInfo.isItalic && c.richInfo.isUnderline));

@@ -193,10 +193,13 @@ namespace PriviZo.Tests.Editor
             return Activator.CreateInstance(EditorType(name), args);
         }
 
-        // Moves the mouse onto the object and clicks it with the button, through the editor's input module.
+        // Moves the mouse onto the object (a rect's centre, whatever its pivot) and clicks it with the button, through the editor's input module.
         internal static void MouseClick(Transform target, int button = 0)
         {
-            Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, target.position);
+            var corners = new Vector3[4];
+            if (target is RectTransform)
+                ((RectTransform)target).GetWorldCorners(corners);
+            Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, target is RectTransform ? (corners[0] + corners[2]) / 2 : target.position);
             EngineLoop.Frame();
             Input.SetMouseButton(button, true);
             EngineLoop.Frame();

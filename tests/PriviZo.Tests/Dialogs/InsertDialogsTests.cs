@@ -80,15 +80,20 @@ namespace PriviZo.Tests.Dialogs
             Set("formula", page.ListItems.Count == 3 && page.ListItems[2] is ItemMathComp && Dlg("DlgMathWeb") != null);
             UIManager.Instance.Close(UIManager.Instance.GetExistDlg(EditorType("DlgMathWeb")));
 
-            // The hyperlink button on the selected formula: the link typed is stored on it.
+            // The hyperlink button on the selected formula, with the mouse: the link typed is stored on it.
             BaseInstance formula = page.ListItems[2];
             DependencyInjection.Container.Resolve<ItemSelection>().Select(new System.Collections.Generic.List<BaseInstance> { formula });
             EngineLoop.Frame();
-            Click(Main.Find(Bar + "Top/InsertHyperlink/BtnInsertHyperlink"));
+            MouseClick(Main.Find("ToggleMenuPanel/InsertToggle"));
+            MouseClick(Main.Find(Bar + "Top/InsertHyperlink/BtnInsertHyperlink"));
             Transform link = Dlg("DlgHyperlinkMain");
-            link.Find("UrlInput").GetComponent<InputField>().text = "http://127.0.0.1/lesson";
-            link.Find("TipInput").GetComponent<InputField>().text = "the lesson";
-            Click(link.Find("BtnConfirm"));
+            Set("linkUnreached", Unreached(link));
+            MouseClick(link.Find("UrlInput"));
+            Input.TypeText("http://127.0.0.1/lesson");
+            MouseClick(link.Find("TipInput"));
+            Input.TypeText("the lesson");
+            EngineLoop.Frame();
+            MouseClick(link.Find("BtnConfirm"));
             var data = ((IHyperlinkInstance)formula).GetHyperlinkData() as IHyperlinkOpenURLData;
             Set("link", data == null ? null : data.Url + " " + data.HyperlinkTipText);
             Set("linkClosed", Dlg("DlgHyperlinkMain") == null);
@@ -115,6 +120,7 @@ namespace PriviZo.Tests.Dialogs
                 Assert.Equal(new[] { "ThreeModel.1-1  1" }, (string[])domain.GetData("downloads"));
                 Assert.Equal("True 2", (string)domain.GetData("local"));
                 Assert.True((bool)domain.GetData("formula"));
+                Assert.Equal(new string[0], (string[])domain.GetData("linkUnreached"));
                 Assert.Equal("http://127.0.0.1/lesson the lesson", (string)domain.GetData("link"));
                 Assert.True((bool)domain.GetData("linkClosed"));
                 Assert.True((bool)domain.GetData("followed"));

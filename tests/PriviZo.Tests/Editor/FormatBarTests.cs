@@ -78,19 +78,20 @@ namespace PriviZo.Tests.Editor
         private static void InsertAndFormatAShape()
         {
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
-            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertShape/BtnInsertShape");
+            MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertShape/BtnInsertShape"));
             Transform picker = UIManager.Instance.GetExistDlg<DlgGeometryView>().transform.Find("ItemGroup");
             Transform[] items = picker.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();
             Set("icons", items.Select(t => t.Find("icon").GetComponent<Image>().sprite != null).ToArray());
-            Click(items.First(t => t.name == "2_4"));
-            PriviZo.ShapeComponent.Shape2DManager.Instance.OnMouseClick(Vector3.zero);
+            MouseClick(items.First(t => t.name == "2_4"));
+            // The drawing overlay covers the screen: the click at its centre lands on the page.
+            MouseClick(GameObject.Find("DrawCanvas").transform);
             var shape = (PriviZo.ShapeComponent.ItemShape2D)page.ListItems.Last();
             Select(shape);
             MonoBehaviour bar = ChartEditTests.Bar("ShapeMenuBar");
             Click(bar.transform.Find("FillColorGroup").GetChild(3));
             Type(bar, "LineWidthInput", "4");
             var property = shape.CurrentType.Property;
-            Set("shape", new[] { property.FillProperty.FillData.SvgColor.color.ToString(), property.LineStyleProperty.LineData.Width.ToString() });
+            Set("shape", new[] { shape.ItemDataShape2D.ShapeType.ToString(), property.FillProperty.FillData.SvgColor.color.ToString(), property.LineStyleProperty.LineData.Width.ToString() });
         }
 
         // A word cloud from the insert bar, its words edited in its bar's text panel; deselected, another item
@@ -156,10 +157,10 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal("4x4 4", (string)domain.GetData("columns"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 Assert.Equal("2x4", (string)domain.GetData("customColumns"));
-                // Each shape of the picker has its icon (shapeicon.ab); the palette's third colour fills the shape.
+                // Each shape of the picker has its icon (shapeicon.ab); the rectangle clicked is the one inserted, and the palette's third colour fills it.
                 Assert.NotEmpty((bool[])domain.GetData("icons"));
                 Assert.DoesNotContain(false, (bool[])domain.GetData("icons"));
-                Assert.Equal(new[] { new Color(0xD6 / 255f, 0x3A / 255f, 0x3A / 255f).ToString(), "4" }, (string[])domain.GetData("shape"));
+                Assert.Equal(new[] { "矩形", new Color(0xD6 / 255f, 0x3A / 255f, 0x3A / 255f).ToString(), "4" }, (string[])domain.GetData("shape"));
                 Assert.Equal(new[] { "3D文字云", "True", "alpha,beta", "True", "alpha,beta,gamma" }, (string[])domain.GetData("wordCloud"));
                 Assert.Equal(new[] { "10-1 1", "100-1 2.5" }, (string[])domain.GetData("dynamicNumber"));
             });

@@ -349,11 +349,11 @@ namespace PriviZo.Tests.Editor
             string dir = ImageFiles.NewDir("kinds");
             ImageFiles.Write(Path.Combine(dir, "a.png"), 200, 100, SColor.Green, SColor.Red, ImageFormat.Png);
             ImageFiles.Write(Path.Combine(dir, "b.png"), 200, 100, SColor.Blue, SColor.Red, ImageFormat.Png);
-            Click(ImageFormatTests.Tab("InsertToggle"), "InsertPanel/Top/InsertImage/BtnMoreImage");
-            Click(UIManager.Instance.GetExistDlg<DlgMoreImage>().transform.Find("BtnPhotoWall"));
+            MouseClick(ImageFormatTests.Tab("InsertToggle").transform.Find("InsertPanel/Top/InsertImage/BtnMoreImage"));
+            MouseClick(UIManager.Instance.GetExistDlg<DlgMoreImage>().transform.Find("BtnPhotoWall"));
             HostStandIn_PickFiles((dir + "\0a.png\0b.png\0\0").ToCharArray());
             Application.platform = RuntimePlatform.WindowsPlayer;
-            Click(UIManager.Instance.GetExistDlg<DlgSelectPhotoWall>().transform.Find("Panel/BtnConfirm"));
+            MouseClick(UIManager.Instance.GetExistDlg<DlgSelectPhotoWall>().transform.Find("Panel/BtnConfirm"));
             click(page.ListItems.Last());
             click(ImageFormatTests.Insert("InsertAudio/BtnInsertAudio", MediaFiles.WriteText("sound.mp3", "ID3")));
             Click(ChartEditTests.InsertBar(), "InsertPanel/Second/WordCloud/InsertWordCloud");

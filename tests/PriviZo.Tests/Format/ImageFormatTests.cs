@@ -87,17 +87,17 @@ namespace PriviZo.Tests.Format
             Set("cut", data.CutImageData);
 
             // A photo wall of two pictures from the insert bar's image drop-down, in the style chosen
-            // in its dialog, then the style from the photo wall bar.
+            // in its dialog (both clicked with the mouse), then the style from the photo wall bar.
             PriviZo.PPTPage.PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
-            Click(Tab("InsertToggle"), "InsertPanel/Top/InsertImage/BtnMoreImage");
-            Click(UIManager.Instance.GetExistDlg<DlgMoreImage>().transform.Find("BtnPhotoWall"));
+            MouseClick(Tab("InsertToggle").transform.Find("InsertPanel/Top/InsertImage/BtnMoreImage"));
+            MouseClick(UIManager.Instance.GetExistDlg<DlgMoreImage>().transform.Find("BtnPhotoWall"));
             DlgBase dialog = UIManager.Instance.GetExistDlg<DlgSelectPhotoWall>();
             // The user sees the style's preview before confirming.
             Set("preview", RunUntil(() => dialog.transform.Find("Panel/Body/PanelRight/GifContent").GetComponentsInChildren<RawImage>().Any(r => r.texture != null)));
             string second = ImageFiles.Write(TempPath("second.png"), 200, 100, SColor.Green, SColor.Red, ImageFormat.Png);
             HostStandIn_PickFiles((Path.GetDirectoryName(png) + "\0" + Path.GetFileName(png) + "\0" + Path.GetFileName(second) + "\0\0").ToCharArray());
             Application.platform = RuntimePlatform.WindowsPlayer;
-            Click(dialog.transform.Find("Panel/BtnConfirm"));
+            MouseClick(dialog.transform.Find("Panel/BtnConfirm"));
             Application.platform = RuntimePlatform.LinuxPlayer;
             var wall = (PhotoWallComp)page.ListItems.Last();
             Set("wall", new object[] { wall.itemDataPhotoWall.ImgPathList.Count, wall.itemDataPhotoWall.ShowType.ToString() });

@@ -24,7 +24,7 @@ namespace PriviZo.Tests.Animation
     public class ActionTabTests
     {
         // An image on the current page, with an action of the template (FileManager's own call: no view adds one).
-        private static BaseInstance ImageWithAction(FileInstance file, ActionTypeID template, out ActionData action)
+        internal static BaseInstance ImageWithAction(FileInstance file, ActionTypeID template, out ActionData action)
         {
             string png = ImageFiles.Write(Path.Combine(ImageFiles.NewDir("action"), "a.png"), 40, 30, SColor.Red, SColor.Blue, ImageFormat.Png);
             var item = new ItemImageComp(new ItemDataImage { AbsolutePath = png, Width = 200, Height = 150, Frameid = "" });

@@ -56,8 +56,7 @@ namespace PriviZo.Tests.Animation
             Click(bar.Find("BtnActionEffectSelection"));
             var dlg = UIManager.Instance.GetExistDlg<DlgActionEffectSelection>();
             Set("groups", dlg.transform.Find("Container").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray());
-            dlg.transform.Find("Container/Direction/Items/Up").GetComponent<Toggle>().isOn = true;
-            EngineLoop.Frame();
+            MouseClick(dlg.transform.Find("Container/Direction/Items/Up"));
             Set("axis", ((ActionEffectParam)action.baseParam).rotateAxis);
             Set("closed", UIManager.Instance.GetExistDlg<DlgActionEffectSelection>() == null);
         }

@@ -22,7 +22,7 @@ namespace PriviZo.Tests.Dialogs
             Click(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnContractUs").transform);
             Set("contact", Dlg("DlgContractUs").FindDeepChildComponent<Transform>("QqQunGroup").Cast<Transform>()
                 .Select(row => row.GetComponentInChildren<Text>().text).ToArray());
-            Click(Dlg("DlgContractUs").FindDeepChildComponent<Button>("BtnClose").transform);
+            MouseClick(Dlg("DlgContractUs").FindDeepChildComponent<Button>("BtnClose").transform);
             // Clicked with the mouse, each of its buttons opens its own dialog.
             MouseClick(Main.Find("Titlebar/LogoPanel"));
             MouseClick(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnPublicSetup").transform);
@@ -31,7 +31,7 @@ namespace PriviZo.Tests.Dialogs
             MouseClick(Main.Find("Titlebar/LogoPanel"));
             MouseClick(Dlg("Dlg3DPPTSetting").FindDeepChildComponent<Button>("BtnAboutUs").transform);
             Set("version", Dlg("DlgAboutUs").Find("Background/TxtPPT/Version/Text").GetComponent<Text>().text);
-            Click(Dlg("DlgAboutUs").Find("Background/BtnClose"));
+            MouseClick(Dlg("DlgAboutUs").Find("Background/BtnClose"));
             Set("closed", Dlg("DlgAboutUs") == null && Dlg("DlgContractUs") == null);
 
             // The download button opens the download list and closes it again.

@@ -69,7 +69,7 @@ namespace PriviZo.Tests.Dialogs
             Set("dirty", FileManager.Instance.CurrentFile == file && FileManager.Instance.GetFileIsDirty(file));
             Click(Tab(file).Find("BtnClose"));
             Set("dirtyAsked", Dlg("DlgAlertBox") != null && FileManager.Instance.GetFileIndex(file) >= 0);
-            Click(Dlg("DlgAlertBox").Find("Buttons/BtnRight"));
+            MouseClick(Dlg("DlgAlertBox").Find("Buttons/BtnRight"));
             Set("errors", Faults(start));
         }
 

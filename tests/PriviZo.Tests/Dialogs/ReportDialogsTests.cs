@@ -22,12 +22,12 @@ namespace PriviZo.Tests.Dialogs
             int start = Log.Count;
             OpenFile.Open(path);
             EngineLoop.RunUntil(() => Dlg("DlgParseReportTip") != null, 20f);
-            Click(Dlg("DlgParseReportTip").Find("ViewBtn"));
+            MouseClick(Dlg("DlgParseReportTip").Find("ViewBtn"));
             Transform detail = Dlg("DlgParseReportDetail");
             // A row for the deck's text, whose font (none named in its runs) is not among the editor's.
             Set("fonts", detail.Find("BG/BG/ShowPanel/Panel/FontPanel/BG/Scroll View/Viewport/Content").Cast<Transform>()
                 .Count(row => row.gameObject.activeSelf && row.Find("OldFontName").GetComponent<Text>() != null));
-            Click(detail.Find("BG/BG/UploadBtn"));
+            MouseClick(detail.Find("BG/BG/UploadBtn"));
             Set("upload", Dlg("DlgUploadPPT") != null);
             Set("errors", Faults(start).Concat(Log.Skip(start).Where(l => l.Contains("LoadAsset failed"))).ToArray());
         }

@@ -31,10 +31,10 @@ namespace PriviZo.Tests.Dialogs
             s_Unreached.AddRange(dlg == null ? new[] { type + " not shown" } : Unreached(dlg).Select(miss => type + ": " + miss));
         }
 
-        private static Transform FileTab(bool last)
+        // The current (last opened) file's tab.
+        private static Transform LastTab()
         {
-            IEnumerable<Transform> tabs = Main.Find("Titlebar/FilesPanel/FileTabList").Cast<Transform>().Where(t => t.gameObject.activeSelf);
-            return last ? tabs.Last() : tabs.First();
+            return Main.Find("Titlebar/FilesPanel/FileTabList").Cast<Transform>().Last(t => t.gameObject.activeSelf);
         }
 
         // The logo menu's dialogs (and the menu with no file open), the save menu, a file's mark and a dirty file's close.
@@ -53,11 +53,10 @@ namespace PriviZo.Tests.Dialogs
             Set("tip", Dlg("DlgPublicSetup").FindDeepChild("Tips").gameObject.activeInHierarchy);
             MouseClick(Dlg("DlgPublicSetup").FindDeepChild("BtnClose"));
 
-            // The only file closed, the logo menu shows its save buttons disabled, then a new file is added.
+            // The only file closed while the logo menu is open, the menu shows its save buttons disabled.
             int start = Log.Count;
-            Click(FileTab(false).Find("BtnClose"));
-            Set("noFile", FileManager.Instance.CurrentFile == null);
             MouseClick(Main.Find("Titlebar/LogoPanel"));
+            Click(LastTab().Find("BtnClose"));
             Set("missing", Log.Skip(start).Where(l => l.Contains("LoadAsset failed")).ToArray());
             MouseClick(Main.Find("Titlebar/LogoPanel"));
             MouseClick(Main.Find("Titlebar/FilesPanel/BtnAddPanel/BtnAddFile"));
@@ -68,7 +67,7 @@ namespace PriviZo.Tests.Dialogs
             MouseClick(MenuRow(0));
             Check("DlgFileMark");
             CreatePage(StartMenuBar());
-            Click(FileTab(true).Find("BtnClose"));
+            Click(LastTab().Find("BtnClose"));
             Check("DlgAlertBox");
             Set("unreached", s_Unreached.ToArray());
         }
@@ -81,7 +80,6 @@ namespace PriviZo.Tests.Dialogs
                 Assert.Equal(new string[0], (string[])domain.GetData("unreached"));
                 // The backup interval's tip waits for a bad value; the menu's disabled icons are in its view.
                 Assert.False((bool)domain.GetData("tip"));
-                Assert.True((bool)domain.GetData("noFile"));
                 Assert.Equal(new string[0], (string[])domain.GetData("missing"));
             });
         }

@@ -31,7 +31,7 @@ namespace PriviZo.Tests.Editor
             Transform bottom = UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("BottomPanel");
             Execute(bottom.Find("Note_Hide/BtnNote"), ExecuteEvents.pointerClickHandler);
             var input = UIManager.Instance.GetExistDlg<NotePanelView>().transform.Find("DlgNotePanel/ScrollView/ViewPort/InputArea").GetComponent<TMP_InputField>();
-            Execute(input.transform, ExecuteEvents.pointerDownHandler);
+            MouseClick(input.textViewport);
             Set("focused", input.isFocused);
             Input.TypeText("first line\rsecondd\b");
             EngineLoop.RunFor(0.5f);
@@ -43,14 +43,14 @@ namespace PriviZo.Tests.Editor
             FileManager.Instance.SwitchCurrentPage(file, 0);
             EngineLoop.RunFor(0.2f);
             Set("shown", input.text);
-            Execute(input.transform, ExecuteEvents.pointerDownHandler);
+            MouseClick(input.textViewport);
             Input.TypeText("first page");
             EngineLoop.RunFor(0.5f);
             Set("both", Notes(file));
 
             Execute(bottom.Find("Note_Light/BtnArrow"), ExecuteEvents.pointerClickHandler);
             Execute(bottom.Find("NoteMenuPanel/DeleteAllNote"), ExecuteEvents.pointerClickHandler);
-            Execute(UIManager.Instance.GetExistDlg<DlgPopupWindowView>().transform.Find("Panel/WindowDown/BtnConfirm"), ExecuteEvents.pointerClickHandler);
+            MouseClick(UIManager.Instance.GetExistDlg<DlgPopupWindowView>().transform.Find("Panel/WindowDown/BtnConfirm"));
             Set("deleted", new[] { Notes(file)[0], Notes(file)[1], input.text });
             Set("popupClosed", UIManager.Instance.GetExistDlg<DlgPopupWindowView>() == null);
         }

@@ -3,8 +3,8 @@ using UnityEngine;
 namespace EltaTix
 {
     /// <summary>
-    /// Keeps this panel beside the target panel, top edges level: on its left side (Left) or on
-    /// its right side (Right).
+    /// Keeps this panel on the target panel's corner: its top-left corner on the target's (Left) or
+    /// its top-right corner on the target's (Right).
     /// </summary>
     public class CalcCornerPos : MonoBehaviour
     {
@@ -23,7 +23,7 @@ namespace EltaTix
             self.GetWorldCorners(_selfCorners);
             // Corners run bottom-left, top-left, top-right, bottom-right.
             Vector3 anchor = LeftRight == LeftRight.Left ? _targetCorners[1] : _targetCorners[2];
-            Vector3 own = LeftRight == LeftRight.Left ? _selfCorners[2] : _selfCorners[1];
+            Vector3 own = LeftRight == LeftRight.Left ? _selfCorners[1] : _selfCorners[2];
             self.position += anchor - own;
         }
     }

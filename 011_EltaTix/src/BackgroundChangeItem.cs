@@ -69,7 +69,7 @@ namespace EltaTix
             // The background already applied is marked and its apply-one button is disabled, so it
             // cannot be reapplied.
             _current.SetActive(data.Selected);
-            _apply.GetComponentInChildren<Text>().text = data.Selected ? "已应用" : "应用";
+            _apply.GetComponentInChildren<Text>(true).text = data.Selected ? "已应用" : "应用";
             _apply.interactable = !data.Selected;
         }
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using EltaTix;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
@@ -10,7 +9,7 @@ using static PriviZo.Tests.Dialogs.Views;
 namespace PriviZo.Tests.Dialogs
 {
     // The scene theme chooser and the page background panel as the start bar's button and the page's menu open them
-    // in a started editor.
+    // in a started editor, used by the mouse.
     public class SceneDialogsTests
     {
         private static string[] Themes(Transform chooser)
@@ -24,10 +23,10 @@ namespace PriviZo.Tests.Dialogs
             // Once the start's theme has loaded.
             EngineLoop.RunUntil(() => !SylaTec.PPTSceneController.Instance.IsSceneLoading, 30f);
             int start = Log.Count;
-            Click(UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
+            MouseClick(Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
             EngineLoop.Frame();
             Set("themes", Themes(Dlg("DlgScenePreview")));
-            Click(Dlg("DlgScenePreview").Find("Top/Close"));
+            MouseClick(Dlg("DlgScenePreview").Find("Top/Close"));
             Set("closed", Dlg("DlgScenePreview") == null);
 
             // The page menu's background row opens the background panel, whose button opens the chooser again.
@@ -38,12 +37,12 @@ namespace PriviZo.Tests.Dialogs
             Transform rows = Dlg("DlgBackgroundChange").Find("Container/Scroll View/Viewport/Content");
             EngineLoop.Frame();
             Set("backgrounds", rows.Cast<Transform>().Count(r => r.gameObject.activeSelf));
-            Click(rows.Cast<Transform>().Where(r => r.gameObject.activeSelf).ElementAt(1).Find("Apply/BtnApplyAll"));
+            MouseClick(rows.Cast<Transform>().Where(r => r.gameObject.activeSelf).ElementAt(1).Find("Apply/BtnApplyAll"));
             Set("track", GalroRo.FileManager.Instance.CurrentFile.CurrentPage.TrackIndex);
-            Click(Dlg("DlgBackgroundChange").Find("Container/Bottom/More"));
+            MouseClick(Dlg("DlgBackgroundChange").Find("Container/Bottom/More"));
             EngineLoop.Frame();
             Set("themesAgain", Themes(Dlg("DlgScenePreview")));
-            Click(Dlg("DlgScenePreview").Find("Top/Close"));
+            MouseClick(Dlg("DlgScenePreview").Find("Top/Close"));
             Set("applied", new[] { ApplyTheme("Lagoon"), ApplyTheme("Harbour") });
             Set("errors", Log.Skip(start).Where(l => l.Contains("Exception") || l.Contains("view for DlgScenePreview") || l.Contains("view for DlgBackgroundChange") || l.Contains("背景加载失败")).ToArray());
         }
@@ -52,14 +51,14 @@ namespace PriviZo.Tests.Dialogs
         // shown, and whether the file's theme is then the theme's scene.
         private static string ApplyTheme(string name)
         {
-            Click(Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
+            MouseClick(Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
+            EngineLoop.Frame();
             Transform item = Dlg("DlgScenePreview").Find("Scroll View/Viewport/Content").Cast<Transform>()
                 .First(i => i.gameObject.activeSelf && i.Find("Title").GetComponent<Text>().text == name);
-            ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            EngineLoop.Frame();
+            MouseClick(item);
             Transform apply = Dlg("DlgScenePreview").Find("Bottom/ApplyBtn");
             bool shown = apply.gameObject.activeSelf && apply.GetComponent<Button>().interactable;
-            Click(apply);
+            MouseClick(apply);
             RunUntil(() => !SylaTec.PPTSceneController.Instance.IsSceneLoading && Dlg("DlgScenePreview") == null);
             var scene = PriviZo.PPTSceneModule.PPTSceneManager.Instance.GetSceneByDataFolder(name);
             return shown + " " + (GalroRo.FileManager.Instance.CurrentFile.SceneThemeId == scene.SceneID && scene.SceneID != null);

@@ -16,7 +16,9 @@ namespace PriviZo.Tests.Dialogs
             // Once the start's theme has loaded.
             EngineLoop.RunUntil(() => !SylaTec.PPTSceneController.Instance.IsSceneLoading, 30f);
             var unreached = new List<string>();
-            Click(Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
+            // The lists fill a frame after their dialog opens.
+            MouseClick(Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
+            EngineLoop.Frame();
             unreached.AddRange(Unreached(Dlg("DlgScenePreview")));
             MouseClick(Dlg("DlgScenePreview").Find("Bottom/ImageBtn"));
             unreached.AddRange(Unreached(Dlg("DlgScenePreview")));
@@ -24,10 +26,11 @@ namespace PriviZo.Tests.Dialogs
 
             RightClickEmptySpace();
             MouseClick(MenuRow(5));
+            EngineLoop.Frame();
             unreached.AddRange(Unreached(Dlg("DlgBackgroundChange")));
             MouseClick(Dlg("DlgBackgroundChange").Find("Container/Title/BtnClose"));
 
-            Click(Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/BtnTransition"));
+            MouseClick(Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/BtnTransition"));
             unreached.AddRange(Unreached(Dlg("DlgTransition")));
             MouseClick(Dlg("DlgTransition").Find("Container/TitleContainer/Title/BtnClose"));
             Set("unreached", unreached.ToArray());

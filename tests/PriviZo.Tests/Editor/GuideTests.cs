@@ -23,14 +23,19 @@ namespace PriviZo.Tests.Editor
             return UIManager.Instance.GetExistDlg(EditorType(name));
         }
 
+        private static readonly List<string> s_Unreached = new List<string>();
+
+        // Clicks the guide's button with the mouse, once what the mouse cannot reach in the guide is noted.
         private static void ClickIn(string dialog, string path)
         {
-            Click(Open(dialog).transform.Find(path));
+            EngineLoop.Frame();
+            s_Unreached.AddRange(Dialogs.Views.Unreached(Open(dialog).transform));
+            MouseClick(Open(dialog).transform.Find(path));
         }
 
         // A first start: the core feature intro, the open-file prompt (its pick cancelled), the toolbar walkthrough
-        // and its ending, each through its own buttons; then the first selection's tip and the transition dialog's
-        // guide.
+        // and its ending, each through its own buttons; the scene preview's guide; then the first selection's tip and
+        // the transition dialog's guide.
         private static void WalkTheStartGuides()
         {
             var shown = new List<string>();
@@ -42,6 +47,11 @@ namespace PriviZo.Tests.Editor
             ClickIn("CoreFeatureGuide", "GuidePanel/CompleteBtn");
             ClickIn("CoreFeatureEndingGuide", "CompleteBtn");
             shown.Add(Open("CoreFeatureEndingGuide") == null ? "walked" : "left open");
+            MouseClick(Dialogs.Views.Main.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/EditBackgroundPanel"));
+            foreach (string step in new[] { "TitleContent/Button", "DetailContent/Button", "ApplyContent/Button" })
+                ClickIn("DlgGuideScenePreview", step);
+            shown.Add(Open("DlgGuideScenePreview") == null ? "scene preview walked" : "scene preview left open");
+            MouseClick(Open("DlgScenePreview").transform.Find("Top/Close"));
 
             FileInstance file = FileManager.Instance.CurrentFile;
             BaseInstance item = ExtendFile("x.txt");
@@ -57,6 +67,7 @@ namespace PriviZo.Tests.Editor
                 ClickIn("DlgGuideTransition", step);
             shown.Add(Open("DlgGuideTransition") == null ? "transition walked" : "transition left open");
             Set("shown", shown.ToArray());
+            Set("unreached", s_Unreached.ToArray());
         }
 
         private static void SelectAgain()
@@ -78,7 +89,10 @@ namespace PriviZo.Tests.Editor
         {
             string roaming = TempPath("first-start");
             Run(WalkTheStartGuides, domain =>
-                Assert.Equal(new[] { "intro", "walked", "transition walked" }, (string[])domain.GetData("shown")), roaming);
+            {
+                Assert.Equal(new[] { "intro", "walked", "scene preview walked", "transition walked" }, (string[])domain.GetData("shown"));
+                Assert.Equal(new string[0], (string[])domain.GetData("unreached"));
+            }, roaming);
             string guide = Path.Combine(roaming, "PriviZo", "Config", "Guide");
             JObject flags = JObject.Parse(File.ReadAllText(Path.Combine(guide, "GuideConfig.json")));
             Assert.False((bool)flags["CoreFeatureIntro"]);

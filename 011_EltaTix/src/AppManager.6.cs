@@ -238,16 +238,16 @@ namespace EltaTix
                 {
                     FormText3DInput input = textInfo.gameObject.GetComponent<FormText3DInput>();
                     // The input is created once, with its change listener attached only then, so
-                    // repeated calls add no duplicate listeners. An existing input is re-enabled
-                    // unless it has focus, and it is then rebound to the given item.
+                    // repeated calls add no duplicate listeners. An existing input is shown again,
+                    // bound to the given item's paragraphs (its cell may now show another column's).
                     if (input == null)
                     {
                         input = Text3DInputUtility.Instance.ShowInput<FormText3DInput>(itemText);
                         input.onValueChange.AddListener(OnTextValueChange);
                     }
-                    else if (!input.IsFocus)
+                    else
                     {
-                        input.enabled = true;
+                        Text3DInputUtility.Instance.ShowInput<FormText3DInput>(itemText);
                     }
                     
                     input.itemText = itemText;

@@ -447,12 +447,14 @@ namespace EltaTix
 								if (selectedItems != null && selectedItems.Count == 1 && selectedItems[0] != null)
 								{
 									BaseInstance baseInstance = selectedItems[0];
-									if (baseInstance is ItemText)
+									if (baseInstance is ItemText || baseInstance is ItemFormComp)
 									{
 										if (Text3DInputUtility.Instance.isFocus)
 										{
 											Text3DInputUtility.Instance.DeactivateInput();
 										}
+										// A table is left selected as a whole, as a press on its gizmo leaves it.
+										(baseInstance as ItemFormComp)?.FormItemDrag.ResetSelectedCellData();
 										return;
 									}
 								}

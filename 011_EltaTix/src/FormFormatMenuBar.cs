@@ -37,8 +37,8 @@ namespace EltaTix
 
         /// <summary>
         /// Without selected cells the operation takes the cell being typed in (a new table's first);
-        /// without that, nothing is done. The cells it acts on are the table's selection. A failed
-        /// operation is logged, as the context menu's items do.
+        /// without that, nothing is done. The cells it acts on are the table's selection, which
+        /// follows them after it. A failed operation is logged, as the context menu's items do.
         /// </summary>
         private void Operate(System.Action<FormOperation> operation)
         {
@@ -59,7 +59,8 @@ namespace EltaTix
                 cells.startCol = cells.endCol = edited.ColumnId;
             }
             cells.isSelected = true;
-            form.FormItemDrag.SelectedCellData = cells;
+            form.FormItemDrag.SetSelectedCellData(cells);
+            CellData cell = form.VerticalContentDataList[cells.startCol - 1].FormCellDataList[cells.startRow - 1];
             try
             {
                 operation(new FormOperation());
@@ -67,6 +68,18 @@ namespace EltaTix
             catch (System.Exception e)
             {
                 LogHelper.LogError(e, "");
+            }
+            // The selection follows its cell where rows or columns went in before it.
+            int col = form.VerticalContentDataList.FindIndex(c => c.FormCellDataList.Contains(cell));
+            if (col >= 0)
+            {
+                int row = form.VerticalContentDataList[col].FormCellDataList.IndexOf(cell) + 1 - cells.startRow;
+                col += 1 - cells.startCol;
+                cells.startCol += col;
+                cells.endCol += col;
+                cells.startRow += row;
+                cells.endRow += row;
+                form.FormItemDrag.SetSelectedCellData(cells);
             }
         }
     }

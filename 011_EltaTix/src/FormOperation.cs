@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using Autofac;
 using DG.Tweening;
 using EltaTix.UndoRedoOperations;
 using PriviZo.Form;
 using PriviZo.Form.Events;
+using PriviZo.DataProvider.BaseData;
 using PriviZo.UndoRedo;
+using SylaTec;
 using UnityEngine;
 
 namespace EltaTix
@@ -58,8 +61,8 @@ namespace EltaTix
         }
 
         /// <summary>
-        /// Selects the table's first cell, the cells its operations act on, and opens text input on
-        /// it half a second later; a table without cells is left as it is.
+        /// Selects the table and its first cell, the cells its operations act on, and opens text
+        /// input on it half a second later; a table without cells is left as it is.
         /// </summary>
         public static void SelectFirstCell(ItemFormComp itemForm)
         {
@@ -72,6 +75,7 @@ namespace EltaTix
             cells.startCol = cells.endCol = cells.startRow = cells.endRow = 1;
             cells.isSelected = true;
             itemForm.FormItemDrag.SelectedCellData = cells;
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { itemForm });
             if (FormEventManager.Instance.SetIsInputingEvent != null)
             {
                 FormEventManager.Instance.SetIsInputingEvent(false);

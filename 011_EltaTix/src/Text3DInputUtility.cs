@@ -4,6 +4,7 @@ using Autofac;
 using PriviZo.DataProvider.BaseData;
 using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
+using PriviZo.Form;
 using SylaTec;
 using UnityEngine;
 
@@ -44,11 +45,13 @@ namespace EltaTix
 
         /// <summary>
         /// A text's input ends when the text leaves the selection (a click on empty stage, another
-        /// item chosen); a table cell's input belongs to its table.
+        /// item chosen); a table cell's input belongs to its table, and ends when the table does.
         /// </summary>
         private void OnSelectedItemsChanged(List<BaseInstance> items)
         {
-            if (isFocus && !(input is FormText3DInput) && (items == null || !items.Contains(itemText)))
+            FormItem cell = FormDisplayManager.Instance.CurrentEditeCell;
+            BaseInstance owner = input is FormText3DInput && cell != null ? cell.ItemForm : (BaseInstance)itemText;
+            if (isFocus && (items == null || !items.Contains(owner)))
             {
                 DeactivateInput();
             }

@@ -109,6 +109,9 @@ namespace EltaTix
             }
 
             List<ActionData> actions = FileManager.Instance.GetActions(file, file.CurrentPage);
+            // The selection keeps only the actions that have rows here (another page's go with its rows).
+            ActionSelection actionSelection = DependencyInjection.Container.Resolve<ActionSelection>();
+            actionSelection.Deselect(actionSelection.GetSelectActions().FindAll(action => actions == null || !actions.Contains(action)));
             if (actions == null)
             {
                 return;

@@ -60,6 +60,18 @@ namespace PriviZo.Tests.Animation
             EngineLoop.Frame();
             Set("axis", ((ActionEffectParam)action.baseParam).rotateAxis);
             Set("closed", UIManager.Instance.GetExistDlg<DlgActionEffectSelection>() == null);
+
+            // Its row picked, then on the third page a picture's fly-in row (no options): the button follows that row.
+            Transform rows = bar.Find("ActionList/Viewport/Content");
+            MouseClick(main.transform.Find("ToggleMenuPanel/ActionToggle"));
+            MouseClick(rows.Cast<Transform>().First(t => t.gameObject.activeSelf));
+            FileManager.Instance.CreateBlankPage(file);
+            FileManager.Instance.CreateBlankPage(file);
+            EngineLoop.Frames(3);
+            MouseClick(main.transform.Find("OptionPanel/Left/LeftContainer/PageViewList/Scroll View/Viewport/Content").Cast<Transform>().Where(t => t.gameObject.activeSelf).ElementAt(2));
+            ImageWithAction(file, ActionTypeID.ActionItem_FlyIn, out action);
+            MouseClick(rows.Cast<Transform>().First(t => t.gameObject.activeSelf));
+            Set("otherPage", file.CurrentPageIndex + " " + bar.Find("BtnActionEffectSelection").GetComponent<Button>().interactable);
         }
 
         [Fact]
@@ -74,6 +86,7 @@ namespace PriviZo.Tests.Animation
                 Assert.Equal(new[] { "Direction", "Strength", "Rotation" }, (string[])domain.GetData("groups"));
                 Assert.Equal(ActionRotateAxis.UpAxis, (ActionRotateAxis)domain.GetData("axis"));
                 Assert.True((bool)domain.GetData("closed"));
+                Assert.Equal("2 False", (string)domain.GetData("otherPage"));
             });
         }
 

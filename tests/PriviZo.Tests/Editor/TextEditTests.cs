@@ -1,3 +1,5 @@
+using System.Linq;
+using Autofac;
 using EltaTix;
 using GalroRo;
 using PriviZo.FlyingText3D.ItemText;
@@ -11,7 +13,9 @@ namespace PriviZo.Tests.Editor
 {
     public class TextEditTests
     {
-        // A text inserted from the main window's insert bar on a new second page, then two lines typed.
+        // A text inserted from the main window's insert bar on a new second page, then two lines typed. While an
+        // empty vertical text from the format bar's more-text panel is in edit mode, another from the insert bar is
+        // the selection (the empty one goes), and Escape ends its input.
         private static void InsertAndType()
         {
             FileInstance file = FileManager.Instance.CurrentFile;
@@ -20,6 +24,15 @@ namespace PriviZo.Tests.Editor
             Set("focused", Text3DInputUtility.Instance.isFocus);
             Input.TypeText("Hello\rWorld!\b");
             EngineLoop.RunFor(0.2f);
+            DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
+            // The text format bar's buttons have no rects yet: clicked as TextFormatTests does.
+            Click(main.transform.Find("EditPanelMask/EditPanel/FormatMenuBar").GetComponentsInChildren<Transform>().First(t => t.name == "BtnMoreText"));
+            Click(UIManager.Instance.GetExistDlg(EditorType("DlgMoreText")).transform.Find("container/items/BtnVerticalText"));
+            MouseClick(main.transform.Find("ToggleMenuPanel/InsertToggle"));
+            MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertText/BtnInsertText"));
+            var selected = DependencyInjection.Container.Resolve<ItemSelection>().GetSelectedItems();
+            Keys(KeyCode.Escape);
+            Set("inserted", (selected?.Count == 1 && selected[0] == file.CurrentPage.ListItems.Last()) + " " + Text3DInputUtility.Instance.isFocus);
             Set("texts", file.CurrentPage.ListItems.ConvertAll(item => item is ItemText ? ((ItemText)item).itemDataText.Text : item.GetType().Name).ToArray());
             Set("firstPage", file.GetPage(0).ListItems.Count);
         }
@@ -30,7 +43,8 @@ namespace PriviZo.Tests.Editor
             Run(InsertAndType, domain =>
             {
                 Assert.True((bool)domain.GetData("focused"));
-                Assert.Equal(new[] { "Hello\nWorld" }, (string[])domain.GetData("texts"));
+                Assert.Equal(new[] { "Hello\nWorld", "" }, (string[])domain.GetData("texts"));
+                Assert.Equal("True False", (string)domain.GetData("inserted"));
                 Assert.Equal(0, (int)domain.GetData("firstPage"));
             });
         }

@@ -65,7 +65,7 @@ namespace PriviZo.Tests.Editor
             });
         }
 
-        private static void Press(int button, Vector2 at)
+        internal static void Press(int button, Vector2 at)
         {
             Input.mousePosition = at;
             EngineLoop.Frame();

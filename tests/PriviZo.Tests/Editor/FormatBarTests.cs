@@ -40,14 +40,23 @@ namespace PriviZo.Tests.Editor
             Set("table", form.FormRowCount + "x" + form.FormColumnCount);
             // The new table's first cell takes the typing half a second later; the bar's row goes below it.
             EngineLoop.RunFor(1f);
+            Input.TypeText("A");
             Select(form);
             MonoBehaviour bar = ChartEditTests.Bar("FormFormatMenuBar");
             Click(bar, "BtnInsertRowDown");
             Set("tableAfter", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.RowHeightList.Count);
-            // Columns left and right of the cell the bar acted on (the table's selected cell now), clicked with the mouse.
+            // Columns left and right of a cell being typed in, clicked with the mouse.
+            TypeIntoCell(form, 2, 1, "B");
             MouseClick(bar.transform.Find("BtnInsertColumnLeft"));
             MouseClick(bar.transform.Find("BtnInsertColumnRight"));
             Set("columns", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.ColumnWidthList.Count);
+            // Typed into the new left column's cell; that typed cell's right neighbour pressed, a column left of it,
+            // and typed into that column's cell.
+            TypeIntoCell(form, 2, 1, "C");
+            ContextMenuTests.Press(0, CellOnScreen(form, 3, 1));
+            MouseClick(bar.transform.Find("BtnInsertColumnLeft"));
+            TypeIntoCell(form, 3, 1, "+");
+            Set("typed", string.Join("|", form.VerticalContentDataList.Select(c => PriviZo.FlyingText3D.ParagraphHelper.GetText(c.FormCellDataList[0].CellFillStr.Text.ParagraphInfo))));
 
             // The grid's button for a size of the user's own: the insert dialog, with its row count typed.
             Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
@@ -64,6 +73,20 @@ namespace PriviZo.Tests.Editor
             Select(form);
             MouseClick(bar.transform.Find("BtnInsertColumnRight"));
             Set("customColumns", form.FormRowCount + "x" + form.FormColumnCount);
+        }
+
+        private static Vector2 CellOnScreen(ItemFormComp form, int column, int row)
+        {
+            return Camera.main.WorldToScreenPoint(form.VerticalContentList[column - 1].FormItemList[row - 1].itemFormCell.itemText.Root.transform.position);
+        }
+
+        // Two presses on the table's cell with the mouse, then the text typed into it.
+        private static void TypeIntoCell(ItemFormComp form, int column, int row, string text)
+        {
+            ContextMenuTests.Press(0, CellOnScreen(form, column, row));
+            ContextMenuTests.Press(0, CellOnScreen(form, column, row));
+            Input.TypeText(text);
+            EngineLoop.RunFor(0.2f);
         }
 
         private static string Text(MonoBehaviour bar, string path)
@@ -157,6 +180,8 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal("3x2", (string)domain.GetData("table"));
                 Assert.Equal("4x2 4", (string)domain.GetData("tableAfter"));
                 Assert.Equal("4x4 4", (string)domain.GetData("columns"));
+                // The right column lands right of the typed cell, and each typing goes into the cell pressed.
+                Assert.Equal("A|C|+|B|", (string)domain.GetData("typed"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 Assert.Equal("2x4", (string)domain.GetData("customColumns"));
                 // Each shape of the picker has its icon (shapeicon.ab); the palette's third colour fills the shape.

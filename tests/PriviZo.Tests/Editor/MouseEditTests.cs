@@ -327,7 +327,9 @@ namespace PriviZo.Tests.Editor
         }
 
         // Each alone on the page, a photo wall, an audio, a word cloud and a table are selected by a click on
-        // them beside their centre after a click on empty stage cleared the selection (then deleted).
+        // them beside their centre after a click on empty stage cleared the selection (then deleted). The new
+        // table's first cell takes the typing until that empty click; its pressed cell, pressed again, until
+        // Escape, and Delete then removes the table.
         private static void ClickEachKind()
         {
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
@@ -365,14 +367,27 @@ namespace PriviZo.Tests.Editor
             ExecuteEvents.Execute(cell.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
             ExecuteEvents.Execute(cell.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             EngineLoop.RunFor(1f);
-            click(page.ListItems.Last());
+            var typing = new System.Collections.Generic.List<bool> { Text3DInputUtility.Instance.isFocus };
+            BaseInstance table = page.ListItems.Last();
+            click(table);
+            typing.Add(Text3DInputUtility.Instance.isFocus);
+            press(OnScreen(table.Root.transform) - new Vector2(40f, 0f));
+            typing.Add(Text3DInputUtility.Instance.isFocus);
+            Keys(KeyCode.Escape);
+            typing.Add(Text3DInputUtility.Instance.isFocus);
+            Keys(KeyCode.Delete);
+            Set("table", string.Join(" ", typing) + " " + page.ListItems.Contains(table));
             Set("picked", picked.ToArray());
         }
 
         [Fact]
         public void AClickSelectsAPhotoWallAnAudioAWordCloudAndATable()
         {
-            Run(ClickEachKind, domain => Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked")));
+            Run(ClickEachKind, domain =>
+            {
+                Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked"));
+                Assert.Equal("True False True False False", (string)domain.GetData("table"));
+            });
         }
     }
 }

@@ -60,9 +60,10 @@ namespace EltaTix
             }
             cells.isSelected = true;
             form.FormItemDrag.SetSelectedCellData(cells);
-            CellData cell = form.VerticalContentDataList[cells.startCol - 1].FormCellDataList[cells.startRow - 1];
+            CellData cell = null;
             try
             {
+                cell = form.VerticalContentDataList[cells.startCol - 1].FormCellDataList[cells.startRow - 1];
                 operation(new FormOperation());
             }
             catch (System.Exception e)
@@ -73,12 +74,11 @@ namespace EltaTix
             int col = form.VerticalContentDataList.FindIndex(c => c.FormCellDataList.Contains(cell));
             if (col >= 0)
             {
-                int row = form.VerticalContentDataList[col].FormCellDataList.IndexOf(cell) + 1 - cells.startRow;
-                col += 1 - cells.startCol;
-                cells.startCol += col;
-                cells.endCol += col;
-                cells.startRow += row;
-                cells.endRow += row;
+                int row = form.VerticalContentDataList[col].FormCellDataList.IndexOf(cell);
+                cells.endCol += col + 1 - cells.startCol;
+                cells.endRow += row + 1 - cells.startRow;
+                cells.startCol = col + 1;
+                cells.startRow = row + 1;
                 form.FormItemDrag.SetSelectedCellData(cells);
             }
         }

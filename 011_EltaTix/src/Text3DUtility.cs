@@ -35,7 +35,8 @@ namespace EltaTix
                 return;
             }
             OnCancelDragCreateText();
-            // An empty text left in the selection goes now, not once the new one is selected (its removal clears the selection).
+            // An empty text left in the selection goes now, not once the new one is selected (its
+            // removal clears the selection).
             DependencyInjection.Container.Resolve<ItemSelection>().Select(null);
             ItemDataText data = new ItemDataText();
             data.TextDirection = direction;

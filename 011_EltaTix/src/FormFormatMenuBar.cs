@@ -37,8 +37,8 @@ namespace EltaTix
 
         /// <summary>
         /// Without selected cells the operation takes the cell being typed in (a new table's first);
-        /// without that, nothing is done. The cells it acts on are the table's selection. A failed
-        /// operation is logged, as the context menu's items do.
+        /// without that, nothing is done. The cells it acts on are the table's selection, which
+        /// follows them after it. A failed operation is logged, as the context menu's items do.
         /// </summary>
         private void Operate(System.Action<FormOperation> operation)
         {
@@ -59,14 +59,27 @@ namespace EltaTix
                 cells.startCol = cells.endCol = edited.ColumnId;
             }
             cells.isSelected = true;
-            form.FormItemDrag.SelectedCellData = cells;
+            form.FormItemDrag.SetSelectedCellData(cells);
+            CellData cell = null;
             try
             {
+                cell = form.VerticalContentDataList[cells.startCol - 1].FormCellDataList[cells.startRow - 1];
                 operation(new FormOperation());
             }
             catch (System.Exception e)
             {
                 LogHelper.LogError(e, "");
+            }
+            // The selection follows its cell where rows or columns went in before it.
+            int col = form.VerticalContentDataList.FindIndex(c => c.FormCellDataList.Contains(cell));
+            if (col >= 0)
+            {
+                int row = form.VerticalContentDataList[col].FormCellDataList.IndexOf(cell);
+                cells.endCol += col + 1 - cells.startCol;
+                cells.endRow += row + 1 - cells.startRow;
+                cells.startCol = col + 1;
+                cells.startRow = row + 1;
+                form.FormItemDrag.SetSelectedCellData(cells);
             }
         }
     }

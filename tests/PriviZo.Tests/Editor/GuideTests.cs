@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autofac;
+using BasicOperation;
 using EltaTix;
 using GalroRo;
 using Newtonsoft.Json.Linq;
@@ -34,8 +35,8 @@ namespace PriviZo.Tests.Editor
         }
 
         // A first start: the core feature intro, the open-file prompt (its pick cancelled), the toolbar walkthrough
-        // and its ending, each through its own buttons; the scene preview's guide; then the first selection's tip and
-        // the transition dialog's guide.
+        // and its ending, each through its own buttons; the scene preview's guide; then the first selection's tip, the
+        // basic operations' guide a press on the gizmo's rotate handle opens, and the transition dialog's guide.
         private static void WalkTheStartGuides()
         {
             var shown = new List<string>();
@@ -59,6 +60,11 @@ namespace PriviZo.Tests.Editor
             DependencyInjection.Container.Resolve<ItemSelection>().Select(new List<BaseInstance> { item });
             EngineLoop.Frame();
             ClickIn("OperationIntroGuide", "Panel/CompleteBtn");
+            int mark = Log.Count;
+            MouseClick(EasyGizmoManager.Instance.GetGizmo2DObjList()[0].GetComponent<MonGizmoScript>().GizmoComponent.RotateByZAxis);
+            shown.Add(Open("DlgGuideBasicOperation") != null ? "basic operation" : "no basic operation");
+            ClickIn("DlgGuideBasicOperation", "Guide/PassBtn");
+            shown.AddRange(Dialogs.Views.Faults(mark));
 
             var main = UIManager.Instance.GetExistDlg<DlgMain>();
             Click(main.GetComponentsInChildren<Transform>(true).First(t => t.name == "StartMenuBar").Find("RightContainer/BtnTransition"));
@@ -90,7 +96,7 @@ namespace PriviZo.Tests.Editor
             string roaming = TempPath("first-start");
             Run(WalkTheStartGuides, domain =>
             {
-                Assert.Equal(new[] { "intro", "walked", "scene preview walked", "transition walked" }, (string[])domain.GetData("shown"));
+                Assert.Equal(new[] { "intro", "walked", "scene preview walked", "basic operation", "transition walked" }, (string[])domain.GetData("shown"));
                 Assert.Equal(new string[0], (string[])domain.GetData("unreached"));
             }, roaming);
             string guide = Path.Combine(roaming, "PriviZo", "Config", "Guide");

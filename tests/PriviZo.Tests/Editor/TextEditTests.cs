@@ -25,9 +25,8 @@ namespace PriviZo.Tests.Editor
             Input.TypeText("Hello\rWorld!\b");
             EngineLoop.RunFor(0.2f);
             DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
-            // The text format bar's buttons have no rects yet: clicked as TextFormatTests does.
-            Click(main.transform.Find("EditPanelMask/EditPanel/FormatMenuBar").GetComponentsInChildren<Transform>().First(t => t.name == "BtnMoreText"));
-            Click(UIManager.Instance.GetExistDlg(EditorType("DlgMoreText")).transform.Find("container/items/BtnVerticalText"));
+            MouseClick(main.transform.Find("EditPanelMask/EditPanel/FormatMenuBar").GetComponentsInChildren<Transform>().First(t => t.name == "BtnMoreText"));
+            MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgMoreText")).transform.Find("container/items/BtnVerticalText"));
             MouseClick(main.transform.Find("ToggleMenuPanel/InsertToggle"));
             MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertText/BtnInsertText"));
             var selected = DependencyInjection.Container.Resolve<ItemSelection>().GetSelectedItems();

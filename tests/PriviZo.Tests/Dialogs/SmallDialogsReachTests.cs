@@ -31,10 +31,10 @@ namespace PriviZo.Tests.Dialogs
             s_Unreached.AddRange(dlg == null ? new[] { type + " not shown" } : Unreached(dlg).Select(miss => type + ": " + miss));
         }
 
-        // The current (last opened) file's tab.
-        private static Transform LastTab()
+        // The only open file's tab.
+        private static Transform FileTab()
         {
-            return Main.Find("Titlebar/FilesPanel/FileTabList").Cast<Transform>().Last(t => t.gameObject.activeSelf);
+            return Main.Find("Titlebar/FilesPanel/FileTabList").Cast<Transform>().Single(t => t.gameObject.activeSelf);
         }
 
         // The logo menu's dialogs (and the menu with no file open), the save menu, a file's mark and a dirty file's close.
@@ -53,10 +53,11 @@ namespace PriviZo.Tests.Dialogs
             Set("tip", Dlg("DlgPublicSetup").FindDeepChild("Tips").gameObject.activeInHierarchy);
             MouseClick(Dlg("DlgPublicSetup").FindDeepChild("BtnClose"));
 
-            // The only file closed while the logo menu is open, the menu shows its save buttons disabled.
+            // The only file closed, the logo menu opens and shows its save buttons disabled.
             int start = Log.Count;
+            MouseClick(FileTab().Find("BtnClose"));
             MouseClick(Main.Find("Titlebar/LogoPanel"));
-            Click(LastTab().Find("BtnClose"));
+            Check("Dlg3DPPTSetting");
             Set("missing", Log.Skip(start).Where(l => l.Contains("LoadAsset failed")).ToArray());
             MouseClick(Main.Find("Titlebar/LogoPanel"));
             MouseClick(Main.Find("Titlebar/FilesPanel/BtnAddPanel/BtnAddFile"));
@@ -67,7 +68,7 @@ namespace PriviZo.Tests.Dialogs
             MouseClick(MenuRow(0));
             Check("DlgFileMark");
             CreatePage(StartMenuBar());
-            Click(LastTab().Find("BtnClose"));
+            Click(FileTab().Find("BtnClose"));
             Check("DlgAlertBox");
             Set("unreached", s_Unreached.ToArray());
         }

@@ -9,7 +9,6 @@ using PriviZo.Tests.Animation;
 using PriviZo.Tests.Document;
 using PriviZo.Tests.Editor;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
@@ -118,8 +117,9 @@ namespace PriviZo.Tests.Dialogs
             Check("NotePanelView");
             MouseClick(Dlg("NotePanelView").Find("DlgNoteNarrowPanel/BtnMax"));
             Check("NotePanelView");
-            ExecuteEvents.Execute(bottom.Find("Note_Light/BtnArrow").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            ExecuteEvents.Execute(bottom.Find("NoteMenuPanel/DeleteAllNote").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            MouseClick(bottom.Find("Note_Light/BtnArrow"));
+            s_Unreached.AddRange(Unreached(bottom));
+            MouseClick(bottom.Find("NoteMenuPanel/DeleteAllNote"));
             Check("DlgPopupWindowView");
             Set("unreached", s_Unreached.ToArray());
         }

@@ -48,8 +48,8 @@ namespace PriviZo.Tests.Editor
             EngineLoop.RunFor(0.5f);
             Set("both", Notes(file));
 
-            Execute(bottom.Find("Note_Light/BtnArrow"), ExecuteEvents.pointerClickHandler);
-            Execute(bottom.Find("NoteMenuPanel/DeleteAllNote"), ExecuteEvents.pointerClickHandler);
+            MouseClick(bottom.Find("Note_Light/BtnArrow"));
+            MouseClick(bottom.Find("NoteMenuPanel/DeleteAllNote"));
             MouseClick(UIManager.Instance.GetExistDlg<DlgPopupWindowView>().transform.Find("Panel/WindowDown/BtnConfirm"));
             Set("deleted", new[] { Notes(file)[0], Notes(file)[1], input.text });
             Set("popupClosed", UIManager.Instance.GetExistDlg<DlgPopupWindowView>() == null);

@@ -9,7 +9,6 @@ using PriviZo.Tests.Animation;
 using PriviZo.Tests.Document;
 using PriviZo.Tests.Editor;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
@@ -31,10 +30,10 @@ namespace PriviZo.Tests.Dialogs
             s_Unreached.AddRange(dlg == null ? new[] { type + " not shown" } : Unreached(dlg).Select(miss => type + ": " + miss));
         }
 
-        // The current (last opened) file's tab.
-        private static Transform LastTab()
+        // The only open file's tab.
+        private static Transform FileTab()
         {
-            return Main.Find("Titlebar/FilesPanel/FileTabList").Cast<Transform>().Last(t => t.gameObject.activeSelf);
+            return Main.Find("Titlebar/FilesPanel/FileTabList").Cast<Transform>().Single(t => t.gameObject.activeSelf);
         }
 
         // The logo menu's dialogs (and the menu with no file open), the save menu, a file's mark and a dirty file's close.
@@ -53,10 +52,11 @@ namespace PriviZo.Tests.Dialogs
             Set("tip", Dlg("DlgPublicSetup").FindDeepChild("Tips").gameObject.activeInHierarchy);
             MouseClick(Dlg("DlgPublicSetup").FindDeepChild("BtnClose"));
 
-            // The only file closed while the logo menu is open, the menu shows its save buttons disabled.
+            // The only file closed, the logo menu opens and shows its save buttons disabled.
             int start = Log.Count;
+            MouseClick(FileTab().Find("BtnClose"));
             MouseClick(Main.Find("Titlebar/LogoPanel"));
-            Click(LastTab().Find("BtnClose"));
+            Check("Dlg3DPPTSetting");
             Set("missing", Log.Skip(start).Where(l => l.Contains("LoadAsset failed")).ToArray());
             MouseClick(Main.Find("Titlebar/LogoPanel"));
             MouseClick(Main.Find("Titlebar/FilesPanel/BtnAddPanel/BtnAddFile"));
@@ -67,7 +67,7 @@ namespace PriviZo.Tests.Dialogs
             MouseClick(MenuRow(0));
             Check("DlgFileMark");
             CreatePage(StartMenuBar());
-            Click(LastTab().Find("BtnClose"));
+            Click(FileTab().Find("BtnClose"));
             Check("DlgAlertBox");
             Set("unreached", s_Unreached.ToArray());
         }
@@ -117,8 +117,9 @@ namespace PriviZo.Tests.Dialogs
             Check("NotePanelView");
             MouseClick(Dlg("NotePanelView").Find("DlgNoteNarrowPanel/BtnMax"));
             Check("NotePanelView");
-            ExecuteEvents.Execute(bottom.Find("Note_Light/BtnArrow").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            ExecuteEvents.Execute(bottom.Find("NoteMenuPanel/DeleteAllNote").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            MouseClick(bottom.Find("Note_Light/BtnArrow"));
+            s_Unreached.AddRange(Unreached(bottom));
+            MouseClick(bottom.Find("NoteMenuPanel/DeleteAllNote"));
             Check("DlgPopupWindowView");
             Set("unreached", s_Unreached.ToArray());
         }

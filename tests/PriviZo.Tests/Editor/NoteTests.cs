@@ -48,6 +48,12 @@ namespace PriviZo.Tests.Editor
             EngineLoop.RunFor(0.5f);
             Set("both", Notes(file));
 
+            // The arrow opens the note menu and, clicked again, closes it.
+            Transform menu = bottom.Find("NoteMenuPanel");
+            MouseClick(bottom.Find("Note_Light/BtnArrow"));
+            bool opened = menu.gameObject.activeSelf;
+            MouseClick(bottom.Find("Note_Light/BtnArrow"));
+            Set("menu", new[] { opened, menu.gameObject.activeSelf });
             MouseClick(bottom.Find("Note_Light/BtnArrow"));
             MouseClick(bottom.Find("NoteMenuPanel/DeleteAllNote"));
             MouseClick(UIManager.Instance.GetExistDlg<DlgPopupWindowView>().transform.Find("Panel/WindowDown/BtnConfirm"));
@@ -65,6 +71,7 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { true, false }, (bool[])domain.GetData("lit"));
                 Assert.Equal("", (string)domain.GetData("shown"));
                 Assert.Equal(new[] { "first page", "first line\nsecond" }, (string[])domain.GetData("both"));
+                Assert.Equal(new[] { true, false }, (bool[])domain.GetData("menu"));
                 Assert.Equal(new[] { "", "", "" }, (string[])domain.GetData("deleted"));
                 Assert.True((bool)domain.GetData("popupClosed"));
             });

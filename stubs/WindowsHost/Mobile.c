@@ -10,14 +10,16 @@ typedef int (*JsonCallback)(const char *json);
 typedef int (*PacketCallback)(const char *session, const char *data, unsigned size);
 
 static void *callbacks[4];
-static char *records[256];
-static int recordCount;
+static char **records;
+static int recordCount, recordSize;
 static int lanPort;
 static char qrHost[512];
 
 static void record(const char *line)
 {
-    if (recordCount < 256) records[recordCount++] = strdup(line);
+    if (recordCount == recordSize)
+        records = realloc(records, (recordSize = recordSize ? recordSize * 2 : 256) * sizeof *records);
+    records[recordCount++] = strdup(line);
 }
 
 static void narrow(const wchar16 *w, char *out, int size)

@@ -3,7 +3,6 @@ using GalroRo;
 using PriviZo.PPTFile;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static PriviZo.Tests.Editor.EditorRun;
@@ -12,11 +11,6 @@ namespace PriviZo.Tests.Editor
 {
     public class NoteTests
     {
-        private static void Execute<T>(Transform target, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
-        {
-            ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), handler);
-        }
-
         private static string[] Notes(FileInstance file)
         {
             return new[] { file.GetPage(0).NoteContent ?? string.Empty, file.GetPage(1).NoteContent ?? string.Empty };
@@ -29,7 +23,7 @@ namespace PriviZo.Tests.Editor
             FileInstance file = FileManager.Instance.CurrentFile;
             CreatePage(StartMenuBar());
             Transform bottom = UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("BottomPanel");
-            Execute(bottom.Find("Note_Hide/BtnNote"), ExecuteEvents.pointerClickHandler);
+            MouseClick(bottom.Find("Note_Hide/BtnNote"));
             var input = UIManager.Instance.GetExistDlg<NotePanelView>().transform.Find("DlgNotePanel/ScrollView/ViewPort/InputArea").GetComponent<TMP_InputField>();
             MouseClick(input.textViewport);
             Set("focused", input.isFocused);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Autofac;
+using PriviZo.FlyingText3D;
 using PriviZo.Form;
 using PriviZo.Form.Drag;
 using SylaTec;
@@ -38,7 +39,8 @@ namespace EltaTix
         /// <summary>
         /// Without selected cells the operation takes the cell being typed in (a new table's first);
         /// without that, nothing is done. The cells it acts on are the table's selection, which
-        /// follows them after it. A failed operation is logged, as the context menu's items do.
+        /// follows them after it, as does the input of the cell typed in. A failed operation is logged,
+        /// as the context menu's items do.
         /// </summary>
         private void Operate(System.Action<FormOperation> operation)
         {
@@ -48,10 +50,14 @@ namespace EltaTix
                 return;
             }
             FormItemDrag.SelectedItemCellData cells = form.FormItemDrag.SelectedCellData;
+            FormItem edited = FormDisplayManager.Instance.CurrentEditeCell;
+            if (edited != null && edited.ItemForm != form)
+            {
+                edited = null;
+            }
             if (cells.startRow <= 0 || cells.startCol <= 0)
             {
-                FormItem edited = FormDisplayManager.Instance.CurrentEditeCell;
-                if (edited == null || edited.ItemForm != form)
+                if (edited == null)
                 {
                     return;
                 }
@@ -61,9 +67,13 @@ namespace EltaTix
             cells.isSelected = true;
             form.FormItemDrag.SetSelectedCellData(cells);
             CellData cell = null;
+            CellData typed = null;
+            FlyingText3DInput input = Text3DInputUtility.Instance.input;
+            int caret = input != null ? input.selectionFocusPosition : 0;
             try
             {
                 cell = form.VerticalContentDataList[cells.startCol - 1].FormCellDataList[cells.startRow - 1];
+                typed = edited != null ? edited.cellData : null;
                 operation(new FormOperation());
             }
             catch (System.Exception e)
@@ -71,16 +81,31 @@ namespace EltaTix
                 LogHelper.LogError(e, "");
             }
             // The selection follows its cell where rows or columns went in before it.
-            int col = form.VerticalContentDataList.FindIndex(c => c.FormCellDataList.Contains(cell));
-            if (col >= 0)
+            FormItem moved = ItemOf(form, cell);
+            if (moved != null)
             {
-                int row = form.VerticalContentDataList[col].FormCellDataList.IndexOf(cell);
-                cells.endCol += col + 1 - cells.startCol;
-                cells.endRow += row + 1 - cells.startRow;
-                cells.startCol = col + 1;
-                cells.startRow = row + 1;
+                cells.endCol += moved.ColumnId - cells.startCol;
+                cells.endRow += moved.RowId - cells.startRow;
+                cells.startCol = moved.ColumnId;
+                cells.startRow = moved.RowId;
                 form.FormItemDrag.SetSelectedCellData(cells);
             }
+            // So does the typing in a cell, at its caret (an insert put the input on the new row's or column's first cell).
+            moved = ItemOf(form, typed);
+            if (moved != null)
+            {
+                FormDisplayManager.Instance.ShowTextInput(moved);
+                Text3DInputUtility.Instance.input.selectionAnchorPosition = Text3DInputUtility.Instance.input.selectionFocusPosition = caret;
+            }
+        }
+
+        /// <summary>
+        /// The cell showing the given cell data, or null where the table no longer holds it.
+        /// </summary>
+        private static FormItem ItemOf(ItemFormComp form, CellData data)
+        {
+            int col = form.VerticalContentDataList.FindIndex(c => c.FormCellDataList.Contains(data));
+            return col < 0 ? null : form.VerticalContentList[col].FormItemList[form.VerticalContentDataList[col].FormCellDataList.IndexOf(data)];
         }
     }
 }

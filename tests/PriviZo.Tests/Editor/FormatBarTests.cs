@@ -40,19 +40,24 @@ namespace PriviZo.Tests.Editor
             Select(form);
             MonoBehaviour bar = ChartEditTests.Bar("FormFormatMenuBar");
             Click(bar, "BtnInsertRowDown");
+            Input.TypeText("v");
             Set("tableAfter", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.RowHeightList.Count);
-            // Columns left and right of a cell being typed in, clicked with the mouse.
+            // Columns left and right of a cell being typed in, clicked with the mouse, each typed after with no new
+            // press; then a row above it, and a column left of a cell of the next row typed in.
             TypeIntoCell(form, 2, 1, "B");
-            MouseClick(bar.transform.Find("BtnInsertColumnLeft"));
-            MouseClick(bar.transform.Find("BtnInsertColumnRight"));
+            InsertAndType(bar, "BtnInsertColumnLeft", "<");
+            InsertAndType(bar, "BtnInsertColumnRight", ">");
             Set("columns", form.FormRowCount + "x" + form.FormColumnCount + " " + form.itemDataForm.ColumnWidthList.Count);
+            InsertAndType(bar, "BtnInsertRowUp", "^");
+            TypeIntoCell(form, 4, 2, "z");
+            InsertAndType(bar, "BtnInsertColumnLeft", "y");
             // Typed into the new left column's cell; that typed cell's right neighbour pressed, a column left of it,
             // and typed into that column's cell.
-            TypeIntoCell(form, 2, 1, "C");
-            ContextMenuTests.Press(0, CellOnScreen(form, 3, 1));
+            TypeIntoCell(form, 4, 1, "C");
+            ContextMenuTests.Press(0, CellOnScreen(form, 5, 1));
             MouseClick(bar.transform.Find("BtnInsertColumnLeft"));
-            TypeIntoCell(form, 3, 1, "+");
-            Set("typed", string.Join("|", form.VerticalContentDataList.Select(c => PriviZo.FlyingText3D.ParagraphHelper.GetText(c.FormCellDataList[0].CellFillStr.Text.ParagraphInfo))));
+            TypeIntoCell(form, 5, 1, "+");
+            Set("typed", string.Join("|", form.VerticalContentDataList.Select(c => string.Join(",", c.FormCellDataList.Select(d => PriviZo.FlyingText3D.ParagraphHelper.GetText(d.CellFillStr.Text.ParagraphInfo))))));
 
             // The grid's button for a size of the user's own: the insert dialog, its rows down from three to two.
             MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertTable/BtnInsertTable"));
@@ -80,6 +85,14 @@ namespace PriviZo.Tests.Editor
         {
             ContextMenuTests.Press(0, CellOnScreen(form, column, row));
             ContextMenuTests.Press(0, CellOnScreen(form, column, row));
+            Input.TypeText(text);
+            EngineLoop.RunFor(0.2f);
+        }
+
+        // The table bar's button clicked with the mouse, and the text typed straight after it.
+        private static void InsertAndType(MonoBehaviour bar, string button, string text)
+        {
+            MouseClick(bar.transform.Find(button));
             Input.TypeText(text);
             EngineLoop.RunFor(0.2f);
         }
@@ -178,8 +191,9 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal("3x2", (string)domain.GetData("table"));
                 Assert.Equal("4x2 4", (string)domain.GetData("tableAfter"));
                 Assert.Equal("4x4 4", (string)domain.GetData("columns"));
-                // The right column lands right of the typed cell, and each typing goes into the cell pressed.
-                Assert.Equal("A|C|+|B|", (string)domain.GetData("typed"));
+                // The right column lands right of the typed cell; typing straight after each insert goes on in the cell
+                // typed in, and after a press into the cell pressed.
+                Assert.Equal(",Av,,,|,,,,|,B<>^,,,|C,,,,|+,,,,|,zy,,,", (string)domain.GetData("typed"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 Assert.Equal("2x4", (string)domain.GetData("customColumns"));
                 // Each shape of the picker has its icon (shapeicon.ab); the rectangle clicked is the one inserted, and the palette's third colour fills it.

@@ -40,6 +40,8 @@ namespace PriviZo.Tests.Editor
         private static void WalkTheStartGuides()
         {
             var shown = new List<string>();
+            if (Open("NewFeatureGuide") != null)
+                shown.Add("what's new");
             shown.Add(Open("CoreFeatureIntroduceGuide") != null ? "intro" : "no intro");
             ClickIn("CoreFeatureIntroduceGuide", "BG/NextBtn");
             ClickIn("CoreFeatureIntroduceGuide", "BG/CompleteBtn");
@@ -90,15 +92,100 @@ namespace PriviZo.Tests.Editor
             Set("shown", shown.ToArray());
         }
 
+        private static string ShowFlagPath { get { return Application.streamingAssetsPath + "/Config/Guide/NewFeatureGuideShowConfig.json"; } }
+
+        private static bool ShowFlag()
+        {
+            return (bool)JObject.Parse(File.ReadAllText(ShowFlagPath))["show"];
+        }
+
+        // Starts the program with the what's-new dialog's show flag set in its StreamingAssets, as an update sets it;
+        // the build output's flag is put back after, as the tests share it.
+        private static void AfterAnUpdate(Action starts)
+        {
+            string shipped = File.Exists(ShowFlagPath) ? File.ReadAllText(ShowFlagPath) : null;
+            File.WriteAllText(ShowFlagPath, "{\"show\": true}");
+            try
+            {
+                starts();
+            }
+            finally
+            {
+                if (shipped == null)
+                    File.Delete(ShowFlagPath);
+                else
+                    File.WriteAllText(ShowFlagPath, shipped);
+            }
+        }
+
+        // The page the what's-new list shows (the item centred in its viewport) and the dot that is on.
+        private static string Showing(Transform scroll)
+        {
+            Transform viewport = scroll.Find("Viewport");
+            Transform page = viewport.Find("Content").Cast<Transform>().First(t => t.gameObject.activeSelf && Mathf.Abs(t.position.x - viewport.position.x) < 1f);
+            Toggle dot = scroll.Find("Group").GetComponentsInChildren<Toggle>().Single(t => t.isOn);
+            return "page " + page.name + " dot " + dot.transform.GetSiblingIndex();
+        }
+
+        // The what's-new dialog a start opens: a page and a dot a feature; a drag to the left moves to the next page, a
+        // dot back to its page, and the button closes the dialog. Each step is with the mouse, through the input module.
+        private static void WalkTheNewFeatures(string closeButton)
+        {
+            EngineLoop.Frame();
+            EngineLoop.Frame();
+            var steps = new List<string>();
+            Transform dlg = Dialogs.Views.Dlg("NewFeatureGuide");
+            steps.AddRange(Dialogs.Views.Unreached(dlg));
+            Transform scroll = dlg.Find("BG/Scroll View");
+            Transform content = scroll.Find("Viewport/Content");
+            steps.Add(string.Join(", ", content.Cast<Transform>().Where(t => t.gameObject.activeSelf).OrderBy(t => t.name).Select(t => t.Find("Detail").GetComponent<Text>().text)));
+            steps.Add(scroll.Find("Group").Cast<Transform>().Count(t => t.gameObject.activeSelf) + " dots");
+            Vector2 centre = RectTransformUtility.WorldToScreenPoint(null, scroll.Find("Viewport").position);
+            MouseEditTests.DragFromTo(centre, centre - new Vector2(500f, 0f));
+            for (int i = 0; i < 5; i++)
+                EngineLoop.Frame();
+            steps.Add(Showing(scroll));
+            MouseClick(scroll.Find("Group").GetChild(0));
+            for (int i = 0; i < 5; i++)
+                EngineLoop.Frame();
+            steps.Add(Showing(scroll));
+            MouseClick(dlg.Find(closeButton));
+            steps.Add(Dialogs.Views.Dlg("NewFeatureGuide") == null ? "closed" : "left open");
+            steps.AddRange(Dialogs.Views.Faults(0));
+            Set("steps", steps.ToArray());
+        }
+
+        // An update sets the show flag: the next start opens the dialog over the shipped feature list, and marks it
+        // shown, so the start after shows none. After another update, its close button closes it too.
+        [Fact]
+        public void AfterAnUpdateAStartShowsEachNewFeatureOnceAndTheStartAfterShowsNone()
+        {
+            JArray features = JArray.Parse(File.ReadAllText(Application.streamingAssetsPath + "/Config/Guide/NewFeatureGuide.json"));
+            string[] enabled = features.Where(f => (bool)f["enable"]).Select(f => (string)f["detail"]).ToArray();
+            var expected = new[] { string.Join(", ", enabled), enabled.Length + " dots", "page 1 dot 1", "page 0 dot 0", "closed" };
+            AfterAnUpdate(() =>
+            {
+                Run(() => WalkTheNewFeatures("BG/CompleteBtn"), domain => Assert.Equal(expected, (string[])domain.GetData("steps")));
+                Assert.False(ShowFlag());
+                Run(SelectAgain, domain => Assert.Empty((string[])domain.GetData("shown")));
+            });
+            AfterAnUpdate(() => Run(() => WalkTheNewFeatures("BG/CloseBtn"), domain => Assert.Equal(expected, (string[])domain.GetData("steps"))));
+        }
+
         [Fact]
         public void AFirstStartWalksEachGuideOnceAndTheNextStartShowsNone()
         {
             string roaming = TempPath("first-start");
-            Run(WalkTheStartGuides, domain =>
+            // Even after an update, a new user gets no what's-new dialog; it is marked shown.
+            AfterAnUpdate(() =>
             {
-                Assert.Equal(new[] { "intro", "walked", "scene preview walked", "basic operation", "transition walked" }, (string[])domain.GetData("shown"));
-                Assert.Equal(new string[0], (string[])domain.GetData("unreached"));
-            }, roaming);
+                Run(WalkTheStartGuides, domain =>
+                {
+                    Assert.Equal(new[] { "intro", "walked", "scene preview walked", "basic operation", "transition walked" }, (string[])domain.GetData("shown"));
+                    Assert.Equal(new string[0], (string[])domain.GetData("unreached"));
+                }, roaming);
+                Assert.False(ShowFlag());
+            });
             string guide = Path.Combine(roaming, "PriviZo", "Config", "Guide");
             JObject flags = JObject.Parse(File.ReadAllText(Path.Combine(guide, "GuideConfig.json")));
             Assert.False((bool)flags["CoreFeatureIntro"]);

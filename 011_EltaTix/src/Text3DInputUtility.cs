@@ -122,6 +122,12 @@ namespace EltaTix
                 item.UpdateText(false);
                 comp.ParagraphInfo = item.ParagraphInfo;
             }
+            else
+            {
+                // The cell's paragraphs are the input's own; its text object is rebuilt from them
+                // before the table's listener reads its size.
+                item.UpdateText(false);
+            }
             _onValueChange?.Invoke(trans, text);
         }
 

@@ -6,15 +6,20 @@ namespace PriviZo.Form
 {
     /// <summary>
     /// A cell's mouse handling: a press selects the cell, a drag moves the selection's end to the cell under the
-    /// mouse; the rest goes to the table's FormItemDrag.
+    /// mouse; the rest goes to the table's FormItemDrag. The cell the mouse enters is the table's hovered cell.
     /// </summary>
-    public class FormItemListener : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class FormItemListener : MonoBehaviour, IPointerEnterHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public FormItem Item;
 
         private FormItemDrag Drag
         {
             get { return Item.ItemForm.FormItemDrag; }
+        }
+
+        public void OnPointerEnter(PointerEventData eventData)
+        {
+            Item.ItemForm.CurrentMouseHoverFormItem = Item;
         }
 
         public void OnPointerDown(PointerEventData eventData)

@@ -2,7 +2,8 @@
 // A left click on a selectable object selects it (with Ctrl or Shift it is added, or taken out again), a click
 // on empty space clears the selection, and a drag moves the selection through the objects' handlers; the
 // move's end is reported to the move-end listeners. Clicks on the screen's UI are the UI's. The handler of the object under
-// the mouse (off the UI) is told when the mouse comes onto it and leaves it, and each frame it stays there.
+// the mouse (off the UI), and each other handler on its object, is told when the mouse comes onto it and leaves it,
+// and each frame it stays there.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -171,13 +172,16 @@ namespace BasicOperation
             if (handler != _hovered)
             {
                 if (_hovered != null)
-                    _hovered.OnPointerExitPrecisely(Data(Vector2.zero));
+                    foreach (MouseEventHandler each in _hovered.GetComponents<MouseEventHandler>())
+                        each.OnPointerExitPrecisely(Data(Vector2.zero));
                 _hovered = handler;
                 if (handler != null)
-                    handler.OnPointerEnterPrecisely(Data(Vector2.zero));
+                    foreach (MouseEventHandler each in handler.GetComponents<MouseEventHandler>())
+                        each.OnPointerEnterPrecisely(Data(Vector2.zero));
             }
             if (_hovered != null)
-                _hovered.OnMouseOverItem();
+                foreach (MouseEventHandler each in _hovered.GetComponents<MouseEventHandler>())
+                    each.OnMouseOverItem();
         }
 
         private static List<MouseEventHandler> SelectedHandlers()

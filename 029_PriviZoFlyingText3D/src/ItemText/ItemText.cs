@@ -161,12 +161,24 @@ namespace PriviZo.FlyingText3D.ItemText
         }
 
         /// <summary>
-        /// 鼠标处带超链接的字符；文字物体只有一个网格，不保留逐字符的点击区域，故总为 null
+        /// 鼠标处的字符（排版里字符的占位矩形含鼠标射线在文字平面上的落点），没有时为 null；
+        /// hyperlinkData 为该字符的超链接，字符不带超链接时为 null
         /// </summary>
         public CharInfo GetMousePositionCharHyperlink(out IHyperlinkData hyperlinkData)
         {
             hyperlinkData = null;
-            return null;
+            TextObjectInfo info = TransModel == null ? null : TransModel.GetComponent<TextObjectInfo>();
+            if (info == null)
+            {
+                return null;
+            }
+            TextObjectInfo.MouseWordInfo mouseWord = info.GetMouseWord(info.transform);
+            if (mouseWord.wordInfo == null || !mouseWord.isMousePositionWord)
+            {
+                return null;
+            }
+            hyperlinkData = mouseWord.wordInfo.hyperlinkInfo.hyperlinkData;
+            return mouseWord.wordInfo.charInfo;
         }
 
         /// <summary>

@@ -1,0 +1,111 @@
+using System.Linq;
+using EltaTix;
+using GalroRo;
+using PriviZo.FlyingText3D;
+using PriviZo.Form;
+using PriviZo.PPTPage;
+using PriviZo.Tests.Editor;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static PriviZo.Tests.Editor.EditorRun;
+
+namespace PriviZo.Tests.Hyperlink
+{
+    // A link on a character of a table cell in a started editor: the mouse resting on the character shows its tip,
+    // and in play a click on it follows the link.
+    public class CharHyperlinkTests
+    {
+        private static void MouseTo(Vector2 at)
+        {
+            Input.mousePosition = at;
+            EngineLoop.Frame();
+        }
+
+        // The middle of the cell's typed character on the screen.
+        private static Vector2 OnChar(ItemFormComp form, int column, int row)
+        {
+            Transform text = form.VerticalContentList[column - 1].FormItemList[row - 1].itemFormCell.itemText.Root.transform;
+            return Camera.main.WorldToScreenPoint(text.TransformPoint(text.GetComponent<MeshFilter>().mesh.bounds.center));
+        }
+
+        private static CharInfo Char(ItemFormComp form, int column, int row)
+        {
+            return form.VerticalContentDataList[column - 1].FormCellDataList[row - 1].CellFillStr.Text.ParagraphInfo[0].charInfos[0];
+        }
+
+        // Two presses on the table's cell with the mouse, then the text typed into it.
+        private static void TypeIntoCell(ItemFormComp form, int column, int row, string text)
+        {
+            Vector2 cell = Camera.main.WorldToScreenPoint(form.VerticalContentList[column - 1].FormItemList[row - 1].itemFormCell.itemText.Root.transform.position);
+            ContextMenuTests.Press(0, cell);
+            ContextMenuTests.Press(0, cell);
+            Input.TypeText(text);
+            EngineLoop.RunFor(0.2f);
+        }
+
+        private static string Tip()
+        {
+            Transform tip = Dialogs.Views.Dlg("DlgHyperlinkShowTip");
+            return tip == null ? null : tip.Find("Panel/Tip").GetComponent<Text>().text;
+        }
+
+        // A table's cell typed "A", its text selected (Ctrl+A) and linked in the hyperlink dialog (the dialog's fields
+        // filled in place: typed, the text would go into the cell as well); "B" typed into the cell below. The mouse
+        // rests on each; then in play each is clicked, the linked one first.
+        private static void LinkACellsCharacterHoverAndClickIt()
+        {
+            int start = Log.Count;
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertTable/BtnInsertTable"));
+            MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 2 * 10 + 1));
+            var form = (ItemFormComp)page.ListItems.Last();
+            EngineLoop.RunFor(1f);
+            TypeIntoCell(form, 2, 1, "A");
+            Keys(KeyCode.LeftControl, KeyCode.A);
+            MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertHyperlink/BtnInsertHyperlink"));
+            Transform link = Dialogs.Views.Dlg("DlgHyperlinkMain");
+            link.Find("UrlInput").GetComponent<InputField>().text = "http://127.0.0.1/lesson";
+            link.Find("TipInput").GetComponent<InputField>().text = "the lesson";
+            MouseClick(link.Find("BtnConfirm"));
+            TypeIntoCell(form, 2, 2, "B");
+            Vector2 onA = OnChar(form, 2, 1);
+            Vector2 onB = OnChar(form, 2, 2);
+            Keys(KeyCode.Escape);
+            ContextMenuTests.Press(0, new Vector2(1615f, 35f));
+            Set("linked", Char(form, 2, 1).hasHyperlink + " " + Char(form, 2, 2).hasHyperlink);
+
+            MouseTo(onA);
+            EngineLoop.RunFor(1.2f);
+            Set("tipOnA", Tip());
+            MouseTo(new Vector2(1615f, 35f));
+            MouseTo(onB);
+            EngineLoop.RunFor(1.2f);
+            Set("tipOnB", Tip());
+
+            MouseClick(UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("Titlebar/BtnMenuPanel/BtnPlay"));
+            EngineLoop.RunFor(1f);
+            // In play the stage is seen anew.
+            onA = OnChar(form, 2, 1);
+            onB = OnChar(form, 2, 2);
+            ContextMenuTests.Press(0, onA);
+            Set("clicked", Char(form, 2, 1).hyperlinkInfo.isClicked);
+            // A click off a link turns the page (here to the show's end).
+            ContextMenuTests.Press(0, onB);
+            Set("followed", Log.Skip(start).Count(l => l.Contains("开始执行网址超链接")));
+        }
+
+        [Fact]
+        public void TheMouseOnALinkedCellCharacterShowsItsTipAndInPlayAClickFollowsItOnAnUnlinkedOneNeither()
+        {
+            Run(LinkACellsCharacterHoverAndClickIt, domain =>
+            {
+                Assert.Equal("True False", (string)domain.GetData("linked"));
+                Assert.Equal("the lesson\n按住Crtl并单击可访问链接", (string)domain.GetData("tipOnA"));
+                Assert.Null((string)domain.GetData("tipOnB"));
+                Assert.True((bool)domain.GetData("clicked"));
+                Assert.Equal(1, (int)domain.GetData("followed"));
+            });
+        }
+    }
+}

@@ -50,8 +50,8 @@ namespace PriviZo.Tests.Hyperlink
             return tip == null ? null : tip.Find("Panel/Tip").GetComponent<Text>().text;
         }
 
-        // A table's cell typed "A", its text selected (Ctrl+A) and linked in the hyperlink dialog (the dialog's fields
-        // filled in place: typed, the text would go into the cell as well); "B" typed into the cell below. The mouse
+        // A table's cell typed "A", its text selected (Ctrl+A) and linked in the hyperlink dialog, whose fields take
+        // what is typed there (the cell does not); "B" typed into the cell below. The mouse
         // rests on each; then in play each is clicked, the linked one first.
         private static void LinkACellsCharacterHoverAndClickIt()
         {
@@ -65,9 +65,13 @@ namespace PriviZo.Tests.Hyperlink
             Keys(KeyCode.LeftControl, KeyCode.A);
             MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertHyperlink/BtnInsertHyperlink"));
             Transform link = Dialogs.Views.Dlg("DlgHyperlinkMain");
-            link.Find("UrlInput").GetComponent<InputField>().text = "http://127.0.0.1/lesson";
-            link.Find("TipInput").GetComponent<InputField>().text = "the lesson";
+            MouseClick(link.Find("UrlInput"));
+            Input.TypeText("http://127.0.0.1/lesson");
+            MouseClick(link.Find("TipInput"));
+            Input.TypeText("the lesson");
+            EngineLoop.RunFor(0.2f);
             MouseClick(link.Find("BtnConfirm"));
+            Set("cell", ParagraphHelper.GetText(form.VerticalContentList[1].FormItemList[0].itemFormCell.itemText.ParagraphInfo));
             TypeIntoCell(form, 2, 2, "B");
             Vector2 onA = OnChar(form, 2, 1);
             Vector2 onB = OnChar(form, 2, 2);
@@ -100,6 +104,7 @@ namespace PriviZo.Tests.Hyperlink
         {
             Run(LinkACellsCharacterHoverAndClickIt, domain =>
             {
+                Assert.Equal("A", (string)domain.GetData("cell"));
                 Assert.Equal("True False", (string)domain.GetData("linked"));
                 Assert.Equal("the lesson\n按住Crtl并单击可访问链接", (string)domain.GetData("tipOnA"));
                 Assert.Null((string)domain.GetData("tipOnB"));

@@ -181,6 +181,19 @@ namespace PriviZo.FlyingText3D
             SetSelection(shift ? selectionAnchorPosition : 0, 0);
         }
 
+        //左右方向键移动光标，按住 shift 时保留选区起点（选中字符）
+        private void Update()
+        {
+            int step = Input.GetKeyDown(KeyCode.LeftArrow) ? -1 : (Input.GetKeyDown(KeyCode.RightArrow) ? 1 : 0);
+            if (IsFocus && step != 0)
+            {
+                bool shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+                int focus = Mathf.Clamp(selectionFocusPosition + step, 0, text.Length);
+                SetSelection(shift ? selectionAnchorPosition : focus, focus);
+                GenerateHightlight();
+            }
+        }
+
         //文字被外部改过后，把选区限制在文字长度内
         public void RefreshTextString()
         {

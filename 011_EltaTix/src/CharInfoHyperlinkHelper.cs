@@ -35,10 +35,7 @@ namespace EltaTix
 
         public void SetHyperlinkData(IHyperlinkData hyperlinkData)
         {
-            foreach (var charInfo in CharInfos)
-            {
-                charInfo.hyperlinkInfo = new CharHyperlinkInfo { hyperlinkData = hyperlinkData };
-            }
+            CharInfos.SetHyperlinkData(hyperlinkData);
         }
 
         // The link of the first linked character of the range.
@@ -61,10 +58,7 @@ namespace EltaTix
 
         public void DeleteHyperlink()
         {
-            foreach (var charInfo in CharInfos)
-            {
-                charInfo.hyperlinkInfo = new CharHyperlinkInfo();
-            }
+            CharInfos.SetHyperlinkData(null);
         }
 
         /// <summary>

@@ -37,6 +37,17 @@ namespace PriviZo.FlyingText3D
             return start < end ? all.GetRange(start, end - start) : new List<CharInfo>();
         }
 
+        /// <summary>
+        /// 每个字符带上超链接，为 null 时去掉超链接
+        /// </summary>
+        public static void SetHyperlinkData(this List<CharInfo> charInfos, PriviZo.Hyperlink.IHyperlinkData hyperlinkData)
+        {
+            foreach (var charInfo in charInfos)
+            {
+                charInfo.hyperlinkInfo = new CharHyperlinkInfo { hyperlinkData = hyperlinkData };
+            }
+        }
+
         public static List<Paragraph> CloneListParagraph(List<Paragraph> paragraphs)
         {
             return paragraphs.ConvertAll(p =>

@@ -8,7 +8,7 @@ namespace PriviZo.FlyingText3D.ItemText
     /// <summary>
     /// 幻灯片上的3D文字元素
     /// </summary>
-    public class ItemText : BaseInstance
+    public class ItemText : BaseInstance, IHyperlinkInstance
     {
         //文字生成后、重新生成后（如背景在此时跟随文字）
         public static event Action<ItemText> onEndCreate;
@@ -260,5 +260,43 @@ namespace PriviZo.FlyingText3D.ItemText
             Width = textInfo.textWidth;
             Height = textInfo.textHeight;
         }
+
+        #region IHyperlinkInstance
+
+        //不在编辑时整个文字作超链接对象：超链接放在它的每个字符上（编辑时对象为选中的字符）
+        private System.Collections.Generic.List<CharInfo> CharInfos
+        {
+            get { return ParagraphInfo.GetRangeCharInfos(0, int.MaxValue); }
+        }
+
+        public bool CanSetHyperlink
+        {
+            get { return true; }
+        }
+
+        public void SetHyperlinkData(IHyperlinkData hyperlinkData)
+        {
+            CharInfos.SetHyperlinkData(hyperlinkData);
+        }
+
+        //每个字符都带同一个超链接时为它，否则为 null
+        public IHyperlinkData GetHyperlinkData()
+        {
+            var charInfos = CharInfos;
+            IHyperlinkData data = charInfos.Count > 0 ? charInfos[0].hyperlinkInfo.hyperlinkData : null;
+            return charInfos.TrueForAll(c => c.hyperlinkInfo.hyperlinkData == data) ? data : null;
+        }
+
+        public IHyperlinkCopyData GetCopyHyperlinkData()
+        {
+            return new HyperlinkCopyData(GetHyperlinkData(), Text);
+        }
+
+        public void DeleteHyperlink()
+        {
+            SetHyperlinkData(null);
+        }
+
+        #endregion
     }
 }

@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Linq;
+using EltaTix;
+using GalroRo;
+using PriviZo.FlyingText3D.ItemText;
+using PriviZo.Hyperlink;
+using PriviZo.PPTFile;
+using UnityEngine;
+using Xunit;
+using static PriviZo.Tests.Dialogs.Views;
+using static PriviZo.Tests.Editor.EditorRun;
+
+namespace PriviZo.Tests.Hyperlink
+{
+    // A link on some characters of a 3D text being edited, from Ctrl+K and the insert bar's button, shown in the
+    // text's menu, saved and opened again in a new start.
+    public class TextHyperlinkTests
+    {
+        private const string Bar = "EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/";
+
+        private static string InHome(string name)
+        {
+            return Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), name);
+        }
+
+        // The page's text with each character that carries no link shown as '_', and the links' addresses.
+        private static string Linked(FileInstance file)
+        {
+            var chars = file.GetPage(0).ListItems.OfType<ItemText>().Single().ParagraphInfo.SelectMany(p => p.charInfos).ToList();
+            return new string(chars.Select(c => c.hasHyperlink ? c.charStr : '_').ToArray()) + " "
+                + string.Join(",", chars.Where(c => c.hasHyperlink).Select(c => ((IHyperlinkOpenURLData)c.hyperlinkInfo.hyperlinkData).Url).Distinct());
+        }
+
+        // "Harbour map" of a typed text selected with Shift+Left; Ctrl+K opens the link dialog (cancelled), the
+        // insert bar's button opens it again and its address is confirmed; the text's menu then; saved.
+        private static void LinkAndSave()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            MouseClick(Main.Find("ToggleMenuPanel/InsertToggle"));
+            MouseClick(Main.Find(Bar + "Top/InsertText/BtnInsertText"));
+            var text = (ItemText)file.CurrentPage.ListItems.Last();
+            Input.TypeText("Harbour map and more");
+            EngineLoop.RunFor(0.2f);
+            for (int i = 0; i < 9; i++)
+                Keys(KeyCode.LeftArrow);
+            for (int i = 0; i < 11; i++)
+                Keys(KeyCode.LeftShift, KeyCode.LeftArrow);
+            Keys(KeyCode.LeftControl, KeyCode.K);
+            Set("ctrlK", Dlg("DlgHyperlinkMain") != null);
+            MouseClick(Dlg("DlgHyperlinkMain").Find("BtnCancel"));
+            MouseClick(Main.Find("ToggleMenuPanel/InsertToggle"));
+            MouseClick(Main.Find(Bar + "Top/InsertHyperlink/BtnInsertHyperlink"));
+            Transform link = Dlg("DlgHyperlinkMain");
+            Set("button", link != null);
+            // The address is set in its field, not typed: keys typed into a dialog's field while a text is edited
+            // go into the text too.
+            link.Find("UrlInput").GetComponent<UnityEngine.UI.InputField>().text = "http://127.0.0.1/harbour";
+            MouseClick(link.Find("BtnConfirm"));
+            Set("text", text.Text);
+            Set("linked", Linked(file));
+
+            Input.mousePosition = Editor.MouseEditTests.LeftPart(text);
+            EngineLoop.Frame();
+            Input.SetMouseButton(1, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(1, false);
+            EngineLoop.RunFor(0.2f);
+            Transform menu = Dlg("DlgContextMenu");
+            Set("rows", menu == null ? new string[0] : menu.Cast<Transform>().Where(row => row.Find("Container/Name") != null)
+                .Select(row => row.Find("Container/Name").GetComponent<UnityEngine.UI.Text>().text).ToArray());
+            Set("linkRows", new[] { "SETHYPERLINK", "OPENHYPERLINK", "COPYHYPERLINK", "CANCELHYPERLINK" }
+                .Select(id => MultiLanguage.MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_" + id)).ToArray());
+
+            PickFile(InHome("harbour.3dpx"));
+            Click(Main.Find("Titlebar/BtnMenuPanel/BtnSavePanel/BtnSave"));
+            Set("saved", RunUntil(() => file.FilePath == InHome("harbour.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
+            Set("home", InHome(""));
+        }
+
+        private static void Reopen()
+        {
+            string path = InHome("harbour.3dpx");
+            PickFile(path);
+            Click(Main.Find("Titlebar/BtnMenuPanel/BtnOpen"));
+            FileInstance file = null;
+            Set("opened", RunUntil(() => (file = FileManager.Instance.GetFile(path)) != null && !FileOpeningCache.Instance.Contains(path)));
+            Set("linked", Linked(file));
+        }
+
+        [Fact]
+        public void CharactersOfAnEditedTextTakeALinkThatItsMenuShowsAndANewStartOpens()
+        {
+            // The second start is the same user's, in the first start's roaming folder.
+            string home = null;
+            Run(LinkAndSave, domain =>
+            {
+                Assert.True((bool)domain.GetData("ctrlK"));
+                Assert.True((bool)domain.GetData("button"));
+                Assert.Equal("Harbour map and more", (string)domain.GetData("text"));
+                Assert.Equal("Harbour map_________ http://127.0.0.1/harbour", (string)domain.GetData("linked"));
+                string[] rows = (string[])domain.GetData("rows");
+                Assert.Equal((string[])domain.GetData("linkRows"), rows.Skip(rows.Length - 4));
+                Assert.True((bool)domain.GetData("saved"));
+                home = (string)domain.GetData("home");
+            });
+            Run(Reopen, domain =>
+            {
+                Assert.True((bool)domain.GetData("opened"));
+                Assert.Equal("Harbour map_________ http://127.0.0.1/harbour", (string)domain.GetData("linked"));
+            }, home);
+        }
+    }
+}

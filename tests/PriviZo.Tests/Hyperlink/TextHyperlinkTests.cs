@@ -53,9 +53,9 @@ namespace PriviZo.Tests.Hyperlink
             MouseClick(Main.Find(Bar + "Top/InsertHyperlink/BtnInsertHyperlink"));
             Transform link = Dlg("DlgHyperlinkMain");
             Set("button", link != null);
-            // The address is set in its field, not typed: keys typed into a dialog's field while a text is edited
-            // go into the text too.
-            link.Find("UrlInput").GetComponent<UnityEngine.UI.InputField>().text = "http://127.0.0.1/harbour";
+            MouseClick(link.Find("UrlInput"));
+            Input.TypeText("http://127.0.0.1/harbour");
+            EngineLoop.Frame();
             MouseClick(link.Find("BtnConfirm"));
             Set("text", text.Text);
             Set("linked", Linked(file));

@@ -59,8 +59,8 @@ namespace PriviZo.FlyingText3D
                 return false;
             }
             Vector3 local = transform.InverseTransformPoint(ray.origin + ray.direction * distance);
-            float halfWidth = realWidth * 0.5f;
-            float halfHeight = realHeight * 0.5f;
+            float halfWidth = (GetTextBoxWidth() - padding.Horizontal) * 0.5f;
+            float halfHeight = (GetTextBoxHeight() - padding.Vertical) * 0.5f;
             if (includePadding && padding != null)
             {
                 halfWidth += padding.Horizontal * 0.5f;

@@ -44,7 +44,7 @@ namespace PriviZo.Tests.Hyperlink
             EngineLoop.RunFor(0.2f);
         }
 
-        private static string Tip()
+        internal static string Tip()
         {
             Transform tip = Dialogs.Views.Dlg("DlgHyperlinkShowTip");
             return tip == null ? null : tip.Find("Panel/Tip").GetComponent<Text>().text;

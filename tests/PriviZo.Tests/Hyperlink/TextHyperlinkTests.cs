@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using EltaTix;
 using GalroRo;
+using PriviZo.FlyingText3D;
 using PriviZo.FlyingText3D.ItemText;
 using PriviZo.Hyperlink;
 using PriviZo.PPTFile;
@@ -14,7 +15,8 @@ using static PriviZo.Tests.Editor.EditorRun;
 namespace PriviZo.Tests.Hyperlink
 {
     // A link on some characters of a 3D text being edited, from Ctrl+K and the insert bar's button, shown in the
-    // text's menu, saved and opened again in a new start.
+    // text's menu, saved and opened again in a new start, where the mouse resting on a linked character shows its
+    // tip and in play a click on it follows the link; on an unlinked character neither.
     public class TextHyperlinkTests
     {
         private const string Bar = "EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/";
@@ -78,14 +80,41 @@ namespace PriviZo.Tests.Hyperlink
             Set("home", InHome(""));
         }
 
+        // The middle of the text's character at index on the screen, from the text's layout.
+        private static Vector2 OnChar(FileInstance file, int index)
+        {
+            TextObjectInfo info = file.GetPage(0).ListItems.OfType<ItemText>().Single().Root.GetComponent<TextObjectInfo>();
+            WordInfo word = info.lineInfos.SelectMany(l => l.wordInfos).ElementAt(index);
+            Vector3 local = info.addPos + new Vector3(word.positionX + word.meshOffset.x + word.width * 0.5f, word.positionY + word.meshOffset.y + word.height * 0.5f, 0);
+            return Camera.main.WorldToScreenPoint(info.transform.TransformPoint(local));
+        }
+
+        // The file opened; the mouse rests on "map", then on "more"; in play each is clicked, the linked one first.
         private static void Reopen()
         {
+            int start = Log.Count;
             string path = InHome("harbour.3dpx");
             PickFile(path);
             Click(Main.Find("Titlebar/BtnMenuPanel/BtnOpen"));
             FileInstance file = null;
             Set("opened", RunUntil(() => (file = FileManager.Instance.GetFile(path)) != null && !FileOpeningCache.Instance.Contains(path)));
             Set("linked", Linked(file));
+
+            Input.mousePosition = OnChar(file, 9);
+            EngineLoop.RunFor(1.2f);
+            Set("tipOnLink", CharHyperlinkTests.Tip());
+            Input.mousePosition = OnChar(file, 17);
+            EngineLoop.RunFor(1.2f);
+            Set("tipOff", CharHyperlinkTests.Tip());
+
+            MouseClick(Main.Find("Titlebar/BtnMenuPanel/BtnPlay"));
+            EngineLoop.RunFor(1f);
+            Editor.ContextMenuTests.Press(0, OnChar(file, 9));
+            Set("clicked", string.Concat(file.GetPage(0).ListItems.OfType<ItemText>().Single().ParagraphInfo
+                .SelectMany(p => p.charInfos).Select(c => c.hyperlinkInfo.isClicked ? '1' : '0')));
+            // A click off a link turns the page (here to the show's end).
+            Editor.ContextMenuTests.Press(0, OnChar(file, 17));
+            Set("followed", Log.Skip(start).Count(l => l.Contains("开始执行网址超链接")));
         }
 
         [Fact]
@@ -108,6 +137,10 @@ namespace PriviZo.Tests.Hyperlink
             {
                 Assert.True((bool)domain.GetData("opened"));
                 Assert.Equal("Harbour map_________ http://127.0.0.1/harbour", (string)domain.GetData("linked"));
+                Assert.Equal("http://127.0.0.1/harbour\n按住Crtl并单击可访问链接", (string)domain.GetData("tipOnLink"));
+                Assert.Null((string)domain.GetData("tipOff"));
+                Assert.Equal("00000000010000000000", (string)domain.GetData("clicked"));
+                Assert.Equal(1, (int)domain.GetData("followed"));
             }, home);
         }
     }

@@ -1072,7 +1072,12 @@ namespace SylaTec.LO
             if (item is IHyperlinkInstance && slideItem is IHyperlinker)
             {
                 var hyperlinker = slideItem as IHyperlinker;
-                (item as IHyperlinkInstance).SetHyperlinkData(AdapterHyperlinkData(hyperlinker.HyperlinkInfo));
+                // Without a link of its own the item is left as it is: a text keeps its runs' links.
+                var shapeHyperlink = AdapterHyperlinkData(hyperlinker.HyperlinkInfo);
+                if (shapeHyperlink != null)
+                {
+                    (item as IHyperlinkInstance).SetHyperlinkData(shapeHyperlink);
+                }
                 var data = (item as IHyperlinkInstance).GetHyperlinkData();
                 if (data != null)
                 {

@@ -81,7 +81,7 @@ namespace PriviZo.Tests.Editor
         }
 
         // Two presses on the table's cell with the mouse, then the text typed into it.
-        private static void TypeIntoCell(ItemFormComp form, int column, int row, string text)
+        internal static void TypeIntoCell(ItemFormComp form, int column, int row, string text)
         {
             ContextMenuTests.Press(0, CellOnScreen(form, column, row));
             ContextMenuTests.Press(0, CellOnScreen(form, column, row));

@@ -128,8 +128,9 @@ namespace PriviZo.Tests.Editor
         }
 
         // The what's-new dialog a start opens: a page and a dot a feature; a drag to the left moves to the next page, a
-        // dot back to its page, and the button closes the dialog. Each step is with the mouse, through the input module.
-        private static void WalkTheNewFeatures(string closeButton)
+        // dot back to its page, and the complete button closes the dialog (the close button, which the mouse reaches too,
+        // takes the same handler). Each step is with the mouse, through the input module.
+        private static void WalkTheNewFeatures()
         {
             EngineLoop.Frame();
             EngineLoop.Frame();
@@ -149,14 +150,14 @@ namespace PriviZo.Tests.Editor
             for (int i = 0; i < 5; i++)
                 EngineLoop.Frame();
             steps.Add(Showing(scroll));
-            MouseClick(dlg.Find(closeButton));
+            MouseClick(dlg.Find("BG/CompleteBtn"));
             steps.Add(Dialogs.Views.Dlg("NewFeatureGuide") == null ? "closed" : "left open");
             steps.AddRange(Dialogs.Views.Faults(0));
             Set("steps", steps.ToArray());
         }
 
         // An update sets the show flag: the next start opens the dialog over the shipped feature list, and marks it
-        // shown, so the start after shows none. After another update, its close button closes it too.
+        // shown, so the start after shows none.
         [Fact]
         public void AfterAnUpdateAStartShowsEachNewFeatureOnceAndTheStartAfterShowsNone()
         {
@@ -165,11 +166,10 @@ namespace PriviZo.Tests.Editor
             var expected = new[] { string.Join(", ", enabled), enabled.Length + " dots", "page 1 dot 1", "page 0 dot 0", "closed" };
             AfterAnUpdate(() =>
             {
-                Run(() => WalkTheNewFeatures("BG/CompleteBtn"), domain => Assert.Equal(expected, (string[])domain.GetData("steps")));
+                Run(WalkTheNewFeatures, domain => Assert.Equal(expected, (string[])domain.GetData("steps")));
                 Assert.False(ShowFlag());
                 Run(SelectAgain, domain => Assert.Empty((string[])domain.GetData("shown")));
             });
-            AfterAnUpdate(() => Run(() => WalkTheNewFeatures("BG/CloseBtn"), domain => Assert.Equal(expected, (string[])domain.GetData("steps"))));
         }
 
         [Fact]

@@ -34,16 +34,6 @@ namespace PriviZo.Tests.Hyperlink
             return form.VerticalContentDataList[column - 1].FormCellDataList[row - 1].CellFillStr.Text.ParagraphInfo[0].charInfos[0];
         }
 
-        // Two presses on the table's cell with the mouse, then the text typed into it.
-        private static void TypeIntoCell(ItemFormComp form, int column, int row, string text)
-        {
-            Vector2 cell = Camera.main.WorldToScreenPoint(form.VerticalContentList[column - 1].FormItemList[row - 1].itemFormCell.itemText.Root.transform.position);
-            ContextMenuTests.Press(0, cell);
-            ContextMenuTests.Press(0, cell);
-            Input.TypeText(text);
-            EngineLoop.RunFor(0.2f);
-        }
-
         internal static string Tip()
         {
             Transform tip = Dialogs.Views.Dlg("DlgHyperlinkShowTip");
@@ -61,7 +51,7 @@ namespace PriviZo.Tests.Hyperlink
             MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 2 * 10 + 1));
             var form = (ItemFormComp)page.ListItems.Last();
             EngineLoop.RunFor(1f);
-            TypeIntoCell(form, 2, 1, "A");
+            FormatBarTests.TypeIntoCell(form, 2, 1, "A");
             Keys(KeyCode.LeftControl, KeyCode.A);
             MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertHyperlink/BtnInsertHyperlink"));
             Transform link = Dialogs.Views.Dlg("DlgHyperlinkMain");
@@ -72,7 +62,7 @@ namespace PriviZo.Tests.Hyperlink
             EngineLoop.RunFor(0.2f);
             MouseClick(link.Find("BtnConfirm"));
             Set("cell", ParagraphHelper.GetText(form.VerticalContentList[1].FormItemList[0].itemFormCell.itemText.ParagraphInfo));
-            TypeIntoCell(form, 2, 2, "B");
+            FormatBarTests.TypeIntoCell(form, 2, 2, "B");
             Vector2 onA = OnChar(form, 2, 1);
             Vector2 onB = OnChar(form, 2, 2);
             Keys(KeyCode.Escape);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Autofac;
+using GalroRo;
 using PriviZo.FlyingText3D;
 using PriviZo.Form;
 using PriviZo.Form.Drag;
@@ -80,6 +81,12 @@ namespace EltaTix
             {
                 LogHelper.LogError(e, "");
             }
+            // A delete of the whole table takes it off the page, as the editor's delete does, and leaves nothing to follow.
+            if (FormModule.Instance.CurrentSelectedItemForm == null)
+            {
+                FileManager.Instance.RemoveItem(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, form);
+                return;
+            }
             // The selection follows its cell where rows or columns went in before it.
             FormItem moved = ItemOf(form, cell);
             if (moved != null)
@@ -88,6 +95,15 @@ namespace EltaTix
                 cells.endRow += moved.RowId - cells.startRow;
                 cells.startCol = moved.ColumnId;
                 cells.startRow = moved.RowId;
+                form.FormItemDrag.SetSelectedCellData(cells);
+            }
+            else
+            {
+                // Where a delete took its cell, it keeps its place within the table, as the delete's input does.
+                cells.startCol = System.Math.Min(cells.startCol, form.FormColumnCount);
+                cells.endCol = System.Math.Min(cells.endCol, form.FormColumnCount);
+                cells.startRow = System.Math.Min(cells.startRow, form.FormRowCount);
+                cells.endRow = System.Math.Min(cells.endRow, form.FormRowCount);
                 form.FormItemDrag.SetSelectedCellData(cells);
             }
             // So does the typing in a cell, at its caret (an insert put the input on the new row's or column's first cell).

@@ -75,6 +75,26 @@ namespace PriviZo.Tests.Editor
             Set("customColumns", form.FormRowCount + "x" + form.FormColumnCount);
         }
 
+        // A 2x2 table from the grid, its cell of the second column and row typed in; the bar's delete clicked twice
+        // with the mouse: the table's size after the first, and whether the table stands, and is on the page, after the second.
+        private static string DeleteTwice(string button)
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertTable/BtnInsertTable"));
+            MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 10 + 1));
+            var form = (ItemFormComp)page.ListItems.Last();
+            EngineLoop.RunFor(1f);
+            Select(form);
+            TypeIntoCell(form, 2, 2, "Cy");
+            MonoBehaviour bar = ChartEditTests.Bar("FormFormatMenuBar");
+            MouseClick(bar.transform.Find(button));
+            EngineLoop.RunFor(1f);
+            string size = form.FormRowCount + "x" + form.FormColumnCount;
+            MouseClick(bar.transform.Find(button));
+            EngineLoop.RunFor(1f);
+            return size + " " + (form.Root != null) + " " + page.ListItems.Contains(form);
+        }
+
         private static Vector2 CellOnScreen(ItemFormComp form, int column, int row)
         {
             return Camera.main.WorldToScreenPoint(form.VerticalContentList[column - 1].FormItemList[row - 1].itemFormCell.itemText.Root.transform.position);
@@ -172,6 +192,7 @@ namespace PriviZo.Tests.Editor
 
         private static void FormatItems()
         {
+            Set("deleted", new[] { DeleteTwice("BtnDeleteColumn"), DeleteTwice("BtnDeleteRow") });
             InsertATable();
             InsertAndFormatAShape();
             InsertAndEditAWordCloud();
@@ -196,6 +217,8 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(",Av,,,|,,,,|,B<>^,,,|C,,,,|+,,,,|,zy,,,", (string)domain.GetData("typed"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 Assert.Equal("2x4", (string)domain.GetData("customColumns"));
+                // The bar's delete of the selected cell's column, or row, of a 2x2 table, then of the last one: the table goes.
+                Assert.Equal(new[] { "2x1 False False", "1x2 False False" }, (string[])domain.GetData("deleted"));
                 // Each shape of the picker has its icon (shapeicon.ab); the rectangle clicked is the one inserted, and the palette's third colour fills it.
                 Assert.NotEmpty((bool[])domain.GetData("icons"));
                 Assert.DoesNotContain(false, (bool[])domain.GetData("icons"));

@@ -51,7 +51,9 @@ namespace EltaTix
             }
             FormItemDrag.SelectedItemCellData cells = form.FormItemDrag.SelectedCellData;
             FormItem edited = FormDisplayManager.Instance.CurrentEditeCell;
-            if (edited != null && edited.ItemForm != form)
+            // It stays set after Escape ends its input and after a press selects another cell: the typing follows it
+            // only while its input is live and it is the selection's cell.
+            if (edited != null && (edited.ItemForm != form || !Text3DInputUtility.Instance.isFocus))
             {
                 edited = null;
             }
@@ -73,7 +75,7 @@ namespace EltaTix
             try
             {
                 cell = form.VerticalContentDataList[cells.startCol - 1].FormCellDataList[cells.startRow - 1];
-                typed = edited != null ? edited.cellData : null;
+                typed = edited != null && edited.cellData == cell ? cell : null;
                 operation(new FormOperation());
             }
             catch (System.Exception e)

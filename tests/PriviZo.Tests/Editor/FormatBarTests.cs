@@ -58,6 +58,7 @@ namespace PriviZo.Tests.Editor
             MouseClick(bar.transform.Find("BtnInsertColumnLeft"));
             TypeIntoCell(form, 5, 1, "+");
             Set("typed", string.Join("|", form.VerticalContentDataList.Select(c => string.Join(",", c.FormCellDataList.Select(d => PriviZo.FlyingText3D.ParagraphHelper.GetText(d.CellFillStr.Text.ParagraphInfo))))));
+            InsertAfterTheInputEnded(form, bar);
 
             // The grid's button for a size of the user's own: the insert dialog, its rows down from three to two.
             MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertTable/BtnInsertTable"));
@@ -73,6 +74,19 @@ namespace PriviZo.Tests.Editor
             Select(form);
             MouseClick(bar.transform.Find("BtnInsertColumnRight"));
             Set("customColumns", form.FormRowCount + "x" + form.FormColumnCount);
+        }
+
+        // A cell typed in and left by Escape, a row below it and typed; one press on another cell, a column left of it
+        // and typed: the cell left keeps its text, the typing goes into the new row's and the new column's first cell.
+        private static void InsertAfterTheInputEnded(ItemFormComp form, MonoBehaviour bar)
+        {
+            TypeIntoCell(form, 4, 2, "E");
+            Keys(KeyCode.Escape);
+            InsertAndType(bar, "BtnInsertRowDown", "!");
+            ContextMenuTests.Press(0, CellOnScreen(form, 5, 2));
+            InsertAndType(bar, "BtnInsertColumnLeft", "?");
+            System.Func<int, int, string> text = (column, row) => PriviZo.FlyingText3D.ParagraphHelper.GetText(form.VerticalContentDataList[column - 1].FormCellDataList[row - 1].CellFillStr.Text.ParagraphInfo);
+            Set("typedAfterLeaving", new[] { text(4, 2), text(1, 3), text(5, 1) });
         }
 
         private static Vector2 CellOnScreen(ItemFormComp form, int column, int row)
@@ -194,6 +208,7 @@ namespace PriviZo.Tests.Editor
                 // The right column lands right of the typed cell; typing straight after each insert goes on in the cell
                 // typed in, and after a press into the cell pressed.
                 Assert.Equal(",Av,,,|,,,,|,B<>^,,,|C,,,,|+,,,,|,zy,,,", (string)domain.GetData("typed"));
+                Assert.Equal(new[] { "E", "!", "?" }, (string[])domain.GetData("typedAfterLeaving"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 Assert.Equal("2x4", (string)domain.GetData("customColumns"));
                 // Each shape of the picker has its icon (shapeicon.ab); the rectangle clicked is the one inserted, and the palette's third colour fills it.

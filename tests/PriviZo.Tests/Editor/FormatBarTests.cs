@@ -58,6 +58,7 @@ namespace PriviZo.Tests.Editor
             MouseClick(bar.transform.Find("BtnInsertColumnLeft"));
             TypeIntoCell(form, 5, 1, "+");
             Set("typed", string.Join("|", form.VerticalContentDataList.Select(c => string.Join(",", c.FormCellDataList.Select(d => PriviZo.FlyingText3D.ParagraphHelper.GetText(d.CellFillStr.Text.ParagraphInfo))))));
+            InsertAfterTheInputEnded(form, bar);
 
             // The grid's button for a size of the user's own: the insert dialog, its rows down from three to two.
             MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertTable/BtnInsertTable"));
@@ -93,6 +94,19 @@ namespace PriviZo.Tests.Editor
             MouseClick(bar.transform.Find(button));
             EngineLoop.RunFor(1f);
             return size + " " + (form.Root != null) + " " + page.ListItems.Contains(form);
+        }
+
+        // A cell typed in and left by Escape, a row below it and typed; one press on another cell, a column left of it
+        // and typed: the cell left keeps its text, the typing goes into the new row's and the new column's first cell.
+        private static void InsertAfterTheInputEnded(ItemFormComp form, MonoBehaviour bar)
+        {
+            TypeIntoCell(form, 4, 2, "E");
+            Keys(KeyCode.Escape);
+            InsertAndType(bar, "BtnInsertRowDown", "!");
+            ContextMenuTests.Press(0, CellOnScreen(form, 5, 2));
+            InsertAndType(bar, "BtnInsertColumnLeft", "?");
+            System.Func<int, int, string> text = (column, row) => PriviZo.FlyingText3D.ParagraphHelper.GetText(form.VerticalContentDataList[column - 1].FormCellDataList[row - 1].CellFillStr.Text.ParagraphInfo);
+            Set("typedAfterLeaving", new[] { text(4, 2), text(1, 3), text(5, 1) });
         }
 
         private static Vector2 CellOnScreen(ItemFormComp form, int column, int row)
@@ -215,6 +229,7 @@ namespace PriviZo.Tests.Editor
                 // The right column lands right of the typed cell; typing straight after each insert goes on in the cell
                 // typed in, and after a press into the cell pressed.
                 Assert.Equal(",Av,,,|,,,,|,B<>^,,,|C,,,,|+,,,,|,zy,,,", (string)domain.GetData("typed"));
+                Assert.Equal(new[] { "E", "!", "?" }, (string[])domain.GetData("typedAfterLeaving"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 Assert.Equal("2x4", (string)domain.GetData("customColumns"));
                 // The bar's delete of the selected cell's column, or row, of a 2x2 table, then of the last one: the table goes.

@@ -1256,6 +1256,12 @@ namespace PriviZo.Form
             return null;
         }
 
+        public override void SyncData()
+        {
+            base.SyncData();
+            Pack();
+        }
+
         /// <summary>
         /// 将所有formCell的数据与该Form数据信息同步
         /// </summary>

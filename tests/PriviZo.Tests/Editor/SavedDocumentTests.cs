@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using EltaTix;
 using GalroRo;
+using PriviZo.Form;
 using PriviZo.PPTFile;
 using PriviZo.Tests.Images;
 using PriviZo.Tests.Media;
@@ -31,8 +32,8 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
         }
 
-        // The first start: a picture, a video and a dynamic number, one a page, inserted from the main
-        // window's insert bar, then saved with the title bar's save button.
+        // The first start: a picture and a table dragged by the mouse on the first page, a video and a dynamic number
+        // on the next two, inserted from the main window's insert bar, then saved with the title bar's save button.
         private static void MakeAndSave()
         {
             DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
@@ -44,6 +45,16 @@ namespace PriviZo.Tests.Editor
             PickFile(png);
             Click(main, Insert + "Top/InsertImage/BtnInsertImage");
             RunUntil(() => file.GetPage(0).ListItems.Count == 1);
+            Tab(main, "InsertToggle");
+            MouseClick(main.transform.Find(Insert + "Top/InsertTable/BtnInsertTable"));
+            MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 2 * 10 + 1));
+            EngineLoop.RunFor(1f);
+            Keys(KeyCode.Escape);
+            string before = Place(file);
+            Vector2 at = (Vector2)Camera.main.WorldToScreenPoint(file.GetPage(0).ListItems[1].Root.transform.position) - new Vector2(40f, 0f);
+            MouseEditTests.DragFromTo(at, at + new Vector2(80f, -50f));
+            // Where the table stands after the drag (none if the drag left it where it was).
+            Set("stood", Place(file) == before ? null : Place(file));
             for (int page = 1; page < 3; page++)
             {
                 Tab(main, "StartToggle");
@@ -62,6 +73,15 @@ namespace PriviZo.Tests.Editor
             Click(main, "Titlebar/BtnMenuPanel/BtnSavePanel/BtnSave");
             Set("saved", RunUntil(() => file.FilePath == InHome("made.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
             Set("made", Kinds(file));
+            Set("home", InHome(""));
+        }
+
+        // Where the first page's table shows on the screen: its lower left and upper right corners.
+        private static string Place(FileInstance file)
+        {
+            var corners = new Vector3[4];
+            ((ItemFormComp)file.GetPage(0).ListItems[1]).FormObjRectTrans.GetWorldCorners(corners);
+            return Camera.main.WorldToScreenPoint(corners[0]) + " " + Camera.main.WorldToScreenPoint(corners[2]);
         }
 
         private static string[] Kinds(FileInstance file)
@@ -80,6 +100,7 @@ namespace PriviZo.Tests.Editor
             FileInstance file = null;
             Set("opened", RunUntil(() => (file = FileManager.Instance.GetFile(path)) != null && !FileOpeningCache.Instance.Contains(path)));
             Set("kinds", Kinds(file));
+            Set("stands", Place(file));
             // Each item's file, as the cache gives it back, by the source file it holds.
             Set("files", Enumerable.Range(0, file.PageCount).SelectMany(i => file.GetPage(i).ListItems).Where(item => !string.IsNullOrEmpty(item.Data.ResFile))
                 .Select(item => new[] { "photo.png", "clip.mp4" }.FirstOrDefault(name => File.Exists(item.Data.AbsolutePath)
@@ -91,21 +112,25 @@ namespace PriviZo.Tests.Editor
         [Fact]
         public void ADocumentSavedInOneStartOpensInANewStartWithItsPagesItemsAndFiles()
         {
-            // Both starts are the same user's: one roaming folder, whose resource cache the first
-            // start's quit cleans.
-            string home = TempPath("home");
-            Directory.CreateDirectory(home);
+            // Both starts are the same user's, who has been through the start guides: one roaming folder, whose
+            // resource cache the first start's quit cleans.
+            string home = null;
             string[] made = null;
+            string stood = null;
             Run(MakeAndSave, domain =>
             {
                 Assert.True((bool)domain.GetData("saved"));
                 made = (string[])domain.GetData("made");
-            }, home);
-            Assert.Equal(new[] { "ItemImageComp", "ItemVideo", "ItemDynamicNumber" }, made);
+                stood = (string)domain.GetData("stood");
+                Assert.NotNull(stood);
+                home = (string)domain.GetData("home");
+            });
+            Assert.Equal(new[] { "ItemImageComp,ItemFormComp", "ItemVideo", "ItemDynamicNumber" }, made);
             Run(OpenIt, domain =>
             {
                 Assert.True((bool)domain.GetData("opened"));
                 Assert.Equal(made, (string[])domain.GetData("kinds"));
+                Assert.Equal(stood, (string)domain.GetData("stands"));
                 Assert.Equal(new[] { "photo.png", "clip.mp4" }, (string[])domain.GetData("files"));
                 Assert.False((bool)domain.GetData("dirty"));
                 Assert.False((bool)domain.GetData("alert"));

@@ -78,6 +78,7 @@ namespace PriviZo.Form
                 ItemText text = new ItemText(data.CellFillStr.Text);
                 text.Create(CurrentTrans.gameObject);
                 itemFormCell = new ItemFormCell(text);
+                FormUtility.SetLayer(CurrentTrans.gameObject, FormLayerID.LayerForm, true);
             }
             else
             {

@@ -41,8 +41,8 @@ namespace PriviZo.Tests.Hyperlink
         }
 
         // A table's cell typed "A", its text selected (Ctrl+A) and linked in the hyperlink dialog, whose fields take
-        // what is typed there (the cell does not); "B" typed into the cell below. The mouse
-        // rests on each; then in play each is clicked, the linked one first.
+        // what is typed there (the cell does not); "B" typed into the cell below, and a row put in below it from the
+        // table bar. The mouse rests on each; then in play each is clicked, the linked one first, and the new row's.
         private static void LinkACellsCharacterHoverAndClickIt()
         {
             int start = Log.Count;
@@ -63,6 +63,10 @@ namespace PriviZo.Tests.Hyperlink
             MouseClick(link.Find("BtnConfirm"));
             Set("cell", ParagraphHelper.GetText(form.VerticalContentList[1].FormItemList[0].itemFormCell.itemText.ParagraphInfo));
             FormatBarTests.TypeIntoCell(form, 2, 2, "B");
+            // A row below it from the table bar.
+            MouseClick(UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("ToggleMenuPanel/FormatToggle"));
+            MouseClick(ChartEditTests.Bar("FormFormatMenuBar").transform.Find("BtnInsertRowDown"));
+            Set("rows", form.FormRowCount);
             Vector2 onA = OnChar(form, 2, 1);
             Vector2 onB = OnChar(form, 2, 2);
             Keys(KeyCode.Escape);
@@ -84,8 +88,12 @@ namespace PriviZo.Tests.Hyperlink
             onB = OnChar(form, 2, 2);
             ContextMenuTests.Press(0, onA);
             Set("clicked", Char(form, 2, 1).hyperlinkInfo.isClicked);
-            // A click off a link turns the page (here to the show's end).
+            // No click on a cell, linked or not, or on the new row's, turns the page (here to the show's end).
+            string tail = PlayControl.Instance.IsTailPage.ToString();
             ContextMenuTests.Press(0, onB);
+            tail += " " + PlayControl.Instance.IsTailPage;
+            ContextMenuTests.Press(0, OnChar(form, 2, 3));
+            Set("tail", tail + " " + PlayControl.Instance.IsTailPage);
             Set("followed", Log.Skip(start).Count(l => l.Contains("开始执行网址超链接")));
         }
 
@@ -98,7 +106,9 @@ namespace PriviZo.Tests.Hyperlink
                 Assert.Equal("True False", (string)domain.GetData("linked"));
                 Assert.Equal("the lesson\n按住Crtl并单击可访问链接", (string)domain.GetData("tipOnA"));
                 Assert.Null((string)domain.GetData("tipOnB"));
+                Assert.Equal(4, (int)domain.GetData("rows"));
                 Assert.True((bool)domain.GetData("clicked"));
+                Assert.Equal("False False False", (string)domain.GetData("tail"));
                 Assert.Equal(1, (int)domain.GetData("followed"));
             });
         }

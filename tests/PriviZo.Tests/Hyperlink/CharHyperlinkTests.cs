@@ -88,6 +88,7 @@ namespace PriviZo.Tests.Hyperlink
             onB = OnChar(form, 2, 2);
             ContextMenuTests.Press(0, onA);
             Set("clicked", Char(form, 2, 1).hyperlinkInfo.isClicked);
+            Set("moved", (OnChar(form, 2, 1) - onA).magnitude);
             // No click on a cell, linked or not, or on the new row's, turns the page (here to the show's end).
             string tail = PlayControl.Instance.IsTailPage.ToString();
             ContextMenuTests.Press(0, onB);
@@ -108,6 +109,7 @@ namespace PriviZo.Tests.Hyperlink
                 Assert.Null((string)domain.GetData("tipOnB"));
                 Assert.Equal(4, (int)domain.GetData("rows"));
                 Assert.True((bool)domain.GetData("clicked"));
+                Assert.True((float)domain.GetData("moved") < 0.01f);
                 Assert.Equal("False False False", (string)domain.GetData("tail"));
                 Assert.Equal(1, (int)domain.GetData("followed"));
             });

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autofac;
-using GalroRo;
 using PriviZo.FlyingText3D;
 using PriviZo.Form;
 using PriviZo.Form.Drag;
@@ -83,10 +82,9 @@ namespace EltaTix
             {
                 LogHelper.LogError(e, "");
             }
-            // A delete of the whole table takes it off the page, as the editor's delete does, and leaves nothing to follow.
+            // A delete of the whole table (FormOperation takes it off the page) leaves nothing to follow.
             if (FormModule.Instance.CurrentSelectedItemForm == null)
             {
-                FileManager.Instance.RemoveItem(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, form);
                 return;
             }
             // The selection follows its cell where rows or columns went in before it.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autofac;
 using DG.Tweening;
 using EltaTix.UndoRedoOperations;
+using GalroRo;
 using PriviZo.Form;
 using PriviZo.Form.Events;
 using PriviZo.DataProvider.BaseData;
@@ -96,6 +97,32 @@ namespace EltaTix
         public new void InsertMoreCol(ItemFormComp itemForm, int startCol, float with, int containsColNum, int cloneCol, FormInsertDirection direction, bool isUpdateData = true)
         {
             FormInsertControl.InsertMoreCol(itemForm, startCol, with, containsColNum, cloneCol, direction, isUpdateData);
+        }
+
+        public new void DeleteColumn()
+        {
+            Delete(base.DeleteColumn);
+        }
+
+        public new void DeleteRow()
+        {
+            Delete(base.DeleteRow);
+        }
+
+        /// <summary>
+        /// A delete of every column or row deletes the table (the form part's DeleteTable clears the selected
+        /// table), which then goes off the page as the editor's delete takes an item off it.
+        /// </summary>
+        private static void Delete(System.Action delete)
+        {
+            ItemFormComp itemForm = FormDisplayManager.Instance.CurrentEditeForm;
+            delete();
+            if (itemForm != null && FormModule.Instance.CurrentSelectedItemForm == null)
+            {
+                List<BaseInstance> items = new List<BaseInstance> { itemForm };
+                DependencyInjection.Container.Resolve<ArtificialOperationItem>().OnDeleteItems(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, items);
+                FileManager.Instance.RemoveItem(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, items);
+            }
         }
     }
 }

@@ -95,7 +95,8 @@ namespace PriviZo.Tests.Editor
 
         // A table from the insert dialog (its first cell selected): a click on its second column's lowest cell selects
         // that cell, a second one types into it; its menu's insert row shows its child rows, and a click on the
-        // right-column one inserts a column beside that cell. A picture's menu shows its replace row's child row.
+        // right-column one inserts a column beside that cell; its delete-column row, clicked on its first cell until
+        // no column is left, takes the table off the page. A picture's menu shows its replace row's child row.
         private static void InsertAColumnFromATablesMenuAndOpenAPicturesReplaceRow()
         {
             int start = Log.Count;
@@ -116,6 +117,17 @@ namespace PriviZo.Tests.Editor
             MouseClick(rows[1]);
             Set("columns", form.FormRowCount + "x" + form.FormColumnCount + " " + (Dialogs.Views.Dlg("DlgContextMenu") == null) + " "
                 + string.Join("|", form.VerticalContentDataList.Select(c => PriviZo.FlyingText3D.ParagraphHelper.GetText(c.FormCellDataList[2].CellFillStr.Text.ParagraphInfo))));
+            string columns = "";
+            for (int i = 0; i < 4; i++)
+            {
+                Vector2 first = Camera.main.WorldToScreenPoint(form.VerticalContentList[0].FormItemList[0].itemFormCell.itemText.Root.transform.position);
+                Press(0, first);
+                Press(1, first);
+                MouseClick(MenuRow("删除列"));
+                EngineLoop.RunFor(1f);
+                columns += form.FormColumnCount + " ";
+            }
+            Set("deleted", columns + page.ListItems.Contains(form));
 
             CreatePage(StartMenuBar());
             Set("picture", Names(ChildRows(MouseEditTests.LeftPart(MouseEditTests.InsertPicture(FileManager.Instance.CurrentFile.CurrentPage)), "替换为")));
@@ -131,6 +143,7 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { "从左侧插入列", "从右侧插入列", "从上方插入行", "从下方插入行" }, (string[])domain.GetData("table"));
                 Assert.Equal("2,3", (string)domain.GetData("cell"));
                 Assert.Equal("3x4 True |X||", (string)domain.GetData("columns"));
+                Assert.Equal("3 2 1 1 False", (string)domain.GetData("deleted"));
                 Assert.Equal(new[] { "视频" }, (string[])domain.GetData("picture"));
             });
         }

@@ -124,8 +124,9 @@ namespace EltaTix
             }
             else
             {
-                // The cell's paragraphs are the input's own; its text object is rebuilt from them
-                // before the table's listener reads its size.
+                // The cell's paragraphs are the input's own; its text follows them, and its text
+                // object is rebuilt from them before the table's listener reads its size.
+                item.itemDataText.Text = text;
                 item.UpdateText(false);
             }
             _onValueChange?.Invoke(trans, text);

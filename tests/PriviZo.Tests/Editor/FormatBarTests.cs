@@ -58,6 +58,7 @@ namespace PriviZo.Tests.Editor
             MouseClick(bar.transform.Find("BtnInsertColumnLeft"));
             TypeIntoCell(form, 5, 1, "+");
             Set("typed", string.Join("|", form.VerticalContentDataList.Select(c => string.Join(",", c.FormCellDataList.Select(d => PriviZo.FlyingText3D.ParagraphHelper.GetText(d.CellFillStr.Text.ParagraphInfo))))));
+            Set("typedInCell", TextInCell(form, 3, 2));
             InsertAfterTheInputEnded(form, bar);
 
             // The grid's button for a size of the user's own: the insert dialog, its rows down from three to two.
@@ -112,6 +113,18 @@ namespace PriviZo.Tests.Editor
         private static Vector2 CellOnScreen(ItemFormComp form, int column, int row)
         {
             return Camera.main.WorldToScreenPoint(form.VerticalContentList[column - 1].FormItemList[row - 1].itemFormCell.itemText.Root.transform.position);
+        }
+
+        // Whether the cell's characters stand within the cell's height on the screen.
+        private static bool TextInCell(ItemFormComp form, int column, int row)
+        {
+            FormItem cell = form.VerticalContentList[column - 1].FormItemList[row - 1];
+            Transform text = cell.itemFormCell.itemText.Root.transform;
+            Bounds bounds = text.GetComponent<MeshFilter>().mesh.bounds;
+            var corners = new Vector3[4];
+            cell.CurrentTrans.GetWorldCorners(corners);
+            System.Func<Vector3, float> y = at => Camera.main.WorldToScreenPoint(at).y;
+            return y(text.TransformPoint(bounds.min)) >= y(corners[0]) && y(text.TransformPoint(bounds.max)) <= y(corners[1]);
         }
 
         // Two presses on the table's cell with the mouse, then the text typed into it.
@@ -229,6 +242,7 @@ namespace PriviZo.Tests.Editor
                 // The right column lands right of the typed cell; typing straight after each insert goes on in the cell
                 // typed in, and after a press into the cell pressed.
                 Assert.Equal(",Av,,,|,,,,|,B<>^,,,|C,,,,|+,,,,|,zy,,,", (string)domain.GetData("typed"));
+                Assert.True((bool)domain.GetData("typedInCell"));
                 Assert.Equal(new[] { "E", "!", "?" }, (string[])domain.GetData("typedAfterLeaving"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 Assert.Equal("2x4", (string)domain.GetData("customColumns"));

@@ -667,9 +667,6 @@ namespace PriviZo.Form
             }
             if (itemText != null)
             {
-                // Rebuilt in the cell's box, as FormItem.RegistData builds it.
-                itemText.Width = CurrentMouseHoverFormItem.CurrentTrans.sizeDelta.x;
-                itemText.Height = CurrentMouseHoverFormItem.CurrentTrans.sizeDelta.y;
                 itemText.LinkHyperlinkCharEffect(data, charInfo);
             }
         }

@@ -251,6 +251,7 @@ namespace EltaTix
                     }
                     
                     input.itemText = itemText;
+                    FormModule.Instance.FlyingTextInput = input;
                 }
             }
         }

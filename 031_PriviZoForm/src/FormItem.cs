@@ -103,6 +103,7 @@ namespace PriviZo.Form
         {
             if (FormDisplayManager.Instance.CurrentEditeCell == this)
             {
+                FormInsertControl.DeactivateInputField();
                 FormDisplayManager.Instance.CurrentEditeCell = null;
             }
         }

@@ -67,6 +67,12 @@ namespace PriviZo.Tests.Hyperlink
             MouseClick(UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("ToggleMenuPanel/FormatToggle"));
             MouseClick(ChartEditTests.Bar("FormFormatMenuBar").transform.Find("BtnInsertRowDown"));
             Set("rows", form.FormRowCount);
+            // Shift+Left grows the selection to the typed cell's left neighbour and ends the typing: neither takes
+            // later keys, and Ctrl+K throws nothing.
+            Keys(KeyCode.LeftShift, KeyCode.LeftArrow);
+            Input.TypeText("Z");
+            Keys(KeyCode.LeftControl, KeyCode.K);
+            Set("grown", string.Join("|", form.VerticalContentDataList.Select(c => ParagraphHelper.GetText(c.FormCellDataList[1].CellFillStr.Text.ParagraphInfo))) + " " + Log.Skip(start).Count(l => l.Contains("Exception")));
             Vector2 onA = OnChar(form, 2, 1);
             Vector2 onB = OnChar(form, 2, 2);
             Keys(KeyCode.Escape);
@@ -108,6 +114,7 @@ namespace PriviZo.Tests.Hyperlink
                 Assert.Equal("the lesson\n按住Crtl并单击可访问链接", (string)domain.GetData("tipOnA"));
                 Assert.Null((string)domain.GetData("tipOnB"));
                 Assert.Equal(4, (int)domain.GetData("rows"));
+                Assert.Equal("|B 0", (string)domain.GetData("grown"));
                 Assert.True((bool)domain.GetData("clicked"));
                 Assert.True((float)domain.GetData("moved") < 0.01f);
                 Assert.Equal("False False False", (string)domain.GetData("tail"));

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 namespace PriviZo.Form
 {
     /// <summary>
-    /// 元素的鼠标处理：拖动时按指针位移移动元素；按下、抬起由派生类处理
+    /// 元素的鼠标处理：启用时拖动按指针位移移动元素（停用时不动）；按下、抬起由派生类处理
     /// </summary>
     public class MouseEventHandler : BasicOperation.MouseEventHandler
     {
@@ -22,6 +22,10 @@ namespace PriviZo.Form
 
         public override void OnDragPrecisely(PointerEventData eventData)
         {
+            if (!enabled)
+            {
+                return;
+            }
             transform.localPosition += (Vector3)eventData.delta;
         }
 

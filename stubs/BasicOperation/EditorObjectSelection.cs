@@ -1,7 +1,8 @@
 // Stand-in for BasicOperation (the editor's operation library): picking objects with the mouse and how the selection box is drawn.
 // A left click on a selectable object selects it (with Ctrl or Shift it is added, or taken out again), a click
-// on empty space clears the selection, and a drag moves the selection through the objects' handlers; the
-// move's end is reported to the move-end listeners. Clicks on the screen's UI are the UI's. The handler of the object under
+// on empty space clears the selection, and a drag moves the selection through each object's first enabled handler
+// (unless it began on an item's own UI that takes drags, a table's cells); the move's end is reported to the
+// move-end listeners. Clicks on the screen's UI are the UI's. The handler of the object under
 // the mouse (off the UI), and each other handler on its object, is told when the mouse comes onto it and leaves it,
 // and each frame it stays there.
 using System.Collections.Generic;
@@ -60,6 +61,7 @@ namespace BasicOperation
 
         private MouseEventHandler _pressed;
         private bool _dragging;
+        private bool _leftToItemUI;
         private Vector2 _pressPosition;
         private Vector2 _lastPosition;
         private readonly Dictionary<GameObject, Vector3> _dragStarts = new Dictionary<GameObject, Vector3>();
@@ -93,6 +95,16 @@ namespace BasicOperation
             return results.Exists(r => r.module is GraphicRaycaster && r.module.GetComponent<Canvas>().rootCanvas.renderMode != RenderMode.WorldSpace);
         }
 
+        // Whether the first thing under the mouse is an item's own UI that takes a drag itself (a table's cell or line,
+        // on the item's world space canvas): the drag is left to it and moves no selection.
+        private static bool DragTakenByItemUI()
+        {
+            List<RaycastResult> results = new List<RaycastResult>();
+            if (EventSystem.current != null)
+                EventSystem.current.RaycastAll(Data(Vector2.zero), results);
+            return results.Count > 0 && results[0].module is GraphicRaycaster && ExecuteEvents.GetEventHandler<IBeginDragHandler>(results[0].gameObject) != null;
+        }
+
         private static PointerEventData Data(Vector2 delta)
         {
             return new PointerEventData(EventSystem.current) { position = Input.mousePosition, delta = delta };
@@ -122,6 +134,7 @@ namespace BasicOperation
                 SelectionManager.Instance.Select(new List<GameObject> { handler.gameObject });
             }
             _pressed = handler;
+            _leftToItemUI = DragTakenByItemUI();
             _pressPosition = _lastPosition = Input.mousePosition;
             handler.OnPointerDownPrecisely(Data(Vector2.zero));
         }
@@ -130,7 +143,7 @@ namespace BasicOperation
         {
             Vector2 position = Input.mousePosition;
             int threshold = EventSystem.current != null ? EventSystem.current.pixelDragThreshold : 10;
-            if (!_dragging && (position - _pressPosition).magnitude >= threshold)
+            if (!_dragging && !_leftToItemUI && (position - _pressPosition).magnitude >= threshold)
             {
                 _dragging = true;
                 foreach (MouseEventHandler handler in SelectedHandlers())
@@ -189,7 +202,8 @@ namespace BasicOperation
             List<MouseEventHandler> handlers = new List<MouseEventHandler>();
             foreach (GameObject obj in SelectionManager.Instance.SelectedGameObjectList)
             {
-                MouseEventHandler handler = obj != null ? obj.GetComponent<MouseEventHandler>() : null;
+                // Its first enabled handler: a disabled one (a table's own, while its cells take the mouse) moves nothing.
+                MouseEventHandler handler = obj != null ? System.Array.Find(obj.GetComponents<MouseEventHandler>(), h => h.enabled) : null;
                 if (handler != null)
                     handlers.Add(handler);
             }

@@ -110,7 +110,7 @@ namespace PriviZo.Tests.Editor
             Set("typedAfterLeaving", new[] { text(4, 2), text(1, 3), text(5, 1) });
         }
 
-        private static Vector2 CellOnScreen(ItemFormComp form, int column, int row)
+        internal static Vector2 CellOnScreen(ItemFormComp form, int column, int row)
         {
             return Camera.main.WorldToScreenPoint(form.VerticalContentList[column - 1].FormItemList[row - 1].itemFormCell.itemText.Root.transform.position);
         }

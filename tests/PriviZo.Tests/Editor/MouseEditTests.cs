@@ -190,6 +190,15 @@ namespace PriviZo.Tests.Editor
             return lowerLeft + ((Vector2)Camera.main.WorldToScreenPoint(bounds.max) - lowerLeft) * 0.2f;
         }
 
+        // A point on the table's top outer border (shown while it is selected), a quarter along, clear of the gizmo's handles.
+        internal static Vector2 OnTopBorder(BaseInstance table)
+        {
+            var corners = new Vector3[4];
+            ((RectTransform)table.Root.transform.Find("OutBorder/Top")).GetWorldCorners(corners);
+            Vector2 lowerLeft = Camera.main.WorldToScreenPoint(corners[0]);
+            return lowerLeft + ((Vector2)Camera.main.WorldToScreenPoint(corners[2]) - lowerLeft) * 0.25f;
+        }
+
         // Whether each row of the menu a right click at the point opens has its icon.
         private static void RightClickAndTakeIcons(Vector2 at, System.Collections.Generic.List<string> rows)
         {
@@ -325,9 +334,10 @@ namespace PriviZo.Tests.Editor
         }
 
         // Each alone on the page, a photo wall, an audio, a word cloud and a table are selected by a click on
-        // them beside their centre after a click on empty stage cleared the selection (then deleted). The new
-        // table's first cell takes the typing until that empty click; its pressed cell, pressed again, until
-        // Escape, and Delete then removes the table.
+        // them beside their centre after a click on empty stage cleared the selection (then deleted). A drag over
+        // the new table's cells selects their block and leaves it in place; a drag of its outer border moves it with
+        // the mouse, as a picture moves. Its first cell takes the typing until that empty click; its pressed cell,
+        // pressed again, until Escape, and Delete then removes the table.
         private static void ClickEachKind()
         {
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
@@ -365,6 +375,13 @@ namespace PriviZo.Tests.Editor
             EngineLoop.RunFor(1f);
             var typing = new System.Collections.Generic.List<bool> { Text3DInputUtility.Instance.isFocus };
             BaseInstance table = page.ListItems.Last();
+            Vector3 stood = table.Root.transform.localPosition;
+            var form = (PriviZo.Form.ItemFormComp)table;
+            DragFromTo(FormatBarTests.CellOnScreen(form, 1, 1), FormatBarTests.CellOnScreen(form, 2, 3));
+            var cells = form.FormItemDrag.SelectedCellData;
+            Set("cellDrag", cells.startCol + "," + cells.startRow + " " + cells.endCol + "," + cells.endRow + " " + (table.Root.transform.localPosition - stood));
+            DragFromTo(OnTopBorder(table), OnTopBorder(table) + new Vector2(80f, -50f));
+            Set("borderDrag", (table.Root.transform.localPosition - stood).ToString());
             click(table);
             typing.Add(Text3DInputUtility.Instance.isFocus);
             press(OnScreen(table.Root.transform) - new Vector2(40f, 0f));
@@ -381,6 +398,8 @@ namespace PriviZo.Tests.Editor
         {
             Run(ClickEachKind, domain =>
             {
+                Assert.Equal("1,1 2,3 (0.0, 0.0, 0.0)", (string)domain.GetData("cellDrag"));
+                Assert.Equal("(80.0, -50.0, 0.0)", (string)domain.GetData("borderDrag"));
                 Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked"));
                 Assert.Equal("True False True False False", (string)domain.GetData("table"));
             });

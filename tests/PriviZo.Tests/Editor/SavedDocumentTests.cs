@@ -32,8 +32,8 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
         }
 
-        // The first start: a picture and a table dragged by the mouse on the first page, a video and a dynamic number
-        // on the next two, inserted from the main window's insert bar, then saved with the title bar's save button.
+        // The first start: a picture and a table (by its outer border) dragged by the mouse on the first page, a video and a
+        // dynamic number on the next two, inserted from the main window's insert bar, then saved with the title bar's save button.
         private static void MakeAndSave()
         {
             DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
@@ -51,7 +51,7 @@ namespace PriviZo.Tests.Editor
             EngineLoop.RunFor(1f);
             Keys(KeyCode.Escape);
             string before = Place(file);
-            Vector2 at = (Vector2)Camera.main.WorldToScreenPoint(file.GetPage(0).ListItems[1].Root.transform.position) - new Vector2(40f, 0f);
+            Vector2 at = MouseEditTests.OnTopBorder(file.GetPage(0).ListItems[1]);
             MouseEditTests.DragFromTo(at, at + new Vector2(80f, -50f));
             // Where the table stands after the drag (none if the drag left it where it was).
             Set("stood", Place(file) == before ? null : Place(file));

@@ -607,6 +607,13 @@ namespace EltaTix
                     selectData.endRow = Mathf.Max(1, selectData.endRow);
                     selectData.endRow = Mathf.Min(selectedForm.FormRowCount, selectData.endRow);
 
+                    // Held at the table's edge, the one typed cell keeps its typing and its text selection.
+                    if (Text3DInputUtility.Instance.isFocus && selectData.endCol == selectedForm.FormItemDrag.SelectedCellData.endCol
+                        && selectData.endRow == selectedForm.FormItemDrag.SelectedCellData.endRow)
+                    {
+                        return;
+                    }
+
                     // The selection is a value copied from the drag state, so it has to be written
                     // back before the change takes effect.
                     selectedForm.FormItemDrag.SelectedCellData = selectData;      

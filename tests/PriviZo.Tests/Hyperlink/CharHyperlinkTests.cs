@@ -51,6 +51,18 @@ namespace PriviZo.Tests.Hyperlink
             MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 2 * 10 + 1));
             var form = (ItemFormComp)page.ListItems.Last();
             EngineLoop.RunFor(1f);
+            // In the corner cell, Shift+Left selects the typed "Map" (the cell selection stays that cell); Ctrl+K links it.
+            FormatBarTests.TypeIntoCell(form, 1, 1, "Map Room");
+            for (int i = 0; i < 5; i++)
+                Keys(KeyCode.LeftArrow);
+            for (int i = 0; i < 3; i++)
+                Keys(KeyCode.LeftShift, KeyCode.LeftArrow);
+            Keys(KeyCode.LeftControl, KeyCode.K);
+            MouseClick(Dialogs.Views.Dlg("DlgHyperlinkMain").Find("UrlInput"));
+            Input.TypeText("http://127.0.0.1/map");
+            EngineLoop.Frame();
+            MouseClick(Dialogs.Views.Dlg("DlgHyperlinkMain").Find("BtnConfirm"));
+            Set("edge", new string(form.VerticalContentDataList[0].FormCellDataList[0].CellFillStr.Text.ParagraphInfo[0].charInfos.Select(c => c.hasHyperlink ? c.charStr : '_').ToArray()));
             FormatBarTests.TypeIntoCell(form, 2, 1, "A");
             Keys(KeyCode.LeftControl, KeyCode.A);
             MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertHyperlink/BtnInsertHyperlink"));
@@ -109,6 +121,7 @@ namespace PriviZo.Tests.Hyperlink
         {
             Run(LinkACellsCharacterHoverAndClickIt, domain =>
             {
+                Assert.Equal("Map_____", (string)domain.GetData("edge"));
                 Assert.Equal("A", (string)domain.GetData("cell"));
                 Assert.Equal("True False", (string)domain.GetData("linked"));
                 Assert.Equal("the lesson\n按住Crtl并单击可访问链接", (string)domain.GetData("tipOnA"));

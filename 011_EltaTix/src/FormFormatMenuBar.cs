@@ -57,7 +57,7 @@ namespace EltaTix
             {
                 edited = null;
             }
-            if (cells.startRow <= 0 || cells.startCol <= 0)
+            if (!cells.isSelected || cells.startRow <= 0 || cells.startCol <= 0)
             {
                 if (edited == null)
                 {

@@ -97,8 +97,39 @@ namespace PriviZo.Tests.Editor
             return size + " " + (form.Root != null) + " " + page.ListItems.Contains(form);
         }
 
-        // A cell typed in and left by Escape, a row below it and typed; one press on another cell, a column left of it
-        // and typed: the cell left keeps its text, the typing goes into the new row's and the new column's first cell.
+        // A 2x2 table's cell typed in, the table deselected by a click on empty stage and selected again by a click on
+        // its left border, beside its cells: each insert and delete of its bar leaves it as it is; then a cell pressed,
+        // and its column deleted.
+        private static void BarWithNoCellSelected()
+        {
+            PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
+            MouseClick(ChartEditTests.InsertBar().transform.Find("InsertPanel/Top/InsertTable/BtnInsertTable"));
+            MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 10 + 1));
+            var form = (ItemFormComp)page.ListItems.Last();
+            EngineLoop.RunFor(1f);
+            TypeIntoCell(form, 2, 2, "Cy");
+            ContextMenuTests.Press(0, new Vector2(1615f, 35f));
+            var corners = new Vector3[4];
+            ((RectTransform)form.Root.transform.Find("OutBorder/Left")).GetWorldCorners(corners);
+            ContextMenuTests.Press(0, (Camera.main.WorldToScreenPoint(corners[0]) + Camera.main.WorldToScreenPoint(corners[2])) / 2);
+            MouseClick(UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("ToggleMenuPanel/FormatToggle"));
+            MonoBehaviour bar = ChartEditTests.Bar("FormFormatMenuBar");
+            System.Func<string> table = () => form.FormRowCount + "x" + form.FormColumnCount + " " + string.Join("|", form.VerticalContentDataList.Select(c => string.Join(",", c.FormCellDataList.Select(d => PriviZo.FlyingText3D.ParagraphHelper.GetText(d.CellFillStr.Text.ParagraphInfo)))));
+            var states = new List<string> { DependencyInjection.Container.Resolve<ItemSelection>().GetSelectedItems().Contains(form) + " " + table() };
+            foreach (string button in new[] { "BtnInsertRowUp", "BtnInsertRowDown", "BtnInsertColumnLeft", "BtnInsertColumnRight", "BtnDeleteRow", "BtnDeleteColumn" })
+            {
+                MouseClick(bar.transform.Find(button));
+                states.Add(table());
+            }
+            ContextMenuTests.Press(0, CellOnScreen(form, 1, 1));
+            MouseClick(bar.transform.Find("BtnDeleteColumn"));
+            states.Add(table());
+            Set("noCellSelected", states.ToArray());
+        }
+
+        // A cell typed in and left by Escape (the table left selected as a whole), a row below and typed: nothing goes in;
+        // one press on another cell, a column left of it and typed: the cell left keeps its text, the typing goes into
+        // the new column's first cell.
         private static void InsertAfterTheInputEnded(ItemFormComp form, MonoBehaviour bar)
         {
             TypeIntoCell(form, 4, 2, "E");
@@ -228,6 +259,12 @@ namespace PriviZo.Tests.Editor
         }
 
         [Fact]
+        public void TheTableBarChangesNothingWithNoCellSelected()
+        {
+            Run(BarWithNoCellSelected, domain => Assert.Equal(new[] { "True 2x2 ,|,Cy" }.Concat(Enumerable.Repeat("2x2 ,|,Cy", 6)).Concat(new[] { "2x1 ,Cy" }), (string[])domain.GetData("noCellSelected")));
+        }
+
+        [Fact]
         public void TableShapeWordCloudAndDynamicNumberAreFormattedThroughTheirBars()
         {
             Run(FormatItems, domain =>
@@ -243,7 +280,7 @@ namespace PriviZo.Tests.Editor
                 // typed in, and after a press into the cell pressed.
                 Assert.Equal(",Av,,,|,,,,|,B<>^,,,|C,,,,|+,,,,|,zy,,,", (string)domain.GetData("typed"));
                 Assert.True((bool)domain.GetData("typedInCell"));
-                Assert.Equal(new[] { "E", "!", "?" }, (string[])domain.GetData("typedAfterLeaving"));
+                Assert.Equal(new[] { "E", "", "?" }, (string[])domain.GetData("typedAfterLeaving"));
                 Assert.Equal("2 2x3", (string)domain.GetData("customTable"));
                 Assert.Equal("2x4", (string)domain.GetData("customColumns"));
                 // The bar's delete of the selected cell's column, or row, of a 2x2 table, then of the last one: the table goes.

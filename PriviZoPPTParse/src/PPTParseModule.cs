@@ -586,6 +586,11 @@ namespace PriviZo.PPTParse
                         paragraphInfo.adjust = alignment == A.TextAlignmentTypeValues.Center ? "center" : alignment == A.TextAlignmentTypeValues.Right ? "end"
                             : alignment == A.TextAlignmentTypeValues.Justified ? "justify" : alignment == A.TextAlignmentTypeValues.Distributed ? "distribute" : "start";
                     }
+                    // The line spacing: a percentage (in thousandths) as a multiple, or points (in hundredths) as a fixed
+                    // height in centimetres; single where neither the paragraph nor its styles name one
+                    A.LineSpacing lineSpacing = paragraphs[i].ParagraphProperties?.LineSpacing ?? _textStyles.Select(l => l.LineSpacing).FirstOrDefault(v => v != null);
+                    paragraphInfo.lineHeightIsFixedValue = lineSpacing?.SpacingPoints != null;
+                    paragraphInfo.lineHeight = paragraphInfo.lineHeightIsFixedValue ? lineSpacing.SpacingPoints.Val / 100f * 2.54f / 72f : (lineSpacing?.SpacingPercent?.Val?.Value ?? 100000) / 100000f;
                     foreach (OpenXmlElement child in paragraphs[i].ChildElements)
                     {
                         string runText = child is A.Run ? ((A.Run)child).Text?.Text : child is A.Break ? "\n" : child is A.Field ? ((A.Field)child).Text?.Text : null;

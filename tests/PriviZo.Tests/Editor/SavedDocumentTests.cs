@@ -4,10 +4,14 @@ using System.IO;
 using System.Linq;
 using EltaTix;
 using GalroRo;
+using PriviZo.FlyingText3D;
+using PriviZo.FlyingText3D.ItemText;
 using PriviZo.Form;
 using PriviZo.PPTFile;
+using PriviZo.Tests.Document;
 using PriviZo.Tests.Images;
 using PriviZo.Tests.Media;
+using SylaTec.LO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -19,6 +23,7 @@ namespace PriviZo.Tests.Editor
     public class SavedDocumentTests
     {
         private const string Insert = "EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/";
+        private const string DeckVariable = "PRIVIZO_TEST_SAVED_DECK";
 
         // The document and its source files, in the roaming folder both starts share.
         private static string InHome(string name)
@@ -74,6 +79,17 @@ namespace PriviZo.Tests.Editor
             Set("saved", RunUntil(() => file.FilePath == InHome("made.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
             Set("made", Kinds(file));
             Set("home", InHome(""));
+
+            // Then the test's .pptx, opened with the open button and saved as a document.
+            bool parsed = false;
+            LOParseManager.Instance.OnParseCompletedEvent += (sender, e) => parsed = true;
+            PickFile(Environment.GetEnvironmentVariable(DeckVariable));
+            Click(main, "Titlebar/BtnMenuPanel/BtnOpen");
+            RunUntil(() => parsed);
+            FileInstance deck = FileManager.Instance.CurrentFile;
+            PickFile(InHome("deck.3dpx"));
+            Click(main, "Titlebar/BtnMenuPanel/BtnSavePanel/BtnSave");
+            Set("deckSaved", RunUntil(() => deck.FilePath == InHome("deck.3dpx") && !FileManager.Instance.GetFileIsDirty(deck)));
         }
 
         // Where the first page's table shows on the screen: its lower left and upper right corners.
@@ -107,6 +123,25 @@ namespace PriviZo.Tests.Editor
                     && File.ReadAllBytes(item.Data.AbsolutePath).SequenceEqual(File.ReadAllBytes(InHome(name))))).ToArray());
             Set("dirty", FileManager.Instance.GetFileIsDirty(file));
             Set("alert", UIManager.Instance.GetExistDlg<DlgAlertBox>() != null);
+
+            // Then the saved deck, page by page: each text's paragraphs (text, line spacing and its format), whether each
+            // line is higher than 0 and the text higher than its padding; and the exceptions its open logged.
+            int start = Log.Count;
+            path = InHome("deck.3dpx");
+            PickFile(path);
+            Click(main, "Titlebar/BtnMenuPanel/BtnOpen");
+            RunUntil(() => (file = FileManager.Instance.GetFile(path)) != null && !FileOpeningCache.Instance.Contains(path));
+            var texts = new System.Collections.Generic.List<string>();
+            for (int page = 0; page < file.PageCount; page++)
+            {
+                FileManager.Instance.SwitchCurrentPage(file, page);
+                EngineLoop.Frame();
+                texts.AddRange(file.GetPage(page).ListItems.OfType<ItemText>().Select(text => string.Join(" | ", text.ParagraphInfo.Select(p =>
+                    string.Concat(p.charInfos.Select(c => c.charStr)).Trim() + " " + p.lineSpacing + " " + p.paragraphExtend.lineSpacingFormat))
+                    + " " + text.Root.GetComponentInChildren<TextObjectInfo>().lineInfos.All(line => line.height > 0) + " " + (text.Height > text.VerticalPaddingWidth)));
+            }
+            Set("texts", texts.ToArray());
+            Set("faults", Log.Skip(start).Where(line => line.Contains("Exception")).ToArray());
         }
 
         [Fact]
@@ -117,9 +152,14 @@ namespace PriviZo.Tests.Editor
             string home = null;
             string[] made = null;
             string stood = null;
+            // The deck is written here, before a started editor's domain loads the document library (ReportDialogsTests).
+            string deck = DocumentTests.TempPath("saved.pptx");
+            PptxDeck.Write(deck);
+            Environment.SetEnvironmentVariable(DeckVariable, deck);
             Run(MakeAndSave, domain =>
             {
                 Assert.True((bool)domain.GetData("saved"));
+                Assert.True((bool)domain.GetData("deckSaved"));
                 made = (string[])domain.GetData("made");
                 stood = (string)domain.GetData("stood");
                 Assert.NotNull(stood);
@@ -134,6 +174,8 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { "photo.png", "clip.mp4" }, (string[])domain.GetData("files"));
                 Assert.False((bool)domain.GetData("dirty"));
                 Assert.False((bool)domain.GetData("alert"));
+                Assert.Equal(new[] { "Quarterly Report 1 Single True True", "Second page 1 Single | Line two 1.5 OneAndAHalf True True" }, (string[])domain.GetData("texts"));
+                Assert.Empty((string[])domain.GetData("faults"));
             }, home);
         }
     }

@@ -102,7 +102,8 @@ namespace BasicOperation
             List<RaycastResult> results = new List<RaycastResult>();
             if (EventSystem.current != null)
                 EventSystem.current.RaycastAll(Data(Vector2.zero), results);
-            return results.Count > 0 && results[0].module is GraphicRaycaster && ExecuteEvents.GetEventHandler<IBeginDragHandler>(results[0].gameObject) != null;
+            return results.Count > 0 && results[0].module is GraphicRaycaster && results[0].module.GetComponent<Canvas>().rootCanvas.renderMode == RenderMode.WorldSpace
+                && ExecuteEvents.GetEventHandler<IBeginDragHandler>(results[0].gameObject) != null;
         }
 
         private static PointerEventData Data(Vector2 delta)

@@ -182,6 +182,40 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(0, (int)domain.GetData("errors"));
             });
         }
+
+        // Two texts from the Insert tab, each typed a narrow word and left by a click on empty stage, and a word
+        // cloud, each dragged from the middle of what it shows, move with the mouse: the gizmo that the press
+        // brings up under the mouse (a narrow text's side handles) takes none of these drags.
+        private static void DragItemsThePressSelects()
+        {
+            var moved = new System.Collections.Generic.List<string>();
+            foreach (string button in new[] { "Top/InsertText/BtnInsertText", "Top/InsertText/BtnInsertText", "Second/WordCloud/InsertWordCloud" })
+            {
+                Click(ChartEditTests.InsertBar(), "InsertPanel/" + button);
+                Transform item = FileManager.Instance.CurrentFile.CurrentPage.ListItems.Last().Root.transform;
+                if (button.EndsWith("Text"))
+                {
+                    Input.TypeText("I");
+                    EngineLoop.RunFor(0.2f);
+                    MouseTo(new Vector2(1615f, 35f));
+                    Button(true);
+                    Button(false);
+                }
+                Vector3 start = item.localPosition;
+                Vector2 middle = Camera.main.WorldToScreenPoint(item.GetComponentInChildren<Renderer>().bounds.center);
+                DragFromTo(middle, middle + new Vector2(0f, 180f));
+                moved.Add((item.localPosition - start).ToString());
+            }
+            Set("moved", moved.ToArray());
+        }
+
+        [Fact]
+        public void TextsAndAWordCloudThatThePressSelectsMoveWithTheirDrag()
+        {
+            Run(DragItemsThePressSelects, domain =>
+                Assert.Equal(new[] { "(0.0, 180.0, 0.0)", "(0.0, 180.0, 0.0)", "(0.0, 180.0, 0.0)" }, (string[])domain.GetData("moved")));
+        }
+
         // A point on the item a fifth of its size from its lower left corner (left of the stage's centre).
         internal static Vector2 LeftPart(BaseInstance item)
         {

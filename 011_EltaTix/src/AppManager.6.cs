@@ -434,7 +434,7 @@ namespace EltaTix
         {
             if (item != null)
             {
-                if (item is ItemFormComp)
+                if (item is ItemFormComp && (item as ItemFormComp).itemDataForm.IsRealItem)
                 {
                     FormEventManager.Instance.OnGetSelectCurrentItem(item as ItemFormComp);
                 }

@@ -18,7 +18,7 @@ namespace PriviZo.Form
         public List<VerticalContentData> VerticalContentDataList { get; set; }
         public FormStyle Style { get; set; }
         public IHyperlinkData HyperlinkData { get; set; }
-        public bool IsSVGForm { get; set; }
+        public bool IsSVGForm { get { return !IsRealItem; } }
         public string svgContent { get; set; }
         public Vector3 AnchoredPosition3D { get; set; }
 

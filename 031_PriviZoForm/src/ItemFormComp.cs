@@ -1293,7 +1293,7 @@ namespace PriviZo.Form
 
             }
 
-            if (TransModel != null)
+            if (TransModel is RectTransform)
             {
                 itemDataForm.AnchoredPosition3D = TransModel.GetComponent<RectTransform>().anchoredPosition3D;
             }

@@ -36,18 +36,19 @@ namespace BasicOperation
             return max.x < min.x ? new float[2] : new[] { max.x - min.x, max.y - min.y };
         }
 
-        // The world corners of the object's rect; without one, the eight corners of the box its renderers cover
-        // (its position four times when it has none).
+        // The world corners of the object's rect; without one, the eight corners of the box its renderers cover,
+        // else its colliders (a picture item's flat collider); its position four times when it has none.
         public Vector3[] GetGObjPointsPos(GameObject obj)
         {
             Vector3[] corners = new Vector3[4];
             RectTransform rect = obj.transform as RectTransform;
             Renderer[] renderers = obj.GetComponentsInChildren<Renderer>();
+            Collider[] colliders = obj.GetComponents<Collider>();
             if (rect != null)
                 rect.GetWorldCorners(corners);
-            else if (renderers.Length > 0)
+            else if (renderers.Length > 0 || colliders.Length > 0)
             {
-                Bounds b = renderers[0].bounds;
+                Bounds b = renderers.Length > 0 ? renderers[0].bounds : colliders[0].bounds;
                 foreach (Renderer r in renderers)
                     b.Encapsulate(r.bounds);
                 corners = new Vector3[8];

@@ -112,6 +112,12 @@ namespace PriviZo.Tests.Editor
         internal static void WriteWithTable(string path, int rows, int columns, long x, long y, long width, long height)
         {
             Write(path);
+            AddTable(path, true, rows, columns, x, y, width, height);
+        }
+
+        // A table as above on the slide with the picture (first) or on the other.
+        internal static void AddTable(string path, bool first, int rows, int columns, long x, long y, long width, long height)
+        {
             using (PresentationDocument document = PresentationDocument.Open(path, true))
             {
                 var grid = new A.TableGrid();
@@ -125,7 +131,7 @@ namespace PriviZo.Tests.Editor
                         row.Append(new A.TableCell(new A.TextBody(new A.BodyProperties(), new A.Paragraph(new A.Run(new A.Text("r" + r + "c" + c)))), new A.TableCellProperties()));
                     table.Append(row);
                 }
-                P.Slide slide = document.PresentationPart.SlideParts.First(p => p.Slide.CommonSlideData.ShapeTree.Elements<P.Picture>().Any()).Slide;
+                P.Slide slide = document.PresentationPart.SlideParts.First(p => p.Slide.CommonSlideData.ShapeTree.Elements<P.Picture>().Any() == first).Slide;
                 slide.CommonSlideData.ShapeTree.Append(new P.GraphicFrame(
                     new P.NonVisualGraphicFrameProperties(new P.NonVisualDrawingProperties { Id = 5U, Name = "Table 4" }, new P.NonVisualGraphicFrameDrawingProperties(), new P.ApplicationNonVisualDrawingProperties()),
                     new P.Transform(new A.Offset { X = x * Emu, Y = y * Emu }, new A.Extents { Cx = width * Emu, Cy = height * Emu }),

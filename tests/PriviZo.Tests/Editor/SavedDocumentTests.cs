@@ -19,6 +19,7 @@ namespace PriviZo.Tests.Editor
     public class SavedDocumentTests
     {
         private const string Insert = "EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/";
+        private const string DeckVariable = "PRIVIZO_TEST_TABLE_DECK";
 
         // The document and its source files, in the roaming folder both starts share.
         private static string InHome(string name)
@@ -74,6 +75,36 @@ namespace PriviZo.Tests.Editor
             Set("saved", RunUntil(() => file.FilePath == InHome("made.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
             Set("made", Kinds(file));
             Set("home", InHome(""));
+            SaveTheDeck();
+        }
+
+        // The deck (PRIVIZO_TEST_TABLE_DECK) opened with the title bar's open button, each page's table dragged by its middle,
+        // then saved as deck.3dpx.
+        private static void SaveTheDeck()
+        {
+            DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
+            PickFile(Environment.GetEnvironmentVariable(DeckVariable));
+            Click(main, "Titlebar/BtnMenuPanel/BtnOpen");
+            FileInstance file = null;
+            RunUntil(() => (file = FileManager.Instance.CurrentFile).PageCount == 2 && Tables(file).Length == 2);
+            for (int page = 0; page < 2; page++)
+            {
+                FileManager.Instance.SwitchCurrentPage(file, page);
+                EngineLoop.RunFor(0.5f);
+                Vector2 middle = Camera.main.WorldToScreenPoint(file.GetPage(page).ListItems.OfType<ItemFormComp>().Single().Root.transform.position);
+                MouseEditTests.DragFromTo(middle, middle + new Vector2(80f, -50f));
+            }
+            PickFile(InHome("deck.3dpx"));
+            Click(main, "Titlebar/BtnMenuPanel/BtnSavePanel/BtnSave");
+            Set("deckSaved", RunUntil(() => file.FilePath == InHome("deck.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
+            Set("tables", Tables(file));
+        }
+
+        // Each table: a picture (its own handler, no cells), its collider's size and its place.
+        private static string[] Tables(FileInstance file)
+        {
+            return Enumerable.Range(0, file.PageCount).SelectMany(i => file.GetPage(i).ListItems.OfType<ItemFormComp>()).Select(t => t.itemDataForm.IsSVGForm + " "
+                + (t.Root.GetComponent<FormSVGHandler>() != null) + " " + t.VerticalContentList.Count + " " + t.Root.GetComponent<BoxCollider>().size + " " + (Vector2)t.Data.LocalPosition).ToArray();
         }
 
         // Where the first page's table shows on the screen: its lower left and upper right corners.
@@ -107,6 +138,10 @@ namespace PriviZo.Tests.Editor
                     && File.ReadAllBytes(item.Data.AbsolutePath).SequenceEqual(File.ReadAllBytes(InHome(name))))).ToArray());
             Set("dirty", FileManager.Instance.GetFileIsDirty(file));
             Set("alert", UIManager.Instance.GetExistDlg<DlgAlertBox>() != null);
+            PickFile(InHome("deck.3dpx"));
+            Click(main, "Titlebar/BtnMenuPanel/BtnOpen");
+            RunUntil(() => (file = FileManager.Instance.GetFile(InHome("deck.3dpx"))) != null && !FileOpeningCache.Instance.Contains(InHome("deck.3dpx")));
+            Set("tables", Tables(file));
         }
 
         [Fact]
@@ -117,6 +152,12 @@ namespace PriviZo.Tests.Editor
             string home = null;
             string[] made = null;
             string stood = null;
+            string[] tables = null;
+            // PptxImportTests' deck with a table on each slide, written before a started editor's domain loads the document library.
+            string deck = Document.DocumentTests.TempPath("tables.pptx");
+            PptxDeck.WriteWithTable(deck, 2, 3, 480, 360, 360, 120);
+            PptxDeck.AddTable(deck, false, 3, 2, 560, 100, 240, 150);
+            Environment.SetEnvironmentVariable(DeckVariable, deck);
             Run(MakeAndSave, domain =>
             {
                 Assert.True((bool)domain.GetData("saved"));
@@ -124,8 +165,11 @@ namespace PriviZo.Tests.Editor
                 stood = (string)domain.GetData("stood");
                 Assert.NotNull(stood);
                 home = (string)domain.GetData("home");
+                Assert.True((bool)domain.GetData("deckSaved"));
+                tables = (string[])domain.GetData("tables");
             });
             Assert.Equal(new[] { "ItemImageComp,ItemFormComp", "ItemVideo", "ItemDynamicNumber" }, made);
+            Assert.Equal(new[] { "True True 0 (360.0, 120.0, 0.0) (260.0, -200.0)", "True True 0 (240.0, 150.0, 0.0) (280.0, 45.0)" }, tables);
             Run(OpenIt, domain =>
             {
                 Assert.True((bool)domain.GetData("opened"));
@@ -134,6 +178,7 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { "photo.png", "clip.mp4" }, (string[])domain.GetData("files"));
                 Assert.False((bool)domain.GetData("dirty"));
                 Assert.False((bool)domain.GetData("alert"));
+                Assert.Equal(tables, (string[])domain.GetData("tables"));
             }, home);
         }
     }

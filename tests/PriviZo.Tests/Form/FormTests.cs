@@ -74,7 +74,7 @@ namespace PriviZo.Tests.Form
         {
             const string svg = "<svg xmlns='http://www.w3.org/2000/svg' width='40' height='20'>"
                 + "<rect width='40' height='20' fill='#f00'/><rect x='5' y='5' width='10' height='10' fill='#00f'/></svg>";
-            var json = "{ \"IsSVGForm\": true, \"Width\": 200, \"Height\": 100, \"svgContent\": \"" + svg + "\" }";
+            var json = "{ \"IsRealItem\": false, \"Width\": 200, \"Height\": 100, \"svgContent\": \"" + svg + "\" }";
 
             var form = CreateTable(json);
 

@@ -11,7 +11,6 @@ using PriviZo.PPTFile;
 using PriviZo.Tests.Document;
 using PriviZo.Tests.Images;
 using PriviZo.Tests.Media;
-using SylaTec.LO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,7 +22,7 @@ namespace PriviZo.Tests.Editor
     public class SavedDocumentTests
     {
         private const string Insert = "EditPanelMask/EditPanel/InsertMenuBar/InsertPanel/";
-        private const string DeckVariable = "PRIVIZO_TEST_SAVED_DECK";
+        private const string DeckVariable = "PRIVIZO_TEST_TABLE_DECK";
 
         // The document and its source files, in the roaming folder both starts share.
         private static string InHome(string name)
@@ -79,17 +78,36 @@ namespace PriviZo.Tests.Editor
             Set("saved", RunUntil(() => file.FilePath == InHome("made.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
             Set("made", Kinds(file));
             Set("home", InHome(""));
+            SaveTheDeck();
+        }
 
-            // Then the test's .pptx, opened with the open button and saved as a document.
-            bool parsed = false;
-            LOParseManager.Instance.OnParseCompletedEvent += (sender, e) => parsed = true;
+        // The deck (PRIVIZO_TEST_TABLE_DECK) opened with the title bar's open button, each page's table dragged by its middle,
+        // then saved as deck.3dpx.
+        private static void SaveTheDeck()
+        {
+            DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
             PickFile(Environment.GetEnvironmentVariable(DeckVariable));
             Click(main, "Titlebar/BtnMenuPanel/BtnOpen");
-            RunUntil(() => parsed);
-            FileInstance deck = FileManager.Instance.CurrentFile;
+            FileInstance file = null;
+            RunUntil(() => (file = FileManager.Instance.CurrentFile).PageCount == 2 && Tables(file).Length == 2);
+            for (int page = 0; page < 2; page++)
+            {
+                FileManager.Instance.SwitchCurrentPage(file, page);
+                EngineLoop.RunFor(0.5f);
+                Vector2 middle = Camera.main.WorldToScreenPoint(file.GetPage(page).ListItems.OfType<ItemFormComp>().Single().Root.transform.position);
+                MouseEditTests.DragFromTo(middle, middle + new Vector2(80f, -50f));
+            }
             PickFile(InHome("deck.3dpx"));
             Click(main, "Titlebar/BtnMenuPanel/BtnSavePanel/BtnSave");
-            Set("deckSaved", RunUntil(() => deck.FilePath == InHome("deck.3dpx") && !FileManager.Instance.GetFileIsDirty(deck)));
+            Set("deckSaved", RunUntil(() => file.FilePath == InHome("deck.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
+            Set("tables", Tables(file));
+        }
+
+        // Each table: a picture (its own handler, no cells), its collider's size and its place.
+        private static string[] Tables(FileInstance file)
+        {
+            return Enumerable.Range(0, file.PageCount).SelectMany(i => file.GetPage(i).ListItems.OfType<ItemFormComp>()).Select(t => t.itemDataForm.IsSVGForm + " "
+                + (t.Root.GetComponent<FormSVGHandler>() != null) + " " + t.VerticalContentList.Count + " " + t.Root.GetComponent<BoxCollider>().size + " " + (Vector2)t.Data.LocalPosition).ToArray();
         }
 
         // Where the first page's table shows on the screen: its lower left and upper right corners.
@@ -142,6 +160,7 @@ namespace PriviZo.Tests.Editor
             }
             Set("texts", texts.ToArray());
             Set("faults", Log.Skip(start).Where(line => line.Contains("Exception")).ToArray());
+            Set("tables", Tables(file));
         }
 
         [Fact]
@@ -152,9 +171,11 @@ namespace PriviZo.Tests.Editor
             string home = null;
             string[] made = null;
             string stood = null;
-            // The deck is written here, before a started editor's domain loads the document library (ReportDialogsTests).
-            string deck = DocumentTests.TempPath("saved.pptx");
-            PptxDeck.Write(deck);
+            string[] tables = null;
+            // PptxImportTests' deck with a table on each slide, written before a started editor's domain loads the document library.
+            string deck = DocumentTests.TempPath("tables.pptx");
+            PptxDeck.WriteWithTable(deck, 2, 3, 480, 360, 360, 120);
+            PptxDeck.AddTable(deck, false, 3, 2, 560, 100, 240, 150);
             Environment.SetEnvironmentVariable(DeckVariable, deck);
             Run(MakeAndSave, domain =>
             {
@@ -164,8 +185,11 @@ namespace PriviZo.Tests.Editor
                 stood = (string)domain.GetData("stood");
                 Assert.NotNull(stood);
                 home = (string)domain.GetData("home");
+                Assert.True((bool)domain.GetData("deckSaved"));
+                tables = (string[])domain.GetData("tables");
             });
             Assert.Equal(new[] { "ItemImageComp,ItemFormComp", "ItemVideo", "ItemDynamicNumber" }, made);
+            Assert.Equal(new[] { "True True 0 (360.0, 120.0, 0.0) (260.0, -200.0)", "True True 0 (240.0, 150.0, 0.0) (280.0, 45.0)" }, tables);
             Run(OpenIt, domain =>
             {
                 Assert.True((bool)domain.GetData("opened"));
@@ -176,6 +200,7 @@ namespace PriviZo.Tests.Editor
                 Assert.False((bool)domain.GetData("alert"));
                 Assert.Equal(new[] { "Quarterly Report 1 Single True True", "Second page 1 Single | Line two 1.5 OneAndAHalf True True" }, (string[])domain.GetData("texts"));
                 Assert.Empty((string[])domain.GetData("faults"));
+                Assert.Equal(tables, (string[])domain.GetData("tables"));
             }, home);
         }
     }

@@ -454,7 +454,7 @@ namespace EltaTix
 											Text3DInputUtility.Instance.DeactivateInput();
 										}
 										// A table is left selected as a whole, as a press on its gizmo leaves it.
-										(baseInstance as ItemFormComp)?.FormItemDrag.ResetSelectedCellData();
+										(baseInstance as ItemFormComp)?.FormItemDrag?.ResetSelectedCellData();
 										return;
 									}
 								}

@@ -2,6 +2,7 @@ using System;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using Autofac;
 using EltaTix;
 using GalroRo;
 using PriviZo.FlyingText3D;
@@ -11,6 +12,7 @@ using PriviZo.PPTFile;
 using PriviZo.Tests.Document;
 using PriviZo.Tests.Images;
 using PriviZo.Tests.Media;
+using SylaTec;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -90,13 +92,21 @@ namespace PriviZo.Tests.Editor
             Click(main, "Titlebar/BtnMenuPanel/BtnOpen");
             FileInstance file = null;
             RunUntil(() => (file = FileManager.Instance.CurrentFile).PageCount == 2 && Tables(file).Length == 2);
+            var escaped = new System.Collections.Generic.List<string>();
             for (int page = 0; page < 2; page++)
             {
                 FileManager.Instance.SwitchCurrentPage(file, page);
                 EngineLoop.RunFor(0.5f);
                 Vector2 middle = Camera.main.WorldToScreenPoint(file.GetPage(page).ListItems.OfType<ItemFormComp>().Single().Root.transform.position);
                 MouseEditTests.DragFromTo(middle, middle + new Vector2(80f, -50f));
+                // Escape with the table the drag selected: what it logged, and whether the table is still selected.
+                int start = Log.Count;
+                Keys(KeyCode.Escape);
+                escaped.AddRange(Log.Skip(start).Where(line => line.Contains("Exception")));
+                var selected = DependencyInjection.Container.Resolve<ItemSelection>().GetSelectedItems();
+                escaped.Add((selected != null && selected.SequenceEqual(file.GetPage(page).ListItems.Where(i => i is ItemFormComp))).ToString());
             }
+            Set("escaped", escaped.ToArray());
             PickFile(InHome("deck.3dpx"));
             Click(main, "Titlebar/BtnMenuPanel/BtnSavePanel/BtnSave");
             Set("deckSaved", RunUntil(() => file.FilePath == InHome("deck.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
@@ -187,6 +197,7 @@ namespace PriviZo.Tests.Editor
                 home = (string)domain.GetData("home");
                 Assert.True((bool)domain.GetData("deckSaved"));
                 tables = (string[])domain.GetData("tables");
+                Assert.Equal(new[] { "True", "True" }, (string[])domain.GetData("escaped"));
             });
             Assert.Equal(new[] { "ItemImageComp,ItemFormComp", "ItemVideo", "ItemDynamicNumber" }, made);
             Assert.Equal(new[] { "True True 0 (360.0, 120.0, 0.0) (260.0, -200.0)", "True True 0 (240.0, 150.0, 0.0) (280.0, 45.0)" }, tables);

@@ -12,7 +12,7 @@ namespace PriviZo.Tests.Editor
 {
     // A small 16:9 deck as PowerPoint lays one out: slide 1 holds a title placeholder (its box only in
     // the layout, its alignment, size and weight only in the master's title style), a picture and a filled rectangle;
-    // slide 2 a text box of two paragraphs, the first a link back to slide 1, the second of 1.5 line spacing.
+    // slide 2 a text box (a 20 pt left inset) of two paragraphs, the first a link back to slide 1, the second of 1.5 line spacing.
     internal static class PptxDeck
     {
         internal const long Emu = 12700;
@@ -100,7 +100,7 @@ namespace PriviZo.Tests.Editor
                         new P.NonVisualShapeProperties(new P.NonVisualDrawingProperties { Id = 2U, Name = "TextBox 1" }, new P.NonVisualShapeDrawingProperties { TextBox = true },
                             new P.ApplicationNonVisualDrawingProperties()),
                         new P.ShapeProperties(Xfrm(80, 300, 400, 60), new A.PresetGeometry(new A.AdjustValueList()) { Preset = A.ShapeTypeValues.Rectangle }, new A.NoFill()),
-                        new P.TextBody(new A.BodyProperties { Wrap = A.TextWrappingValues.Square }, new A.ListStyle(),
+                        new P.TextBody(new A.BodyProperties { Wrap = A.TextWrappingValues.Square, LeftInset = 254000 }, new A.ListStyle(),
                             new A.Paragraph(new A.Run(new A.RunProperties(new A.HyperlinkOnClick { Id = "rId2", Action = "ppaction://hlinksldjump" }) { FontSize = 2400 }, new A.Text("Second page"))),
                             new A.Paragraph(new A.ParagraphProperties(new A.LineSpacing(new A.SpacingPercent { Val = 150000 })) { Alignment = A.TextAlignmentTypeValues.Center },
                                 new A.Run(new A.RunProperties { FontSize = 1800, Italic = true }, new A.Text("Line two"))))))));

@@ -82,7 +82,7 @@ namespace PriviZo.Tests.Editor
         }
 
         // The deck (PRIVIZO_TEST_TABLE_DECK) opened with the title bar's open button, each page's table dragged by its middle,
-        // then saved as deck.3dpx.
+        // a text typed on its second page, then saved as deck.3dpx.
         private static void SaveTheDeck()
         {
             DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
@@ -97,6 +97,13 @@ namespace PriviZo.Tests.Editor
                 Vector2 middle = Camera.main.WorldToScreenPoint(file.GetPage(page).ListItems.OfType<ItemFormComp>().Single().Root.transform.position);
                 MouseEditTests.DragFromTo(middle, middle + new Vector2(80f, -50f));
             }
+            Set("defaults", file.GetPage(0).ListItems.Concat(file.GetPage(1).ListItems).OfType<ItemText>().All(t => Sides(t.itemDataText.defaultPadding) == Sides(t.itemDataText.padding)));
+            Tab(main, "InsertToggle");
+            Click(main, Insert + "Top/InsertText/BtnInsertText");
+            Input.TypeText("Typed");
+            EngineLoop.RunFor(0.2f);
+            Keys(KeyCode.Escape);
+            Set("padded", Padded(file));
             PickFile(InHome("deck.3dpx"));
             Click(main, "Titlebar/BtnMenuPanel/BtnSavePanel/BtnSave");
             Set("deckSaved", RunUntil(() => file.FilePath == InHome("deck.3dpx") && !FileManager.Instance.GetFileIsDirty(file)));
@@ -108,6 +115,17 @@ namespace PriviZo.Tests.Editor
         {
             return Enumerable.Range(0, file.PageCount).SelectMany(i => file.GetPage(i).ListItems.OfType<ItemFormComp>()).Select(t => t.itemDataForm.IsSVGForm + " "
                 + (t.Root.GetComponent<FormSVGHandler>() != null) + " " + t.VerticalContentList.Count + " " + t.Root.GetComponent<BoxCollider>().size + " " + (Vector2)t.Data.LocalPosition).ToArray();
+        }
+
+        // Each text's padding, height and line count.
+        private static string[] Padded(FileInstance file)
+        {
+            return Enumerable.Range(0, file.PageCount).SelectMany(i => file.GetPage(i).ListItems.OfType<ItemText>()).Select(t => Sides(t.itemDataText.padding) + " " + t.Height + " " + t.Root.GetComponentInChildren<TextObjectInfo>(true).lineInfos.Count).ToArray();
+        }
+
+        private static string Sides(Padding padding)
+        {
+            return padding.left + "," + padding.right + "," + padding.top + "," + padding.bottom;
         }
 
         // Where the first page's table shows on the screen: its lower left and upper right corners.
@@ -161,6 +179,7 @@ namespace PriviZo.Tests.Editor
             Set("texts", texts.ToArray());
             Set("faults", Log.Skip(start).Where(line => line.Contains("Exception")).ToArray());
             Set("tables", Tables(file));
+            Set("padded", Padded(file));
         }
 
         [Fact]
@@ -172,6 +191,7 @@ namespace PriviZo.Tests.Editor
             string[] made = null;
             string stood = null;
             string[] tables = null;
+            string[] padded = null;
             // PptxImportTests' deck with a table on each slide, written before a started editor's domain loads the document library.
             string deck = DocumentTests.TempPath("tables.pptx");
             PptxDeck.WriteWithTable(deck, 2, 3, 480, 360, 360, 120);
@@ -187,6 +207,9 @@ namespace PriviZo.Tests.Editor
                 home = (string)domain.GetData("home");
                 Assert.True((bool)domain.GetData("deckSaved"));
                 tables = (string[])domain.GetData("tables");
+                Assert.True((bool)domain.GetData("defaults"));
+                padded = (string[])domain.GetData("padded");
+                Assert.Equal(new[] { "7.2,7.2,3.6,3.6", "20,7.2,3.6,3.6", "10,10,10,10" }, padded.Select(text => text.Split(' ')[0]));
             });
             Assert.Equal(new[] { "ItemImageComp,ItemFormComp", "ItemVideo", "ItemDynamicNumber" }, made);
             Assert.Equal(new[] { "True True 0 (360.0, 120.0, 0.0) (260.0, -200.0)", "True True 0 (240.0, 150.0, 0.0) (280.0, 45.0)" }, tables);
@@ -198,9 +221,10 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { "photo.png", "clip.mp4" }, (string[])domain.GetData("files"));
                 Assert.False((bool)domain.GetData("dirty"));
                 Assert.False((bool)domain.GetData("alert"));
-                Assert.Equal(new[] { "Quarterly Report 1 Single True True", "Second page 1 Single | Line two 1.5 OneAndAHalf True True" }, (string[])domain.GetData("texts"));
+                Assert.Equal(new[] { "Quarterly Report 1 Single True True", "Second page 1 Single | Line two 1.5 OneAndAHalf True True", "Typed 1 Multiple True True" }, (string[])domain.GetData("texts"));
                 Assert.Empty((string[])domain.GetData("faults"));
                 Assert.Equal(tables, (string[])domain.GetData("tables"));
+                Assert.Equal(padded, (string[])domain.GetData("padded"));
             }, home);
         }
     }

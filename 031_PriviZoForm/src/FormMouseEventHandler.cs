@@ -26,6 +26,7 @@ namespace PriviZo.Form
                 && oldSelected.endCol == selected.endCol && oldSelected.endRow == selected.endRow;
             if (!sameCell)
             {
+                DeactivateInputField();
                 return;
             }
             FormItem item = form.VerticalContentList[selected.startCol - 1].FormItemList[selected.startRow - 1];

@@ -371,7 +371,8 @@ namespace PriviZo.Tests.Editor
         // them beside their centre after a click on empty stage cleared the selection (then deleted). A drag over
         // the new table's cells selects their block and leaves it in place; a drag of its outer border moves it with
         // the mouse, as a picture moves. Its first cell takes the typing until that empty click; its pressed cell,
-        // pressed again, until Escape, and Delete then removes the table.
+        // pressed again, until one press on another cell, and that cell, pressed again, until Escape; Delete then
+        // removes the table.
         private static void ClickEachKind()
         {
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
@@ -420,6 +421,14 @@ namespace PriviZo.Tests.Editor
             typing.Add(Text3DInputUtility.Instance.isFocus);
             press(OnScreen(table.Root.transform) - new Vector2(40f, 0f));
             typing.Add(Text3DInputUtility.Instance.isFocus);
+            Input.TypeText("a");
+            press(FormatBarTests.CellOnScreen(form, 2, 3));
+            Input.TypeText("q");
+            System.Func<int, int, string> text = (column, row) => PriviZo.FlyingText3D.ParagraphHelper.GetText(form.VerticalContentDataList[column - 1].FormCellDataList[row - 1].CellFillStr.Text.ParagraphInfo);
+            press(FormatBarTests.CellOnScreen(form, 2, 3));
+            Input.TypeText("z");
+            EngineLoop.RunFor(0.2f);
+            Set("cellTyping", text(1, 2) + " " + text(2, 3));
             Keys(KeyCode.Escape);
             typing.Add(Text3DInputUtility.Instance.isFocus);
             Keys(KeyCode.Delete);
@@ -436,6 +445,7 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal("(80.0, -50.0, 0.0)", (string)domain.GetData("borderDrag"));
                 Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked"));
                 Assert.Equal("True False True False False", (string)domain.GetData("table"));
+                Assert.Equal("a z", (string)domain.GetData("cellTyping"));
             });
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for BasicOperation (the editor's operation library): picking objects with the mouse and how the selection box is drawn.
-// A left click on a selectable object selects it (with Ctrl or Shift it is added, or taken out again), a click
+// A left click on a selectable object, or on an item's own UI in front of it (a table's cells and lines), selects
+// it (with Ctrl or Shift it is added, or taken out again), a click
 // on empty space clears the selection, and a drag moves the selection through each object's first enabled handler
 // (unless it began on an item's own UI that takes drags, a table's cells); the move's end is reported to the
 // move-end listeners. Clicks on the screen's UI are the UI's. The handler of the object under
@@ -45,12 +46,13 @@ namespace BasicOperation
             enabled = enable;
         }
 
-        // The selectable object under the mouse, or null.
+        // The selectable object under the mouse, or null: an item's own UI first under it (a table's cell or line) is
+        // that item's, in front of the colliders behind.
         public GameObject GetPickedObject()
         {
             if (!enabled)
                 return null;
-            return PreciseSelectionManager.Instance.GetPickedGameObject(TagLayerManager.Instance.SelectableLayerBinary, Input.mousePosition);
+            return ItemUI() ?? PreciseSelectionManager.Instance.GetPickedGameObject(TagLayerManager.Instance.SelectableLayerBinary, Input.mousePosition);
         }
 
         // Clears the selection.
@@ -95,15 +97,23 @@ namespace BasicOperation
             return results.Exists(r => r.module is GraphicRaycaster && r.module.GetComponent<Canvas>().rootCanvas.renderMode != RenderMode.WorldSpace);
         }
 
-        // Whether the first thing under the mouse is an item's own UI that takes a drag itself (a table's cell or line,
-        // on the item's world space canvas): the drag is left to it and moves no selection.
-        private static bool DragTakenByItemUI()
+        // The first thing under the mouse if it is an item's own UI (a table's cell or line, on the item's world space
+        // canvas), else null.
+        private static GameObject ItemUI()
         {
             List<RaycastResult> results = new List<RaycastResult>();
             if (EventSystem.current != null)
                 EventSystem.current.RaycastAll(Data(Vector2.zero), results);
             return results.Count > 0 && results[0].module is GraphicRaycaster && results[0].module.GetComponent<Canvas>().rootCanvas.renderMode == RenderMode.WorldSpace
-                && ExecuteEvents.GetEventHandler<IBeginDragHandler>(results[0].gameObject) != null;
+                ? results[0].gameObject : null;
+        }
+
+        // Whether the first thing under the mouse is an item's own UI that takes a drag itself: the drag is left to it
+        // and moves no selection.
+        private static bool DragTakenByItemUI()
+        {
+            GameObject ui = ItemUI();
+            return ui != null && ExecuteEvents.GetEventHandler<IBeginDragHandler>(ui) != null;
         }
 
         private static PointerEventData Data(Vector2 delta)

@@ -369,7 +369,9 @@ namespace PriviZo.Tests.Editor
 
         // Each alone on the page, a photo wall, an audio, a word cloud and a table are selected by a click on
         // them beside their centre after a click on empty stage cleared the selection (then deleted). A drag over
-        // the new table's cells selects their block and leaves it in place; a drag of its outer border moves it with
+        // the new table's cells selects their block and leaves it in place. A text typed before it, dragged from
+        // where the table leaves it bare, lies under the table's first cell: a drag begun there on its letter, after
+        // an empty click, selects the table and moves neither. A drag of the table's outer border moves it with
         // the mouse, as a picture moves. Its first cell takes the typing until that empty click; its pressed cell,
         // pressed again, until Escape, and Delete then removes the table.
         private static void ClickEachKind()
@@ -404,6 +406,11 @@ namespace PriviZo.Tests.Editor
             click(ImageFormatTests.Insert("InsertAudio/BtnInsertAudio", MediaFiles.WriteText("sound.mp3", "ID3")));
             Click(ChartEditTests.InsertBar(), "InsertPanel/Second/WordCloud/InsertWordCloud");
             click(page.ListItems.Last());
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertText/BtnInsertText");
+            BaseInstance text = page.ListItems.Last();
+            Input.TypeText("I");
+            EngineLoop.RunFor(0.2f);
+            press(new Vector2(1615f, 35f));
             Click(ChartEditTests.InsertBar(), "InsertPanel/Top/InsertTable/BtnInsertTable");
             MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 2 * 10 + 1));
             EngineLoop.RunFor(1f);
@@ -414,6 +421,12 @@ namespace PriviZo.Tests.Editor
             DragFromTo(FormatBarTests.CellOnScreen(form, 1, 1), FormatBarTests.CellOnScreen(form, 2, 3));
             var cells = form.FormItemDrag.SelectedCellData;
             Set("cellDrag", cells.startCol + "," + cells.startRow + " " + cells.endCol + "," + cells.endRow + " " + (table.Root.transform.localPosition - stood));
+            DragFromTo(LeftPart(text), LeftPart(text) + new Vector2(200f, 180f));
+            Vector3 lay = text.Root.transform.localPosition;
+            press(new Vector2(1615f, 35f));
+            Vector2 letter = Camera.main.WorldToScreenPoint(text.Root.GetComponentInChildren<Renderer>().bounds.center);
+            DragFromTo(letter, letter + new Vector2(250f, -200f));
+            Set("underTable", lay + " " + selection.GetSelectedItems()[0].GetType().Name + " " + (table.Root.transform.localPosition - stood) + " " + (text.Root.transform.localPosition - lay));
             DragFromTo(OnTopBorder(table), OnTopBorder(table) + new Vector2(80f, -50f));
             Set("borderDrag", (table.Root.transform.localPosition - stood).ToString());
             click(table);
@@ -433,6 +446,7 @@ namespace PriviZo.Tests.Editor
             Run(ClickEachKind, domain =>
             {
                 Assert.Equal("1,1 2,3 (0.0, 0.0, 0.0)", (string)domain.GetData("cellDrag"));
+                Assert.Equal("(200.0, 180.0, 0.0) ItemFormComp (0.0, 0.0, 0.0) (0.0, 0.0, 0.0)", (string)domain.GetData("underTable"));
                 Assert.Equal("(80.0, -50.0, 0.0)", (string)domain.GetData("borderDrag"));
                 Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked"));
                 Assert.Equal("True False True False False", (string)domain.GetData("table"));

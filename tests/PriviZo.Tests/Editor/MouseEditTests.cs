@@ -437,11 +437,11 @@ namespace PriviZo.Tests.Editor
             Input.TypeText("a");
             press(FormatBarTests.CellOnScreen(form, 2, 3));
             Input.TypeText("q");
-            System.Func<int, int, string> text = (column, row) => PriviZo.FlyingText3D.ParagraphHelper.GetText(form.VerticalContentDataList[column - 1].FormCellDataList[row - 1].CellFillStr.Text.ParagraphInfo);
+            System.Func<int, int, string> cellText = (column, row) => PriviZo.FlyingText3D.ParagraphHelper.GetText(form.VerticalContentDataList[column - 1].FormCellDataList[row - 1].CellFillStr.Text.ParagraphInfo);
             press(FormatBarTests.CellOnScreen(form, 2, 3));
             Input.TypeText("z");
             EngineLoop.RunFor(0.2f);
-            Set("cellTyping", text(1, 2) + " " + text(2, 3));
+            Set("cellTyping", cellText(1, 2) + " " + cellText(2, 3));
             Keys(KeyCode.Escape);
             typing.Add(Text3DInputUtility.Instance.isFocus);
             Keys(KeyCode.Delete);

@@ -1,6 +1,6 @@
 // Stand-in for BasicOperation (the editor's operation library): picking objects with the mouse and how the selection box is drawn.
-// A left click on a selectable object, or on an item's own UI in front of it (a table's cells and lines), selects
-// it (with Ctrl or Shift it is added, or taken out again), a click
+// A left click on a selectable object, or on an item's own UI nearest under the mouse (a table's cells, lines and
+// its cells' texts), selects it (with Ctrl or Shift it is added, or taken out again), a click
 // on empty space clears the selection, and a drag moves the selection through each object's first enabled handler
 // (unless it began on an item's own UI that takes drags, a table's cells); the move's end is reported to the
 // move-end listeners. Clicks on the screen's UI are the UI's. The handler of the object under
@@ -46,7 +46,7 @@ namespace BasicOperation
             enabled = enable;
         }
 
-        // The selectable object under the mouse, or null: an item's own UI first under it (a table's cell or line) is
+        // The selectable object under the mouse, or null: an item's own UI nearest under it (a table's cell or line) is
         // that item's, in front of the colliders behind.
         public GameObject GetPickedObject()
         {
@@ -97,15 +97,16 @@ namespace BasicOperation
             return results.Exists(r => r.module is GraphicRaycaster && r.module.GetComponent<Canvas>().rootCanvas.renderMode != RenderMode.WorldSpace);
         }
 
-        // The first thing under the mouse if it is an item's own UI (a table's cell or line, on the item's world space
-        // canvas), else null.
+        // The first graphic under the mouse of an item's world space canvas (a table's cell or line) when the nearest
+        // thing under it is that canvas's, a graphic or a collider inside it (a cell's text), else null.
         private static GameObject ItemUI()
         {
             List<RaycastResult> results = new List<RaycastResult>();
             if (EventSystem.current != null)
                 EventSystem.current.RaycastAll(Data(Vector2.zero), results);
-            return results.Count > 0 && results[0].module is GraphicRaycaster && results[0].module.GetComponent<Canvas>().rootCanvas.renderMode == RenderMode.WorldSpace
-                ? results[0].gameObject : null;
+            Canvas canvas = results.Count > 0 ? results[0].gameObject.GetComponentInParent<Canvas>() : null;
+            return canvas != null && canvas.rootCanvas.renderMode == RenderMode.WorldSpace
+                ? results.Find(r => r.module is GraphicRaycaster && r.module.GetComponent<Canvas>().rootCanvas == canvas.rootCanvas).gameObject : null;
         }
 
         // Whether the first thing under the mouse is an item's own UI that takes a drag itself: the drag is left to it

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): EventSystem, the current selection, the raycasters and the input module's tick
+// Stand-in for Unity's engine (UnityEngine.dll): EventSystem, the current selection, the raycasters' hits nearest first and the input module's tick
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -63,7 +63,8 @@ namespace UnityEngine.EventSystems
             SetSelectedGameObject(selected, baseEventDataCache);
         }
 
-        // Hits of every active raycaster, nearest (topmost) first.
+        // Hits of every active raycaster, nearest first: by the raycasters' sort order and the canvases' sorting order,
+        // then one raycaster's by their depth (the topmost graphic), and the rest by their distance from the camera.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -79,7 +80,7 @@ namespace UnityEngine.EventSystems
                     return b.module.sortOrderPriority.CompareTo(a.module.sortOrderPriority);
                 if (a.sortingOrder != b.sortingOrder)
                     return b.sortingOrder.CompareTo(a.sortingOrder);
-                if (a.depth != b.depth)
+                if (a.module == b.module && a.depth != b.depth)
                     return b.depth.CompareTo(a.depth);
                 if (a.distance != b.distance)
                     return a.distance.CompareTo(b.distance);

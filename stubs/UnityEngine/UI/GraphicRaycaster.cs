@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.dll): GraphicRaycaster, hit-testing the canvas's graphics against a screen point
+// Stand-in for Unity's engine (UnityEngine.dll): GraphicRaycaster, hit-testing the canvas's graphics against a screen point, each hit at its distance from the event camera
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -39,7 +39,8 @@ namespace UnityEngine.UI
             }
         }
 
-        // Graphics later in the hierarchy draw on top, so they get the greater depth.
+        // Graphics later in the hierarchy draw on top, so they get the greater depth. A hit on a canvas with a camera
+        // lies at its distance from the camera along the ray; on an overlay at 0.
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             var canvas = GetComponent<Canvas>();
@@ -60,7 +61,7 @@ namespace UnityEngine.UI
                 {
                     gameObject = graphic.gameObject,
                     module = this,
-                    distance = 0,
+                    distance = cam != null ? Vector3.Distance(cam.ScreenPointToRay(eventData.position).origin, worldPosition) : 0,
                     worldPosition = worldPosition,
                     screenPosition = eventData.position,
                     index = resultAppendList.Count,

@@ -370,9 +370,12 @@ namespace PriviZo.Tests.Editor
         // Each alone on the page, a photo wall, an audio, a word cloud and a table are selected by a click on
         // them beside their centre after a click on empty stage cleared the selection (then deleted). A drag over
         // the new table's cells selects their block and leaves it in place. A text typed before it, dragged from
-        // where the table leaves it bare, lies under the table's first cell: a drag begun there on its letter, after
-        // an empty click, selects the table and moves neither. A drag of the table's outer border moves it with
-        // the mouse, as a picture moves. Its first cell takes the typing until that empty click; its pressed cell,
+        // where the table leaves it bare, lies under the table's first cell at the table's depth, its letter as near
+        // as the cell's text and nearer than the cell: a drag begun there on its letter, after an empty click,
+        // selects the text and moves it alone. A drag of the table's outer border moves it with the mouse, as a
+        // picture moves, and behind a word cloud inserted then: a drag begun on the word cloud, nearer than the grid
+        // behind it, after an empty click, moves it alone, a click there selects it alone, and the table's place,
+        // size, cell block and texts stay. Its first cell takes the typing until that empty click; its pressed cell,
         // pressed again, until one press on another cell, and that cell, pressed again, until Escape; Delete then
         // removes the table.
         private static void ClickEachKind()
@@ -419,9 +422,13 @@ namespace PriviZo.Tests.Editor
             BaseInstance table = page.ListItems.Last();
             Vector3 stood = table.Root.transform.localPosition;
             var form = (PriviZo.Form.ItemFormComp)table;
+            System.Func<string> block = () =>
+            {
+                var cells = form.FormItemDrag.SelectedCellData;
+                return cells.startCol + "," + cells.startRow + " " + cells.endCol + "," + cells.endRow;
+            };
             DragFromTo(FormatBarTests.CellOnScreen(form, 1, 1), FormatBarTests.CellOnScreen(form, 2, 3));
-            var cells = form.FormItemDrag.SelectedCellData;
-            Set("cellDrag", cells.startCol + "," + cells.startRow + " " + cells.endCol + "," + cells.endRow + " " + (table.Root.transform.localPosition - stood));
+            Set("cellDrag", block() + " " + (table.Root.transform.localPosition - stood));
             DragFromTo(LeftPart(text), LeftPart(text) + new Vector2(200f, 180f));
             Vector3 lay = text.Root.transform.localPosition;
             press(new Vector2(1615f, 35f));
@@ -430,6 +437,18 @@ namespace PriviZo.Tests.Editor
             Set("underTable", lay + " " + selection.GetSelectedItems()[0].GetType().Name + " " + (table.Root.transform.localPosition - stood) + " " + (text.Root.transform.localPosition - lay));
             DragFromTo(OnTopBorder(table), OnTopBorder(table) + new Vector2(80f, -50f));
             Set("borderDrag", (table.Root.transform.localPosition - stood).ToString());
+            Click(ChartEditTests.InsertBar(), "InsertPanel/Second/WordCloud/InsertWordCloud");
+            BaseInstance cloud = page.ListItems.Last();
+            DragFromTo(OnTopBorder(table), OnTopBorder(table) - (Vector2)table.Root.transform.localPosition);
+            System.Func<string> tableNow = () => table.Root.transform.localPosition + " " + ((RectTransform)table.Root.transform).sizeDelta + " " + block() + " "
+                + string.Concat(form.VerticalContentDataList.SelectMany(v => v.FormCellDataList).Select(c => PriviZo.FlyingText3D.ParagraphHelper.GetText(c.CellFillStr.Text.ParagraphInfo)));
+            string behind = tableNow();
+            Vector3 cloudAt = cloud.Root.transform.localPosition;
+            press(new Vector2(1615f, 35f));
+            DragFromTo(OnScreen(cloud.Root.transform), OnScreen(cloud.Root.transform) + new Vector2(-120f, 30f));
+            Vector3 moved = cloud.Root.transform.localPosition - cloudAt;
+            click(cloud);
+            Set("inFront", moved + " " + (tableNow() == behind));
             click(table);
             typing.Add(Text3DInputUtility.Instance.isFocus);
             press(OnScreen(table.Root.transform) - new Vector2(40f, 0f));
@@ -455,9 +474,10 @@ namespace PriviZo.Tests.Editor
             Run(ClickEachKind, domain =>
             {
                 Assert.Equal("1,1 2,3 (0.0, 0.0, 0.0)", (string)domain.GetData("cellDrag"));
-                Assert.Equal("(200.0, 180.0, 0.0) ItemFormComp (0.0, 0.0, 0.0) (0.0, 0.0, 0.0)", (string)domain.GetData("underTable"));
+                Assert.Equal("(200.0, 180.0, 0.0) ItemText (0.0, 0.0, 0.0) (250.0, -200.0, 0.0)", (string)domain.GetData("underTable"));
                 Assert.Equal("(80.0, -50.0, 0.0)", (string)domain.GetData("borderDrag"));
-                Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked"));
+                Assert.Equal("(-120.0, 30.0, 0.0) True", (string)domain.GetData("inFront"));
+                Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked"));
                 Assert.Equal("True False True False False", (string)domain.GetData("table"));
                 Assert.Equal("a z", (string)domain.GetData("cellTyping"));
             });

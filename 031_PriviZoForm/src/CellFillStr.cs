@@ -15,6 +15,8 @@ namespace PriviZo.Form
         public CellFillStr()
         {
             Text = new ItemDataText();
+            // One line and its padding stay within the default row height.
+            Text.Padding.Vertical = 10;
         }
 
         /// <summary>

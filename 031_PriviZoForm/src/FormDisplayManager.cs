@@ -1138,7 +1138,7 @@ namespace PriviZo.Form{
             }
             else
             {
-                currentCellHeight = cellData.CellFillStr.GetCellHeight(currentCellWidth);
+                currentCellHeight = cellData.CellFillStr.GetCellHeight(currentCellWidth - itemForm.Style.NormalPartLineWidth);
 
                 // Except for RightLeft text, the stored height never drops below its previous
                 // value within this call.

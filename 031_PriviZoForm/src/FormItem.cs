@@ -71,7 +71,8 @@ namespace PriviZo.Form
             _mask.rectTransform.sizeDelta = CurrentTrans.sizeDelta;
             UpdateColor();
 
-            data.CellFillStr.Text.Width = width;
+            // The text's box (and collider) leaves the lines on the cell's sides free.
+            data.CellFillStr.Text.Width = width - ItemForm.Style.NormalPartLineWidth;
             data.CellFillStr.Text.Height = height;
             if (itemFormCell == null)
             {

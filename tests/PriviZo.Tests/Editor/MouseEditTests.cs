@@ -233,6 +233,14 @@ namespace PriviZo.Tests.Editor
             return lowerLeft + ((Vector2)Camera.main.WorldToScreenPoint(corners[2]) - lowerLeft) * 0.25f;
         }
 
+        // The centre of the table's line between its first two columns, or rows.
+        private static Vector2 OnLine(PriviZo.Form.ItemFormComp form, PriviZo.Form.PartingLineType type)
+        {
+            var corners = new Vector3[4];
+            form.PartingLineGrid.GetComponentsInChildren<PriviZo.Form.MonPartingLine>().First(l => l.PartingLineType == type && l.ColumnId == 1 && l.RowId == 1).mRectTransform.GetWorldCorners(corners);
+            return (Camera.main.WorldToScreenPoint(corners[0]) + Camera.main.WorldToScreenPoint(corners[2])) / 2;
+        }
+
         // Whether each row of the menu a right click at the point opens has its icon.
         private static void RightClickAndTakeIcons(Vector2 at, System.Collections.Generic.List<string> rows)
         {
@@ -368,16 +376,18 @@ namespace PriviZo.Tests.Editor
         }
 
         // Each alone on the page, a photo wall, an audio, a word cloud and a table are selected by a click on
-        // them beside their centre after a click on empty stage cleared the selection (then deleted). A drag over
-        // the new table's cells selects their block and leaves it in place. A text typed before it, dragged from
+        // them beside their centre after a click on empty stage cleared the selection (then deleted). The mouse on
+        // the new table's line between two columns, or rows, shows its split cursor. A drag over the new table's
+        // cells selects their block and leaves it in place. A text typed before it, dragged from
         // where the table leaves it bare, lies under the table's first cell at the table's depth, its letter as near
         // as the cell's text and nearer than the cell: a drag begun there on its letter, after an empty click,
         // selects the text and moves it alone. A drag of the table's outer border moves it with the mouse, as a
         // picture moves, and behind a word cloud inserted then: a drag begun on the word cloud, nearer than the grid
         // behind it, after an empty click, moves it alone, a click there selects it alone, and the table's place,
-        // size, cell block and texts stay. Its first cell takes the typing until that empty click; its pressed cell,
-        // pressed again, until one press on another cell, and that cell, pressed again, until Escape; Delete then
-        // removes the table.
+        // size, cell block and texts stay. Its first cell takes the typing until that empty click, and the border's
+        // two drags leave no cell typing; its pressed cell, pressed again, until one press on another cell, and that
+        // cell, pressed again, until Escape; a click on a row line after an empty click selects the table, no cell,
+        // and Delete then removes the table.
         private static void ClickEachKind()
         {
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;
@@ -427,6 +437,13 @@ namespace PriviZo.Tests.Editor
                 var cells = form.FormItemDrag.SelectedCellData;
                 return cells.startCol + "," + cells.startRow + " " + cells.endCol + "," + cells.endRow;
             };
+            var cursors = new System.Collections.Generic.List<string>();
+            foreach (var type in new[] { PriviZo.Form.PartingLineType.Column, PriviZo.Form.PartingLineType.Row })
+            {
+                MouseTo(OnLine(form, type));
+                cursors.Add(typeof(EltaTix.CursorSystem.CursorManager).GetField("_currentStyle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null).ToString());
+            }
+            Set("lineCursors", string.Join(" ", cursors));
             DragFromTo(FormatBarTests.CellOnScreen(form, 1, 1), FormatBarTests.CellOnScreen(form, 2, 3));
             Set("cellDrag", block() + " " + (table.Root.transform.localPosition - stood));
             DragFromTo(LeftPart(text), LeftPart(text) + new Vector2(200f, 180f));
@@ -443,6 +460,7 @@ namespace PriviZo.Tests.Editor
             System.Func<string> tableNow = () => table.Root.transform.localPosition + " " + ((RectTransform)table.Root.transform).sizeDelta + " " + block() + " "
                 + string.Concat(form.VerticalContentDataList.SelectMany(v => v.FormCellDataList).Select(c => PriviZo.FlyingText3D.ParagraphHelper.GetText(c.CellFillStr.Text.ParagraphInfo)));
             string behind = tableNow();
+            typing.Add(Text3DInputUtility.Instance.isFocus);
             Vector3 cloudAt = cloud.Root.transform.localPosition;
             press(new Vector2(1615f, 35f));
             DragFromTo(OnScreen(cloud.Root.transform), OnScreen(cloud.Root.transform) + new Vector2(-120f, 30f));
@@ -463,6 +481,9 @@ namespace PriviZo.Tests.Editor
             Set("cellTyping", cellText(1, 2) + " " + cellText(2, 3));
             Keys(KeyCode.Escape);
             typing.Add(Text3DInputUtility.Instance.isFocus);
+            press(new Vector2(1615f, 35f));
+            press(OnLine(form, PriviZo.Form.PartingLineType.Row));
+            typing.Add(selection.GetSelectedItems()?.Count == 1 && selection.GetSelectedItems()[0] == table && !form.FormItemDrag.SelectedCellData.isSelected);
             Keys(KeyCode.Delete);
             Set("table", string.Join(" ", typing) + " " + page.ListItems.Contains(table));
             Set("picked", picked.ToArray());
@@ -478,7 +499,8 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal("(80.0, -50.0, 0.0)", (string)domain.GetData("borderDrag"));
                 Assert.Equal("(-120.0, 30.0, 0.0) True", (string)domain.GetData("inFront"));
                 Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked"));
-                Assert.Equal("True False True False False", (string)domain.GetData("table"));
+                Assert.Equal("True False False True False True False", (string)domain.GetData("table"));
+                Assert.Equal("Split_Line_V Split_Line_H", (string)domain.GetData("lineCursors"));
                 Assert.Equal("a z", (string)domain.GetData("cellTyping"));
             });
         }

@@ -45,12 +45,13 @@ namespace PriviZo.Tests.Form
             Assert.Equal(new[] { "Name", "", "Ada" }, Column(form, 1));
             Assert.Equal("Ada", ShownText(form, 1, 3));
             Assert.Equal(new[] { 32f, 32f, 40f }, form.itemDataForm.RowHeightList);
-            // A row is as tall as its stored height or its tallest text, whichever is more.
+            // A row is as tall as its stored height or its tallest text, whichever is more: a line of text with its
+            // padding fits the default row.
             float textHeight = form.VerticalContentDataList[0].FormCellDataList[0].CellFillStr.GetCellHeight(100);
-            Assert.True(textHeight > 40);
+            Assert.Equal(32, textHeight);
             Assert.Equal(new[] { textHeight, 32f, textHeight }, form.itemDataForm.LimitHeightForStr);
             Assert.Equal(300, form.TableSize.x);
-            Assert.Equal(textHeight + 32 + textHeight, form.TableSize.y, 3);
+            Assert.Equal(32 + 32 + 40, form.TableSize.y, 3);
 
             // A new column on the left takes the first column's width; each width w becomes
             // w / (300 + w) * 300.
@@ -71,7 +72,9 @@ namespace PriviZo.Tests.Form
             Assert.Equal(new[] { "Year", "1815" }, Column(form, 2));
             Assert.Equal("Name", ShownText(form, 1, 1));
             Assert.Equal(widths.Skip(1).Sum(), form.TableSize.x, 3);
-            Assert.Equal(2 * textHeight, form.TableSize.y, 3);
+            // "Name" heads a column 75 wide now, whose text box, inside its lines and padding, wraps it into two lines.
+            Assert.Equal(form.VerticalContentDataList[0].FormCellDataList[0].CellFillStr.GetCellHeight(73) + 40, form.TableSize.y, 3);
+            Assert.True(form.TableSize.y > 32 + 40);
             Assert.False(form.VerticalContentList[3].FormItemList[0].CurrentTrans.gameObject.activeSelf);
         }
 

@@ -23,13 +23,12 @@ namespace PriviZo.Tests.Form
             Assert.Equal(240, widths[1], 3);
             Assert.Equal(160, widths[2], 3);
             Assert.Equal(600, form.TableSize.x, 3);
-            // The rows are measured again: each holds its one-line text, taller than its 32 or 40.
-            float textHeight = form.VerticalContentDataList[0].FormCellDataList[0].CellTextHeight;
-            Assert.True(textHeight > 40);
-            Assert.Equal(2 * textHeight, form.TableSize.y, 3);
-            // Growing by 300 to the right moves the centre by half of it; the left edge stays.
+            // The rows are measured again: each one-line text, with its padding, fits its row of 32 or 40.
+            Assert.Equal(32, form.VerticalContentDataList[0].FormCellDataList[0].CellTextHeight);
+            Assert.Equal(72, form.TableSize.y, 3);
+            // Growing by 300 to the right moves the centre by half of it; the left and top edges stay.
             Assert.Equal(before.x + 150, rect.anchoredPosition.x, 3);
-            Assert.Equal(before.y - (2 * textHeight - 72) / 2, rect.anchoredPosition.y, 3);
+            Assert.Equal(before.y, rect.anchoredPosition.y, 3);
             var cell = form.VerticalContentList[2].FormItemList[0].CurrentTrans;
             Assert.Equal(440, cell.anchoredPosition.x, 3);
             Assert.Equal(160, cell.sizeDelta.x, 3);

@@ -15,7 +15,8 @@ namespace PriviZo.Form
         public CellFillStr()
         {
             Text = new ItemDataText();
-            // One line and its padding stay within the default row height.
+            // A cell's row grows with its text; one line and its padding stay within the default row height.
+            Text.TextAdaption = TextAdaption.Grow;
             Text.Padding.Vertical = 10;
         }
 

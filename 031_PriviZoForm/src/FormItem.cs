@@ -76,8 +76,11 @@ namespace PriviZo.Form
             data.CellFillStr.Text.Height = height;
             if (itemFormCell == null)
             {
+                // The text stands at the cell's centre, where its own place is zero (as a row's growth leaves it).
+                GameObject centre = new GameObject("TextCentre");
+                centre.transform.SetParent(CurrentTrans, false);
                 ItemText text = new ItemText(data.CellFillStr.Text);
-                text.Create(CurrentTrans.gameObject);
+                text.Create(centre);
                 itemFormCell = new ItemFormCell(text);
                 FormUtility.SetLayer(CurrentTrans.gameObject, FormLayerID.LayerForm, true);
             }
@@ -86,7 +89,7 @@ namespace PriviZo.Form
                 itemFormCell.itemText.Data = data.CellFillStr.Text;
                 itemFormCell.itemText.UpdateText(false);
             }
-            itemFormCell.itemText.Root.transform.localPosition = new Vector3(width / 2, height / 2, 0);
+            itemFormCell.itemText.Root.transform.parent.localPosition = new Vector3(width / 2, height / 2, 0);
         }
 
         public void SetItemMaskDisplay(bool isShow)

@@ -147,7 +147,7 @@ namespace PriviZo.Tests.Editor
         }
 
         // Whether the cell's characters stand within the cell's height on the screen.
-        private static bool TextInCell(ItemFormComp form, int column, int row)
+        internal static bool TextInCell(ItemFormComp form, int column, int row)
         {
             FormItem cell = form.VerticalContentList[column - 1].FormItemList[row - 1];
             Transform text = cell.itemFormCell.itemText.Root.transform;

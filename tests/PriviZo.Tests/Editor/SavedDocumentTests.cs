@@ -38,8 +38,9 @@ namespace PriviZo.Tests.Editor
             EngineLoop.Frame();
         }
 
-        // The first start: a picture and a table (by its outer border) dragged by the mouse on the first page, a video and a
-        // dynamic number on the next two, inserted from the main window's insert bar, then saved with the title bar's save button.
+        // The first start: a picture and a table (by its outer border) dragged by the mouse on the first page, its cells typed
+        // in first (a text that wraps, two lines, one line), a video and a dynamic number on the next two, inserted from the
+        // main window's insert bar, then saved with the title bar's save button.
         private static void MakeAndSave()
         {
             DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
@@ -56,6 +57,12 @@ namespace PriviZo.Tests.Editor
             MouseClick(UIManager.Instance.GetExistDlg(EditorType("DlgFormEdit")).transform.Find("Container/Content").GetChild(1 + 2 * 10 + 1));
             EngineLoop.RunFor(1f);
             Keys(KeyCode.Escape);
+            var table = (ItemFormComp)file.GetPage(0).ListItems[1];
+            FormatBarTests.TypeIntoCell(table, 1, 1, "Harbour survey of the northern quay and the old pier at dawn");
+            FormatBarTests.TypeIntoCell(table, 2, 2, "Pier\rDock");
+            FormatBarTests.TypeIntoCell(table, 1, 3, "Quay");
+            Keys(KeyCode.Escape);
+            Set("rows", Rows(table));
             string before = Place(file);
             Vector2 at = MouseEditTests.OnTopBorder(file.GetPage(0).ListItems[1]);
             MouseEditTests.DragFromTo(at, at + new Vector2(80f, -50f));
@@ -146,6 +153,13 @@ namespace PriviZo.Tests.Editor
             return Camera.main.WorldToScreenPoint(corners[0]) + " " + Camera.main.WorldToScreenPoint(corners[2]);
         }
 
+        // The table's row heights, its size, and whether each typed cell's letters lie within the cell.
+        private static string Rows(ItemFormComp table)
+        {
+            return string.Join(",", Enumerable.Range(1, table.FormRowCount).Select(row => FormDisplayManager.Instance.GetRealCellHeight(table, row))) + " "
+                + ((RectTransform)table.Root.transform).sizeDelta + " " + FormatBarTests.TextInCell(table, 1, 1) + FormatBarTests.TextInCell(table, 2, 2) + FormatBarTests.TextInCell(table, 1, 3);
+        }
+
         private static string[] Kinds(FileInstance file)
         {
             return Enumerable.Range(0, file.PageCount).Select(i => string.Join(",", file.GetPage(i).ListItems.Select(item => item.GetType().Name))).ToArray();
@@ -163,6 +177,7 @@ namespace PriviZo.Tests.Editor
             Set("opened", RunUntil(() => (file = FileManager.Instance.GetFile(path)) != null && !FileOpeningCache.Instance.Contains(path)));
             Set("kinds", Kinds(file));
             Set("stands", Place(file));
+            Set("rows", Rows((ItemFormComp)file.GetPage(0).ListItems[1]));
             // Each item's file, as the cache gives it back, by the source file it holds.
             Set("files", Enumerable.Range(0, file.PageCount).SelectMany(i => file.GetPage(i).ListItems).Where(item => !string.IsNullOrEmpty(item.Data.ResFile))
                 .Select(item => new[] { "photo.png", "clip.mp4" }.FirstOrDefault(name => File.Exists(item.Data.AbsolutePath)
@@ -202,6 +217,7 @@ namespace PriviZo.Tests.Editor
             string stood = null;
             string[] tables = null;
             string[] padded = null;
+            string rows = null;
             // PptxImportTests' deck with a table on each slide, written before a started editor's domain loads the document library.
             string deck = DocumentTests.TempPath("tables.pptx");
             PptxDeck.WriteWithTable(deck, 2, 3, 480, 360, 360, 120);
@@ -213,6 +229,8 @@ namespace PriviZo.Tests.Editor
                 Assert.True((bool)domain.GetData("deckSaved"));
                 made = (string[])domain.GetData("made");
                 stood = (string)domain.GetData("stood");
+                rows = (string)domain.GetData("rows");
+                Assert.Equal("72.85938,51.90625,32 (600.0, 156.8) TrueTrueTrue", rows);
                 Assert.NotNull(stood);
                 home = (string)domain.GetData("home");
                 Assert.True((bool)domain.GetData("deckSaved"));
@@ -229,6 +247,7 @@ namespace PriviZo.Tests.Editor
                 Assert.True((bool)domain.GetData("opened"));
                 Assert.Equal(made, (string[])domain.GetData("kinds"));
                 Assert.Equal(stood, (string)domain.GetData("stands"));
+                Assert.Equal(rows, (string)domain.GetData("rows"));
                 Assert.Equal(new[] { "photo.png", "clip.mp4" }, (string[])domain.GetData("files"));
                 Assert.False((bool)domain.GetData("dirty"));
                 Assert.False((bool)domain.GetData("alert"));

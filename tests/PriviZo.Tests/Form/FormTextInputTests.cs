@@ -23,7 +23,6 @@ namespace PriviZo.Tests.Form
 
             // The input writes three lines into the cell and regenerates it.
             var data = item.cellData.CellFillStr.Text;
-            data.TextAdaption = TextAdaption.Grow;
             ItemText.ReplaceText("1815\n1816\n1817", data);
             shown.UpdateText(false);
             FormEventManager.Instance.On3DTextValueChangedEvent(shown.TransModel, data.Text);

@@ -15,6 +15,9 @@ namespace PriviZo.Form
         public CellFillStr()
         {
             Text = new ItemDataText();
+            // A cell's row grows with its text; one line and its padding stay within the default row height.
+            Text.TextAdaption = TextAdaption.Grow;
+            Text.Padding.Vertical = 10;
         }
 
         /// <summary>

@@ -71,12 +71,16 @@ namespace PriviZo.Form
             _mask.rectTransform.sizeDelta = CurrentTrans.sizeDelta;
             UpdateColor();
 
-            data.CellFillStr.Text.Width = width;
+            // The text's box (and collider) leaves the lines on the cell's sides free.
+            data.CellFillStr.Text.Width = width - ItemForm.Style.NormalPartLineWidth;
             data.CellFillStr.Text.Height = height;
             if (itemFormCell == null)
             {
+                // The text stands at the cell's centre, where its own place is zero (as a row's growth leaves it).
+                GameObject centre = new GameObject("TextCentre");
+                centre.transform.SetParent(CurrentTrans, false);
                 ItemText text = new ItemText(data.CellFillStr.Text);
-                text.Create(CurrentTrans.gameObject);
+                text.Create(centre);
                 itemFormCell = new ItemFormCell(text);
                 FormUtility.SetLayer(CurrentTrans.gameObject, FormLayerID.LayerForm, true);
             }
@@ -85,7 +89,7 @@ namespace PriviZo.Form
                 itemFormCell.itemText.Data = data.CellFillStr.Text;
                 itemFormCell.itemText.UpdateText(false);
             }
-            itemFormCell.itemText.Root.transform.localPosition = new Vector3(width / 2, height / 2, 0);
+            itemFormCell.itemText.Root.transform.parent.localPosition = new Vector3(width / 2, height / 2, 0);
         }
 
         public void SetItemMaskDisplay(bool isShow)

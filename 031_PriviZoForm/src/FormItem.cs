@@ -89,7 +89,8 @@ namespace PriviZo.Form
                 itemFormCell.itemText.Data = data.CellFillStr.Text;
                 itemFormCell.itemText.UpdateText(false);
             }
-            itemFormCell.itemText.Root.transform.parent.localPosition = new Vector3(width / 2, height / 2, 0);
+            // The text stays in the table's plane; the grid holding the cell lies 0.01 in front of it (form.ab).
+            itemFormCell.itemText.Root.transform.parent.localPosition = new Vector3(width / 2, height / 2, 0.01f);
         }
 
         public void SetItemMaskDisplay(bool isShow)

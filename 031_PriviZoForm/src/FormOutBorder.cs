@@ -27,6 +27,8 @@ namespace PriviZo.Form
         {
             _borderRoot = new GameObject("OutBorder").AddComponent<RectTransform>();
             _borderRoot.SetParent(transform, false);
+            // The border lies a little in front of the table's own collider, which it would tie with.
+            _borderRoot.anchoredPosition3D = new Vector3(0, 0, -0.01f);
             for (int i = 0; i < _borders.Length; i++)
             {
                 GameObject go = new GameObject(BorderNames[i]);

@@ -438,12 +438,13 @@ namespace PriviZo.Tests.Editor
                 return cells.startCol + "," + cells.startRow + " " + cells.endCol + "," + cells.endRow;
             };
             var cursors = new System.Collections.Generic.List<string>();
-            foreach (var type in new[] { PriviZo.Form.PartingLineType.Column, PriviZo.Form.PartingLineType.Row })
+            System.Action<Vector2> cursorAt = at =>
             {
-                MouseTo(OnLine(form, type));
+                MouseTo(at);
                 cursors.Add(typeof(EltaTix.CursorSystem.CursorManager).GetField("_currentStyle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null).ToString());
-            }
-            Set("lineCursors", string.Join(" ", cursors));
+            };
+            foreach (var type in new[] { PriviZo.Form.PartingLineType.Column, PriviZo.Form.PartingLineType.Row })
+                cursorAt(OnLine(form, type));
             DragFromTo(FormatBarTests.CellOnScreen(form, 1, 1), FormatBarTests.CellOnScreen(form, 2, 3));
             Set("cellDrag", block() + " " + (table.Root.transform.localPosition - stood));
             DragFromTo(LeftPart(text), LeftPart(text) + new Vector2(200f, 180f));
@@ -454,6 +455,9 @@ namespace PriviZo.Tests.Editor
             Set("underTable", lay + " " + selection.GetSelectedItems()[0].GetType().Name + " " + (table.Root.transform.localPosition - stood) + " " + (text.Root.transform.localPosition - lay));
             DragFromTo(OnTopBorder(table), OnTopBorder(table) + new Vector2(80f, -50f));
             Set("borderDrag", (table.Root.transform.localPosition - stood).ToString());
+            cursorAt(OnTopBorder(table));
+            cursorAt(new Vector2(1615f, 35f));
+            Set("cursors", string.Join(" ", cursors));
             Click(ChartEditTests.InsertBar(), "InsertPanel/Second/WordCloud/InsertWordCloud");
             BaseInstance cloud = page.ListItems.Last();
             DragFromTo(OnTopBorder(table), OnTopBorder(table) - (Vector2)table.Root.transform.localPosition);
@@ -471,14 +475,18 @@ namespace PriviZo.Tests.Editor
             typing.Add(Text3DInputUtility.Instance.isFocus);
             press(OnScreen(table.Root.transform) - new Vector2(40f, 0f));
             typing.Add(Text3DInputUtility.Instance.isFocus);
-            Input.TypeText("a");
-            press(FormatBarTests.CellOnScreen(form, 2, 3));
+            Input.TypeText("Lanterns along the breakwater were lit one by one as the fog rolled in");
+            EngineLoop.RunFor(0.2f);
+            var corners = new Vector3[4];
+            form.VerticalContentList[1].FormItemList[1].CurrentTrans.GetWorldCorners(corners);
+            Vector2 low = Camera.main.WorldToScreenPoint(corners[0]), high = Camera.main.WorldToScreenPoint(corners[2]);
+            press(new Vector2((low.x + high.x) / 2, high.y - 12f));
             Input.TypeText("q");
             System.Func<int, int, string> cellText = (column, row) => PriviZo.FlyingText3D.ParagraphHelper.GetText(form.VerticalContentDataList[column - 1].FormCellDataList[row - 1].CellFillStr.Text.ParagraphInfo);
-            press(FormatBarTests.CellOnScreen(form, 2, 3));
+            press(new Vector2((low.x + high.x) / 2, low.y + 12f));
             Input.TypeText("z");
             EngineLoop.RunFor(0.2f);
-            Set("cellTyping", cellText(1, 2) + " " + cellText(2, 3));
+            Set("cellTyping", cellText(1, 2) + " " + cellText(2, 2));
             Keys(KeyCode.Escape);
             typing.Add(Text3DInputUtility.Instance.isFocus);
             press(new Vector2(1615f, 35f));
@@ -500,8 +508,8 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal("(-120.0, 30.0, 0.0) True", (string)domain.GetData("inFront"));
                 Assert.Equal(new[] { "PhotoWallComp", "ItemAudio", "ItemWordCloud", "ItemWordCloud", "ItemFormComp" }, (string[])domain.GetData("picked"));
                 Assert.Equal("True False False True False True False", (string)domain.GetData("table"));
-                Assert.Equal("Split_Line_V Split_Line_H", (string)domain.GetData("lineCursors"));
-                Assert.Equal("a z", (string)domain.GetData("cellTyping"));
+                Assert.Equal("Split_Line_V Split_Line_H Arrow Normal", (string)domain.GetData("cursors"));
+                Assert.Equal("Lanterns along the breakwater were lit one by one as the fog rolled in z", (string)domain.GetData("cellTyping"));
             });
         }
     }

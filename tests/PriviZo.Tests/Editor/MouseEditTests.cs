@@ -382,12 +382,13 @@ namespace PriviZo.Tests.Editor
         // where the table leaves it bare, lies under the table's first cell at the table's depth, its letter as near
         // as the cell's text and nearer than the cell: a drag begun there on its letter, after an empty click,
         // selects the text and moves it alone. A drag of the table's outer border moves it with the mouse, as a
-        // picture moves, and behind a word cloud inserted then: a drag begun on the word cloud, nearer than the grid
+        // picture moves (the mouse on the border of the table so selected shows the border's cursor, off it not),
+        // and behind a word cloud inserted then: a drag begun on the word cloud, nearer than the grid
         // behind it, after an empty click, moves it alone, a click there selects it alone, and the table's place,
         // size, cell block and texts stay. Its first cell takes the typing until that empty click, and the border's
-        // two drags leave no cell typing; its pressed cell, pressed again, until one press on another cell, and that
-        // cell, pressed again, until Escape; a click on a row line after an empty click selects the table, no cell,
-        // and Delete then removes the table.
+        // two drags leave no cell typing; its pressed cell, pressed again, takes a sentence that grows its row, until
+        // one press on the next cell of that row above its text, and that cell, pressed again below its text, until
+        // Escape; a click on a row line after an empty click selects the table, no cell, and Delete then removes the table.
         private static void ClickEachKind()
         {
             PageInstance page = FileManager.Instance.CurrentFile.CurrentPage;

@@ -360,6 +360,7 @@ namespace EltaTix
                                         cellData.IsSetTextItalicFormat = false;
                                         cellData.IsSetTextColor = false;
                                         cellData.CellFillStr.Text.ParagraphInfo = ParagraphHelper.CloneListParagraph(itemDataText.ParagraphInfo);
+                                        cellData.CellFillStr.Text.Text = ParagraphHelper.GetText(cellData.CellFillStr.Text.ParagraphInfo);
                                     }
                                     FormDisplayManager.Instance.RefCellTextHeight(selectedForm);
                                     FormDisplayManager.Instance.ReCalcFormPosition(selectedForm,

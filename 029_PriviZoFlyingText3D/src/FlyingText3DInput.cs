@@ -165,6 +165,8 @@ namespace PriviZo.FlyingText3D
             enabled = true;
             if (!IsFocus)
             {
+                //开始编辑时光标在文字末尾
+                SetSelection(text.Length, text.Length);
                 IsFocus = true;
                 onEnterEdit.Invoke();
             }

@@ -39,8 +39,9 @@ namespace PriviZo.Tests.Editor
         }
 
         // The first start: a picture and a table (by its outer border) dragged by the mouse on the first page, its cells typed
-        // in first (a text that wraps, two lines, one line), a video and a dynamic number on the next two, inserted from the
-        // main window's insert bar, then saved with the title bar's save button.
+        // in first (a text that wraps, two lines, one line; a 3D text of two lines copied with Ctrl+C, deleted, pasted with
+        // Ctrl+V onto a cell pressed once, that cell pressed again and typed), a video and a dynamic number on the next two,
+        // inserted from the main window's insert bar, then saved with the title bar's save button.
         private static void MakeAndSave()
         {
             DlgMain main = UIManager.Instance.GetExistDlg<DlgMain>();
@@ -61,6 +62,19 @@ namespace PriviZo.Tests.Editor
             FormatBarTests.TypeIntoCell(table, 1, 1, "Harbour survey of the northern quay and the old pier at dawn");
             FormatBarTests.TypeIntoCell(table, 2, 2, "Pier\rDock");
             FormatBarTests.TypeIntoCell(table, 1, 3, "Quay");
+            Tab(main, "InsertToggle");
+            Click(main, Insert + "Top/InsertText/BtnInsertText");
+            Input.TypeText("Beacon\rQuay");
+            EngineLoop.RunFor(0.2f);
+            Keys(KeyCode.Escape);
+            Keys(KeyCode.LeftControl, KeyCode.C);
+            Keys(KeyCode.Delete);
+            ContextMenuTests.Press(0, FormatBarTests.CellOnScreen(table, 2, 3));
+            Keys(KeyCode.LeftControl, KeyCode.V);
+            Set("pasted", Rows(table));
+            ContextMenuTests.Press(0, FormatBarTests.CellOnScreen(table, 2, 3));
+            Input.TypeText(" light");
+            EngineLoop.RunFor(0.2f);
             Keys(KeyCode.Escape);
             Set("rows", Rows(table));
             string before = Place(file);
@@ -153,11 +167,12 @@ namespace PriviZo.Tests.Editor
             return Camera.main.WorldToScreenPoint(corners[0]) + " " + Camera.main.WorldToScreenPoint(corners[2]);
         }
 
-        // The table's row heights, its size, and whether each typed cell's letters lie within the cell.
+        // The table's row heights, its size, whether each typed or pasted cell's letters lie within the cell, and the pasted cell's text.
         private static string Rows(ItemFormComp table)
         {
             return string.Join(",", Enumerable.Range(1, table.FormRowCount).Select(row => FormDisplayManager.Instance.GetRealCellHeight(table, row))) + " "
-                + ((RectTransform)table.Root.transform).sizeDelta + " " + FormatBarTests.TextInCell(table, 1, 1) + FormatBarTests.TextInCell(table, 2, 2) + FormatBarTests.TextInCell(table, 1, 3);
+                + ((RectTransform)table.Root.transform).sizeDelta + " " + FormatBarTests.TextInCell(table, 1, 1) + FormatBarTests.TextInCell(table, 2, 2) + FormatBarTests.TextInCell(table, 1, 3)
+                + FormatBarTests.TextInCell(table, 2, 3) + " " + ParagraphHelper.GetText(table.VerticalContentDataList[1].FormCellDataList[2].CellFillStr.Text.ParagraphInfo);
         }
 
         private static string[] Kinds(FileInstance file)
@@ -230,7 +245,8 @@ namespace PriviZo.Tests.Editor
                 made = (string[])domain.GetData("made");
                 stood = (string)domain.GetData("stood");
                 rows = (string)domain.GetData("rows");
-                Assert.Equal("72.85938,51.90625,32 (600.0, 156.8) TrueTrueTrue", rows);
+                Assert.Equal("72.85938,51.90625,51.90625 (600.0, 176.7) TrueTrueTrueTrue Beacon\nQuay", (string)domain.GetData("pasted"));
+                Assert.Equal("72.85938,51.90625,51.90625 (600.0, 176.7) TrueTrueTrueTrue Beacon\nQuay light", rows);
                 Assert.NotNull(stood);
                 home = (string)domain.GetData("home");
                 Assert.True((bool)domain.GetData("deckSaved"));

@@ -19,7 +19,7 @@ namespace SylaTec.LO
         /// <summary>
         /// Holds each callback delegate passed to native code, keyed by the caller's uuid. This
         /// keeps it reachable, so the garbage collector cannot collect it while native code may
-        /// still call it. Entries are removed from inside the callback.
+        /// still call it. Entries are removed on the main thread, where the callback hands its work.
         /// </summary>
         private static readonly Dictionary<string, RenderTaskCallbackDelegate> callbackDic =new Dictionary<string, RenderTaskCallbackDelegate>();
 

@@ -10,6 +10,7 @@ using PriviZo.ThreeDChart;
 using Svg;
 using UnityEngine;
 using GarreLor;
+using LordeMex;
 
 namespace SylaTec.LO
 {
@@ -127,8 +128,9 @@ namespace SylaTec.LO
         private static void AsyncRequestWindows_PNG(SvmRenderPngParam param) {
             string uuid = System.Guid.NewGuid().ToString();
 
-            // The lambda first drops its own delegate from RenderSdkApi, then applies the result.
-            var guid = RenderSdkApi.ASyncCreateRenderTaskBySource_PNG(uuid, param.binaryData, param.savePath, (result) => {
+            // The render library calls back on a thread of its own: the lambda only queues the result for the main
+            // thread, which drops the delegate from RenderSdkApi in a later frame, then applies the result.
+            var guid = RenderSdkApi.ASyncCreateRenderTaskBySource_PNG(uuid, param.binaryData, param.savePath, (result) => Loom.QueueOnMainThread(() => {
                 RenderSdkApi.RemoveCallback(uuid);
                 if (!_running)
                     return;
@@ -182,7 +184,7 @@ namespace SylaTec.LO
                         }
                     }
                 }
-            },param.width * UnitConverter.ImageDpiRatio, param.height * UnitConverter.ImageDpiRatio, param.zoom_rate, param.src_obj_type);
+            }),param.width * UnitConverter.ImageDpiRatio, param.height * UnitConverter.ImageDpiRatio, param.zoom_rate, param.src_obj_type);
             // Stored after the native call returns, keyed by its returned guid.
             _requestDic[guid] = param;
         }
@@ -199,7 +201,7 @@ namespace SylaTec.LO
             // Stored before the native call, keyed by the local uuid, so the callback can find the
             // entry even if it fires before the call returns.
             _requestDic[uuid] = param;
-            var guid = RenderSdkApi.ASyncCreateRenderTaskBySource_SVG(uuid, param.binaryData, param.savePath, (result) =>
+            var guid = RenderSdkApi.ASyncCreateRenderTaskBySource_SVG(uuid, param.binaryData, param.savePath, (result) => Loom.QueueOnMainThread(() =>
             {
                 RenderSdkApi.RemoveCallback(uuid);
                 if (!_running)
@@ -293,7 +295,7 @@ namespace SylaTec.LO
                         }
                     }
                 }
-            },renderWidth,renderHeight, param.src_obj_type);        
+            }),renderWidth,renderHeight, param.src_obj_type);        
         }
 
         /// <summary>

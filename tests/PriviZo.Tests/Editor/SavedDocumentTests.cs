@@ -127,11 +127,12 @@ namespace PriviZo.Tests.Editor
             Set("tables", Tables(file));
         }
 
-        // Each table: a picture (its own handler, no cells), its collider's size and its place.
+        // Each table: a picture (its own handler, no cells), its collider's size and its place, and the size of its picture.
         private static string[] Tables(FileInstance file)
         {
             return Enumerable.Range(0, file.PageCount).SelectMany(i => file.GetPage(i).ListItems.OfType<ItemFormComp>()).Select(t => t.itemDataForm.IsSVGForm + " "
-                + (t.Root.GetComponent<FormSVGHandler>() != null) + " " + t.VerticalContentList.Count + " " + t.Root.GetComponent<BoxCollider>().size + " " + (Vector2)t.Data.LocalPosition).ToArray();
+                + (t.Root.GetComponent<FormSVGHandler>() != null) + " " + t.VerticalContentList.Count + " " + t.Root.GetComponent<BoxCollider>().size + " " + (Vector2)t.Data.LocalPosition
+                + " " + System.Text.RegularExpressions.Regex.Match(t.itemDataForm.svgContent, "viewBox=\"[^\"]*\"").Value).ToArray();
         }
 
         // Each text's padding, height and line count.
@@ -241,7 +242,7 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { "7.2,7.2,3.6,3.6", "20,7.2,3.6,3.6", "10,10,10,10" }, padded.Select(text => text.Split(' ')[0]));
             });
             Assert.Equal(new[] { "ItemImageComp,ItemFormComp", "ItemVideo", "ItemDynamicNumber" }, made);
-            Assert.Equal(new[] { "True True 0 (360.0, 120.0, 0.0) (260.0, -200.0)", "True True 0 (240.0, 150.0, 0.0) (280.0, 45.0)" }, tables);
+            Assert.Equal(new[] { "True True 0 (360.0, 120.0, 0.0) (260.0, -200.0) viewBox=\"0 0 360 120\"", "True True 0 (240.0, 150.0, 0.0) (280.0, 45.0) viewBox=\"0 0 240 150\"" }, tables);
             Run(OpenIt, domain =>
             {
                 Assert.True((bool)domain.GetData("opened"));

@@ -297,15 +297,15 @@ namespace PriviZo.ThreeDChart
         }
 
         /// <summary>
-        /// Inserts the row and then keeps the materials in step. Line charts colour by column, so
-        /// their materials are left alone when a row is added.
+        /// Inserts the row and then keeps the materials in step. Only pie charts colour by row, so
+        /// the other charts' materials are left alone when a row is added.
         /// </summary>
         public void InsertRow(int insertIndex, ChartTableRow chartTableRow)
         {
             var isSuccess = table.InsertRow(chartType, insertIndex, chartTableRow);
             if (isSuccess)
             {
-                if (chartType != ChartType.Line)
+                if (chartType == ChartType.Pie)
                 {
                     // Table row N maps to material N - 1 because of the header row. Inserting at 0
                     // (before the header) adds no material.

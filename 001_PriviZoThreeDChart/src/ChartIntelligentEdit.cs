@@ -184,12 +184,13 @@ namespace PriviZo.ThreeDChart
 			{
 				ControlDragEnd();
 			}
-			// The right button acts on release and selects the first chart column in hit order,
-			// without sorting by distance, before opening its menu.
+			// The right button acts on release and selects the nearest chart column along the ray,
+			// before opening its menu.
 			if (Input.GetMouseButtonUp(1))
 			{
 				//点击右键 选中数据列
 				RaycastHit[] raycastHitArray = Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition));
+				Array.Sort(raycastHitArray, (x, y) => { return x.distance.CompareTo(y.distance); });
 				for (int i = 0; i < raycastHitArray.Length; i++)
 				{
 					Transform hitTran = raycastHitArray[i].transform;

@@ -621,7 +621,7 @@ namespace PriviZo.ThreeDChart
 		/// </summary>
 		static void GetDigit(decimal floatValue, out int integerDigit, out int decimalDigit)
 		{
-			var splitStr = floatValue.ToString().Split('.');
+			var splitStr = floatValue.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 			integerDigit = 0;
 			if (floatValue >= 1.0m)
 			{

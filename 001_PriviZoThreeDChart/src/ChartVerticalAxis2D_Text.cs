@@ -101,8 +101,11 @@ namespace PriviZo.ThreeDChart
 					for (int i = 0; i < rowPostiveValues.Length; i++)
 					{
 						// Negative share of each row; e.g. -30 against 100 gives -0.3, which needs
-						// 2 ticks of 20% below zero. A row with no positive sum divides by zero.
-						float radio = rowNegativeValues[i] / rowPostiveValues[i];
+						// 2 ticks of 20% below zero. A row with no positive sum counts as wholly
+						// negative, as the chart draws it.
+						float radio = Mathf.Approximately(rowPostiveValues[i], 0)
+							? (rowNegativeValues[i] < 0 ? -1f : 0f)
+							: rowNegativeValues[i] / rowPostiveValues[i];
 						if (radio < minRadio)
 						{
 							minRadio = radio;

@@ -26,8 +26,8 @@ namespace PriviZo.ThreeDChart
             if (model == null)
             {
                 isNew = true;
-                // For any other collider type, type stays null and is passed to the GameObject
-                // constructor as a component type.
+                // For any other collider type, type stays null and no collider component is
+                // added.
                 System.Type type = null;
                 if (colliderType == ChartColliderType.BoxCollider)
                 {
@@ -39,7 +39,7 @@ namespace PriviZo.ThreeDChart
                 }
 
 
-                model = new GameObject("Cube", typeof(MeshFilter), typeof(MeshRenderer), type);
+                model = type != null ? new GameObject("Cube", typeof(MeshFilter), typeof(MeshRenderer), type) : new GameObject("Cube", typeof(MeshFilter), typeof(MeshRenderer));
             }
 
             // Negative heights are mirrored; the caller handles the downward direction through

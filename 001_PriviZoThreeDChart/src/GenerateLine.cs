@@ -201,13 +201,14 @@ namespace PriviZo.ThreeDChart
                 if (attachCollider)
                 {
                     MeshCollider meshCollider = gameObject.GetComponent<MeshCollider>();
-                    // A collider only gets the mesh when it is added here. An existing
-                    // MeshCollider, including the one created by the constructor, keeps whatever
-                    // sharedMesh it already had.
+                    // A collider is added here if missing. Any MeshCollider, including the one
+                    // created by the constructor, is given the rebuilt mesh.
                     if (meshCollider == null)
                     {
-                        gameObject.AddComponent<MeshCollider>().sharedMesh = mesh;
+                        meshCollider = gameObject.AddComponent<MeshCollider>();
                     }
+                    meshCollider.sharedMesh = null;
+                    meshCollider.sharedMesh = mesh;
                 }
                 if (addMaterial)
                 {

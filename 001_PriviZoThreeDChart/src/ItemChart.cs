@@ -289,7 +289,6 @@ namespace PriviZo.ThreeDChart
         protected void ParseCompeleted()
         {                      
             Root.tag = ChartConfig.ChartTag;
-            CreateItem();
             if (SingletonBase<ChartConfig>.Instance.IsOpenedPPT)
             {
                 CreateItem();
@@ -314,7 +313,6 @@ namespace PriviZo.ThreeDChart
         {
             if (ChartInfo == null)
                 return;
-            UpdateChart();
             if (!IsImage && (ChartInfo.chartType != ChartType.None))
             {
                 UpdateChart();

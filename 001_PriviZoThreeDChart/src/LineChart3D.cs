@@ -179,9 +179,8 @@ namespace PriviZo.ThreeDChart
                     MeshRenderer mesh = realLinePoint.GetComponent<MeshRenderer>();
                     if (mesh != null)
                     {
-                        // The sphere always takes the first category material, whatever its column
-                        // is.
-                        mesh.material = categoryUnitMaterials[0];
+                        // The sphere takes the category material of its own column.
+                        mesh.material = categoryUnitMaterials[y];
                     }
 
                     DataColumn dataColumnScript = ChartUtility.GetComponent<DataColumn>(realLinePoint);
@@ -200,9 +199,9 @@ namespace PriviZo.ThreeDChart
                     dataColumnScript.onMouseDown.RemoveAllListeners();
                     dataColumnScript.onMouseDown.AddListener(OnMouseDownDataColumn);
 
-                    // This runs once per series, so every label is shifted right by half a sphere
-                    // width multiplied by columnCount.
-                    for (int i = 0, count = textNode.childCount; i < count; i++)
+                    // This runs only for the first series, so every label is shifted right by half
+                    // a sphere width once.
+                    for (int i = 0, count = y == 0 ? textNode.childCount : 0; i < count; i++)
                     {
                         Transform childText = textNode.GetChild(i);
                         childText.localPosition = childText.localPosition + new Vector3(SingletonBase<ChartConfig>.Instance.lineChartWidth * 3.5f * 0.5f, 0, 0);

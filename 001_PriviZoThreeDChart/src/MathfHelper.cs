@@ -244,13 +244,13 @@ namespace PriviZo.ThreeDChart
 
            
 
-            // This distance is in units of lineVector's length. Below it is applied along the
-            // normalized direction, so the point lands correctly only when lineVector is unit
-            // length. Example: a non-unit lineVector (0,0,2) with the plane 4 units away gives
-            // distance 2, so the point is placed 2 units out instead of 4.
+            // This distance is in units of lineVector's length. Below it is applied along
+            // lineVector itself, so the point lands on the plane for any non-zero length.
+            // Example: lineVector (0,0,2) with the plane 4 units away gives distance 2,
+            // so the point is placed 4 units out.
             float distance = Vector3.Dot(planePoint - linePoint, planeVector) / Vector3.Dot(lineVector, planeVector);
 
-            crossPoint = distance * (lineVector.normalized) + linePoint;
+            crossPoint = distance * lineVector + linePoint;
 
             
 

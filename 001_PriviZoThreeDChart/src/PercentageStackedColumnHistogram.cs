@@ -44,11 +44,13 @@ namespace PriviZo.ThreeDChart
             float chartHeightScale = 1;
             float minRate = 0;
             // minRate is the most negative ratio of negative to positive sum across rows. It
-            // assumes both arrays have the same length, and a row whose positive sum is 0 divides
-            // by zero.
+            // assumes both arrays have the same length; a row whose positive sum is 0 counts as
+            // wholly negative.
             for (int i = 0; i < positiveValues.Length; i++)
             {
-                float rate = negativeValues[i] / positiveValues[i];
+                float rate = Mathf.Approximately(positiveValues[i], 0)
+                    ? (negativeValues[i] < 0 ? -1f : 0f)
+                    : negativeValues[i] / positiveValues[i];
                 if (rate < minRate)
                 {
                     minRate = rate;

@@ -259,9 +259,9 @@ namespace PriviZo.ThreeDChart
                         {
                             _mouseDirection = dir;
                         }
-                        // Outside the reverse case tmpValue is still 0, so the stored value
-                        // becomes 0 rather than the new value.
-                        this.value = tmpValue;
+                        // Outside the reverse case the stored value becomes the new snapped
+                        // value.
+                        this.value = value;
                         this.angle = angle;
 
                         onMouseDrag.Invoke(info);

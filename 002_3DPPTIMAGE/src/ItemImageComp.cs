@@ -105,6 +105,7 @@ namespace _3DPPT_IMAGE
 
             if (_root != null)
             {
+                Root = _root;
                 _transform = _root.transform;
                 if (_transform != null)
                 {
@@ -207,8 +208,10 @@ namespace _3DPPT_IMAGE
                     // Reads the real pixel size only so LoadGif can check whether the GIF needs a
                     // size confirmation.
                     System.Drawing.Image img = System.Drawing.Image.FromFile(ImageFile);
+                    var gifSize = new Vector2(img.Width, img.Height);
+                    img.Dispose();
 
-                    LoadGif(0, new Vector2(img.Width, img.Height));
+                    LoadGif(0, gifSize);
 
                 }
                 else
@@ -422,7 +425,7 @@ namespace _3DPPT_IMAGE
             var imgFrame = _transform.Find("ImageBackGround");
             if (imgFrame != null)
             {
-                (imgFrame as RectTransform).anchoredPosition3D = new Vector3(_transform.localPosition.x, _transform.localPosition.y, _transform.localPosition.z + 0.3f);
+                (imgFrame as RectTransform).anchoredPosition3D = new Vector3(0f, 0f, 0.3f);
             }
             return this._transform.gameObject;
         }

@@ -76,6 +76,21 @@ namespace PriviZo.MediaComponent
                 _blur.OnEffect(_source);
                 tex = _source;
             }
+            else if (_source != null)
+            {
+                RenderTexture.ReleaseTemporary(_source);
+                _source = null;
+            }
+        }
+
+        protected override void OnDestroy()
+        {
+            if (_source != null)
+            {
+                RenderTexture.ReleaseTemporary(_source);
+                _source = null;
+            }
+            base.OnDestroy();
         }
     }
 }

@@ -344,7 +344,7 @@ namespace PriviZo.MediaComponent
                     }
                     if (!size.Equals(Vector2.zero))
                     {
-                        MediaPlayerView.VideoRatio = _newMediaPlayer.mediaInfo.videoWidth / _newMediaPlayer.mediaInfo.videoHeight;
+                        MediaPlayerView.VideoRatio = _newMediaPlayer.mediaInfo.videoHeight > 0 ? (float)_newMediaPlayer.mediaInfo.videoWidth / _newMediaPlayer.mediaInfo.videoHeight : 1.0f;
                         if (_itemVideoInst.ItemVideoData.LocalScale.Equals(Vector3.one))
                         {
                             VideoStyle videoStyle = VideoStyleData.Instance.getStyleByID(videoStyleID);
@@ -995,8 +995,8 @@ namespace PriviZo.MediaComponent
                     // 裁剪后的路程
                     float cutMediaDis = _mediaCtrlInfo.startLocation + _mediaCtrlInfo.videoDuration;
                     float progress = cutMediaDis / _newMediaPlayer.mediaInfo.duration;
-                    // 这里认为是微小变化（考虑播放误差）
-                    if (Mathf.Abs(val - progress) < 0.0005)
+                    // 到达或越过裁剪结束点（考虑播放误差）
+                    if (val >= progress - 0.0005f)
                     {
                         if (!_mediaCtrlInfo.bLoop)
                         {

@@ -814,9 +814,9 @@ namespace PriviZo.MediaComponent
             {
                 var videoRect = videoItem.GetComponent<RectTransform>();
 
-                // A zero rotation or zero anchored position is read as "nothing saved", so a
-                // window that really sits at the origin with no rotation is not restored.
-                if (videoRect != null && _windowRotation != Vector3.zero && _windowAnchorPos3D != Vector3.zero)
+                // A zero saved scale is read as "nothing saved", since SetWindowProperties has
+                // not run yet in that case.
+                if (videoRect != null && _windowScale != Vector3.zero)
                 {
                     videoRect.DOSizeDelta(_windowSizeDelta, duration);
                     videoRect.DOAnchorPos3D(_windowAnchorPos3D, duration);
@@ -906,8 +906,11 @@ namespace PriviZo.MediaComponent
                 RectTransform videoRect = videoItem.GetComponent<RectTransform>();
             }
 
-            // Only the flag and the panel mode change here. The rect and its parent are not
-            // restored.
+            // A full-screen video is first switched back, which restores the rect and its parent.
+            if (isFullScreen)
+            {
+                SwitchWindow(videoItem);
+            }
             isFullScreen = false;
             UpdatePlayerPanelStalk();
             PlayerPanel.SetScreenMode(false);

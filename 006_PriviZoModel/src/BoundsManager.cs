@@ -63,15 +63,20 @@ namespace PriviZo.Model
                 return gobjBounds;
 
             Vector3 center = Vector3.zero;
+            int counted = 0;
             Renderer[] rendererList = gobj.GetComponentsInChildren<Renderer>();
             for (int i = 0; i < rendererList.Length; i++)
             {
                 if (string.IsNullOrEmpty(filterTag) || !rendererList[i].gameObject.CompareTag(filterTag))
+                {
                     center += rendererList[i].bounds.center;
+                    counted++;
+                }
             }
-            // Divides by the count of every transform, not just the renderers, so this is only a
-            // seed point; Encapsulate sets the real extent.
-            center /= gobj.GetComponentsInChildren<Transform>().Length;
+            // Averages the centers of the counted renderers, so this seed point lies within their
+            // combined extent; Encapsulate sets the real extent.
+            if (counted > 0)
+                center /= counted;
 
             // A zero-size seed means the bounds also contain this center point.
             gobjBounds = new Bounds(center, Vector3.zero);

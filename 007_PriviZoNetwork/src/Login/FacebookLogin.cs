@@ -11,7 +11,7 @@ namespace PriviZo.Network.Login
         public void UCFacebookLogin(string access_token, ThirdTokenRequestData requestData, LoginData logindata = null,
             UnityEngine.Events.UnityAction<LoginData> callback = null, UnityEngine.Events.UnityAction<BestHTTP.HTTPRequest, object[]> error = null)
         {
-            _logindata = logindata;
+            _logindata = logindata ?? new LoginData("", "");
             _callback = callback;
             _error = error;
             FacebookUserIDRequest request = new FacebookUserIDRequest();

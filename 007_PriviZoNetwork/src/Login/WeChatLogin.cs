@@ -12,7 +12,7 @@ namespace PriviZo.Network.Login
             LoginData logindata = null, UnityEngine.Events.UnityAction<LoginData> callback = null,
             UnityEngine.Events.UnityAction<BestHTTP.HTTPRequest, object[]> error = null)
         {
-            _logindata = logindata;
+            _logindata = logindata ?? new LoginData("", "");
             _callback = callback;
             _error = error;
             WeChatCodeRequest request = new WeChatCodeRequest();

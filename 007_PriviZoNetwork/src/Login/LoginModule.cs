@@ -333,7 +333,7 @@ namespace PriviZo.Network.Login
                 isLogin = true;
                 Login = loginData;
                 if (onLoginComplete != null) onLoginComplete(args);
-            },onLoginFailed);
+            },onLoginFailed).Connect();
         }
         /// <summary>
         /// 登出

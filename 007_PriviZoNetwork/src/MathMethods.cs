@@ -125,7 +125,12 @@ namespace PriviZo.Network
         public static void Generator(out string key)
         {
             DESCryptoServiceProvider provider = (DESCryptoServiceProvider) DES.Create();
-            key = Encoding.ASCII.GetString(provider.Key);
+            byte[] keyBytes = provider.Key;
+            for (int i = 0; i < keyBytes.Length; i++)
+            {
+                keyBytes[i] &= 0x7f;
+            }
+            key = Encoding.ASCII.GetString(keyBytes);
         }
 
         public static string GetNonce()

@@ -108,6 +108,7 @@ namespace PriviZo.Network
             int dataLength = 0;
             bool isGetDataLength = false;
             int currentDownloaded = 0;
+            bool writeFailed = false;
             var directory = Path.GetDirectoryName(fileSavePath);
             var request = new HTTPRequest(new Uri(url), HTTPMethods.Get, (req, resp) =>
             {
@@ -117,7 +118,7 @@ namespace PriviZo.Network
                 {
                     downloadProgress(index, downloaded + currentDownloaded, downloaded + dataLength);
                 }
-                if (resp != null)
+                if (resp != null && resp.IsSuccess)
                 {
                     if (!isGetDataLength)
                     {
@@ -144,12 +145,8 @@ namespace PriviZo.Network
                     }
                     //当前请求获取的片段
                     List<byte[]> list = resp.GetStreamedFragments();
-                    if (list != null)
+                    if (list != null && !writeFailed)
                     {
-                        foreach (var item in list)
-                        {
-                            currentDownloaded += item.Length;
-                        }
                         try
                         {
                             if (!Directory.Exists(directory))
@@ -163,10 +160,15 @@ namespace PriviZo.Network
                                     fs.Write(item, 0, item.Length);
                                 }
                             }
+                            foreach (var item in list)
+                            {
+                                currentDownloaded += item.Length;
+                            }
                         }
                         catch (Exception ex)
                         {
                             UnityEngine.Debug.LogError(ex);
+                            writeFailed = true;
                         }
                     }
                     if (downloadProgress != null)
@@ -174,7 +176,7 @@ namespace PriviZo.Network
                         downloadProgress(index, downloaded + currentDownloaded, downloaded + dataLength);
                     }
                     bool getComplete = false;
-                    if (resp.IsStreamingFinished && (downloaded + currentDownloaded) == (downloaded + dataLength))
+                    if (!writeFailed && resp.IsStreamingFinished && (downloaded + currentDownloaded) == (downloaded + dataLength))
                     {
                         if (callback != null)
                         {
@@ -182,7 +184,7 @@ namespace PriviZo.Network
                             getComplete = true;
                         }
                     }
-                    if (req.State == HTTPRequestStates.Finished && !getComplete && callback != null)
+                    if (req.State == HTTPRequestStates.Finished && !getComplete && callback != null && !writeFailed)
                     {
                         callback(index);
                     }

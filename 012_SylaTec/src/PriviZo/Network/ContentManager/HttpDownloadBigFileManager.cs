@@ -1271,6 +1271,7 @@ namespace PriviZo.Network.ContentManager
             bool isGetDataLength = false;
 
             int currentDownloaded = 0;
+            bool writeFailed = false;
             string directory = Path.GetDirectoryName(fileSavePath);
             HTTPRequest request = new HTTPRequest(uri, HTTPMethods.Get, (HTTPRequest req, HTTPResponse resp) =>
             {
@@ -1286,7 +1287,7 @@ namespace PriviZo.Network.ContentManager
                         downloadProgress(index, downloaded + currentDownloaded, downloaded + dataLength);
                     }
                 }
-                if (resp != null)
+                if (resp != null && resp.IsSuccess)
                 {
                     if (!isGetDataLength)
                     {
@@ -1322,13 +1323,8 @@ namespace PriviZo.Network.ContentManager
                     // batch is counted and written once.
                     List<byte[]> stream = resp.GetStreamedFragments();
                     // 判断下载的情况
-                    if (stream != null)
+                    if (stream != null && !writeFailed)
                     {
-                        foreach (byte[] item in stream)
-                        {
-                            currentDownloaded += item.Length;
-                        }
-
                         try
                         {
                             if (!Directory.Exists(directory))
@@ -1345,10 +1341,15 @@ namespace PriviZo.Network.ContentManager
                                     fs.Write(item, 0, item.Length);
                                 }
                             }
+                            foreach (byte[] item in stream)
+                            {
+                                currentDownloaded += item.Length;
+                            }
                         }
                         catch (Exception ex)
                         {
                             Debug.LogError(ex);
+                            writeFailed = true;
                         }
                     }
 
@@ -1358,7 +1359,7 @@ namespace PriviZo.Network.ContentManager
                     }
 
                     bool completeCallback = false;
-                    if (resp.IsStreamingFinished)
+                    if (!writeFailed && resp.IsStreamingFinished)
                     {
                         // dataLength is the content-length of this response, which is only the
                         // remaining range when resuming. Adding the resume offset to both sides
@@ -1376,7 +1377,7 @@ namespace PriviZo.Network.ContentManager
                     }
 
                     // 有时 stream chunk 回调不到最后，判断状态
-                    if (req.State == HTTPRequestStates.Finished && !completeCallback && callback != null)
+                    if (req.State == HTTPRequestStates.Finished && !completeCallback && callback != null && !writeFailed)
                     {
                         callback(index);
                     }

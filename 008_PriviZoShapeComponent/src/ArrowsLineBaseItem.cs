@@ -258,13 +258,13 @@ namespace PriviZo.ShapeComponent
                     lineL.paintable.dashArray = _lineData.DashedArray;
                     lineL.paintable.strokeOpacity = _lineData.Opacity;
                     lineL.paintable.strokeLineCap = SVGStrokeLineCapMethod.Butt;
-                    // For the dot style, round caps on dashes whose length equals the stroke width
-                    // draw a row of circles. The gaps also equal the width, so for width 3 the
-                    // dash array is {3, 3}.
+                    // For the dot style, round caps on zero-length dashes draw a row of circles as
+                    // wide as the stroke. The visible gaps also equal the width, so for width 3 the
+                    // dash array is {0, 6}.
                     if (_lineData.DashedType == DashedLineType.Dot)//圆点需重新修改lineLineCap、dashArray
                     {
                         lineL.paintable.strokeLineCap = SVGStrokeLineCapMethod.Round;                       
-                        lineL.paintable.dashArray = new float[] { lineL.paintable.strokeWidth, lineL.paintable.strokeWidth };
+                        lineL.paintable.dashArray = new float[] { 0f, lineL.paintable.strokeWidth * 2f };
                     }
                 }
 
@@ -657,6 +657,7 @@ namespace PriviZo.ShapeComponent
                     _lineObj.SetActive(false);
                 }
 
+                _parentItem.localEulerAngles = parentAngle;
                 isByParse = false;
                 return;
             }

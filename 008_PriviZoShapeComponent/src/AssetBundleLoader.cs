@@ -176,7 +176,8 @@ namespace PriviZo.ShapeComponent {
 				foreach (string key in AssetCacheDic.Keys) {
 					// Unload(true) also destroys objects already loaded from each bundle, which
 					// invalidates instances that still use them.
-					AssetCacheDic[key].Unload(true);
+					if (AssetCacheDic[key] != null)
+						AssetCacheDic[key].Unload(true);
 				}
 				AssetCacheDic.Clear();
 			}

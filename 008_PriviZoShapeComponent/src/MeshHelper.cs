@@ -21,7 +21,7 @@ namespace PriviZo.ShapeComponent {
 				return CalcScalePointsByCollider(trans);
 
 			// Reached only when there is no Collider. Mesh bounds are in local space, so the
-			// centre is not moved into world space.
+			// centre is moved into world space.
 			if (trans.GetComponent<MeshFilter>() != null)
 				return CalcScalePointsByMeshFilter(trans);
 
@@ -66,8 +66,8 @@ namespace PriviZo.ShapeComponent {
 			
 			BoundsInfo roundPos = new BoundsInfo();
 
-			// Only the object's own localScale is applied; parent scale is ignored.
-			var scale = trans.localScale;
+			// The object's world scale, including parent scale, is applied.
+			var scale = trans.lossyScale;
 			// Reading .mesh creates a per-object copy of the shared mesh on first access.
 			var _3dModel = trans.GetComponent<MeshFilter>().mesh;
 			float _3dWidth = _3dModel.bounds.size.x * scale.x;
@@ -76,7 +76,7 @@ namespace PriviZo.ShapeComponent {
 			float _3dHeight = _3dModel.bounds.size.y * scale.y;
 			roundPos.height = _3dHeight;
 
-			var _3dCenter = _3dModel.bounds.center;
+			var _3dCenter = trans.TransformPoint(_3dModel.bounds.center);
 			roundPos.center = _3dCenter;
 
 			// The handle order matches BoundsInfo slots 0–7 (upper-left, up, upper-right, down,

@@ -220,7 +220,7 @@ namespace PriviZo.ShapeComponent
                 // first '[' is cut, and trailing '}' characters are trimmed. This assumes the
                 // array holds no nested '['. A missing file yields an empty string.
                 jsonStr = "[" + strShapeInfo.Split('[')[1];
-                jsonStr = jsonStr.TrimEnd('}');
+                jsonStr = jsonStr.TrimEnd().TrimEnd('}');
             }
 
             return jsonStr;

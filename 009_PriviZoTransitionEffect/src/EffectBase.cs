@@ -86,9 +86,8 @@ namespace PriviZo.TransitionEffect
         public virtual void Stop()
         {
             _progress = 0;
-            // A new enumerator is passed here, not the one that is running, so this call does not
-            // stop the active animation.
-            StopCoroutine(StartEffectAnim());
+            // Stops the running effect animation, as Play does before starting a new one.
+            StopAllCoroutines();
             // Only a running effect is disabled and released, so calling Stop while idle leaves
             // the component enabled.
             if (_bPlay)

@@ -209,7 +209,7 @@ namespace ObleRo
             {
                 FileOpenCompeletedEventArgs fileOpenArg = new FileOpenCompeletedEventArgs();
                 fileOpenArg.FilePath = filePath;
-                InvokeFileOpenCompeleted(fileOpenArg);
+                weakFileOpenCompeleted.Raise(this, fileOpenArg);
             }
         }
 
@@ -271,7 +271,8 @@ namespace ObleRo
                 {
                     // Stopped entries are skipped. Only entries still marked active are picked.
                     OpenFileInfo nextOpenFileInfo = GetNextOpenFileInfo();
-                    if (nextOpenFileInfo != null)
+                    // An entry that already holds scenes is still building, so it is not started again.
+                    if (nextOpenFileInfo != null && (nextOpenFileInfo.LoadScenes == null || nextOpenFileInfo.LoadScenes.Count == 0))
                     {
                         Task.CreateTask(DoLoad(nextOpenFileInfo), true);
                     }
@@ -688,7 +689,7 @@ namespace ObleRo
                             LogHelper.LogError(er);
                         }
                         //加载所有页面完成
-                        if (pageLoadArg.PageIndex >= dicPageScenes.Count - 1)
+                        if (pageLoadArg.PageIndex >= GetLastPageIndex(dicPageScenes))
                         {
                             InvokeFileOpenCompeleted(fileOpenArg);
                         }
@@ -718,7 +719,7 @@ namespace ObleRo
             if (hasInvokeFileOpenCompeleted)
             {
                 //加载所有页面完成
-                if (loadPageIndex >= dicPageScenes.Count - 1)
+                if (loadPageIndex >= GetLastPageIndex(dicPageScenes))
                 {
                     InvokeFileOpenCompeleted(fileOpenArg);
                 }
@@ -735,6 +736,19 @@ namespace ObleRo
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Returns the 0-based index of the highest page number.
+        /// </summary>
+        private static int GetLastPageIndex(Dictionary<int, Scene> dicPageScenes)
+        {
+            int lastPageNum = 0;
+            foreach (int pageNum in dicPageScenes.Keys)
+            {
+                lastPageNum = Math.Max(lastPageNum, pageNum);
+            }
+            return lastPageNum - 1;
         }
 
         /// <summary>

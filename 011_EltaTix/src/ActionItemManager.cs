@@ -541,8 +541,9 @@ namespace EltaTix
                 case FSMStateEnum.PreView:
                 case FSMStateEnum.FileViewEditMode:
                 default:
-                    // Delegates are removed in RemoveListener first, but entering a non-thumbnail
-                    // state twice adds handlers again without removing them first.
+                    // Delegates are removed first, so entering a non-thumbnail state twice leaves
+                    // each handler subscribed once.
+                    RemoveListener();
                     AddListener();
                     RefreshActionItems();
                     break;

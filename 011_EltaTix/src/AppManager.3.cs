@@ -478,9 +478,8 @@ namespace EltaTix
                 // argument, and any other mode passes false.
                 if (!_lateInitFlag)
                 {
-                    // _launcher is dereferenced without a null check here, although other call
-                    // sites guard it with ?.
-                    if (_launcher.LauncherDataHandler.IsOpenWithPlayMode)
+                    // Without a launcher, the window is initialized in the non-play mode.
+                    if (_launcher?.LauncherDataHandler?.IsOpenWithPlayMode == true)
                     {
                         WindowController.Instance.Initialize(MainWindowHandle, true, true);
                     }

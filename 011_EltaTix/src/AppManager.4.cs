@@ -126,7 +126,7 @@ namespace EltaTix
                     // page.
                     int pageIndex = FileManager.Instance.GetPageIndex(e.File, e.Pages[i]);
                     int lastPPTIndex = pageIndex - 1;
-                    PageInstance lastPPT = FileManager.Instance.GetPage(FileManager.Instance.CurrentFile, lastPPTIndex);
+                    PageInstance lastPPT = FileManager.Instance.GetPage(e.File, lastPPTIndex);
                     int lastTrackIndex = lastPPT != null ? lastPPT.TrackIndex : -1;
                     SceneTrackController.Instance.SetPageSceneTrack(e.Pages[i],
                         pageIndex,

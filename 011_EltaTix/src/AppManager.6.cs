@@ -406,7 +406,7 @@ namespace EltaTix
                 bool setAppFocus = false;
                 if (items.Count == 1)
                 {
-                    if (items[0].Root != null)
+                    if (items[0] != null && items[0].Root != null)
                     {
                         FocusItem focusItem = items[0].Root.GetComponent<FocusItem>();
                         if (focusItem != null)

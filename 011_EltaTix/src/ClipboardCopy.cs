@@ -116,7 +116,7 @@ namespace EltaTix
 
                         // Actions belong to an item by id, so only actions whose itemId matches a
                         // selected item's Data.Id are copied with it.
-                        var itemIds = items.Select(itemx => itemx.Data.Id).ToList();
+                        var itemIds = items.Where(itemx => itemx != null).Select(itemx => itemx.Data.Id).ToList();
 
                         actions.ForEach(actionData =>
                         {

@@ -338,17 +338,20 @@ namespace EltaTix
                     break;
                 case DisplayBoard:
                 {
-                    // The display board is looked up once rather than every frame, so
-                    // targetTransform stays fixed for this page.
+                    // The display board is looked up every frame like the toolbar buttons, so
+                    // targetTransform picks up the rect once its answer arrives.
                     this._guidePanel.pivot = new Vector2(0f, 1f);
-                    targetTransform = this.GetRectTransform(this._disBoardTrans, null,
-                        out var reGet);
-
-                    if (reGet)
+                    this._adaptAction = () =>
                     {
                         targetTransform = this.GetRectTransform(this._disBoardTrans, null,
-                            out reGet);
-                    }
+                            out var reGet);
+
+                        if (reGet)
+                        {
+                            targetTransform = this.GetRectTransform(this._disBoardTrans, null,
+                                out reGet);
+                        }
+                    };
                 }
                     break;
                 case OpeningAndEndingAnimation:

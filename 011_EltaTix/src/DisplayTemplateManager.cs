@@ -498,7 +498,7 @@ namespace EltaTix
                     ScenePlaceInfo scenePlaceInfo = null;
                     // The first scene entry whose id equals sceneId is used. With no match, every
                     // page falls back to the default presets.
-                    for (int j = 0; j < template.listSceneInfos.Count; j++)
+                    for (int j = 0; template.listSceneInfos != null && j < template.listSceneInfos.Count; j++)
                     {
                         if (template.listSceneInfos[j].sceneId == sceneId)
                         {

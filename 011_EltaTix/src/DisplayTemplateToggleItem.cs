@@ -36,9 +36,10 @@ namespace EltaTix
         public void SetDisplayTemplateInfo(DisplayTemplateInfo template)
         {
             templateInfo = template;
-            // template is dereferenced just below, so a null template still throws after the
-            // object is hidden.
+            // A null template only hides the object; nothing below is reached.
             gameObject.SetActive(templateInfo != null);
+            if (templateInfo == null)
+                return;
 
             var defaultTemplate = DisplayTemplateManager.Instance.GetDefaultTemplate();
 
@@ -70,7 +71,9 @@ namespace EltaTix
                 try
                 {
                     string assetPath = System.IO.Path.Combine(Application.streamingAssetsPath, "ThirdPlugins/3DPPTEditor/dlgdisplaytemplate.ab");
-                    PRIRAVEXCommon.LoadAssetsByAssetBundle.Instance.LoadAssetAndAutoUnload<Sprite>(assetPath, "DisplayTemplate_DefaultImage.png");
+                    var defaultSprite = PRIRAVEXCommon.LoadAssetsByAssetBundle.Instance.LoadAssetAndAutoUnload<Sprite>(assetPath, "DisplayTemplate_DefaultImage.png");
+                    if (defaultSprite != null)
+                        rawImageThumbnail.texture = defaultSprite.texture;
                 }
                 catch { }
 

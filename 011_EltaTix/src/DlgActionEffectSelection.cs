@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using PriviZo.ActionComponent;
 using SylaTec;
@@ -304,7 +305,7 @@ namespace EltaTix
 
         protected override void OnEnable()
         {
-            base.OnDisable();
+            base.OnEnable();
             _originButton?.gameObject?.SetActive(false);
         }
 
@@ -356,7 +357,7 @@ namespace EltaTix
         /// </summary>
         private void SetTextTips()
         {
-            if (_currentActionDatas[0].actionTemplateId.Equals(ActionTypeID.ActionEnter.ToString()))
+            if (_currentActionDatas != null && _currentActionDatas.Count > 0 && _currentActionDatas[0].actionTemplateId.Equals(ActionTypeID.ActionEnter.ToString()))
             {
                 MouseHoverTip.AddMouseHoverTip(_pointNear.gameObject, "3D文字统一从近处中心点入场");
                 MouseHoverTip.AddMouseHoverTip(_pointFar.gameObject, "3D文字统一从远处中心点入场");
@@ -792,7 +793,7 @@ namespace EltaTix
                             {
                                 // Tolerance of 0.01 because the value is a float. For example, 0.5
                                 // matches Half, and 0.75 falls through to Continuous.
-                                float value = (float)modelStrength;
+                                float value = modelStrength as int? ?? (float)modelStrength;
                                 if (Math.Abs(value - 0.5) < 0.01)
                                 {
                                     _modelStrengthHalf.isOn = true;
@@ -1238,9 +1239,10 @@ namespace EltaTix
         private void CountDelay(int value)
         {
             string percent = _oneByOneInputField.text;
-            // Only the '%' sign is stripped before parsing, and int.Parse throws on text it cannot
-            // read as an integer.
-            int son = int.Parse(percent.Replace("%", ""));
+            // Only the '%' sign is stripped before parsing. Text that cannot be read as a number
+            // counts as 0, and a decimal value is rounded down.
+            float.TryParse(percent.Replace("%", ""), NumberStyles.Float, CultureInfo.InvariantCulture, out float parsed);
+            int son = (int)Math.Floor(parsed);
             son += value;
             son = Mathf.Clamp(son, 0, 100);
             float delayPercent = son / 100f;

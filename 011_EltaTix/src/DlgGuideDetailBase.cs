@@ -99,6 +99,7 @@ namespace EltaTix
                 return;
             }
 
+            var prevIndex = CurIndex;
             CurIndex = index;
 
             PreviousBtn?.gameObject.SetActive(index != 0);
@@ -108,9 +109,8 @@ namespace EltaTix
             {
                 _guideList[i].ForEach(obj =>
                 {
-                    // End callbacks fire only for the group just before the new index, so moving
-                    // backwards does not end the group being left.
-                    if (i == index - 1)
+                    // End callbacks fire only for the group being left, in either direction.
+                    if (i == prevIndex && i != index)
                     {
                         obj.OnGuideEnd?.Invoke();
                     }

@@ -41,8 +41,7 @@ namespace EltaTix
             _btnNowOnPlay.onClick.AddListener(OnBtnNowOnPlayClick);
             _txtNowOnPlay = _containerRT.FindDeepChildComponent<Text>("items/BtnNowOnPlay/Text");
 
-            // The handler is added here but never removed in OnExit, so each entry adds one more
-            // subscription.
+            // The handler is added here and removed in OnExit, so each entry holds one subscription.
             PPTStateManager.Instance.OnStateTransitionChanged += OnStateTransition;
 
             // Registered on entry and unregistered on exit, so the modal count stays balanced with
@@ -57,6 +56,7 @@ namespace EltaTix
         {
             base.OnExit();
 
+            PPTStateManager.Instance.OnStateTransitionChanged -= OnStateTransition;
             UnregisterModal();
         }
 

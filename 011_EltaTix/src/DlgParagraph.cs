@@ -82,6 +82,7 @@ namespace EltaTix
         private int _cacheIndex = 0;
         private float _cacheFixedValue = 0f;
         private float _cacheMultiple = 3f;
+        private bool _componentsBound = false;
         private Dictionary<OptionType, InputFieldSetter> _dictInputs = new Dictionary<OptionType, InputFieldSetter>();
         private Dictionary<OptionType, DropdownSetter> _dictDropdowns = new Dictionary<OptionType, DropdownSetter>();
         /// <summary>
@@ -132,7 +133,7 @@ namespace EltaTix
         private void AttributeSetterRegister()
         {
             //common panel
-            _dictDropdowns.Add(OptionType.AllignType, new DropdownSetter() { value = 0, dropdown = _alignType });
+            _dictDropdowns[OptionType.AllignType] = new DropdownSetter() { value = 0, dropdown = _alignType };
             //indent panel
             LineTextAttributeSetter();
             //spacing panel
@@ -283,6 +284,9 @@ namespace EltaTix
             Transform trans = this.transform;
             _containerRT = trans.Find("Container") as RectTransform;
             _containerRT.anchoredPosition = Vector2.zero;
+            if (_componentsBound)
+                return;
+            _componentsBound = true;
             //common panel
             Transform titleObj = trans.Find("Container/Title");
             DragEventListener.Get(titleObj.gameObject).AddListener(OnDragTitle);

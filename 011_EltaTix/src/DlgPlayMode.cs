@@ -121,6 +121,12 @@ namespace EltaTix
 			
 			MediaModuleEvent.OnItemEnterFullScreenPlayEvent.RemoveListener(OnVideoEnterFullScreenEvent);
 			MediaModuleEvent.OnItemExitFullScreenPlayEvent.RemoveListener(OnVideoExitFullScreenEvent);
+
+			if (btnPlayOverTip != null) btnPlayOverTip.onClick.RemoveListener(OnBtnCloseClick);
+			if (_leftPrevPageButton != null) _leftPrevPageButton.onClick.RemoveListener(OnPrevPageEvent);
+			if (_leftNextPageButton != null) _leftNextPageButton.onClick.RemoveListener(OnNextPageEvent);
+			if (_rightPrevPageButton != null) _rightPrevPageButton.onClick.RemoveListener(OnPrevPageEvent);
+			if (_rightNextPageButton != null) _rightNextPageButton.onClick.RemoveListener(OnNextPageEvent);
 		}
 		/// <summary>
 		/// The menu opens only when the click lands on the end-of-show tip or one of its children,

@@ -324,7 +324,7 @@ namespace EltaTix
                 separeteSize = GetSepareteSizeSize(fileStream.Length, chunkSize);
                 // Example: a 250 MiB file with 4 MiB chunks gives ceil(62.5) = 63 chunks, the last
                 // one 2 MiB.
-                chunks = (int)Math.Ceiling(_totalLength * 1f / separeteSize);
+                chunks = (int)((_totalLength + separeteSize - 1) / separeteSize);
             }
 
             string uploadUrl = $"http://{serviceInfo.host}/v0.1/upload?session={session}";
@@ -428,7 +428,7 @@ namespace EltaTix
         {
             // Doubles recursively until the chunk count is 100 or fewer. Example: 300 MiB gives 2,
             // then 4 MiB, which is 75 chunks.
-            if ((int) Math.Ceiling(length * 1f / chunkSize) > 100)
+            if ((length + chunkSize - 1) / chunkSize > 100)
             {
                 chunkSize *= 2;
                 return GetSepareteSizeSize(length, chunkSize);

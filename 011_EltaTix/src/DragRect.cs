@@ -133,6 +133,8 @@ namespace EltaTix
                             onMouseClick(_startPoint);
                         }
                     }
+                    _isDraging = false;
+                    _isMouseDown = false;
                 }
             }
         }

@@ -157,7 +157,7 @@ namespace EltaTix
                     {
                         // A filter with no "*." entries leaves the list empty, so every file that
                         // has an extension is rejected.
-                        if (!validateExes.Contains(currFileExtension))
+                        if (!validateExes.Contains(currFileExtension) && !validateExes.Contains(".*"))
                         {
                             if (checkStringList == null)
                             {
@@ -215,7 +215,7 @@ namespace EltaTix
                         // Paths without an extension pass, as in the single-file check.
                         if (!string.IsNullOrEmpty(currFileExtension))
                         {
-                            if (!validateExes.Contains(currFileExtension))
+                            if (!validateExes.Contains(currFileExtension) && !validateExes.Contains(".*"))
                             {
                                 if (checkStringList == null)
                                 {
@@ -283,7 +283,7 @@ namespace EltaTix
                 }
 
                 // Releases the item list returned by the dialog once the path has been copied out.
-                Marshal.FreeHGlobal(browseForFolder);
+                Marshal.FreeCoTaskMem(browseForFolder);
             }
 
             // The unmanaged buffers are freed on every outcome, cancel included, so none is left

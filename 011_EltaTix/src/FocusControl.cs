@@ -279,6 +279,10 @@ namespace EltaTix
                 }
                 // Focus moves only after the list is rewritten. SetFocus then adds the successor
                 // to the history only if it is not already the last entry.
+                if (focusable == CurrentFocus)
+                {
+                    CurrentFocus = null;
+                }
                 if (nextFocusable != null)
                 {
                     SetFocus(nextFocusable);

@@ -400,17 +400,17 @@ namespace EltaTix
                                 operation.DeactivateInputField();
                                 //修建表格，如果不够则添加
                                 //Row
-                                if (oldItemForm.FormRowCount < copyForm.FormRowCount + endRow - 1)
+                                if (oldItemForm.FormRowCount < copyForm.FormRowCount + startRow - 1)
                                 {
                                     operation.InsertMoreRow(oldItemForm, endRow + 1,
-                                        copyForm.FormRowCount + endRow - oldItemForm.FormRowCount - 1, endRow,
+                                        copyForm.FormRowCount + startRow - oldItemForm.FormRowCount - 1, endRow,
                                         FormInsertDirection.BOTTOM, false);
                                 }
                                 //Column
-                                if (oldItemForm.FormColumnCount < copyForm.FormColumnCount + endCol - 1)
+                                if (oldItemForm.FormColumnCount < copyForm.FormColumnCount + startCol - 1)
                                 {
                                     operation.InsertMoreCol(oldItemForm, endCol + 1, oldItemForm.itemDataForm.ColumnWidthList[endCol - 1],
-                                    copyForm.FormColumnCount + endCol - oldItemForm.FormColumnCount - 1, endCol,
+                                    copyForm.FormColumnCount + startCol - oldItemForm.FormColumnCount - 1, endCol,
                                     FormInsertDirection.RIGHT, false);
                                 }
                                 //更新选择列表
@@ -547,10 +547,10 @@ namespace EltaTix
                 // table with a cell selection. In any other case the base delete removes the item.
                 if (dic.Count == 1)
                 {
-                    // The cast result is not checked for null. When the single collected item is
-                    // not a table, reading its selection throws.
+                    // When the single collected item is not a table, the cast gives null and the
+                    // base delete runs.
                     ItemFormComp itemFormComp = dic.ElementAt(0).Key as ItemFormComp;
-                    if (itemFormComp.FormItemDrag.SelectedCellData.isSelected)
+                    if (itemFormComp != null && itemFormComp.FormItemDrag.SelectedCellData.isSelected)
                     {
                         if (dic != null && dic.Count > 0)
                         {

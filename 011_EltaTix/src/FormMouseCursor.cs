@@ -86,10 +86,12 @@ namespace EltaTix
         {
             if (null != _itemForm)
             {
-                // The parting-line drag handlers are not detached here, so after Init switches
-                // forms the old form can still start and end undo records.
+                // The parting-line drag handlers are detached here too, so after Init switches
+                // forms the old form no longer starts or ends undo records.
                 _itemForm.onEnterPartingLineAction -= OnEnterPartingLine;
                 _itemForm.onExitPartingLineAction -= OnExitPartingLine;
+                _itemForm.onBeginDragPartingLineAction -= OnBeginDragPartingLine;
+                _itemForm.onEndDragPartingLineAction -= OnEndDragPartingLine;
 
                 _itemForm.onEnterBorderAction -= OnEnterBorder;
                 _itemForm.onExitBorderAction -= OnExitBorder;

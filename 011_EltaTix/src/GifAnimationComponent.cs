@@ -58,7 +58,8 @@ namespace EltaTix
         {
             _playIndex = 0;
             _waitSeconds = new WaitForSeconds(0.15f);
-            // Each call starts another Playing coroutine without stopping the one already running.
+            // Each call stops the Playing coroutine already running before starting a new one.
+            StopAllCoroutines();
             StartCoroutine(Playing());
             // Any earlier timer is dropped so a new Play does not get cut short by the previous
             // Duration.

@@ -576,7 +576,7 @@ public class HyperLinkRule
                         CharInfoHyperlinkHelper charHyperlinkData = null;
 
                         // 如果文本框获取焦点
-                        var flyingText3dInput = itemTextInst.Root?.GetComponent<FlyingText3DInput>();
+                        var flyingText3dInput = itemTextInst?.Root?.GetComponent<FlyingText3DInput>();
                         if (flyingText3dInput != null && flyingText3dInput.IsFocus)
                         {
                             int curSelPosAnchor, curSelPosFocus;
@@ -600,7 +600,7 @@ public class HyperLinkRule
                         }
 
                         // 当前文本内文字都存在超链接 获取第一个文字的超链接数据
-                        if (charHyperlinkData.GetHyperlinkData() != null && !flyingText3dInput.hasSelection)
+                        if (charHyperlinkData != null && charHyperlinkData.GetHyperlinkData() != null && !flyingText3dInput.hasSelection)
                         {
                             hyperlinkInstance = charHyperlinkData.GetCharInfoWithSameData();
                         }

@@ -2209,7 +2209,7 @@ namespace EltaTix
 
                 #region Cache CutData And  CutInstance
                 RectTransform imageRectTrans = cutInstance.CutData.TransModel as RectTransform;
-                if (imageRectTrans != null && (operateType != CutOperateType.Undo || operateType != CutOperateType.ExitUndo))
+                if (imageRectTrans != null && (operateType != CutOperateType.Undo && operateType != CutOperateType.ExitUndo))
                 {
                     Vector3 tempPos = imageCutData.ImgLocalPosition;
                     if (operateType == CutOperateType.Redo)

@@ -273,7 +273,7 @@ namespace EltaTix {
             // a framed one gives 0. With nothing selected, or the first picture unframed, the
             // slider falls back to 1 while the percent text still shows 0%.
             _currentBorderThick = isAbled || thick > 0 ? thick : 1;
-            _sliderThick.value = _currentBorderThick;
+            _sliderThick.SetValueWithoutNotify(_currentBorderThick);
             ChangePercentText(thick);
             CheckSliderButtonInteractable(_sliderThick.value);
         }

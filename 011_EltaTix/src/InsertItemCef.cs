@@ -44,7 +44,7 @@ namespace EltaTix
             data.Width = _cefWidth;
             data.Height = _cefHeight;
             data.urlPath = url;
-            Insert(data);
+            Insert(data, null, callback);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace EltaTix
                             data.AbsolutePath = value;
                             data.ResFile = key;
                             data.urlPath = path;
-                            Insert(data, resSpot);
+                            Insert(data, resSpot, callback);
                         }
                     }
                 });
@@ -124,10 +124,12 @@ namespace EltaTix
             {
                 // The add is reported to the operation tracker on the same page it was added to.
                 DependencyInjection.Container.Resolve<ArtificialOperationItem>().OnAddItem(resSpot.File, resSpot.Page, item);
+                callback?.Invoke(1, item);
             }
             else
             {
                 DependencyInjection.Container.Resolve<ArtificialOperationItem>().OnAddItem(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, item);
+                callback?.Invoke(1, item);
             }
         }
     }

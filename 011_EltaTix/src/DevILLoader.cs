@@ -30,6 +30,9 @@ namespace EltaTix
         [DllImport(DevILLibrary)]
         public static extern void ilBindImage(uint image);
 
+        [DllImport(DevILLibrary)]
+        public static extern void ilDeleteImages(int num, uint[] images);
+
         /// <summary>
         /// Type 0 (IL_TYPE_UNKNOWN) lets DevIL tell the format from the data.
         /// </summary>

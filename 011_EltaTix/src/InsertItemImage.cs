@@ -73,6 +73,7 @@ namespace EltaTix
 
                     byte[] fileData = File.ReadAllBytes(resPath);
                     bool ret = DevILLoader.ilLoadL(0u, fileData, (uint)fileData.Length);
+                    DevILLoader.ilDeleteImages(1, images);
                     return ret;
                 }
                 return false;

@@ -36,7 +36,9 @@ namespace EltaTix
                 DevILLoader.ilGenImages(1, imageName);
                 DevILLoader.ilBindImage(imageName[0]);
                 byte[] thumbBytes = File.ReadAllBytes(resPath);
-                return DevILLoader.ilLoadL(0, thumbBytes, (uint)thumbBytes.Length);
+                bool loaded = DevILLoader.ilLoadL(0, thumbBytes, (uint)thumbBytes.Length);
+                DevILLoader.ilDeleteImages(1, imageName);
+                return loaded;
             }
             return false;
         }

@@ -173,8 +173,8 @@ namespace EltaTix
         }
 
         /// <summary>
-        /// Every call enqueues a new entry; HideHyperlinkCursor dequeues once, so repeated shows
-        /// without hides can leave entries behind.
+        /// Every call enqueues an entry; the cursor manager replaces the earlier one for the same
+        /// item, so one HideHyperlinkCursor still clears it.
         /// </summary>
         protected void ShowHyperlinkCursor(BaseInstance item)
         {
@@ -229,8 +229,11 @@ namespace EltaTix
         }
         protected void ShowTipPanel(string tipText)
         {
-            // Starting again overwrites the handle, so an earlier pending tip is no longer stopped
-            // by HideTip.
+            // An earlier pending tip is stopped before the handle is overwritten.
+            if (coroutine != null)
+            {
+                StopCoroutine(coroutine);
+            }
             coroutine = StartCoroutine(ShowTip(tipText));
            
         }

@@ -179,7 +179,7 @@ namespace EltaTix
                 {
                     ItemImageComp itemImageComp = item as ItemImageComp;
                     ItemDataImage itemImageData = itemImageComp.itemDataImage as ItemDataImage;
-                    if (itemImageData != null && itemImageData.CutImageData != string.Empty)
+                    if (itemImageData != null && !string.IsNullOrEmpty(itemImageData.CutImageData))
                     {
                         // The offset is in local space. For example, a start of (10,0,0) and an
                         // end of (25,5,0) give (15,5,0).

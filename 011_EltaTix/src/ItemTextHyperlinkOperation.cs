@@ -37,6 +37,7 @@ namespace EltaTix
         protected override void OnMouseExitObject(PointerEventData eventData)
         {
             _isMouseEnter = false;
+            _charHyperlinkData = null;
             base.OnMouseExitObject(eventData);
         }
 

@@ -129,9 +129,8 @@ namespace EltaTix
                 // The file becomes current before the path check, so it switches even if no
                 // external app starts.
                 GalroRo.FileManager.Instance.SwitchCurrentFile(file);
-                FileInfo fInfo = new FileInfo(path);
-                // A constructor never returns null, so this branch never runs; an empty or invalid
-                // path makes the constructor throw first.
+                FileInfo fInfo = string.IsNullOrEmpty(path) ? null : new FileInfo(path);
+                // An empty or missing path gives no FileInfo, so there is nothing to open.
                 if (fInfo == null)
                 {
                     LogHelper.Log("OpenFile-Path:" + path);

@@ -102,7 +102,7 @@ namespace EltaTix
             {
                 // Only events whose target lies under this entry's prefab count. Other entries of
                 // the same menu get the same event.
-                if (eventInfo.objTarget.transform.IsChildOf(_obj.transform))
+                if (eventInfo.objTarget != null && eventInfo.objTarget.transform.IsChildOf(_obj.transform))
                 {
                     // Clears any previous hover first, so entering twice in a row leaves a single
                     // hover state.
@@ -134,7 +134,7 @@ namespace EltaTix
         {
             if (isActive)
             {
-                if (eventinfo.objTarget.transform.IsChildOf(_obj.transform))
+                if (eventinfo.objTarget != null && eventinfo.objTarget.transform.IsChildOf(_obj.transform))
                 {
                     this._bg.sprite = spList[0];
                 }
@@ -145,7 +145,7 @@ namespace EltaTix
         {
             if (isActive)
             {
-                if (eventInfo.objTarget.transform.IsChildOf(_obj.transform))
+                if (eventInfo.objTarget != null && eventInfo.objTarget.transform.IsChildOf(_obj.transform))
                 {
                     this._bg.sprite = spList[0];
                     // Runs the replacement as a task and then closes the menu at once. The

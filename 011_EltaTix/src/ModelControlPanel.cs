@@ -93,7 +93,7 @@ namespace EltaTix
             _modelContent = GetComponent<RawImage>();
             _dragarea = transform.GetComponent<RectTransform>();
             _modelInfoPanel = transform.Find("ModelInfoPanel/Panel").GetComponent<RectTransform>();
-            _current = _modelInfoPanel;
+            _current = transform.Find("ModelInfoPanel/SwitchIcon").GetComponent<RectTransform>();
             _objScaleSlider = transform.Find("ModelInfoPanel/Panel/Slider").GetComponent<Slider>();
             _mouseInfoPanel = transform.Find("ModelInfoPanel/Panel/MouseInfoPanel").GetComponent<Transform>();
             _mouse360Text = transform.Find("ModelInfoPanel/Panel/MouseInfoPanel/360Text").GetComponent<Text>();
@@ -399,10 +399,16 @@ namespace EltaTix
         {
             base.OnExit();
 
-            // Only the references are dropped here. Release() is never called on the render
-            // texture, and the camera and touch component are not destroyed.
+            // The render texture is released and destroyed here. The camera and touch component
+            // are not destroyed; only their references are dropped.
             if (_renderTexture != null)
             {
+                if (_previewCamera != null && _previewCamera.targetTexture == _renderTexture)
+                {
+                    _previewCamera.targetTexture = null;
+                }
+                _renderTexture.Release();
+                Destroy(_renderTexture);
                 _renderTexture = null;
             }
             if (_viewEasyTouch != null)
@@ -524,10 +530,9 @@ namespace EltaTix
             if (eventData.delta == Vector2.zero)
                 return;
 
-            // pointerEnter can be null when the pointer is off every UI element, and this line
-            // would throw in that case. Only drags over the info panel or its children move the
-            // icon.
-            if (eventData.pointerEnter.transform == _modelInfoPanel.transform || eventData.pointerEnter.transform.IsChildOf(_modelInfoPanel.transform))
+            // pointerEnter can be null when the pointer is off every UI element. Only drags over
+            // the info panel or its children move the icon.
+            if (eventData.pointerEnter != null && (eventData.pointerEnter.transform == _modelInfoPanel.transform || eventData.pointerEnter.transform.IsChildOf(_modelInfoPanel.transform)))
             {
                 if (_isOpenInfoPanel)
                 {
@@ -545,7 +550,7 @@ namespace EltaTix
             if (eventData.delta == Vector2.zero)
                 return;
 
-            if (eventData.pointerEnter.transform == _modelInfoPanel.transform || eventData.pointerEnter.transform.IsChildOf(_modelInfoPanel.transform))
+            if (eventData.pointerEnter != null && (eventData.pointerEnter.transform == _modelInfoPanel.transform || eventData.pointerEnter.transform.IsChildOf(_modelInfoPanel.transform)))
             {
                 _isDraging = true;
             }
@@ -556,7 +561,7 @@ namespace EltaTix
             if (eventData.delta == Vector2.zero)
                 return;
 
-            if (eventData.pointerEnter.transform == _modelInfoPanel.transform || eventData.pointerEnter.transform.IsChildOf(_modelInfoPanel.transform))
+            if (eventData.pointerEnter != null && (eventData.pointerEnter.transform == _modelInfoPanel.transform || eventData.pointerEnter.transform.IsChildOf(_modelInfoPanel.transform)))
             {
                 _isDraging = false;
             }

@@ -76,8 +76,13 @@ namespace EltaTix
             }
         }
 
+        private void OnDestroy()
+        {
+            Destroy();
+        }
+
         /// <summary>
-        /// Named Destroy, not OnDestroy, so Unity does not call it automatically.
+        /// Named Destroy, not OnDestroy, and called from OnDestroy when Unity destroys the component.
         /// </summary>
         private void Destroy()
         {

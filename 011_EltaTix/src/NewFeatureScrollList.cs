@@ -126,6 +126,7 @@ namespace EltaTix
                 return;
             }
 
+            _dotToggleGroup.gameObject.SetActive(true);
             var dValue = listCount - _dotToggleGroup.transform.childCount;
             // 如果>0 不够用，小于0 则多了
             if (dValue >= 0)

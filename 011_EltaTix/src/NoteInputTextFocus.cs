@@ -229,8 +229,8 @@ namespace EltaTix
 
                 NoteModel.NotePanel.ActivateInputField();
 
-                // The flag is only reset inside the branch, so after a switch it stays true and
-                // later restores remain suppressed until something clears it.
+                // The flag is also reset when a new restore is scheduled, so a switch only
+                // suppresses the restore that was pending at that time.
                 this._isSwitchFile = false;
             }
         }
@@ -309,6 +309,7 @@ namespace EltaTix
                         this._task.Stop();
                     }
 
+                    this._isSwitchFile = false;
                     this._task = ND3DPPTCommon.Task.CreateTask(IsClickUI(), true);
                 }
                 else

@@ -833,6 +833,13 @@ namespace EltaTix
                     if (null != NoteModel.NotePanel.Root && null != NoteNarrowModel.NoteNarrowPanel.Root)
                     {
                         ChangeIcon(true);
+                        CloseNotePanel(curNoteView =>
+                        {
+                            curNoteView.OnNoteBtnLightEvent -= ChangeNoteBtn;
+                            curNoteView.OnAllNoteBtnLigthEvent -= ChangeDelAllNote;
+                            curNoteView.OnBtnHideClickEvent -= ChangeIcon;
+                            curNoteView.OnExit();
+                        });
                     }
                     else
                     {

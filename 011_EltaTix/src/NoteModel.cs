@@ -343,7 +343,7 @@ namespace EltaTix
                 var show = _inputText.verticalScrollbar.size < 1 ? true : false;
                 var widthRoot = _root.sizeDelta.x + _widthRatio ;
                 var hightRoot = _root.sizeDelta.y + _heightRatio ;
-                Vector2 rectTras = new Vector2(_widthRatio, hightRoot);
+                Vector2 rectTras = new Vector2(widthRoot, hightRoot);
                 (_inputText.transform as RectTransform).sizeDelta = rectTras;
                 _inputText.verticalScrollbar.gameObject.SetActive(show);
             } 
@@ -407,7 +407,7 @@ namespace EltaTix
                     if (!_inputText.isFocused && _addUndoRedo == false)
                     {
                         _inputText.ActivateInputField();
-                        if (!_select.gameObject.activeSelf && _select != null && _text != null)
+                        if (_select != null && _text != null && !_select.gameObject.activeSelf)
                         {
                             _select.gameObject.SetActive(true);
                             _select.rectTransform.anchoredPosition = (_text.transform as RectTransform).anchoredPosition;
@@ -415,10 +415,10 @@ namespace EltaTix
                     }
                 }
                 
-                // When the old and new text have the same length, the change handler is called
+                // When the old and new text are identical, the change handler is called
                 // directly with the new content. Assigning the text alone may not raise a change
                 // event in that case.
-                if (_inputText.text.Length == _noteData.TextContent.Length)
+                if (_inputText.text == _noteData.TextContent)
                 {
                     OutPutTextContent(_noteData.TextContent);
                     _inputText.text = _noteData.TextContent;
@@ -649,11 +649,11 @@ namespace EltaTix
                                         divide += _tagData[i].charTagEndIndex - _tagData[i].charTagStartIndex;
                                     }
                                     
-                                    // The cut starts one character before the earliest tag start.
-                                    // Replace then removes every occurrence of that substring, not
-                                    // just the one at the caret.
-                                    var cont = content.Substring(divide1-1, divide);
-                                    var contNew = content.Replace(cont, string.Empty);
+                                    // The cut starts one character before the earliest tag start,
+                                    // or at index zero, where it is one character shorter. Only
+                                    // that one span is removed.
+                                    var start = Math.Max(divide1 - 1, 0);
+                                    var contNew = content.Remove(start, divide1 - 1 + divide - start);
                                     _inputText.text = contNew;
                                     _isDel = false;
                                     _tagData = null;

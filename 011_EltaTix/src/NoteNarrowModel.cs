@@ -604,10 +604,9 @@ namespace EltaTix
                 (_text.transform as RectTransform).anchoredPosition = _lastPos;
                 _isScroll = false;
                 JudgeButtonShow(_inputText.verticalScrollbar.value);
-                // If the text length stays the same, assigning text may not raise onValueChanged,
-                // so the change handler is called directly to keep the data and the arrow light in
-                // sync.
-                if (_inputText.text.Length == _noteData.TextContent.Length)
+                // If the text stays the same, assigning text may not raise onValueChanged, so the
+                // change handler is called directly to keep the data and the arrow light in sync.
+                if (_inputText.text == _noteData.TextContent)
                 {
                     OutPutTextContent(_noteData.TextContent);
                     _inputText.text = _noteData.TextContent;
@@ -837,10 +836,10 @@ namespace EltaTix
                                     n += _tagData[i].charTagEndIndex - _tagData[i].charTagStartIndex;
                                 }
                                 //直接删除这段内容
-                                string needDelStr = text.Substring(pos - 1, n);
-                                // Replace removes every occurrence of needDelStr, not only the one
-                                // at pos.
-                                string endStr = text.Replace(needDelStr, string.Empty);
+                                // Only the span at pos is removed; at index zero it starts there,
+                                // one character shorter.
+                                int start = Math.Max(pos - 1, 0);
+                                string endStr = text.Remove(start, pos - 1 + n - start);
                                 _inputText.text = endStr;
                                 _isDel = false;
                                 _tagData = null;

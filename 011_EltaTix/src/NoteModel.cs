@@ -233,6 +233,10 @@ namespace EltaTix
             {
                 if (_undoredo == null)
                 {
+                    if (_task != null)
+                    {
+                        _task.Stop();
+                    }
                     UndoRedoNoteContent undoredo = new UndoRedoNoteContent();
                     undoredo.UndoNoteContent(FileManager.Instance.CurrentFile.CurrentPage, _lastContent);
                     undoredo.RedoNoteContent(FileManager.Instance.CurrentFile.CurrentPage, content);

@@ -431,6 +431,10 @@ namespace EltaTix
             {
                 if (_undoredo == null)
                 {
+                    if (_task != null)
+                    {
+                        _task.Stop();
+                    }
                     UndoRedoNoteContent _undo = new UndoRedoNoteContent();
                     _undo.UndoNoteContent(FileManager.Instance.CurrentFile.CurrentPage, _lastContent);
                     _undo.RedoNoteContent(FileManager.Instance.CurrentFile.CurrentPage, content);
@@ -592,9 +596,8 @@ namespace EltaTix
                     if (!_inputText.isFocused && !_addUndoRedo)
                     {
                         _inputText.ActivateInputField();
-                        // activeSelf is read before the null check on _select, so a missing caret
-                        // throws here.
-                        if (!_select.gameObject.activeSelf && _select != null && _text != null)
+                        // The caret is shown only when it exists and is currently hidden.
+                        if (_select != null && _text != null && !_select.gameObject.activeSelf)
                         {
                             _select.gameObject.SetActive(true);
                             _select.rectTransform.anchoredPosition = (_text.transform as RectTransform).anchoredPosition;

@@ -106,6 +106,13 @@ namespace EltaTix
             if (string.IsNullOrEmpty(videoPath) || _pptMediaPlayer == null)
                 return;
             
+            if (_isLoadingVideo)
+            {
+                _nextVideoName = videoPath;
+                return;
+            }
+
+            _isLoadingVideo = true;
             // Each load starts from the beginning rather than from a previous seek time.
             _pptMediaPlayer.SeekTimeMs = 0;
             _pptMediaPlayer.Load(videoPath);

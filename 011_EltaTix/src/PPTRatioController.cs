@@ -99,7 +99,7 @@ namespace EltaTix
             {
                 float right = screenCorners[2].x;
                 float abs = Mathf.Abs(width - right);
-                width = abs * _pptRatio.Data.PPTPageRatio;
+                width = abs * GetPPTRatio();
             }
             return width;
         }
@@ -116,7 +116,7 @@ namespace EltaTix
             {
                 float right = screenCorners[2].y;
                 float abs = Mathf.Abs(height - right);
-                height = abs * _pptRatio.Data.PPTPageRatio;
+                height = abs * GetPPTRatio();
             }
             return height;
         }

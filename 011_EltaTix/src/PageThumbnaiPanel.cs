@@ -36,6 +36,8 @@ namespace EltaTix
 
         int viewportWillShowItemCount = 0;
 
+        bool _itemsDirty = false;
+
         //距离两端超过一定距离开始恢复材质
         float _fadeoutWidth = 2f;
 
@@ -290,6 +292,7 @@ namespace EltaTix
 
         private void Instance_OnFileSwitchCompeleted(object sender, FileSwitchEventArgs e)
         {
+            _itemsDirty = true;
             // Items are refreshed only while the panel is open, which is when the up button is
             // hidden.
             if (!_upButton.gameObject.activeSelf)
@@ -302,6 +305,7 @@ namespace EltaTix
 
         private void OnFileOpenCompeleted(object sender, FileOpenedEventArgs e)
         {
+            _itemsDirty = true;
             if (!_upButton.gameObject.activeSelf)
             {
                 RefreshViewportItems();
@@ -431,10 +435,10 @@ namespace EltaTix
                     item = GetItemFromPools();
                 }
 
-                // Position, data, toggle state and listeners are rebuilt only when the item now
-                // stands for a different page; an item already on its index keeps its current
-                // state.
-                if (item.Index != i)
+                // Position, data, toggle state and listeners are rebuilt when the item now
+                // stands for a different page or the items were marked stale; otherwise an item
+                // already on its index keeps its current state.
+                if (item.Index != i || _itemsDirty)
                 {
                     float x = (itemWidth + _itemSpacing) * i;   //单个item的右上角点为锚点
                     (item.transform as RectTransform).anchoredPosition = new Vector2(x, _itemPrefabRT.anchoredPosition.y);
@@ -480,6 +484,7 @@ namespace EltaTix
                 }
                 curIndex++;
             }
+            _itemsDirty = false;
         }
 
         void RestoreMaterial(PageThumbnailItem item)

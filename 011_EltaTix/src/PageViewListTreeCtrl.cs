@@ -185,8 +185,9 @@ namespace EltaTix
                     }
                     else
                     {
-                        offset -= childHeight + contentVLayout.spacing;
-                        blankIsPrev = false;
+                        offset -= contentVLayout.spacing;
+                        blankIsPrev = offset <= 0;
+                        offset -= childHeight;
                     }
 
                     if (offset <= 0)

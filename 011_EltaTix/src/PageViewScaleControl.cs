@@ -31,13 +31,13 @@ namespace EltaTix
             // when it lies outside the width bounds.
             if (transTarget != null && transTarget.sizeDelta != targetSize)
             {
-                // A negative bound is skipped, and the maximum is checked only when the minimum
-                // did not apply.
+                // A negative minimum or a non-positive maximum is skipped, and the maximum is checked
+                // only when the minimum did not apply.
                 if (mixWdith >= 0 && targetSize.x < mixWdith)       //指定了最小值
                 {
                     targetSize = new Vector2(mixWdith, targetSize.y);
                 }
-                else if (maxWidth >= 0 && targetSize.x > maxWidth)  //指定了最大值
+                else if (maxWidth > 0 && targetSize.x > maxWidth)  //指定了最大值
                 {
                     targetSize = new Vector2(maxWidth, targetSize.y);
                 }

@@ -122,7 +122,7 @@ namespace EltaTix
             _needShowDic[fileId] = hasScrollList;
             // Only the open file changes the visible tip. Other files just record their flag for
             // when they are switched to.
-            if (fileId == FileManager.Instance.CurrentFile.fileData.Id)
+            if (fileId == FileManager.Instance.CurrentFile?.fileData?.Id)
             {
                 if (hasScrollList)
                 {
@@ -213,6 +213,7 @@ namespace EltaTix
 
         private void HideView()
         {
+            _editModelCallback = null;
             if (_dlg != null)
             {
                 _dlg.gameObject.SetActive(false);

@@ -98,9 +98,11 @@ namespace EltaTix
                             continue;
                         }
                         // A character can add both an underline row and a strike row. A continue
-                        // in the underline part skips that character's strike check as well.
+                        // in the underline part only leaves the underline part, so the strike check still runs.
                         if (charInfo.isUnderline)
                         {
+                            do
+                            {
                             if (charInfo.isUnderLineBold)
                             {
                                 // Bold and thin styles are tracked apart because bold single line
@@ -221,6 +223,7 @@ namespace EltaTix
                             // Every reported underline style is shown as a single line.
                             data.alternative = "呈现为单线";
                             data.itemType = UnsupportedItemType.Text;
+                            } while (false);
                         }
                         if (charInfo.isStrike)
                         {

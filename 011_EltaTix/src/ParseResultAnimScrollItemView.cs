@@ -91,23 +91,29 @@ namespace EltaTix
             _newActionID = _itemData.newActionID;
 
             //添加动画下拉框渲染
-            _animDropdown = transform.Find("Dropdown").gameObject.AddComponent<CustomDropdown>();
-            // The dropdown parts are looked up by child name, so the prefab must keep the Label,
-            // Ico, Template and Viewport/Content/Item children.
-            _animDropdown.captionText = _animDropdown.transform.Find("Label").GetComponent<Text>();
-            _animDropdown.captionImage = _animDropdown.transform.Find("Ico").GetComponent<Image>();
-            _animDropdown.template = _animDropdown.transform.Find("Template") as RectTransform;
-            Transform itemRoot = _animDropdown.template.Find("Viewport/Content/Item/");
-            _animDropdown.itemText = itemRoot.Find("Item Label").GetComponent<Text>();
-            _animDropdown.itemImage = itemRoot.Find("Ico").GetComponent<Image>();
-            _animDropdown.onValueChanged.AddListener(DropdownValueChanged);
-            // Opening the list notifies ParseReportStatistic through its static ShowAnimList.
-            _animDropdown.onShowDropDownList.AddListener(() =>
+            Transform dropdownRoot = transform.Find("Dropdown");
+            _animDropdown = dropdownRoot.GetComponent<CustomDropdown>();
+            if (_animDropdown == null)
             {
-                ParseReportStatistic.ShowAnimList();
-            });
+                _animDropdown = dropdownRoot.gameObject.AddComponent<CustomDropdown>();
+                // The dropdown parts are looked up by child name, so the prefab must keep the Label,
+                // Ico, Template and Viewport/Content/Item children.
+                _animDropdown.captionText = _animDropdown.transform.Find("Label").GetComponent<Text>();
+                _animDropdown.captionImage = _animDropdown.transform.Find("Ico").GetComponent<Image>();
+                _animDropdown.template = _animDropdown.transform.Find("Template") as RectTransform;
+                Transform itemRoot = _animDropdown.template.Find("Viewport/Content/Item/");
+                _animDropdown.itemText = itemRoot.Find("Item Label").GetComponent<Text>();
+                _animDropdown.itemImage = itemRoot.Find("Ico").GetComponent<Image>();
+                _animDropdown.onValueChanged.AddListener(DropdownValueChanged);
+                // Opening the list notifies ParseReportStatistic through its static ShowAnimList.
+                _animDropdown.onShowDropDownList.AddListener(() =>
+                {
+                    ParseReportStatistic.ShowAnimList();
+                });
+            }
             List<ParseReportAnimOptionData> options = GetActionList();
-            // Options are appended on each refresh, not replaced.
+            // Options are replaced on each refresh.
+            _animDropdown.ClearOptions();
             _animDropdown.AddOptions(options.ConvertAll(x => (Dropdown.OptionData)x));
             // If the stored action ID is not in the supported list, the index is -1 and the
             // dropdown keeps its current value.
@@ -142,6 +148,7 @@ namespace EltaTix
         {
             if (_animList == null)
             {
+                _animAbPath = Application.streamingAssetsPath + "/ThirdPlugins/3DPPTEditor/actionicon.ab";
                 _animList = GetSupportedAnimList();
             }
             return _animList;

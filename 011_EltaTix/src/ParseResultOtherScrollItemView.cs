@@ -259,6 +259,10 @@ namespace EltaTix
             Transform Root = root.transform.Find("parent");
             if (Root == null)
                 return;
+            for (int i = image.childCount - 1; i >= 0; i--)
+            {
+                UnityEngine.Object.Destroy(image.GetChild(i).gameObject);
+            }
             RectTransform rectTransform = UnityEngine.Object.Instantiate<RectTransform>(Root as RectTransform);
             // The copied Canvas is removed so the preview draws inside the row's own canvas.
             UnityEngine.Object.Destroy(rectTransform.GetComponent<Canvas>());
@@ -279,6 +283,11 @@ namespace EltaTix
             }
             else
             {
+                var oldPlayer = image.gameObject.GetComponent<SmashVideoPlayer>();
+                if (oldPlayer != null)
+                {
+                    UnityEngine.Object.Destroy(oldPlayer);
+                }
                 var smashPlayer = image.gameObject.AddComponent<SmashVideoPlayer>();
                 smashPlayer.Load(path);
                 smashPlayer.onTextureCreated.AddListener(()=>

@@ -234,7 +234,7 @@ namespace EltaTix
                 // page.
                 FileManager.Instance.SwitchCurrentPage(FileManager.Instance.CurrentFile, currentPlayPageIndex);
             }
-            PlayActionControl.Instance.SetItemActive(FileManager.Instance.CurrentFile, previousPlayPageIndex);
+            PlayActionControl.Instance.SetItemActive(FileManager.Instance.CurrentFile, currentPlayPageIndex);
 
             //undo
             int undoCount = UndoRedoManager.Instance.GetUndoCount();

@@ -166,19 +166,20 @@ public class Recorder : PriviZo.TransitionEffect.MonoSingletonBase<Recorder>
         {
             if (GUI.Button(new Rect(450, 0, 100, 30), "开始录制"))
             {
-                // With no file or no pages the state stays as it is, but StartProcess still runs
-                // and may start the encoder.
+                // With no file or no pages the state stays as it is and recording is not started.
                 if (FileManager.Instance.CurrentFile != null && FileManager.Instance.CurrentFile.PageCount > 0)
+                {
                     PPTStateManager.Instance.Transite(FSMStateEnum.PlayState);
 
-                StartProcess();
+                    StartProcess();
+                }
             }
         }
     }
 
 
     #region Recorder
-    const string FFARGS_GDIGRAB = "-f gdigrab -i title={0} -s {1} -r {2} -b:v {3} -c:v mpeg4 {4}/{5}.mp4";
+    const string FFARGS_GDIGRAB = "-f gdigrab -i title=\"{0}\" -s {1} -r {2} -b:v {3} -c:v mpeg4 \"{4}/{5}.mp4\"";
     private string _ffpath;
     private string _ffargs;
     private int _pid;

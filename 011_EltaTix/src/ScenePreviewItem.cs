@@ -140,6 +140,7 @@ namespace EltaTix
             _icon.gameObject.SetActive(false);
             ScenePreviewDataManager.Instance.AsycGetTexture(path, texture =>
             {
+                if (GetData()?.CoverFullPath != path) return;
                 var v = texture != null;
                 _noIcon.SetActive(!v);
                 _icon.gameObject.SetActive(v);

@@ -35,6 +35,7 @@ namespace EltaTix
             _bg.SetActive(true);
             ScenePreviewDataManager.Instance.AsycGetTexture(data.Icon, texture =>
             {
+                if (GetData() != data) return;
                 _bg.SetActive(false);
                 _icon.texture = texture;
             });

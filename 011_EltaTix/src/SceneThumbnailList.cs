@@ -99,7 +99,7 @@ namespace EltaTix
 
             for (int i = 0; i < maskableGraphic.Length; i++)
             {
-                if (maskableGraphic[i].material == null)
+                if (maskableGraphic[i].material == maskableGraphic[i].defaultMaterial)
                 {
                     continue;
                 }

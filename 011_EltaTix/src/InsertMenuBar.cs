@@ -701,13 +701,14 @@ namespace EltaTix
             // path sets it back to true.
             Container.Resolve<ImportItemModel>().SetModelVisable(false);
 
-            // The resource dialog is reused if already open, but the import handler is added on
-            // every click, so repeated clicks can stack handlers on a reused dialog.
+            // The resource dialog is reused if already open, so the import handler is removed
+            // before it is added and repeated clicks do not stack handlers on a reused dialog.
             var dlg = UIManager.Instance.GetExistDlg<ShowMoreView>();
             if (dlg == null)
             {
                 dlg = UIManager.Instance.Open<ShowMoreView>();
             }
+            dlg.OnImportModelResourcesEvent -= OnBtnInsert3DModelClick;
             dlg.OnImportModelResourcesEvent += OnBtnInsert3DModelClick;
             dlg.Init();
             PriviZo.Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.InsertMenu_3DLineInsert]);

@@ -515,8 +515,9 @@ namespace EltaTix
             {
                 showview = UIManager.Instance.Open<ShowMoreView>();
             }
-            // A reused ShowMoreView gets this handler added again on each call. So a single import
-            // event can run the local picker more than once.
+            // A reused ShowMoreView keeps its handlers, so this one is removed before it is added.
+            // A single import event then runs the local picker once.
+            showview.OnImportModelResourcesEvent -= OnBtnInsert3DModelClick;
             showview.OnImportModelResourcesEvent += OnBtnInsert3DModelClick;
             showview.Init();
             PriviZo.Statistic.StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.StartMenu_3DLineInsert]);

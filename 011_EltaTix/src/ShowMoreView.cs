@@ -852,6 +852,7 @@ namespace EltaTix
         private void OnSearch(string keyword, bool isBtnClick = false)
         {
             _keyword = keyword;
+            _currentPage = 1;
 
             //请求数据
             RequestData();

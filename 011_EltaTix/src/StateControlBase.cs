@@ -232,13 +232,12 @@ namespace EltaTix
                     {
                         if (FileManager.Instance.CurrentFile != null)
                         {
-                            // Each item on the page adds the whole list again, so a list of 3
-                            // items that are all on the page is added 3 times.
+                            // Only the items that lie on the current page are added.
                             for (int j = 0; j < editItems.Count; j++)
                             {
                                 if (FileManager.Instance.ContainItem(FileManager.Instance.CurrentFile.CurrentPage, editItems[j]))
                                 {
-                                    items.AddRange(editItems);
+                                    items.Add(editItems[j]);
                                 }
                             }
 

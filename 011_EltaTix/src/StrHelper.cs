@@ -143,7 +143,7 @@ namespace EltaTix
             {
                 for (int i = 0; i < str.Length; i++)
                 {
-                    enStr += "\\u" + ((int)str[i]).ToString("x").ToUpper();
+                    enStr += "\\u" + ((int)str[i]).ToString("x4").ToUpper();
                 }
             }
             return enStr;

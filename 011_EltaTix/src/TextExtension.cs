@@ -35,7 +35,7 @@ namespace EltaTix
             int i = 0;
             for (; i < arr.Length; i++)
             {
-                myFont.GetCharacterInfo(arr[i], out characterInfo, text.fontSize);
+                myFont.GetCharacterInfo(arr[i], out characterInfo, text.fontSize, text.fontStyle);
                 int temp = total + characterInfo.advance;
                 if (temp > width)
                 {
@@ -71,7 +71,7 @@ namespace EltaTix
             int total = 0;
             for (int i = 0; i < arr.Length; i++)
             {
-                myFont.GetCharacterInfo(arr[i], out characterInfo, text.fontSize);
+                myFont.GetCharacterInfo(arr[i], out characterInfo, text.fontSize, text.fontStyle);
                 total += characterInfo.advance;
             }
             return total;

@@ -997,10 +997,12 @@ namespace EltaTix
                 {
                     if (CurrentTextSetting.FontFamilyName == string.Empty)
                     {
+                        Task.CreateTask(this.WaitDisableInputing());
                         return;
                     }
 
                     this.SetTextStyle(CurrentTextSetting.FontFamilyName, true);
+                    Task.CreateTask(this.WaitDisableInputing());
                     return;
                 }
                 else

@@ -71,6 +71,7 @@ namespace EltaTix
             if (_PlayBtn)
             {
                 _PlayBtn.gameObject.SetActive(true);
+                _PlayBtn.onClick.RemoveListener(OnPlayBtn);
                 _PlayBtn.onClick.AddListener(OnPlayBtn);
             }
 

@@ -63,8 +63,8 @@ namespace EltaTix
 
         /// <summary>
         /// East and South add the pointer delta, and West and North subtract it. So dragging a left
-        /// handle 10 px left (delta.x = -10) widens the target by 10. The diagonal cases all add
-        /// the raw delta.
+        /// handle 10 px left (delta.x = -10) widens the target by 10. The diagonal cases add the
+        /// raw delta, except that the west corners subtract the horizontal delta.
         /// </summary>
         public void OnDrag(PointerEventData eventData)
         {
@@ -91,10 +91,10 @@ namespace EltaTix
                         newTargetSize = transTarget.sizeDelta + eventData.delta;
                         break;
                     case UIDragDirection.SouthWest:
-                        newTargetSize = transTarget.sizeDelta + eventData.delta;
+                        newTargetSize = transTarget.sizeDelta + new Vector2(-eventData.delta.x, eventData.delta.y);
                         break;
                     case UIDragDirection.NorthWest:
-                        newTargetSize = transTarget.sizeDelta + eventData.delta;
+                        newTargetSize = transTarget.sizeDelta + new Vector2(-eventData.delta.x, eventData.delta.y);
                         break;
                     case UIDragDirection.NorthEast:
                         newTargetSize = transTarget.sizeDelta + eventData.delta;

@@ -374,13 +374,22 @@ namespace EltaTix
         {
             if (noodTreeData != null)
             {
-                // An entry inside the range is collected without descending into its children.
-                // Those children are skipped and not counted, so the count past it covers only
-                // collected nodes and the ancestors walked through.
+                // An entry inside the range is collected, and its children are then visited and
+                // counted in depth-first order. Children of a collapsed entry are counted but not
+                // collected.
                 if (startIndex <= currentIndex && currentIndex <= endIndex)
                 {
                     currentIndex++;
                     treeDataList.Add(noodTreeData);
+                    List<UTreeData> childDataList = noodTreeData.Expand ? treeDataList : new List<UTreeData>();
+                    for (int i = 0; i < noodTreeData.childTreeDatas.Count; i++)
+                    {
+                        GetRangeTreeData(startIndex, endIndex, ref currentIndex, noodTreeData.childTreeDatas[i], childDataList);
+                        if (currentIndex > endIndex)
+                        {
+                            break;
+                        }
+                    }
                 }
                 else
                 {
@@ -443,9 +452,9 @@ namespace EltaTix
         /// <param name="uTreeData"></param>
         public virtual void ExpandTreeItem(UTreeData uTreeData)
         {
-            // Only an expanded entry is toggled here, so calling it on a collapsed entry does
+            // Only a collapsed entry is toggled here, so calling it on an expanded entry does
             // nothing.
-            if (uTreeData != null && uTreeData.Expand)
+            if (uTreeData != null && !uTreeData.Expand)
             {
                 ToggleExpandTreeItem(uTreeData.id);
             }
@@ -463,8 +472,8 @@ namespace EltaTix
         /// <param name="uTreeData"></param>
         public virtual void ShrinkTreeItem(UTreeData uTreeData)
         {
-            // Only a collapsed entry is toggled here. An expanded entry is left as it is.
-            if (uTreeData != null && !uTreeData.Expand)
+            // Only an expanded entry is toggled here. A collapsed entry is left as it is.
+            if (uTreeData != null && uTreeData.Expand)
             {
                 ToggleExpandTreeItem(uTreeData.id);
             }

@@ -83,7 +83,7 @@ namespace EltaTix
             }
 
             // A tolerance of 0.001 avoids resizing again every frame because of float error.
-            if (Math.Abs(changedRectTrans.rect.width / changedRectTrans.rect.height - ratioWidth / ratioHeight) > 0.001)
+            if (Math.Abs(rectTrans.rect.width / rectTrans.rect.height - ratioWidth / ratioHeight) > 0.001)
             {
                 switch (radiofixType)
                 {

@@ -47,8 +47,8 @@ namespace EltaTix
             }
             if (_container != null)
             {
-                // Top-left anchors so that the clamping in OnDrag, which treats x from 0 to
-                // Screen.width and y from 0 down to -Screen.height, matches the anchored position.
+                // Top-left anchors so that the clamping in OnDrag, which treats x from 0 to the
+                // canvas width and y from 0 down to minus the canvas height, matches the anchored position.
                 _container.anchorMin = new Vector2(0, 1);
                 _container.anchorMax = new Vector2(0, 1);
 
@@ -104,17 +104,17 @@ namespace EltaTix
                 {
                     pos.x = _rectTransform.rect.width / 2f;
                 }
-                if (pos.x + _rectTransform.rect.width / 2f > Screen.width)
+                if (pos.x + _rectTransform.rect.width / 2f > _canvasRect.rect.width)
                 {
-                    pos.x = Screen.width - _rectTransform.rect.width / 2f;
+                    pos.x = _canvasRect.rect.width - _rectTransform.rect.width / 2f;
                 }
                 if (pos.y > -_rectTransform.rect.height / 2f)      //顶部边距为0
                 {
                     pos.y = -_rectTransform.rect.height / 2f;
                 }
-                if (pos.y - _rectTransform.rect.height / 2f < -Screen.height)
+                if (pos.y - _rectTransform.rect.height / 2f < -_canvasRect.rect.height)
                 {
-                    pos.y = -Screen.height + _rectTransform.rect.height / 2f;
+                    pos.y = -_canvasRect.rect.height + _rectTransform.rect.height / 2f;
                 }
                 _rectTransform.anchoredPosition = pos;
             }

@@ -140,7 +140,8 @@ namespace EltaTix.UndoRedoOperations
                         RectTransform rect = itemInstance.Root.transform as RectTransform;
                         rect.sizeDelta = new Vector2(oldWidth, oldHeight);
                         // 削切图的相关数据修改
-                        Autofac.ResolutionExtensions.Resolve<ImageCutEditController>(DependencyInjection.Container).RefreshShapeSize(itemInstance, new Vector2(newWidth, newHeight), rect.sizeDelta, oldLocalRotation, Vector3.zero, true);
+                        Vector3 deltaPos = oldLocalPosition - newLocalPosition;
+                        Autofac.ResolutionExtensions.Resolve<ImageCutEditController>(DependencyInjection.Container).RefreshShapeSize(itemInstance, new Vector2(newWidth, newHeight), rect.sizeDelta, deltaPos, oldLocalRotation, true);
                     }
                     SnapshotHelper.SnapshotPage(pageInstance);
                 }

@@ -85,7 +85,7 @@ namespace EltaTix.UndoRedoOperations
         {
             if (_photoWallComps != null && _photoWallComps.Count > 0)
             {
-                for (int i = 0; i < _ids.Length; i++)
+                for (int i = _ids.Length - 1; i >= 0; i--)
                 {
                     int id = _ids[i];
                     _photoWallComps[0].DeleteItemByID(id);

@@ -536,12 +536,26 @@ namespace EltaTix
 
         public void RemoveMediaPlayerMenuListners(UnityAction<int> modeEvt, UnityAction<int> startEvt, UnityAction<int> endEvt, UnityAction<int> wndEvt)
         {
-            if (modeEvt != null) _dropdownPlayMode.RemoveChooseValueListener(modeEvt);
-            if (startEvt != null) _dropdownShowType.RemoveChooseValueListener(startEvt);
+            if (modeEvt != null)
+            {
+                _dropdownPlayMode.RemoveChooseValueListener(modeEvt);
+                _dropdownPlayMode.RemoveNonValueChangedListener(modeEvt);
+                if (_playerModeEvt == modeEvt) _playerModeEvt = null;
+            }
+            if (startEvt != null)
+            {
+                _dropdownShowType.RemoveChooseValueListener(startEvt);
+                _dropdownShowType.RemoveNonValueChangedListener(startEvt);
+                if (_playerShowTypeEvt == startEvt) _playerShowTypeEvt = null;
+            }
             _tglWindowPlay.onValueChanged.RemoveAllListeners();
             _tglLoop.onValueChanged.RemoveAllListeners();
             _tglSwitchEffect.onValueChanged.RemoveAllListeners();
             _tglHidePlayer.onValueChanged.RemoveAllListeners();
+            _playInWindowEvt = null;
+            _playerLoopEvt = null;
+            _playEffectEvt = null;
+            _hidePlayerEvt = null;
         }
 
         private void RemoveAllUIListener()
@@ -566,14 +580,22 @@ namespace EltaTix
 
         private void ReAddUIListener()
         {
-            _dropdownPlayMode.AddChooseValueListener(_playerModeEvt);
-            _dropdownPlayMode.AddNonValueChangedListener(_playerModeEvt);
-            _dropdownShowType.AddChooseValueListener(_playerShowTypeEvt);
-            _dropdownShowType.AddNonValueChangedListener(_playerShowTypeEvt);
-            _tglWindowPlay.onValueChanged.AddListener(_playInWindowEvt);
-            _tglSwitchEffect.onValueChanged.AddListener(_playEffectEvt);
-            _tglLoop.onValueChanged.AddListener(_playerLoopEvt);
-            _tglHidePlayer.onValueChanged.AddListener(_hidePlayerEvt);
+            if (_playerModeEvt != null)
+            {
+                _dropdownPlayMode.AddChooseValueListener(_playerModeEvt);
+                _dropdownPlayMode.AddNonValueChangedListener(_playerModeEvt);
+            }
+
+            if (_playerShowTypeEvt != null)
+            {
+                _dropdownShowType.AddChooseValueListener(_playerShowTypeEvt);
+                _dropdownShowType.AddNonValueChangedListener(_playerShowTypeEvt);
+            }
+
+            if (_playInWindowEvt != null) _tglWindowPlay.onValueChanged.AddListener(_playInWindowEvt);
+            if (_playEffectEvt != null) _tglSwitchEffect.onValueChanged.AddListener(_playEffectEvt);
+            if (_playerLoopEvt != null) _tglLoop.onValueChanged.AddListener(_playerLoopEvt);
+            if (_hidePlayerEvt != null) _tglHidePlayer.onValueChanged.AddListener(_hidePlayerEvt);
         }
 
         private void OnUpPage()

@@ -121,7 +121,7 @@ namespace EltaTix{
 		public void Release(){
 			WinWindow.OnCursorChange            = null;
 			WinWindow.OnApplicationCloseTerminateHandler = null;
-			if (Application.isEditor)
+			if (!Application.isEditor)
 			{
 				WinWindow.Release();
 			}

@@ -79,14 +79,14 @@ namespace EltaTix.UndoRedoOperations
         }
 
         /// <summary>
-        /// Children are undone in the same forward order as Redo. A failing child is logged and
+        /// Children are undone in the reverse order of Redo. A failing child is logged and
         /// skipped, so the group can end up partly applied.
         /// </summary>
         public override void Undo()
         {
             if (this.listOperations != null && this.listOperations.Count > 0)
             {
-                for (int i = 0; i < this.listOperations.Count; i++)
+                for (int i = this.listOperations.Count - 1; i >= 0; i--)
                 {
                     try
                     {

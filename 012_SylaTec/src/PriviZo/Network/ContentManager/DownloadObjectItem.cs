@@ -188,6 +188,7 @@ namespace PriviZo.Network.ContentManager
                     {
                         DownloadThread newDownloadThread = DownloadThreads[0];
                         DownloadThreads.RemoveAt(0);
+                        _currentDownloadThread = newDownloadThread;
                         newDownloadThread.BeginDownloadFiles();
                     }
                     else

@@ -159,15 +159,18 @@ namespace PriviZo.Network.ContentManager
                     completed = true;
                 }
             }
-            // If the request finishes without the counts matching, the offset is set to the bytes
-            // of this request alone and completion is still reported.
+            // If the request finishes without the counts matching, the offset is advanced by the
+            // bytes of this request. Fewer bytes than the content length are reported as an error,
+            // otherwise completion is still reported.
             if (originalRequest.State == HTTPRequestStates.Finished)
             {
                 if (!completed)
                 {
-                    _urlClass.downloaded = _currentDownloaded;
-                    _downloadProgress?.Invoke(Item, _urlClass.index, _urlClass.downloaded, _urlClass.downloaded + _dataLength, originalRequest.State);
-                    _completeCallBack?.Invoke(Item, _urlClass.index);
+                    bool incomplete = _currentDownloaded < _dataLength;
+                    _downloadProgress?.Invoke(Item, _urlClass.index, _urlClass.downloaded + _currentDownloaded, _urlClass.downloaded + _dataLength, incomplete ? HTTPRequestStates.Error : originalRequest.State);
+                    _urlClass.downloaded += _currentDownloaded;
+                    if (!incomplete)
+                        _completeCallBack?.Invoke(Item, _urlClass.index);
                 }
             }
         }

@@ -300,6 +300,7 @@ namespace PriviZo.Network.ContentManager
         {
             DownloadObjectItem downloadObjectItem = null;
             bool isSameURLAndIdDownloadObject = false;
+            bool hasNewPart = false;
             for (int i = 0; i < urls.Count; i++)
             {
                 string url = urls[i];
@@ -325,6 +326,7 @@ namespace PriviZo.Network.ContentManager
                 }
                 else
                 {
+                    hasNewPart = true;
                     try
                     {
                         // A new part starts from zero, so any leftover temp file is removed.
@@ -392,7 +394,7 @@ namespace PriviZo.Network.ContentManager
 
             // Only new items or new parts restart the request and raise the new-item event. A
             // running item is restarted so that the added part is also fetched.
-            if (downloadObjectItem != null && !isSameURLAndIdDownloadObject)
+            if (downloadObjectItem != null && (hasNewPart || !isSameURLAndIdDownloadObject))
             {
                 if (downloadObjectItem.downloadStatus == DownloadStatus.Downloading)
                 {
@@ -522,6 +524,7 @@ namespace PriviZo.Network.ContentManager
             // deleted by the reset.
             item.downloadStatus = DownloadStatus.Error;
             _dicDownloaded.Remove(item.uniqueId);
+            _dicDownloading[item.uniqueId] = item;
             ResetDownloadProgressData(item);
             OnObjectStatusChange(item);
         }
@@ -764,7 +767,7 @@ namespace PriviZo.Network.ContentManager
                     }
                 }
 
-                if (recordInfo.additionalPath != null)
+                if (!result && recordInfo.additionalPath != null)
                 {
                     for (int i = 0; i < recordInfo.additionalPath.Length; i++)
                     {

@@ -131,6 +131,7 @@ namespace PriviZo.Network.ContentManager
                         result = true;
                         // A record with the same identifier is replaced and moved to the end, so
                         // there is never more than one entry per identifier.
+                        recordInfo.additionalPath = _listDownloaded[i].additionalPath;
                         _listDownloaded.Remove(_listDownloaded[i]);
                         _listDownloaded.Add(recordInfo);
                         break;

@@ -398,15 +398,16 @@ namespace SylaTec
         /// </summary>
         protected void StopPlayingAction()
         {
-            // Only stops the first click segment. It stops at the first click-started entry that
-            // has a previous entry.
+            // Only stops entries before the first click-started entry that has a previous entry
+            // and has not played yet.
             for (int i = 0; i < listPlayActions.Count; i++)
             {
                 var playAction = listPlayActions[i];
                 if (playAction != null && playAction.Action != null)
                 {
                     if (playAction.Action.startType == ActionStartType.StartWithClick
-                        && playAction.PreAction != null)
+                        && playAction.PreAction != null
+                        && playAction.PlayStatus == PlayActionStatus.NonePlay)
                     {
                         break;
                     }

@@ -387,7 +387,7 @@ namespace SylaTec
                             // which assumes content anchored at the top.
                             var y = (ItemPrefabRT.rect.height + ItemSpacing) * row;
                             y += TopPadding;
-                            y += rt.pivot.y * ItemPrefabRT.rect.height;
+                            y += (1 - rt.pivot.y) * ItemPrefabRT.rect.height;
                             var x = ItemPrefabRT.anchoredPosition.x + (ItemPrefabRT.rect.width + ItemSpacing) * line;
                             rt.anchoredPosition = new Vector2(x, -y);
 

@@ -51,6 +51,8 @@ namespace SylaTec
 		
 		private SmoothEffectManager _smoothEffectManager;
 
+		private RenderTexture _renderTexture;
+
 		#region class SmoothItem
 		/// <summary>
 		/// One candidate pairing of an outgoing item with an incoming item, carrying the distance
@@ -163,6 +165,7 @@ namespace SylaTec
 			// The destination camera renders into this texture, and the background blend reads it,
 			// so both must share the same texture instance.
 			var renderTexture = new RenderTexture(Screen.width, Screen.height, 24);
+			_renderTexture = renderTexture;
 			if (TransitionEffectComponent.Instance.EffectMgr.EffectCamCompl01 != null)
 			{
 				TransitionEffectComponent.Instance.EffectMgr.EffectCamCompl01.GetComponent<Camera>().targetTexture = renderTexture;
@@ -565,8 +568,7 @@ namespace SylaTec
 			if (itemPairs.Count > 0)
 			{
 				// The same 10000 ceiling applies here; if every remaining pair is that far or
-				// farther, the first stored items are re-added and the Add throws on the duplicate
-				// key.
+				// farther, no further pair is made.
 				var minDistance = 10000f;
 				for (int i = 0; i < itemPairs.Count; i++)
 				{
@@ -576,6 +578,10 @@ namespace SylaTec
 						minItem1 = itemPairs[i].LastPageItem;
 						minItem2 = itemPairs[i].CurrPageItem;
 					}
+				}
+				if (minDistance >= 10000f)
+				{
+					return;
 				}
 
 				var itemPair = new SmoothItemTween(minItem1, minItem2);
@@ -665,6 +671,12 @@ namespace SylaTec
 
 				TransitionEffectComponent.Instance.EffectMgr.EffectCamCompl01.GetComponent<Camera>().targetTexture =
 					null;
+				if (_renderTexture != null)
+				{
+					_renderTexture.Release();
+					Destroy(_renderTexture);
+					_renderTexture = null;
+				}
 				Destroy(_sceneBgTransition);
 				
 				// Layers are restored before the tweens are completed and the item roots are

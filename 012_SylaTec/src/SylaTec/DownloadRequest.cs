@@ -93,11 +93,22 @@ namespace SylaTec
                 {
                     if (response == null)
                     {
+                        if (_downloadErrorStatus.Contains(originalRequest.State))
+                        {
+                            ErrorCount++;
+                            _downloadArgs.OnDownloadCompleted?.Invoke(_downloadArgs);
+                        }
                         return;
                     }
                     if (_dataError)
                     {
                         return; //如果出现异常直接返回
+                    }
+
+                    if (!response.IsSuccess)
+                    {
+                        LogHelper.LogError($"{GetType()} 状态码异常 {response.StatusCode}：{_downloadArgs.savePath}");
+                        _dataError = true;
                     }
 
                     /// 服务端数据合法性校验 服务端作为数据校验的唯一可取源一次没有拿到合法数据就直接异常退出
@@ -117,6 +128,7 @@ namespace SylaTec
                             catch (Exception exception)
                             {
                                 LogHelper.LogError(exception, "文件删除出错");
+                                _dataError = true;
                             }
                             ResetData();
                         }
@@ -265,10 +277,10 @@ namespace SylaTec
                     catch (Exception exception)
                     {
                         LogHelper.LogError(exception);
+                        return false;
                     }
 
-                    // Reached even if the delete threw. The counters are zeroed although the old
-                    // file may remain, and Append mode would then add to it.
+                    // Reached only when the delete succeeded, so Append starts from an empty file.
                     ResetData();
                 }
             }

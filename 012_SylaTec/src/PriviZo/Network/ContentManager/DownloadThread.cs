@@ -82,6 +82,13 @@ namespace PriviZo.Network.ContentManager
             }
             if (response == null)
                 return;
+            // An error status brings an error page, not the file, so it is neither saved nor
+            // counted.
+            if (!response.IsSuccess)
+            {
+                _downloadProgress?.Invoke(Item, _urlClass.index, _urlClass.downloaded, 0, HTTPRequestStates.Error);
+                return;
+            }
 
             // Content length and range support are read once, on the first callback with a
             // response.

@@ -28,11 +28,12 @@ namespace SylaTec.LO
             }
 
             // Enqueuing the same item again replaces its callback and does not add a second entry.
+            bool isNew = !queue.ContainsKey(info);
             queue[info] = callback;
 
             // Only the first item starts work; later items wait for OnSaveComplete to pick them
             // up.
-            if (queue.Count == 1)
+            if (isNew && queue.Count == 1)
             {
                 var first = queue.ElementAt(0);
                 SaveResToCache(first.Key, first.Value);
@@ -70,6 +71,8 @@ namespace SylaTec.LO
             {
                 // Dequeue and start the next item before the callback, so work carries on even if
                 // the callback throws.
+                AddLocalResourcesFinish latest;
+                if (queue.TryGetValue(info, out latest)) callback = latest;
                 OnSaveComplete(info);
                 callback?.Invoke(resDic, errorMsg);
             }, null);

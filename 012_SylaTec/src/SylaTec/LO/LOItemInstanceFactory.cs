@@ -346,6 +346,13 @@ namespace SylaTec.LO
                 // CreateItemAction always calls back once with an empty BaseInstance.
                 result++;
             }
+            else if (slideItem is LOSlideDynamicNumberData)
+            {
+                if (!string.IsNullOrEmpty(slideItem.NdE3dStr))
+                {
+                    result++;
+                }
+            }
             else if (slideItem is LOSlideComboData)
             {
                 var comboSlideItem = (slideItem as LOSlideComboData).slideItemList;
@@ -1715,8 +1722,8 @@ namespace SylaTec.LO
                 else
                 {
                     paragraph.lineSpacing = jsonTextParagraphInfoList[i].lineHeight;
-                    // This compares paragraphExtend.lineSpacing, not the lineHeight just assigned
-                    // to paragraph.lineSpacing.
+                    // paragraph.lineSpacing is stored in paragraphExtend.lineSpacing, so this
+                    // compares the lineHeight just assigned.
                     if (Mathf.Approximately(paragraph.paragraphExtend.lineSpacing, 1f))
                     {
                         paragraph.paragraphExtend.lineSpacingFormat = LineSpacingFormat.Single;

@@ -28,6 +28,11 @@ namespace SylaTec.LO
         private bool _saveCompleted;
 
         /// <summary>
+        /// 当前保存的序号
+        /// </summary>
+        private int _saveVersion;
+
+        /// <summary>
         /// 获取保存实例
         /// </summary>
         /// <param name="fileId"></param>
@@ -67,14 +72,18 @@ namespace SylaTec.LO
         /// <param name="fileData"></param>
         private IEnumerator Save(string fileData)
         {
+            int version = ++_saveVersion;
             PPTParseModule.Instance.Save(fileData);
 
             // Real time, so the wait still runs while time scale is zero.
             yield return new WaitForSecondsRealtime(10f);
 
-            // Runs after ten seconds whatever happened. If the real result already arrived, the
+            // Runs after ten seconds unless a newer save has started. If the real result already arrived, the
             // completed flag makes this call do nothing.
-            SaveCompleted("failed.pptx", "save timeout", false);
+            if (version == _saveVersion)
+            {
+                SaveCompleted("failed.pptx", "save timeout", false);
+            }
         }
 
         /// <summary>

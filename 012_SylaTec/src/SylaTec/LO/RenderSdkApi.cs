@@ -33,7 +33,7 @@ namespace SylaTec.LO
 
         /// <summary>
         /// These delegate signatures must match the native exports exactly. All text goes in as
-        /// UTF-16 byte arrays.
+        /// zero-ended UTF-16 byte arrays, which the library reads up to the zero.
         /// </summary>
         private delegate bool SetLogDirectoryDelegate(byte[] path);
 
@@ -94,7 +94,7 @@ namespace SylaTec.LO
                         typeof(SetLogDirectoryDelegate));
                     if (target != null)
                     {
-                        var bytePath = System.Text.Encoding.Unicode.GetBytes(path);
+                        var bytePath = System.Text.Encoding.Unicode.GetBytes(path + "\0");
                         res = ((SetLogDirectoryDelegate)target)(bytePath);
                         Debug.LogFormat("## Uni Log ## Cls:RenderSdkApi Func:SetLogDirectory Path:{0} Info:{1}", path,
                             GetResultDesc(res));
@@ -124,7 +124,7 @@ namespace SylaTec.LO
                     {
                         // Encoding.Unicode is UTF-16 little-endian. The same encoding is used for
                         // every string sent to the library.
-                        var bdir = System.Text.Encoding.Unicode.GetBytes(appDir);
+                        var bdir = System.Text.Encoding.Unicode.GetBytes(appDir + "\0");
                         res = ((InitDelegate)target)(bdir);
                         Debug.LogFormat("## Uni Log ## Cls:RenderSdkApi Func:Init AppDir:{0} Info:{1}",  appDir, GetResultDesc(res));
                     }
@@ -154,11 +154,11 @@ namespace SylaTec.LO
 
                     if (target != null)
                     {
-                        var byteSource = System.Text.Encoding.Unicode.GetBytes(source);
+                        var byteSource = System.Text.Encoding.Unicode.GetBytes(source + "\0");
                         // Numbers are passed as text built with ToString, so they follow the
                         // current culture's format.
-                        var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString());
-                        var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString());
+                        var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString() + "\0");
+                        var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString() + "\0");
 
                         IntPtr temp =
                             ((SyncCreateRenderTaskBySourceDelegate)target)(byteSource, byteWidth, byteHeight);
@@ -178,7 +178,8 @@ namespace SylaTec.LO
 
         /// <summary>
         /// Calls the native export "CreateRenderTaskASyncBySource" with the four-argument SVG
-        /// delegate. This callback is not stored in callbackDic.
+        /// delegate. This callback is stored in callbackDic under the returned task id, and the
+        /// caller removes it with RemoveCallback.
         /// </summary>
         public static string ASyncCreateRenderTaskBySource(string source, RenderTaskCallbackDelegate callback,
             float width, float height)
@@ -192,12 +193,16 @@ namespace SylaTec.LO
                         typeof(ASyncCreateRenderSvgTaskBySourceDelegate));
                     if (target != null)
                     {
-                        var byteSource = System.Text.Encoding.Unicode.GetBytes(source);
-                        var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString());
-                        var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString());
+                        var byteSource = System.Text.Encoding.Unicode.GetBytes(source + "\0");
+                        var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString() + "\0");
+                        var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString() + "\0");
 
                         IntPtr temp = ((ASyncCreateRenderSvgTaskBySourceDelegate)target)(byteSource, callback, byteWidth, byteHeight);
                         resGuid = Marshal.PtrToStringUni(temp);
+                        if (!string.IsNullOrEmpty(resGuid))
+                        {
+                            AddCallback(resGuid, callback);
+                        }
                         Debug.LogFormat("## Uni Log ## Cls:RenderSdkApi Func:ASyncCreateRenderTaskBySource Guid:{0} Info:Success", resGuid);
                     }
                 }
@@ -231,12 +236,12 @@ namespace SylaTec.LO
                         typeof(ASyncCreateRenderPNGTaskBySourceDelegate));
                     if (target != null)
                     {
-                        var byteSource = System.Text.Encoding.Unicode.GetBytes(source);
+                        var byteSource = System.Text.Encoding.Unicode.GetBytes(source + "\0");
                         var byteOutPath = System.Text.Encoding.Unicode.GetBytes(outPath + "\0"); // zero-ended: the library reads the path up to it
-                        var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString());
-                        var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString());
-                        var byteZoomRate = System.Text.Encoding.Unicode.GetBytes(zoomRate.ToString());
-                        var byteObjectType = System.Text.Encoding.Unicode.GetBytes(objectType);
+                        var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString() + "\0");
+                        var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString() + "\0");
+                        var byteZoomRate = System.Text.Encoding.Unicode.GetBytes(zoomRate.ToString() + "\0");
+                        var byteObjectType = System.Text.Encoding.Unicode.GetBytes(objectType + "\0");
 
                         IntPtr temp = ((ASyncCreateRenderPNGTaskBySourceDelegate)target)(byteSource, byteOutPath, callback, byteWidth, byteHeight, byteZoomRate,byteObjectType);
                         resGuid = Marshal.PtrToStringUni(temp);
@@ -284,11 +289,11 @@ namespace SylaTec.LO
                         typeof(ASyncCreateRenderSVGTaskBySourceDelegate));
                     if (target != null)
                     {
-                        var byteSource = System.Text.Encoding.Unicode.GetBytes(source);
+                        var byteSource = System.Text.Encoding.Unicode.GetBytes(source + "\0");
                         var byteOutPath = System.Text.Encoding.Unicode.GetBytes(outPath + "\0"); // zero-ended: the library reads the path up to it
-                        var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString());
-                        var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString());
-                        var byteObjectType = System.Text.Encoding.Unicode.GetBytes(objectType);
+                        var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString() + "\0");
+                        var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString() + "\0");
+                        var byteObjectType = System.Text.Encoding.Unicode.GetBytes(objectType + "\0");
                         IntPtr temp = ((ASyncCreateRenderSVGTaskBySourceDelegate)target)(byteSource, byteOutPath, callback, byteWidth, byteHeight,byteObjectType);
                         resGuid = Marshal.PtrToStringUni(temp);
                         Debug.LogFormat("## Uni Log ## Cls:RenderSdkApi Func:ASyncCreateRenderTaskBySource_SVG Guid:{0} Info:Success", resGuid);

@@ -142,6 +142,7 @@ namespace SylaTec.LO
         {
             if (itemDataForm == null) return;
             if (tableData == null) return; 
+            converdInfos.Clear();
             itemDataForm.FormRowCount = tableData.rowCount;
             itemDataForm.FormColumnCount = tableData.columnCount;
             for (int i = 0; i < tableData.tableCellList.Count; i += tableData.columnCount)

@@ -103,8 +103,8 @@ namespace SylaTec
             List<string> result = new List<string>();
             var previewValues = GetPreviewValues(key);
             // previewValues is null when _data is null, or for unversioned data with a key other
-            // than Icons or Effects. The loop would then throw.
-            foreach (var value in previewValues)
+            // than Icons or Effects. The result is then an empty list.
+            foreach (var value in previewValues ?? new List<string>())
             {
                 // Each entry is trimmed because list values are split from text such as "a.png;
                 // b.png".

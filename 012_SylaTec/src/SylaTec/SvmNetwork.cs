@@ -108,6 +108,12 @@ namespace SylaTec
             }
 
             var request = new HTTPRequest(new Uri(api_CreateTask), BestHTTP.HTTPMethods.Post, (req, resp) => {
+                if (resp == null)
+                {
+                    Debug.LogError("svm CreateTask Error: no response");
+                    action(null);
+                    return;
+                }
                 Debug.Log("CreateTask:" + resp.DataAsText);
                 if (resp.StatusCode == 200)
                 {
@@ -134,7 +140,7 @@ namespace SylaTec
             //查询任务进度
             var request = new HTTPRequest(new Uri(api_QueryTask + taskId), BestHTTP.HTTPMethods.Get, (req, resp) =>
             {
-                if (resp.StatusCode == 200)
+                if (resp != null && resp.StatusCode == 200)
                 {
                     var cr = JsonUtility.FromJson<CreateTaskResDto>(resp.DataAsText);
                     // A status of "error" ends polling and reports a null dentry id.
@@ -155,13 +161,12 @@ namespace SylaTec
                     {
                         // Neither an error nor a dentry id means the task is still running, so the
                         // query is repeated every 500 ms with no retry limit.
-                        Thread.Sleep(500);
-                        QueryTask(taskId, action);
+                        System.Threading.Tasks.Task.Delay(500).ContinueWith(_ => QueryTask(taskId, action));
                     }
                 }
                 else
                 {
-                    Debug.LogError("svm QueryTask Error:" + resp.DataAsText);
+                    Debug.LogError("svm QueryTask Error:" + resp?.DataAsText);
                     action?.Invoke(null);
                 }
             });
@@ -174,7 +179,7 @@ namespace SylaTec
             new HTTPRequest(new Uri(api_Download + dentryId), BestHTTP.HTTPMethods.Get, (req, resp) =>
             {
                 Debug.Log("DownloadTask:" + outPath);
-                if (resp.StatusCode == 200)
+                if (resp != null && resp.StatusCode == 200)
                 {
                     // Overwrites any existing file at outPath.
                     File.WriteAllBytes(outPath, resp.Data);
@@ -186,7 +191,8 @@ namespace SylaTec
                 }
                 else
                 {
-                    Debug.LogError("svm DownloadTask Error:" + resp.DataAsText);
+                    Debug.LogError("svm DownloadTask Error:" + resp?.DataAsText);
+                    ac?.Invoke(new SvmRenderHelper.Result());
                 }
             }) { Timeout = System.TimeSpan.FromMilliseconds(10000) }.Send();
         }

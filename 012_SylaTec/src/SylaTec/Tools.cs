@@ -82,10 +82,13 @@ namespace SylaTec
             if (from != null && to != null)
             {
                 var fieldInfos = typeof(T).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static);
+                object boxed = to;
                 for (int i = 0; i < fieldInfos.Length; i++)
                 {
-                    fieldInfos[i].SetValue(to, fieldInfos[i].GetValue(from));
+                    if (fieldInfos[i].IsLiteral) continue;
+                    fieldInfos[i].SetValue(boxed, fieldInfos[i].GetValue(from));
                 }
+                to = (T)boxed;
             }
             return to;
         }

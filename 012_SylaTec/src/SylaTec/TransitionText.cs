@@ -95,6 +95,8 @@ namespace SylaTec
                 delayTimeAdd = 0;
             }
 
+            _delayTime = 0;
+            _completeTweensCount = 0;
             // _allTweens is set before the tweens start finishing, because OnOneTweenComplete
             // ignores completions while it is null.
             _allTweens = TransitionTextBackground(totalTime);
@@ -114,6 +116,11 @@ namespace SylaTec
             if (toNumberTran != null)
             {
                 toNumberTran.gameObject.SetActive(false);
+            }
+            if (_allTweens.Count == 0)
+            {
+                _allTweens = null;
+                OnTransitonComplete();
             }
             return true;
         }

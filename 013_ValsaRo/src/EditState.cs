@@ -25,9 +25,9 @@ namespace ValsaRo
             _oriMainCamCullingMask = CameraManager.MainCamera.cullingMask;
             CameraManager.MainCamera.cullingMask = 0;
 
-            // This is actually the width-to-height ratio. In portrait, for example 1080/1920 =
+            // This is actually the portrait width-to-height ratio. In portrait, for example 1080/1920 =
             // 0.5625, the viewport is a centred band 0.5625 tall, starting at y = 0.21875.
-            float screenHeight = Screen.width / (float)Screen.height;
+            float screenHeight = Mathf.Min(Screen.width, Screen.height) / (float)Mathf.Max(Screen.width, Screen.height);
             CameraManager.MainCamera.rect = new Rect(0, (1- screenHeight) * 0.5f, 1, screenHeight);
 
             // Orientation is set after the viewport rect is computed from the current Screen size.

@@ -137,9 +137,9 @@ namespace EltaTix
                     e.Pages[i].Root.transform.SetLayer(LayerId.PPTPage, false);
 
                     // The track is read back after SetPageSceneTrack, so the page root is placed
-                    // on the track that was just set. The loop index i is passed along with it.
+                    // on the track that was just set. The page's index in the file is passed along with it.
                     var sceneTrack = SceneTrackController.Instance.GetSceneTrackByPage(e.Pages[i]);
-                    SceneTrackController.Instance.SetGObjByPPTPoint(e.Pages[i]?.Root, sceneTrack, i);
+                    SceneTrackController.Instance.SetGObjByPPTPoint(e.Pages[i]?.Root, sceneTrack, pageIndex);
                     // The thumbnail is taken after the layer and position are set, so it shows the
                     // page where it now sits.
                     SnapshotHelper.SnapshotPage(e.Pages[i]);

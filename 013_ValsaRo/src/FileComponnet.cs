@@ -372,17 +372,17 @@ namespace ValsaRo
                     int currentIndex = FileManager.Instance.GetPageIndex(e.File, e.Pages[i]);
                     int lastIndex = currentIndex - 1;
                     
-                    // The previous page is looked up in CurrentFile, not e.File, so pages created
-                    // in a non-current file get a neighbour from another file.
-                    int trackIndex = FileManager.Instance.GetPage(FileManager.Instance.CurrentFile, lastIndex)?.TrackIndex ?? -1;
+                    // The previous page is looked up in e.File, so pages created in a non-current
+                    // file get a neighbour from the same file.
+                    int trackIndex = FileManager.Instance.GetPage(e.File, lastIndex)?.TrackIndex ?? -1;
                     int currentPPTIndex = e.Pages[i].TrackIndex;
                     SceneTrackController.Instance.SetPageSceneTrack(e.Pages[i], currentIndex, currentPPTIndex, trackIndex, e.Pages[i].PanoramaKey);
 
                     LayerUtility.SetLayer(e.Pages[i].Root.transform, LayerId.PPTPage, false);
                     
                     SceneTrack track = SceneTrackController.Instance.GetSceneTrackByPage(e.Pages[i]);
-                    // Passes the loop position i, not currentIndex, as the page point index.
-                    SceneTrackController.Instance.SetGObjByPPTPoint(e.Pages[i]?.Root, track, i);
+                    // Passes the page's index in the file as the page point index.
+                    SceneTrackController.Instance.SetGObjByPPTPoint(e.Pages[i]?.Root, track, currentIndex);
                     
                     SylaTec.SnapshotHelper.SnapshotPage(e.Pages[i]);
                 }

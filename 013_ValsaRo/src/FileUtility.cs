@@ -40,12 +40,15 @@ namespace ValsaRo
 
             if (!isOOXMLFile)
             {
-                // The path is recorded before the open is tried, so a later call with the same
-                // path skips the open even when this one fails.
+                // The path is recorded before the open is tried and cleared again if the open
+                // fails and the file is not open, so a later call with the same path tries the
+                // open again.
                 SetOpenedPPTPath(filePath);
                 string errorMsg = OpenFile.Open(filePath);
                 if (!string.IsNullOrEmpty(errorMsg))
                 {
+                    if (FileManager.Instance.GetFile(filePath) == null)
+                        SetOpenedPPTPath(string.Empty);
                     LogHelper.Log(errorMsg, LogHelper.LogType.UserOperation);
                 }
             }

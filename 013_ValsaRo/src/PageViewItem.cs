@@ -40,14 +40,14 @@ namespace ValsaRo
 
         private void OnEnable()
         {
+            _icon = GetComponent<RawImage>();
             SnapshotManager.Instance.OnSnapshotCompeleted += OnSnapShotComplete;
         }
 
         private void OnDisable()
         {
             SnapshotManager.Instance.OnSnapshotCompeleted -= OnSnapShotComplete;
-            // The icon reference is cleared here, so a row that is disabled and enabled again has
-            // a null _icon in OnVisible.
+            // The icon reference is cleared here and fetched again in OnEnable.
             _icon = null;
         }
 

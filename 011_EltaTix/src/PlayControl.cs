@@ -496,7 +496,7 @@ namespace EltaTix
 
                     int effcttype = bMoveBack ? resPage.pageData.EffectType : targetPage.pageData.EffectType;
 
-                    if (sceneTrack != null && sceneTrack1 != null && resPage.pageData.EffectType != 0)
+                    if (sceneTrack != null && sceneTrack1 != null && effcttype != 0)
                     {
                         //启动相应特效
                         CustomTransitionManager effectmanger = Autofac.DependencyInjection.Container.Resolve<CustomTransitionManager>();

@@ -220,9 +220,9 @@ namespace ValsaRo
                     {
                         effectType = targetPageIns.pageData.EffectType;
                     }
-                    // Whether an effect runs at all depends on the source page's EffectType, even
-                    // when moving forward. A value of 0 means an instant switch.
-                    if (startTrack != null && endTrack != null && resPage.pageData.EffectType != 0)
+                    // Whether an effect runs at all depends on the chosen effectType above. A value
+                    // of 0 means an instant switch.
+                    if (startTrack != null && endTrack != null && effectType != 0)
                     {
                         CustomTransitionManager effectMgr = Autofac.ResolutionExtensions.Resolve<CustomTransitionManager>(Autofac.DependencyInjection.Container);
                         if (effectMgr != null)

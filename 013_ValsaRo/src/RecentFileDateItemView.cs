@@ -81,9 +81,11 @@ namespace ValsaRo
 
         void RemoveFile(RecentFileItemData file)
         {
-            // Removed from both stored lists, whichever list this group shows.
-            RecentFileManager.Instance.RemoveFixedFile(file);
-            RecentFileManager.Instance.RemoveNormalFile(file);
+            // Removed only from the stored list this group shows.
+            if (_itemData.isFixed)
+                RecentFileManager.Instance.RemoveFixedFile(file);
+            else
+                RecentFileManager.Instance.RemoveNormalFile(file);
             if (_itemData.RemoveFile(file))
             {
                 // The group deletes itself once its last file is gone.

@@ -50,7 +50,7 @@ namespace AutoBackup{
                 if ((attri & FileAttributes.Archive) != 0 && IsAppFile(fileS.FullName))
                     fileInfos.Add(new BackFile(fileS));
 
-                else if ((attri & FileAttributes.Directory) != 0)
+                else if ((attri & FileAttributes.Directory) != 0 && (fileS.Attributes & FileAttributes.Directory) != 0)
                     fileInfos.Add(new BackFile(fileS));
 
                 // Recurses into every subfolder whether or not the folder itself was added.

@@ -77,6 +77,7 @@ namespace BirdsComponent {
                     // The manifest is read once per loader from the root bundle and reused for
                     // every later path.
                     manifest = (AssetBundleManifest)test.LoadAsset("AssetBundleManifest");
+                    test.Unload(false);
                 }
                 if (manifest != null) {
                     //找到依赖项

@@ -321,7 +321,6 @@ namespace PriviZo.Clipboard
                         (listObject[i].GetType() == typeof(T) || listObject[i].GetType().BaseType == typeof(T)))
                     {
                         list.Add((T)listObject[i]);
-                        break;
                     }
                 }
             }

@@ -240,9 +240,8 @@ namespace PriviZo.DynamicNumber
         /// </summary> 
         private void OnUpdateAnimation(float time)
         {
-            // Scale reaches endScale only when time equals _data.time, which is independent of
-            // totalPlayTime.
-            float scale = _data.startScale + (_data.endScale - _data.startScale) * (time / _data.time);
+            // Scale reaches endScale when time equals totalPlayTime, the end of the tween.
+            float scale = _data.startScale + (_data.endScale - _data.startScale) * (time / totalPlayTime);
             _upTextObj.transform.localScale = new Vector3(scale, scale, scale);
             if (_downTextObj != null)
             {

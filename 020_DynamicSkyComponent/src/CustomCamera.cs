@@ -73,8 +73,8 @@ namespace DynamicSkyComponent
         }
         /// <summary>
         /// At full viewport, or before any snapshot exists, the live camera is stored and returned.
-        /// Otherwise the live transform is combined with the stored projection, matrices, rect and
-        /// frustum planes.
+        /// Otherwise the live transform and view matrices are combined with the stored projection
+        /// and rect, and the frustum planes are rebuilt from them.
         /// </summary>
         public CameraData GetValidCameraData()
         {
@@ -93,14 +93,14 @@ namespace DynamicSkyComponent
                 data.fov = _storageData.fov;
                 data.aspect = _storageData.aspect;
 
-                data.worldToCameraMatrix = _storageData.worldToCameraMatrix;
+                data.worldToCameraMatrix = _camera.worldToCameraMatrix;
                 data.projectionMatrix = _storageData.projectionMatrix;
-                data.cameraToWorldMatrix = _storageData.cameraToWorldMatrix;
+                data.cameraToWorldMatrix = _camera.cameraToWorldMatrix;
 
                 data.pixelHeight = _storageData.pixelHeight;
                 data.pixelWidth = _storageData.pixelWidth;
                 data.pixelRect = _storageData.pixelRect;
-                data.planes = _storageData.planes;
+                data.planes = GeometryUtility.CalculateFrustumPlanes(data.projectionMatrix * data.worldToCameraMatrix);
                 return data;
             }
         }

@@ -95,6 +95,7 @@ namespace EmojiPanelComponent
                 AssetBundle ab = AssetBundle.LoadFromFile(
                     AssetBundleConfig.ASSETBUNDLE_PATH + AssetBundleConfig.ASSETBUNDLE_FILENAM);
                 manifest = (AssetBundleManifest)ab.LoadAsset("AssetBundleManifest");
+                ab.Unload(false);
             }
             
             if (manifest != null)

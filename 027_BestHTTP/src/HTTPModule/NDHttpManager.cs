@@ -51,7 +51,7 @@ namespace HTTPModule
 
         /// <summary>
         /// GET puts the params into the query string. Other methods send them as form fields. Keys
-        /// and values are appended without URL-encoding, and a null value throws on ToString.
+        /// are appended as given and GET values are URL-encoded, and a null value throws on ToString.
         /// </summary>
         public NDHttpRequest SendRequest(Uri url, IDictionary param, HTTPMethods methodType, bool isKeepAlive, bool disableCache, OnNDRequestFinishedDelegate callback, List<Cookie> cookies)
         {
@@ -71,7 +71,7 @@ namespace HTTPModule
                             // yet.
                             string tag = i == 0 ? "?" : "&";
                             i++;
-                            _url = _url + tag + key + "=" + param[key].ToString();
+                            _url = _url + tag + key + "=" + Uri.EscapeDataString(param[key].ToString());
                         }
                     }
                     httprequest = new NDHttpRequest(new Uri(_url), methodType, isKeepAlive, disableCache, callback);
@@ -122,7 +122,7 @@ namespace HTTPModule
                         {
                             string tag = i == 0 ? "?" : "&";
                             i++;
-                            _url = _url + tag + key + "=" + param[key].ToString();
+                            _url = _url + tag + key + "=" + Uri.EscapeDataString(param[key].ToString());
                         }
                     }
                     httprequest = new NDHttpRequest(new Uri(_url), methodType, isKeepAlive, disableCache, callback);
@@ -189,7 +189,7 @@ namespace HTTPModule
                         {
                             string tag = i == 0 ? "?" : "&";
                             i++;
-                            _url = _url + tag + key + "=" + param[key].ToString();
+                            _url = _url + tag + key + "=" + Uri.EscapeDataString(param[key].ToString());
                         }
                     }
                     httprequest = new NDHttpRequest(new Uri(_url), methodType, isKeepAlive, disableCache, callback, progress, isContinue, savepath,realfile);

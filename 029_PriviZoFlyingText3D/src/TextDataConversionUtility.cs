@@ -59,6 +59,21 @@ namespace PriviZo.FlyingText3D
             // CalcBothEndColumnLineEmpty read attribute.columnLines, not the local list; moving
             // this line below them would leave them looking at the previous layout.
             attribute.columnLines = columnLines;
+            int assignColumn = 0;
+            int assignLineInColumn = 0;
+            for (var i = 0; i < attribute.lineInfos.Count; i++)
+            {
+                attribute.lineInfos[i].columnIndex = assignColumn;
+                if (columnLines.Count > assignColumn && assignLineInColumn + 1 == columnLines[assignColumn])
+                {
+                    assignColumn += 1;
+                    assignLineInColumn = 0;
+                }
+                else
+                {
+                    assignLineInColumn += 1;
+                }
+            }
             //计算真实长宽
             CalcTextRealWidhAndHeight(ref attribute, columnLines, lineWidth, out var totalTextWidth,
                 out var totalTextHeight);
@@ -607,6 +622,10 @@ namespace PriviZo.FlyingText3D
             float outlineWidth, ref Attribute attribute, WordArtGlyphType wordArtGlyphType)
         {
             //修改当前字体为 特殊字符字体
+            if (FlyingText.SpecificCharacterFontInfo == null)
+            {
+                return false;
+            }
             thisFont = FlyingText.SpecificCharacterFontInfo;
             //如果没有做该字符要的渲染
             if (thisFont.SetGlyphMeshData(character, attribute.resolution, haveEdge, outlineWidth,

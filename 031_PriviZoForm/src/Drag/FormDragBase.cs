@@ -750,9 +750,10 @@ namespace PriviZo.Form.Drag
             
             Vector2 size = (form.TransModel as RectTransform).sizeDelta;
             Vector2 lastSizeDelta = size;
+            bool resizedOnDrag = form.TransModel.gameObject.tag != FormStrDef.TAG_FORM && _scaleSizeDelta.ContainsKey(form.TransModel.gameObject);
 
-            float verticalSize = size.y * scales.y;
-            float horizontalSize = size.x * scales.x;
+            float verticalSize = resizedOnDrag ? size.y : size.y * scales.y;
+            float horizontalSize = resizedOnDrag ? size.x : size.x * scales.x;
 
             size = new Vector2(horizontalSize, verticalSize);
 

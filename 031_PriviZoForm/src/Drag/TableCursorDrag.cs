@@ -76,11 +76,11 @@ namespace PriviZo.Form.Drag
 
         /// <summary>
         /// The first request for a type loads and instantiates its asset; later requests reuse that
-        /// instance.
+        /// instance while it still exists.
         /// </summary>
         private void GetCursor(PartingLineType type)
         {
-            if (_allcursorDictionary.ContainsKey(type))
+            if (_allcursorDictionary.ContainsKey(type) && _allcursorDictionary[type] != null)
             {
                 _currentGameObject = _allcursorDictionary[type];
             }
@@ -94,7 +94,7 @@ namespace PriviZo.Form.Drag
                     _currentGameObject = GameObject.Instantiate(source);
                     _currentGameObject.name = type.ToString();
 
-                    _allcursorDictionary.Add(type, _currentGameObject);
+                    _allcursorDictionary[type] = _currentGameObject;
                 }
                 else
                 {

@@ -24,6 +24,10 @@ namespace PriviZo.Form
             int startCol = 0;
             int delNum = 0;
             GetColumnCtains(ref startCol, ref delNum, itemForm);
+            if (!itemForm.FormItemDrag.SelectedCellData.isSelected)
+            {
+                return;
+            }
 
             // If the range covers every column, the whole table is removed instead of leaving it
             // with no columns.
@@ -58,8 +62,8 @@ namespace PriviZo.Form
         public static void GetColumnCtains(ref int startCol, ref int containsColNum, ItemFormComp itemForm)
         {
             FormItemDrag.SelectedItemCellData selectedData = itemForm.FormItemDrag.SelectedCellData;
-            // If nothing is selected, the ref values stay as the caller set them. Callers pass 0,
-            // so a later startCol - 1 index would be -1.
+            // If nothing is selected, the ref values stay as the caller set them. Callers pass 0
+            // and then return, as there is no column to work on.
             if (!selectedData.isSelected)
                 return;
             startCol = selectedData.startCol;
@@ -132,11 +136,15 @@ namespace PriviZo.Form
                 if (startCol > 1)
                 {
                     // A cell just left of the deleted range that spans into it loses delNum
-                    // columns of span. This happens only when its span is at least delNum.
+                    // columns of span. A shorter span ends inside the range and drops to 0.
                     CellData formCellData = itemForm.VerticalContentDataList[startCol - 2].FormCellDataList[row];
                     if (formCellData.ContiansAddColumn >= delNum)
                     {
                         formCellData.ContiansAddColumn -= delNum;
+                    }
+                    else
+                    {
+                        formCellData.ContiansAddColumn = 0;
                     }
                 }
                 for (int col = startCol - 1; col < startCol + delNum - 1; col++)
@@ -147,15 +155,18 @@ namespace PriviZo.Form
                     // there, and the covered cells are re-pointed to startCol.
                     if (formCellData.ContiansAddColumn + col + 1 > startCol + delNum - 1)
                     {
-                        for (int x = startCol + delNum - 2; x < col + formCellData.ContiansAddColumn; x++)
+                        for (int x = startCol + delNum - 1; x <= col + formCellData.ContiansAddColumn; x++)
                         {
-                            for (int delRow = row; delRow < itemForm.FormRowCount; delRow++)
+                            for (int delRow = row; delRow <= row + formCellData.ContiansAddRow; delRow++)
                             {
                                 CellData formCellDataDel = itemForm.VerticalContentDataList[x].FormCellDataList[delRow];
-                                if (delRow == row && x == startCol + delNum - 2)
+                                if (delRow == row && x == startCol + delNum - 1)
                                 {
                                     itemForm.VerticalContentDataList[x].FormCellDataList[delRow].ContiansAddColumn =
-                                        col + formCellData.ContiansAddColumn - (startCol + delNum);
+                                        col + formCellData.ContiansAddColumn + 1 - (startCol + delNum);
+                                    formCellDataDel.ContiansAddRow = formCellData.ContiansAddRow;
+                                    formCellDataDel.FatheCol = 0;
+                                    formCellDataDel.FatherRow = 0;
                                 }
                                 else
                                 {
@@ -176,6 +187,17 @@ namespace PriviZo.Form
                 itemForm.VerticalContentDataList.Remove(verticalContent);
             }
             itemForm.FormColumnCount -= delNum;
+            for (int col = startCol - 1; col < itemForm.FormColumnCount; col++)
+            {
+                for (int row = 0; row < itemForm.FormRowCount; row++)
+                {
+                    CellData shiftCellData = itemForm.VerticalContentDataList[col].FormCellDataList[row];
+                    if (shiftCellData.FatheCol >= startCol + delNum)
+                    {
+                        shiftCellData.FatheCol -= delNum;
+                    }
+                }
+            }
             FormDisplayManager.Instance.RefCellTextHeight(itemForm);
             DeactivateInputField();
             FormDisplayManager.Instance.ReCalcFormPosition(itemForm, FormDisplayManager.eFixedFormCorner.eFixedUpperLeft, false, true);
@@ -298,14 +320,17 @@ namespace PriviZo.Form
                     CellData formCellData = itemForm.VerticalContentDataList[col].FormCellDataList[row];
                     if (formCellData.ContiansAddRow + row + 1 > startRow + delNum - 1)
                     {
-                        for (int x = startRow + delNum - 2; x < row + formCellData.ContiansAddRow; x++)
+                        for (int x = startRow + delNum - 1; x <= row + formCellData.ContiansAddRow; x++)
                         {
-                            for (int delCol = col; delCol < itemForm.FormColumnCount; delCol++)
+                            for (int delCol = col; delCol <= col + formCellData.ContiansAddColumn; delCol++)
                             {
                                 var formCellDataDel = itemForm.VerticalContentDataList[delCol].FormCellDataList[x];
-                                if (delCol == col && x == startRow + delNum - 2)
+                                if (delCol == col && x == startRow + delNum - 1)
                                 {
-                                    itemForm.VerticalContentDataList[delCol].FormCellDataList[x].ContiansAddRow = row + formCellData.ContiansAddRow - (startRow + delNum);
+                                    itemForm.VerticalContentDataList[delCol].FormCellDataList[x].ContiansAddRow = row + formCellData.ContiansAddRow + 1 - (startRow + delNum);
+                                    formCellDataDel.ContiansAddColumn = formCellData.ContiansAddColumn;
+                                    formCellDataDel.FatheCol = 0;
+                                    formCellDataDel.FatherRow = 0;
                                 }
                                 else
                                 {
@@ -357,6 +382,10 @@ namespace PriviZo.Form
             int startCol = 0;
             int containsColNum = 0;
             GetColumnCtains(ref startCol, ref containsColNum, itemForm);
+            if (!itemForm.FormItemDrag.SelectedCellData.isSelected)
+            {
+                return;
+            }
             DeactivateInputField();
             switch (direction)
             {
@@ -394,8 +423,12 @@ namespace PriviZo.Form
                 }
                 else
                 {
-                    float insertWith = GetInsertWith(itemForm, itemForm.itemDataForm.ColumnWidthList[col],
-                        containsColNum);
+                    float insertWith = itemForm.itemDataForm.ColumnWidthList[col] /
+                        (itemForm.TableSize.x + with * containsColNum) * itemForm.TableSize.x;
+                    if (insertWith < FormSetting.MinCellWidth)
+                    {
+                        insertWith = FormSetting.MinCellWidth;
+                    }
                     itemForm.itemDataForm.ColumnWidthList[col] = insertWith;
                 }
             }

@@ -54,10 +54,10 @@ namespace PriviZo.Tests.Form
             Assert.Equal(32 + 32 + 40, form.TableSize.y, 3);
 
             // A new column on the left takes the first column's width; each width w becomes
-            // w / (300 + w) * 300.
+            // w / (300 + 100) * 300, so the table stays 300 wide.
             control.InsertColumn(FormInsertDirection.Left);
             Assert.Equal(4, form.FormColumnCount);
-            var widths = new[] { 75f, 75f, 120f / 420 * 300, 80f / 380 * 300 };
+            var widths = new[] { 75f, 75f, 120f / 400 * 300, 80f / 400 * 300 };
             Assert.Equal(widths, form.itemDataForm.ColumnWidthList);
             Assert.Equal(new[] { "", "", "" }, Column(form, 1));
             Assert.Equal(new[] { "Name", "", "Ada" }, Column(form, 2));

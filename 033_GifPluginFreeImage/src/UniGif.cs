@@ -157,6 +157,7 @@ namespace GifPlugin.FreeImage
 			// Paused threads are woken first, so the Joins below do not wait on a blocked WaitOne.
 			if(_bPausedFlag && _pausePlaying !=null)
 			{
+				_bRenderCompletedFlag = true;
 				_pausePlaying.Set();
 				_pausePlaying.Close();
 			}
@@ -166,6 +167,7 @@ namespace GifPlugin.FreeImage
 
 			if(_bPausedFlag && _pauseLoading != null)
 			{
+				_bLoadCompletedFlag = 1;
 				_pauseLoading.Set();
 				_pauseLoading.Close();
 			}
@@ -294,8 +296,17 @@ namespace GifPlugin.FreeImage
 				if (_gifThread != null) 
 				{
 					_bLoadCompletedFlag = 1;
+					if (_bPausedFlag)
+					{
+						_pauseLoading.Set ();
+					}
 					_gifThread.Join ();
 					_gifThread.Abort ();
+					if (!_dib.IsNull)
+					{
+						FreeImage.CloseMultiBitmapEx(ref _dib);
+						_dib.SetNull();
+					}
 				}
 
 				_bLoadCompletedFlag = 0;
@@ -332,8 +343,8 @@ namespace GifPlugin.FreeImage
 
 						if ( fileType != FREE_IMAGE_FORMAT.FIF_UNKNOWN && FreeImage.FIFSupportsReading(fileType)) 
 						{
-							// An already open bitmap is reused; it is cleared only by completion
-							// or Release.
+							// An already open bitmap is reused; it is cleared by completion,
+							// Release, or a later LoadGif stopping this loader.
 							if (_dib.IsNull) 
 							{
 								_dib = new FIMULTIBITMAP();
@@ -378,12 +389,15 @@ namespace GifPlugin.FreeImage
 												//清空消息队列
 												if (_cacheLoadActs != null)
 												{
-													for (int i = 0; i < _cacheLoadActs.Count; i++) 
+													lock (_cacheLoadActs)
 													{
-														Loom.DequeueOnMainThread (_cacheLoadActs[i]);
-													}
+														for (int i = 0; i < _cacheLoadActs.Count; i++) 
+														{
+															Loom.DequeueOnMainThread (_cacheLoadActs[i]);
+														}
 
-													_cacheLoadActs.Clear ();
+														_cacheLoadActs.Clear ();
+													}
 												}
 
 
@@ -575,7 +589,7 @@ namespace GifPlugin.FreeImage
 						act = () => {
 
 							//判断是否执行过最后一帧
-							if (fCallback != null && _totalCount != 1) 
+							if (fCallback != null && gifFrame == null && _totalCount != 1) 
 							{
 								fCallback (1, id, new UniGifFrame (_curIndex, pgHeight, pgWidth, pgPitch, pgDelay, bits));
 							}
@@ -584,10 +598,13 @@ namespace GifPlugin.FreeImage
 
 							// Removing itself keeps a later stop from dequeuing an action that
 							// already ran.
-							if (_cacheLoadActs.Contains (act)) 
+							lock (_cacheLoadActs)
 							{
-								_cacheLoadActs.Remove (act);
-								Loom.DequeueOnMainThread (act);
+								if (_cacheLoadActs.Contains (act)) 
+								{
+									_cacheLoadActs.Remove (act);
+									Loom.DequeueOnMainThread (act);
+								}
 							}
 
 
@@ -597,9 +614,12 @@ namespace GifPlugin.FreeImage
 
 						Loom.QueueOnMainThread (act);
 
-						if (!_cacheLoadActs.Contains (act)) 
+						lock (_cacheLoadActs)
 						{
-							_cacheLoadActs.Add (act);
+							if (!_cacheLoadActs.Contains (act)) 
+							{
+								_cacheLoadActs.Add (act);
+							}
 						}
 
 					}
@@ -740,11 +760,14 @@ namespace GifPlugin.FreeImage
 						{
 							if (_cacheRenderActs != null)
 							{
-								for (int k = 0; k < _cacheRenderActs.Count; k++)
+								lock (_cacheRenderActs)
 								{
-									Loom.DequeueOnMainThread(_cacheRenderActs[k]);
+									for (int k = 0; k < _cacheRenderActs.Count; k++)
+									{
+										Loom.DequeueOnMainThread(_cacheRenderActs[k]);
+									}
+									_cacheRenderActs.Clear();
 								}
-								_cacheRenderActs.Clear();
 							}
 
 							_playingThread.Abort();
@@ -786,19 +809,25 @@ namespace GifPlugin.FreeImage
 											RenderGifFrame(imgData, gifFrame.Width, gifFrame.Height);
 										}
 
-										if (_cacheRenderActs.Contains(act))
+										lock (_cacheRenderActs)
 										{
-											_cacheRenderActs.Remove(act);
-											Loom.DequeueOnMainThread(act);
+											if (_cacheRenderActs.Contains(act))
+											{
+												_cacheRenderActs.Remove(act);
+												Loom.DequeueOnMainThread(act);
+											}
 										}
 
 									};
 
 									Loom.QueueOnMainThread(act);
 
-									if (!_cacheRenderActs.Contains(act))
+									lock (_cacheRenderActs)
 									{
-										_cacheRenderActs.Add(act);
+										if (!_cacheRenderActs.Contains(act))
+										{
+											_cacheRenderActs.Add(act);
+										}
 									}
 									i++;
 								}
@@ -831,6 +860,10 @@ namespace GifPlugin.FreeImage
 			// The Join waits until the loop sees the flag, which can take up to one frame delay
 			// plus 10 ms.
 			_bRenderCompletedFlag = true;
+
+			// A paused playing thread is woken so it can see the flag.
+			if (_bPausedFlag)
+				_pausePlaying.Set();
 
 			if (_playingThread != null)
 				_playingThread.Join();

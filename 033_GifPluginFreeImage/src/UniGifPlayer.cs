@@ -181,6 +181,12 @@ namespace GifPlugin.FreeImage
             if (gif != null)
             {
                 gif.Resume();
+
+                KeyValuePair<string, Task> t = _gifTaskDic.Find(e => e.Key.Equals(gif.ID));
+                if (t.Value != null && t.Value.Paused)
+                {
+                    t.Value.Unpause();
+                }
             }
         }
 
@@ -382,10 +388,13 @@ namespace GifPlugin.FreeImage
             uGif.LoadGif(uGif.ID, false,
                 (state, info, f) =>
                 {
-                    if (uGif.GifFrameSet != null && f != null)
+                    Loom.QueueOnMainThread(() =>
                     {
-                        uGif.GifFrameSet.Add(f);
-                    }
+                        if (uGif.GifFrameSet != null && f != null)
+                        {
+                            uGif.GifFrameSet.Add(f);
+                        }
+                    });
                 }, null, null);
 
 
@@ -437,9 +446,12 @@ namespace GifPlugin.FreeImage
                     matchTask.Value.Stop();
                 }
                 // Find returns a pair with a null key and value when the ID is absent, so removal
-                // is guarded; the counter is lowered either way.
-                if (_gifTaskDic.Contains(matchTask)) _gifTaskDic.Remove(matchTask);
-                _totalTaskNum -= 1;
+                // is guarded; the counter is lowered only for a task still counted in the list.
+                if (_gifTaskDic.Contains(matchTask))
+                {
+                    _gifTaskDic.Remove(matchTask);
+                    _totalTaskNum -= 1;
+                }
             }
             _runningTaskNum += 1;
 

@@ -197,9 +197,9 @@ namespace PriviZo.InputEvent
                     }
 
                 }
+                _prevEnterObject = pt.pointerEnter;
+                _prevHasEnterObject = pt.pointerEnter != null;
             }
-            _prevEnterObject = pt.pointerEnter;
-            _prevHasEnterObject = pt.pointerEnter != null;
         }
        private GameObject raycastObj = null;
         protected void DealMouseEvent()
@@ -218,6 +218,7 @@ namespace PriviZo.InputEvent
             EMouseKey mouseKey = EMouseKey.None;
             EMouseEvent eventType = EMouseEvent.None;
             PointerEventData pt = null;
+            float baseClickTime = -1f;
             //左键右键中间权限逻辑push进入0，1，2下标，资源下标必须为左键0 右键1 中间2
             foreach (var item in m_dicMouseKey)
             {
@@ -260,6 +261,10 @@ namespace PriviZo.InputEvent
                         // event.
                         if (pt.scrollDelta.sqrMagnitude != 0)
                             eventType = EMouseEvent.Scrolling;
+                    }
+                    else if (isMouseScrolling)
+                    {
+                        eventType = EMouseEvent.Scrolling;
                     }
                     else
                     {
@@ -310,6 +315,7 @@ namespace PriviZo.InputEvent
 
                         // Overwrites clickTime with the time the button was held. For example,
                         // down at 5.0 s and up at 5.4 s gives 0.4.
+                        baseClickTime = pt.clickTime;
                         pt.clickTime = Time.realtimeSinceStartup - ClickDownTime;
 
                         GameObject pressGameObject = pt.pointerPressRaycast.gameObject;
@@ -370,6 +376,7 @@ namespace PriviZo.InputEvent
                         if (released)
                         {
                             eventType = EMouseEvent.Up;
+                            isUp = true;
                             // Pointer data is dropped on release, so the next touch starts with
                             // fresh press state.
                             RemovePointerData(pt);
@@ -393,6 +400,7 @@ namespace PriviZo.InputEvent
             }
 
             DispachEvent(mouseKey, eventType, pt,isDown,isUp);
+            if (baseClickTime >= 0f) pt.clickTime = baseClickTime;
         }
 
         /// <summary>

@@ -199,6 +199,9 @@ namespace EvvoTix
                 (Root.transform as RectTransform).sizeDelta = new Vector2(Data.Width, Data.Height);
             }
 
+            _webComponent.OnReceiveCopyData.RemoveListener(OnReceiveCopyData);
+            _webComponent.OnReceiveCopyData.AddListener(OnReceiveCopyData);
+
             if (!string.IsNullOrEmpty(WebUrl))
             {
                 _webComponent.OpenUrl(WebUrl, width, height, global::CEF.UrlType.KH);
@@ -496,6 +499,9 @@ namespace EvvoTix
             {
                 (Root.transform as RectTransform).sizeDelta = new Vector2(Data.Width, Data.Height);
             }
+
+            _webComponent.OnReceiveCopyData.RemoveListener(OnReceiveCopyData);
+            _webComponent.OnReceiveCopyData.AddListener(OnReceiveCopyData);
 
             if (!string.IsNullOrEmpty(WebUrl) && !string.IsNullOrEmpty(ToolPath))
             {

@@ -292,12 +292,12 @@ namespace PriviZo.ItemCut
             if (_cutData.ContentType == ItemContentType.IMAGE || _cutData.ContentType == ItemContentType.BACKIMAGE)
             {
                 //frame
-                _frameGo = _cutData.TransModel.gameObject.FindDeepChild("frame", true).gameObject;
+                _frameGo = _cutData.TransModel.gameObject.FindDeepChild("frame", true)?.gameObject;
                 if (_frameGo != null)
                 {
                     _frameGo.transform.SetParent(_cutData.TransModel, false);
                 }
-                _framePreviewGo = _cutData.TransModel.gameObject.FindDeepChild("frame_preview", true).gameObject;
+                _framePreviewGo = _cutData.TransModel.gameObject.FindDeepChild("frame_preview", true)?.gameObject;
                 if (_framePreviewGo != null)
                 {
                     _framePreviewGo.transform.SetParent(_cutData.TransModel, false);
@@ -404,12 +404,12 @@ namespace PriviZo.ItemCut
                 if (_cutData.ContentType == ItemContentType.IMAGE || _cutData.ContentType == ItemContentType.BACKIMAGE)
                 {
                     //frame
-                    _frameGo = _cutData.TransModel.gameObject.FindDeepChild("frame", true).gameObject;
-                    _framePreviewGo = _cutData.TransModel.gameObject.FindDeepChild("frame_preview", true).gameObject;
+                    _frameGo = _cutData.TransModel.gameObject.FindDeepChild("frame", true)?.gameObject;
+                    _framePreviewGo = _cutData.TransModel.gameObject.FindDeepChild("frame_preview", true)?.gameObject;
                     // The frame becomes a child of the mask shape so it moves with the crop area;
                     // RecoverImage moves it back under the picture.
-                    _frameGo.transform.SetParent(_cutShape.Root.transform,false);
-                    _framePreviewGo.transform.SetParent(_cutShape.Root.transform,false);
+                    _frameGo?.transform.SetParent(_cutShape.Root.transform,false);
+                    _framePreviewGo?.transform.SetParent(_cutShape.Root.transform,false);
                 }
             }
 
@@ -594,8 +594,8 @@ namespace PriviZo.ItemCut
         /// </summary>
         bool UpdateCutMode(ItemImgCutData data)
         {
-            _curCutMode = data.CutMode;
             RefreshCutMode(data.CutMode);
+            _curCutMode = data.CutMode;
             //存储数据
             _cutData.CutMode = data.CutMode;
             return true;
@@ -608,8 +608,8 @@ namespace PriviZo.ItemCut
                 default:
                     return;
                 case ImageCutMode.Free: //自由裁切
-                    // _curCutMode has already been set to the new mode in UpdateCutMode, so this
-                    // ByShape test never matches here.
+                    // _curCutMode still holds the previous mode here, so this ByShape test
+                    // matches a switch away from shape mode.
                     if (this._curCutMode == ImageCutMode.ByShape)
                     {
                         this._cutData.CutShapeId = CutShapeBasicType.rectangle;
@@ -787,6 +787,10 @@ namespace PriviZo.ItemCut
             }
             if (invoke)
             {
+                if (imgBoxCollider == null)
+                {
+                    imgBoxCollider = _cutData.TransModel.GetComponent<BoxCollider>();
+                }
                 imgBoxCollider.enabled = true;
             }
             return invoke;

@@ -48,6 +48,10 @@ namespace PriviZo.ItemCut
             {
                 _cutSvgImg = _cutShape.Root.GetComponentInChildren<SVGImageContent>();
             }
+            if (_image == null)
+            {
+                _image = _cutData.TransModel.GetComponent<Graphic>();
+            }
 
             // A shape wider than it is tall gets MinType.H, otherwise MinType.W; equal sides give
             // W.
@@ -241,8 +245,8 @@ namespace PriviZo.ItemCut
 
 
         /// <summary>
-        /// rectTrans1 is the SVG image and rectTrans2 the mask. Both sets of corners go to screen
-        /// space so distances can be measured in pixels.
+        /// rectTrans1 is the SVG image and rectTrans2 the picture. Both sets of corners go to
+        /// screen space so distances can be measured in pixels.
         /// </summary>
         private void CaculateBorderMaxValue(RectTransform rectTrans1, RectTransform rectTrans2, GameObject gizmoBallObj)
         {
@@ -335,10 +339,11 @@ namespace PriviZo.ItemCut
                         float xResultTemp_0 = DistanceOfPointToVector(imgPoints[1], imgPoints[0], maskPoints[3]);
                         float yResultTemp_0 = DistanceOfPointToVector(imgPoints[1], imgPoints[2], maskPoints[0]);
 
+                        resultW = xResultTemp_0;
                         resultH = GetReultYValue(xResultTemp_0);
                         // Takes the ratio-derived height from the free width, and lowers it to the
                         // free height if that is smaller, then rebuilds the width. If no clamp
-                        // happens, resultW stays 0.
+                        // happens, resultW keeps the free width.
                         if (resultH > yResultTemp_0)
                         {
                             resultH = yResultTemp_0;
@@ -377,6 +382,7 @@ namespace PriviZo.ItemCut
                         float yResultTemp_3 = DistanceOfPointToVector(imgPoints[3], imgPoints[2], maskPoints[0]);
                         float xResultTemp_2 = DistanceOfPointToVector(imgPoints[1], imgPoints[2], maskPoints[0]);
 
+                        resultW = yResultTemp_3;
                         resultH = GetReultYValue(yResultTemp_3);
                         if (resultH > xResultTemp_2)
                         {
@@ -405,6 +411,7 @@ namespace PriviZo.ItemCut
                         float xResultTemp_4 = DistanceOfPointToVector(imgPoints[0], imgPoints[3], maskPoints[1]);
                         float yResultTemp_6 = DistanceOfPointToVector(imgPoints[2], imgPoints[3], maskPoints[1]);
 
+                        resultW = yResultTemp_6;
                         resultH = GetReultYValue(yResultTemp_6);
                         if (resultH > xResultTemp_4)
                         {
@@ -416,6 +423,7 @@ namespace PriviZo.ItemCut
                         float xResultTemp_5 = DistanceOfPointToVector(imgPoints[0], imgPoints[3], maskPoints[1]);
                         float yResultTemp_7 = DistanceOfPointToVector(imgPoints[0], imgPoints[1], maskPoints[3]);
 
+                        resultW = yResultTemp_7;
                         resultH = GetReultYValue(yResultTemp_7);
                         if (resultH > xResultTemp_5)
                         {

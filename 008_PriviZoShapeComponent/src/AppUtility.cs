@@ -23,9 +23,7 @@ namespace PriviZo.ShapeComponent {
 				for (int i = 0; i < cnt; i++) {
 					var trans = _curChild.GetChild(i);
 					if (includeInactive || trans.gameObject.activeSelf) {
-						// The recursive call drops includeInactive, so below the first level
-						// inactive objects are always searched.
-						resultTrs = FindDeepChild(trans.gameObject, _childName);
+						resultTrs = FindDeepChild(trans.gameObject, _childName, includeInactive);
 						if (resultTrs != null)
 							return resultTrs;
 					}

@@ -26,9 +26,7 @@ public static class ExtensionMethod
                 // direct inactive children.
                 if (includeInactive || tf.gameObject.activeSelf)
                 {
-                    // The recursive call uses the default includeInactive value of true. Only the
-                    // top level of the search is filtered by includeInactive.
-                    result = FindDeepChild(tf, childName);
+                    result = FindDeepChild(tf, childName, includeInactive);
                     if (result != null)
                         return result;
                 }

@@ -6,8 +6,7 @@ namespace BirdsComponent {
 
         /// <summary>
         /// Tries Find on the direct children first, then searches depth-first. Returns the first
-        /// match or null. The recursive call passes no flag, so levels below the first always
-        /// include inactive objects.
+        /// match or null.
         /// </summary>
         public static Transform FindDeepChild(
             GameObject _target, string _childName,
@@ -23,7 +22,7 @@ namespace BirdsComponent {
                         continue;
                     }
 
-                    resultTrs = FindDeepChild(trs.gameObject, _childName);
+                    resultTrs = FindDeepChild(trs.gameObject, _childName, includeInactive);
                     if (resultTrs != null) {
                         return resultTrs;
                     }

@@ -22,7 +22,7 @@ namespace EmojiPanelComponent
                     Transform child = _target.transform.GetChild(i);
                     if (includeInactive || child.gameObject.activeSelf == true)
                     {
-                        resultTrs = FindDeepChild(child.gameObject, _childName, true);
+                        resultTrs = FindDeepChild(child.gameObject, _childName, includeInactive);
                         if (resultTrs != null)
                             return resultTrs;
                     }

@@ -22,7 +22,7 @@ namespace PriviZo.ItemCut
                     if (includeInactive == false && !trs.gameObject.activeSelf)
                         continue;
 
-                    resultTrs = trs.FindDeepChild(childName);
+                    resultTrs = trs.FindDeepChild(childName, includeInactive);
                     if (resultTrs != null)
                         return resultTrs;
                 }

@@ -16,14 +16,12 @@ namespace PriviZo.TextBackground
             {
                 foreach(Transform child in target)
                 {
-                    // Only the root's own children are filtered here; the recursive call below
-                    // uses the default, so inactive grandchildren are still searched.
                     if(!includeInactive && !child.gameObject.activeSelf)
                     {
                         continue;
                     }
 
-                    _child = FindDeepChild(child,childName);
+                    _child = FindDeepChild(child,childName,includeInactive);
                     if(_child!=null)
                         return _child;
                 }

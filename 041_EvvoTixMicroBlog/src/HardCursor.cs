@@ -116,8 +116,8 @@ namespace EvvoTix.MicroBlog
         {
             get
             {
-                // After OnDestroy sets the quitting flag, callers get null, so every static method
-                // that uses Instance throws from then on.
+                // After OnApplicationQuit sets the quitting flag, callers get null, so every static
+                // method that uses Instance throws from then on.
                 if (Application.isPlaying && applicationIsQuitting)
                 {
                     Debug.LogWarning("[Singleton] Instance '" + typeof(HardCursor) + "' already destroyed on application quit." + " Won't create again - returning null.");
@@ -172,9 +172,13 @@ namespace EvvoTix.MicroBlog
 
         public void OnDestroy()
         {
-            // Native resources are released first; then the flag stops Instance from building a
-            // new object during shutdown.
+            // Native resources are released; the quitting flag is set only on application quit so
+            // a scene change does not stop Instance from building a new object.
             Release();
+        }
+
+        private void OnApplicationQuit()
+        {
             applicationIsQuitting = true;
         }
 

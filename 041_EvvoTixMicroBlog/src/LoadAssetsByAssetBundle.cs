@@ -140,7 +140,6 @@ namespace EvvoTix.MicroBlog
 
         private void UnLoadAssets(string abName)
         {
-            abName += ".assetbundle";
             if (_dicDependencies.ContainsKey(abName))
             {
                 _dicDependencies[abName]--;

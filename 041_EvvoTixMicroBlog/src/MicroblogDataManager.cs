@@ -170,11 +170,11 @@ namespace EvvoTix.MicroBlog
         /// </summary>
         public void LoadMoreMicroblog(int count = 5)
         {
-            // A batch is created only when at least count posts remain; with 12 posts and count 5,
-            // two batches give 10 items and the last 2 are never shown.
-            if (_microblogInfoList != null && _microblogInfoList.Count - _curIndex >= count)
+            // A batch creates up to count posts; with 12 posts and count 5,
+            // the batches give 5, 5 and then the last 2 items.
+            if (_microblogInfoList != null && _curIndex < _microblogInfoList.Count)
             {
-                for (int i = 0; i < count; i++)
+                for (int i = 0; i < count && _curIndex < _microblogInfoList.Count; i++)
                 {
                     CreateItems(_microblogInfoList[_curIndex]);
                     _curIndex++;

@@ -96,6 +96,10 @@ namespace EvvoTix.MicroBlog
         }
         private void OnMicroblogsInfoCallBack(HTTPRequest resquest, System.Object[] args)
         {
+            if (resquest.Response == null)
+            {
+                return;
+            }
             //定义一个反序列化的类
             MBInfoList jsons = JsonConvert.DeserializeObject<MBInfoList>(Encoding.UTF8.GetString(resquest.Response.Data));
 

@@ -77,7 +77,7 @@ namespace PriviZo.MobileControl
                 string tarPath = string.Empty;
                 for (int i = 0; i < filesInfoArr.Length; i++)
                 {
-                    tarPath = targetDir.FullName + "\\" + filesInfoArr[i].Name;
+                    tarPath = Path.Combine(targetDir.FullName, filesInfoArr[i].Name);
                     // Skipping existing files keeps destination copies intact and makes reruns
                     // skip work already done.
                     if (!File.Exists(tarPath) && filesInfoArr[i].FullName != tarPath)
@@ -94,7 +94,7 @@ namespace PriviZo.MobileControl
                 for (int i = 0; i < diIcnludeDir.Length; i++)
                 {
                     // 获得到指定的"子目录"的信息
-                    CopyFilesByDir(diIcnludeDir[i].FullName, targetDir.FullName + "\\" + diIcnludeDir[i].Name);
+                    CopyFilesByDir(diIcnludeDir[i].FullName, Path.Combine(targetDir.FullName, diIcnludeDir[i].Name));
                 }
             }
         }

@@ -75,7 +75,7 @@ namespace PriviZo.TcpModule
                     //复制文件
                     for (int i = 0; i < files_source.Length; i++)
                     {
-                        destfilePath = destination.FullName + "\\" + files_source[i].Name; 
+                        destfilePath = Path.Combine(destination.FullName, files_source[i].Name); 
                         if(!File.Exists(destfilePath) && files_source[i].FullName != destfilePath)
                             File.Copy(files_source[i].FullName,destfilePath, true);
                     }
@@ -87,7 +87,7 @@ namespace PriviZo.TcpModule
                 {
                     for (int i = 0; i < subdir.Length; i++)
                     {
-                        CopyFilesByDir(subdir[i].FullName, destination.FullName + "\\" + subdir[i].Name);
+                        CopyFilesByDir(subdir[i].FullName, Path.Combine(destination.FullName, subdir[i].Name));
                     }
                 }
             }

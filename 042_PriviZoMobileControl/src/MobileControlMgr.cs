@@ -357,7 +357,8 @@ namespace PriviZo.MobileControl
                     ppt_name = pptName,
                     slide_count = pageSize,
                     slide_edit_size = editSize,
-                    slide_show_rect = showRect
+                    slide_show_rect = showRect,
+                    window = PPTInfoObject.window
                 };
             }
             return MobileSdkMgr.Instance.SetParamJson(ParamType.pptinfo, PPTInfoObject, "");

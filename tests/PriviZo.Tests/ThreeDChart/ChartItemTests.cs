@@ -52,6 +52,27 @@ namespace PriviZo.Tests.ThreeDChart
             Assert.True(unit > 0);
             Assert.Equal(new[] { 1f, 2f, 3f, 4f }, columns.Select(c => (float)System.Math.Round(c.height / unit, 3)));
         }
+
+        [Fact]
+        public void APercentageStackedRowOfOnlyNegativesReachesAsFarDownAsAFullRowUp()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.PercentageStackedColumnChart,
+                new[,] { { "", "A", "B" }, { "x", "1", "3" }, { "y", "-1", "-3" } }, page);
+
+            var columns = Columns(item);
+            Assert.Equal(4, columns.Length);
+            // 100% up and 100% down share the draw area's height.
+            float half = item.ChartInfo.DrawAreaHeight * 0.5f;
+            Assert.Equal(half, columns[0].height + columns[1].height, 3);
+            Assert.Equal(-half, columns[2].height + columns[3].height, 3);
+
+            // The chart whose axis is labelled in percent (ChartUtility.IsPercentageStacked) is built too.
+            item = Build(ChartType.Histogram, (int)HistogramType.StackedColumnChart,
+                new[,] { { "", "A", "B" }, { "x", "1", "3" }, { "y", "-1", "-3" } }, page);
+            Assert.Equal(4, Columns(item).Length);
+        }
     
         [Fact]
         public void LinePointsRiseWithTheirValues()

@@ -20,7 +20,7 @@ namespace PriviZo.Tests.ThreeDChart
             TextTests.StartTextModule();
         }
 
-        internal static ItemChart Build(ChartType type, int childType, string[,] table, GameObject page)
+        internal static ItemChart Build(ChartType type, int childType, string[,] table, GameObject page, System.Action<ItemDataChart> saved = null)
         {
             // The host's palette, as EltaTix's ChartManager hands it over: solid colours and a gradient.
             ChartTemplateData.SetChartColorList(new List<List<ChartColor>> { new List<ChartColor> {
@@ -28,6 +28,7 @@ namespace PriviZo.Tests.ThreeDChart
                 new ChartColor { colorType = 2, colorData = "g,#0000FFFF,#FFFFFFFF" } } });
             var data = new ItemDataChart();
             data.SetChartInfo(new ChartTemplate(type, table, new string[0], childType));
+            saved?.Invoke(data);
             var factory = DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemChart");
             return (ItemChart)factory.Create(DataConvertUtility.ConvertInstanceToJsonString(data), page);
         }
@@ -185,6 +186,32 @@ namespace PriviZo.Tests.ThreeDChart
             Assert.Equal(3, image.texture.width);
             Assert.Equal(2, image.texture.height);
             Assert.Empty(item.Root.GetComponentsInChildren<DataColumn>(true));
+        }
+
+        [Fact]
+        public void AChartSavedAsAnImageShowsItsPictureAtItsSize()
+        {
+            Start();
+            string png = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "chart-" + System.Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new System.Drawing.Bitmap(60, 40))
+            {
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube, new[,] { { "", "A" }, { "x", "1" } }, page, data =>
+            {
+                data.IsImage = true;
+                data.ResFile = png;
+                data.ChartInfo.itemWidth = 30;
+                data.ChartInfo.itemHeight = 20;
+            });
+
+            var rect = item.Root.GetComponent<RectTransform>();
+            Assert.Equal(new Vector2(30, 20), rect.sizeDelta);
+            Assert.Equal(new Vector3(30, 20, 1), item.Root.GetComponent<BoxCollider>().size);
+            Assert.Equal(42, item.Root.GetComponent<UnityEngine.UI.RawImage>().texture.width);
+            // A picture is no live chart.
+            Assert.Null(item.Root.GetComponentInChildren<GraphAndChart>());
         }
 
         [Fact]

@@ -169,6 +169,13 @@ namespace PriviZo.Tests.Media
                 EngineLoop.RunFor(6f);
                 Assert.Equal(MediaPlayStates.STOP, cut.VideoPlayer.MpCtrl.CurState);
                 Assert.Equal(2000f, PlayerOf(1).SeekTimeMs);
+
+                // Frames that step over the cut's end stop it there too.
+                EngineLoop.FixedStep = 0.07f;
+                cut.Play();
+                EngineLoop.RunFor(6f);
+                Assert.Equal(MediaPlayStates.STOP, cut.VideoPlayer.MpCtrl.CurState);
+                Assert.Equal(2000f, PlayerOf(1).SeekTimeMs);
             }
             finally
             {

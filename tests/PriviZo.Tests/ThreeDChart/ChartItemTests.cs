@@ -55,6 +55,27 @@ namespace PriviZo.Tests.ThreeDChart
         }
 
         [Fact]
+        public void UnderACommaDecimalLocaleSmallValuesStillFillTheAxis()
+        {
+            Start();
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var page = new GameObject("page");
+                var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube,
+                    new[,] { { "", "A" }, { "x", "0,07" } }, page);
+
+                // The axis ends at 0,08, one step above the value.
+                Assert.Equal(0.07f / 0.08f, Columns(item)[0].height / item.ChartInfo.DrawAreaHeight, 3);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void APercentageStackedRowOfOnlyNegativesReachesAsFarDownAsAFullRowUp()
         {
             Start();

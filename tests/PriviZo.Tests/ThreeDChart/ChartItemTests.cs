@@ -180,6 +180,28 @@ namespace PriviZo.Tests.ThreeDChart
         }
 
         [Fact]
+        public void AddingARowToAColumnChartKeepsEachSeriesColour()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube,
+                new[,] { { "", "A", "B" }, { "x", "1", "2" }, { "y", "3", "4" } }, page);
+            var colours = item.ChartInfo.materials.Select(m => m.color1).ToArray();
+            InEditChart.SetInEditChart(item);
+            try
+            {
+                InEditChart.OnAddLine(0, 1);
+
+                Assert.Equal(4, item.ChartInfo.table.rowCount);
+                Assert.Equal(colours, item.ChartInfo.materials.Select(m => m.color1));
+            }
+            finally
+            {
+                InEditChart.SetInEditChart(null);
+            }
+        }
+
+        [Fact]
         public void SvgChartsShowTheirShapesAndTheirBase64Image()
         {
             Start();

@@ -200,5 +200,19 @@ namespace PriviZo.Tests.Network
             Assert.Equal(20000, lastDone);
             Assert.Equal(20000, lastLength);
         }
+
+        [Fact]
+        public void CDownloadBigFile_saves_nothing_and_reports_no_completion_for_a_missing_file()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "missing.bin");
+            int completed = -1;
+            HTTPRequest request = NetworkModule.Instance.CDownloadBigFile(m_Fixture.FileUrl("missing.bin"), path,
+                index => completed = index, null, 0, 3);
+            Assert.True(EngineLoop.RunUntil(() => request.State >= HTTPRequestStates.Finished, 20));
+            EngineLoop.Frames(5);
+
+            Assert.Equal(-1, completed);
+            Assert.False(File.Exists(path));
+        }
     }
 }

@@ -89,6 +89,27 @@ namespace PriviZo.Tests.Animation
             });
         }
 
+        // A play and Escape back to editing, then an action added to a picture: the picture shows one number label.
+        private static void PlayThenAddAnAction()
+        {
+            MouseClick(UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("Titlebar/BtnMenuPanel/BtnPlay"));
+            Keys(KeyCode.Escape);
+            Set("state", State());
+            ActionData action;
+            BaseInstance item = ImageWithAction(FileManager.Instance.CurrentFile, ActionTypeID.ActionItem_FlyIn, out action);
+            Set("label", GameObject.Find(item.Data.Id).GetComponentsInChildren<Text>().Select(t => t.text).ToArray());
+        }
+
+        [Fact]
+        public void AnActionAddedAfterAPlayGivesItsItemOneNumberLabel()
+        {
+            Run(PlayThenAddAnAction, domain =>
+            {
+                Assert.Equal("STATE_EDIT 0", (string)domain.GetData("state"));
+                Assert.Equal(new[] { "1" }, (string[])domain.GetData("label"));
+            });
+        }
+
         private static string InHome(string name)
         {
             return Path.Combine(System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), name);

@@ -113,6 +113,22 @@ namespace PriviZo.Tests.Format
             Set("log", string.Join("\n", Log.Where(l => l.Contains("Exception"))));
         }
 
+        // A framed picture made thinner, then selected together with a picture never framed.
+        private static void SelectAThinnerFramedPictureWithAPlainOne()
+        {
+            string png = ImageFiles.Write(TempPath("photo.png"), 320, 240, SColor.Red, SColor.Blue, ImageFormat.Png);
+            var framed = (ItemImageComp)Insert("InsertImage/BtnInsertImage", png);
+            var plain = Insert("InsertImage/BtnInsertImage", png);
+            MenuBarBase bar = FormatBar(framed);
+            Transform style = bar.transform.Find("BorderStyleGroupPanel/2");
+            ExecuteEvents.Execute(style.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            Click(style);
+            Click(bar, "BtnBorderFactor");
+            Click(bar, "ThickPanel/BtnSub");
+            FormatBar(framed, plain);
+            Set("frameSize", ((ItemDataImage)framed.Data).Framesize);
+        }
+
         // Hovers the open menu's row with the mouse, which opens its child menu.
         private static void Hover(Transform row)
         {
@@ -172,6 +188,12 @@ namespace PriviZo.Tests.Format
                 Assert.Equal(Cut(ImageCutMode.InProportion, CutProportionType.InOneByOne, ShapeBasicType.star_FivePoint) + domain.GetData("side"), domain.GetData("ratio"));
                 Assert.StartsWith(Cut(ImageCutMode.ByShape, CutProportionType.InOneByOne, ShapeBasicType.ellipse), (string)domain.GetData("shape"));
             });
+        }
+
+        [Fact]
+        public void SelectingPicturesTogetherKeepsTheirFrameThickness()
+        {
+            Run(SelectAThinnerFramedPictureWithAPlainOne, domain => Assert.Equal(0.9f, (float)domain.GetData("frameSize"), 3));
         }
 
         [Fact]

@@ -117,6 +117,44 @@ namespace PriviZo.Tests.Hyperlink
             Set("followed", Log.Skip(start).Count(l => l.Contains("开始执行网址超链接")));
         }
 
+        // "map" of a typed text linked from Ctrl+K; the mouse passes over it for two frames on its way to "more".
+        private static void PassOverALink()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            MouseClick(Main.Find("ToggleMenuPanel/InsertToggle"));
+            MouseClick(Main.Find(Bar + "Top/InsertText/BtnInsertText"));
+            Input.TypeText("Harbour map and more");
+            EngineLoop.RunFor(0.2f);
+            for (int i = 0; i < 9; i++)
+                Keys(KeyCode.LeftArrow);
+            for (int i = 0; i < 3; i++)
+                Keys(KeyCode.LeftShift, KeyCode.LeftArrow);
+            Keys(KeyCode.LeftControl, KeyCode.K);
+            Transform link = Dlg("DlgHyperlinkMain");
+            MouseClick(link.Find("UrlInput"));
+            Input.TypeText("http://127.0.0.1/harbour");
+            EngineLoop.Frame();
+            MouseClick(link.Find("BtnConfirm"));
+
+            Input.mousePosition = OnChar(file, 9);
+            EngineLoop.Frame();
+            EngineLoop.Frame();
+            Input.mousePosition = OnChar(file, 17);
+            EngineLoop.RunFor(1.2f);
+            Set("linked", Linked(file));
+            Set("tip", CharHyperlinkTests.Tip());
+        }
+
+        [Fact]
+        public void TheMousePassingOverALinkLeavesNoTip()
+        {
+            Run(PassOverALink, domain =>
+            {
+                Assert.Equal("________map_________ http://127.0.0.1/harbour", (string)domain.GetData("linked"));
+                Assert.Null((string)domain.GetData("tip"));
+            });
+        }
+
         [Fact]
         public void CharactersOfAnEditedTextTakeALinkThatItsMenuShowsAndANewStartOpens()
         {

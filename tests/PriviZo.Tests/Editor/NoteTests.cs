@@ -70,5 +70,29 @@ namespace PriviZo.Tests.Editor
                 Assert.True((bool)domain.GetData("popupClosed"));
             });
         }
+
+        // The note panel's corner handle, dragged in, makes the panel smaller and its text box with it.
+        private static void ResizeTheNotePanel()
+        {
+            Transform bottom = UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("BottomPanel");
+            MouseClick(bottom.Find("Note_Hide/BtnNote"));
+            var panel = (RectTransform)UIManager.Instance.GetExistDlg<NotePanelView>().transform.Find("DlgNotePanel");
+            var input = (RectTransform)panel.Find("ScrollView/ViewPort/InputArea");
+            Vector2 corner = RectTransformUtility.WorldToScreenPoint(null, panel.Find("DragArea/RightBottom").position);
+            MouseEditTests.DragFromTo(corner, corner + new Vector2(-60, 40));
+            Set("panel", new[] { panel.sizeDelta.x, panel.sizeDelta.y });
+            Set("input", new[] { input.sizeDelta.x, input.sizeDelta.y });
+        }
+
+        [Fact]
+        public void DraggingTheNotePanelsCornerResizesItsTextBoxWithIt()
+        {
+            Run(ResizeTheNotePanel, domain =>
+            {
+                float[] panel = (float[])domain.GetData("panel");
+                Assert.True(panel[0] < 400 && panel[1] < 300);
+                Assert.Equal(new[] { panel[0] - 36, panel[1] - 54 }, (float[])domain.GetData("input"));
+            });
+        }
     }
 }

@@ -84,5 +84,34 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(10f, (float)domain.GetData("moved"), 3);
             });
         }
+
+        // In the page list a click in the gap between the first two thumbnails, then a shift click on the third, picks the
+        // pages from the gap down: the second and the third.
+        private static void ClickTheGapThenShiftClick()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            FileManager.Instance.CreateBlankPage(file);
+            FileManager.Instance.CreateBlankPage(file);
+            EngineLoop.Frames(3);
+            Transform content = UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("OptionPanel/Left/LeftContainer/PageViewList/Scroll View/Viewport/Content");
+            List<Transform> thumbnails = content.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+            Vector3 gap = (new Vector3(thumbnails[0].position.x, Edge(thumbnails[0], 0)) + new Vector3(thumbnails[1].position.x, Edge(thumbnails[1], 1))) / 2;
+            Input.mousePosition = RectTransformUtility.WorldToScreenPoint(null, gap);
+            EngineLoop.Frame();
+            Input.SetMouseButton(0, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Frame();
+            Input.SetKey(KeyCode.LeftShift, true);
+            MouseClick(thumbnails[2]);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Set("picked", UIManager.Instance.GetExistDlg<PageViewList>().GetSelectedPages().Select(page => FileManager.Instance.GetPageIndex(file, page)).OrderBy(i => i).ToArray());
+        }
+
+        [Fact]
+        public void AShiftClickAfterAClickBetweenThumbnailsPicksThePagesFromThatGap()
+        {
+            Run(ClickTheGapThenShiftClick, domain => Assert.Equal(new[] { 1, 2 }, (int[])domain.GetData("picked")));
+        }
     }
 }

@@ -144,6 +144,30 @@ namespace PriviZo.Tests.Editor
             }
         }
 
+        [Fact]
+        public void ASearchFromTheSecondPageListsTheFirstPageOfItsResults()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                ShowMoreView dlg = UIManager.Instance.GetExistDlg<ShowMoreView>() ?? UIManager.Instance.Open<ShowMoreView>();
+                EngineLoop.Frame();
+                dlg.Init();
+                Transform items = dlg.transform.Find("ShowMore/Content/RightPanel/DataPanel/Scroll View/Viewport/Content");
+                Func<string> second = () => items.childCount > 1 ? items.GetChild(1).Find("Mask/NameBg/Name").GetComponent<Text>().text : null;
+                Assert.True(EngineLoop.RunUntil(() => second() == " 1", 20f), "no resources listed");
+
+                dlg.GetComponentInChildren<PageWidget>(true).transform.Find("Middle/Next").GetComponent<Button>().onClick.Invoke();
+                Assert.True(EngineLoop.RunUntil(() => second() == " 21", 20f), "the second page is not listed");
+                SearchWidget search = dlg.GetComponentInChildren<SearchWidget>(true);
+                search._inputField.text = "castle";
+                search.transform.Find("SearchBtn").GetComponent<Button>().onClick.Invoke();
+                Assert.True(EngineLoop.RunUntil(() => second() != null && second().StartsWith("castle"), 20f), "no search results listed");
+
+                Assert.Equal("castle 1", second());
+            }
+        }
+
         // In a started editor, a model row's preview opens the preview window on it, whose play button downloads the
         // model and shows it in the model control panel, whose controls take the mouse.
         private static void PreviewAModel()

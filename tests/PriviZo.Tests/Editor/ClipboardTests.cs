@@ -4,6 +4,7 @@ using System.Linq;
 using Autofac;
 using GalroRo;
 using PriviZo.DataProvider.BaseData;
+using PriviZo.ExtendFileData;
 using PriviZo.PPTFile;
 using PriviZo.PPTPage;
 using SylaTec;
@@ -44,6 +45,31 @@ namespace PriviZo.Tests.Editor
                 Assert.Equal(new[] { new[] { 100f, 50f }, new[] { 0f, 0f }, new[] { 120f, 30f }, new[] { 140f, 10f } }, (float[][])domain.GetData("positions"));
                 Assert.Equal(4, (int)domain.GetData("ids"));
                 Assert.Equal(new[] { "x.txt", "y.txt", "x.txt" }, (string[])domain.GetData("afterUndo"));
+            });
+        }
+
+        // Two items cut together; undo brings both back, each selected once.
+        private static void CutTwoItemsAndUndo()
+        {
+            MonoBehaviour startBar = StartMenuBar();
+            FileInstance file = FileManager.Instance.CurrentFile;
+            var items = new List<BaseInstance> { ExtendFile("x.txt"), ExtendFile("y.txt") };
+            FileManager.Instance.AddItem(file, file.CurrentPage, items);
+            DependencyInjection.Container.Resolve<ItemSelection>().Select(items);
+
+            Click(startBar, "LeftContainer/EditCommonPanel/Panel/BtnCut");
+            Set("cut", file.CurrentPage.ListItems.Count);
+            Keys(KeyCode.LeftControl, KeyCode.Z);
+            Set("selected", DependencyInjection.Container.Resolve<ItemSelection>().GetSelectedItems().Select(i => ((ItemDataExtendFile)i.Data).fileName).ToArray());
+        }
+
+        [Fact]
+        public void TwoItemsCutTogetherAreUndoneEachSelectedOnce()
+        {
+            Run(CutTwoItemsAndUndo, domain =>
+            {
+                Assert.Equal(0, (int)domain.GetData("cut"));
+                Assert.Equal(new[] { "x.txt", "y.txt" }, (string[])domain.GetData("selected"));
             });
         }
     }

@@ -243,6 +243,53 @@ namespace PriviZo.Tests.Editor
             }
         }
 
+        // A second address given under a resource's identifier while its first one downloads is fetched too, and the
+        // resource ends with both files.
+        [Fact]
+        public void APartAddedWhileAResourceDownloadsIsFetchedToo()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                server.Files["/resources/parts-1"] = System.Text.Encoding.ASCII.GetBytes("first part");
+                server.Files["/resources/parts-2"] = System.Text.Encoding.ASCII.GetBytes("second part");
+                string folder = Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel");
+                var urls = new List<string> { Host() + "/v0.1/static/resources/parts-1", Host() + "/v0.1/static/resources/parts-2" };
+                var paths = new List<string> { Path.Combine(folder, "parts-1.obj"), Path.Combine(folder, "parts-2.obj") };
+                List<string> done = null;
+                HttpDownloadBigFileManager.Instance.OnDownloadCompleteEvent.AddListener((id, files) => done = id == "parts" ? files : done);
+                HttpDownloadBigFileManager.Instance.LoadObjects("parts", "parts", "parts", urls.GetRange(0, 1), paths.GetRange(0, 1),
+                    DownloadPriority.Middle, string.Empty, "ThreeModel", "obj", null, string.Empty, false);
+                HttpDownloadBigFileManager.Instance.LoadObjects("parts", "parts", "parts", urls, paths,
+                    DownloadPriority.Middle, string.Empty, "ThreeModel", "obj", null, string.Empty, false);
+                Assert.True(EngineLoop.RunUntil(() => done != null, 20f), "download did not finish");
+                Assert.Equal(paths, done);
+                Assert.Equal("first part", File.ReadAllText(paths[0]));
+                Assert.Equal("second part", File.ReadAllText(paths[1]));
+            }
+        }
+
+        // An address the content service answers with "not found" ends the download in an error; the error page is
+        // neither kept as the resource's file nor reported as its end.
+        [Fact]
+        public void AResourceTheServerDoesNotFindEndsInAnErrorWithoutAFile()
+        {
+            using (new CatalogueServer(Host()))
+            {
+                Start();
+                string path = Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel", "gone.obj");
+                List<string> done = null;
+                HttpDownloadBigFileManager.Instance.OnDownloadCompleteEvent.AddListener((id, files) => done = id == "gone" ? files : done);
+                DownloadObjectItem item = HttpDownloadBigFileManager.Instance.LoadObjects("gone", "gone", "gone",
+                    new List<string> { Host() + "/v0.1/static/resources/gone" }, new List<string> { path },
+                    DownloadPriority.Middle, string.Empty, "ThreeModel", "obj", null, string.Empty, false);
+                Assert.True(EngineLoop.RunUntil(() => item.downloadStatus != DownloadStatus.Downloading, 20f), "download did not end");
+                Assert.Equal(DownloadStatus.Error, item.downloadStatus);
+                Assert.Null(done);
+                Assert.False(File.Exists(path));
+            }
+        }
+
         [Fact]
         public void WithTheServerDownTheCategoriesAndAPageAreReportedFailed()
         {

@@ -269,6 +269,36 @@ namespace PriviZo.Tests.Editor
             }
         }
 
+        // A pause while a resource's second part downloads stops that part: the resource stays paused and unfinished.
+        [Fact]
+        public void APauseWhileTheSecondPartDownloadsStopsIt()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                byte[] big = new byte[24 << 20];
+                server.Files["/resources/paused-1"] = System.Text.Encoding.ASCII.GetBytes("first part");
+                server.Files["/resources/paused-2"] = big;
+                string folder = Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel");
+                List<string> done = null;
+                HttpDownloadBigFileManager.Instance.OnDownloadCompleteEvent.AddListener((id, files) => done = id == "paused" ? files : done);
+                HttpDownloadBigFileManager.Instance.OnProgressChangeEvent.AddListener((id, item) =>
+                {
+                    if (id == "paused" && item.downloadStatus == DownloadStatus.Downloading && item.downloaded[1] > 0 && item.downloaded[1] < big.Length)
+                    {
+                        HttpDownloadBigFileManager.Instance.PauseObject(item);
+                    }
+                });
+                DownloadObjectItem paused = HttpDownloadBigFileManager.Instance.LoadObjects("paused", "paused", "paused",
+                    new List<string> { Host() + "/v0.1/static/resources/paused-1", Host() + "/v0.1/static/resources/paused-2" },
+                    new List<string> { Path.Combine(folder, "paused-1.obj"), Path.Combine(folder, "paused-2.obj") },
+                    DownloadPriority.Middle, string.Empty, "ThreeModel", "obj", null, string.Empty, false);
+                Assert.True(EngineLoop.RunUntil(() => paused.downloadStatus == DownloadStatus.Pause, 20f), "not paused");
+                Assert.False(EngineLoop.RunUntil(() => done != null, 5f), "the paused download finished");
+                Assert.Equal(DownloadStatus.Pause, paused.downloadStatus);
+            }
+        }
+
         // An address the content service answers with "not found" ends the download in an error; the error page is
         // neither kept as the resource's file nor reported as its end.
         [Fact]

@@ -71,6 +71,18 @@ namespace PriviZo.Tests.DynamicNumber
         }
 
         [Fact]
+        public void ClockGrowsFromItsStartScaleToItsEndScaleOverTheWholeCount()
+        {
+            var number = Create<ClockDynamicNumber>("8", "11");
+            number.SetData(new DynamicNumberData { startValue = "8", endValue = "11", startScale = 1, endScale = 2 });
+
+            number.Play();
+            EngineLoop.RunFor(5f);
+            Assert.Equal("11", Shown(number));
+            Assert.Equal(2f, number.transform.Find("NumberRoot").localScale.x, 3);
+        }
+
+        [Fact]
         public void GrowthClockStoppedMidwayGoesBackToItsStartAndReportsTheStop()
         {
             // The growth clock shares its whole time among the values: 4 values in 4 seconds.

@@ -83,6 +83,67 @@ namespace PriviZo.Tests.Editor
             AppDomain.CurrentDomain.SetData("state", PPTStateManager.Instance.CurState.ToString());
         }
 
+        // The Recent tab's file rows, in the order the tab shows them.
+        private static Button[] Rows()
+        {
+            return Dlg("DlgRecentFileView").GetComponentsInChildren<Button>().Where(b => b.transform.Find("MoreBtn") != null).ToArray();
+        }
+
+        private static string Name(Button row)
+        {
+            return row.transform.Find("Name").GetComponent<Text>().text;
+        }
+
+        // A row's more button, then the entry of its menu that has that text.
+        private static void RowMenu(Button row, string entry)
+        {
+            row.transform.Find("MoreBtn").GetComponent<Button>().onClick.Invoke();
+            EngineLoop.Frame();
+            Dlg("DlgFileItemOperate").GetComponentsInChildren<Button>().First(b => b.transform.Find("Text")?.GetComponent<Text>().text == entry).onClick.Invoke();
+            EngineLoop.Frame();
+        }
+
+        // The one-page file pinned from its row's menu, then unpinned from its row in the pinned group, which comes
+        // first.
+        private static void PinAndUnpin()
+        {
+            Start();
+            RowMenu(Rows().First(r => Name(r) == "deck1"), "固定至列表");
+            RowMenu(Rows().First(r => Name(r) == "deck1"), "取消固定");
+        }
+
+        private static void ListTheRecentTab()
+        {
+            Start();
+            AppDomain.CurrentDomain.SetData("rows", Rows().Select(Name).OrderBy(n => n).ToArray());
+        }
+
+        [Fact]
+        public void AFileUnpinnedFromThePinnedGroupStaysAmongTheRecentFiles()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "privizo-mobile-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string persistent = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+            try
+            {
+                AppDomain first = AppDomain.CreateDomain("mobile-save", null, AppDomain.CurrentDomain.SetupInformation);
+                first.SetData("dir", dir);
+                first.DoCallBack(SaveTwoFiles);
+
+                AppDomain second = AppDomain.CreateDomain("mobile-pin", null, AppDomain.CurrentDomain.SetupInformation);
+                second.DoCallBack(PinAndUnpin);
+
+                AppDomain third = AppDomain.CreateDomain("mobile-list", null, AppDomain.CurrentDomain.SetupInformation);
+                third.DoCallBack(ListTheRecentTab);
+                Assert.Equal(new[] { "deck1", "deck2" }, (string[])third.GetData("rows"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
+            }
+        }
+
         [Fact]
         public void TwoSavedFilesAreListedAndOpenFromTheOpenButtonAndFromTheirRowWithTheirPagesAndPlay()
         {

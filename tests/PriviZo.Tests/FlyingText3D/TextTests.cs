@@ -87,6 +87,25 @@ namespace PriviZo.Tests.FlyingText3D
         }
 
         [Fact]
+        public void TextThatFlowsIntoASecondColumnIsMeasuredToTheEndOfItsLastLine()
+        {
+            StartTextModule();
+            // A box one and a half lines tall with two columns: the second line opens the second column.
+            var textInfo = TextInfo.DefaultTextInfo();
+            textInfo.text = "Wide\nil";
+            textInfo.textWidth = 500;
+            textInfo.textHeight = Layout("Wide", 500).lineInfos[0].height * 1.5f + textInfo.padding.Vertical;
+            textInfo.columnCount = 2;
+            textInfo.columnInterval = 10;
+            var attribute = FlyingText.ParseToAttribute(textInfo);
+            TextDataConversionUtility.Conversion(ref attribute);
+
+            Assert.Equal(new[] { 0, 1 }, attribute.lineInfos.Select(l => l.columnIndex));
+            var last = attribute.lineInfos[1];
+            Assert.Equal(last.positionX + last.width, attribute.realWidth, 3);
+        }
+
+        [Fact]
         public void MissingGlyphsAndEmptyTextAndRightAlignedLinesEndAtTheBoxUnlessTheBlockIsCentred()
         {
             StartTextModule();

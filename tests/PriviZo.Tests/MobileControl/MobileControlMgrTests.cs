@@ -60,6 +60,28 @@ namespace PriviZo.Tests.MobileControl
         }
 
         [Fact]
+        public void TheDocumentsSizesAreSentWithTheReportedWindow()
+        {
+            string config = Path.Combine(Path.GetTempPath(), "mobile-" + Guid.NewGuid().ToString("N"));
+            int start = MobileSdkRecords.Count;
+            using (var signIn = new SignInFixture())
+            {
+                signIn.Server.Accounts["demo.user@mail.example"] = new[] { "<password>", "u-2001" };
+                MobileControlMgr mgr = MobileControlMgr.Instance;
+                mgr.Init(new IntPtr(0x2040), config);
+                Assert.True(EngineLoop.RunUntil(() => MobileSdkRecords.Since(start).Any(l => l.Contains("pptinfo")), 60f));
+
+                Assert.True(mgr.SetPPTInfo("Deck", 3, new PPTInfoObject.Size { width = 960, height = 540 },
+                    new PPTInfoObject.Rect { left = 0, top = 0, right = 960, bottom = 540 }));
+                mgr.UnInit();
+            }
+
+            string sent = MobileSdkRecords.Since(start).Last(l => l.Contains("\"ppt_name\":\"Deck\""));
+            Assert.Contains("\"window\":{\"edit_wnd\":8256,\"play_wnd\":8256}", sent);
+            Directory.Delete(config, true);
+        }
+
+        [Fact]
         public void FailedSignInLeavesTheSdkStoppedAndBadArgumentsAreRefused()
         {
             string config = Path.Combine(Path.GetTempPath(), "mobile-" + Guid.NewGuid().ToString("N"));

@@ -87,6 +87,11 @@ namespace PriviZo.Tests.Web
                 Button(panel, "BtnRefresh").onClick.Invoke();
                 Assert.True(EngineLoop.RunUntil(() => content.childCount == 5 && item(content.GetChild(0)) != null
                     && item(content.GetChild(0)).Info.name == "b poster 1", 20));
+                // A timeline shorter than a page shows all its posts.
+                Fill(server, "c", 2);
+                Button(panel, "BtnRefresh").onClick.Invoke();
+                Assert.True(EngineLoop.RunUntil(() => content.childCount == 2 && item(content.GetChild(1)) != null
+                    && item(content.GetChild(1)).Info.name == "c poster 2", 20), "items " + content.childCount);
 
                 Button(panel, "BtnClose").onClick.Invoke();
                 Assert.False(panel.activeSelf);

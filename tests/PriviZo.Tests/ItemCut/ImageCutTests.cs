@@ -136,6 +136,20 @@ namespace PriviZo.Tests.ItemCut
         }
 
         [Fact]
+        public void APictureWithoutAFrameIsCroppedToo()
+        {
+            var data = Picture("img1", 0);
+            UnityEngine.Object.DestroyImmediate(data.TransModel.Find("frame").gameObject);
+            UnityEngine.Object.DestroyImmediate(data.TransModel.Find("frame_preview").gameObject);
+            var cut = Crop(data, ShapeBasicType.rectangle, new Vector2(100, 50), new Vector2(50, 25));
+            int[] area;
+            Color[] kept = Kept(cut, out area);
+
+            Assert.Equal(new[] { 20, 10, 20, 10 }, area);
+            Assert.All(kept, c => Assert.Equal(Red, c));
+        }
+
+        [Fact]
         public void AMaskOverThePicturesEdgeKeepsOnlyThePictureAndNoPictureIsNotCut()
         {
             var cut = Crop(Picture("img1", 0), ShapeBasicType.rectangle, new Vector2(100, 100), new Vector2(100, 0));

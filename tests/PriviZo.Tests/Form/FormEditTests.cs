@@ -79,6 +79,30 @@ namespace PriviZo.Tests.Form
         }
 
         [Fact]
+        public void DeletingTheFirstColumnOfAMergeKeepsTheRestMerged()
+        {
+            // Four columns; "Total" in the first row spans columns 2 to 4.
+            var form = FormTests.CreateTable(@"{
+                ""FormColumnCount"": 4, ""FormRowCount"": 2,
+                ""ColumnWidthList"": [100, 120, 80, 60], ""RowHeightList"": [32, 40], ""LimitHeightForStr"": [0, 0],
+                ""VerticalContentDataList"": [
+                    { ""FormCellDataList"": [ { ""CellFillStr"": { ""Text"": { ""Text"": ""Name"" } } }, { } ] },
+                    { ""FormCellDataList"": [ { ""ContiansAddColumn"": 2, ""CellFillStr"": { ""Text"": { ""Text"": ""Total"" } } }, { } ] },
+                    { ""FormCellDataList"": [ { ""FatheCol"": 2, ""FatherRow"": 1 }, { } ] },
+                    { ""FormCellDataList"": [ { ""FatheCol"": 2, ""FatherRow"": 1 }, { } ] } ] }");
+            Assert.Equal(260, form.VerticalContentList[1].FormItemList[0].CurrentTrans.sizeDelta.x);
+
+            Select(form, 2, 2, 2, 2);
+            new FormInsertControl().DeleteColumn();
+
+            Assert.Equal(3, form.FormColumnCount);
+            var merged = form.VerticalContentList[1].FormItemList[0].CurrentTrans;
+            Assert.True(merged.gameObject.activeSelf);
+            Assert.Equal(140, merged.sizeDelta.x);
+            Assert.False(form.VerticalContentList[2].FormItemList[0].CurrentTrans.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void DraggingOverCellsMasksTheSelectedBlock()
         {
             var form = FormTests.CreateTable();

@@ -67,6 +67,26 @@ namespace PriviZo.Tests.Web
         }
 
         [Fact]
+        public void PagesPlayedAgainAfterEditingStillHandBackTheirText()
+        {
+            var contents = new List<string>();
+            var page = (ItemCefWeb)Factory("ItemCefWeb").Create("{\"urlPath\":\"http://one.example/a\",\"Width\":800,\"Height\":600}", parent);
+            var card = (ItemCefWordCard)Factory("ItemDataWordCard").Create("{\"toolPath\":\"C:/tools/card.exe\",\"urlPath\":\"http://cards.example/w\",\"Width\":640,\"Height\":480}", parent);
+            page.OnReceiveContent = c => contents.Add("page:" + c);
+            card.OnReceiveContent = c => contents.Add("card:" + c);
+            EngineLoop.Frames(2);
+            contents.Clear();
+
+            page.OnEnterEditor();
+            card.OnEnterEditor();
+            page.OnEnterPlay();
+            card.OnEnterPlay();
+            EngineLoop.Frames(2);
+
+            Assert.Equal(new[] { "page:http://one.example/a", "card:http://cards.example/w" }, contents);
+        }
+
+        [Fact]
         public void AWordCardWithoutItsToolOpensNothing()
         {
             var contents = new List<string>();

@@ -144,6 +144,30 @@ namespace PriviZo.Tests.Editor
             }
         }
 
+        [Fact]
+        public void ASearchFromTheSecondPageListsTheFirstPageOfItsResults()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                ShowMoreView dlg = UIManager.Instance.GetExistDlg<ShowMoreView>() ?? UIManager.Instance.Open<ShowMoreView>();
+                EngineLoop.Frame();
+                dlg.Init();
+                Transform items = dlg.transform.Find("ShowMore/Content/RightPanel/DataPanel/Scroll View/Viewport/Content");
+                Func<string> second = () => items.childCount > 1 ? items.GetChild(1).Find("Mask/NameBg/Name").GetComponent<Text>().text : null;
+                Assert.True(EngineLoop.RunUntil(() => second() == " 1", 20f), "no resources listed");
+
+                dlg.GetComponentInChildren<PageWidget>(true).transform.Find("Middle/Next").GetComponent<Button>().onClick.Invoke();
+                Assert.True(EngineLoop.RunUntil(() => second() == " 21", 20f), "the second page is not listed");
+                SearchWidget search = dlg.GetComponentInChildren<SearchWidget>(true);
+                search._inputField.text = "castle";
+                search.transform.Find("SearchBtn").GetComponent<Button>().onClick.Invoke();
+                Assert.True(EngineLoop.RunUntil(() => second() != null && second().StartsWith("castle"), 20f), "no search results listed");
+
+                Assert.Equal("castle 1", second());
+            }
+        }
+
         // In a started editor, a model row's preview opens the preview window on it, whose play button downloads the
         // model and shows it in the model control panel, whose controls take the mouse.
         private static void PreviewAModel()
@@ -216,6 +240,83 @@ namespace PriviZo.Tests.Editor
                 Assert.True(EngineLoop.RunUntil(() => done != null, 20f), "download did not finish");
                 Assert.StartsWith(Application.persistentDataPath + "/", done[0]);
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(done[0]));
+            }
+        }
+
+        // A second address given under a resource's identifier while its first one downloads is fetched too, and the
+        // resource ends with both files.
+        [Fact]
+        public void APartAddedWhileAResourceDownloadsIsFetchedToo()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                server.Files["/resources/parts-1"] = System.Text.Encoding.ASCII.GetBytes("first part");
+                server.Files["/resources/parts-2"] = System.Text.Encoding.ASCII.GetBytes("second part");
+                string folder = Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel");
+                var urls = new List<string> { Host() + "/v0.1/static/resources/parts-1", Host() + "/v0.1/static/resources/parts-2" };
+                var paths = new List<string> { Path.Combine(folder, "parts-1.obj"), Path.Combine(folder, "parts-2.obj") };
+                List<string> done = null;
+                HttpDownloadBigFileManager.Instance.OnDownloadCompleteEvent.AddListener((id, files) => done = id == "parts" ? files : done);
+                HttpDownloadBigFileManager.Instance.LoadObjects("parts", "parts", "parts", urls.GetRange(0, 1), paths.GetRange(0, 1),
+                    DownloadPriority.Middle, string.Empty, "ThreeModel", "obj", null, string.Empty, false);
+                HttpDownloadBigFileManager.Instance.LoadObjects("parts", "parts", "parts", urls, paths,
+                    DownloadPriority.Middle, string.Empty, "ThreeModel", "obj", null, string.Empty, false);
+                Assert.True(EngineLoop.RunUntil(() => done != null, 20f), "download did not finish");
+                Assert.Equal(paths, done);
+                Assert.Equal("first part", File.ReadAllText(paths[0]));
+                Assert.Equal("second part", File.ReadAllText(paths[1]));
+            }
+        }
+
+        // A pause while a resource's second part downloads stops that part: the resource stays paused and unfinished.
+        [Fact]
+        public void APauseWhileTheSecondPartDownloadsStopsIt()
+        {
+            using (var server = new CatalogueServer(Host()))
+            {
+                Start();
+                byte[] big = new byte[24 << 20];
+                server.Files["/resources/paused-1"] = System.Text.Encoding.ASCII.GetBytes("first part");
+                server.Files["/resources/paused-2"] = big;
+                string folder = Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel");
+                List<string> done = null;
+                HttpDownloadBigFileManager.Instance.OnDownloadCompleteEvent.AddListener((id, files) => done = id == "paused" ? files : done);
+                HttpDownloadBigFileManager.Instance.OnProgressChangeEvent.AddListener((id, item) =>
+                {
+                    if (id == "paused" && item.downloadStatus == DownloadStatus.Downloading && item.downloaded[1] > 0 && item.downloaded[1] < big.Length)
+                    {
+                        HttpDownloadBigFileManager.Instance.PauseObject(item);
+                    }
+                });
+                DownloadObjectItem paused = HttpDownloadBigFileManager.Instance.LoadObjects("paused", "paused", "paused",
+                    new List<string> { Host() + "/v0.1/static/resources/paused-1", Host() + "/v0.1/static/resources/paused-2" },
+                    new List<string> { Path.Combine(folder, "paused-1.obj"), Path.Combine(folder, "paused-2.obj") },
+                    DownloadPriority.Middle, string.Empty, "ThreeModel", "obj", null, string.Empty, false);
+                Assert.True(EngineLoop.RunUntil(() => paused.downloadStatus == DownloadStatus.Pause, 20f), "not paused");
+                Assert.False(EngineLoop.RunUntil(() => done != null, 5f), "the paused download finished");
+                Assert.Equal(DownloadStatus.Pause, paused.downloadStatus);
+            }
+        }
+
+        // An address the content service answers with "not found" ends the download in an error; the error page is
+        // neither kept as the resource's file nor reported as its end.
+        [Fact]
+        public void AResourceTheServerDoesNotFindEndsInAnErrorWithoutAFile()
+        {
+            using (new CatalogueServer(Host()))
+            {
+                Start();
+                string path = Path.Combine(PublicSettingManager.Instance.PublicSettingModel.downloadDirectory, "ThreeModel", "gone.obj");
+                List<string> done = null;
+                HttpDownloadBigFileManager.Instance.OnDownloadCompleteEvent.AddListener((id, files) => done = id == "gone" ? files : done);
+                DownloadObjectItem item = HttpDownloadBigFileManager.Instance.LoadObjects("gone", "gone", "gone",
+                    new List<string> { Host() + "/v0.1/static/resources/gone" }, new List<string> { path },
+                    DownloadPriority.Middle, string.Empty, "ThreeModel", "obj", null, string.Empty, false);
+                Assert.True(EngineLoop.RunUntil(() => item.downloadStatus != DownloadStatus.Downloading, 20f), "download did not end");
+                Assert.Equal(DownloadStatus.Error, item.downloadStatus);
+                Assert.Null(done);
+                Assert.False(File.Exists(path));
             }
         }
 

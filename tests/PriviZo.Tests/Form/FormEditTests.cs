@@ -54,10 +54,10 @@ namespace PriviZo.Tests.Form
             Assert.Equal(32 + 32 + 40, form.TableSize.y, 3);
 
             // A new column on the left takes the first column's width; each width w becomes
-            // w / (300 + w) * 300.
+            // w / (300 + 100) * 300, so the table stays 300 wide.
             control.InsertColumn(FormInsertDirection.Left);
             Assert.Equal(4, form.FormColumnCount);
-            var widths = new[] { 75f, 75f, 120f / 420 * 300, 80f / 380 * 300 };
+            var widths = new[] { 75f, 75f, 120f / 400 * 300, 80f / 400 * 300 };
             Assert.Equal(widths, form.itemDataForm.ColumnWidthList);
             Assert.Equal(new[] { "", "", "" }, Column(form, 1));
             Assert.Equal(new[] { "Name", "", "Ada" }, Column(form, 2));
@@ -76,6 +76,30 @@ namespace PriviZo.Tests.Form
             Assert.Equal(form.VerticalContentDataList[0].FormCellDataList[0].CellFillStr.GetCellHeight(73) + 40, form.TableSize.y, 3);
             Assert.True(form.TableSize.y > 32 + 40);
             Assert.False(form.VerticalContentList[3].FormItemList[0].CurrentTrans.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DeletingTheFirstColumnOfAMergeKeepsTheRestMerged()
+        {
+            // Four columns; "Total" in the first row spans columns 2 to 4.
+            var form = FormTests.CreateTable(@"{
+                ""FormColumnCount"": 4, ""FormRowCount"": 2,
+                ""ColumnWidthList"": [100, 120, 80, 60], ""RowHeightList"": [32, 40], ""LimitHeightForStr"": [0, 0],
+                ""VerticalContentDataList"": [
+                    { ""FormCellDataList"": [ { ""CellFillStr"": { ""Text"": { ""Text"": ""Name"" } } }, { } ] },
+                    { ""FormCellDataList"": [ { ""ContiansAddColumn"": 2, ""CellFillStr"": { ""Text"": { ""Text"": ""Total"" } } }, { } ] },
+                    { ""FormCellDataList"": [ { ""FatheCol"": 2, ""FatherRow"": 1 }, { } ] },
+                    { ""FormCellDataList"": [ { ""FatheCol"": 2, ""FatherRow"": 1 }, { } ] } ] }");
+            Assert.Equal(260, form.VerticalContentList[1].FormItemList[0].CurrentTrans.sizeDelta.x);
+
+            Select(form, 2, 2, 2, 2);
+            new FormInsertControl().DeleteColumn();
+
+            Assert.Equal(3, form.FormColumnCount);
+            var merged = form.VerticalContentList[1].FormItemList[0].CurrentTrans;
+            Assert.True(merged.gameObject.activeSelf);
+            Assert.Equal(140, merged.sizeDelta.x);
+            Assert.False(form.VerticalContentList[2].FormItemList[0].CurrentTrans.gameObject.activeSelf);
         }
 
         [Fact]

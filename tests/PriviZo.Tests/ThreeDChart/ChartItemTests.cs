@@ -20,7 +20,7 @@ namespace PriviZo.Tests.ThreeDChart
             TextTests.StartTextModule();
         }
 
-        internal static ItemChart Build(ChartType type, int childType, string[,] table, GameObject page)
+        internal static ItemChart Build(ChartType type, int childType, string[,] table, GameObject page, System.Action<ItemDataChart> saved = null)
         {
             // The host's palette, as EltaTix's ChartManager hands it over: solid colours and a gradient.
             ChartTemplateData.SetChartColorList(new List<List<ChartColor>> { new List<ChartColor> {
@@ -28,6 +28,7 @@ namespace PriviZo.Tests.ThreeDChart
                 new ChartColor { colorType = 2, colorData = "g,#0000FFFF,#FFFFFFFF" } } });
             var data = new ItemDataChart();
             data.SetChartInfo(new ChartTemplate(type, table, new string[0], childType));
+            saved?.Invoke(data);
             var factory = DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemChart");
             return (ItemChart)factory.Create(DataConvertUtility.ConvertInstanceToJsonString(data), page);
         }
@@ -51,6 +52,48 @@ namespace PriviZo.Tests.ThreeDChart
             float unit = columns[0].height;
             Assert.True(unit > 0);
             Assert.Equal(new[] { 1f, 2f, 3f, 4f }, columns.Select(c => (float)System.Math.Round(c.height / unit, 3)));
+        }
+
+        [Fact]
+        public void UnderACommaDecimalLocaleSmallValuesStillFillTheAxis()
+        {
+            Start();
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var page = new GameObject("page");
+                var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube,
+                    new[,] { { "", "A" }, { "x", "0,07" } }, page);
+
+                // The axis ends at 0,08, one step above the value.
+                Assert.Equal(0.07f / 0.08f, Columns(item)[0].height / item.ChartInfo.DrawAreaHeight, 3);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void APercentageStackedRowOfOnlyNegativesReachesAsFarDownAsAFullRowUp()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.PercentageStackedColumnChart,
+                new[,] { { "", "A", "B" }, { "x", "1", "3" }, { "y", "-1", "-3" } }, page);
+
+            var columns = Columns(item);
+            Assert.Equal(4, columns.Length);
+            // 100% up and 100% down share the draw area's height.
+            float half = item.ChartInfo.DrawAreaHeight * 0.5f;
+            Assert.Equal(half, columns[0].height + columns[1].height, 3);
+            Assert.Equal(-half, columns[2].height + columns[3].height, 3);
+
+            // The chart whose axis is labelled in percent (ChartUtility.IsPercentageStacked) is built too.
+            item = Build(ChartType.Histogram, (int)HistogramType.StackedColumnChart,
+                new[,] { { "", "A", "B" }, { "x", "1", "3" }, { "y", "-1", "-3" } }, page);
+            Assert.Equal(4, Columns(item).Length);
         }
     
         [Fact]
@@ -137,6 +180,28 @@ namespace PriviZo.Tests.ThreeDChart
         }
 
         [Fact]
+        public void AddingARowToAColumnChartKeepsEachSeriesColour()
+        {
+            Start();
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube,
+                new[,] { { "", "A", "B" }, { "x", "1", "2" }, { "y", "3", "4" } }, page);
+            var colours = item.ChartInfo.materials.Select(m => m.color1).ToArray();
+            InEditChart.SetInEditChart(item);
+            try
+            {
+                InEditChart.OnAddLine(0, 1);
+
+                Assert.Equal(4, item.ChartInfo.table.rowCount);
+                Assert.Equal(colours, item.ChartInfo.materials.Select(m => m.color1));
+            }
+            finally
+            {
+                InEditChart.SetInEditChart(null);
+            }
+        }
+
+        [Fact]
         public void SvgChartsShowTheirShapesAndTheirBase64Image()
         {
             Start();
@@ -164,6 +229,32 @@ namespace PriviZo.Tests.ThreeDChart
             Assert.Equal(3, image.texture.width);
             Assert.Equal(2, image.texture.height);
             Assert.Empty(item.Root.GetComponentsInChildren<DataColumn>(true));
+        }
+
+        [Fact]
+        public void AChartSavedAsAnImageShowsItsPictureAtItsSize()
+        {
+            Start();
+            string png = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "chart-" + System.Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new System.Drawing.Bitmap(60, 40))
+            {
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            var page = new GameObject("page");
+            var item = Build(ChartType.Histogram, (int)HistogramType.ClusterGraphCube, new[,] { { "", "A" }, { "x", "1" } }, page, data =>
+            {
+                data.IsImage = true;
+                data.ResFile = png;
+                data.ChartInfo.itemWidth = 30;
+                data.ChartInfo.itemHeight = 20;
+            });
+
+            var rect = item.Root.GetComponent<RectTransform>();
+            Assert.Equal(new Vector2(30, 20), rect.sizeDelta);
+            Assert.Equal(new Vector3(30, 20, 1), item.Root.GetComponent<BoxCollider>().size);
+            Assert.Equal(42, item.Root.GetComponent<UnityEngine.UI.RawImage>().texture.width);
+            // A picture is no live chart.
+            Assert.Null(item.Root.GetComponentInChildren<GraphAndChart>());
         }
 
         [Fact]

@@ -82,6 +82,13 @@ namespace PriviZo.Network.ContentManager
             }
             if (response == null)
                 return;
+            // An error status brings an error page, not the file, so it is neither saved nor
+            // counted.
+            if (!response.IsSuccess)
+            {
+                _downloadProgress?.Invoke(Item, _urlClass.index, _urlClass.downloaded, 0, HTTPRequestStates.Error);
+                return;
+            }
 
             // Content length and range support are read once, on the first callback with a
             // response.
@@ -159,15 +166,18 @@ namespace PriviZo.Network.ContentManager
                     completed = true;
                 }
             }
-            // If the request finishes without the counts matching, the offset is set to the bytes
-            // of this request alone and completion is still reported.
+            // If the request finishes without the counts matching, the offset is advanced by the
+            // bytes of this request. Fewer bytes than the content length are reported as an error,
+            // otherwise completion is still reported.
             if (originalRequest.State == HTTPRequestStates.Finished)
             {
                 if (!completed)
                 {
-                    _urlClass.downloaded = _currentDownloaded;
-                    _downloadProgress?.Invoke(Item, _urlClass.index, _urlClass.downloaded, _urlClass.downloaded + _dataLength, originalRequest.State);
-                    _completeCallBack?.Invoke(Item, _urlClass.index);
+                    bool incomplete = _currentDownloaded < _dataLength;
+                    _downloadProgress?.Invoke(Item, _urlClass.index, _urlClass.downloaded + _currentDownloaded, _urlClass.downloaded + _dataLength, incomplete ? HTTPRequestStates.Error : originalRequest.State);
+                    _urlClass.downloaded += _currentDownloaded;
+                    if (!incomplete)
+                        _completeCallBack?.Invoke(Item, _urlClass.index);
                 }
             }
         }

@@ -300,6 +300,7 @@ namespace PriviZo.Network.ContentManager
         {
             DownloadObjectItem downloadObjectItem = null;
             bool isSameURLAndIdDownloadObject = false;
+            bool hasNewPart = false;
             for (int i = 0; i < urls.Count; i++)
             {
                 string url = urls[i];
@@ -325,6 +326,7 @@ namespace PriviZo.Network.ContentManager
                 }
                 else
                 {
+                    hasNewPart = true;
                     try
                     {
                         // A new part starts from zero, so any leftover temp file is removed.
@@ -392,7 +394,7 @@ namespace PriviZo.Network.ContentManager
 
             // Only new items or new parts restart the request and raise the new-item event. A
             // running item is restarted so that the added part is also fetched.
-            if (downloadObjectItem != null && !isSameURLAndIdDownloadObject)
+            if (downloadObjectItem != null && (hasNewPart || !isSameURLAndIdDownloadObject))
             {
                 if (downloadObjectItem.downloadStatus == DownloadStatus.Downloading)
                 {
@@ -522,6 +524,7 @@ namespace PriviZo.Network.ContentManager
             // deleted by the reset.
             item.downloadStatus = DownloadStatus.Error;
             _dicDownloaded.Remove(item.uniqueId);
+            _dicDownloading[item.uniqueId] = item;
             ResetDownloadProgressData(item);
             OnObjectStatusChange(item);
         }
@@ -764,7 +767,7 @@ namespace PriviZo.Network.ContentManager
                     }
                 }
 
-                if (recordInfo.additionalPath != null)
+                if (!result && recordInfo.additionalPath != null)
                 {
                     for (int i = 0; i < recordInfo.additionalPath.Length; i++)
                     {
@@ -1271,6 +1274,7 @@ namespace PriviZo.Network.ContentManager
             bool isGetDataLength = false;
 
             int currentDownloaded = 0;
+            bool writeFailed = false;
             string directory = Path.GetDirectoryName(fileSavePath);
             HTTPRequest request = new HTTPRequest(uri, HTTPMethods.Get, (HTTPRequest req, HTTPResponse resp) =>
             {
@@ -1286,7 +1290,7 @@ namespace PriviZo.Network.ContentManager
                         downloadProgress(index, downloaded + currentDownloaded, downloaded + dataLength);
                     }
                 }
-                if (resp != null)
+                if (resp != null && resp.IsSuccess)
                 {
                     if (!isGetDataLength)
                     {
@@ -1322,13 +1326,8 @@ namespace PriviZo.Network.ContentManager
                     // batch is counted and written once.
                     List<byte[]> stream = resp.GetStreamedFragments();
                     // 判断下载的情况
-                    if (stream != null)
+                    if (stream != null && !writeFailed)
                     {
-                        foreach (byte[] item in stream)
-                        {
-                            currentDownloaded += item.Length;
-                        }
-
                         try
                         {
                             if (!Directory.Exists(directory))
@@ -1345,10 +1344,15 @@ namespace PriviZo.Network.ContentManager
                                     fs.Write(item, 0, item.Length);
                                 }
                             }
+                            foreach (byte[] item in stream)
+                            {
+                                currentDownloaded += item.Length;
+                            }
                         }
                         catch (Exception ex)
                         {
                             Debug.LogError(ex);
+                            writeFailed = true;
                         }
                     }
 
@@ -1358,7 +1362,7 @@ namespace PriviZo.Network.ContentManager
                     }
 
                     bool completeCallback = false;
-                    if (resp.IsStreamingFinished)
+                    if (!writeFailed && resp.IsStreamingFinished)
                     {
                         // dataLength is the content-length of this response, which is only the
                         // remaining range when resuming. Adding the resume offset to both sides
@@ -1376,7 +1380,7 @@ namespace PriviZo.Network.ContentManager
                     }
 
                     // 有时 stream chunk 回调不到最后，判断状态
-                    if (req.State == HTTPRequestStates.Finished && !completeCallback && callback != null)
+                    if (req.State == HTTPRequestStates.Finished && !completeCallback && callback != null && !writeFailed)
                     {
                         callback(index);
                     }

@@ -252,6 +252,7 @@ namespace PriviZo.Tests.ThreeDChart
             var rect = item.Root.GetComponent<RectTransform>();
             Assert.Equal(new Vector2(30, 20), rect.sizeDelta);
             Assert.Equal(new Vector3(30, 20, 1), item.Root.GetComponent<BoxCollider>().size);
+            // The picture is cut to 1.4 times the item's width (30 x 1.4 = 42 of its 60 pixels).
             Assert.Equal(42, item.Root.GetComponent<UnityEngine.UI.RawImage>().texture.width);
             // A picture is no live chart.
             Assert.Null(item.Root.GetComponentInChildren<GraphAndChart>());

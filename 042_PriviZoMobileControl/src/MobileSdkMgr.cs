@@ -64,11 +64,13 @@ namespace PriviZo.MobileControl
             if (MobileSdk.Init(RunEnvir.ConfigCachePath, RunEnvir.ConfigCachePath, tartgetPath) < 0)
             {
                 Logger.LogError("MobileSdk Init Fail");
+                _init = false;
                 return false;
             }
 			if (MobileSdk.LazyInit(RunEnvir.Port, RunEnvir.ReceFilePath) < 0)
             {
                 Logger.LogError("MobileSdk LazyInit Fail");
+                _init = false;
                 return false;
             }
             Logger.Log("MobileSdk Init Success");

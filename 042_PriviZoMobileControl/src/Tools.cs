@@ -33,7 +33,7 @@ namespace PriviZo.MobileControl
                         strIPs += string.Format("{0}&", address);
                     }
                 }
-                strIPs = strIPs.Substring(0, strIPs.Length - 1);
+                strIPs = strIPs.TrimEnd('&');
 
                 _ipAddress = strIPs;
             }

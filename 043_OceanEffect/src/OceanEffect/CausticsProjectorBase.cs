@@ -91,6 +91,15 @@ public abstract class CausticsProjectorBase : MonoBehaviour {
         Shader.EnableKeyword("OCEAN_CAUSTIC");
     }
 
+    void OnDestroy()
+    {
+        if (_rt0 != null)
+        {
+            RenderTexture.ReleaseTemporary(_rt0);
+            _rt0 = null;
+        }
+    }
+
     // Update is called once per frame
     void Update () {
 
@@ -160,7 +169,8 @@ public abstract class CausticsProjectorBase : MonoBehaviour {
             _mat.SetFloat("blur", blur);
             Graphics.Blit(caustics, rt, _mat, 0);
             Shader.SetGlobalTexture("Ocean_CausticTex", rt);
-            RenderTexture.ReleaseTemporary(rt);
+            if (_rt0 != null) RenderTexture.ReleaseTemporary(_rt0);
+            _rt0 = rt;
         }
     }
 }

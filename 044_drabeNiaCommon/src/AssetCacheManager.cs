@@ -224,12 +224,12 @@ namespace drabeNia.Common
             if (_assetCacheDict.ContainsKey(resId))
             {
                 Debug.LogFormat("已加载过AssetBundle:{0}", resId);
-                // A null or empty entry is dropped so the next request reloads. This request gets
-                // no callback.
+                // A null or empty entry is dropped and this request starts a fresh load.
                 if (_assetCacheDict[resId] == null || _assetCacheDict[resId].Length == 0)
                 {
                     _assetCacheDict.Remove(resId);
                     Debug.LogError(string.Format("AssetBundle丢失：{0}", resId));
+                    LoadAssetBundle<T>(resId, completeCb, progressCb);
                 }
                 else
                 {

@@ -297,8 +297,10 @@ namespace drabeNia.Tenkoku
             // Waits one frame so the configured object has run its startup before it is copied.
             yield return null;
             // The configured object is cloned and the field now points at the clone; the first
-            // configured instance stays in the scene and is not destroyed by UnloadAsset.
+            // configured instance is destroyed once the clone exists.
+            var configuredObj = _tenkokuObj;
             _tenkokuObj = GameObject.Instantiate(_tenkokuObj);
+            Object.Destroy(configuredObj);
             var tenkokuModule = _tenkokuObj.GetComponent<TenkokuModule>();
             // If the clone has no TenkokuModule, loadFinish is never called.
             if (tenkokuModule != null)

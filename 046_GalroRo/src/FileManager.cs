@@ -1787,6 +1787,7 @@ namespace GalroRo
 			for (int i = 0; i < listInsertPages.Count; i++)
 			{
 				var page = listInsertPages[i];
+				int pageIndex = listInsertPageIndexs[i];
 				if (page != null)
 				{
 					// The adapter fills in Root and the ids through the callback. Until that
@@ -1803,7 +1804,7 @@ namespace GalroRo
 
 						InvokePageCreated(file, new List<PageInstance> { page });
 
-						if (file.CurrentPageIndex < 0 && listInsertPageIndexs[i] == 0)
+						if (file.CurrentPageIndex < 0 && pageIndex == 0)
 						{
 							SwitchCurrentPage(file, page);
 						}

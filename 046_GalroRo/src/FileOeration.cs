@@ -246,7 +246,10 @@ namespace GalroRo
                             }
                             item.Data.Id = id;
                             //编辑窗口节点需要设置名字
-                            item.Root.name = item.GetType().Name + id;
+                            if (item.Root != null)
+                            {
+                                item.Root.name = item.GetType().Name + id;
+                            }
                             FileManager.Instance.InvokeItemCreated(file, page, new List<PriviZo.DataProvider.BaseData.BaseInstance>() { item });
                         });
                     }

@@ -243,6 +243,11 @@ namespace CalsaVo
             catch (Exception ex)
             {
                 LogHelper.LogError(ex);
+                if (go != null)
+                {
+                    UnityEngine.Object.Destroy(go);
+                    go = null;
+                }
             }
 
             // The callbacks run outside the main try, so they still fire after a load exception.

@@ -72,6 +72,7 @@ public class EmailRegisterView : MonoBehaviour
         // The null-conditional adds nothing here, since _panel was just set from transform and the
         // calls above already dereferenced it.
         _btnClose = _panel?.GetChildCompoenet<Button>("ReturnPanel/CloseBtn");
+        _inputIdentifyPanel = _panel.Find("IdentifyCodePanel");
 
         // The presenter is held only in a local; it has to be built after every control is looked
         // up, because it receives this view and reads its getters.

@@ -174,7 +174,7 @@ namespace RallaTor.Scripts.Model
 
     	/// <summary>
     	/// A null request is only logged and no failure event is raised. A response with an empty
-    	/// body raises nothing either.
+    	/// body raises the failure with the HTTP status message.
     	/// </summary>
     	private void LoginFailed(HTTPRequest request, object[] args)
     	{
@@ -194,19 +194,26 @@ namespace RallaTor.Scripts.Model
             if (!string.IsNullOrEmpty(request.Response.DataAsText))
             {
                 Debug.LogError(request.Response.DataAsText);
-                var jsonObject = JsonMapper.ToObject(request.Response.DataAsText);
-                // A "code" field in the JSON error body replaces the HTTP status message as the
-                // text shown to listeners.
-                if (jsonObject.Contains("code"))
+                try
                 {
-                    var codeObj = jsonObject["code"];
-                    if (codeObj != null)
+                    var jsonObject = JsonMapper.ToObject(request.Response.DataAsText);
+                    // A "code" field in the JSON error body replaces the HTTP status message as the
+                    // text shown to listeners.
+                    if (jsonObject.Contains("code"))
                     {
-                        msg = codeObj.ToString();
+                        var codeObj = jsonObject["code"];
+                        if (codeObj != null)
+                        {
+                            msg = codeObj.ToString();
+                        }
                     }
                 }
-                OnLoginFailedEvent?.Invoke(msg);
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                }
             }
+            OnLoginFailedEvent?.Invoke(msg);
         }
 		private void TPLoginFailed(HTTPRequest request, object[] args)
 		{

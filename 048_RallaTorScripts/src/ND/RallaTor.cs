@@ -56,9 +56,9 @@ namespace ND
         private static string _registerPrefabPath = "RallaTorPlugin/SmsRegisterPanel";
         #endregion
         /// <summary>
-        /// The default path is handed to Resources.Load as it stands, leading slash included.
+        /// The default path is handed to Resources.Load as it stands, relative to a Resources folder.
         /// </summary>
-        public RallaTor() : this("/RallaTorPlugin/Loginpanel")
+        public RallaTor() : this("RallaTorPlugin/Loginpanel")
         {
 
         }

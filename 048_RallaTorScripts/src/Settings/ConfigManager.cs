@@ -200,9 +200,9 @@ namespace RallaTor.Scripts.Settings
                 const string NewUserData = "enable";
                 if (!configJsonData.Contains(NewUserData)) return;
 
-                // The "enable" key only has to hold a boolean; its value is not read, so false
-                // still registers the account.
-                if (configJsonData[NewUserData].IsBoolean)
+                // The "enable" key has to hold the boolean true for the account to be
+                // registered.
+                if (configJsonData[NewUserData].IsBoolean && (bool)configJsonData[NewUserData])
                 {
                     const string Username = "username";
                     const string Password = "password";

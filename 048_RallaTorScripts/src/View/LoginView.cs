@@ -211,8 +211,8 @@ namespace RallaTor.Scripts.View
                 _rememberPwdText = _panel.GetChildCompoenet<Text>("OptionPanel/RememberPwdText");
                 _autoLoginText = _panel.GetChildCompoenet<Text>("OptionPanel/AutoLoginText");
                 _forgetPwdText = _panel.GetChildCompoenet<Text>("OptionPanel/BtnForgetPassword");
-                _loginBtnText = _panel.GetChildCompoenet<Text>("BtnLogin/LoginBtnText");
-                _visitorBtnText = _panel.GetChildCompoenet<Text>("BtnVLogin/VisitorBtnText");
+                _loginBtnText = _panel.GetChildCompoenet<Text>("BtnLoginPanel/BtnLogin/LoginBtnText");
+                _visitorBtnText = _panel.GetChildCompoenet<Text>("BtnLoginPanel/BtnVLogin/VisitorBtnText");
                 _noAccountText = _panel.GetChildCompoenet<Text>("GotoRegister/NoAccountText");
                 _registerText = _panel.GetChildCompoenet<Text>("GotoRegister/BtnRegister");
                 _thirdPlatformText = _panel.GetChildCompoenet<Text>("ThirdPartyLogin/ThirdTitleText");

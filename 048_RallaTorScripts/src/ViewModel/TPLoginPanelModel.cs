@@ -92,15 +92,14 @@ namespace RallaTor.Scripts.ViewModel
         }
 
         /// <summary>
-        /// _org is read here without a null check, so it must be assigned before Initialize is
-        /// called.
+        /// When _org is not assigned, the organisation is treated as non-VOrg.
         /// </summary>
         public void Initialize( )
         {
             
             BindingViewModel();
             
-            _isVOrg = _org.isVOrg;
+            _isVOrg = _org != null && _org.isVOrg;
             
             if (_isVOrg)
             {
@@ -233,7 +232,7 @@ namespace RallaTor.Scripts.ViewModel
 
         protected override void OnSmsRegisterError(BestHTTP.HTTPRequest request, object[] arg1)
         {
-            string str = request.Response.DataAsText;
+            string str = request?.Response?.DataAsText;
 
             Debug.LogError(str);
             

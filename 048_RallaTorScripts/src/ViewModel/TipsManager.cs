@@ -87,7 +87,7 @@ namespace RallaTor.Scripts.ViewModel
 
         public static void HiddenTips()
         {
-            _tip?.gameObject.SetActive(false);
+            if ((bool)_tip) _tip.gameObject.SetActive(false);
             _isShown = false;
             _tipTask?.Stop();
         }

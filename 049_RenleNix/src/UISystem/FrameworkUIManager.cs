@@ -281,11 +281,12 @@ namespace RenleNix.UISystem
                         if (rectTransform != null)
                         {
                             rectTransform.localPosition = Vector3.zero;
-                            // Copies the rect's current width and height into sizeDelta after
+                            // Reapplies the rect's current width and height after
                             // reparenting.
                             float width = prefab.GetComponent<RectTransform>().rect.width;
                             float height = prefab.GetComponent<RectTransform>().rect.height;
-                            rectTransform.sizeDelta = new Vector2(width, height);
+                            rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+                            rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
                         }
 
                         FrameworkBaseDlg childComponent = prefab.GetComponent<FrameworkBaseDlg>();
@@ -336,6 +337,7 @@ namespace RenleNix.UISystem
             dlg.OnExit();
             FrameworkUIResourceManager.Instance.Destroy(dlg.gameObject);
             _listVLBaseDlg.Remove(dlg);
+            ResumeTopWnd();
         }
 
         public void CloseWnd(Type type)
@@ -349,6 +351,19 @@ namespace RenleNix.UISystem
             dlg.OnExit();
             FrameworkUIResourceManager.Instance.Destroy(dlg.gameObject);
             _listVLBaseDlg.Remove(dlg);
+            ResumeTopWnd();
+        }
+
+        private void ResumeTopWnd()
+        {
+            for (int i = _listVLBaseDlg.Count - 1; i >= 0; i--)
+            {
+                if (_listVLBaseDlg[i] != null)
+                {
+                    _listVLBaseDlg[i].OnResume();
+                    return;
+                }
+            }
         }
 
 

@@ -173,7 +173,7 @@ namespace PriviZo.Panorama
             {
                 // Bare local paths are turned into file URLs for WWW; paths already carrying a
                 // scheme are used as given.
-                if (!assetBundlePath.Contains("http:") && !assetBundlePath.Contains("file:"))
+                if (!assetBundlePath.Contains("http:") && !assetBundlePath.Contains("https:") && !assetBundlePath.Contains("file:"))
                 {
                     assetBundlePath = "file://" + Path.GetFullPath(assetBundlePath);
                 }
@@ -415,11 +415,12 @@ namespace PriviZo.Panorama
             {
                 try
                 {
+                    Texture2D texture = www.texture;
                     // A decoded texture whose raw size disagrees with the file size and whose
                     // height is exactly 8 is handed to IlLoader, which reports the error code
                     // through the callback instead of this method deciding success.
-                    if(www.texture.GetRawTextureData().Length != www.bytes.Length
-                        && www.texture.height == 8)
+                    if(texture.GetRawTextureData().Length != www.bytes.Length
+                        && texture.height == 8)
                     {
                         IlLoader.CheckImageResolution(www.bytes, (int errorCode) =>
                         {
@@ -428,10 +429,10 @@ namespace PriviZo.Panorama
                     }
                     else
                     {
-                        if (CheckTextureData(www.bytes, key) && CheckTextureResolution(www.texture, key))
+                        if (CheckTextureData(www.bytes, key) && CheckTextureResolution(texture, key))
                         {
-                            www.texture.Compress(false);
-                            OnLoadTexSuccess(key, www.texture);
+                            texture.Compress(false);
+                            OnLoadTexSuccess(key, texture);
                         }
                     }
                 }

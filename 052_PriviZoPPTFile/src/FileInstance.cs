@@ -344,10 +344,10 @@ namespace PriviZo.PPTFile
 
 				if (listTempPages.Count > 0)
 				{
-					// All moving pages are taken out first, then inserted in list order, so each
-					// target index applies to the list as it stands after earlier inserts.
+					// All moving pages are taken out first, then inserted in ascending order of
+					// target index, so each page ends at its target index.
 					// Example: moving pages at 0 and 1 to 2 and 0 in a list of three removes both,
-					// then inserts them at 2 and 0.
+					// then inserts them at 0 and 2.
 					for (int i = 0; i < listTempPages.Count; i++)
 					{
 						PageInstance pageInstance = listTempPages[i];
@@ -356,11 +356,18 @@ namespace PriviZo.PPTFile
 					#endregion
 
 					#region Insert pages
+					List<int> listOrder = new List<int>();
 					for (int i = 0; i < listTempPages.Count; i++)
 					{
-						PageInstance pageInstance = listTempPages[i];
-						index = listTempIndexs[i];
-						// A target index larger than the shortened list makes Insert throw.
+						listOrder.Add(i);
+					}
+					listOrder.Sort((a, b) => listTempIndexs[a].CompareTo(listTempIndexs[b]));
+
+					for (int i = 0; i < listOrder.Count; i++)
+					{
+						PageInstance pageInstance = listTempPages[listOrder[i]];
+						index = listTempIndexs[listOrder[i]];
+						// A target index outside the valid page range makes Insert throw.
 						listPages.Insert(index, pageInstance);
 					}
 					#endregion

@@ -48,6 +48,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetFrontCategory error!!!" + error.Message);
+                            x.OnError(error);
 
                         });
                 }
@@ -87,6 +88,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetFrontCategoryEntire error!!!" + error.Message);
+                            x.OnError(error);
 
                         });
                 }
@@ -123,6 +125,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetFrontCategoryList error!!!" + error.Message);
+                            x.OnError(error);
 
                         });
                 }
@@ -238,6 +241,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetTagDimensionByArea error!!! area = " + ResInfoConfig.Instance.GetProjectId() + error.Message);
+                            x.OnError(error);
 
                         });
                 }
@@ -270,6 +274,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetResDownLoadUrl error!!!" + error.Message);
+                            x.OnError(error);
 
                         });
                 }
@@ -308,7 +313,8 @@ namespace ResClassify.Scripts
                             x.OnCompleted();
                         }, (error) =>
                         {
-                            Debug.Log("GetSpecialRecommendationsList error!!!");
+                            Debug.Log("GetSpecialRecommendationsList error!!!" + error.Message);
+                            x.OnError(error);
 
                         });
                 }
@@ -342,6 +348,7 @@ namespace ResClassify.Scripts
                         {
                             Debug.Log("GetSandboxWord error!!! id = " + keyword);
                             Debug.Log(error.Message);
+                            x.OnError(error);
                         });
                 }
                 catch (Exception e)
@@ -408,6 +415,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetFrontCategoryResourcesUrl error!!!");
+                            x.OnError(error);
 
                         });
                 }
@@ -440,6 +448,7 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetFrontCategoryResInfo error!!! id = " + resId);
+                            x.OnError(error);
 
                         });
                 }
@@ -480,11 +489,12 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetLobbyList error!!!" + error.Message);
-
+                            x.OnError(error);
                         });
                 }
                 catch (Exception e)
                 {
+                    x.OnError(e);
                     Debug.Log("GetLobbyList Exception!!!" + e.Message);
                 }
                 return Disposable.Empty;
@@ -515,11 +525,12 @@ namespace ResClassify.Scripts
                         }, (error) =>
                         {
                             Debug.Log("GetLobbyList error!!!" + error.Message);
-
+                            x.OnError(error);
                         });
                 }
                 catch (Exception e)
                 {
+                    x.OnError(e);
                     Debug.Log("GetLobbyList Exception!!!" + e.Message);
                 }
                 return Disposable.Empty;

@@ -38,7 +38,7 @@ namespace EltaTix.ResourcesCenterData
 
         private const int PageSize = 20;
 
-        // The catalogue client logs a failed request without answering, so a request is given up after this.
+        // A request the catalogue never answers is given up after this.
         private static readonly TimeSpan RequestTimeout = TimeSpan.FromSeconds(15);
 
         // 与 ItemModel 能导入的模型格式一致

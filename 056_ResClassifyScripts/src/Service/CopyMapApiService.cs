@@ -180,19 +180,19 @@ namespace ResClassify.Scripts.Service
         }
 
         /// <summary>
-        /// No arguments are forwarded to SendRequest, unlike the other methods here.
+        /// Both query values are forwarded to SendRequest, like the other methods here.
         /// </summary>
         public IObservable<List<string>> GetHotSearchList([QueryAttribute("days_before")] string daysBefore, [QueryAttribute("max_return_number")] string maxReturnNum)
         {
-            return SendRequest<List<string>>() as IObservable<List<string>>;
+            return SendRequest<List<string>>(daysBefore, maxReturnNum) as IObservable<List<string>>;
         }
 
         /// <summary>
-        /// As with GetHotSearchList, no arguments are passed on.
+        /// As with GetHotSearchList, both arguments are passed on.
         /// </summary>
         public IObservable<List<string>> GetAssociateContent([QueryAttribute("keyword")] string keyword, [QueryAttribute("max_return_number")] string maxReturnNum)
         {
-            return SendRequest<List<string>>() as IObservable<List<string>>;
+            return SendRequest<List<string>>(keyword, maxReturnNum) as IObservable<List<string>>;
         }
 
         public IObservable<CopyMapShareItem> GetCopyMapShareId([PathAttribute("resource_id")] string resourceId, [BodyAttribute] CopyMapShareBody copyMapShareBody)

@@ -10,8 +10,8 @@ namespace GarreLor
 
         /// <summary>
         /// Deduplication key: ResourceId, Lod, category, platform, Unity version, style, FileType
-        /// and watermark. Id, TaskID, Url and ExactMatch are ignored. When either side has no logo,
-        /// the watermark check passes, so a watermark request matches a plain one.
+        /// and watermark. Id, TaskID, Url and ExactMatch are ignored. A watermark request never
+        /// matches a plain one.
         /// </summary>
         public bool IsSameResource(DownloadInfo info)
         {
@@ -199,18 +199,18 @@ namespace GarreLor
         }
 
         /// <summary>
-        /// A null logo on either side counts as a match, so only two non-null logos can differ.
+        /// Two null logos match; a null logo never matches a non-null one.
         /// </summary>
         internal bool EqualsLogoModel(LogoModel other)
         {
             if (other == null)
             {
-                return true;
+                return logoModel == null;
             }
 
             if (logoModel == null)
             {
-                return true;
+                return false;
             }
 
             if (logoModel.ResourceID == other.ResourceID &&

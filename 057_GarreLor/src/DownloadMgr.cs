@@ -40,7 +40,7 @@ namespace GarreLor
         {
             // CsHost is read when GetRealDownUrl builds a URL, so a change affects only downloads
             // resolved after this point.
-            if (CsHost.CompareTo(csHost) != 0 && !string.IsNullOrEmpty(csHost))
+            if (string.Compare(CsHost, csHost) != 0 && !string.IsNullOrEmpty(csHost))
             {
                 CsHost = csHost;
             }

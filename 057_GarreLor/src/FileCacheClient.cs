@@ -18,6 +18,8 @@ namespace GarreLor
 
         private List<FileCacheData> cacheAllData = new List<FileCacheData>();
 
+        private readonly Mutex cacheMutex = new Mutex(false);
+
         /// <summary>
         /// LoadAllCache must run before CheckCache, which prunes the rows just loaded.
         /// </summary>
@@ -73,7 +75,7 @@ namespace GarreLor
             data.IsLocal = isLocal;
             // If adding to the list or issuing the insert throws, the entry is removed from the
             // list again before rethrowing.
-            using (Mutex mutex = new Mutex(false))
+            Mutex mutex = this.cacheMutex;
             {
                 try
                 {
@@ -103,11 +105,11 @@ namespace GarreLor
         /// <param name="category"></param>
         public void UpdateCache(string id, LODValue lod, string filePath, string version, ResStyle resStyle, string category)
         {
-            // Every list entry with this Id gets the new path and version. The database update is
-            // narrowed to the given LOD and style and also writes category and create_time.
+            // Every list entry with this Id, LOD and style gets the new path and version. The database
+            // update is narrowed to the given LOD and style and also writes category and create_time.
             for (int i = 0; i < this.cacheAllData.Count; i++)
             {
-                if (this.cacheAllData[i].Id == id)
+                if (this.cacheAllData[i].Id == id && this.cacheAllData[i].LodValue == lod.ToString() && this.cacheAllData[i].StyleValue == resStyle.ToString())
                 {
                     this.cacheAllData[i].FilePath = filePath;
                     this.cacheAllData[i].Version = version;
@@ -116,7 +118,7 @@ namespace GarreLor
             // Text values are escaped because they are spliced into the SQL; lod and style are
             // enum names.
             string paramValue = string.Format("file_path='{0}', create_time='{1}', version='{2}', category='{3}'", new object[] { EscapeSql(filePath), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"), EscapeSql(version), EscapeSql(category) });
-            using (Mutex mutex = new Mutex(false))
+            Mutex mutex = this.cacheMutex;
             {
                 try
                 {
@@ -230,13 +232,11 @@ namespace GarreLor
                     deleteCacheData.Add(cacheAllData[i]);
                 }
             }
-            string deleteIds = "";
             for (int i = 0; i < deleteCacheData.Count; i++)
             {
-                // Builds a quoted, escaped Id list, such as 'a','b' inside "id in (...)".
-                deleteIds += "'" + EscapeSql(deleteCacheData[i].Id) + "',";
+                // Deletes each invalid row on all key columns, so valid rows sharing its Id stay.
+                DelFileCache(deleteCacheData[i]);
             }
-            SqlClient.Instance.Delete<FileCacheData>().Where("id in (" + deleteIds.TrimEnd(new char[] { ',' }) + ")").DoCommandAsync();
             List<FileCacheData> correctCacheData = new List<FileCacheData>();
             for (int i = 0; i < cacheAllData.Count; i++)
             {

@@ -811,6 +811,7 @@ namespace GarreLor
             }
             double totalBytes = 0;
             int count = 0;    //统计查询的个数
+            bool failReported = false;
             for (int i = 0; i < models.Count; i++)
             {
                 DownloadModel model = models[i];
@@ -818,6 +819,10 @@ namespace GarreLor
                 _downloadMgr._downloadApi.GetDownloadInfo(model.ResourceId, (info, error) =>
                 {
                     count++;
+                    if (failReported)
+                    {
+                        return;
+                    }
                     if (info == null || info.tech_info == null || info.preview_info == null || info.life_cycle == null || !string.IsNullOrEmpty(error))
                     {
                         MyDebug.Log("网络请求异常（可能原因：传入的GUID在NDR上找不到或者网络连接有问题）:::" + model.ResourceId, LogType.ERROR);
@@ -825,9 +830,8 @@ namespace GarreLor
                         if (bPreDownLoad)
                         {
                             sizeInfo.isSuccess = false;
-                            // After this early failure, later replies still increment count and
-                            // can call finished again with isSuccess true when the count reaches
-                            // the total.
+                            // After this early failure, later replies are ignored.
+                            failReported = true;
                             finished(sizeInfo);
                             return;
                         }
@@ -841,6 +845,7 @@ namespace GarreLor
                             if (bPreDownLoad)
                             {
                                 sizeInfo.isSuccess = false;
+                                failReported = true;
                                 finished(sizeInfo);
                                 return;
                             }
@@ -1468,6 +1473,7 @@ namespace GarreLor
                             if (GetListfinish.Count > 0)
                             {
                                 int CheckCount = 0;
+                                bool netFailed = false;
                                 isNeedUpdate = false;
                                 for (int i = 0; i < GetListfinish.Count; i++)
                                 {
@@ -1479,11 +1485,15 @@ namespace GarreLor
                                         if (checkDataInfo == null || checkDataInfo.life_cycle == null || !string.IsNullOrEmpty(checkError))
                                         {
                                             MyDebug.Log("网络异常", LogType.WARRNING);
-                                            // A dependency lookup that fails reports false at
-                                            // once. Other replies may still report later, so
-                                            // infoData can be called more than once.
-                                            infoData(false);
+                                            // A dependency lookup that fails makes the final
+                                            // report false once every reply is in.
+                                            netFailed = true;
                                             NetResInfoMgr.Instance.DeleteNetInfo(model.ResourceId);
+                                            CheckCount++;
+                                            if (CheckCount == GetListfinish.Count)
+                                            {
+                                                infoData(false);
+                                            }
                                             return;
                                         }
                                         if (IsCombineRes(checkDataInfo.tech_info))
@@ -1511,11 +1521,9 @@ namespace GarreLor
                                         if (!isLoalExists)
                                         {
                                             MyDebug.Log("预下载的列表资源中本地资源有缺失", LogType.WARRNING);
-                                            // A missing dependency reports true at once without
-                                            // waiting for the other replies. Later replies can
-                                            // report again.
-                                            infoData(true);
-                                            return;
+                                            // A missing dependency marks the set as needing an
+                                            // update. The report waits for the other replies.
+                                            isNeedUpdate = true;
                                         }
                                         else
                                         {
@@ -1528,7 +1536,7 @@ namespace GarreLor
                                         CheckCount++;
                                         if (CheckCount == GetListfinish.Count)
                                         {
-                                            infoData(isNeedUpdate);
+                                            infoData(isNeedUpdate && !netFailed);
                                         }
                                     });
                                 }
@@ -2226,12 +2234,11 @@ namespace GarreLor
         }
 
         /// <summary>
-        /// Replaces the cache manager only when one already exists. If none exists, the SetInit
-        /// call runs on null.
+        /// Creates a cache manager when none exists yet, then points it at the new path.
         /// </summary>
         public void ChangeCachePath(string dataPath, string dbName)
         {
-            if (_cacheMgr != null)
+            if (_cacheMgr == null)
             {
                 _cacheMgr = new FileCacheMgr();
             }

@@ -38,8 +38,8 @@ namespace ResTransfer.Common
         {
             try
             {
-                // The shared settings are not used here, so serialized names keep their C# casing.
-                return JsonConvert.SerializeObject(value, Formatting.None);
+                // The shared settings are used here, so serialized names and dates match FromJson.
+                return JsonConvert.SerializeObject(value, Formatting.None, settings);
             }
             catch (Exception e)
             {

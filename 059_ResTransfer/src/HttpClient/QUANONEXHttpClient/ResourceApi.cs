@@ -74,6 +74,7 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
                 {
                     if (restult.listRes.Count > 0)
                     {
+                        bool bChildStarted = false;
                         for (int i = 0; i < restult.listRes.Count; i++)
                         {
                             ResourceInfoData infoData = restult.listRes[i];
@@ -84,6 +85,7 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
                             if (!listTask.Contains(infoData.ResourceID))
                             {
                                 listTask.Add(infoData.ResourceID);
+                                bChildStarted = true;
                                 GetResRelationsList(listTask, infoData.ResourceID, strCoverage, strProp, (List<string> ret) =>
                                 {
                                     if (ret != null)
@@ -98,6 +100,10 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
                                 });
                             }
                         }
+                        if (!bChildStarted)
+                        {
+                            finished(listID);
+                        }
                     }
                     else
                     {
@@ -108,7 +114,7 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
                         finished(listID);
                     }
                 }
-                else
+                else if (finished != null)
                 {
                     finished(null);
                 }
@@ -176,9 +182,10 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
                             dicTags.Add(result.listCategory[i].title, tags);
                         }
                     }
-                    finished(dicTags);
+                    if (finished != null)
+                        finished(dicTags);
                 }
-                else
+                else if (finished != null)
                 {
                     finished(null);
                 }
@@ -302,11 +309,12 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
                         strTmpResName = strTmpResName.Replace(strResName, "");
 
                         string[] strNameArray = strTmpResName.Split('_');
+                        int n;
                         if (strNameArray.Length >= 2
                         && IsNumeric(strNameArray[strNameArray.Length - 1])
+                        && int.TryParse(strNameArray[strNameArray.Length - 1], out n)
                         )
                         {
-                            int n = int.Parse(strNameArray[strNameArray.Length - 1]);
                             n++;
 
                             strResReallyName = strResName + "_" + n;
@@ -557,6 +565,7 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
             body.global_title = data.globalTitle;
             body.global_description = data.globalDescription;
 
+            Dictionary<string, string> global_tags = new Dictionary<string, string>();
             foreach (KeyValuePair<string, List<string>> kv in data.globalTags)
             {
                 string strTags = "";
@@ -569,11 +578,11 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
                     }
                 }
                 strTags = "[" + strTags + "]";
-                Dictionary<string, string> global_tags = new Dictionary<string, string>();
                 global_tags.Add(kv.Key, strTags);
                 body.global_tags = global_tags;
             }
 
+            Dictionary<string, string> global_kewords = new Dictionary<string, string>();
             foreach (KeyValuePair<string, List<string>> kv in data.globalKewords)
             {
                 string strKewords = "";
@@ -589,8 +598,7 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
 
                 body.global_kewords.Add(kv.Key, strKewords);
 
-                Dictionary<string, string> global_kewords = new Dictionary<string, string>();
-                global_kewords.Add(kv.Key, strKewords);
+                global_kewords[kv.Key] = strKewords;
                 body.global_kewords = global_kewords;
             }
 

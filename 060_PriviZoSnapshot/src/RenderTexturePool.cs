@@ -98,6 +98,10 @@ namespace PriviZo.Snapshot{
                 // stays in insertion order and never grows past poolMaxSize.
                 if (pools.Count >= poolMaxSize)
                 {
+                    if (pools[0].Texture != null)
+                    {
+                        pools[0].Texture.Release();
+                    }
                     pools.RemoveAt(0);
                 }
                 RenderTexturePoolEnity node = new RenderTexturePoolEnity();

@@ -94,7 +94,7 @@ namespace PriviZo.Snapshot{
                         {
                             WeakDelegate weakDelegate = listWeakDelegates[i];
                             object target = weakDelegate.Refrence.Target;
-                            if (target == null)
+                            if (target == null && !weakDelegate.Method.IsStatic)
                             {
                                 listWeakDelegates.RemoveAt(i);
                             }
@@ -122,7 +122,7 @@ namespace PriviZo.Snapshot{
                 lock (listWeakDelegates)
                 {
                     // Drops entries whose target has been collected.
-                    listWeakDelegates.RemoveAll(e => e.Refrence != null && !e.Refrence.IsAlive);
+                    listWeakDelegates.RemoveAll(e => e.Refrence != null && !e.Refrence.IsAlive && !e.Method.IsStatic);
                 }
             }
             catch

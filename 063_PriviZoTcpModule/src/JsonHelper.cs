@@ -141,9 +141,31 @@ namespace PriviZo.TcpModule
 
             // 桟存储 { 
             int top = 0;
+            bool inString = false;
+            bool escaped = false;
             for (int i = startIndex; i < data.Length; i++)
             {
-                if (data[i] == '{')
+                if (inString)
+                {
+                    if (escaped)
+                    {
+                        escaped = false;
+                    }
+                    else if (data[i] == '\\')
+                    {
+                        escaped = true;
+                    }
+                    else if (data[i] == '"')
+                    {
+                        inString = false;
+                    }
+                    continue;
+                }
+                if (data[i] == '"')
+                {
+                    inString = true;
+                }
+                else if (data[i] == '{')
                 {
                     top += 1;
                 }

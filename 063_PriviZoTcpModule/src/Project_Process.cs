@@ -198,9 +198,9 @@ namespace PriviZo.TcpModule
 
             if(startProcess != null)
             {
-                path = System.Text.Encoding.Convert(System.Text.Encoding.Default,System.Text.Encoding.Unicode,path);
-                name = System.Text.Encoding.Convert(System.Text.Encoding.Default,System.Text.Encoding.Unicode,name);
-                args = System.Text.Encoding.Convert(System.Text.Encoding.Default,System.Text.Encoding.Unicode,args);
+                path = System.Text.Encoding.Unicode.GetBytes(System.Text.Encoding.Default.GetString(path) + "\0");
+                name = System.Text.Encoding.Unicode.GetBytes(System.Text.Encoding.Default.GetString(name) + "\0");
+                args = System.Text.Encoding.Unicode.GetBytes(System.Text.Encoding.Default.GetString(args) + "\0");
                 ret = startProcess(path,name,args);
             }
             return ret;

@@ -419,6 +419,9 @@ namespace PriviZo.TcpModule
                     continue;
                 }
 
+                // Detach this task so that a PUNREGRES arriving during the wait does not stop it.
+                var hrtTask = _srtTask;
+                _srtTask = null;
                 PPTShellUnRegister();
                 yield return new WaitForSeconds(3f);
                 // Only re-authenticates when the server confirmed the unregistration (PUNREGRES
@@ -426,6 +429,10 @@ namespace PriviZo.TcpModule
                 if (isPPTShellRegister == false)
                 {
                     GetServerVerificationInfo();
+                }
+                else
+                {
+                    _srtTask = hrtTask;
                 }
             }
         }

@@ -38,7 +38,15 @@ namespace PriviZo.TcpModule
         private void ConnectComplete(IAsyncResult asyncResult)
         {
             var client = (Socket)asyncResult.AsyncState;
-            client.EndConnect(asyncResult);
+            try
+            {
+                client.EndConnect(asyncResult);
+            }
+            catch (Exception e)
+            {
+                Debug.Log($"## Uni Output ## cls:{this.GetType().Name} func:{nameof(ConnectComplete)} info: connect exception {e.Message}");
+                return;
+            }
             if (connectCompleteCallback != null)
                 connectCompleteCallback();
             client.BeginReceive(data, 0, data.Length, SocketFlags.None, new AsyncCallback(ReceiveData), client);
@@ -52,7 +60,14 @@ namespace PriviZo.TcpModule
                 tcpClient.BeginSend(data, 0, data.Length, SocketFlags.None, delegate (IAsyncResult asyncResult)
                 {
                     var client = (Socket)asyncResult.AsyncState;
-                    client.EndSend(asyncResult);
+                    try
+                    {
+                        client.EndSend(asyncResult);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.Log($"## Uni Output ## cls:{this.GetType().Name} func:{nameof(AsynSend)} info: send exception {e.Message}");
+                    }
                 }, tcpClient);
             }
         }
@@ -65,6 +80,8 @@ namespace PriviZo.TcpModule
                 
                 
                 int recv = remote.EndReceive(ar);
+                if (recv == 0)
+                    return;
                 if (recv > 0)
                 {
                     byte[] tmpData = null;
@@ -76,6 +93,8 @@ namespace PriviZo.TcpModule
                     else
                     {
                         tmpData = BitHelper.ApendBytes(globalCacheData, data, data.Length);
+                        recv += globalCacheData.Length;
+                        globalCacheData = null;
                     }
 
                     int protolen = ProtobufHelper.GetProtobufLen(tmpData);
@@ -107,15 +126,19 @@ namespace PriviZo.TcpModule
                         {
                             int len = Mathf.Abs(offsetRemains);
                            globalCacheData = new byte[len] ;
-                           globalCacheData= BitHelper.GetBytes(old-recv,old, data);
+                           globalCacheData = tmpData;
                         }
 
+                    }
+                    else if (protolen > 0 && recv - 4 < protolen)
+                    {
+                        globalCacheData = BitHelper.GetBytes(0, recv, tmpData);
                     }
                     else
                     {
                         Debug.Log("## Uni Output Max ## cls;SocketClient func:ReceiveData info: socket length !! " + protolen + 4);
                         Message m = new Message();
-                        m.Data = data;
+                        m.Data = tmpData;
                         m.Length = protolen+4;
                         messageQueue.Enqueue(m);
                     }

@@ -52,9 +52,13 @@ namespace PriviZo.TextBackground
                         DestroyBG(tranBG3D);
                         if (transBG2D == null)
                         {
-                            // Create2DBG can return null when the bundle or prefab is missing; the
-                            // lines below then dereference it.
+                            // Create2DBG can return null when the bundle or prefab is missing; no
+                            // background is shown then.
                             transBG2D = Create2DBG(itemText);
+                            if (transBG2D == null)
+                            {
+                                break;
+                            }
                         }
                         else
                         {
@@ -101,6 +105,10 @@ namespace PriviZo.TextBackground
                         if (tranBG3D == null)
                         {
                             tranBG3D = CreateBack3DModel(itemText);
+                            if (tranBG3D == null)
+                            {
+                                break;
+                            }
                             TextBackgroundInfo tbgInfo = tranBG3D.gameObject.AddComponent<TextBackgroundInfo>();
                             tbgInfo.resPath = itemText.BackImageData.path;
                         }
@@ -111,10 +119,18 @@ namespace PriviZo.TextBackground
                             // is destroyed and rebuilt rather than resized.
                             if (tbgInfo != null && tbgInfo.resPath != itemText.BackImageData.path)
                             {
-                                DestroyBG(tranBG3D);
-                                tranBG3D = CreateBack3DModel(itemText);
-                                tbgInfo = tranBG3D.gameObject.AddComponent<TextBackgroundInfo>();
-                                tbgInfo.resPath = itemText.BackImageData.path;
+                                var newBG3D = CreateBack3DModel(itemText);
+                                if (newBG3D == null)
+                                {
+                                    Update3DBGPosition(itemText, tranBG3D);
+                                }
+                                else
+                                {
+                                    DestroyBG(tranBG3D);
+                                    tranBG3D = newBG3D;
+                                    tbgInfo = tranBG3D.gameObject.AddComponent<TextBackgroundInfo>();
+                                    tbgInfo.resPath = itemText.BackImageData.path;
+                                }
                             }
                             else
                             {

@@ -112,6 +112,9 @@ namespace WeatherModule
 										{
 											if (module == null)
 											{
+												_weatherResGuid = null;
+												Debug.LogError("天气系统创建失败");
+												loadFinished?.Invoke(false, null);
 												return;
 											}
 
@@ -157,7 +160,10 @@ namespace WeatherModule
 			Action<float> loadProgress, object loadData = null)
 		{
 			if (!File.Exists(localPath))
+			{
+				loadFinished?.Invoke(false, null);
 				return;
+			}
 			var sw = new Stopwatch();
 			sw.Start();
 			var json = File.ReadAllText(localPath);
@@ -184,6 +190,9 @@ namespace WeatherModule
 								{
 									if (module == null)
 									{
+										_weatherResGuid = null;
+										Debug.LogError("天气系统创建失败");
+										loadFinished?.Invoke(false, null);
 										return;
 									}
 

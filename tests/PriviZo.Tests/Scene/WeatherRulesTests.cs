@@ -77,5 +77,22 @@ namespace PriviZo.Tests.Scene
             cache.Load(ResType.TextAsset, "sky", text => missing = text);
             Assert.True(EngineLoop.RunUntil(() => missing == null, 5f));
         }
+
+        [Fact]
+        public void ABundleWithoutThePrefabIsAnsweredEachTimeItIsAskedFor()
+        {
+            EngineLoop.Reset();
+            string root = Path.Combine(Path.GetTempPath(), "assetcache-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(root);
+            File.WriteAllText(Path.Combine(root, "sky.ab"), "{\"bundle\":\"sky\",\"assets\":[{\"name\":\"Sky\",\"type\":\"Material\"}]}");
+            var cache = new AssetCacheManager(new LocalLoader(), new LocalPathFinder(root));
+            var answers = new List<object>();
+
+            cache.Load(ResType.GameObject, "sky.ab", answers.Add);
+            Assert.True(EngineLoop.RunUntil(() => answers.Count == 1, 5f));
+            cache.Load(ResType.GameObject, "sky.ab", answers.Add);
+            Assert.True(EngineLoop.RunUntil(() => answers.Count == 2, 5f));
+            Assert.Equal(new object[] { null, null }, answers);
+        }
     }
 }

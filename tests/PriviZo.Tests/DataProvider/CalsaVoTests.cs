@@ -96,5 +96,13 @@ namespace PriviZo.Tests.DataProvider
             Assert.Null(Load("ItemExtendFile", out bool bareOk));
             Assert.False(bareOk);
         }
+
+        [Fact]
+        public void ElementDataThatIsNoJsonReportsFailure()
+        {
+            EngineLoop.Reset();
+            Assert.Null(Load("ItemExtendFile|notes.txt", out bool ok));
+            Assert.False(ok);
+        }
     }
 }

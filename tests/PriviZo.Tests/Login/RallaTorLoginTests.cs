@@ -193,6 +193,27 @@ namespace PriviZo.Tests.Login
         }
 
         [Fact]
+        public void A_registration_that_reaches_no_server_is_handled_without_an_exception()
+        {
+            GameObject panel = ND.RallaTor.ShowRegisterPanel(new RallaTor.Scripts.Data.OrganizationConfig("ND"));
+            var view = panel.GetComponentInChildren<SmsRegisterView>();
+            view.InputFieldMobileNum.text = "13800000002";
+            view.InputFieldSmsCode.text = "123456";
+            view.InputPassword.text = view.InputConfirmPassword.text = "n3w-pass";
+            var logs = new System.Collections.Generic.List<LogType>();
+            Application.LogCallback log = (text, stack, type) => logs.Add(type);
+            Application.logMessageReceived += log;
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:1/");
+            view.BtnRegister.onClick.Invoke();
+            bool failed = EngineLoop.RunUntil(() => logs.Contains(LogType.Error), 20);
+            EngineLoop.Frames(2);
+            Application.logMessageReceived -= log;
+            Assert.True(failed);
+            Assert.DoesNotContain(LogType.Exception, logs);
+            Assert.True(panel != null);
+        }
+
+        [Fact]
         public void Token_login_checks_the_signed_header_with_the_server()
         {
             bool loggedIn = false;

@@ -77,6 +77,19 @@ namespace PriviZo.Tests.Document
         }
 
         [Fact]
+        public void SwappingTheFirstAndLastPageKeepsEveryPage()
+        {
+            EngineLoop.Reset();
+            var file = new FileInstance();
+            PageInstance a = file.CreateBlankPage(0);
+            PageInstance b = file.CreateBlankPage(1);
+            PageInstance c = file.CreateBlankPage(2);
+
+            Assert.True(GalroRo.FileManager.Instance.MovePage(file, new List<PageInstance> { a, c }, new List<int> { 0, 2 }, new List<int> { 2, 0 }));
+            Assert.Equal(new[] { c, b, a }, Enumerable.Range(0, file.PageCount).Select(file.GetPage));
+        }
+
+        [Fact]
         public void TheLastTenColoursAreKeptNewestFirstIgnoringAlpha()
         {
             var file = new FileInstance();

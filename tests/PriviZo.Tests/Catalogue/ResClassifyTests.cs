@@ -96,6 +96,17 @@ namespace PriviZo.Tests.Catalogue
         }
 
         [Fact]
+        public void TheDownloadAddressOfAResourceTheServerLacksComesBackAsAnError()
+        {
+            using (StartServer())
+            {
+                Init();
+                var error = Assert.Throws<ErrorMsgInfo>(() => Wait(ResClassifyData.Instance.GetFrontCategoryResourcesUrl("res-9", "models", "")));
+                Assert.Equal("404", error.code);
+            }
+        }
+
+        [Fact]
         public void InitWithTheServerDownReportsFailure()
         {
             ResetEngine();

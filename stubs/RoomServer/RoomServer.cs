@@ -22,6 +22,8 @@ namespace RoomServer
         private readonly Dictionary<string, string[]> shells = new Dictionary<string, string[]>();
 
         public readonly List<CommonProtocol> Received = new List<CommonProtocol>();
+        // When > 0 each reply goes out in two writes, its first SplitAt bytes 200 ms before the rest.
+        public int SplitAt;
 
         public RoomServer(SignInServer.SignInServer proxy)
         {
@@ -109,7 +111,13 @@ namespace RoomServer
                             Received.Add(message);
                         byte[] reply = Reply(message);
                         if (reply != null)
-                            stream.Write(reply, 0, reply.Length);
+                        {
+                            int split = Math.Min(SplitAt, reply.Length);
+                            stream.Write(reply, 0, split);
+                            if (split > 0)
+                                Thread.Sleep(200);
+                            stream.Write(reply, split, reply.Length - split);
+                        }
                     }
                 }
                 catch (IOException)

@@ -39,7 +39,9 @@ namespace PriviZo.Tests.TcpModule
                 Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return !manager.IsPPTShellRegister; }, 10));
                 Assert.Equal(new[] { 0x20u, 0x22u }, room.Received.Select(m => m.CommHeader.CommandId));
 
-                // Each registration after that connects anew and registers there, however soon the connection completes.
+                // Each registration after that connects anew and registers there, however soon the connection completes
+                // and though each reply arrives in two pieces.
+                room.SplitAt = 6;
                 for (int i = 0; i < 9; i++)
                 {
                     manager.PPTShellRegister();
@@ -52,5 +54,6 @@ namespace PriviZo.Tests.TcpModule
                 manager.Dispose();
             }
         }
+
     }
 }

@@ -158,5 +158,18 @@ namespace PriviZo.Tests.TcpModule
             Assert.Equal(new[] { "{\"n\":1}", "{\"n\":2}" }, messages.ToArray());
             Assert.Equal(1, connects);
         }
+
+        [Fact]
+        public void BracesInsideAJsonStringDoNotEndIt()
+        {
+            if (!PhoneCanConnect())
+                return;
+            using (var phone = new Phone(PcAddress(), 17777))
+            {
+                phone.Send(2, 11, 3, "{\"say\":\"a } b\"}");
+                Assert.True(SpinWait.SpinUntil(() => messages.Count == 1, 5000));
+            }
+            Assert.Equal("{\"say\":\"a } b\"}", messages.Single());
+        }
     }
 }

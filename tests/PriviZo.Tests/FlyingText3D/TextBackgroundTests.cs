@@ -71,5 +71,14 @@ namespace PriviZo.Tests.FlyingText3D
             Assert.NotNull(item.Root.transform.Find(TextBackground.TextBackground.BG_2D_NAME));
             EngineLoop.Frames(10);
         }
+
+        [Fact]
+        public void ThreeDimensionalStyleWhoseModelTheBundleLacksShowsNoBackground()
+        {
+            EngineLoop.Reset();
+            var item = Create(ItemTextBackImageType.BG3D, new TextBackImageData { path = "NoSuchModel", scale = 1 });
+            Assert.Null(item.Root.transform.Find(TextBackground.TextBackground.BG_3D_NAME));
+            EngineLoop.Frames(10);
+        }
     }
 }

@@ -150,6 +150,10 @@ namespace PriviZo.Tests.Scene
             factory.Load(broken, (succ, go) => { brokenOk = succ; brokenGo = go; }, null);
             EngineLoop.RunUntil(() => brokenOk != null, 60f);
             domain.SetData("broken", brokenOk == false && brokenGo == null);
+            // A local config that is not there fails too.
+            bool? missingOk = null;
+            factory.LoadFromLocal(config, root + "missing.json", (succ, go) => missingOk = succ, null);
+            domain.SetData("missing", missingOk == false);
 
             // Exit puts the scene's own lights back.
             WeatherSystemManager.ExitWeatherSystem();
@@ -177,6 +181,7 @@ namespace PriviZo.Tests.Scene
             Assert.Contains("\"name\":\"night sky\"", saved);
             Assert.Contains("\"currentHour\":19", saved);
             Assert.True((bool)domain.GetData("broken"));
+            Assert.True((bool)domain.GetData("missing"));
             Assert.True((bool)domain.GetData("sunBack"));
         }
     }

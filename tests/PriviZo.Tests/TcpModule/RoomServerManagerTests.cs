@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using Autofac;
 using PriviZo.TcpModule;
 using PriviZo.Tests.Network;
@@ -55,5 +56,33 @@ namespace PriviZo.Tests.TcpModule
             }
         }
 
+        [Fact]
+        public void AHeartbeatTheRoomDoesNotAckRegistersTheShellAnew()
+        {
+            using (var fixture = new SignInFixture())
+            using (var room = new RoomServer.RoomServer(fixture.Server))
+            {
+                fixture.Server.Accounts["demo.user@mail.example@org_esp_app_prod"] = new[] { "YOUR_PASSWORD", "u-2001" };
+                var manager = (RoomServerManager)DependencyInjection.Container.Resolve<IRoomServerManager>();
+                manager.Init();
+                int registered = 0;
+                manager.onPPTShellRegisterSuccuss += text => registered++;
+                manager.GetServerVerificationInfo();
+                Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return registered == 1; }, 20));
+                // The stand-in room never answers HRT: after the minute's heartbeat the shell unregisters and signs in again.
+                EngineLoop.FixedStep = 0.1f;
+                try
+                {
+                    Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(1); manager.UpdateReceiveMessage(); return registered == 2; }, 300));
+                }
+                finally
+                {
+                    EngineLoop.FixedStep = 0f;
+                }
+                manager.PPTShellUnRegister();
+                Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return !manager.IsPPTShellRegister; }, 10));
+                manager.Dispose();
+            }
+        }
     }
 }

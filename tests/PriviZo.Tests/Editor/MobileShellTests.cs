@@ -112,38 +112,6 @@ namespace PriviZo.Tests.Editor
             RowMenu(Rows().First(r => Name(r) == "deck1"), "取消固定");
         }
 
-        private static void ListTheRecentTab()
-        {
-            Start();
-            AppDomain.CurrentDomain.SetData("rows", Rows().Select(Name).OrderBy(n => n).ToArray());
-        }
-
-        [Fact]
-        public void AFileUnpinnedFromThePinnedGroupStaysAmongTheRecentFiles()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "privizo-mobile-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string persistent = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-            try
-            {
-                AppDomain first = AppDomain.CreateDomain("mobile-save", null, AppDomain.CurrentDomain.SetupInformation);
-                first.SetData("dir", dir);
-                first.DoCallBack(SaveTwoFiles);
-
-                AppDomain second = AppDomain.CreateDomain("mobile-pin", null, AppDomain.CurrentDomain.SetupInformation);
-                second.DoCallBack(PinAndUnpin);
-
-                AppDomain third = AppDomain.CreateDomain("mobile-list", null, AppDomain.CurrentDomain.SetupInformation);
-                third.DoCallBack(ListTheRecentTab);
-                Assert.Equal(new[] { "deck1", "deck2" }, (string[])third.GetData("rows"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-            }
-        }
-
         [Fact]
         public void TwoSavedFilesAreListedAndOpenFromTheOpenButtonAndFromTheirRowWithTheirPagesAndPlay()
         {
@@ -156,6 +124,10 @@ namespace PriviZo.Tests.Editor
                 AppDomain first = AppDomain.CreateDomain("mobile-save", null, AppDomain.CurrentDomain.SetupInformation);
                 first.SetData("dir", dir);
                 first.DoCallBack(SaveTwoFiles);
+
+                // A file pinned and unpinned again stays among the recent files.
+                AppDomain pin = AppDomain.CreateDomain("mobile-pin", null, AppDomain.CurrentDomain.SetupInformation);
+                pin.DoCallBack(PinAndUnpin);
 
                 AppDomain second = AppDomain.CreateDomain("mobile-open", null, AppDomain.CurrentDomain.SetupInformation);
                 second.SetData("dir", dir);

@@ -52,28 +52,15 @@ namespace PriviZo.Tests.TcpModule
                 }
                 Assert.Equal(10, registered);
                 Assert.Equal(10, room.Received.Count(m => m.CommHeader.CommandId == 0x20u));
-                manager.Dispose();
-            }
-        }
 
-        [Fact]
-        public void AHeartbeatTheRoomDoesNotAckRegistersTheShellAnew()
-        {
-            using (var fixture = new SignInFixture())
-            using (var room = new RoomServer.RoomServer(fixture.Server))
-            {
-                fixture.Server.Accounts["demo.user@mail.example@org_esp_app_prod"] = new[] { "YOUR_PASSWORD", "u-2001" };
-                var manager = (RoomServerManager)DependencyInjection.Container.Resolve<IRoomServerManager>();
-                manager.Init();
-                int registered = 0;
-                manager.onPPTShellRegisterSuccuss += text => registered++;
-                manager.GetServerVerificationInfo();
-                Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return registered == 1; }, 20));
                 // The stand-in room never answers HRT: after the minute's heartbeat the shell unregisters and signs in again.
+                // Game time runs fast here, so the room's replies come whole again.
+                room.SplitAt = 0;
+                manager.PPTShellRegister();
                 EngineLoop.FixedStep = 0.1f;
                 try
                 {
-                    Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(1); manager.UpdateReceiveMessage(); return registered == 2; }, 300));
+                    Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(1); manager.UpdateReceiveMessage(); return registered == 12; }, 300));
                 }
                 finally
                 {

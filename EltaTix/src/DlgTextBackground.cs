@@ -16,7 +16,7 @@ namespace EltaTix
     /// <summary>
     /// The text background panel: one button a background kind (named after ItemTextBackImageType
     /// under Container/Items) sets it on the selected texts as one undo step, with the kind's style
-    /// from ThirdPlugins/TextBackground/TextBackgroundData.json; 064's TextBackground builds it.
+    /// from ThirdPlugins/TextBackground/TextBackgroundData.json; TextBackground (PriviZoTextBackground/) builds it.
     /// </summary>
     [UIResInfo(ResPath = "ThirdPlugins/3DPPTEditor/dlgtextbackground.ab")]
     public class DlgTextBackground : DlgModelBase

@@ -1,6 +1,6 @@
-// The project's own PriviZo.AssetBundleDownloader namespace, which no file of the first commit holds. 004's
-// ItemDataVideo.cs imports it and calls none of its members, so it holds no public type: this one only makes
-// the namespace exist.
+// The project's own PriviZo.AssetBundleDownloader namespace, which no file of the first commit holds.
+// ItemDataVideo.cs (PriviZoMediaComponent/) imports it and calls none of its members, so it holds no public
+// type: this one only makes the namespace exist.
 namespace PriviZo.AssetBundleDownloader
 {
     internal static class NamespaceMarker

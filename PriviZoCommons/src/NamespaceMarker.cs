@@ -1,5 +1,6 @@
-// The project's own PriviZo.Commons namespace, which no file of the first commit holds. 046's FileOeration.cs
-// imports it and calls none of its members, so it holds no public type: this one only makes the namespace exist.
+// The project's own PriviZo.Commons namespace, which no file of the first commit holds. FileOeration.cs
+// (GalroRo/) imports it and calls none of its members, so it holds no public type: this one only makes the
+// namespace exist.
 namespace PriviZo.Commons
 {
     internal static class NamespaceMarker

@@ -1,4 +1,4 @@
-// The project's own glTF namespace, which no file of the first commit holds. 011's UIChartTemplateItem.cs
+// The project's own glTF namespace, which no file of the first commit holds. UIChartTemplateItem.cs (EltaTix/)
 // imports it and calls none of its members, so it holds no public type: this one only makes the namespace exist.
 namespace ndGLTF2
 {

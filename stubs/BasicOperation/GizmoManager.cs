@@ -1,4 +1,5 @@
-// Stand-in for BasicOperation (the editor's operation library): the gizmo manager, named by 040's image cropping.
+// Stand-in for BasicOperation (the editor's operation library): the gizmo manager, named by the image cropping
+// (PriviZoItemCut/).
 namespace BasicOperation
 {
     public class GizmoManager

@@ -1,4 +1,4 @@
-// Stand-in for Boo.Lang, the Boo runtime that Unity shipped. 011's AppManager.3.cs imports the namespace and
+// Stand-in for Boo.Lang, the Boo runtime that Unity shipped. The editor's AppManager.3.cs imports the namespace and
 // calls none of its members, so it holds no public type: this one only makes the namespace exist.
 namespace Boo.Lang
 {

@@ -1,4 +1,4 @@
-// Stand-in for UIEffects (Coffee.UIEffects). 011's FormMouseCursor.cs imports the namespace and calls none of
+// Stand-in for UIEffects (Coffee.UIEffects). The editor's FormMouseCursor.cs imports the namespace and calls none of
 // its members, so it holds no public type: this one only makes the namespace exist.
 namespace Coffee.UIEffects
 {

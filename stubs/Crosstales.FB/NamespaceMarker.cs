@@ -1,4 +1,4 @@
-// Stand-in for crosstales' File Browser (Crosstales.FB). 011's AppManager.3.cs imports the namespace and calls
+// Stand-in for crosstales' File Browser (Crosstales.FB). The editor's AppManager.3.cs imports the namespace and calls
 // none of its members (no file browser is opened through it), so it holds no public type: this one only makes
 // the namespace exist.
 namespace Crosstales.FB

@@ -1,5 +1,6 @@
-// Stand-in for the micro-blog servers 041 talks to (the timeline, the avatars and the pictures): it answers, through
-// the sign-in stand-in's proxy on 127.0.0.1, from the posts it is given, and refuses a request that is not signed.
+// Stand-in for the micro-blog servers EvvoTixMicroBlog/ talks to (the timeline, the avatars and the pictures): it
+// answers, through the sign-in stand-in's proxy on 127.0.0.1, from the posts it is given, and refuses a request that
+// is not signed.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,6 +1,7 @@
-// Stand-in for the online resource catalogue's servers (business, classify and content services) that 056's
-// ResClassify client talks to: an HTTP server on 127.0.0.1 that answers each request from what it is sent and
-// rejects a request that lacks what the service needs, with the service's JSON error body.
+// Stand-in for the online resource catalogue's servers (business, classify and content services) that the
+// ResClassify client (ResClassifyScripts/) talks to: an HTTP server on 127.0.0.1 that answers each request
+// from what it is sent and rejects a request that lacks what the service needs, with the service's JSON error
+// body.
 using System;
 using System.Collections.Generic;
 using System.IO;

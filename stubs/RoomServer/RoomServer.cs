@@ -1,6 +1,7 @@
-// Stand-in for the room manager 063 talks to: through the sign-in stand-in's proxy it hands out shell and controller
-// ids and the room's address from the machine key it is sent, and on 127.0.0.1 it runs the room's TCP side, which
-// speaks 063's protobuf messages (a 4-byte big-endian length, then a CommonProtocol) and checks the secure code.
+// Stand-in for the room manager PriviZoTcpModule/ talks to: through the sign-in stand-in's proxy it hands out shell
+// and controller ids and the room's address from the machine key it is sent, and on 127.0.0.1 it runs the room's TCP
+// side, which speaks the protobuf messages of PriviZoTcpModule/ (a 4-byte big-endian length, then a CommonProtocol)
+// and checks the secure code.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the SkiaSharp Unity extensions (DrewCarlson.SkiaSharp.UnityExtensions). 011's AppManager.3.cs
+// Stand-in for the SkiaSharp Unity extensions (DrewCarlson.SkiaSharp.UnityExtensions). The editor's AppManager.3.cs
 // imports this namespace and its .Shared one and calls none of their members, so they hold no public type and
 // nothing is handed on to SkiaSharp: this only makes the namespace exist.
 namespace DrewCarlson.SkiaSharp.UnityExtensions

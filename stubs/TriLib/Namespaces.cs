@@ -1,4 +1,4 @@
-// Stand-in for TriLib (model import): the library's namespaces that 011's AppManager imports. No file
+// Stand-in for TriLib (model import): the library's namespaces that the editor's AppManager imports. No file
 // calls anything of them, so each holds only this internal marker.
 namespace TriLib
 {

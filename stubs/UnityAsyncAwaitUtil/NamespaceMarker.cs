@@ -1,4 +1,4 @@
-// Stand-in for UnityAsyncAwaitUtil. 011's AppManager.3.cs imports the namespace and calls none of its members
+// Stand-in for UnityAsyncAwaitUtil. The editor's AppManager.3.cs imports the namespace and calls none of its members
 // (no await of a Unity instruction), so it holds no public type: this one only makes the namespace exist.
 namespace UnityAsyncAwaitUtil
 {

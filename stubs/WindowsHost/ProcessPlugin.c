@@ -1,4 +1,4 @@
-/* Stand-in for ProcessPlugin.dll, the plug-in 065 loads from Plugins/ to start and close other programs.
+/* Stand-in for ProcessPlugin.dll, the plug-in VoiceComponent/ loads from Plugins/ to start and close other programs.
    Nothing is started: each start gets a process id and a window in user32's table, and each call is kept
    there (HostStandIn_Record). The strings come as UTF-16, each ended by a zero unit. */
 #include <stdio.h>

@@ -1,4 +1,4 @@
-/* Stand-in for the native render SDK (RenderSdkToCSharp_u.dll) that 012's RenderSdkApi loads from Plugins/
+/* Stand-in for the native render SDK (RenderSdkToCSharp_u.dll) that RenderSdkApi (SylaTec/) loads from Plugins/
    and calls by name: it renders no slide object, as this machine has no such renderer. An async render
    writes a blank picture of the asked width and height at the output path (a PNG through libgdiplus, or an
    SVG with that viewBox), then, from a thread of its own, calls the callback with the result as RenderSdkApi's

@@ -14,7 +14,7 @@ using UnityEngine.Events;
 namespace EltaTix.ResourcesCenterData
 {
     /// <summary>
-    /// 资源中心数据：the online catalogue's client (ResClassify, 056) asked for the resource store's
+    /// 资源中心数据：the online catalogue's client (ResClassify, in ResClassifyScripts/) asked for the resource store's
     /// categories, pages of resources, search results and download addresses, with the answer handed
     /// back on the main thread. Its service reads the hosts of ResClassify/ResClassifyConfig.json; a
     /// failed or unanswered request answers null (a page answer has StatusCode -1). Files come from the

@@ -1,5 +1,5 @@
-// The project's own PriviZo.Panorama.Common namespace, which no file of the first commit holds. 046's
-// FileOeration.cs imports it and calls none of its members, so it holds no public type: this one only makes the
+// The project's own PriviZo.Panorama.Common namespace, which no file of the first commit holds. FileOeration.cs
+// (GalroRo/) imports it and calls none of its members, so it holds no public type: this one only makes the
 // namespace exist.
 namespace PriviZo.Panorama.Common
 {

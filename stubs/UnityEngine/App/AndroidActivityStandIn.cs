@@ -1,5 +1,5 @@
 // Stand-in for the Android app (its Java activity) that the mobile shell was built into: the methods of
-// the player's currentActivity that 011's and 013's AndroidSender call, by name. The app's assets are the
+// the player's currentActivity that the AndroidSender of EltaTix/ and ValsaRo/ call, by name. The app's assets are the
 // StreamingAssets folder, as a Unity Android build packs them.
 using System;
 using System.Collections.Generic;

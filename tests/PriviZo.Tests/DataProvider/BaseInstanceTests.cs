@@ -9,11 +9,11 @@ namespace PriviZo.Tests.DataProvider
 {
     public class BaseInstanceTests
     {
-        // The item template as 018's dragfile.ab holds it: the icon and the name under the root.
+        // The item template as the drag-file plug-in's dragfile.ab holds it: the icon and the name under the root.
         private const string Bundle = "{\"bundle\":\"test-dragfile.ab\",\"assets\":[{\"name\":\"ItemDragExternalFile\",\"type\":\"GameObject\"," +
             "\"children\":[{\"name\":\"IconImg\",\"components\":[{\"type\":\"UnityEngine.UI.RawImage\"}]},{\"name\":\"FileName\",\"components\":[{\"type\":\"UnityEngine.UI.Text\"}]}]}]}";
 
-        // What 018's DragFileModule.Initialize does with the bundle under StreamingAssets.
+        // What DragFileModule.Initialize (PriviZoDragFilePlugin/) does with the bundle under StreamingAssets.
         internal static void LoadItemTemplate()
         {
             string dir = Path.Combine(Path.GetTempPath(), "privizo-dragfile-" + System.Diagnostics.Process.GetCurrentProcess().Id);

@@ -43,7 +43,7 @@ namespace PriviZo.Tests.DataProvider
             data.LocalRotation = new Vector3(0f, 90f, 0f);
             data.historyColors.Add(new Color32(10, 20, 30, 255));
 
-            // CalsaVo writes the data as its BaseData; 026's FileFactory reads it back as FileData.
+            // CalsaVo writes the data as its BaseData; FileFactory (PriviZoPPTFilePlugin/) reads it back as FileData.
             BaseData asBase = data;
             string json = DataConvertUtility.ConvertInstanceToJsonString(asBase);
             FileData back = DataConvertUtility.ConvertJsonStringToInstance<FileData>(json);
@@ -63,7 +63,7 @@ namespace PriviZo.Tests.DataProvider
             var data = new ItemDataExtendFile { fileName = "a.txt", AbsolutePath = "/tmp/a.txt" };
             data.ExtraPropDic["rawid"] = "r1";
 
-            // 011's ClipboardCopy copies an item's data through this helper, which takes Clone.
+            // The editor's ClipboardCopy copies an item's data through this helper, which takes Clone.
             var copy = Assert.IsType<ItemDataExtendFile>(SylaTec.DataConvertHelper.CopyTargetObject(data));
             copy.ExtraPropDic.Clear();
 

@@ -14,9 +14,9 @@ using Xunit;
 
 namespace PriviZo.Tests.DragFile
 {
-    // The external-file element as the editor makes it: 018's module started by the module loader
-    // with the shipped StreamingAssets/ThirdPlugins/DragFile/dragfile.ab, its factory by the key
-    // "ItemExtendFile" from the container.
+    // The external-file element as the editor makes it: the module of PriviZoDragFilePlugin/ started
+    // by the module loader with the shipped StreamingAssets/ThirdPlugins/DragFile/dragfile.ab, its
+    // factory by the key "ItemExtendFile" from the container.
     public class DragFileTests
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "dragfile-" + Guid.NewGuid().ToString("N"));

@@ -11,8 +11,8 @@ using Xunit;
 
 namespace PriviZo.Tests.Editor
 {
-    // The network check of a Windows player (012's NetMonitor, pinging the address Config/NetCheck.json names) as the
-    // import report's upload asks it before it sends (DlgUploadPPT, its confirm button clicked).
+    // The network check of a Windows player (NetMonitor of SylaTec/, pinging the address Config/NetCheck.json names)
+    // as the import report's upload asks it before it sends (DlgUploadPPT, its confirm button clicked).
     public class NetworkCheckTests
     {
         private static readonly Type s_Dlg = typeof(UIManager).Assembly.GetType("EltaTix.DlgUploadPPT");

@@ -44,8 +44,8 @@ namespace PriviZo.Tests.Editor
             return new Touch { fingerId = id, position = new Vector2(x, 300f), phase = TouchPhase.Moved };
         }
 
-        // The mobile shell ("3DPPTMobileEditor", 013) as its module loader starts it, in the main scene's objects as
-        // the Launcher makes them, with a new 3-page file. Returns the main camera.
+        // The mobile shell ("3DPPTMobileEditor", ValsaRo/) as its module loader starts it, in the main scene's
+        // objects as the Launcher makes them, with a new 3-page file. Returns the main camera.
         private static Camera StartMobileShellWithThreePages()
         {
             EngineLoop.Reset();
@@ -177,7 +177,7 @@ namespace PriviZo.Tests.Editor
             Assert.True((bool)domain.GetData("touchGone"));
         }
 
-        // The desktop editor ("3DPPTEditor", 011) as the Launcher starts it, run until its AppManager has
+        // The desktop editor ("3DPPTEditor", EltaTix/) as the Launcher starts it, run until its AppManager has
         // initialised, with its blank file grown to 3 pages.
         private static FileInstance StartTheEditorWithThreePages()
         {

@@ -15,7 +15,8 @@ namespace PriviZo.Tests.FlyingText3D
 {
     public class TextTests
     {
-        // The plug-ins start as the program starts them; 030's module reads the font through WWW.
+        // The plug-ins start as the program starts them; the module of PriviZoFlyingText3DPlugin/
+        // reads the font through WWW.
         internal static void StartTextModule()
         {
             if (!FlyingText.IsInitialized)

@@ -28,7 +28,8 @@ namespace PriviZo.Tests.Form
             get { return DependencyInjection.Container.ResolveKeyed<IElementFactory>("ItemFormComp"); }
         }
 
-        // 055's module started by the module loader reads ThirdPlugins/Form/form.ab into 031's FormModule.
+        // The module of PriviZoFormPlugin/, started by the module loader, reads ThirdPlugins/Form/form.ab
+        // into FormModule (PriviZoForm/).
         internal static ItemFormComp CreateTable(string json = Table)
         {
             TextTests.StartTextModule();

@@ -19,7 +19,7 @@ namespace PriviZo.Tests.Images
             public int Error;
         }
 
-        // As 046's FileManager starts it, then 012's SceneTrackController loads each page's image.
+        // As FileManager (GalroRo/) starts it, then SceneTrackController (SylaTec/) loads each page's image.
         private static Dictionary<string, Result> Load(params KeyValuePair<string, string>[] images)
         {
             EngineLoop.Reset();
@@ -116,7 +116,7 @@ namespace PriviZo.Tests.Images
         [Fact]
         public void ModelModuleFromTheLoaderPoolsTheBundlesBaseMaterialsAndTextures()
         {
-            // 028's ModelModule has run AssimpComponent.Initialize when the loader started it.
+            // ModelModule (PriviZoModelPlugin/) has run AssimpComponent.Initialize when the loader started it.
             Assert.NotNull(ModuleLoaderTests.Started);
             foreach (var name in new[] { "StandardMaterial", "StandardSpecularMaterial", "StandardBaseAlphaMaterial", "StandardSpecularAlphaMaterial", "StandardBaseCutoutMaterial", "StandardSpecularCutoutMaterial" })
                 Assert.Equal(name, Pooled<Material>(name).name);

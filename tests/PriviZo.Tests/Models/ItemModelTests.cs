@@ -13,10 +13,10 @@ using Xunit;
 
 namespace PriviZo.Tests.Models
 {
-    // The 3D model element as the editor makes it: 028's module started by the module loader with the
-    // shipped ThirdPlugins/3DModel/assimp.ab, its factory by the key "ItemModel" from the container
-    // builds 006's ItemModel, which loads the model file, fits it and raises its import
-    // events through ModelEventManager.
+    // The 3D model element as the editor makes it: the module of PriviZoModelPlugin/ started by the
+    // module loader with the shipped ThirdPlugins/3DModel/assimp.ab, its factory by the key
+    // "ItemModel" from the container builds ItemModel (PriviZoModel/), which loads the model file,
+    // fits it and raises its import events through ModelEventManager.
     public class ItemModelTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "model-" + Guid.NewGuid().ToString("N"));

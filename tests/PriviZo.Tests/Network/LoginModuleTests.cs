@@ -143,7 +143,7 @@ namespace PriviZo.Tests.Network
             Assert.Contains("UC/AUTH_TOKEN_EXPIRED", failed.Response.DataAsText);
         }
 
-        // The signed header as the web page item hands it over (038's ItemCef).
+        // The signed header as the web page item hands it over (ItemCef of EvvoTix/).
         private string SignedHeader(string host)
         {
             return "Authorization:" + m_Login.GetLoginHeader(HTTPMethods.Get, "/", host) + ",request_uri=\"/\",host=\"" + host + "\"";

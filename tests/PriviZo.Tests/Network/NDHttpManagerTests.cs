@@ -19,7 +19,7 @@ namespace PriviZo.Tests.Network
 
         public NDHttpManagerTests()
         {
-            // The program makes its main-loop dispatcher at start, as 011's AppManager does.
+            // The program makes its main-loop dispatcher at start, as the editor's AppManager does.
             var loom = LordeMex.Loom.Current;
         }
 

@@ -9,7 +9,7 @@ using Xunit;
 namespace PriviZo.Tests.Plugins
 {
     // Test-local modules: the plug-in modules in the build so far have no dependencies, and the
-    // OnDemand ones (011, 013, 066) are not in the build yet.
+    // OnDemand ones (EltaTix/, ValsaRo/, WeatherModule/) are not in the build yet.
     [Module(ModuleName = "TestDependent", OnDemand = false)]
     [ModuleDependency("TestBase")]
     public class TestDependentModule : IModule

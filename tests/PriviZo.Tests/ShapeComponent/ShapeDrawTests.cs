@@ -12,9 +12,10 @@ using Xunit;
 
 namespace PriviZo.Tests.ShapeComponent
 {
-    // Drawing a shape by dragging, as the editor does: 023's module from the loader, an insert
-    // through ShapeModule.CreateShape, then the pointer events the event system sends to the
-    // full-screen overlay (MonoSvgDragOrClick); the host follows through ShapeModuleEvent.
+    // Drawing a shape by dragging, as the editor does: the module of PriviZoShapeComponentPlugin/
+    // from the loader, an insert through ShapeModule.CreateShape, then the pointer events the event
+    // system sends to the full-screen overlay (MonoSvgDragOrClick); the host follows through
+    // ShapeModuleEvent.
     public class ShapeDrawTests : IDisposable
     {
         private readonly List<string> hooks = new List<string>();

@@ -15,9 +15,9 @@ using Xunit;
 
 namespace PriviZo.Tests.ShapeComponent
 {
-    // The 2D shape element as the editor makes it: 023's module started by the module loader with a
-    // "Canvas" in the scene, its factory by the key "ItemShape2D" from the container, the shapes'
-    // data and SVGs from the shipped Resources/Shape.
+    // The 2D shape element as the editor makes it: the module of PriviZoShapeComponentPlugin/
+    // started by the module loader with a "Canvas" in the scene, its factory by the key
+    // "ItemShape2D" from the container, the shapes' data and SVGs from the shipped Resources/Shape.
     public class ShapeElementTests : IDisposable
     {
         private readonly GameObject canvas;

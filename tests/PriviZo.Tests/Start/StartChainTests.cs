@@ -89,7 +89,7 @@ namespace PriviZo.Tests.Start
             Assert.Contains(typeof(HeadFootPlugin.HeadFootModule).FullName, (string[])domain.GetData("plugins"));
             Assert.True((bool)domain.GetData("canvas"));
             // Launcher.config's objects, and its modules asked for by name: the editor's 3DPPTEditor
-            // and 066's WeatherModule are loaded and initialized.
+            // and WeatherModule (WeatherModule/) are loaded and initialized.
             Assert.Equal(new[] { "3DPPTEditor", "WeatherModule" }, (string[])domain.GetData("dllNames"));
             Assert.True((bool)domain.GetData("menu"));
             Assert.Contains(log, l => l.StartsWith("EltaTixModule Initialize time"));

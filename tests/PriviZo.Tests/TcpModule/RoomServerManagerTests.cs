@@ -8,8 +8,9 @@ using Xunit;
 
 namespace PriviZo.Tests.TcpModule
 {
-    // 063's room link: the shell signs in, asks the room manager (the stand-in behind the sign-in stand-in's proxy)
-    // for its ids and the room's address, then registers and unregisters over TCP with protobuf messages.
+    // The room link of PriviZoTcpModule/: the shell signs in, asks the room manager (the stand-in behind the
+    // sign-in stand-in's proxy) for its ids and the room's address, then registers and unregisters over TCP with
+    // protobuf messages.
     public class RoomServerManagerTests
     {
         [Fact]

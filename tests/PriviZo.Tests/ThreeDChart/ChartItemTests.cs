@@ -12,8 +12,8 @@ namespace PriviZo.Tests.ThreeDChart
 {
     public class ChartItemTests
     {
-        // The plug-ins start as the program starts them (the text module reads the font, 025's
-        // module the chart bundle).
+        // The plug-ins start as the program starts them (the text module reads the font, the module of
+        // PriviZoThreeDChartPlugin/ the chart bundle).
         internal static void Start()
         {
             EngineLoop.Reset();
@@ -270,7 +270,8 @@ namespace PriviZo.Tests.ThreeDChart
             try
             {
                 Columns(item)[1].OnMouseDownColumn();
-                // The handle is the bundle's prefab, arrows and all (025's module read chart3d.ab).
+                // The handle is the bundle's prefab, arrows and all (the module of
+                // PriviZoThreeDChartPlugin/ read chart3d.ab).
                 GameObject handle = SingletonBase<ChartConfig>.Instance.ControlObject;
                 Assert.NotNull(handle.GetComponent<ChartControlObject>());
                 var control = handle.GetComponent<ChartControl>();

@@ -13,8 +13,8 @@ using Xunit;
 
 namespace PriviZo.Tests.Web
 {
-    // The web-page and word-card elements as the editor makes them: 039's factories by key from the
-    // container build 038's items, which open their page in the browser component; once the page
+    // The web-page and word-card elements as the editor makes them: the factories of ItemCefPlugin/ by key from the
+    // container build the items of EvvoTix/, which open their page in the browser component; once the page
     // has loaded they ask it for its text (message 50004) and hand that to OnReceiveContent.
     public class ItemCefTests : IDisposable
     {

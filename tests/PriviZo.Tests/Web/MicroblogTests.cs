@@ -11,7 +11,7 @@ using Server = MicroblogServer.MicroblogServer;
 
 namespace PriviZo.Tests.Web
 {
-    // The micro-blog timeline as the editor shows it: 041's module opens the panel from
+    // The micro-blog timeline as the editor shows it: the module of EvvoTixMicroBlog/ opens the panel from
     // ThirdPlugins/Weibo/weibo.ab and fetches the signed-in user's timeline, avatars and pictures
     // from the stand-in servers behind the sign-in stand-in's proxy.
     public class MicroblogTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PriviZo.Tests.Web
 {
-    // The play-in-order web image: 051's manager opens the display page of the device code in
+    // The play-in-order web image: the manager of EvvoTix/ opens the display page of the device code in
     // StreamingAssets/PackageSetting.json into a RawImage under the given parent, hides it on
     // request and shows it again 60 s after SetTimeShowImage.
     public class PlayInOrderImageTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace PriviZo.Tests.DataProvider
 {
     // Test-local element, factory and resource list under one tag, as the plug-ins register
-    // theirs (no IResourceElement plug-in is in the build yet).
+    // theirs.
     public class TestElement : BaseInstance
     {
         public override void Create(GameObject parent)

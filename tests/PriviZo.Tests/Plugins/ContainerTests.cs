@@ -6,7 +6,7 @@ using Xunit;
 
 namespace PriviZo.Tests.Plugins
 {
-    // Test-local stand-ins for the element factories, whose parts are not in the build yet.
+    // Test-local stand-ins for the element factories.
     public interface ITestFactory
     {
     }

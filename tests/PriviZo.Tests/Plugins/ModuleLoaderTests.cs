@@ -8,8 +8,8 @@ using Xunit;
 
 namespace PriviZo.Tests.Plugins
 {
-    // Test-local modules: the plug-in modules in the build so far have no dependencies, and the
-    // OnDemand ones (EltaTix/, ValsaRo/, WeatherModule/) are not in the build yet.
+    // Test-local modules: the plug-in modules in the build have no dependencies, and the OnDemand
+    // ones (EltaTix/, ValsaRo/, WeatherModule/) are left to the tests of their own jobs.
     [Module(ModuleName = "TestDependent", OnDemand = false)]
     [ModuleDependency("TestBase")]
     public class TestDependentModule : IModule

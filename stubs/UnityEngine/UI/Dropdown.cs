@@ -360,7 +360,7 @@ namespace UnityEngine.UI
 
         protected virtual GameObject CreateDropdownList(GameObject template)
         {
-            return (GameObject)Instantiate(template);
+            return Instantiate(template);
         }
 
         protected virtual void DestroyDropdownList(GameObject dropdownList)
@@ -370,7 +370,7 @@ namespace UnityEngine.UI
 
         protected virtual DropdownItem CreateItem(DropdownItem itemTemplate)
         {
-            return (DropdownItem)Instantiate(itemTemplate);
+            return Instantiate(itemTemplate);
         }
 
         protected virtual void DestroyItem(DropdownItem item) { }

@@ -20,7 +20,7 @@ namespace PriviZo.Tests.Editor
         // The main window's bar of the type (dlgmain.ab's bars, and the format bar's child bars).
         internal static MonoBehaviour Bar(string type)
         {
-            return (MonoBehaviour)UIManager.Instance.GetExistDlg<DlgMain>().GetComponentsInChildren<MenuBarBase>(true).First(b => b.GetType() == EditorType(type));
+            return UIManager.Instance.GetExistDlg<DlgMain>().GetComponentsInChildren<MenuBarBase>(true).First(b => b.GetType() == EditorType(type));
         }
 
         // The insert tab's bar, shown as the tab's click shows it.

@@ -173,7 +173,7 @@ namespace EltaTix
                         UndoRedoHyperlinkAdd undoRedo = new UndoRedoHyperlinkAdd(HyperlinkItem, null);
                         // The record is added before the link is cleared, so it is created while
                         // the old link is still present.
-                        UndoRedoManager.Instance.AddOperation((UndoRedoOperation)undoRedo);
+                        UndoRedoManager.Instance.AddOperation(undoRedo);
                         HyperlinkItem.SetHyperlinkData(null);
                     }
 

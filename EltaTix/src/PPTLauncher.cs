@@ -82,7 +82,7 @@ namespace EltaTix
         {
             try
             {
-                int dataLength = (int)cdata.cbData;
+                int dataLength = cdata.cbData;
 
                 if (dataLength > 0)
                 {

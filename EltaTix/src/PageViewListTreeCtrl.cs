@@ -63,7 +63,7 @@ namespace EltaTix
                         {
                             if (blankIndex > 0)
                             {
-                                SelectItem((PageViewItem)_contentTrans.GetChild(blankIndex - 1).GetComponent<PageViewItem>(), false, false);
+                                SelectItem(_contentTrans.GetChild(blankIndex - 1).GetComponent<PageViewItem>(), false, false);
                             }
                         }
                     }
@@ -73,7 +73,7 @@ namespace EltaTix
                         {
                             if (blankIndex + 1 < ItemList.Count)
                             {
-                                SelectItem((PageViewItem)_contentTrans.GetChild(blankIndex + 1).GetComponent<PageViewItem>(), false, false);
+                                SelectItem(_contentTrans.GetChild(blankIndex + 1).GetComponent<PageViewItem>(), false, false);
                             }
                         }
                     }
@@ -231,15 +231,15 @@ namespace EltaTix
                 bool ctrl = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
                 bool shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
 
-                var item = (PageViewItem)_contentTrans.GetChild(selectIndex).GetComponent<PageViewItem>();
+                var item = _contentTrans.GetChild(selectIndex).GetComponent<PageViewItem>();
 
                 if (ctrl)
                 {
-                    SelectItem((UTreeItem)item, true, false);
+                    SelectItem(item, true, false);
                 }
                 else if (shift)
                 {
-                    SelectItem((UTreeItem)item, false, true);
+                    SelectItem(item, false, true);
 
                     if (_isSelectingBlankArea)
                     {
@@ -248,7 +248,7 @@ namespace EltaTix
                 }
                 else
                 {
-                    SelectItem((UTreeItem)item, false, false);
+                    SelectItem(item, false, false);
                 }
 
                 _isSelecting = false;

@@ -265,7 +265,7 @@ namespace EltaTix
             // is taken before the switch goes ahead.
             PageInstance index = FileManager.Instance.GetPage(FileManager.Instance.CurrentFile, e.LastIndex);
             PlayActionControl.Instance.RollbackActions(index);//页面切换的时候一次性完成action
-            ((BaseActionControl)PlayActionControl.Instance).RollbackActions();
+            PlayActionControl.Instance.RollbackActions();
 
             //snapshot
             if (index != null)

@@ -111,7 +111,7 @@ namespace EltaTix.UndoRedoOperations
                 {
                     itemShape2D = itemShape2D,
                     svgChange = svgChange,
-                    svgFile = ((object)itemShape2D.CurrentType.SvgAssets as SVGAssetNew).SvgFile.Clone() as SVGAssetNew,
+                    svgFile = (itemShape2D.CurrentType.SvgAssets as SVGAssetNew).SvgFile.Clone() as SVGAssetNew,
                     svgContent = itemShape2D.ItemDataShape2D.SvgDoc,
                     shapeType = itemShape2D.ItemDataShape2D.CurrentShape,
                     width = itemShape2D.Data.Width,

@@ -33,8 +33,7 @@ namespace EltaTix
         public static string GetMathFile()
         {
             string guild_id = Guid.NewGuid().ToString();
-            string path = MathDirectoryPath + "\\" + guild_id + ".png";
-            return path;
+            return MathDirectoryPath + "\\" + guild_id + ".png";
         }
     }
 }

@@ -592,19 +592,18 @@ public class MediaPlayControl
             ItemAudio itemAudio = items[i] as ItemAudio;
             if (itemAudio != null)
             {
-                ItemAudio audioItem = (ItemAudio)items[i];
                 // Hide-while-playing audio is shown again only when not leaving play;
                 // OnPlayStateSwitchPage passes true, so it stays hidden there.
-                if (audioItem.IsHideWhenPlay && isLeavePlay == false)
+                if (itemAudio.IsHideWhenPlay && isLeavePlay == false)
                 {
-                    audioItem.SetActive(true);
+                    itemAudio.SetActive(true);
                 }
                 // Uses the non-short-circuit "|", so both sides are always evaluated. Audio stops
                 // unless it is set to play across pages, and it stops even then when moving to an
                 // earlier page.
-                if (audioItem.IsCrossPPTPlay == false | isSwitchToPrev)
+                if (itemAudio.IsCrossPPTPlay == false | isSwitchToPrev)
                 {
-                    audioItem.Stop();
+                    itemAudio.Stop();
                 }
             }
         }

@@ -448,8 +448,7 @@ namespace EltaTix
             {
                 var index = 0;
                 var lenght = richText.Length;
-                var content = CmdRichText.GetSelectRichText(richText, index, lenght);
-                return content;
+                return CmdRichText.GetSelectRichText(richText, index, lenght);
             }
             return richText;
         }

@@ -14,8 +14,7 @@ namespace EltaTix
 
 		public static T LoadAsset<T>(string prefabName) where T : Object
 		{
-			var obj = LoadAssetsByAssetBundle.Instance.LoadAssetAndAutoUnload<T>(RESOURCECENTER_ASSETBUNDLE, prefabName, false, null);
-			return obj;
+			return LoadAssetsByAssetBundle.Instance.LoadAssetAndAutoUnload<T>(RESOURCECENTER_ASSETBUNDLE, prefabName, false, null);
 		}
 
 		/// <summary>
@@ -70,8 +69,7 @@ namespace EltaTix
 			var insertObj = LoadAsset<GameObject>("InsertMask.prefab");
 			var maskObj = Object.Instantiate(insertObj);
 			maskObj.transform.SetParent(parent, false);
-			var loadHandler = maskObj.AddComponent<ResourceLoadHandler>();
-			return loadHandler;
+			return maskObj.AddComponent<ResourceLoadHandler>();
 		}
 
 		/// <summary>

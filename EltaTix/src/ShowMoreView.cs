@@ -1125,8 +1125,7 @@ namespace EltaTix
                 // state and switches to the downloaded state only if a path comes back.
                 Observable.Start(() =>
                 {
-                    var file = ResourcesCenterDataMgr.Instance.LoadFile("ThreeModel", entity.Identifier, "", 0);
-                    return file;
+                    return ResourcesCenterDataMgr.Instance.LoadFile("ThreeModel", entity.Identifier, "", 0);
                 }).ObserveOnMainThread().Subscribe((filePath) =>
                 {
                     if (!string.IsNullOrEmpty(filePath))
@@ -1160,9 +1159,7 @@ namespace EltaTix
             var maskGo = RCUtil.LoadAsset<GameObject>("InsertMask.prefab");
             var maskIns = GameObject.Instantiate(maskGo);
             maskIns.transform.SetParent(parent, false);
-            var mark = maskIns.AddComponent<ResourceLoadHandler>();
-
-            return mark;
+            return maskIns.AddComponent<ResourceLoadHandler>();
         }
 
         /// <summary>

@@ -84,8 +84,7 @@ namespace EltaTix
         public static T LoadAsset<T>(string assetName) where T : UnityEngine.Object
         {
             string bundlePath = string.Format("{0}{1}", Application.streamingAssetsPath, _videoMenuPrefabPath);
-            T asset = LoadAssetsByAssetBundle.Instance.LoadAssetAndAutoUnload<T>(bundlePath, assetName);
-            return asset;
+            return LoadAssetsByAssetBundle.Instance.LoadAssetAndAutoUnload<T>(bundlePath, assetName);
         }
 
         protected override void OnInitialise()

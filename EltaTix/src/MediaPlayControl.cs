@@ -393,9 +393,9 @@ public class MediaPlayControl
             // selection. A null selection hides all of them.
             for (int i = 0; i < baseItems.Count; i++)
             {
-                ItemVideo itemVide = baseItems[i] as ItemVideo;
+                ItemVideo itemVideo = baseItems[i] as ItemVideo;
 
-                if (itemVide != null)
+                if (itemVideo != null)
                 {
                     bool itemIsSelected = false;
                     if (slctItems != null)
@@ -409,7 +409,7 @@ public class MediaPlayControl
                             }
                         }
                     }
-                    itemVide.SetMediaPlrCtrlsVisible(itemIsSelected);
+                    itemVideo.SetMediaPlrCtrlsVisible(itemIsSelected);
                 }
 
                 ItemAudio item = baseItems[i] as ItemAudio;
@@ -573,20 +573,20 @@ public class MediaPlayControl
         List<BaseInstance> items = pageInst.ListItems;
         for (var i = 0; i < items.Count; ++i)
         {
-            ItemVideo itemVih = items[i] as ItemVideo;
-            if (itemVih != null)
+            ItemVideo itemVideo = items[i] as ItemVideo;
+            if (itemVideo != null)
             {
-                var isSwitchEffect = itemVih.ItemVideoData.IsSwitchEffect;
+                var isSwitchEffect = itemVideo.ItemVideoData.IsSwitchEffect;
                 // The switch effect is turned off only while PostPlay runs, then restored to the
                 // stored setting. This keeps PostPlay from triggering the effect without changing
                 // the item's saved configuration.
-                itemVih.SetMediaPlrSwitchEffect(false);
-                itemVih.PostPlay();
-                itemVih.SetMediaPlrSwitchEffect(isSwitchEffect);
+                itemVideo.SetMediaPlrSwitchEffect(false);
+                itemVideo.PostPlay();
+                itemVideo.SetMediaPlrSwitchEffect(isSwitchEffect);
                 // Videos that stay visible when not playing are made active again after leaving
                 // the page. Ones flagged to hide stay as PostPlay left them.
-                if (!itemVih.ItemVideoData.bHideWithoutPlaying)
-                    itemVih.SetActive(true);
+                if (!itemVideo.ItemVideoData.bHideWithoutPlaying)
+                    itemVideo.SetActive(true);
             }
 
             ItemAudio itemAudio = items[i] as ItemAudio;

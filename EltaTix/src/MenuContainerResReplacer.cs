@@ -78,10 +78,10 @@ namespace EltaTix {
                 Obj.transform.SetParent(trans);
                 rect.localScale = Vector3.one;
                 rect.localPosition = Vector3.zero;
-                Vector2 temp = rect.localPosition;
-                temp.x += (trans as RectTransform).rect.width / 2;
-                temp.y += (trans as RectTransform).rect.height / 2;
-                SetPosition(temp);
+                Vector2 position = rect.localPosition;
+                position.x += (trans as RectTransform).rect.width / 2;
+                position.y += (trans as RectTransform).rect.height / 2;
+                SetPosition(position);
             }
            
         }

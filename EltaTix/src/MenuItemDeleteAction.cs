@@ -89,8 +89,8 @@ namespace EltaTix
                 if (eventinfo.objTarget.transform.IsChildOf(obj.transform))
                 {
                     //如果点中了菜单的项
-                    ActionSelection servie = DependencyInjection.Container.Resolve<ActionSelection>();
-                    List<ActionData> selectedActions = servie.GetSelectActions();
+                    ActionSelection actionSelection = DependencyInjection.Container.Resolve<ActionSelection>();
+                    List<ActionData> selectedActions = actionSelection.GetSelectActions();
                     // With nothing selected, nothing happens at all: the menu stays open and no
                     // statistic is sent.
                     if (selectedActions != null && selectedActions.Count > 0)
@@ -129,14 +129,14 @@ namespace EltaTix
                                     ActionData data = actiondatalist[i];
                                     if (data != null)
                                     {
-                                        ActionUndoRedoInfo temp = new ActionUndoRedoInfo();
-                                        temp.actionData = data;
+                                        ActionUndoRedoInfo info = new ActionUndoRedoInfo();
+                                        info.actionData = data;
                                         // Each returned action must be one of the selected actions
                                         // captured above; any other action makes this indexer
                                         // throw KeyNotFoundException.
-                                        temp.item = actiondatatoitem[data];
-                                        temp.actionIndex = actiondatatoIndex[data];
-                                        list.Add(temp);
+                                        info.item = actiondatatoitem[data];
+                                        info.actionIndex = actiondatatoIndex[data];
+                                        list.Add(info);
                                     }
                                 }
                                 UndoRedoOperations.UndoRedoActionDelete returndel = new UndoRedoOperations.UndoRedoActionDelete(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, list);

@@ -138,7 +138,7 @@ namespace EltaTix
             {
                 if (_isSelected)
                 {
-                    bool flag = false;//区分鼠标左右侧选中
+                    bool isPointerOverEntry = false;
                     // Clears the highlight only when no UI object under the pointer belongs to
                     // this entry, so moving between its children keeps it lit.
                     List<RaycastResult> uiObjects = Tools.GetPointerOverUIObject();
@@ -146,10 +146,10 @@ namespace EltaTix
                     {
                         if (uiObjects[i].gameObject.transform.IsChildOf(obj.transform))
                         {
-                            flag = true;
+                            isPointerOverEntry = true;
                         }
                     }
-                    if (!flag)
+                    if (!isPointerOverEntry)
                     {
                         // A null sprite shows the entry with no hover background.
                         BG.sprite = null;

@@ -133,7 +133,7 @@ namespace EltaTix
                 // Nothing to tear down unless the submenu was opened by a prior enter.
                 if (_isSelected)
                 {
-                    bool flag = false;
+                    bool isPointerOverEntry = false;
                     // The submenu counts as part of this entry only if it is parented under _obj;
                     // otherwise moving onto it closes it.
                     List<RaycastResult> results = Tools.GetPointerOverUIObject();
@@ -141,12 +141,12 @@ namespace EltaTix
                     {
                         if (results[i].gameObject.transform.IsChildOf(_obj.transform))
                         {
-                            flag = true;
+                            isPointerOverEntry = true;
                         }
                     }
                     // Only when no UI object under the pointer belongs to this entry are the
                     // highlight and submenu removed.
-                    if (!flag)
+                    if (!isPointerOverEntry)
                     {
                         _bg.sprite = null;
                         _isSelected = false;

@@ -158,7 +158,7 @@ namespace EltaTix
                     // Repeats the check above and is always true at this point.
                     if (_isSelected)
                     {
-                        bool flag = false;//区分鼠标左右侧选中
+                        bool isPointerOverEntry = false;
                         System.Collections.Generic.List<RaycastResult> uiObjects = Tools.GetPointerOverUIObject();
                         // Keeps the submenu open while the pointer is still over any part of this
                         // entry.
@@ -166,10 +166,10 @@ namespace EltaTix
                         {
                             if (uiObjects[i].gameObject.transform.IsChildOf(obj.transform))
                             {
-                                flag = true;
+                                isPointerOverEntry = true;
                             }
                         }
-                        if (!flag)
+                        if (!isPointerOverEntry)
                         {
                             BG.sprite = null;
                             _isSelected = false;

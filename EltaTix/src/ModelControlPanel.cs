@@ -134,7 +134,7 @@ namespace EltaTix
         /// rect. Later calls only retarget them to the new model. The model's colliders are
         /// disabled so clicks in the main scene do not hit it.
         /// </summary>
-        public void Init(GameObject targart)
+        public void Init(GameObject target)
         {
             if (_renderTexture == null)
             {
@@ -158,13 +158,13 @@ namespace EltaTix
             ShowView();
             if (_viewEasyTouch)
             {
-                // Needs a non-null target. Init does not check for null before using targart here
+                // Needs a non-null target. Init does not check for null before using target here
                 // and below.
-                _viewEasyTouch.Init(_previewCamera.transform, targart.transform);
+                _viewEasyTouch.Init(_previewCamera.transform, target.transform);
                 _viewEasyTouch.InitMoveRect(transform);
             }
-            SetGoLayers(targart, _itemModelLayer);
-            SetColliderAcvtive(targart.transform, false);
+            SetGoLayers(target, _itemModelLayer);
+            SetColliderAcvtive(target.transform, false);
         }
 
         private void Start()

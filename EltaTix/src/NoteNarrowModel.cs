@@ -282,7 +282,7 @@ namespace EltaTix
         }
 
         //判断箭头按钮是否显示
-        void JudgeButtonShow(float num)
+        void JudgeButtonShow(float value)
         {
             bool have = false;
             if (!_isScroll)
@@ -304,7 +304,7 @@ namespace EltaTix
                             (_text.transform as RectTransform).anchoredPosition = Vector2.zero;
                         }
                     }
-                    IsInteractableBtn(num);
+                    IsInteractableBtn(value);
                     if (_select != null)
                     {
                         (_select.transform as RectTransform).anchoredPosition = (_text.transform as RectTransform).anchoredPosition;

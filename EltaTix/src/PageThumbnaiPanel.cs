@@ -94,21 +94,21 @@ namespace EltaTix
             _itemPrefabRT = _scrollRect.content.Find("Page") as RectTransform;
             _itemPrefabRT.gameObject.SetActive(false);
 
-            var mms = _itemPrefabRT.GetComponentsInChildren<MaskableGraphic>(true);
-            for (int i = 0; i < mms.Length; i++)
+            var graphics = _itemPrefabRT.GetComponentsInChildren<MaskableGraphic>(true);
+            for (int i = 0; i < graphics.Length; i++)
             {
-                if (mms[i].material == null)
+                if (graphics[i].material == null)
                 {
                     continue;
                 }
                 
-                if (mms[i] is Image || mms[i] is RawImage)
+                if (graphics[i] is Image || graphics[i] is RawImage)
                 {
-                    _fadeoutImgMat = mms[i].material;
+                    _fadeoutImgMat = graphics[i].material;
                 }
-                else if (mms[i] is Text)
+                else if (graphics[i] is Text)
                 {
-                    _fadeoutTextMat = mms[i].material;
+                    _fadeoutTextMat = graphics[i].material;
                 }
             }
             // The fade materials are shared by every thumbnail, so setting their mask to the
@@ -470,13 +470,13 @@ namespace EltaTix
                 // _fadeoutWidth of that end, so they are not faded when nothing lies beyond them.
                 if (i == 0 && posX >= -_fadeoutWidth && posX < itemWidth)
                 {
-                    var mms = item.GetComponentsInChildren<MaskableGraphic>(true);
-                    Array.ForEach(mms, x => x.material = null);
+                    var graphics = item.GetComponentsInChildren<MaskableGraphic>(true);
+                    Array.ForEach(graphics, x => x.material = null);
                 }
                 else if (i + 1 == ItemCount && minPosX >= range - _fadeoutWidth && minPosX < Mathf.Abs(range) + itemWidth)
                 {
-                    var mms = item.GetComponentsInChildren<MaskableGraphic>(true);
-                    Array.ForEach(mms, x => x.material = null);
+                    var graphics = item.GetComponentsInChildren<MaskableGraphic>(true);
+                    Array.ForEach(graphics, x => x.material = null);
                 }
                 else
                 {
@@ -490,22 +490,22 @@ namespace EltaTix
         void RestoreMaterial(PageThumbnailItem item)
         {
             //没有经过边界处理过，就不需要恢复材质
-            var mms = item.GetComponentsInChildren<MaskableGraphic>(true);
-            for (int i = 0; i < mms.Length; i++)
+            var graphics = item.GetComponentsInChildren<MaskableGraphic>(true);
+            for (int i = 0; i < graphics.Length; i++)
             {
                 // An item only gets its fade material back when every graphic still uses its
                 // default material; the first graphic that differs stops the whole loop.
-                if (mms[i].material != mms[i].defaultMaterial)
+                if (graphics[i].material != graphics[i].defaultMaterial)
                 {
                     return;
                 }
-                if (mms[i] is Image || mms[i] is RawImage)
+                if (graphics[i] is Image || graphics[i] is RawImage)
                 {
-                    mms[i].material = _fadeoutImgMat;
+                    graphics[i].material = _fadeoutImgMat;
                 }
-                else if (mms[i] is Text)
+                else if (graphics[i] is Text)
                 {
-                    mms[i].material = _fadeoutTextMat;
+                    graphics[i].material = _fadeoutTextMat;
                 }
             }
         }

@@ -748,8 +748,8 @@ namespace EltaTix
             }
             // The list's VerticalLayoutGroup is switched back on after every drag end, whether or
             // not a move happened.
-            VerticalLayoutGroup skd = willReplaceTreeData.treeItem.transform.parent.GetComponent<VerticalLayoutGroup>();
-            skd.enabled = true;
+            VerticalLayoutGroup layoutGroup = willReplaceTreeData.treeItem.transform.parent.GetComponent<VerticalLayoutGroup>();
+            layoutGroup.enabled = true;
             StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThumbnailsBar_Reorder]);
         }
 

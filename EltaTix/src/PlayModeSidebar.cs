@@ -370,8 +370,8 @@ namespace EltaTix
         /// </summary>
         void OnToolFlowerClick()
         {
-            bool flag = GestureFX.TouchEffectManager.Instance.GetEnable();
-            GestureFX.TouchEffectManager.Instance.SetEnable(!flag);
+            bool isEnabled = GestureFX.TouchEffectManager.Instance.GetEnable();
+            GestureFX.TouchEffectManager.Instance.SetEnable(!isEnabled);
             toggleRightTools.isOn = false;
             toggleLeftTools.isOn = false;
         }

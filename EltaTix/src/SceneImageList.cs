@@ -142,14 +142,14 @@ namespace EltaTix
         {
             if (ShowingItems.Count > 0)
             {
-                var temp = ShowingItems[0].GetTextureVector2();
-                if (temp == Vector2.zero)
+                var textureSize = ShowingItems[0].GetTextureVector2();
+                if (textureSize == Vector2.zero)
                     return;
 
                 if (_videoVector2 == Vector2.zero ||
-                    Math.Abs(Math.Round(temp.x / temp.y, 2) - Math.Round(_videoVector2.x / _videoVector2.y, 2)) > 0.05)
+                    Math.Abs(Math.Round(textureSize.x / textureSize.y, 2) - Math.Round(_videoVector2.x / _videoVector2.y, 2)) > 0.05)
                 {
-                    _videoVector2 = temp;
+                    _videoVector2 = textureSize;
                     // viewHeight holds the rect width and viewWidth holds the height, despite
                     // their names. The branches below use them that way to fit the width or the
                     // height.

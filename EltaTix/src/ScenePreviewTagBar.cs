@@ -163,16 +163,16 @@ namespace EltaTix
         /// <summary>
         /// true expands the full list; false collapses to the one-row view.
         /// </summary>
-        public void ShowAllTagList(bool flag)
+        public void ShowAllTagList(bool showAll)
         {
             // The Mask is disabled while expanded so every row shows.
-            _mask.enabled = !flag;
-            _smallBg.SetActive(!flag);
-            _bigBg.SetActive(flag);
-            _downBtn.gameObject.SetActive(!flag);
-            _upBtn.gameObject.SetActive(flag);
-            _bigUpBtn.gameObject.SetActive(flag);
-            if (flag)
+            _mask.enabled = !showAll;
+            _smallBg.SetActive(!showAll);
+            _bigBg.SetActive(showAll);
+            _downBtn.gameObject.SetActive(!showAll);
+            _upBtn.gameObject.SetActive(showAll);
+            _bigUpBtn.gameObject.SetActive(showAll);
+            if (showAll)
             {
                
                 _verticalLayoutGroup.transform.localPosition = Vector3.zero;

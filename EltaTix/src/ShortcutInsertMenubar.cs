@@ -188,10 +188,10 @@ namespace EltaTix
         {
             Vector3[] cornerCoords = new Vector3[4];
             (btnMoreText.transform as RectTransform).GetWorldCorners(cornerCoords);
-            Vector2 temp = RectTransformUtility.WorldToScreenPoint(CameraManager.UICamera, cornerCoords[0]);
-            temp.y -= Screen.height + 2;
+            Vector2 position = RectTransformUtility.WorldToScreenPoint(CameraManager.UICamera, cornerCoords[0]);
+            position.y -= Screen.height + 2;
             DlgMoreText dlgMoreText = UIManager.Instance.Open<DlgMoreText>();
-            dlgMoreText.SetAnchorPosition(temp);
+            dlgMoreText.SetAnchorPosition(position);
         }
 
         /// <summary>

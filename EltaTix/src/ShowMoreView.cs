@@ -1087,12 +1087,12 @@ namespace EltaTix
         /// <summary>
         /// 设置列表，每次出来
         /// </summary>
-        /// <param name="entitas"></param>
-        private void SetupItems(List<ResourceEntity> entitas)
+        /// <param name="entities"></param>
+        private void SetupItems(List<ResourceEntity> entities)
         {
             var prefab = RCUtil.LoadAsset<GameObject>("CommonListItem.prefab");
 
-            foreach (var entity in entitas)
+            foreach (var entity in entities)
             {
                 var go = GameObject.Instantiate(prefab);
 

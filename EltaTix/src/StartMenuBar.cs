@@ -444,13 +444,13 @@ namespace EltaTix
             SetCopyAndCutInteractable(flagEnable);
         }
 
-        private void SetCopyAndCutInteractable(bool flag)
+        private void SetCopyAndCutInteractable(bool interactable)
         {
             if (_btnCut != null)
             {
-                if (_btnCut.interactable != flag)
+                if (_btnCut.interactable != interactable)
                 {
-                    _btnCut.interactable = flag;
+                    _btnCut.interactable = interactable;
                     // The null-conditional applies only to _btnCut, not to the result of
                     // GetComponent. The MultiSelectBehaviour is assumed to be present on both
                     // buttons.
@@ -459,9 +459,9 @@ namespace EltaTix
             }
             if (_btnCopy != null)
             {
-                if (_btnCopy.interactable != flag)
+                if (_btnCopy.interactable != interactable)
                 {
-                    _btnCopy.interactable = flag;
+                    _btnCopy.interactable = interactable;
                     _btnCopy?.GetComponent<MultiSelectBehaviour>().RefreshSelectionState();
                 }
             }

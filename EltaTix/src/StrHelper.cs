@@ -48,18 +48,18 @@ namespace EltaTix
         /// </summary>
         public static string GenSizeStr(float len)
         {
-            float num = 0;
-            if ((num = len / 1024.0f / 1024.0f / 1024.0f) >= 1f)
+            float size = 0;
+            if ((size = len / 1024.0f / 1024.0f / 1024.0f) >= 1f)
             {
-                return $"{num:F2}GB";
+                return $"{size:F2}GB";
             }
-            if ((num = len / 1024.0f / 1024.0f) >= 1f)
+            if ((size = len / 1024.0f / 1024.0f) >= 1f)
             {
-                return $"{num:F2}MB";
+                return $"{size:F2}MB";
             }
             // Anything under 1 MB is shown in KB, so 512 bytes gives "0.50KB".
-            num = len / 1024.0f;
-            return $"{num:F2}KB";
+            size = len / 1024.0f;
+            return $"{size:F2}KB";
         }
 
         /// <summary>

@@ -95,10 +95,10 @@ namespace EltaTix
                     Vector3[] posArray = Tools.GetCorners(CameraManager.MainCamera.transform, CameraManager.MainCamera.fieldOfView, CameraManager.MainCamera.aspect, dis);
 
                     // Corners 0 and 1 are taken as spanning the view width at that distance, so
-                    // Screen.width / tmp is pixels per world unit.
-                    float tmp = Vector3.Distance(posArray[0], posArray[1]);
+                    // Screen.width / viewWidth is pixels per world unit.
+                    float viewWidth = Vector3.Distance(posArray[0], posArray[1]);
 
-                    size /= (Screen.width / tmp);
+                    size /= (Screen.width / viewWidth);
 
                     var lossScal = page.Root.transform.lossyScale;
                     // Dividing by the page's lossy X scale gives the length in page-local units.

@@ -36,10 +36,10 @@ namespace EltaTix
             for (; i < arr.Length; i++)
             {
                 myFont.GetCharacterInfo(arr[i], out characterInfo, text.fontSize, text.fontStyle);
-                int temp = total + characterInfo.advance;
-                if (temp > width)
+                int nextTotal = total + characterInfo.advance;
+                if (nextTotal > width)
                 {
-                    int differenceLeft = Mathf.Abs(temp - width);
+                    int differenceLeft = Mathf.Abs(nextTotal - width);
                     int differenceRight = Mathf.Abs(width - total);
                     if (differenceLeft > differenceRight)
                     {
@@ -47,7 +47,7 @@ namespace EltaTix
                     }
                     else
                     {
-                        total = temp;
+                        total = nextTotal;
                         break;
                     }
                 }

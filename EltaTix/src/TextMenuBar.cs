@@ -1249,25 +1249,25 @@ namespace EltaTix
 
             if (checkNumber.IsMatch(commitText))
             {
-                float temp = 0;
-                float.TryParse(commitText, out temp);
+                float fontSize = 0;
+                float.TryParse(commitText, out fontSize);
                 // The value is rounded to one decimal place only when digits follow the dot. For
                 // example, "12.37" becomes 12.4. "12." and "12" are used as they are.
                 if (commitText.Contains(".") && (commitText.Length - commitText.IndexOf(".")) > 1)
                 {
-                    temp = (float)(System.Math.Round(temp, 1));
+                    fontSize = (float)(System.Math.Round(fontSize, 1));
                 }
 
                 // Sizes outside 1 to 1200 are rejected by refreshing the panel. This also restores
                 // the previous value in the box.
-                if (temp >= 1f && temp <= 1200f)
+                if (fontSize >= 1f && fontSize <= 1200f)
                 {
                     this._dropdownFontSize.onValueChanged.RemoveListener(this.OnTextFontSizeDropdownValueChange);
                     // A committed value equal to the current size is not applied, so typing the
                     // same number adds no undo entry.
-                    if (temp != CurrentTextSetting.Size)
+                    if (fontSize != CurrentTextSetting.Size)
                     {
-                        CurrentTextSetting.Size = temp;
+                        CurrentTextSetting.Size = fontSize;
                         this.SetTextSize(CurrentTextSetting.Size, true);
                     }
                     this._dropdownFontSize.onValueChanged.AddListener(this.OnTextFontSizeDropdownValueChange);

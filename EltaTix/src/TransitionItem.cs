@@ -201,9 +201,9 @@ namespace EltaTix
         /// </summary>
         void KillTween()
         {
-            var temp = this._tween;
-            if (temp == null) return;
-            temp.Kill(false);
+            var tween = this._tween;
+            if (tween == null) return;
+            tween.Kill(false);
             this._tween = null;
         }
 

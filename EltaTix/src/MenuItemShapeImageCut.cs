@@ -158,9 +158,7 @@ namespace EltaTix
                 {
                     if (_isSelected)
                     {
-                        // Despite its name, a true value keeps the panel open: if any UI object
-                        // under the pointer is inside this entry, the exit is ignored.
-                        bool ifNeedHide = false;
+                        bool isPointerOverEntry = false;
                         List<UnityEngine.EventSystems.RaycastResult> reaycasteResult = SylaTec.Tools.GetPointerOverUIObject();
                         // The loop does not stop at the first match; any single hit is enough to
                         // keep the panel.
@@ -168,10 +166,10 @@ namespace EltaTix
                         {
                             if (reaycasteResult[indexR].gameObject.transform.IsChildOf(obj.transform))
                             {
-                                ifNeedHide = true;
+                                isPointerOverEntry = true;
                             }
                         }
-                        if (!ifNeedHide)
+                        if (!isPointerOverEntry)
                         {
                             BG.sprite = null;
                             _isSelected = false;

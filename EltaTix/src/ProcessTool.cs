@@ -211,10 +211,9 @@ namespace EltaTix
             string path = GetWPSProcess();
             if (path.Equals(string.Empty))
             {
-                // Despite its name, wppPath holds the wps.exe path from the registry.
-                string wppPath = GetWPSByRegister();
-                LogHelper.Log("StartProcessByToast-wpp:" + wppPath);
-                if (!wppPath.Equals(string.Empty))
+                string wpsPath = GetWPSByRegister();
+                LogHelper.Log("StartProcessByToast-wpp:" + wpsPath);
+                if (!wpsPath.Equals(string.Empty))
                 {
                     isInstall = true;
                 }

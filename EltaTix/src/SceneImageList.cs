@@ -150,25 +150,22 @@ namespace EltaTix
                     Math.Abs(Math.Round(textureSize.x / textureSize.y, 2) - Math.Round(_videoVector2.x / _videoVector2.y, 2)) > 0.05)
                 {
                     _videoVector2 = textureSize;
-                    // viewHeight holds the rect width and viewWidth holds the height, despite
-                    // their names. The branches below use them that way to fit the width or the
-                    // height.
-                    var viewHeight = _rectTransform.rect.width;
-                    var viewWidth = _rectTransform.rect.height;
-                    var sx = viewHeight / _videoVector2.x;
-                    var sy = viewWidth / _videoVector2.y;
+                    var viewWidth = _rectTransform.rect.width;
+                    var viewHeight = _rectTransform.rect.height;
+                    var sx = viewWidth / _videoVector2.x;
+                    var sy = viewHeight / _videoVector2.y;
                     float newWidth, newHeight;
                     // Example: for a 1000x500 view and a 1920x1080 image, sx≈0.52 and sy≈0.46, so
                     // the else branch gives 889x500.
                     if (sx < sy)
                     {
-                        newWidth = viewHeight;
-                        newHeight = viewHeight * _videoVector2.y / _videoVector2.x;
+                        newWidth = viewWidth;
+                        newHeight = viewWidth * _videoVector2.y / _videoVector2.x;
                     }
                     else
                     {
-                        newWidth = viewWidth * _videoVector2.x / _videoVector2.y;
-                        newHeight = viewWidth;
+                        newWidth = viewHeight * _videoVector2.x / _videoVector2.y;
+                        newHeight = viewHeight;
                     }
 
                     ScrollRect.viewport.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, newWidth);

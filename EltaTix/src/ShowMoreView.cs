@@ -1087,12 +1087,12 @@ namespace EltaTix
         /// <summary>
         /// 设置列表，每次出来
         /// </summary>
-        /// <param name="entitas"></param>
-        private void SetupItems(List<ResourceEntity> entitas)
+        /// <param name="entities"></param>
+        private void SetupItems(List<ResourceEntity> entities)
         {
             var prefab = RCUtil.LoadAsset<GameObject>("CommonListItem.prefab");
 
-            foreach (var entity in entitas)
+            foreach (var entity in entities)
             {
                 var go = GameObject.Instantiate(prefab);
 
@@ -1125,8 +1125,7 @@ namespace EltaTix
                 // state and switches to the downloaded state only if a path comes back.
                 Observable.Start(() =>
                 {
-                    var file = ResourcesCenterDataMgr.Instance.LoadFile("ThreeModel", entity.Identifier, "", 0);
-                    return file;
+                    return ResourcesCenterDataMgr.Instance.LoadFile("ThreeModel", entity.Identifier, "", 0);
                 }).ObserveOnMainThread().Subscribe((filePath) =>
                 {
                     if (!string.IsNullOrEmpty(filePath))
@@ -1160,9 +1159,7 @@ namespace EltaTix
             var maskGo = RCUtil.LoadAsset<GameObject>("InsertMask.prefab");
             var maskIns = GameObject.Instantiate(maskGo);
             maskIns.transform.SetParent(parent, false);
-            var mark = maskIns.AddComponent<ResourceLoadHandler>();
-
-            return mark;
+            return maskIns.AddComponent<ResourceLoadHandler>();
         }
 
         /// <summary>

@@ -380,11 +380,11 @@ namespace GarreLor
                 string sizeQuery = location.Substring(location.IndexOf(sizeParam));
                 string newQuery = versionQuery + sizeQuery;
                 location = location.Replace(sizeQuery, newQuery);
-                result = CsHost + "/v0.1/static/" + location.Substring((int) (location.IndexOf("/") + 1));
+                result = CsHost + "/v0.1/static/" + location.Substring(location.IndexOf("/") + 1);
             }
             else
             {
-                result = CsHost + "/v0.1/static/" + location.Substring((int) (location.IndexOf("/") + 1)) + versionQuery;
+                result = CsHost + "/v0.1/static/" + location.Substring(location.IndexOf("/") + 1) + versionQuery;
             }
             return result;
         }

@@ -690,7 +690,7 @@ namespace GarreLor
             {
                 return 0f;
             }
-            return (float)Math.Round((double)Math.Min(exist / total, 1f), 2);
+            return (float)Math.Round(Math.Min(exist / total, 1f), 2);
         }
 
         public string JudgeDatasLocal(DownloadModel model, out FileCacheData cacheData)

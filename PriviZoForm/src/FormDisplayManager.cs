@@ -396,7 +396,7 @@ namespace PriviZo.Form{
                     partingLine.mRectTransform.sizeDelta = new Vector2(mItemForm.Style.NormalPartLineWidth, height);
                     // x is centred on the boundary by taking off half the line width. Both
                     // coordinates are rounded to whole units.
-                    partingLine.mRectTransform.anchoredPosition = new Vector2((float)Mathf.RoundToInt(totalWidth - mItemForm.Style.NormalPartLineWidth * 0.5f), (float)Mathf.RoundToInt( -startHeight));
+                    partingLine.mRectTransform.anchoredPosition = new Vector2(Mathf.RoundToInt(totalWidth - mItemForm.Style.NormalPartLineWidth * 0.5f), Mathf.RoundToInt( -startHeight));
                     count++;
                 }
             }
@@ -541,7 +541,7 @@ namespace PriviZo.Form{
                     partingLine.mRectTransform.sizeDelta = new Vector2(width, tempWidth);
                     // The line is placed half its thickness below the boundary so that it
                     // straddles it.
-                    partingLine.mRectTransform.anchoredPosition = new Vector2((float)Mathf.RoundToInt(startWidth), (float)Mathf.RoundToInt( -totalHeight - tempWidth * 0.5f));
+                    partingLine.mRectTransform.anchoredPosition = new Vector2(Mathf.RoundToInt(startWidth), Mathf.RoundToInt( -totalHeight - tempWidth * 0.5f));
 
                     if (isBigSize)
                     {

@@ -21,9 +21,9 @@ namespace PriviZo.InputEvent
     /// </summary>
     public KeyboardState(List<KeyCode> dealKeys, List<KeyCode> downKeys, List<KeyCode> upKeys)
     {
-      this.listCurrentDealKeys.AddRange((IEnumerable<KeyCode>) dealKeys);
-      this.listCurrentDownKeys.AddRange((IEnumerable<KeyCode>) downKeys);
-      this.listCurrentUpKeys.AddRange((IEnumerable<KeyCode>) upKeys);
+      this.listCurrentDealKeys.AddRange(dealKeys);
+      this.listCurrentDownKeys.AddRange(downKeys);
+      this.listCurrentUpKeys.AddRange(upKeys);
     }
 
     public int CompareTo(object y)

@@ -334,8 +334,8 @@ namespace PriviZo.MediaComponent
                     if (_itemVideoInst.Data.Width == 0 && _itemVideoInst.Data.Height == 0)
 
                     {
-                        size.x = (float)_newMediaPlayer.mediaInfo.videoWidth;
-                        size.y = (float)_newMediaPlayer.mediaInfo.videoHeight;
+                        size.x = _newMediaPlayer.mediaInfo.videoWidth;
+                        size.y = _newMediaPlayer.mediaInfo.videoHeight;
                     }
                     else
                     {
@@ -344,7 +344,7 @@ namespace PriviZo.MediaComponent
                     }
                     if (!size.Equals(Vector2.zero))
                     {
-                        MediaPlayerView.VideoRatio = _newMediaPlayer.mediaInfo.videoHeight > 0 ? (float)_newMediaPlayer.mediaInfo.videoWidth / _newMediaPlayer.mediaInfo.videoHeight : 1.0f;
+                        MediaPlayerView.VideoRatio = _newMediaPlayer.mediaInfo.videoHeight > 0 ? _newMediaPlayer.mediaInfo.videoWidth / _newMediaPlayer.mediaInfo.videoHeight : 1.0f;
                         if (_itemVideoInst.ItemVideoData.LocalScale.Equals(Vector3.one))
                         {
                             VideoStyle videoStyle = VideoStyleData.Instance.getStyleByID(videoStyleID);

@@ -63,7 +63,7 @@ namespace PriviZo.ShapeComponent {
 					if (bInit) {
 						// Instantiate returns a scene copy; with bInit false the prefab asset
 						// itself is returned and must not be changed.
-						go = (GameObject)MonoBehaviour.Instantiate(anime);
+						go = MonoBehaviour.Instantiate(anime);
 					} else {
 						go = anime;
 					}
@@ -120,7 +120,7 @@ namespace PriviZo.ShapeComponent {
 				return null;
 			} else {
 				if (bInit) {
-					go = (GameObject)MonoBehaviour.Instantiate(anime);
+					go = MonoBehaviour.Instantiate(anime);
 				} else {
 					go = anime;
 				}

@@ -130,8 +130,8 @@ namespace PriviZo.ThreeDChart
 			else
 			{
 				tickCount = chartInfo.chartVerticalAxisData.TickCount;
-				showDivinedValue = (float)chartInfo.chartVerticalAxisData.BoundaryRangeValue / tickCount;
-				offset = (float)chartInfo.chartVerticalAxisData.BoundaryMinValue;
+				showDivinedValue = chartInfo.chartVerticalAxisData.BoundaryRangeValue / tickCount;
+				offset = chartInfo.chartVerticalAxisData.BoundaryMinValue;
 			}
 
 			// One more label than intervals, so both ends are labelled.

@@ -137,7 +137,7 @@ namespace SylaTec
 
             // This is the number of rows (or columns) needed, rounded up. For example, 10 items
             // with _lineCount 2 give 5.
-            int count = Mathf.CeilToInt((float)DataList.Count / (float)_lineCount);
+            int count = Mathf.CeilToInt((float)DataList.Count / _lineCount);
             if (direction == Direction.Horizontal)
             {
                 //设置横向滚动进度为最左边

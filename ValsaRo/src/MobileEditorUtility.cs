@@ -58,7 +58,7 @@ namespace ValsaRo
 
             // The screen aspect ratio is rounded to 2 decimals and divided by 16/9. A 1920x1080
             // camera gives 1.78 / 1.7778, about 1.001.
-            float rate1 = (float)Math.Round((double)(CameraManager.MainCamera.pixelWidth / (float)CameraManager.MainCamera.pixelHeight), 2) / 1.7777778f;
+            float rate1 = (float)Math.Round(CameraManager.MainCamera.pixelWidth / (float)CameraManager.MainCamera.pixelHeight, 2) / 1.7777778f;
 
             ratio = isWorld ? calcRate : rate1 * originPPTRate;
 

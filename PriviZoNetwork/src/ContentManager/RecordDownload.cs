@@ -393,7 +393,7 @@ namespace PriviZo.Network.ContentManager
                     {
                         // This reads downloaded[i]; the record must have as many downloaded
                         // entries as lengths.
-                        float progress = (float)downloadItem.downloaded[i] / (float)total;
+                        float progress = (float)downloadItem.downloaded[i] / total;
                         downloadItem.totalProgress = downloadItem.totalProgress + progress;
                         downloadItem.progress.Add(progress);
                     }

@@ -429,17 +429,17 @@ namespace GarreLor
         {
             string separator = "_";
             string id = "";
-            if ((((int) logoModel.SizeValue != 0) && ((int) logoModel.CameraPosition != 0)) && (logoModel.MultiLogoType == LogoType.Preview))
+            if (((logoModel.SizeValue != LogoSize.NONE) && (logoModel.CameraPosition != CameraPos.NONE)) && (logoModel.MultiLogoType == LogoType.Preview))
             {
                 id = logoModel.MultiLogoType.ToString() + separator + logoModel.CameraPosition.ToString() + separator + logoModel.SizeValue.ToString();
             }
-            else if ((((int) logoModel.SizeValue != 0) && ((int) logoModel.CameraPosition == 0)) && (logoModel.MultiLogoType == LogoType.Thumb))
+            else if (((logoModel.SizeValue != LogoSize.NONE) && (logoModel.CameraPosition == CameraPos.NONE)) && (logoModel.MultiLogoType == LogoType.Thumb))
             {
                 id = logoModel.MultiLogoType.ToString() + separator + logoModel.SizeValue.ToString();
             }
-            else if ((((int) logoModel.SizeValue == 0) && ((int) logoModel.CameraPosition == 0)) && ((logoModel.MultiLogoType != LogoType.Preview) && (logoModel.MultiLogoType != LogoType.Thumb)))
+            else if (((logoModel.SizeValue == LogoSize.NONE) && (logoModel.CameraPosition == CameraPos.NONE)) && ((logoModel.MultiLogoType != LogoType.Preview) && (logoModel.MultiLogoType != LogoType.Thumb)))
             {
-                if ((int) logoModel.MultiLogoType != 0)
+                if (logoModel.MultiLogoType != LogoType.PartResPreview)
                 {
                     if (logoModel.MultiLogoType == LogoType.GIF)
                     {

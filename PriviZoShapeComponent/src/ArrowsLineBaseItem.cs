@@ -889,7 +889,7 @@ namespace PriviZo.ShapeComponent
             #endregion
 
             //线条旋转 通过线条始终始终不被改变的中心点
-            _lineObj.transform.localEulerAngles = new Vector3(0, 0, 180 - (float)lineAngle / (float)3.1415927 * 180);
+            _lineObj.transform.localEulerAngles = new Vector3(0, 0, 180 - (float)lineAngle / Mathf.PI * 180);
             _parentItem.localEulerAngles = parentAngle;
 
             isByParse = false;

@@ -117,7 +117,7 @@ namespace PriviZo.ThreeDChart
         {
             float fullAngle = 360f;
             float sectorAngle = 45f;
-            int sectorCount = 8;
+            int sectorCount = TOTAL_SECTOR_COUNT;
             float sectorRadians = sectorAngle * ((float)Math.PI / 180f);
             float previousU = 1f;
             Vector3 previousTop = new Vector3(xPosition, halfHeight, radius);
@@ -186,7 +186,7 @@ namespace PriviZo.ThreeDChart
         {
             float fullAngle = 360f;
             float sectorAngle = 45f;
-            int sectorCount = 8;
+            int sectorCount = TOTAL_SECTOR_COUNT;
             float sectorRadians = sectorAngle * ((float)Math.PI / 180f);
             float previousU = 0f;
             Vector3 previousRight = new Vector3(halfHeight, yPosition, radius);

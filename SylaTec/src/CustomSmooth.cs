@@ -22,7 +22,7 @@ namespace SylaTec
 
 		public List<Tweener> Tweeners { get; set; } = new List<Tweener>();
 		
-		public int[] layers = { 3 };	// 平滑过度的层
+		public int[] layers = { smoothLayer };	// 平滑过度的层
 		public const int smoothLayer = 3;		// 平滑过度的层
 		public const int lastPageLayer = 6;		// 上一页专属层
 		public const int currPageLayer = 7;		// 当前页专用层

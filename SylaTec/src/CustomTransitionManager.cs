@@ -160,9 +160,9 @@ namespace SylaTec
 
 		private void OnTransEffectMid()
 		{
-			// Only effect type 10 swaps the pages at the midpoint. Both stored page instances must
+			// Only effect type 10 (ST_2DMove) swaps the pages at the midpoint. Both stored page instances must
 			// be set, as StartEffect does before any effect begins.
-			if ((int)TransitionEffectComponent.Instance.EffectMgr.CurEffectType == 10)
+			if (TransitionEffectComponent.Instance.EffectMgr.CurEffectType == EffectType.ST_2DMove)
 			{
 				_lastPageInstance.Root.SetActive(false);
 				_currPageInstance.Root.SetActive(true);

@@ -100,7 +100,7 @@ namespace SylaTec
                             op = (v[n].x - leftX) * val;
                             // (1 - op) runs the text from startAngle + angle down to startAngle,
                             // changed to radians.
-                            float p = ((1 - op) * angle + startAngle) * 0.0174532924F;
+                            float p = ((1 - op) * angle + startAngle) * Mathf.Deg2Rad;
                             Vector2 test = new Vector2(Mathf.Cos(p) * radius, Mathf.Sin(p) * radius);
                             switch (direction)
                             {
@@ -134,7 +134,7 @@ namespace SylaTec
                             // Vertical text runs along y, so the distance comes from y and the
                             // result is mirrored so the first glyph is at the top.
                             op = 1f - Mathf.Abs((v[n].y + leftX) * val);
-                            float p2 = ((1 - op) * angle + startAngle) * 0.0174532924F;
+                            float p2 = ((1 - op) * angle + startAngle) * Mathf.Deg2Rad;
                             Vector2 test2 = new Vector2(Mathf.Cos(p2) * radius, Mathf.Sin(p2) * radius);
                             switch (direction)
                             {
@@ -162,7 +162,7 @@ namespace SylaTec
                             break;
                         case TextDirection.WordArtVertical:
                             op = 1f - Mathf.Abs((v[n].y + leftX) * val);
-                            float p3 = ((1 - op) * angle + startAngle) * 0.0174532924F;
+                            float p3 = ((1 - op) * angle + startAngle) * Mathf.Deg2Rad;
                             Vector2 test3 = new Vector2(Mathf.Cos(p3) * radius, Mathf.Sin(p3) * radius);
                             switch (direction)
                             {

@@ -63,8 +63,7 @@ namespace PriviZo.MobileControl
                     Width = width
                 }
             };
-            Color32[] color32 = writer.Write(textForEncoding);
-            return color32;
+            return writer.Write(textForEncoding);
         }
 
 		/// <summary>

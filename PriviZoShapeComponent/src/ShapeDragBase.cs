@@ -41,8 +41,7 @@ namespace PriviZo.ShapeComponent
                 {
                     // Spatials shapes are cast to ArrowsLineBaseItem without a check, so every
                     // shape in that group must derive from it.
-                    var temp = Shape2DManager.Instance.CurrentSelect.CurrentType as ArrowsLineBaseItem;
-                    temp.Update(true,true);
+                    (Shape2DManager.Instance.CurrentSelect.CurrentType as ArrowsLineBaseItem).Update(true,true);
                 }
             }
             Shape2DManager.Instance.IsDrag = true;

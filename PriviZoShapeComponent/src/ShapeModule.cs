@@ -93,21 +93,17 @@ namespace PriviZo.ShapeComponent
                     var rect = Camera.main.rect;
                     // For example, rect (0.1, 0, 0.8, 1) on a 1920x1080 screen gives (192,0),
                     // (192,1080), (1728,1080), (1728,0).
-                    var ret = new Vector2[] { new Vector2(rect.x * Screen.width, rect.y * Screen.height),
+                    return new Vector2[] { new Vector2(rect.x * Screen.width, rect.y * Screen.height),
                                               new Vector2(rect.x * Screen.width, (rect.y+rect.height) * Screen.height),
                                               new Vector2((rect.x + rect.width) * Screen.width, (rect.y + rect.height) * Screen.height),
                                               new Vector2((rect.x + rect.width) * Screen.width, rect.y*Screen.height)
                     };
-                    return ret;
                 }
                 else
                 {
                     // The callback's array is returned as is, with no check on its length or
                     // corner order.
-                    var v = ShapeModuleEvent.GetCornerVisibleStateFunc();
-
-
-                    return v;
+                    return ShapeModuleEvent.GetCornerVisibleStateFunc();
                 }
             }
         }

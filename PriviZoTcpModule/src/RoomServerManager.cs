@@ -141,8 +141,7 @@ namespace PriviZo.TcpModule
             // stored login and go straight to the ID requests.
             if (_loginData == null)
             {
-                var temp = LoginModule.Instance;
-                temp.onLoginFailed += OnLoginFailed;
+                LoginModule.Instance.onLoginFailed += OnLoginFailed;
                 Debug.Log("## RoomServerManager Start Login demo.user@mail.example");
                 LoginModule.Instance.CLoginS("demo.user@mail.example@org_esp_app_prod", "YOUR_PASSWORD", "org_esp_app_prod",
                     OnLoginSuccess);

@@ -500,8 +500,7 @@ namespace PriviZo.ThreeDChart
                 var row = _rows[rowIndex];
                 if (0 <= columnIndex && columnIndex < row.RowItems.Count)
                 {
-                    var table = row.RowItems[columnIndex];
-                    return table;
+                    return row.RowItems[columnIndex];
                 }
             }
             return null;
@@ -511,8 +510,7 @@ namespace PriviZo.ThreeDChart
         {
             if (0 <= rowIndex && rowIndex < _rows.Count)
             {
-                var row = _rows[rowIndex];
-                return row;
+                return _rows[rowIndex];
             }
             return null;
         }

@@ -288,8 +288,7 @@ namespace SylaTec
 
             (action.baseParam as PriviZo.ActionComponent.ActionAssemble.Param)?.actions.ForEach((actionx => actionx.Target = null));
 
-            var actionTmp = DataConvertHelper.CopyTargetObject(action) as ActionData;
-            return actionTmp;
+            return DataConvertHelper.CopyTargetObject(action) as ActionData;
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace SylaTec
                 }
                 catch (Exception e)
                 {
-                    var temp = internalHandlers[i];
-                    Debug.LogException(new Exception(string.Format("Type {0} expected {1} received.", typeof(T).Name, temp.GetType().Name), e));
+                    Debug.LogException(new Exception(string.Format("Type {0} expected {1} received.", typeof(T).Name, internalHandlers[i].GetType().Name), e));
                     continue;
                 }
 

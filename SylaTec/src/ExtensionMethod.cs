@@ -115,7 +115,6 @@ public static class ExtensionMethod
         Vector3 screenPos = cam.WorldToScreenPoint((rectTransform).position);
         float addX = (rectTransform.pivot.x - pivot.x) * rectTransform.rect.width;
         float addY = (rectTransform.pivot.y - pivot.y) * rectTransform.rect.height;
-        Vector3 addPos1 = new Vector3(screenPos.x - addX, screenPos.y - addY, screenPos.z);
-        return addPos1;
+        return new Vector3(screenPos.x - addX, screenPos.y - addY, screenPos.z);
     }
 }

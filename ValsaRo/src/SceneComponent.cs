@@ -181,8 +181,7 @@ namespace ValsaRo
 
         private float GetPPTRatio(FileInstance file, int pageIndex)
         {
-            float v = MobileEditorUtility.GetRatioInPPTX2Screen(file, pageIndex, SceneTrackManager.Instance.isWorld, SceneTrackManager.Instance.Version);
-            return v;
+            return MobileEditorUtility.GetRatioInPPTX2Screen(file, pageIndex, SceneTrackManager.Instance.isWorld, SceneTrackManager.Instance.Version);
         }
 
         /// <summary>

@@ -163,9 +163,7 @@ namespace PriviZo.Form.Drag
         /// </summary>
         public eQuadrant CalcDragQuadrant(int minRow, int minCol, int maxRow, int maxCol)
         {
-            eQuadrant quadrant = eQuadrant.eQuadrantNone;
-
-            return quadrant;
+            return eQuadrant.eQuadrantNone;
         }
 
         /// <summary>

@@ -1929,9 +1929,7 @@ namespace SylaTec.LO
         {
             // fontSize is a percent string such as "80%", which gives 0.8. The last character is
             // dropped without being checked.
-            float num = (float.Parse(fontSize.Substring(0, fontSize.Length - 1))) * 0.01f;
-
-            return num;
+            return (float.Parse(fontSize.Substring(0, fontSize.Length - 1))) * 0.01f;
         }
 
 

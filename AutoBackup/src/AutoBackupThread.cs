@@ -106,11 +106,11 @@ namespace AutoBackup{
 
 		protected override bool CheckExit ()
 		{
-			bool b = base.CheckExit ();
-			if (b) {
+			bool exit = base.CheckExit ();
+			if (exit) {
 				throw new UserCancelSave ("User Exit Manual");
 			}
-			return b;
+			return exit;
 		}
 
         /// <summary>

@@ -107,8 +107,8 @@ namespace BirdsComponent {
                 if (bundleRequest.isDone && (bundleRequest.assetBundle != null)) {
                     Debug.Log("LoadAB");
                     try {
-                        foreach (GameObject temp in go) {
-                            Instantiate(temp);
+                        foreach (GameObject prefab in go) {
+                            Instantiate(prefab);
                         }
                     } finally {
                         // Unload(false) in finally releases the bundle but keeps the instances

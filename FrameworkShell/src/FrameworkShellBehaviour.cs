@@ -57,35 +57,35 @@ public class FrameworkShellBehaviour:MonoBehaviour
             UnityEngine.Debug.LogError(ex.Message);
         }
 
-        string r = Application.streamingAssetsPath + "/";
+        string resRoot = Application.streamingAssetsPath + "/";
         // On iOS the resource root is persistent data rather than streaming assets.
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            r = Application.persistentDataPath + "/";
+            resRoot = Application.persistentDataPath + "/";
         }
-        GarreLor.ResFactory.Instance.Init(r, false, "ResManagerCache");
-		ResTransferCompontent.Instance.Init(r);
+        GarreLor.ResFactory.Instance.Init(resRoot, false, "ResManagerCache");
+		ResTransferCompontent.Instance.Init(resRoot);
 
-		string path1 = null;
-		string path2 = null;
+		string configPath = null;
+		string savedConfigPath = null;
 
 		// On iOS a saved copy of Launcher.config in persistent data wins over the bundled one.
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
-			path2 = Application.persistentDataPath + "/3DFramework/Config/Launcher.config";
-			if (System.IO.File.Exists(path2))
-				path1 = path2;
+			savedConfigPath = Application.persistentDataPath + "/3DFramework/Config/Launcher.config";
+			if (System.IO.File.Exists(savedConfigPath))
+				configPath = savedConfigPath;
 		}
 
-		if (string.IsNullOrEmpty (path1)) {
-			path1 = Application.streamingAssetsPath + "/3DFramework/Config/Launcher.config";
+		if (string.IsNullOrEmpty (configPath)) {
+			configPath = Application.streamingAssetsPath + "/3DFramework/Config/Launcher.config";
 		}
 		//LoadPrefab
-		VLPrefabDataMgr mgr = VLPrefabDataMgr.ReadTemplateFile(path1);
+		VLPrefabDataMgr mgr = VLPrefabDataMgr.ReadTemplateFile(configPath);
 		if (mgr != null) {
 			// On iOS, when no saved copy exists yet, the loaded config is written there for later
 			// starts.
-			if (path2 != null && !System.IO.File.Exists (path2)) {
-				mgr.WriteFile (path2, null);
+			if (savedConfigPath != null && !System.IO.File.Exists (savedConfigPath)) {
+				mgr.WriteFile (savedConfigPath, null);
 			}
 		}
 		FrameworkCoreSystem.Instance.CreateGameObject(mgr);

@@ -238,9 +238,9 @@ namespace GarreLor
                 // first dot: "b.tar.gz" gives ".tar.gz". A name with no dot is returned whole, and
                 // an empty Url gives "".
                 var indexOfPoint = System.Math.Max(FullName.LastIndexOf("/"), 0);
-                string temp = FullName.Substring(indexOfPoint, FullName.Length - indexOfPoint);
-                indexOfPoint = System.Math.Max(temp.IndexOf("."), 0);
-                return temp.Substring(indexOfPoint, temp.Length - indexOfPoint);
+                string namePart = FullName.Substring(indexOfPoint, FullName.Length - indexOfPoint);
+                indexOfPoint = System.Math.Max(namePart.IndexOf("."), 0);
+                return namePart.Substring(indexOfPoint, namePart.Length - indexOfPoint);
             }
         }
 

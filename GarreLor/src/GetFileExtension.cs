@@ -16,10 +16,10 @@ namespace GarreLor
                 indexOfPoint = Math.Max(filePath.LastIndexOf("\\"), 0);
             }
 
-            string temp = filePath.Substring(indexOfPoint, filePath.Length - indexOfPoint);
+            string namePart = filePath.Substring(indexOfPoint, filePath.Length - indexOfPoint);
 
-            indexOfPoint = Math.Max(temp.IndexOf("."), 0);
-            return temp.Substring(indexOfPoint, temp.Length - indexOfPoint);
+            indexOfPoint = Math.Max(namePart.IndexOf("."), 0);
+            return namePart.Substring(indexOfPoint, namePart.Length - indexOfPoint);
         }
     }
 }

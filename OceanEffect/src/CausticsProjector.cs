@@ -56,9 +56,9 @@ public class CausticsProjector : CausticsProjectorBase {
         {
             if (images != null && images.Length > 0)
             {
-                var temp = new List<Texture2D>(images);
-                temp.Sort((a, b) => { return string.Compare(a.name, b.name); });
-                images = temp.ToArray();
+                var sorted = new List<Texture2D>(images);
+                sorted.Sort((a, b) => { return string.Compare(a.name, b.name); });
+                images = sorted.ToArray();
                 sort = false;
             }
         }

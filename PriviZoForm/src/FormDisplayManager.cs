@@ -597,14 +597,14 @@ namespace PriviZo.Form{
                 // This path is only reached inside loops over columns, so the count is at least 1.
                 // For example, if FormWidth were 600, 8 columns would each get 75 unless that is
                 // below MinCellWidth.
-                float temp = FormSetting.FormWidth / mItemForm.FormColumnCount;
+                float cellWidth = FormSetting.FormWidth / mItemForm.FormColumnCount;
 
-                if (temp < FormSetting.MinCellWidth)
+                if (cellWidth < FormSetting.MinCellWidth)
                 {
-                    temp = FormSetting.MinCellWidth;
+                    cellWidth = FormSetting.MinCellWidth;
                 }
 
-                return temp;
+                return cellWidth;
             }
             else
             {
@@ -621,10 +621,10 @@ namespace PriviZo.Form{
 		public MonPartingLine CreatePartingLine(ItemFormComp mItemForm, GameObject prefab)
         {
 			GameObject go = UnityEngine.Object.Instantiate (prefab) as GameObject;
-			MonPartingLine temp=go.GetComponent<MonPartingLine>();
+			MonPartingLine partingLine=go.GetComponent<MonPartingLine>();
 			// The component is added if the prefab lacks it, so any prefab can serve as a line.
-			if (temp == null) {
-				temp=go.AddComponent<MonPartingLine>();
+			if (partingLine == null) {
+				partingLine=go.AddComponent<MonPartingLine>();
 			}
             go.gameObject.layer = FormLayerID.LayerForm;
             // Parenting with worldPositionStays false, then resetting scale and rotation, makes
@@ -632,14 +632,14 @@ namespace PriviZo.Form{
             go.transform.SetParent(mItemForm.PartingLineGrid, false);
 			go.transform.localScale = new Vector3 (1, 1, 1);
 			go.transform.localRotation = Quaternion.identity;
-			temp.CurrentItemForm = mItemForm;
+			partingLine.CurrentItemForm = mItemForm;
 			// The hover and drag callbacks go to the owning form. Lines are pooled, so these
 			// handlers stay attached for the life of the line.
-			temp.onEnterAction+=mItemForm.OnEnterPartingLine;
-			temp.onExitAction+=mItemForm.OnExitPartingLine;
-			temp.onBeginDragAction+=mItemForm.OnBeginDragPartingLine;
-			temp.onEndDragAction+=mItemForm.OnEndDragPartingLine;
-            return temp;
+			partingLine.onEnterAction+=mItemForm.OnEnterPartingLine;
+			partingLine.onExitAction+=mItemForm.OnExitPartingLine;
+			partingLine.onBeginDragAction+=mItemForm.OnBeginDragPartingLine;
+			partingLine.onEndDragAction+=mItemForm.OnEndDragPartingLine;
+            return partingLine;
         }
 
         public void ChangeOuterPartingLineState(ItemFormComp mItemForm, bool isHide)
@@ -695,7 +695,7 @@ namespace PriviZo.Form{
 
         public bool AddCurrentSelectedList(ItemFormComp form)
         {
-            bool flag = false;
+            bool alreadyAdded = false;
             foreach (ItemFormComp item in CurrentSelectedList)
             {
                 // Forms count as duplicates when their GameObjects share a name, even if they are
@@ -703,20 +703,20 @@ namespace PriviZo.Form{
                 // was not added.
                 if (form.TransModel.gameObject.name == item.TransModel.gameObject.name)
                 {
-                    flag = true;
+                    alreadyAdded = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!alreadyAdded)
             {
                 CurrentSelectedList.Add(form);
             }
 
-            return flag;
+            return alreadyAdded;
         }
 
         // 是否显示目前形态
-        public void ShowAllFormItemMask(bool flag)
+        public void ShowAllFormItemMask(bool show)
         {
             if (CurrentSelect == null) return;
 
@@ -730,7 +730,7 @@ namespace PriviZo.Form{
 
                     if (formItem.CurrentTrans.gameObject.activeSelf)
                     {
-                        formItem.SetItemMaskDisplay(flag);
+                        formItem.SetItemMaskDisplay(show);
                     }
                 }
             }

@@ -968,32 +968,32 @@ namespace PriviZo.Form
                 endY);
             FormInsertControl.SetItemRowSelect(this, ref Start_Row, ref End_Row, startX, startY, endX, endY);
 
-            // flag and flag1 run through source columns and rows with 1-based wrap-around. The
+            // srcCol and srcRow run through source columns and rows with 1-based wrap-around. The
             // source repeats over a larger selection: a source 2 wide over 5 target columns reads
             // 1,2,1,2,1.
-            int flag = 1, flag1 = 1;
+            int srcCol = 1, srcRow = 1;
             for (int x = Start_Column - 1; x < End_Column; x++)
             {
-                flag %= itemForm.itemDataForm.ColumnWidthList.Count;
-                if (flag == 0)
+                srcCol %= itemForm.itemDataForm.ColumnWidthList.Count;
+                if (srcCol == 0)
                 {
-                    flag = itemForm.itemDataForm.ColumnWidthList.Count;
+                    srcCol = itemForm.itemDataForm.ColumnWidthList.Count;
                 }
 
-                flag1 = 1;
-                VerticalContentData copiedVertical = itemForm.VerticalContentDataList[flag - 1];
+                srcRow = 1;
+                VerticalContentData copiedVertical = itemForm.VerticalContentDataList[srcCol - 1];
                 VerticalContentData currentVertical = VerticalContentDataList[x];
 
                 for (int y = Start_Row - 1; y < End_Row; y++)
                 {
-                    flag1 %= itemForm.itemDataForm.RowHeightList.Count;
-                    if (flag1 == 0)
+                    srcRow %= itemForm.itemDataForm.RowHeightList.Count;
+                    if (srcRow == 0)
                     {
-                        flag1 = itemForm.itemDataForm.RowHeightList.Count;
+                        srcRow = itemForm.itemDataForm.RowHeightList.Count;
                     }
 
                     CellData cellData = currentVertical.FormCellDataList[y];
-                    CellData copiedCellData = copiedVertical.FormCellDataList[flag1 - 1];
+                    CellData copiedCellData = copiedVertical.FormCellDataList[srcRow - 1];
                     CellData currentCellData = null;
 
                     int finalStartColIndex = x + 1, finalEndColIndex = x + 1, finalRowIndex = y + 1;
@@ -1152,12 +1152,12 @@ namespace PriviZo.Form
                     {
                         // Moves the source's relative owner offset onto the target position, so a
                         // covered cell points at the owner the same distance away.
-                        cellData.FatherRow = y + 1 - (flag1 - copiedCellData.FatherRow);
+                        cellData.FatherRow = y + 1 - (srcRow - copiedCellData.FatherRow);
                     }
 
                     if (copiedCellData.FatheCol != 0)
                     {
-                        cellData.FatheCol = x + 1 - (flag - copiedCellData.FatheCol);
+                        cellData.FatheCol = x + 1 - (srcCol - copiedCellData.FatheCol);
                     }
 
                     TextInfo textInfo = TextInfo.ParseTextInfo(copiedCellData.CellFillStr.Text);
@@ -1168,10 +1168,10 @@ namespace PriviZo.Form
                     cellData.IsSetTextBoldFormat = false;
                     cellData.IsSetTextItalicFormat = false;
                     cellData.IsSetTextColor = false;
-                    flag1++;
+                    srcRow++;
                 }
 
-                flag++;
+                srcCol++;
             }
 
             FormDisplayManager.Instance.RefCellTextHeight(this);

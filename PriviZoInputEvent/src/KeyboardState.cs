@@ -28,14 +28,14 @@ namespace PriviZo.InputEvent
 
     public int CompareTo(object y)
     {
-      int num = 0;
+      int result = 0;
       if (y != null && y is KeyboardState)
       {
         KeyboardState state = y as KeyboardState;
         if (this.CompareKeys(this.listCurrentDealKeys, state.listCurrentDealKeys) && this.CompareKeys(this.listCurrentDownKeys, state.listCurrentDownKeys) && this.CompareKeys(this.listCurrentUpKeys, state.listCurrentUpKeys))
-          num = 1;
+          result = 1;
       }
-      return num;
+      return result;
     }
 
     /// <summary>
@@ -45,44 +45,44 @@ namespace PriviZo.InputEvent
     /// </summary>
     public bool CompareKeys(List<KeyCode> keys, List<KeyCode> comparekeys)
     {
-      bool flag = false;
+      bool matched = false;
       if (keys != null && comparekeys != null)
       {
         if (keys.Count == comparekeys.Count)
         {
-          bool flag1 = false;
+          bool missing = false;
           for (int index = 0; index < comparekeys.Count; ++index)
           {
             if (!keys.Contains(comparekeys[index]))
             {
-              flag1 = true;
+              missing = true;
               break;
             }
           }
-          if (!flag1)
-            flag = true;
+          if (!missing)
+            matched = true;
         }
       }
       else if (keys == null && comparekeys == null)
       {
-        flag = true;
+        matched = true;
       }
-      return flag;
+      return matched;
     }
 
     public override string ToString()
     {
-      StringBuilder stringBuilder = new StringBuilder();
+      StringBuilder dealKeysText = new StringBuilder();
       for (int index = 0; index < this.listCurrentDealKeys.Count; ++index)
-        stringBuilder.Append(this.listCurrentDealKeys[index].ToString() + " ");
-      StringBuilder stringBuilder2 = new StringBuilder();
+        dealKeysText.Append(this.listCurrentDealKeys[index].ToString() + " ");
+      StringBuilder downKeysText = new StringBuilder();
       for (int index = 0; index < this.listCurrentDownKeys.Count; ++index)
-        stringBuilder2.Append(this.listCurrentDownKeys[index].ToString() + " ");
-      StringBuilder stringBuilder3 = new StringBuilder();
+        downKeysText.Append(this.listCurrentDownKeys[index].ToString() + " ");
+      StringBuilder upKeysText = new StringBuilder();
       for (int index = 0; index < this.listCurrentUpKeys.Count; ++index)
-        stringBuilder3.Append(this.listCurrentUpKeys[index].ToString() + " ");
+        upKeysText.Append(this.listCurrentUpKeys[index].ToString() + " ");
       // Each key is followed by a space, e.g. "keys A B  downKeys  upKeys ".
-      return string.Format("keys {0} downKeys {1} upKeys {2}", (object) stringBuilder, (object) stringBuilder2, (object) stringBuilder3);
+      return string.Format("keys {0} downKeys {1} upKeys {2}", (object) dealKeysText, (object) downKeysText, (object) upKeysText);
     }
   }
 }

@@ -1781,12 +1781,12 @@ namespace PriviZo.MediaComponent
         /// <summary>
         /// 制作快照
         /// </summary>
-        /// <param name="flag">0 立即制作快照； 1 下一帧； 2 等一会儿（等待seekTime 较大时，seek可能会连续触发2次回调）</param>
-        private void DoSnapShot(int flag = 0)
+        /// <param name="delayMode">0 立即制作快照； 1 下一帧； 2 等一会儿（等待seekTime 较大时，seek可能会连续触发2次回调）</param>
+        private void DoSnapShot(int delayMode = 0)
         {
             if (MediaModule.Instance.CurPPTState == PPT_MODE.PLAY_MODE)
                 return;
-            switch (flag)
+            switch (delayMode)
             {
                 case 0:
                     MediaModuleEvent.OnSnapShotEvent.Invoke(_itemVideoInst);
@@ -1963,11 +1963,11 @@ namespace PriviZo.MediaComponent
 			Debug.Log("==========OnApplicationFreeze");
 			try {
 				for(int i = 0; i < mediaplayers.Count; i++) {
-					MediaPlayerController temp = mediaplayers[i];
-					if(temp != null && temp._newMediaPlayer != null &&
-						temp._newMediaPlayer.CurrentStates == MediaPlayStates.PLAY) 
+					MediaPlayerController player = mediaplayers[i];
+					if(player != null && player._newMediaPlayer != null &&
+						player._newMediaPlayer.CurrentStates == MediaPlayStates.PLAY) 
 					{
-						temp.OnPause();
+						player.OnPause();
 					}
 				}
 			} catch(System.Exception e) {
@@ -1978,11 +1978,11 @@ namespace PriviZo.MediaComponent
 		static void OnWinWindowBeginDragHandler() {
 			replayMediaPlayers.Clear();
 			for(int i = 0; i < mediaplayers.Count; i++) {
-				MediaPlayerController temp = mediaplayers[i];
-				if(temp != null && temp._newMediaPlayer != null &&
-					temp._newMediaPlayer.CurrentStates == MediaPlayStates.PLAY) {
-					temp.OnPause();
-					replayMediaPlayers.Add(temp);
+				MediaPlayerController player = mediaplayers[i];
+				if(player != null && player._newMediaPlayer != null &&
+					player._newMediaPlayer.CurrentStates == MediaPlayStates.PLAY) {
+					player.OnPause();
+					replayMediaPlayers.Add(player);
 				}
 			}
 		}

@@ -152,18 +152,18 @@ namespace PriviZo.MobileControl
             {
                 return endIndex;
             }
-            int flag = 0;
+            int depth = 0;
             for(int i = startIndex;i < data.Length;i++)
             {
                 if(data[i] == '{')
                 {
-                    flag++;
+                    depth++;
                 }
                 else if(data[i] == '}')
                 {
-                    flag--;
+                    depth--;
                 }
-                if(flag == 0)
+                if(depth == 0)
                 {
                     return i;
                 }

@@ -101,14 +101,14 @@ namespace PriviZo.Network
             for (int i = 0; i < codeCount; i++)
             {
                 char ch;
-                int num4 = NextRandom(random);
-                if ((num4 % 2) == 0)
+                int randomValue = NextRandom(random);
+                if ((randomValue % 2) == 0)
                 {
-                    ch = (char) (0x30 + ((ushort) (num4 % 10)));
+                    ch = (char) (0x30 + ((ushort) (randomValue % 10)));
                 }
                 else
                 {
-                    ch = (char) (0x41 + ((ushort) (num4 % 0x1a)));
+                    ch = (char) (0x41 + ((ushort) (randomValue % 0x1a)));
                 }
                 str = str + ch.ToString();
             }
@@ -171,11 +171,11 @@ namespace PriviZo.Network
         public static string HumanReadableFilesize(double size)
         {
             string[] strArray = new string[] { "B", "KB", "MB", "GB", "TB", "PB" };
-            float num = 1024f;
+            float unitSize = 1024f;
             int index = 0;
-            while (size >= num)
+            while (size >= unitSize)
             {
-                size /= num;
+                size /= unitSize;
                 index++;
             }
             if ((index >= 2) && (Math.Round(size, 1) < 10.0))

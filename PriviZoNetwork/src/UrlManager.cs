@@ -14,8 +14,8 @@ namespace PriviZo.Network
 
         internal static void LoadNetUrl()
         {
-            string[] text;
-            int num2;
+            string[] lines;
+            int separatorIndex;
             try
             {
                 if (dicNet == null)
@@ -37,16 +37,16 @@ namespace PriviZo.Network
                     }
                     else
                     {
-                        text = File.ReadAllLines(contentConfigPath, Encoding.UTF8);
-                        foreach (string str2 in text)
+                        lines = File.ReadAllLines(contentConfigPath, Encoding.UTF8);
+                        foreach (string line in lines)
                         {
-                            Debug.Log("WebResPath LiNE:" + str2);
-                            if (!string.IsNullOrEmpty(str2))
+                            Debug.Log("WebResPath LiNE:" + line);
+                            if (!string.IsNullOrEmpty(line))
                             {
-                                num2 = str2.IndexOf('|');
-                                if ((str2[0] != '#') && (num2 >= 0))
+                                separatorIndex = line.IndexOf('|');
+                                if ((line[0] != '#') && (separatorIndex >= 0))
                                 {
-                                    dicNet[str2.Substring(0, num2)] = str2.Substring(num2 + 1);
+                                    dicNet[line.Substring(0, separatorIndex)] = line.Substring(separatorIndex + 1);
                                 }
                             }
                         }

@@ -679,9 +679,9 @@ namespace PriviZo.ShapeComponent
                 lineAngle = Math.PI / 2;
             else
             {
-                Vector3 temp = _endScreenPos - _startScreenPos;
-                temp.Normalize();
-                double tan = Math.Abs(temp.y) / Math.Abs(temp.x);
+                Vector3 direction = _endScreenPos - _startScreenPos;
+                direction.Normalize();
+                double tan = Math.Abs(direction.y) / Math.Abs(direction.x);
                 double tan0 = Math.Abs(rect.height) / Math.Abs(rect.width);
                 lineAngle = Math.Atan(Math.Abs(dirVec.y) / Math.Abs(dirVec.x));
             }
@@ -974,7 +974,7 @@ namespace PriviZo.ShapeComponent
             float maxx = float.MinValue;
             float maxy = float.MinValue;
             //计算前先调整坐标，不然宽度高度过大
-            var temp = svgBottomAssetsElm0;
+            var arrowElement = svgBottomAssetsElm0;
 
             for (int i = 0; i < _bottomArrow.Length; i++)
             {
@@ -987,9 +987,9 @@ namespace PriviZo.ShapeComponent
             // The three points are shifted so the smallest x and y become 0. For example, points
             // (10,5), (20,15), (10,25) become (0,0), (10,10), (0,20) with a 10 by 20 size. This
             // keeps the viewport and RectTransform tight around the triangle.
-            temp.listPoints[0] = new Vector2(_bottomArrow[0].x - minx, _bottomArrow[0].y - miny);
-            temp.listPoints[1] = new Vector2(_bottomArrow[1].x - minx, _bottomArrow[1].y - miny);
-            temp.listPoints[2] = new Vector2(_bottomArrow[2].x - minx, _bottomArrow[2].y - miny);
+            arrowElement.listPoints[0] = new Vector2(_bottomArrow[0].x - minx, _bottomArrow[0].y - miny);
+            arrowElement.listPoints[1] = new Vector2(_bottomArrow[1].x - minx, _bottomArrow[1].y - miny);
+            arrowElement.listPoints[2] = new Vector2(_bottomArrow[2].x - minx, _bottomArrow[2].y - miny);
             // This unscaled size is the base that UpdateChildProperty multiplies by the line width
             // and a scale ratio. It is set only here, so arrow sizes don't grow with each refresh.
             _bottomArrowSize = new Rect(0, 0, Math.Abs(maxx - minx), Math.Abs(maxy - miny));
@@ -1033,10 +1033,10 @@ namespace PriviZo.ShapeComponent
                 maxy = Math.Max(maxy, _topArrow[i].y);
             }
 
-            temp = svgTopAssetsElm2;
-            temp.listPoints[0] = new Vector2(_topArrow[0].x - minx, _topArrow[0].y - miny);
-            temp.listPoints[1] = new Vector2(_topArrow[1].x - minx, _topArrow[1].y - miny);
-            temp.listPoints[2] = new Vector2(_topArrow[2].x - minx, _topArrow[2].y - miny);
+            arrowElement = svgTopAssetsElm2;
+            arrowElement.listPoints[0] = new Vector2(_topArrow[0].x - minx, _topArrow[0].y - miny);
+            arrowElement.listPoints[1] = new Vector2(_topArrow[1].x - minx, _topArrow[1].y - miny);
+            arrowElement.listPoints[2] = new Vector2(_topArrow[2].x - minx, _topArrow[2].y - miny);
             _topArrowSize = new Rect(0, 0, Math.Abs(maxx - minx), Math.Abs(maxy - miny));
 
             #region 三角形箭头

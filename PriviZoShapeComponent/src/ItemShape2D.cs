@@ -455,10 +455,10 @@ namespace PriviZo.ShapeComponent
             {
                 for (int i = 0; i < temnew.Document.rootElement.elementList.Count; i++)
                 {
-                    SVGImporter.Rendering.SVGPathElement temp = (temnew.Document.rootElement.elementList[i] as SVGImporter.Rendering.SVGPathElement);
-                    if (null != temp)
+                    SVGImporter.Rendering.SVGPathElement pathElement = (temnew.Document.rootElement.elementList[i] as SVGImporter.Rendering.SVGPathElement);
+                    if (null != pathElement)
                     {
-                        temp.IsClosedShape = false;
+                        pathElement.IsClosedShape = false;
                     }
                 }
             }

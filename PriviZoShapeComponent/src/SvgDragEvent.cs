@@ -111,8 +111,8 @@ namespace PriviZo.ShapeComponent
             int x = Start.x > endpoint.x ? 1 : -1;
             int y = Start.y > endpoint.y ? 1 : -1;
             _svgtranslate = new Vector2(x, y);
-            Vector3 temp = endpoint + Start;
-            Center = new Vector2(temp.x, temp.y) / 2;
+            Vector3 sum = endpoint + Start;
+            Center = new Vector2(sum.x, sum.y) / 2;
         }
 
         /// <summary>

@@ -752,10 +752,10 @@ namespace PriviZo.TcpModule
             {
                 while (socketClient.MessageQueue.Count > 0)
                 {
-                    var temp = socketClient.MessageQueue.Dequeue();
-                    if (temp != null)
+                    var message = socketClient.MessageQueue.Dequeue();
+                    if (message != null)
                     {
-                        ParseReceiveData(temp.Data, temp.Length);
+                        ParseReceiveData(message.Data, message.Length);
                     }
                 }
             }

@@ -492,9 +492,9 @@ namespace PriviZo.ThreeDChart
 			decimal tempValue = boundaryMaxValue;
 			if (tempValue >= 100)
 			{
-				int temp1 = (int)Mathf.Pow (10, (int)Mathf.Log10 ((float)tempValue) - 1);
-				tempValue /= temp1;
-				scale = temp1;
+				int magnitude = (int)Mathf.Pow (10, (int)Mathf.Log10 ((float)tempValue) - 1);
+				tempValue /= magnitude;
+				scale = magnitude;
 			}
 			else if (tempValue <= 5.0m && tempValue >= 1.0m)
 			{

@@ -151,9 +151,9 @@ namespace PriviZo.ThreeDChart
                     {
                         if (list[i].Value.Contains(rowId))
                         {
-                            string temp = Regex.Replace(list[i].Value, "[^\\d]*", "");
+                            string digits = Regex.Replace(list[i].Value, "[^\\d]*", "");
                             int tempIndex = 0;
-                            if (!string.IsNullOrEmpty(temp) && int.TryParse(temp, out tempIndex))
+                            if (!string.IsNullOrEmpty(digits) && int.TryParse(digits, out tempIndex))
                             {
                                 if (tempIndex > maxValue)
                                 {
@@ -250,9 +250,9 @@ namespace PriviZo.ThreeDChart
                     {
                         if (tableRow0.RowItems[i].Value.Contains(tableIdFix))
                         {
-                            string temp = Regex.Replace(tableRow0.RowItems[i].Value, "[^\\d]*", "");
+                            string digits = Regex.Replace(tableRow0.RowItems[i].Value, "[^\\d]*", "");
                             int tempIndex = 0;
-                            if (!string.IsNullOrEmpty(temp) && int.TryParse(temp, out tempIndex))
+                            if (!string.IsNullOrEmpty(digits) && int.TryParse(digits, out tempIndex))
                             {
                                 if (tempIndex > maxValue)
                                 {

@@ -303,25 +303,25 @@ namespace SylaTec
                 }
                 // Only index 0, the glyph itself, gets pivot wrappers. Underline, strike and
                 // shadow are handled in the rich-effect steps further down.
-                for (int num = 0; num < fromWordTran.Count && num < 1; num++)
+                for (int j = 0; j < fromWordTran.Count && j < 1; j++)
                 {
                     GameObject tranFrom = new GameObject();
                     tranFrom.name = "TransitionTextCharFrom";
                     Transform tranFromParent = tranFrom.transform;
                     // Each wrapper sits at the glyph's visual centre, so rotation and scale pivot
                     // around the character and not its origin.
-                    tranFromParent.SetParent(fromWordTran[num].parent, false);
-                    Vector3 originalCenter = CharToCenter(fromWordTran[num], lossyScale);
+                    tranFromParent.SetParent(fromWordTran[j].parent, false);
+                    Vector3 originalCenter = CharToCenter(fromWordTran[j], lossyScale);
                     tranFromParent.localPosition = originalCenter;
-                    fromWordTran[num].SetParent(tranFromParent);
+                    fromWordTran[j].SetParent(tranFromParent);
 
                     GameObject tranTo = new GameObject();
                     tranTo.name = "TransitionTextCharTo";
                     Transform tranToParent = tranTo.transform;
-                    tranToParent.SetParent(toWordTran[num].parent, false);
-                    Vector3 newCenter = CharToCenter(toWordTran[num], lossyScale);
+                    tranToParent.SetParent(toWordTran[j].parent, false);
+                    Vector3 newCenter = CharToCenter(toWordTran[j], lossyScale);
                     tranToParent.localPosition = newCenter;
-                    toWordTran[num].SetParent(tranToParent);
+                    toWordTran[j].SetParent(tranToParent);
                     // The target's extra parts go under the same wrapper, so they follow the
                     // glyph's movement.
                     for (int x = 1; x < toWordTran.Count; x++)

@@ -29,16 +29,16 @@ namespace ValsaRo
             // a 33.87 cm reference. A width of 960 gives 33.87 / 33.87 = 1.
             float originPPTRate = 33.87f / (x / 28.346f);
             float calcRate = originPPTRate;
-            // temp is the height in units of width/16, so a 16:9 page gives temp 9 and a 4:3 page
-            // gives 12.
+            // heightUnits is the height in units of width/16, so a 16:9 page gives heightUnits 9
+            // and a 4:3 page gives 12.
             float dpi = x / 16;
-            float temp = y / dpi;
+            float heightUnits = y / dpi;
             // Version 0 scales to 1920 wide, or to 1080 high when the page is taller than 16:9.
             // Version 1 uses the height-based rate only above 16:10. Other versions keep
             // originPPTRate.
             if (version == 0)
             {
-                if (temp > 9)
+                if (heightUnits > 9)
                 {
                     calcRate = 19.05f / (y / 28.346f);
                     calcRate *= 1080.0f / y;
@@ -50,7 +50,7 @@ namespace ValsaRo
             }
             else if (version == 1)
             {
-                if (temp > 10)
+                if (heightUnits > 10)
                 {
                     calcRate = 19.05f / (y / 28.346f);
                 }

@@ -57,13 +57,13 @@ public class AdditivePPTSceneManager
     /// </summary>
     public int GetPartNum()
     {
-        int num = 0;
+        int partNum = 0;
         if (PPTSceneSet != null && PPTSceneSet.Count > 0)
         {
-            num = PPTSceneSet[0].SceneParts.Count;
+            partNum = PPTSceneSet[0].SceneParts.Count;
         }
 
-        return num;
+        return partNum;
     }
 
 

@@ -171,13 +171,13 @@ namespace PriviZo.Network.ContentManager
             for (int i = 0; i < url.Count; i++)
             {
                 //创建下载数据包
-                DownloadUrlClass temp = new DownloadUrlClass();
-                temp.url = url[i];
-                temp.fileSavePath = fileSavePath[i];
-                temp.downloaded = downloaded[i];
-                temp.index = i;
+                DownloadUrlClass urlInfo = new DownloadUrlClass();
+                urlInfo.url = url[i];
+                urlInfo.fileSavePath = fileSavePath[i];
+                urlInfo.downloaded = downloaded[i];
+                urlInfo.index = i;
                 // The same ignoreDownloaded flag is handed to every part.
-                temp.ignoreDownloaded = ignoreDownloaded;
+                urlInfo.ignoreDownloaded = ignoreDownloaded;
                 //创建下载线程
                 DownloadThread thread = new DownloadThread((objectItem, index) =>
                 {
@@ -202,7 +202,7 @@ namespace PriviZo.Network.ContentManager
                     // Progress is forwarded with the item's uniqueId so listeners can tell items
                     // apart.
                     downloadObjectProgress(objectItem.uniqueId, index, download, length, states);
-                }, temp, this);
+                }, urlInfo, this);
                 DownloadThreads.Add(thread);
             }
         }

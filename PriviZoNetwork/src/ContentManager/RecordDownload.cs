@@ -168,9 +168,9 @@ namespace PriviZo.Network.ContentManager
             {
                 for (int i = 0; i < _listDownloaded.Count; i++)
                 {
-                    var temp = _listDownloaded[i];
-                    if (temp.identifier == identifier)
-                        return temp;
+                    var downloadRecord = _listDownloaded[i];
+                    if (downloadRecord.identifier == identifier)
+                        return downloadRecord;
                 }
             }
             return null;
@@ -186,11 +186,11 @@ namespace PriviZo.Network.ContentManager
                 return;
             for (int i = 0; i < _listDownloaded.Count; i++)
             {
-                var temp = _listDownloaded[i];
-                if (temp.identifier == identifier)
+                var downloadRecord = _listDownloaded[i];
+                if (downloadRecord.identifier == identifier)
                 {
-                    temp.additionalPath = additionalPath;
-                    Save(temp);
+                    downloadRecord.additionalPath = additionalPath;
+                    Save(downloadRecord);
                     return;
                 }
             }

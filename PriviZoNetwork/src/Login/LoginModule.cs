@@ -947,9 +947,9 @@ namespace PriviZo.Network.Login
             if (username.Contains("@"))
             {
                 var index = username.LastIndexOf('@');
-                var s1 = username.Remove(index);
-                var s = username.Remove(0, index + 1);
-                if (!string.IsNullOrEmpty(s1) && !string.IsNullOrEmpty(s) && !s.Contains("."))
+                var namePart = username.Remove(index);
+                var orgPart = username.Remove(0, index + 1);
+                if (!string.IsNullOrEmpty(namePart) && !string.IsNullOrEmpty(orgPart) && !orgPart.Contains("."))
                 {
                     orgname = string.Empty;
                 }

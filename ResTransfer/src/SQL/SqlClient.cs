@@ -133,8 +133,8 @@ namespace ResTransfer.SQL
                     // DateTime is written as "yyyy-MM-dd HH:mm:ss.fff" and bool as "1" or "0".
                     if (prop.PropertyType == typeof(DateTime))
                     {
-                        DateTime temp = (DateTime)prop.GetValue(model, null);
-                        value = temp.ToString("yyyy-MM-dd HH:mm:ss.fff");
+                        DateTime dateTime = (DateTime)prop.GetValue(model, null);
+                        value = dateTime.ToString("yyyy-MM-dd HH:mm:ss.fff");
                     }
                     else if (prop.PropertyType == typeof(bool))
                     {

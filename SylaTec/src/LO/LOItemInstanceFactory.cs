@@ -1676,24 +1676,24 @@ namespace SylaTec.LO
                         break;
                 }
 
-                float num = default(float);
+                float indentValue = default(float);
                 if (jsonTextParagraphInfoList[i].textIndent > 0)
                 {
                     paragraph.paragraphExtend.specialFormatType = SpecialFormat.FirstLine;
                     // A positive indent is a first-line indent and a negative one is hanging. Both
                     // are stored as a magnitude rounded to 2 decimals.
-                    num = Clamp(jsonTextParagraphInfoList[i].textIndent, 2);
+                    indentValue = Clamp(jsonTextParagraphInfoList[i].textIndent, 2);
                 }
                 else if (jsonTextParagraphInfoList[i].textIndent < 0)
                 {
                     paragraph.paragraphExtend.specialFormatType = SpecialFormat.Hanging;
-                    num = Clamp(Mathf.Abs(jsonTextParagraphInfoList[i].textIndent), 2);
+                    indentValue = Clamp(Mathf.Abs(jsonTextParagraphInfoList[i].textIndent), 2);
                 }
                 else
                 {
                     paragraph.paragraphExtend.specialFormatType = SpecialFormat.None;
                 }
-                paragraph.paragraphExtend.measurementsValue = num;
+                paragraph.paragraphExtend.measurementsValue = indentValue;
 
                 float paddingLeft = Clamp(jsonTextParagraphInfoList[i].marginLeft, 2);
                 paragraph.paddingLeft = paddingLeft;

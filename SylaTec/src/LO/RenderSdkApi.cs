@@ -160,9 +160,9 @@ namespace SylaTec.LO
                         var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString() + "\0");
                         var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString() + "\0");
 
-                        IntPtr temp =
+                        IntPtr guidPtr =
                             ((SyncCreateRenderTaskBySourceDelegate)target)(byteSource, byteWidth, byteHeight);
-                        resGuid = Marshal.PtrToStringUni(temp);
+                        resGuid = Marshal.PtrToStringUni(guidPtr);
                         Debug.Log("## Uni Log ## Cls:RenderSdkApi Func:CreateRenderTaskSyncBySource Info:Success");
                     }
                 }
@@ -197,8 +197,8 @@ namespace SylaTec.LO
                         var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString() + "\0");
                         var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString() + "\0");
 
-                        IntPtr temp = ((ASyncCreateRenderSvgTaskBySourceDelegate)target)(byteSource, callback, byteWidth, byteHeight);
-                        resGuid = Marshal.PtrToStringUni(temp);
+                        IntPtr guidPtr = ((ASyncCreateRenderSvgTaskBySourceDelegate)target)(byteSource, callback, byteWidth, byteHeight);
+                        resGuid = Marshal.PtrToStringUni(guidPtr);
                         if (!string.IsNullOrEmpty(resGuid))
                         {
                             AddCallback(resGuid, callback);
@@ -243,8 +243,8 @@ namespace SylaTec.LO
                         var byteZoomRate = System.Text.Encoding.Unicode.GetBytes(zoomRate.ToString() + "\0");
                         var byteObjectType = System.Text.Encoding.Unicode.GetBytes(objectType + "\0");
 
-                        IntPtr temp = ((ASyncCreateRenderPNGTaskBySourceDelegate)target)(byteSource, byteOutPath, callback, byteWidth, byteHeight, byteZoomRate,byteObjectType);
-                        resGuid = Marshal.PtrToStringUni(temp);
+                        IntPtr guidPtr = ((ASyncCreateRenderPNGTaskBySourceDelegate)target)(byteSource, byteOutPath, callback, byteWidth, byteHeight, byteZoomRate,byteObjectType);
+                        resGuid = Marshal.PtrToStringUni(guidPtr);
                         Debug.LogFormat("## Uni Log ## Cls:RenderSdkApi Func:ASyncCreateRenderTaskBySource_PNG Guid:{0} Info:Success", resGuid);
                     }
                 }
@@ -294,8 +294,8 @@ namespace SylaTec.LO
                         var byteWidth = System.Text.Encoding.Unicode.GetBytes(width.ToString() + "\0");
                         var byteHeight = System.Text.Encoding.Unicode.GetBytes(height.ToString() + "\0");
                         var byteObjectType = System.Text.Encoding.Unicode.GetBytes(objectType + "\0");
-                        IntPtr temp = ((ASyncCreateRenderSVGTaskBySourceDelegate)target)(byteSource, byteOutPath, callback, byteWidth, byteHeight,byteObjectType);
-                        resGuid = Marshal.PtrToStringUni(temp);
+                        IntPtr guidPtr = ((ASyncCreateRenderSVGTaskBySourceDelegate)target)(byteSource, byteOutPath, callback, byteWidth, byteHeight,byteObjectType);
+                        resGuid = Marshal.PtrToStringUni(guidPtr);
                         Debug.LogFormat("## Uni Log ## Cls:RenderSdkApi Func:ASyncCreateRenderTaskBySource_SVG Guid:{0} Info:Success", resGuid);
                     }
                 }

@@ -151,12 +151,12 @@ namespace SylaTec.LO
                 // 80 and 0 or 40 stay as they are.
                 if (tableData.rowCount == 1) 
                 {
-                    int num = 1;
-                    while (tableData.tableCellList[i].tableCellHeight > 40*num)
+                    int units = 1;
+                    while (tableData.tableCellList[i].tableCellHeight > 40*units)
                     {
-                        num++;
+                        units++;
                     }
-                    tableData.tableCellList[i].tableCellHeight = 40*num;
+                    tableData.tableCellList[i].tableCellHeight = 40*units;
                     itemDataForm.RowHeightList.Add(tableData.tableCellList[i].tableCellHeight);
                 }
                 else

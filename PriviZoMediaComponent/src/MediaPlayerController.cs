@@ -334,8 +334,8 @@ namespace PriviZo.MediaComponent
                     if (_itemVideoInst.Data.Width == 0 && _itemVideoInst.Data.Height == 0)
 
                     {
-                        size.x = (float)_newMediaPlayer.mediaInfo.videoWidth;
-                        size.y = (float)_newMediaPlayer.mediaInfo.videoHeight;
+                        size.x = _newMediaPlayer.mediaInfo.videoWidth;
+                        size.y = _newMediaPlayer.mediaInfo.videoHeight;
                     }
                     else
                     {
@@ -344,7 +344,7 @@ namespace PriviZo.MediaComponent
                     }
                     if (!size.Equals(Vector2.zero))
                     {
-                        MediaPlayerView.VideoRatio = _newMediaPlayer.mediaInfo.videoHeight > 0 ? (float)_newMediaPlayer.mediaInfo.videoWidth / _newMediaPlayer.mediaInfo.videoHeight : 1.0f;
+                        MediaPlayerView.VideoRatio = _newMediaPlayer.mediaInfo.videoHeight > 0 ? _newMediaPlayer.mediaInfo.videoWidth / _newMediaPlayer.mediaInfo.videoHeight : 1.0f;
                         if (_itemVideoInst.ItemVideoData.LocalScale.Equals(Vector3.one))
                         {
                             VideoStyle videoStyle = VideoStyleData.Instance.getStyleByID(videoStyleID);
@@ -1781,12 +1781,12 @@ namespace PriviZo.MediaComponent
         /// <summary>
         /// 制作快照
         /// </summary>
-        /// <param name="flag">0 立即制作快照； 1 下一帧； 2 等一会儿（等待seekTime 较大时，seek可能会连续触发2次回调）</param>
-        private void DoSnapShot(int flag = 0)
+        /// <param name="delayMode">0 立即制作快照； 1 下一帧； 2 等一会儿（等待seekTime 较大时，seek可能会连续触发2次回调）</param>
+        private void DoSnapShot(int delayMode = 0)
         {
             if (MediaModule.Instance.CurPPTState == PPT_MODE.PLAY_MODE)
                 return;
-            switch (flag)
+            switch (delayMode)
             {
                 case 0:
                     MediaModuleEvent.OnSnapShotEvent.Invoke(_itemVideoInst);
@@ -1963,11 +1963,11 @@ namespace PriviZo.MediaComponent
 			Debug.Log("==========OnApplicationFreeze");
 			try {
 				for(int i = 0; i < mediaplayers.Count; i++) {
-					MediaPlayerController temp = mediaplayers[i];
-					if(temp != null && temp._newMediaPlayer != null &&
-						temp._newMediaPlayer.CurrentStates == MediaPlayStates.PLAY) 
+					MediaPlayerController player = mediaplayers[i];
+					if(player != null && player._newMediaPlayer != null &&
+						player._newMediaPlayer.CurrentStates == MediaPlayStates.PLAY) 
 					{
-						temp.OnPause();
+						player.OnPause();
 					}
 				}
 			} catch(System.Exception e) {
@@ -1978,11 +1978,11 @@ namespace PriviZo.MediaComponent
 		static void OnWinWindowBeginDragHandler() {
 			replayMediaPlayers.Clear();
 			for(int i = 0; i < mediaplayers.Count; i++) {
-				MediaPlayerController temp = mediaplayers[i];
-				if(temp != null && temp._newMediaPlayer != null &&
-					temp._newMediaPlayer.CurrentStates == MediaPlayStates.PLAY) {
-					temp.OnPause();
-					replayMediaPlayers.Add(temp);
+				MediaPlayerController player = mediaplayers[i];
+				if(player != null && player._newMediaPlayer != null &&
+					player._newMediaPlayer.CurrentStates == MediaPlayStates.PLAY) {
+					player.OnPause();
+					replayMediaPlayers.Add(player);
 				}
 			}
 		}

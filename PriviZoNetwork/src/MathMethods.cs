@@ -101,14 +101,14 @@ namespace PriviZo.Network
             for (int i = 0; i < codeCount; i++)
             {
                 char ch;
-                int num4 = NextRandom(random);
-                if ((num4 % 2) == 0)
+                int randomValue = NextRandom(random);
+                if ((randomValue % 2) == 0)
                 {
-                    ch = (char) (0x30 + ((ushort) (num4 % 10)));
+                    ch = (char) (0x30 + ((ushort) (randomValue % 10)));
                 }
                 else
                 {
-                    ch = (char) (0x41 + ((ushort) (num4 % 0x1a)));
+                    ch = (char) (0x41 + ((ushort) (randomValue % 0x1a)));
                 }
                 str = str + ch.ToString();
             }
@@ -147,11 +147,11 @@ namespace PriviZo.Network
         {
             if (useCount >= 0x5f5e100)
             {
-                return (Math.Round((float)((double)(((float)useCount) / 1E+08f)), 1) + "亿");
+                return (Math.Round((float)(((float)useCount) / 1E+08f), 1) + "亿");
             }
             if (useCount >= 0x2710)
             {
-                return (Math.Round((float)((double)(((float)useCount) / 10000f)), 1) + "万");
+                return (Math.Round((float)(((float)useCount) / 10000f), 1) + "万");
             }
             return useCount.ToString();
         }
@@ -171,11 +171,11 @@ namespace PriviZo.Network
         public static string HumanReadableFilesize(double size)
         {
             string[] strArray = new string[] { "B", "KB", "MB", "GB", "TB", "PB" };
-            float num = 1024f;
+            float unitSize = 1024f;
             int index = 0;
-            while (size >= num)
+            while (size >= unitSize)
             {
-                size /= num;
+                size /= unitSize;
                 index++;
             }
             if ((index >= 2) && (Math.Round(size, 1) < 10.0))

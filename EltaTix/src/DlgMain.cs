@@ -1230,7 +1230,7 @@ namespace EltaTix
             textScaleValue.text = string.Format("{0}%", valueInt);
             // Setting the slider value raises onValueChanged, which calls SetPageScale again with
             // the same value.
-            sliderScale.value = (float)PageScaleController.Instance.CurrentPageScale;
+            sliderScale.value = PageScaleController.Instance.CurrentPageScale;
         }
         #endregion
         public Vector2[] GetMenuRegionScreenCorners()
@@ -1310,7 +1310,7 @@ namespace EltaTix
                     {
 
                     }
-                    textNoPage.fontSize = (int)basePixel;
+                    textNoPage.fontSize = basePixel;
                     TextGenerator textGenerator = new TextGenerator();
                     // The preferred size is measured with the screen width as the wrap limit and
                     // zero height, so the text box fits one unconstrained layout of the string.

@@ -885,7 +885,7 @@ namespace EltaTix
         private void SetAutobackSystemActive(bool enable)
         {
             // 0x91 / 255 is about 0.569, the grey used for disabled labels.
-            float grayScale = (float)(0x91 / 255.0f);
+            float grayScale = 0x91 / 255.0f;
 
             _txtAutobackTimeTitle.color = enable ? Color.white : new Color(grayScale, grayScale, grayScale);
 

@@ -527,7 +527,7 @@ namespace EltaTix
 			if (result)
 			{
 				Vector2 mousePosition = Input.mousePosition;
-				result = (mousePosition.x >= 0f && mousePosition.y >= 0f && mousePosition.x <= (float)Screen.width && mousePosition.y <= (float)Screen.height);
+				result = (mousePosition.x >= 0f && mousePosition.y >= 0f && mousePosition.x <= Screen.width && mousePosition.y <= Screen.height);
 			}
 			return result;
 		}
@@ -1583,7 +1583,7 @@ namespace EltaTix
 		private bool MouseInScreen()
 		{
 			Vector2 mousePosition = Input.mousePosition;
-			return mousePosition.x > 0f && mousePosition.x < (float)Screen.width && mousePosition.y > 0f && mousePosition.y < (float)Screen.height;
+			return mousePosition.x > 0f && mousePosition.x < Screen.width && mousePosition.y > 0f && mousePosition.y < Screen.height;
 		}
 		private static EditControl instance = null;
 		private static object locker = new object();

@@ -252,7 +252,7 @@ namespace EltaTix
 
             // Set the buffer to receive the display name of the 
             // folder selected by the user.
-            bi.pszDisplayName = Marshal.AllocHGlobal((int)MAX_PATH);
+            bi.pszDisplayName = Marshal.AllocHGlobal(MAX_PATH);
 
             // Set the flags to specify the required return value.
             // Only file system folders, with edit box and the new dialog style.
@@ -273,7 +273,7 @@ namespace EltaTix
             // empty.
             if (browseForFolder != IntPtr.Zero)
             {
-                StringBuilder strBuf = new StringBuilder((int)MAX_PATH);
+                StringBuilder strBuf = new StringBuilder(MAX_PATH);
 
                 // A zero result means the chosen item has no file system path, such as a virtual
                 // folder, so folder stays empty.

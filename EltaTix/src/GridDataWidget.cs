@@ -42,7 +42,7 @@ namespace EltaTix
             // set before items arrive.
             grid.cellSize = _baseListViewHandler.getItemSize();
             grid.constraintCount = lv2Style.ColumnCount;
-            grid.spacing = new Vector2((float)lv2Style.Spacing.x, (float)lv2Style.Spacing.y);
+            grid.spacing = new Vector2(lv2Style.Spacing.x, lv2Style.Spacing.y);
 
             // Replaces any earlier onDataUpdate callback, so only the last widget set on a handler
             // receives updates.

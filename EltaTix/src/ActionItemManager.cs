@@ -906,8 +906,7 @@ namespace EltaTix
                 }
             }
 
-            Vector2 vector2 = new Vector2(x, y);
-            return vector2;
+            return new Vector2(x, y);
         }
     }
 }

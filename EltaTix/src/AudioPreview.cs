@@ -151,9 +151,7 @@ namespace EltaTix
 
 			// SeekTimeMs is in milliseconds, so 5000 becomes 5 seconds before formatting.
 			current /= 1000;
-			string result = RenderHeads.Media.AVProVideo.Helper.GetTimeString(current, false);
-
-			return result;
+			return RenderHeads.Media.AVProVideo.Helper.GetTimeString(current, false);
 		}
 
 		public string GetTotalTimeString()
@@ -167,9 +165,7 @@ namespace EltaTix
 			// The duration is divided by 1000 the same way as the current time, so both are
 			// formatted as seconds.
 			total /= 1000;
-			string result = RenderHeads.Media.AVProVideo.Helper.GetTimeString(total, false);
-
-			return result;
+			return RenderHeads.Media.AVProVideo.Helper.GetTimeString(total, false);
 		}
 	}
 }

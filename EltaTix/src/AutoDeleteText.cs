@@ -68,13 +68,12 @@ internal class AutoDeleteText : MonoBehaviour
                 RemoveListener();
                 List<BaseInstance> itemList = new List<BaseInstance>();
                 itemList.Add(itemText);
-                var items2 = itemList;
                 // The undo-related delete hook is notified before the item is actually removed
                 // from the page.
                 DependencyInjection.Container.Resolve<ArtificialOperationItem>()
                     .OnDeleteItems(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage,
-                        items2);
-                FileManager.Instance.RemoveItem(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, items2);
+                        itemList);
+                FileManager.Instance.RemoveItem(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, itemList);
             }
            
         }

@@ -14,8 +14,7 @@ namespace EltaTix
         {
             var path = "Config/Guide/CoreFeatureGuide.json";
             var list = GetLocalData<List<CoreFeatureData>>(path);
-            var features = list?.Where(x => x.enable).ToList();
-            return features;
+            return list?.Where(x => x.enable).ToList();
         }
     }
 }

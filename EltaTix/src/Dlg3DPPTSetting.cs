@@ -68,64 +68,63 @@ namespace EltaTix
             // Auto-close lets the menu dismiss itself like a popup when focus leaves it.
             IsAutoClose = true;
 
-            Transform transform1 = transform;
-            Button button = transform1.FindDeepChildComponent<Button>("BtnOpenFile", true);
+            Button button = transform.FindDeepChildComponent<Button>("BtnOpenFile", true);
             button.onClick.AddListener(OnBtnOpenFileClick);
-            _txtOpenFile = transform1.FindDeepChildComponent<Text>("BtnOpenFile/Text", true);
+            _txtOpenFile = transform.FindDeepChildComponent<Text>("BtnOpenFile/Text", true);
             _txts.Add(_txtOpenFile);
 
-            btnSave = transform1.FindDeepChildComponent<Button>("BtnSave", true);
+            btnSave = transform.FindDeepChildComponent<Button>("BtnSave", true);
             btnSave.onClick.AddListener(OnBtnSaveClick);
             // The icon is looked up with plain Find, so an "Image" child must sit directly under
             // each save button or GetComponent will throw.
             imageSave = btnSave.transform.Find("Image").GetComponent<Image>();
             spriteSave = imageSave.sprite;
-            _txtSave = transform1.FindDeepChildComponent<Text>("BtnSave/Text", true);
+            _txtSave = transform.FindDeepChildComponent<Text>("BtnSave/Text", true);
             colorTxtSave = _txtSave.color;
             _txts.Add(_txtSave);
 
-            btnSaveOther = transform1.FindDeepChildComponent<Button>("BtnSaveOther", true);
+            btnSaveOther = transform.FindDeepChildComponent<Button>("BtnSaveOther", true);
             btnSaveOther.onClick.AddListener(OnBtnSaveOtherClick);
             imageSaveOther = btnSaveOther.transform.Find("Image").GetComponent<Image>();
             spriteSaveOther = imageSaveOther.sprite;
-            _txtSaveOther = transform1.FindDeepChildComponent<Text>("BtnSaveOther/Text", true);
+            _txtSaveOther = transform.FindDeepChildComponent<Text>("BtnSaveOther/Text", true);
             colorSaveOther = _txtSaveOther.color;
             _txts.Add(_txtSaveOther);
 
 
-            Button btnPublicSetup = transform1.FindDeepChildComponent<Button>("BtnPublicSetup", true);
+            Button btnPublicSetup = transform.FindDeepChildComponent<Button>("BtnPublicSetup", true);
             btnPublicSetup.onClick.AddListener(OnPublicSetup);
-            _txtPublicSetup = transform1.FindDeepChildComponent<Text>("BtnPublicSetup/Text", true);
+            _txtPublicSetup = transform.FindDeepChildComponent<Text>("BtnPublicSetup/Text", true);
             _txts.Add(_txtPublicSetup);
 
-            Button btnBackup = transform1.FindDeepChildComponent<Button>("BtnBackup", true);
+            Button btnBackup = transform.FindDeepChildComponent<Button>("BtnBackup", true);
             btnBackup.onClick.AddListener(OnBackup);
-            _txtBackup = transform1.FindDeepChildComponent<Text>("BtnBackup/Text", true);
+            _txtBackup = transform.FindDeepChildComponent<Text>("BtnBackup/Text", true);
 
 
-            Button btnCheckUpdate = transform1.FindDeepChildComponent<Button>("BtnCheckUpdate", true);
+            Button btnCheckUpdate = transform.FindDeepChildComponent<Button>("BtnCheckUpdate", true);
             btnCheckUpdate.onClick.AddListener(OnCheckUpdate);
-            _txtCheckUpdate = transform1.FindDeepChildComponent<Text>("BtnCheckUpdate/Text", true);
+            _txtCheckUpdate = transform.FindDeepChildComponent<Text>("BtnCheckUpdate/Text", true);
             _txts.Add(_txtCheckUpdate);
 
-            Button btnUpdateLog = transform1.FindDeepChildComponent<Button>("BtnUpdateLog", true);
+            Button btnUpdateLog = transform.FindDeepChildComponent<Button>("BtnUpdateLog", true);
             btnUpdateLog.onClick.AddListener(OnUpdateLog);
-            _txtUpdateLog = transform1.FindDeepChildComponent<Text>("BtnUpdateLog/Text", true);
+            _txtUpdateLog = transform.FindDeepChildComponent<Text>("BtnUpdateLog/Text", true);
             _txts.Add(_txtUpdateLog);
 
-            Button btnAboutUs = transform1.FindDeepChildComponent<Button>("BtnAboutUs", true);
+            Button btnAboutUs = transform.FindDeepChildComponent<Button>("BtnAboutUs", true);
             btnAboutUs.onClick.AddListener(OnAboutUs);
-            _txtAboutUs = transform1.FindDeepChildComponent<Text>("BtnAboutUs/Text", true);
+            _txtAboutUs = transform.FindDeepChildComponent<Text>("BtnAboutUs/Text", true);
             _txts.Add(_txtAboutUs);
 
-            Button btnContractUs = transform1.FindDeepChildComponent<Button>("BtnContractUs", true);
+            Button btnContractUs = transform.FindDeepChildComponent<Button>("BtnContractUs", true);
             btnContractUs.onClick.AddListener(OnContractUs);
-            _txtContractUs = transform1.FindDeepChildComponent<Text>("BtnContractUs/Text", true);
+            _txtContractUs = transform.FindDeepChildComponent<Text>("BtnContractUs/Text", true);
 
 
-            Button btnLogViewerUs = transform1.FindDeepChildComponent<Button>("BtnLogViewer", true);
+            Button btnLogViewerUs = transform.FindDeepChildComponent<Button>("BtnLogViewer", true);
             btnLogViewerUs.onClick.AddListener(OnBtnLogViewerClick);
-            _txtLogViewer = transform1.FindDeepChildComponent<Text>("BtnLogViewer/Text", true);
+            _txtLogViewer = transform.FindDeepChildComponent<Text>("BtnLogViewer/Text", true);
             _txts.Add(_txtLogViewer);
 
             // Measure widths before hiding any buttons; the hidden labels are not in _txts, so

@@ -58,25 +58,24 @@ namespace EltaTix
             Transform background = transform.Find("Background")?.GetComponent<Transform>();
             background.AddComponent<UIMiddleCenterAdapter>();
             base.OnEnter();
-            Transform transform1 = transform;
 
-            _btnClose = transform1.FindDeepChildComponent<Button>("Background/BtnClose", true);
+            _btnClose = transform.FindDeepChildComponent<Button>("Background/BtnClose", true);
             _btnClose.onClick.AddListener(OnCloseDlgClick);
 
-            _btnUploadLog = transform1.FindDeepChildComponent<Button>("Background/BtnUploadLog", true);
+            _btnUploadLog = transform.FindDeepChildComponent<Button>("Background/BtnUploadLog", true);
             _btnUploadLog.onClick.AddListener(OnUploadLogClick);
-            _btnUploadLogText = transform1.FindDeepChildComponent<Text>("Background/BtnUploadLog/Text", true);
+            _btnUploadLogText = transform.FindDeepChildComponent<Text>("Background/BtnUploadLog/Text", true);
 
-            _tipText = transform1.FindDeepChildComponent<Text>("Background/LoadingTips", true);
+            _tipText = transform.FindDeepChildComponent<Text>("Background/LoadingTips", true);
 
-            _currentVersionText = transform1.FindDeepChildComponent<Text>("Background/TxtPPT/Version/Text", true);
-            _releaseTimeText = transform1.FindDeepChildComponent<Text>("Background/Time", true);
+            _currentVersionText = transform.FindDeepChildComponent<Text>("Background/TxtPPT/Version/Text", true);
+            _releaseTimeText = transform.FindDeepChildComponent<Text>("Background/Time", true);
 
             _userOperationLog.UpLoadSuccessEvent += UpLoadSuccessCallBack;
             _userOperationLog.UpLoadFailedEvent += UpLoadFailedCallBack;
             _userOperationLog.UpLoadNoneEvent += UpLoadNoneCallBack;
 
-            _txtCompanyInfo = transform1.FindDeepChildComponent<Text>("Background/CompanyInfo", true);
+            _txtCompanyInfo = transform.FindDeepChildComponent<Text>("Background/CompanyInfo", true);
 
             SetVersionAndTime();
             RegisterModal();

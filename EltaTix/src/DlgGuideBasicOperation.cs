@@ -234,8 +234,7 @@ namespace EltaTix
         //计算任意(鼠标)点到参考点(中心点)的弧度(角度)
         private static float CalcCircleAngle(Vector2 screenMiddlePos, Vector2 mousePos)
         {
-            var angle = Vector2.Angle(Vector2.up, mousePos - screenMiddlePos);
-            return angle;
+            return Vector2.Angle(Vector2.up, mousePos - screenMiddlePos);
         }
 
         private void OnGMouseBeginDragEvent(GizmoEventInfo eventInfo)

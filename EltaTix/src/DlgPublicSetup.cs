@@ -1163,8 +1163,7 @@ namespace EltaTix
         private string[] GetFileCachePath()
         {
             string autoBackupRootDirectory = MonoSingleton<AutoBackupSystem>.Instance.autoBackupRootDirectory;
-            string[] paths = new string[] { autoBackupRootDirectory };
-            return paths;
+            return new string[] { autoBackupRootDirectory };
         }
 
         /// <summary>

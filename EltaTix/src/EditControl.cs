@@ -47,8 +47,7 @@ namespace EltaTix
 			{
 				if (EditControl.instance == null)
 				{
-					object obj = EditControl.locker;
-					lock (obj)
+					lock (EditControl.locker)
 					{
 						if (EditControl.instance == null)
 						{

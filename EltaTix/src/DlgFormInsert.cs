@@ -98,8 +98,7 @@ namespace EltaTix
         private void OnRowDown()
         {
             int num;
-            // Uses a literal 1, which matches MinNum.
-            if (int.TryParse(_inputRow.text, out num) && num > 1)
+            if (int.TryParse(_inputRow.text, out num) && num > MinNum)
             {
                 _inputRow.text = (--num).ToString();
             }
@@ -149,7 +148,7 @@ namespace EltaTix
         private void OnColumnDown()
         {
             int num;
-            if (int.TryParse(_inputColumn.text, out num) && num > 1)
+            if (int.TryParse(_inputColumn.text, out num) && num > MinNum)
             {
                 _inputColumn.text = (--num).ToString();
             }

@@ -67,7 +67,7 @@ namespace EltaTix
                     // A true result from ilLoadL means the bytes form an image DevIL can read.
                     // Only Windows runs this check; every other platform accepts any path.
                     uint[] images = new uint[1] { 0 };
-                    DevILLoader.ilEnable(1536u);
+                    DevILLoader.ilEnable(DevILLoader.IL_ORIGIN_SET);
                     DevILLoader.ilGenImages(1, images);
                     DevILLoader.ilBindImage(images[0]);
 

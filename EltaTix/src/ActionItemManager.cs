@@ -490,15 +490,15 @@ namespace EltaTix
             _isMultiSelect = false;
         }
 
-        private void OnToggleValueChanged(bool arg0, ActionItem actionItem)
+        private void OnToggleValueChanged(bool isOn, ActionItem actionItem)
         {
-            if (arg0)
+            if (isOn)
             {
                 // The pressed flag is consumed here so a later programmatic toggle change is not
                 // mistaken for a click.
                 actionItem.isPressed = false;
                 DependencyInjection.Container.Resolve<ActionSelection>().Select(actionItem.Data);
-                onToggleValueChanged?.Invoke(arg0, actionItem.Data);
+                onToggleValueChanged?.Invoke(isOn, actionItem.Data);
             }
             else
             {
@@ -510,13 +510,13 @@ namespace EltaTix
                     ClearAllSelectedItems();
                     // Reports true even though the toggle changed to false, because the badge ends
                     // up selected.
-                    onToggleValueChanged?.Invoke(!arg0, actionItem.Data);
+                    onToggleValueChanged?.Invoke(!isOn, actionItem.Data);
                     AddSelectedItem(actionItem);
                 }
                 else
                 {
                     DependencyInjection.Container.Resolve<ActionSelection>().Deselect(actionItem.Data);
-                    onToggleValueChanged?.Invoke(arg0, actionItem.Data);
+                    onToggleValueChanged?.Invoke(isOn, actionItem.Data);
                 }
 
                 actionItem.isPressed = false;
@@ -718,27 +718,27 @@ namespace EltaTix
         {
             List<ActionMoveInfo> infos = e?.ActionMoveInfos;
             if (infos == null || infos.Count == 0) return;
-            List<ActionItem> temp = new List<ActionItem>();
-            List<int> tempInt = new List<int>();
+            List<ActionItem> movedItems = new List<ActionItem>();
+            List<int> targetIndices = new List<int>();
             // All moved items are looked up by their old indices before anything is removed,
             // because each removal shifts the indices of later items.
             for (int i = 0; i < infos.Count; i++)
             {
-                temp.Add(_actionItems[infos[i].PreIndex]);
-                tempInt.Add(infos[i].TargetIndex);
+                movedItems.Add(_actionItems[infos[i].PreIndex]);
+                targetIndices.Add(infos[i].TargetIndex);
             }
 
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < movedItems.Count; i++)
             {
-                ActionItem item = temp[i];
+                ActionItem item = movedItems[i];
                 _actionItems.Remove(item);
             }
 
             // Inserts run in the order given by the event, so each target index applies to the
             // list as already changed by earlier inserts.
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < movedItems.Count; i++)
             {
-                _actionItems.Insert(tempInt[i], temp[i]);
+                _actionItems.Insert(targetIndices[i], movedItems[i]);
             }
 
             ResetIndex();
@@ -882,27 +882,27 @@ namespace EltaTix
                 mouseRightPoint,
                 UIFollow.Instance.uiCamera, out mouseRightPos);
 
-            var list1 = new List<Vector2>() {mouseDownPos, mouseUpPos, mouseLeftPos, mouseRightPos};
+            var points = new List<Vector2>() {mouseDownPos, mouseUpPos, mouseLeftPos, mouseRightPos};
             // After conversion, up is positive y, so the top-left is the minimum x and the maximum
             // y over the four extreme points.
             float x = 0;
             float y = 0;
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < points.Count; i++)
             {
                 if (i == 0)
                 {
-                    x = list1[i].x;
-                    y = list1[i].y;
+                    x = points[i].x;
+                    y = points[i].y;
                 }
 
-                if (x > list1[i].x)
+                if (x > points[i].x)
                 {
-                    x = list1[i].x;
+                    x = points[i].x;
                 }
 
-                if (y < list1[i].y)
+                if (y < points[i].y)
                 {
-                    y = list1[i].y;
+                    y = points[i].y;
                 }
             }
 

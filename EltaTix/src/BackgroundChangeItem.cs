@@ -79,13 +79,13 @@ namespace EltaTix
         /// </summary>
         private void SetTexture(Texture texture)
         {
-            var v = texture != null;
-            if (!v)
+            var hasTexture = texture != null;
+            if (!hasTexture)
             {
                 LogHelper.LogError($"{GetType()} 背景加载失败 Icon:{GetData()?.Icon} TrackIndex:{GetData()?.TrackIndex}");
             }
-            _noIcon.SetActive(!v);
-            _icon.gameObject.SetActive(v);
+            _noIcon.SetActive(!hasTexture);
+            _icon.gameObject.SetActive(hasTexture);
             _icon.texture = texture;
         }
 

@@ -98,9 +98,9 @@ namespace EltaTix
         /// Writes the raw progress value into the slider, so the slider's range must match the
         /// scale the player reports.
         /// </summary>
-        private void OnProgressChanged(float arg0)
+        private void OnProgressChanged(float progress)
         {
-            this._slider.value = arg0;
+            this._slider.value = progress;
         }
 
         /// <summary>

@@ -182,7 +182,7 @@ namespace EltaTix
             // The version file sits one level above the data folder. Line 2 holds the version and
             // line 3 the release time, and the file needs at least three lines to be used.
             string versionInfoFile = Path.Combine(Application.dataPath, @"../YanYiVersion.dat");
-            bool flag = false;
+            bool versionRead = false;
             if (File.Exists(versionInfoFile))
             {
                 string[] lines = File.ReadAllLines(versionInfoFile);
@@ -190,11 +190,11 @@ namespace EltaTix
                 {
                     _currentVersionText.text = string.IsNullOrEmpty(lines[1]) ? "1.0.0.0" : lines[1];
                     _releaseTimeText.text = string.IsNullOrEmpty(lines[2]) ? "Final.1999.9999.9999" : lines[2]; 
-                    flag = true;
+                    versionRead = true;
                     _serverVersion = _currentVersionText.text;
                 }
             }
-            if (flag == false)
+            if (versionRead == false)
             {
                 _currentVersionText.text = "1.0.0.0";
                 _releaseTimeText.text = "Final.1999.9999.9999"; 

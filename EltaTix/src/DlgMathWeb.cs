@@ -193,20 +193,20 @@ namespace EltaTix
         //点击后插入默认的公式
         public void InsertDefaultMath()
         {
-            string db = "在此处键入公式"; 
+            string defaultText = "在此处键入公式"; 
                 
             string fileName = MathDataMgr.GetMathFile();
-            MathTools.CreateTextImage(fileName,db);
+            MathTools.CreateTextImage(fileName,defaultText);
             new InsertItemMath().InsertMath(fileName, "");
         }
 
         //双击鼠标编辑激活中的公式
         public void ReflushDefaultMath()
         { 
-            string db = "在此处键入公式";
+            string defaultText = "在此处键入公式";
                 
             string fileName = MathDataMgr.GetMathFile();
-            MathTools.CreateTextImage(fileName,db);
+            MathTools.CreateTextImage(fileName,defaultText);
             new InsertItemMath().ReflushMathItem(fileName, "");
         }
     }

@@ -151,14 +151,14 @@ namespace EltaTix
 
 
             // On any exception the error is logged and the dialog stays as it is.
-            bool b = false;
+            bool hasUnsupportedItem = false;
             try
             {
                 bool unsupportedFontItem = ParseReportItemMgrBase<ParseReportFontItemMgr>.GetInstance(id).HasUnsupportedItem();
                 bool unsupportedAnimItem = ParseReportItemMgrBase<ParseReportAnimItemMgr>.GetInstance(id).HasUnsupportedItem();
                 bool unsupportedOtherItem = ParseReportItemMgrBase<ParseReportOtherItemMgr>.GetInstance(id).HasUnsupportedItem();
 
-                b = unsupportedFontItem || unsupportedAnimItem|| unsupportedOtherItem;
+                hasUnsupportedItem = unsupportedFontItem || unsupportedAnimItem|| unsupportedOtherItem;
             }
             catch (Exception e)
             {
@@ -166,7 +166,7 @@ namespace EltaTix
                 return;
             }
       
-            if (b)
+            if (hasUnsupportedItem)
             {
                 // The tip is hidden rather than closed, so the report view is kept for the detail
                 // dialog.

@@ -53,15 +53,15 @@ namespace EltaTix
                 base.OnPointerExit(_pointerEventData);
 
                 //多选被使用
-                MultiSelectBehaviour[] temp = GetComponents<MultiSelectBehaviour>();
-                if (temp != null)
+                MultiSelectBehaviour[] multiSelectBehaviours = GetComponents<MultiSelectBehaviour>();
+                if (multiSelectBehaviours != null)
                 {
                     // Attached multi-select behaviours get the same deselect and exit, so their
                     // state stays in step.
-                    for (int i = 0; i < temp.Length; i++)
+                    for (int i = 0; i < multiSelectBehaviours.Length; i++)
                     {
-                        temp[i].OnDeselect(eventData);
-                        temp[i].OnPointerExit(_pointerEventData);
+                        multiSelectBehaviours[i].OnDeselect(eventData);
+                        multiSelectBehaviours[i].OnPointerExit(_pointerEventData);
                     }
                 }
 

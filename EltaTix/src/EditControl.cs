@@ -460,11 +460,11 @@ namespace EltaTix
 							}
 							else if (ShortcutKeysManager.Instance.GetShortcutKeysPressed(ShortcutKeysManager.ShortcutKeysFunctionName.SelectObjToText, eventinfo))
 							{
-								List<BaseInstance> selectedItems2 = DependencyInjection.Container.Resolve<ItemSelection>().GetSelectedItems();
-								if (selectedItems2 != null && selectedItems2.Count == 1 && selectedItems2[0] != null)
+								List<BaseInstance> selectedItems = DependencyInjection.Container.Resolve<ItemSelection>().GetSelectedItems();
+								if (selectedItems != null && selectedItems.Count == 1 && selectedItems[0] != null)
 								{
-									BaseInstance baseInstance2 = selectedItems2[0];
-									if (baseInstance2 is ItemText)
+									BaseInstance baseInstance = selectedItems[0];
+									if (baseInstance is ItemText)
 									{
 										// No input is opened while the main dialog holds focus or
 										// input is already active. When it is opened, all its text
@@ -473,7 +473,7 @@ namespace EltaTix
 										{
 											return;
 										}
-										FlyingText3DInput flyingText3DInput = Text3DInputUtility.Instance.ShowInput<FlyingText3DInput>(baseInstance2 as ItemText);
+										FlyingText3DInput flyingText3DInput = Text3DInputUtility.Instance.ShowInput<FlyingText3DInput>(baseInstance as ItemText);
 										flyingText3DInput.SelectAll();
 										StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ShortcutKey_Text_Enter]);
 										return;
@@ -558,42 +558,42 @@ namespace EltaTix
 				{
 					return;
 				}
-				bool flag = false;
-				// flag is true only when every selected item has the same runtime type and the
-				// selection is single or made of real items. Each type-specific menu below needs
-				// it; a mixed selection gets the generic menu at the end.
-				flag = this.IsAllSameItem(selectedItems);
+				bool allSameType = false;
+				// allSameType is true only when every selected item has the same runtime type and
+				// the selection is single or made of real items. Each type-specific menu below
+				// needs it; a mixed selection gets the generic menu at the end.
+				allSameType = this.IsAllSameItem(selectedItems);
 				for (int i = 0; i < selectedItems.Count; i++)
 				{
 					BaseInstance baseInstance = selectedItems[0];
-					if (flag && baseInstance is ItemText && !Text3DInputUtility.Instance.isFocus)
+					if (allSameType && baseInstance is ItemText && !Text3DInputUtility.Instance.isFocus)
 					{
 						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list = new List<MenuElement>();
-						list.Add(new MenuItemCopyItems());
-						list.Add(new MenuItemCutItems());
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list.Add(new MenuItemDeleteItem());
-						list.Add(new MenuItemSplitLine());
-						list.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_ACTIVETEXTEDIT"), "ContextMenu_TextInput_nor", "ContextMenu_TextInput_dis", selectedItems.Count <= 1, delegate
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_ACTIVETEXTEDIT"), "ContextMenu_TextInput_nor", "ContextMenu_TextInput_dis", selectedItems.Count <= 1, delegate
 						{
 							Text3DInputUtility.Instance.ShowInput<FlyingText3DInput>(baseInstance as ItemText);
 							FocusControl.Instance.SetFocus(baseInstance.Root.transform.GetComponent<FocusItemText>());
 						}));
-						list.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_TextBackGround"), "ContextMenu_TextBG_nor", "ContextMenu_TextBG_dis", true, new Action(this.OnOpenTextBackground)));
-						list.Add(new MenuItemSplitLine());
-						list.Add(new MenuItemCustomAnimation());
-						list.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_TextBackGround"), "ContextMenu_TextBG_nor", "ContextMenu_TextBG_dis", true, new Action(this.OnOpenTextBackground)));
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemCustomAnimation());
+						menuElements.Add(new MenuItemSplitLine());
 						// The hyperlink submenu is built only for a single selected item that
 						// implements IHyperlinkInstance; otherwise a disabled hyperlink entry is
 						// shown.
@@ -603,148 +603,148 @@ namespace EltaTix
 							IHyperlinkInstance hyperlinkInstance = HyperLinkRule.Instance.GetHyperlinkInstance();
 							if (hyperlinkInstance != null && hyperlinkInstance.GetHyperlinkData() != null)
 							{
-								list.Add(new MenuItemHyperlink(true, hyperlinkInstance, false));
-								list.Add(new MenuItemSplitLine());
+								menuElements.Add(new MenuItemHyperlink(true, hyperlinkInstance, false));
+								menuElements.Add(new MenuItemSplitLine());
 								// Open is disabled for switch-page links of any type other than
 								// LastPage.
 								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
 								{
-									list.Add(new MenuItemHyperlinkOpen(hyperlinkInstance)
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance)
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list.Add(new MenuItemHyperlinkOpen(hyperlinkInstance));
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance));
 								}
-								list.Add(new MenuItemSplitLine());
+								menuElements.Add(new MenuItemSplitLine());
 								// Copy is disabled for switch-page and empty links, because they
 								// have no copyable target.
 								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance.GetHyperlinkData() is HyperlinkNoneData)
 								{
-									list.Add(new MenuItemHyperlinkCopy
+									menuElements.Add(new MenuItemHyperlinkCopy
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list.Add(new MenuItemHyperlinkCopy(hyperlinkInstance));
+									menuElements.Add(new MenuItemHyperlinkCopy(hyperlinkInstance));
 								}
-								list.Add(new MenuItemSplitLine());
-								list.Add(new MenuItemHyperlinkDelete(hyperlinkInstance));
+								menuElements.Add(new MenuItemSplitLine());
+								menuElements.Add(new MenuItemHyperlinkDelete(hyperlinkInstance));
 							}
 							else
 							{
-								list.Add(new MenuItemHyperlink(false, hyperlinkInstance, false));
+								menuElements.Add(new MenuItemHyperlink(false, hyperlinkInstance, false));
 							}
 						}
 						else
 						{
-							list.Add(new MenuItemHyperlink
+							menuElements.Add(new MenuItemHyperlink
 							{
 								isActive = false
 							});
 						}
-						dlgContextMenu.CreateMenu(list);
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is ItemText && Text3DInputUtility.Instance.isFocus)
+					else if (allSameType && baseInstance is ItemText && Text3DInputUtility.Instance.isFocus)
 					{
-						DlgContextMenu dlgContextMenu2 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list2 = new List<MenuElement>();
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
 						// While a text item is being edited, Copy and Cut act on the text. They
 						// are enabled only when the input has a selection.
 						bool hasSelection = Text3DInputUtility.Instance.input.hasSelection;
 						if (!hasSelection)
 						{
-							list2.Add(new MenuItemCopyText
+							menuElements.Add(new MenuItemCopyText
 							{
 								isActive = false
 							});
-							list2.Add(new MenuItemCutText
+							menuElements.Add(new MenuItemCutText
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list2.Add(new MenuItemCopyText());
-							list2.Add(new MenuItemCutText());
+							menuElements.Add(new MenuItemCopyText());
+							menuElements.Add(new MenuItemCutText());
 						}
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list2.Add(new MenuItemPasteText
+							menuElements.Add(new MenuItemPasteText
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list2.Add(new MenuItemPasteText());
+							menuElements.Add(new MenuItemPasteText());
 						}
-						list2.Add(new MenuItemSplitLine());
-						list2.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_DISABLETEXTEDIT"), "ContextMenu_EndTextInput_nor", "ContextMenu_EndTextInput_dis", true, delegate
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_DISABLETEXTEDIT"), "ContextMenu_EndTextInput_nor", "ContextMenu_EndTextInput_dis", true, delegate
 						{
 							Text3DInputUtility.Instance.DeactivateInput();
 						}));
-						list2.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_TextBackGround"), "ContextMenu_TextBG_nor", "ContextMenu_TextBG_dis", true, new Action(this.OnOpenTextBackground)));
-						list2.Add(new MenuItemSplitLine());
-						list2.Add(new MenuItemCustomAnimation());
-						list2.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_TextBackGround"), "ContextMenu_TextBG_nor", "ContextMenu_TextBG_dis", true, new Action(this.OnOpenTextBackground)));
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemCustomAnimation());
+						menuElements.Add(new MenuItemSplitLine());
 						// This branch applies to a single item without the IHyperlinkInstance
 						// check used in the non-editing branch, so it relies on GetComponent
 						// finding ItemHyperlinkOperation on the root.
 						if (selectedItems.Count <= 1)
 						{
 							baseInstance.Root.GetComponent<ItemHyperlinkOperation>().HideTip();
-							IHyperlinkInstance hyperlinkInstance2 = HyperLinkRule.Instance.GetHyperlinkInstance();
-							if (hyperlinkInstance2 != null && hyperlinkInstance2.GetHyperlinkData() != null)
+							IHyperlinkInstance hyperlinkInstance = HyperLinkRule.Instance.GetHyperlinkInstance();
+							if (hyperlinkInstance != null && hyperlinkInstance.GetHyperlinkData() != null)
 							{
 								// The third argument is true in the text-editing branches and
 								// false in the item branches.
-								list2.Add(new MenuItemHyperlink(true, hyperlinkInstance2, true));
-								list2.Add(new MenuItemSplitLine());
-								if (hyperlinkInstance2.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance2.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
+								menuElements.Add(new MenuItemHyperlink(true, hyperlinkInstance, true));
+								menuElements.Add(new MenuItemSplitLine());
+								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
 								{
-									list2.Add(new MenuItemHyperlinkOpen(hyperlinkInstance2)
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance)
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list2.Add(new MenuItemHyperlinkOpen(hyperlinkInstance2));
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance));
 								}
-								list2.Add(new MenuItemSplitLine());
-								if (hyperlinkInstance2.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance2.GetHyperlinkData() is HyperlinkNoneData)
+								menuElements.Add(new MenuItemSplitLine());
+								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance.GetHyperlinkData() is HyperlinkNoneData)
 								{
-									list2.Add(new MenuItemHyperlinkCopy
+									menuElements.Add(new MenuItemHyperlinkCopy
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list2.Add(new MenuItemHyperlinkCopy(hyperlinkInstance2));
+									menuElements.Add(new MenuItemHyperlinkCopy(hyperlinkInstance));
 								}
-								list2.Add(new MenuItemSplitLine());
-								list2.Add(new MenuItemHyperlinkDelete(hyperlinkInstance2));
+								menuElements.Add(new MenuItemSplitLine());
+								menuElements.Add(new MenuItemHyperlinkDelete(hyperlinkInstance));
 							}
 							else
 							{
-								list2.Add(new MenuItemHyperlink(false, hyperlinkInstance2, true));
+								menuElements.Add(new MenuItemHyperlink(false, hyperlinkInstance, true));
 							}
 						}
 						else
 						{
-							list2.Add(new MenuItemHyperlink
+							menuElements.Add(new MenuItemHyperlink
 							{
 								isActive = false
 							});
 						}
-						dlgContextMenu2.CreateMenu(list2);
+						dlgContextMenu.CreateMenu(menuElements);
 						// The text shortcut tool opens next to the menu only when the public
 						// setting allows it and the text-edit module item is active. It is set to
 						// exit immediately.
@@ -755,238 +755,238 @@ namespace EltaTix
 						}
 						break;
 					}
-					else if (flag && (baseInstance is ItemImageComp || baseInstance is ItemMathComp))
+					else if (allSameType && (baseInstance is ItemImageComp || baseInstance is ItemMathComp))
 					{
-						DlgContextMenu dlgContextMenu3 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list3 = new List<MenuElement>();
-						list3.Add(new MenuItemCopyItems());
-						list3.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list3.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list3.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list3.Add(new MenuItemDeleteItem());
-						list3.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
 						if (baseInstance is ItemImageComp)
 						{
-							list3.Add(new MenuItemImageBorder());
+							menuElements.Add(new MenuItemImageBorder());
 						}
 						// Crop is offered only when exactly one image is selected and it is not a
 						// GIF.
 						List<ItemImageComp> selectItemList = ImageCutEditController.GetSelectItemList();
 						if (selectItemList != null && selectItemList.Count == 1 && !selectItemList[0].IsGifImage())
 						{
-							list3.Add(new MenuItemImageCut());
+							menuElements.Add(new MenuItemImageCut());
 						}
-						list3.Add(new MenuItemReplaceResTo());
-						list3.Add(new MenuItemCustomAnimation());
-						list3.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemReplaceResTo());
+						menuElements.Add(new MenuItemCustomAnimation());
+						menuElements.Add(new MenuItemSplitLine());
 						if (selectedItems.Count <= 1 && baseInstance is IHyperlinkInstance)
 						{
 							baseInstance.Root.GetComponent<ItemHyperlinkOperation>().HideTip();
-							IHyperlinkInstance hyperlinkInstance3 = HyperLinkRule.Instance.GetHyperlinkInstance();
-							if (hyperlinkInstance3 != null && hyperlinkInstance3.GetHyperlinkData() != null)
+							IHyperlinkInstance hyperlinkInstance = HyperLinkRule.Instance.GetHyperlinkInstance();
+							if (hyperlinkInstance != null && hyperlinkInstance.GetHyperlinkData() != null)
 							{
-								list3.Add(new MenuItemHyperlink(true, hyperlinkInstance3, false));
-								list3.Add(new MenuItemSplitLine());
-								if (hyperlinkInstance3.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance3.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
+								menuElements.Add(new MenuItemHyperlink(true, hyperlinkInstance, false));
+								menuElements.Add(new MenuItemSplitLine());
+								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
 								{
-									list3.Add(new MenuItemHyperlinkOpen(hyperlinkInstance3)
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance)
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list3.Add(new MenuItemHyperlinkOpen(hyperlinkInstance3));
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance));
 								}
-								list3.Add(new MenuItemSplitLine());
-								if (hyperlinkInstance3.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance3.GetHyperlinkData() is HyperlinkNoneData)
+								menuElements.Add(new MenuItemSplitLine());
+								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance.GetHyperlinkData() is HyperlinkNoneData)
 								{
-									list3.Add(new MenuItemHyperlinkCopy
+									menuElements.Add(new MenuItemHyperlinkCopy
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list3.Add(new MenuItemHyperlinkCopy(hyperlinkInstance3));
+									menuElements.Add(new MenuItemHyperlinkCopy(hyperlinkInstance));
 								}
-								list3.Add(new MenuItemSplitLine());
-								list3.Add(new MenuItemHyperlinkDelete(hyperlinkInstance3));
+								menuElements.Add(new MenuItemSplitLine());
+								menuElements.Add(new MenuItemHyperlinkDelete(hyperlinkInstance));
 							}
 							else
 							{
-								list3.Add(new MenuItemHyperlink(false, hyperlinkInstance3, false));
+								menuElements.Add(new MenuItemHyperlink(false, hyperlinkInstance, false));
 							}
 						}
 						else
 						{
-							list3.Add(new MenuItemHyperlink
+							menuElements.Add(new MenuItemHyperlink
 							{
 								isActive = false
 							});
 						}
-						dlgContextMenu3.CreateMenu(list3);
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is PhotoWallComp)
+					else if (allSameType && baseInstance is PhotoWallComp)
 					{
-						DlgContextMenu dlgContextMenu4 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list4 = new List<MenuElement>();
-						list4.Add(new MenuItemCopyItems());
-						list4.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list4.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list4.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list4.Add(new MenuItemDeleteItem());
-						list4.Add(new MenuItemSplitLine());
-						list4.Add(new MenuItemPhotoWallSetting());
-						list4.Add(new MenuItemHyperlink
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemPhotoWallSetting());
+						menuElements.Add(new MenuItemHyperlink
 						{
 							isActive = false
 						});
-						dlgContextMenu4.CreateMenu(list4);
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is ItemShape2D)
+					else if (allSameType && baseInstance is ItemShape2D)
 					{
-						DlgContextMenu dlgContextMenu5 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list5 = new List<MenuElement>();
-						list5.Add(new MenuItemCopyItems());
-						list5.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list5.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list5.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list5.Add(new MenuItemDeleteItem());
-						list5.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
 						MenuItemShapeFormat menuItemShapeFormat = new MenuItemShapeFormat();
 						// Shape format is enabled only for a single selected item, even though the
 						// menu is shown for several shapes of the same type.
 						menuItemShapeFormat.isActive = (selectedItems.Count == 1);
-						list5.Add(menuItemShapeFormat);
-						list5.Add(new MenuItemCustomAnimation());
+						menuElements.Add(menuItemShapeFormat);
+						menuElements.Add(new MenuItemCustomAnimation());
 						if (selectedItems.Count <= 1 && baseInstance is IHyperlinkInstance)
 						{
 							baseInstance.Root.GetComponent<ItemHyperlinkOperation>().HideTip();
-							IHyperlinkInstance hyperlinkInstance4 = HyperLinkRule.Instance.GetHyperlinkInstance();
-							if (hyperlinkInstance4 != null && hyperlinkInstance4.GetHyperlinkData() != null)
+							IHyperlinkInstance hyperlinkInstance = HyperLinkRule.Instance.GetHyperlinkInstance();
+							if (hyperlinkInstance != null && hyperlinkInstance.GetHyperlinkData() != null)
 							{
-								list5.Add(new MenuItemHyperlink(true, hyperlinkInstance4, false));
-								list5.Add(new MenuItemSplitLine());
-								if (hyperlinkInstance4.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance4.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
+								menuElements.Add(new MenuItemHyperlink(true, hyperlinkInstance, false));
+								menuElements.Add(new MenuItemSplitLine());
+								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
 								{
-									list5.Add(new MenuItemHyperlinkOpen(hyperlinkInstance4)
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance)
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list5.Add(new MenuItemHyperlinkOpen(hyperlinkInstance4));
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance));
 								}
-								list5.Add(new MenuItemSplitLine());
-								if (hyperlinkInstance4.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance4.GetHyperlinkData() is HyperlinkNoneData)
+								menuElements.Add(new MenuItemSplitLine());
+								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance.GetHyperlinkData() is HyperlinkNoneData)
 								{
-									list5.Add(new MenuItemHyperlinkCopy
+									menuElements.Add(new MenuItemHyperlinkCopy
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list5.Add(new MenuItemHyperlinkCopy(hyperlinkInstance4));
+									menuElements.Add(new MenuItemHyperlinkCopy(hyperlinkInstance));
 								}
-								list5.Add(new MenuItemSplitLine());
-								list5.Add(new MenuItemHyperlinkDelete(hyperlinkInstance4));
+								menuElements.Add(new MenuItemSplitLine());
+								menuElements.Add(new MenuItemHyperlinkDelete(hyperlinkInstance));
 							}
 							else
 							{
-								list5.Add(new MenuItemHyperlink(false, hyperlinkInstance4, false));
+								menuElements.Add(new MenuItemHyperlink(false, hyperlinkInstance, false));
 							}
 						}
 						else
 						{
-							list5.Add(new MenuItemHyperlink
+							menuElements.Add(new MenuItemHyperlink
 							{
 								isActive = false
 							});
 						}
-						dlgContextMenu5.CreateMenu(list5);
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is ItemVideo)
+					else if (allSameType && baseInstance is ItemVideo)
 					{
-						DlgContextMenu dlgContextMenu6 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list6 = new List<MenuElement>();
-						list6.Add(new MenuItemCopyItems());
-						list6.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list6.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list6.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list6.Add(new MenuItemDeleteItem());
-						list6.Add(new MenuItemSplitLine());
-						list6.Add(new MenuItemCustomAnimation());
-						list6.Add(new MenuItemSplitLine());
-						list6.Add(new MenuItemReplaceResTo());
-						dlgContextMenu6.CreateMenu(list6);
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemCustomAnimation());
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemReplaceResTo());
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is ItemAudio)
+					else if (allSameType && baseInstance is ItemAudio)
 					{
-						DlgContextMenu dlgContextMenu7 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list7 = new List<MenuElement>();
-						list7.Add(new MenuItemCopyItems());
-						list7.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list7.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list7.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list7.Add(new MenuItemDeleteItem());
-						list7.Add(new MenuItemSplitLine());
-						list7.Add(new MenuItemCustomAnimation());
-						dlgContextMenu7.CreateMenu(list7);
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemCustomAnimation());
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is ItemModel)
+					else if (allSameType && baseInstance is ItemModel)
 					{
 						ItemModel itemModel = baseInstance as ItemModel;
 						// The preview shows the selected model under the cursor; if the hovered
@@ -1009,314 +1009,314 @@ namespace EltaTix
 						// The preview is placed 5 pixels above the cursor.
 						Vector2 position = new Vector2(Input.mousePosition.x, Input.mousePosition.y + 5f);
 						dlg3DModelPreview.SetPosition(position);
-						DlgContextMenu dlgContextMenu8 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list8 = new List<MenuElement>();
-						list8.Add(new MenuItemCopyItems());
-						list8.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list8.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list8.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list8.Add(new MenuItemDeleteItem());
-						list8.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
 						MenuItemResetRotation menuItemResetRotation = new MenuItemResetRotation();
 						// Reset rotation is enabled only when a selected item has been rotated,
 						// and the menu closes itself after use.
 						menuItemResetRotation.isActive = menuItemResetRotation.HaveRotationChange(selectedItems);
 						menuItemResetRotation.isAutoCloseSelf = true;
-						list8.Add(menuItemResetRotation);
-						list8.Add(new MenuItemCustomAnimation());
+						menuElements.Add(menuItemResetRotation);
+						menuElements.Add(new MenuItemCustomAnimation());
 						if (selectedItems.Count <= 1 && baseInstance is IHyperlinkInstance)
 						{
 							baseInstance.Root.GetComponent<ItemHyperlinkOperation>().HideTip();
-							IHyperlinkInstance hyperlinkInstance5 = HyperLinkRule.Instance.GetHyperlinkInstance();
-							if (hyperlinkInstance5 != null && hyperlinkInstance5.GetHyperlinkData() != null)
+							IHyperlinkInstance hyperlinkInstance = HyperLinkRule.Instance.GetHyperlinkInstance();
+							if (hyperlinkInstance != null && hyperlinkInstance.GetHyperlinkData() != null)
 							{
-								list8.Add(new MenuItemHyperlink(true, hyperlinkInstance5, false));
-								list8.Add(new MenuItemSplitLine());
-								if (hyperlinkInstance5.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance5.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
+								menuElements.Add(new MenuItemHyperlink(true, hyperlinkInstance, false));
+								menuElements.Add(new MenuItemSplitLine());
+								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
 								{
-									list8.Add(new MenuItemHyperlinkOpen(hyperlinkInstance5)
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance)
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list8.Add(new MenuItemHyperlinkOpen(hyperlinkInstance5));
+									menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance));
 								}
-								list8.Add(new MenuItemSplitLine());
-								if (hyperlinkInstance5.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance5.GetHyperlinkData() is HyperlinkNoneData)
+								menuElements.Add(new MenuItemSplitLine());
+								if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance.GetHyperlinkData() is HyperlinkNoneData)
 								{
-									list8.Add(new MenuItemHyperlinkCopy
+									menuElements.Add(new MenuItemHyperlinkCopy
 									{
 										isActive = false
 									});
 								}
 								else
 								{
-									list8.Add(new MenuItemHyperlinkCopy(hyperlinkInstance5));
+									menuElements.Add(new MenuItemHyperlinkCopy(hyperlinkInstance));
 								}
-								list8.Add(new MenuItemSplitLine());
-								list8.Add(new MenuItemHyperlinkDelete(hyperlinkInstance5));
+								menuElements.Add(new MenuItemSplitLine());
+								menuElements.Add(new MenuItemHyperlinkDelete(hyperlinkInstance));
 							}
 							else
 							{
-								list8.Add(new MenuItemHyperlink(false, hyperlinkInstance5, false));
+								menuElements.Add(new MenuItemHyperlink(false, hyperlinkInstance, false));
 							}
 						}
 						else
 						{
-							list8.Add(new MenuItemHyperlink
+							menuElements.Add(new MenuItemHyperlink
 							{
 								isActive = false
 							});
 						}
-						dlgContextMenu8.CreateMenu(list8);
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is ItemChart)
+					else if (allSameType && baseInstance is ItemChart)
 					{
-						DlgContextMenu dlgContextMenu9 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list9 = new List<MenuElement>();
-						list9.Add(new MenuItemCopyItems());
-						list9.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list9.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list9.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list9.Add(new MenuItemDeleteItem());
-						list9.Add(new MenuItemSplitLine());
-						list9.Add(new MenuItemCustomAnimation());
-						list9.Add(new MenuItemChartSetting());
-						dlgContextMenu9.CreateMenu(list9);
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemCustomAnimation());
+						menuElements.Add(new MenuItemChartSetting());
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is ItemWordCloud)
+					else if (allSameType && baseInstance is ItemWordCloud)
 					{
-						DlgContextMenu dlgContextMenu10 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list10 = new List<MenuElement>();
-						list10.Add(new MenuItemCopyItems());
-						list10.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list10.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list10.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list10.Add(new MenuItemDeleteItem());
-						dlgContextMenu10.CreateMenu(list10);
+						menuElements.Add(new MenuItemDeleteItem());
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
-					else if (flag && baseInstance is ItemFormComp)
+					else if (allSameType && baseInstance is ItemFormComp)
 					{
 						// A form that is not being edited gets form-level copy and cut. Row and
 						// column commands appear only when cells are selected.
 						if (!Text3DInputUtility.Instance.isFocus)
 						{
-							DlgContextMenu dlgContextMenu11 = UIManager.Instance.Open<DlgContextMenu>();
-							List<MenuElement> list11 = new List<MenuElement>();
-							list11.Add(new MenuItemCopyForm());
-							list11.Add(new MenuItemCutForm());
+							DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+							List<MenuElement> menuElements = new List<MenuElement>();
+							menuElements.Add(new MenuItemCopyForm());
+							menuElements.Add(new MenuItemCutForm());
 							if (ClipboardManager.Instance.IsClipboardEmpty())
 							{
-								list11.Add(new MenuItemPasteItems
+								menuElements.Add(new MenuItemPasteItems
 								{
 									isActive = false
 								});
 							}
 							else
 							{
-								list11.Add(new MenuItemPasteItems());
+								menuElements.Add(new MenuItemPasteItems());
 							}
 							ItemFormComp itemFormComp = baseInstance as ItemFormComp;
 							List<FormItem> selectedFormItemList = itemFormComp.GetSelectedFormItemList();
 							if (selectedFormItemList != null && selectedFormItemList.Count > 0)
 							{
-								list11.Add(new MenuItemSplitLine());
-								list11.Add(new MenuItemInsertFormCell());
-								list11.Add(new MenuItemDeleteFormRow());
-								list11.Add(new MenuItemDeleteFormColumn());
+								menuElements.Add(new MenuItemSplitLine());
+								menuElements.Add(new MenuItemInsertFormCell());
+								menuElements.Add(new MenuItemDeleteFormRow());
+								menuElements.Add(new MenuItemDeleteFormColumn());
 							}
-							list11.Add(new MenuItemDeleteForm());
-							list11.Add(new MenuItemSplitLine());
-							list11.Add(new MenuItemFormSetting());
-							list11.Add(new MenuItemSplitLine());
-							list11.Add(new MenuItemCustomAnimation());
-							list11.Add(new MenuItemHyperlink
+							menuElements.Add(new MenuItemDeleteForm());
+							menuElements.Add(new MenuItemSplitLine());
+							menuElements.Add(new MenuItemFormSetting());
+							menuElements.Add(new MenuItemSplitLine());
+							menuElements.Add(new MenuItemCustomAnimation());
+							menuElements.Add(new MenuItemHyperlink
 							{
 								isActive = false
 							});
-							dlgContextMenu11.CreateMenu(list11);
+							dlgContextMenu.CreateMenu(menuElements);
 						}
 						else
 						{
-							DlgContextMenu dlgContextMenu12 = UIManager.Instance.Open<DlgContextMenu>();
-							List<MenuElement> list12 = new List<MenuElement>();
+							DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+							List<MenuElement> menuElements = new List<MenuElement>();
 							// While a form cell is being edited, form copy and cut follow the text
 							// selection, and paste acts on text rather than items.
 							if (!Text3DInputUtility.Instance.input.hasSelection)
 							{
-								list12.Add(new MenuItemCopyForm
+								menuElements.Add(new MenuItemCopyForm
 								{
 									isActive = false
 								});
-								list12.Add(new MenuItemCutForm
+								menuElements.Add(new MenuItemCutForm
 								{
 									isActive = false
 								});
 							}
 							else if (Text3DInputUtility.Instance.input.hasSelection)
 							{
-								list12.Add(new MenuItemCopyForm());
-								list12.Add(new MenuItemCutForm());
+								menuElements.Add(new MenuItemCopyForm());
+								menuElements.Add(new MenuItemCutForm());
 							}
 							if (ClipboardManager.Instance.IsClipboardEmpty())
 							{
-								list12.Add(new MenuItemPasteText
+								menuElements.Add(new MenuItemPasteText
 								{
 									isActive = false
 								});
 							}
 							else
 							{
-								list12.Add(new MenuItemPasteText());
+								menuElements.Add(new MenuItemPasteText());
 							}
-							list12.Add(new MenuItemSplitLine());
-							list12.Add(new MenuItemInsertFormCell());
-							list12.Add(new MenuItemDeleteFormRow());
-							list12.Add(new MenuItemDeleteFormColumn());
-							list12.Add(new MenuItemDeleteForm());
-							list12.Add(new MenuItemSplitLine());
-							list12.Add(new MenuItemFormSetting());
-							list12.Add(new MenuItemSplitLine());
-							list12.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_DISABLETEXTEDIT"), "ContextMenu_EndTextInput_nor", "ContextMenu_EndTextInput_dis", true, delegate
+							menuElements.Add(new MenuItemSplitLine());
+							menuElements.Add(new MenuItemInsertFormCell());
+							menuElements.Add(new MenuItemDeleteFormRow());
+							menuElements.Add(new MenuItemDeleteFormColumn());
+							menuElements.Add(new MenuItemDeleteForm());
+							menuElements.Add(new MenuItemSplitLine());
+							menuElements.Add(new MenuItemFormSetting());
+							menuElements.Add(new MenuItemSplitLine());
+							menuElements.Add(new MenuItemPrefabWithoutChildMenu(MultiLanguageManager.Instance.GetStringByID("RM_MENUCONST_DISABLETEXTEDIT"), "ContextMenu_EndTextInput_nor", "ContextMenu_EndTextInput_dis", true, delegate
 							{
 								Text3DInputUtility.Instance.DeactivateInput();
 							}));
-							list12.Add(new MenuItemSplitLine());
-							list12.Add(new MenuItemCustomAnimation());
+							menuElements.Add(new MenuItemSplitLine());
+							menuElements.Add(new MenuItemCustomAnimation());
 							if (selectedItems.Count <= 1)
 							{
 								baseInstance.Root.GetComponent<ItemHyperlinkOperation>().HideTip();
-								IHyperlinkInstance hyperlinkInstance6 = HyperLinkRule.Instance.GetHyperlinkInstance();
-								if (hyperlinkInstance6 != null && hyperlinkInstance6.GetHyperlinkData() != null)
+								IHyperlinkInstance hyperlinkInstance = HyperLinkRule.Instance.GetHyperlinkInstance();
+								if (hyperlinkInstance != null && hyperlinkInstance.GetHyperlinkData() != null)
 								{
-									list12.Add(new MenuItemHyperlink(true, hyperlinkInstance6, true));
-									list12.Add(new MenuItemSplitLine());
-									if (hyperlinkInstance6.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance6.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
+									menuElements.Add(new MenuItemHyperlink(true, hyperlinkInstance, true));
+									menuElements.Add(new MenuItemSplitLine());
+									if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData && !(hyperlinkInstance.GetHyperlinkData() as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.LastPage))
 									{
-										list12.Add(new MenuItemHyperlinkOpen(hyperlinkInstance6)
+										menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance)
 										{
 											isActive = false
 										});
 									}
 									else
 									{
-										list12.Add(new MenuItemHyperlinkOpen(hyperlinkInstance6));
+										menuElements.Add(new MenuItemHyperlinkOpen(hyperlinkInstance));
 									}
-									list12.Add(new MenuItemSplitLine());
-									if (hyperlinkInstance6.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance6.GetHyperlinkData() is HyperlinkNoneData)
+									menuElements.Add(new MenuItemSplitLine());
+									if (hyperlinkInstance.GetHyperlinkData() is HyperlinkSwitchPageData || hyperlinkInstance.GetHyperlinkData() is HyperlinkNoneData)
 									{
-										list12.Add(new MenuItemHyperlinkCopy
+										menuElements.Add(new MenuItemHyperlinkCopy
 										{
 											isActive = false
 										});
 									}
 									else
 									{
-										list12.Add(new MenuItemHyperlinkCopy(hyperlinkInstance6));
+										menuElements.Add(new MenuItemHyperlinkCopy(hyperlinkInstance));
 									}
-									list12.Add(new MenuItemSplitLine());
-									list12.Add(new MenuItemHyperlinkDelete(hyperlinkInstance6));
+									menuElements.Add(new MenuItemSplitLine());
+									menuElements.Add(new MenuItemHyperlinkDelete(hyperlinkInstance));
 								}
 								else
 								{
-									list12.Add(new MenuItemHyperlink(false, hyperlinkInstance6, true));
+									menuElements.Add(new MenuItemHyperlink(false, hyperlinkInstance, true));
 								}
 							}
 							else
 							{
-								list12.Add(new MenuItemHyperlink
+								menuElements.Add(new MenuItemHyperlink
 								{
 									isActive = false
 								});
 							}
-							dlgContextMenu12.CreateMenu(list12);
+							dlgContextMenu.CreateMenu(menuElements);
 							if (PublicSettingManager.Instance.PublicSettingModel.EnableShortcutToolByRightMenu && ModuleUIManager.Instance.IsItemActive("EditControl_TextEdit"))
 							{
-								DlgTextShortcutTool dlgTextShortcutTool2 = UIManager.Instance.Open<DlgTextShortcutTool>();
-								dlgTextShortcutTool2.exitType = DlgTextShortcutTool.ExitType.Immediately;
+								DlgTextShortcutTool dlgTextShortcutTool = UIManager.Instance.Open<DlgTextShortcutTool>();
+								dlgTextShortcutTool.exitType = DlgTextShortcutTool.ExitType.Immediately;
 							}
 						}
 						break;
 					}
-					else if (flag && baseInstance is ItemDynamicNumber)
+					else if (allSameType && baseInstance is ItemDynamicNumber)
 					{
-						DlgContextMenu dlgContextMenu13 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list13 = new List<MenuElement>();
-						list13.Add(new MenuItemCopyItems());
-						list13.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list13.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list13.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list13.Add(new MenuItemDeleteItem());
-						dlgContextMenu13.CreateMenu(list13);
+						menuElements.Add(new MenuItemDeleteItem());
+						dlgContextMenu.CreateMenu(menuElements);
 					}
 					// This generic menu is for mixed selections. It offers only clipboard, delete,
 					// animation and a disabled hyperlink entry.
-					if (!flag)
+					if (!allSameType)
 					{
-						DlgContextMenu dlgContextMenu14 = UIManager.Instance.Open<DlgContextMenu>();
-						List<MenuElement> list14 = new List<MenuElement>();
-						list14.Add(new MenuItemCopyItems());
-						list14.Add(new MenuItemCutItems());
+						DlgContextMenu dlgContextMenu = UIManager.Instance.Open<DlgContextMenu>();
+						List<MenuElement> menuElements = new List<MenuElement>();
+						menuElements.Add(new MenuItemCopyItems());
+						menuElements.Add(new MenuItemCutItems());
 						if (ClipboardManager.Instance.IsClipboardEmpty())
 						{
-							list14.Add(new MenuItemPasteItems
+							menuElements.Add(new MenuItemPasteItems
 							{
 								isActive = false
 							});
 						}
 						else
 						{
-							list14.Add(new MenuItemPasteItems());
+							menuElements.Add(new MenuItemPasteItems());
 						}
-						list14.Add(new MenuItemDeleteItem());
-						list14.Add(new MenuItemSplitLine());
-						list14.Add(new MenuItemCustomAnimation());
-						list14.Add(new MenuItemHyperlink
+						menuElements.Add(new MenuItemDeleteItem());
+						menuElements.Add(new MenuItemSplitLine());
+						menuElements.Add(new MenuItemCustomAnimation());
+						menuElements.Add(new MenuItemHyperlink
 						{
 							isActive = false
 						});
-						dlgContextMenu14.CreateMenu(list14);
+						dlgContextMenu.CreateMenu(menuElements);
 						break;
 					}
 				}
@@ -1371,11 +1371,11 @@ namespace EltaTix
 				// captured before the move. The undo step built below is the difference between
 				// these values and the state after the move, so they must be taken before
 				// OnMouseDownEvent runs.
-				Vector3[] array = new Vector3[selectedItems.Count];
-				Vector3[] array2 = new Vector3[selectedItems.Count];
-				Vector3[] array3 = new Vector3[selectedItems.Count];
-				float[] array4 = new float[selectedItems.Count];
-				float[] array5 = new float[selectedItems.Count];
+				Vector3[] positions = new Vector3[selectedItems.Count];
+				Vector3[] rotations = new Vector3[selectedItems.Count];
+				Vector3[] scales = new Vector3[selectedItems.Count];
+				float[] widths = new float[selectedItems.Count];
+				float[] heights = new float[selectedItems.Count];
 				ShortcutAxisMoveGizmoInfo shortcutAxisMoveGizmoInfo = new ShortcutAxisMoveGizmoInfo();
 				shortcutAxisMoveGizmoInfo.allObjs = new GameObject[selectedItems.Count];
 				for (int i = 0; i < selectedItems.Count; i++)
@@ -1384,22 +1384,22 @@ namespace EltaTix
 					BaseInstance baseInstance = selectedItems[i];
 					if (baseInstance != null)
 					{
-						array4[i] = baseInstance.Data.Width;
-						array5[i] = baseInstance.Data.Height;
+						widths[i] = baseInstance.Data.Width;
+						heights[i] = baseInstance.Data.Height;
 						if (baseInstance.Root.transform is RectTransform)
 						{
 							// Items whose root is a RectTransform take their size from the rect
 							// instead of Data, so the before values match what the transform
 							// reports after the move.
-							array4[i] = (baseInstance.Root.transform as RectTransform).rect.width;
-							array5[i] = (baseInstance.Root.transform as RectTransform).rect.height;
+							widths[i] = (baseInstance.Root.transform as RectTransform).rect.width;
+							heights[i] = (baseInstance.Root.transform as RectTransform).rect.height;
 						}
-						array[i] = baseInstance.Root.transform.localPosition;
+						positions[i] = baseInstance.Root.transform.localPosition;
 						// The before rotation comes from Data.LocalRotation, but the after
 						// rotation is read from transform.localEulerAngles. Both must describe the
 						// same angles, or HaveChange will report a change that never happened.
-						array2[i] = baseInstance.Data.LocalRotation;
-						array3[i] = baseInstance.Data.LocalScale;
+						rotations[i] = baseInstance.Data.LocalRotation;
+						scales[i] = baseInstance.Data.LocalScale;
 					}
 				}
 				shortcutAxisMoveGizmoInfo.camera = SylaTec.CameraManager.MainCamera;
@@ -1411,10 +1411,10 @@ namespace EltaTix
 				if (gizmo2DObjList != null)
 				{
 					MonGizmoScript component = gizmo2DObjList[0].GetComponent<MonGizmoScript>();
-					Vector3[] array6 = new Vector3[4];
-					component.GizmoComponent.MoveStep.GetWorldCorners(array6);
-					Vector2 a = RectTransformUtility.WorldToScreenPoint(BasicOperation.CameraManager.Instance.GizmoCam, array6[0]);
-					Vector2 b = RectTransformUtility.WorldToScreenPoint(BasicOperation.CameraManager.Instance.GizmoCam, array6[2]);
+					Vector3[] corners = new Vector3[4];
+					component.GizmoComponent.MoveStep.GetWorldCorners(corners);
+					Vector2 a = RectTransformUtility.WorldToScreenPoint(BasicOperation.CameraManager.Instance.GizmoCam, corners[0]);
+					Vector2 b = RectTransformUtility.WorldToScreenPoint(BasicOperation.CameraManager.Instance.GizmoCam, corners[2]);
 					// Corners 0 and 2 of GetWorldCorners are opposite corners of the rect, so
 					// their midpoint is its centre. For example, (100,50) and (140,90) give
 					// (120,70).
@@ -1432,8 +1432,8 @@ namespace EltaTix
 					shortcutAxisMoveGizmoInfo.forward = false;
 					shortcutAxisMove.OnMouseDownEvent(shortcutAxisMoveGizmoInfo);
 				}
-				List<UndoRedoOperation> list = new List<UndoRedoOperation>();
-				List<PageInstance> list2 = new List<PageInstance>();
+				List<UndoRedoOperation> operations = new List<UndoRedoOperation>();
+				List<PageInstance> pages = new List<PageInstance>();
 				for (int i = 0; i < selectedItems.Count; i++)
 				{
 					if (selectedItems[i] is ItemImageComp)
@@ -1445,37 +1445,37 @@ namespace EltaTix
 							// This is the offset the move applied to a cropped image, worked out
 							// as position now minus position before. For example, going from
 							// (0,0,0) to (0,0,-2) hands (0,0,-2) to the crop controller.
-							Vector3 localPos = selectedItems[i].Root.transform.localPosition - array[i];
+							Vector3 localPos = selectedItems[i].Root.transform.localPosition - positions[i];
 							DependencyInjection.Container.Resolve<ImageCutEditController>().SaveImageLocalPosAfterDrag(itemDataImage, localPos);
 						}
 					}
-					UndoRedoItemModify undoRedoItemModify = new UndoRedoItemModify(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, selectedItems[i], array[i], array2[i], array3[i], array4[i], array5[i], selectedItems[i].Root.transform.localPosition, selectedItems[i].Root.transform.localEulerAngles, selectedItems[i].Root.transform.localScale, selectedItems[i].Data.Width, selectedItems[i].Data.Height);
+					UndoRedoItemModify undoRedoItemModify = new UndoRedoItemModify(FileManager.Instance.CurrentFile, FileManager.Instance.CurrentFile.CurrentPage, selectedItems[i], positions[i], rotations[i], scales[i], widths[i], heights[i], selectedItems[i].Root.transform.localPosition, selectedItems[i].Root.transform.localEulerAngles, selectedItems[i].Root.transform.localScale, selectedItems[i].Data.Width, selectedItems[i].Data.Height);
 					// Only items that actually changed get an undo entry, so a scroll that moves
 					// nothing adds nothing to the undo stack.
 					if (undoRedoItemModify.HaveChange())
 					{
-						list.Add(undoRedoItemModify);
+						operations.Add(undoRedoItemModify);
 					}
 					// Each page that holds a selected item is collected once, so a page with
 					// several moved items is snapshotted only once.
 					PageInstance page = FileManager.Instance.GetPage(selectedItems[i]);
-					if (page != null && !list2.Contains(page))
+					if (page != null && !pages.Contains(page))
 					{
-						list2.Add(page);
+						pages.Add(page);
 					}
 				}
-				if (list.Count > 0)
+				if (operations.Count > 0)
 				{
 					// All changed items go into a single multi-operation, so one undo reverts the
 					// whole scroll step for every selected item.
-					UndoRedoMultiOperations undoOp = new UndoRedoMultiOperations(list);
+					UndoRedoMultiOperations undoOp = new UndoRedoMultiOperations(operations);
 					PriviZo.UndoRedo.UndoRedoManager.Instance.AddOperation(undoOp);
 				}
-				if (list2.Count > 0)
+				if (pages.Count > 0)
 				{
-					for (int j = 0; j < list2.Count; j++)
+					for (int j = 0; j < pages.Count; j++)
 					{
-						SnapshotHelper.SnapshotPage(list2[j]);
+						SnapshotHelper.SnapshotPage(pages[j]);
 					}
 				}
 				// The operation label depends on the wheel direction. It is empty when neither

@@ -45,11 +45,11 @@ namespace EltaTix
             bool result = true;
 			if (!PlatformUtility.IsAndroid)
             {
-                IntPtr num = PPTMutex.Create();
+                IntPtr mutex = PPTMutex.Create();
 				
 				// A zero handle or ERROR_ALREADY_EXISTS both count as another running copy;
 				// Android never reaches this check and always passes.
-				if (num == IntPtr.Zero || WindowsAPI.GetLastError() == 183L /* ERROR_ALREADY_EXISTS */)
+				if (mutex == IntPtr.Zero || WindowsAPI.GetLastError() == 183L /* ERROR_ALREADY_EXISTS */)
                 {
                     result = false;
                 }

@@ -100,7 +100,7 @@ namespace EltaTix
                 // Stays null unless every item has exactly the type of the first, e.g. three
                 // ItemText gives ItemText, while ItemText plus ItemShape2D gives null. Subclasses
                 // count as different types.
-                Type itemInstanceType2 = null;
+                Type sharedType = null;
                 for(int i = 0; i < items.Count; i++)
                 {
                     if(i == 0)
@@ -116,12 +116,12 @@ namespace EltaTix
                     }
                     else if(i == items.Count - 1)
                     {
-                        itemInstanceType2 = itemInstanceType;
+                        sharedType = itemInstanceType;
                         break;
                     }
                 }
 
-                if (itemInstanceType2 != null)
+                if (sharedType != null)
                 {
                     int index = 0;
                     // Registration order does not matter here; the first entry whose object type
@@ -129,7 +129,7 @@ namespace EltaTix
                     // depends on dictionary order.
                     foreach(KeyValuePair<Type, ChildMenuBarInfo> pair in _dicChildMenuBar)
                     {
-                        if (pair.Value.itemInstanceType == itemInstanceType2)
+                        if (pair.Value.itemInstanceType == sharedType)
                         {
                             ShowChildMenuBar(pair.Key);
                             break;

@@ -339,26 +339,26 @@ namespace EltaTix
                                     {
                                         if (FileManager.Instance.CurrentFile != null && FileManager.Instance.CurrentFile.CurrentPage != null)
                                         {
-                                            BaseInstance item1 = itemList[i];
-                                            if (item1 is ItemMathComp)
+                                            BaseInstance selectedItem = itemList[i];
+                                            if (selectedItem is ItemMathComp)
                                             {
-                                                ItemMathComp math = item1 as ItemMathComp;
-                                                var math1 = math.Data as ItemDataMath;
+                                                ItemMathComp math = selectedItem as ItemMathComp;
+                                                var mathData = math.Data as ItemDataMath;
                                                 // The old values are captured before mutation so
                                                 // that the undo record can restore them.
-                                                string oldResFile = math1.ResFile;
-                                                string oldPath = math1.AbsolutePath;
-                                                string oldFormula = math1.Formula;
-                                                Vector3 oldPos = math1.LocalPosition;
-                                                Vector3 oldRot = math1.LocalRotation;
-                                                Vector3 oldSca = math1.LocalScale;
-                                                float oldWidth = math1.Width;
-                                                float oldHeight = math1.Height;
-                                                math1.AbsolutePath = dicRes[item];
-                                                math1.Formula = formula;
-                                                math1.ResFile = item;
-                                                math.Data = math1;
-                                                math.itemDataMath = math1;
+                                                string oldResFile = mathData.ResFile;
+                                                string oldPath = mathData.AbsolutePath;
+                                                string oldFormula = mathData.Formula;
+                                                Vector3 oldPos = mathData.LocalPosition;
+                                                Vector3 oldRot = mathData.LocalRotation;
+                                                Vector3 oldSca = mathData.LocalScale;
+                                                float oldWidth = mathData.Width;
+                                                float oldHeight = mathData.Height;
+                                                mathData.AbsolutePath = dicRes[item];
+                                                mathData.Formula = formula;
+                                                mathData.ResFile = item;
+                                                math.Data = mathData;
+                                                math.itemDataMath = mathData;
                                                 math.ReflushMath();
                                                 // Position and size are readjusted after the new
                                                 // image loads. The change made here is therefore

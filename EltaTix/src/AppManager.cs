@@ -280,7 +280,7 @@ namespace EltaTix
         {
             try
             {
-                var time0 = Time.realtimeSinceStartup;
+                var startTime = Time.realtimeSinceStartup;
                 Application.targetFrameRate = 30;
                 LogHelper.Log(string.Format("AppManager Initialize time {0}", Time.realtimeSinceStartup));
                 OnBeforeInit?.Invoke();
@@ -584,7 +584,7 @@ namespace EltaTix
                 _lateInitFlag = true;
                 OnInitComplete?.Invoke();
 
-                LogHelper.Log(string.Format("AppManager Initialize total time {0}", Time.realtimeSinceStartup - time0));
+                LogHelper.Log(string.Format("AppManager Initialize total time {0}", Time.realtimeSinceStartup - startTime));
             }
             catch (Exception ex)
             {

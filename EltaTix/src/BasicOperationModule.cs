@@ -297,18 +297,18 @@ namespace EltaTix {
         /// </summary>
         private void OnGizmo2DEventInvoke(GameObject obj, Vector3 preLocation, Vector3 afterLocation) {
             if (obj != null) {
-                Vector3 param2 = afterLocation - preLocation;
+                Vector3 movement = afterLocation - preLocation;
                 Vector3 dir = SylaTec.CameraManager.MainCamera.transform.forward;
                 string type = string.Empty;
-                if (Vector3.Dot(param2, dir) > 0) {
+                if (Vector3.Dot(movement, dir) > 0) {
                     type = "调远";
                 }
                 else {
                     type = "调近";
                 }
-                Dictionary<string, string> param3 = new Dictionary<string, string>();
-                param3.Add("OperateType", type);
-                PriviZo.Statistic.StatisticManager.Instance.StatisticEventMap(StatisticEventImpl.Instance.statisticData[StatisticEventType.MainStageArea_AdjustItemDistance], param3);
+                Dictionary<string, string> eventParams = new Dictionary<string, string>();
+                eventParams.Add("OperateType", type);
+                PriviZo.Statistic.StatisticManager.Instance.StatisticEventMap(StatisticEventImpl.Instance.statisticData[StatisticEventType.MainStageArea_AdjustItemDistance], eventParams);
             }
         }
 

@@ -120,8 +120,8 @@ namespace EltaTix
                 _listStyleItem.Add(item);
             }
 
-            List<VideoStyle> styleList1 = VideoStyleData.Instance.getStyleByType(VideoStyleType.ENTITY_STYLE);
-            for (int i = 0; i < styleList1.Count; i++)
+            List<VideoStyle> entityStyleList = VideoStyleData.Instance.getStyleByType(VideoStyleType.ENTITY_STYLE);
+            for (int i = 0; i < entityStyleList.Count; i++)
             {
                 GameObject obj = GameObject.Instantiate(_styleItemPrefab.gameObject);
                 obj.transform.SetParent(_entityGroup.transform);
@@ -129,16 +129,16 @@ namespace EltaTix
                 obj.transform.localPosition = Vector3.zero;
                 UIVideoStyleItem item = obj.AddComponent<UIVideoStyleItem>();
                 item.Init();
-                item.StyleID = styleList1[i].id;
+                item.StyleID = entityStyleList[i].id;
                 item.onPreview = PreviewVideoStyle;
                 item.onCancelPreview = CancelPreviewVideoStyle;
                 item.OnChoose = ChooseVideoStyle;
                 _listStyleItem.Add(item);
             }
 
-            List<VideoStyle> styleList2 = VideoStyleData.Instance.getStyleByType(VideoStyleType.CONCEPT_STYLE);
+            List<VideoStyle> conceptStyleList = VideoStyleData.Instance.getStyleByType(VideoStyleType.CONCEPT_STYLE);
 
-            for (int i = 0; i < styleList2.Count; i++)
+            for (int i = 0; i < conceptStyleList.Count; i++)
             {
                 GameObject obj = GameObject.Instantiate(_styleItemPrefab.gameObject);
                 obj.transform.SetParent(_conceptGroup.transform);
@@ -146,7 +146,7 @@ namespace EltaTix
                 obj.transform.localPosition = Vector3.zero;
                 UIVideoStyleItem item = obj.AddComponent<UIVideoStyleItem>();
                 item.Init();
-                item.StyleID = styleList2[i].id;
+                item.StyleID = conceptStyleList[i].id;
                 item.onPreview = PreviewVideoStyle;
                 item.onCancelPreview = CancelPreviewVideoStyle;
                 item.OnChoose = ChooseVideoStyle;

@@ -1247,8 +1247,7 @@ namespace EltaTix
                     transform.GetWorldCorners(vectors);
                     for (int i = 0; i < vectors.Length; i++)
                     {
-                        Vector2 v2 = RectTransformUtility.WorldToScreenPoint(CameraManager.UICamera, vectors[i]);
-                        ret[i] = v2;
+                        ret[i] = RectTransformUtility.WorldToScreenPoint(CameraManager.UICamera, vectors[i]);
                     }
                 }
             }

@@ -162,8 +162,7 @@ namespace EltaTix
                     // be applied, so a later drag scales from the same corner.
                     if (NoteModel.NotePanel.NoteScaleData != null)
                     {
-                        var temp = data.Pivot;
-                        NoteModel.NotePanel.NoteScaleData.LastPivot = OutputPivot(temp);
+                        NoteModel.NotePanel.NoteScaleData.LastPivot = OutputPivot(data.Pivot);
                     }
                     var rrr = _curPlayNote[0] as RectTransform;
                     rrr.pivot = data.Pivot;

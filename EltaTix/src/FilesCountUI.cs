@@ -118,8 +118,7 @@ namespace EltaTix
                 // button's lower-left corner in screen space.
                 Vector3[] v = new Vector3[4];
                 (transform as RectTransform).GetWorldCorners(v);
-                Vector2 b = RectTransformUtility.WorldToScreenPoint(CameraManager.UICamera, v[0]);
-                dlg.SetPosition(b);
+                dlg.SetPosition(RectTransformUtility.WorldToScreenPoint(CameraManager.UICamera, v[0]));
             }
         }
         private Text textCount = null;

@@ -1242,13 +1242,13 @@ namespace EltaTix
             // Only the '%' sign is stripped before parsing. Text that cannot be read as a number
             // counts as 0, and a decimal value is rounded down.
             float.TryParse(percent.Replace("%", ""), NumberStyles.Float, CultureInfo.InvariantCulture, out float parsed);
-            int son = (int)Math.Floor(parsed);
-            son += value;
-            son = Mathf.Clamp(son, 0, 100);
-            float delayPercent = son / 100f;
-            _oneByOneInputField.text = $"{son}%";
-            _oneByOneUp.interactable = son != 100;
-            _oneByOneDown.interactable = son != 0;
+            int percentValue = (int)Math.Floor(parsed);
+            percentValue += value;
+            percentValue = Mathf.Clamp(percentValue, 0, 100);
+            float delayPercent = percentValue / 100f;
+            _oneByOneInputField.text = $"{percentValue}%";
+            _oneByOneUp.interactable = percentValue != 100;
+            _oneByOneDown.interactable = percentValue != 0;
             SetSelectionByName("delayPercent", delayPercent, _oneByOneToggle.isOn, false);
         }
 

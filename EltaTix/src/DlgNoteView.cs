@@ -164,10 +164,10 @@ namespace EltaTix
                     {
                         NoteModel.NotePanel.NoteScaleData.LastPivot = OutputPivot(data.Pivot);
                     }
-                    var rrr = _curPlayNote[0] as RectTransform;
-                    rrr.pivot = data.Pivot;
-                    rrr.anchoredPosition = data.AnchoredPos;
-                    rrr.sizeDelta = data.SizeDelta;
+                    var panelRect = _curPlayNote[0] as RectTransform;
+                    panelRect.pivot = data.Pivot;
+                    panelRect.anchoredPosition = data.AnchoredPos;
+                    panelRect.sizeDelta = data.SizeDelta;
                     _uiNote.RefreshNoteData(data, true,true);//刷新当前的数据
                 }
                 else

@@ -753,7 +753,7 @@ namespace EltaTix
             _sceneImageList.gameObject.SetActive(hasDetailRes);
         }
 
-        private void OnRefreshEvent(string xx)
+        private void OnRefreshEvent(string href)
         {
             RefreshUI(_hasPreviewRes);
         }

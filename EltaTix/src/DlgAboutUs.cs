@@ -58,25 +58,24 @@ namespace EltaTix
             Transform background = transform.Find("Background")?.GetComponent<Transform>();
             background.AddComponent<UIMiddleCenterAdapter>();
             base.OnEnter();
-            Transform transform1 = transform;
 
-            _btnClose = transform1.FindDeepChildComponent<Button>("Background/BtnClose", true);
+            _btnClose = transform.FindDeepChildComponent<Button>("Background/BtnClose", true);
             _btnClose.onClick.AddListener(OnCloseDlgClick);
 
-            _btnUploadLog = transform1.FindDeepChildComponent<Button>("Background/BtnUploadLog", true);
+            _btnUploadLog = transform.FindDeepChildComponent<Button>("Background/BtnUploadLog", true);
             _btnUploadLog.onClick.AddListener(OnUploadLogClick);
-            _btnUploadLogText = transform1.FindDeepChildComponent<Text>("Background/BtnUploadLog/Text", true);
+            _btnUploadLogText = transform.FindDeepChildComponent<Text>("Background/BtnUploadLog/Text", true);
 
-            _tipText = transform1.FindDeepChildComponent<Text>("Background/LoadingTips", true);
+            _tipText = transform.FindDeepChildComponent<Text>("Background/LoadingTips", true);
 
-            _currentVersionText = transform1.FindDeepChildComponent<Text>("Background/TxtPPT/Version/Text", true);
-            _releaseTimeText = transform1.FindDeepChildComponent<Text>("Background/Time", true);
+            _currentVersionText = transform.FindDeepChildComponent<Text>("Background/TxtPPT/Version/Text", true);
+            _releaseTimeText = transform.FindDeepChildComponent<Text>("Background/Time", true);
 
             _userOperationLog.UpLoadSuccessEvent += UpLoadSuccessCallBack;
             _userOperationLog.UpLoadFailedEvent += UpLoadFailedCallBack;
             _userOperationLog.UpLoadNoneEvent += UpLoadNoneCallBack;
 
-            _txtCompanyInfo = transform1.FindDeepChildComponent<Text>("Background/CompanyInfo", true);
+            _txtCompanyInfo = transform.FindDeepChildComponent<Text>("Background/CompanyInfo", true);
 
             SetVersionAndTime();
             RegisterModal();
@@ -183,7 +182,7 @@ namespace EltaTix
             // The version file sits one level above the data folder. Line 2 holds the version and
             // line 3 the release time, and the file needs at least three lines to be used.
             string versionInfoFile = Path.Combine(Application.dataPath, @"../YanYiVersion.dat");
-            bool flag = false;
+            bool versionRead = false;
             if (File.Exists(versionInfoFile))
             {
                 string[] lines = File.ReadAllLines(versionInfoFile);
@@ -191,11 +190,11 @@ namespace EltaTix
                 {
                     _currentVersionText.text = string.IsNullOrEmpty(lines[1]) ? "1.0.0.0" : lines[1];
                     _releaseTimeText.text = string.IsNullOrEmpty(lines[2]) ? "Final.1999.9999.9999" : lines[2]; 
-                    flag = true;
+                    versionRead = true;
                     _serverVersion = _currentVersionText.text;
                 }
             }
-            if (flag == false)
+            if (versionRead == false)
             {
                 _currentVersionText.text = "1.0.0.0";
                 _releaseTimeText.text = "Final.1999.9999.9999"; 

@@ -1230,7 +1230,7 @@ namespace EltaTix
             textScaleValue.text = string.Format("{0}%", valueInt);
             // Setting the slider value raises onValueChanged, which calls SetPageScale again with
             // the same value.
-            sliderScale.value = (float)PageScaleController.Instance.CurrentPageScale;
+            sliderScale.value = PageScaleController.Instance.CurrentPageScale;
         }
         #endregion
         public Vector2[] GetMenuRegionScreenCorners()
@@ -1247,8 +1247,7 @@ namespace EltaTix
                     transform.GetWorldCorners(vectors);
                     for (int i = 0; i < vectors.Length; i++)
                     {
-                        Vector2 v2 = RectTransformUtility.WorldToScreenPoint(CameraManager.UICamera, vectors[i]);
-                        ret[i] = v2;
+                        ret[i] = RectTransformUtility.WorldToScreenPoint(CameraManager.UICamera, vectors[i]);
                     }
                 }
             }
@@ -1310,7 +1309,7 @@ namespace EltaTix
                     {
 
                     }
-                    textNoPage.fontSize = (int)basePixel;
+                    textNoPage.fontSize = basePixel;
                     TextGenerator textGenerator = new TextGenerator();
                     // The preferred size is measured with the screen width as the wrap limit and
                     // zero height, so the text box fits one unconstrained layout of the string.

@@ -143,7 +143,7 @@ namespace EltaTix
                         // shortcut only records the statistic.
                         if (ModuleUIManager.Instance.IsItemActive("DlgHyperlinkMain"))
                         {
-                            DlgHyperlinkMain dlg = UIManager.Instance.Open<DlgHyperlinkMain>() as DlgHyperlinkMain;
+                            DlgHyperlinkMain dlg = UIManager.Instance.Open<DlgHyperlinkMain>();
                             if (dlg != null)
                             {
                                 // The flag tells the dialog whether the link belongs to a

@@ -319,7 +319,7 @@ namespace EltaTix
                         }
                         else if( obj is ItemMathComp)
                         {
-                            var itemDataMath = ((obj as ItemMathComp).itemDataMath) as ItemDataMath;
+                            var itemDataMath = (obj as ItemMathComp).itemDataMath;
                             if (!itemDataMath.IsRealItem)
                             {
                                 obj.Root.GetOrAddComponent<ItemMathHandler>();

@@ -530,7 +530,7 @@ namespace EltaTix
                 int tmpInt = 0;
                 if (Int32.TryParse(e.Model.language.ToString(), out tmpInt))
                 {
-                    e.Model.language = (LanguageType)LanguageType.SimplifiedChinese;
+                    e.Model.language = LanguageType.SimplifiedChinese;
                 }
                 if (Int32.TryParse(e.Model.resourceRegion.ToString(), out tmpInt))
                 {

@@ -442,7 +442,7 @@ namespace EltaTix
                                         CellData copyCellData = tempCopyVerticalContent.FormCellDataList[l];
                                         // The copied text is cloned, so style changes here do not
                                         // affect the clipboard's copy.
-                                        ItemDataText itemDataText = ((BaseData)copyCellData.CellFillStr.Text).Clone() as ItemDataText;
+                                        ItemDataText itemDataText = copyCellData.CellFillStr.Text.Clone() as ItemDataText;
 
                                         // k == 0 means the cell is in the table's first row, which
                                         // takes the copied table's title-row style. Other rows

@@ -559,8 +559,7 @@ namespace EltaTix
             {
 
                 LogHelper.Log($"## Uni Output ## module: 3DPPTEditor cls:AppManager func:Init_WndStyle info: Hide Wnd {hwnd}");
-                // 0 is the Win32 SW_HIDE command.
-                WindowsAPI.ShowWindow(hwnd, 0);
+                WindowsAPI.ShowWindow(hwnd, WindowsAPI.SW_HIDE);
                 WindowsAPI.MoveWindow(hwnd, -1, -1, 1, 1, false);
             }
         }
@@ -633,7 +632,7 @@ namespace EltaTix
             if (!Application.isEditor && !PlatformUtility.IsAndroid)
             {
                 // The window is hidden first, so teardown is not visible to the user.
-                WindowsAPI.ShowWindow(MainWindowHandle, 0);
+                WindowsAPI.ShowWindow(MainWindowHandle, WindowsAPI.SW_HIDE);
             }
             Task.CreateTask(LateRelease(), true);
         }

@@ -272,7 +272,7 @@ namespace EltaTix
                 Thread.Sleep(20);
             }
             WindowsAPI.SetWindowStyle(MainWindowHandle, -16, wndStyle);
-            WindowsAPI.ShowWindow(MainWindowHandle, 0);
+            WindowsAPI.ShowWindow(MainWindowHandle, WindowsAPI.SW_HIDE);
             callback?.Invoke();
         }
 

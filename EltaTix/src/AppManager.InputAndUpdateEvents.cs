@@ -474,8 +474,7 @@ namespace EltaTix
                     // anything that reads TrackIndex during SetGObjByPPTPoint already sees the new
                     // value.
                     pageInstance.TrackIndex = e.SceneTrackIndex;
-                    SceneTrack sceneTrack = e.SceneTrack;
-                    SceneTrackController.Instance.SetGObjByPPTPoint(pageInstance?.Root, sceneTrack, FileManager.Instance.CurrentFile.GetPageIndex(pageInstance));
+                    SceneTrackController.Instance.SetGObjByPPTPoint(pageInstance?.Root, e.SceneTrack, FileManager.Instance.CurrentFile.GetPageIndex(pageInstance));
 
                     // 横竖屏切换后，缩放需要同步
                     if (pageInstance.Root != null)
@@ -493,11 +492,9 @@ namespace EltaTix
 
         private IHyperlinkController Instance_OnGetHyperlinkControllerEvent(IHyperlinkData hyperlinkData)
         {
-            IHyperlinkController controllerInstance = null;
             // The rule receives a null controller and returns the one to use, which may also be
             // null.
-            controllerInstance = HyperLinkRule.Instance.Instance_OnGetHyperlinkControllerEvent(controllerInstance, hyperlinkData);
-            return controllerInstance;
+            return HyperLinkRule.Instance.Instance_OnGetHyperlinkControllerEvent(null, hyperlinkData);
         }
 
         private void OnMouseRightClickUp(MouseManager.ResonseInfo eventinfo)

@@ -48,8 +48,7 @@ namespace EltaTix
             try
             {
                 BasicOperationModule.Instance.Initialize();
-                DealItemBasicOperation dealItemBasicOperation = DependencyInjection.Container.Resolve<DealItemBasicOperation>();
-                dealItemBasicOperation.RegistListener();
+                DependencyInjection.Container.Resolve<DealItemBasicOperation>().RegistListener();
                 OperationManager.Instance.RegisterAttachGizmoListener(OnAttachGizmo);
             }
             catch (System.Exception ex)
@@ -63,8 +62,7 @@ namespace EltaTix
         private void Release_BasicOpModule()
         {
             BasicOperationModule.Instance.Release();
-            DealItemBasicOperation dealItemBasicOperation = DependencyInjection.Container.Resolve<DealItemBasicOperation>();
-            dealItemBasicOperation.RemoveListener();
+            DependencyInjection.Container.Resolve<DealItemBasicOperation>().RemoveListener();
             OperationManager.Instance.RemoveAttachGizmoListener(OnAttachGizmo);
         }
 

@@ -252,14 +252,11 @@ namespace EltaTix
                 // WinMsgHandler must be bound to the window before the procedure, minimise and
                 // restore handlers are registered with it.
                 WinMsgHandler.Init(hwnd);
-                WinMsgHandler.OnWindProcDelegate winProcDelegate = WndProcController.OnWinProc;
-                WinMsgHandler.RegisterWinProcHandle(winProcDelegate);
+                WinMsgHandler.RegisterWinProcHandle(WndProcController.OnWinProc);
 
-                WinMsgHandler.OnWindMiniSizeDelegate osDelegate = WndProcController.OnWinMiniSizeProc;
-                WinMsgHandler.RegisterWindMiniSizeHandle(osDelegate);
+                WinMsgHandler.RegisterWindMiniSizeHandle(WndProcController.OnWinMiniSizeProc);
 
-                WinMsgHandler.OnWindRestoreDelegate restrode = WndProcController.OnWinRestroreProc;
-                WinMsgHandler.RegisterWindRestoreHandle(restrode);
+                WinMsgHandler.RegisterWindRestoreHandle(WndProcController.OnWinRestroreProc);
             }
             catch (Exception e)
             {

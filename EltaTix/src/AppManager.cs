@@ -449,8 +449,7 @@ namespace EltaTix
                 LogHelper.Log(string.Format(" Video Background Module init time {0} ", Time.realtimeSinceStartup - time));
 
                 time = Time.realtimeSinceStartup;
-                var mediaPlayControl = Autofac.DependencyInjection.Container.Resolve<MediaPlayControl>();
-                mediaPlayControl.Init();
+                Autofac.DependencyInjection.Container.Resolve<MediaPlayControl>().Init();
                 LogHelper.Log(string.Format(" Video Module init time {0} ", Time.realtimeSinceStartup - time));
 
                 time = Time.realtimeSinceStartup;
@@ -724,8 +723,7 @@ namespace EltaTix
             {
                 // A fresh MediaEditControl is created just to call Release; the play control
                 // instead comes from the container.
-                MediaEditControl mediaEditControl = new MediaEditControl();
-                mediaEditControl.Release();
+                new MediaEditControl().Release();
                 Autofac.DependencyInjection.Container.Resolve<MediaPlayControl>().Release();
             }
             catch (Exception ex)

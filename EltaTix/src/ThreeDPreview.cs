@@ -580,16 +580,14 @@ namespace EltaTix
             var path = ResourcesCenterDataMgr.Instance.LoadFile("ThreeModel", _entitys[_selectedIndex].Identifier, "", version: 0);
             if (!string.IsNullOrEmpty(path))
             {
-                var insertItemModel = new InsertItemModel();
-                insertItemModel.Insert(path, null);
+                new InsertItemModel().Insert(path, null);
                 StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThreeDPreviewFunction_Insert]);
                 HideLoading();
             }
             else
             {
                 //插入占位符的时候会自动下载，这儿不需要下载
-                var placeholder = new InsertPlaceholder();
-                placeholder.FakeInsert("ThreeModel", _entitys[_selectedIndex], -1);
+                new InsertPlaceholder().FakeInsert("ThreeModel", _entitys[_selectedIndex], -1);
                 StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThreeDPreviewFunction_DownloadResource]);
             }
 
@@ -647,10 +645,9 @@ namespace EltaTix
             // Rounds to two places, then scales to percent, e.g. 0.456 becomes 0.46 and shows
             // "46%".
             double intValue = System.Math.Round(process, 2) * 100;
-            var str = $"{intValue}%";
             if (_loadingText)
             {
-                _loadingText.text = str;
+                _loadingText.text = $"{intValue}%";
             }
         }
     }

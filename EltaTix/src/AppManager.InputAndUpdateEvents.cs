@@ -597,8 +597,8 @@ namespace EltaTix
             //超链接点击在onmouseleftclickdown做支持GAM：D6009405
             if (eventinfo.objTarget != null)
             {
-                BaseInstance common = FileManager.Instance.GetItem(eventinfo.objTarget);
-                if (common != null && common is IHyperlinkInstance)
+                BaseInstance item = FileManager.Instance.GetItem(eventinfo.objTarget);
+                if (item != null && item is IHyperlinkInstance)
                 {
                     IHyperlinkData hyperlinkData = null;
                     if (PPTStateManager.Instance.CurState == FSMStateEnum.Edit)
@@ -613,9 +613,9 @@ namespace EltaTix
                             // handling stays with this manager after the link opens.
                             FocusControl.Instance.SetFocus(this);
                             // 多边形特殊处理
-                            if (HyperLinkRule.Instance.CheckCanInvokeHyperlinkInEditState(common))
+                            if (HyperLinkRule.Instance.CheckCanInvokeHyperlinkInEditState(item))
                             {
-                                IHyperlinkData _hyperlinkData = HyperLinkRule.Instance.GetItemHyperlinkDataOnMousePos(common);
+                                IHyperlinkData _hyperlinkData = HyperLinkRule.Instance.GetItemHyperlinkDataOnMousePos(item);
                                 if (_hyperlinkData != null && HyperLinkRule.Instance.GetHyperlinkChangeCursorPermit(_hyperlinkData))
                                 {
                                     hyperlinkData = _hyperlinkData;
@@ -631,7 +631,7 @@ namespace EltaTix
                             }
                             else
                             {
-                                hyperlinkData = (common as IHyperlinkInstance).GetHyperlinkData();
+                                hyperlinkData = (item as IHyperlinkInstance).GetHyperlinkData();
                                 if (hyperlinkData is HyperlinkSwitchPageData && !(hyperlinkData as HyperlinkSwitchPageData).SwitchPageType.Equals(HyperlinkSwitchPageType.TargetPage))
                                 {
                                     hyperlinkData = null;
@@ -644,14 +644,14 @@ namespace EltaTix
                     if (hyperlinkData != null && !(hyperlinkData is HyperlinkNoneData))
                     {
                         // 表单特殊处理
-                        if (common is ItemFormComp)
+                        if (item is ItemFormComp)
                         {
-                            (common as ItemFormComp).HyperlinkInvoke(true);
+                            (item as ItemFormComp).HyperlinkInvoke(true);
                         }
                         // 弹幕特殊处理
-                        else if (common is ItemText)
+                        else if (item is ItemText)
                         {
-                            (common as ItemText).HyperlinkInvoke(true);
+                            (item as ItemText).HyperlinkInvoke(true);
                         }
                         else
                         {
@@ -693,17 +693,17 @@ namespace EltaTix
         {
             if (eventinfo.objTarget != null)
             {
-                BaseInstance common = FileManager.Instance.GetItem(eventinfo.objTarget);
-                if (common != null && common is IHyperlinkInstance)
+                BaseInstance item = FileManager.Instance.GetItem(eventinfo.objTarget);
+                if (item != null && item is IHyperlinkInstance)
                 {
                     IHyperlinkData hyperlinkData = null;
                     // On mouse up, links fire only in playing mode and need no modifier key.
                     if (PPTStateManager.Instance.CurState == FSMStateEnum.Playing)
                     {
                         // 多边形特殊处理
-                        if (HyperLinkRule.Instance.CheckCanInvokeHyperlinkInEditState(common))
+                        if (HyperLinkRule.Instance.CheckCanInvokeHyperlinkInEditState(item))
                         {
-                            IHyperlinkData _hyperlinkData = HyperLinkRule.Instance.GetItemHyperlinkDataOnMousePos(common);
+                            IHyperlinkData _hyperlinkData = HyperLinkRule.Instance.GetItemHyperlinkDataOnMousePos(item);
                             if (_hyperlinkData != null && HyperLinkRule.Instance.GetHyperlinkChangeCursorPermit(_hyperlinkData))
                             {
                                 hyperlinkData = _hyperlinkData;
@@ -711,20 +711,20 @@ namespace EltaTix
                         }
                         else
                         {
-                            hyperlinkData = (common as IHyperlinkInstance).GetHyperlinkData();
+                            hyperlinkData = (item as IHyperlinkInstance).GetHyperlinkData();
                         }
                     }
                     if (hyperlinkData != null && !(hyperlinkData is HyperlinkNoneData))
                     {
                         // 表单特殊处理
-                        if (common is ItemFormComp)
+                        if (item is ItemFormComp)
                         {
-                            (common as ItemFormComp).HyperlinkInvoke(true);
+                            (item as ItemFormComp).HyperlinkInvoke(true);
                         }
                         // 弹幕特殊处理
-                        else if (common is ItemText)
+                        else if (item is ItemText)
                         {
-                            (common as ItemText).HyperlinkInvoke(true);
+                            (item as ItemText).HyperlinkInvoke(true);
                         }
                         else
                         {

@@ -247,10 +247,10 @@ namespace EltaTix
                 string appVersion = "YanYi";
                 if (File.Exists(appVersionFile))
                 {
-                    String[] strs = File.ReadAllLines(appVersionFile);
-                    if (strs != null && strs.Length >= 3)
+                    String[] lines = File.ReadAllLines(appVersionFile);
+                    if (lines != null && lines.Length >= 3)
                     {
-                        appVersion = string.IsNullOrEmpty(strs[0]) ? "YanYi" : strs[0];
+                        appVersion = string.IsNullOrEmpty(lines[0]) ? "YanYi" : lines[0];
                         LogHelper.Log("appVersion = " + appVersion);
                     }
                 }
@@ -694,10 +694,10 @@ namespace EltaTix
                     filePath = _launcher?.CommandsParser?.CommandParam.filePath;
                 }
 
-                string tmpFilePath = _launcher?.LauncherDataHandler?.launcherMsg.filepath;
-                if (!string.IsNullOrEmpty(tmpFilePath))
+                string launcherFilePath = _launcher?.LauncherDataHandler?.launcherMsg.filepath;
+                if (!string.IsNullOrEmpty(launcherFilePath))
                 {
-                    filePath = tmpFilePath;
+                    filePath = launcherFilePath;
                 }
 
                 if (!string.IsNullOrEmpty(filePath))

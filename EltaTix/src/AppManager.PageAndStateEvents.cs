@@ -67,7 +67,7 @@ namespace EltaTix
                         // The scale is saved here, held at 1 while the scene track and camera are
                         // placed, and put back at the end of this block. Track placement therefore
                         // always runs at a page scale of 1.
-                        float tmpPageScale = PageScaleController.Instance.CurrentPageScale;
+                        float savedPageScale = PageScaleController.Instance.CurrentPageScale;
                         PageScaleController.Instance.SetPageScale(1.0f);
                         // The previous page is looked up by position, CurrentIndex - 1. On the
                         // first page that index is -1, and lastTrackIndex falls back to -1 when no
@@ -83,7 +83,7 @@ namespace EltaTix
                         // SetPageSceneTrack has to run before this lookup.
                         var sceneTrack = SceneTrackController.Instance.GetSceneTrackByPage(FileManager.Instance.CurrentFile.CurrentPage);
                         SceneTrackController.Instance.SetGObjByCamPoint(CameraManager.MainCamera.gameObject, sceneTrack);
-                        PageScaleController.Instance.SetPageScale(tmpPageScale);
+                        PageScaleController.Instance.SetPageScale(savedPageScale);
                     }
                 }
             }
@@ -172,24 +172,24 @@ namespace EltaTix
                 }
                 for (int j = 0; j < backUpItems.Count; j++)
                 {
-                    var obj = backUpItems[j];
+                    var item = backUpItems[j];
                     // Each item has its own try block. An exception while setting up one item is
                     // logged, and the remaining items are still set up.
                     try
                     {
                         // The parent-scale fix runs as a coroutine that waits a frame. The steps
                         // below run right away and do not depend on it.
-                        Task.CreateTask(SetItemParentScale(obj, e.Page), true);
+                        Task.CreateTask(SetItemParentScale(item, e.Page), true);
                         // The layer is set to PPTItem first. Selectable is then applied with false
                         // as the second argument, like the page layer call above.
-                        obj.Root.transform.SetLayer(LayerId.PPTItem);
-                        obj.Root.transform.SetLayer(LayerId.Selectable, false);
-                        var boxColl = obj.Root.GetComponent<BoxCollider>();
+                        item.Root.transform.SetLayer(LayerId.PPTItem);
+                        item.Root.transform.SetLayer(LayerId.Selectable, false);
+                        var boxColl = item.Root.GetComponent<BoxCollider>();
                         // A BoxCollider is added only when the root has none, so an item is never
                         // given a second one.
                         if (boxColl == null)
                         {
-                            boxColl = obj.Root.AddComponent<BoxCollider>();
+                            boxColl = item.Root.AddComponent<BoxCollider>();
                         }
                         // Bounds outlines are on by default, and each branch below turns them off
                         // for its own item type. Audio sets the value to true again on purpose.
@@ -197,42 +197,42 @@ namespace EltaTix
                         // This stays null unless a branch installs its own cursor component. That
                         // decides below whether the generic ItemMouseCursor is added.
                         ItemMouseCursor ItemMouseCursor = null;
-                        if (obj is ItemVideo)
+                        if (item is ItemVideo)
                         {
-                            VideoHandler videoHandler = obj.Root.GetOrAddComponent<VideoHandler>();
-                            videoHandler.itemVideo = (ItemVideo)obj;
+                            VideoHandler videoHandler = item.Root.GetOrAddComponent<VideoHandler>();
+                            videoHandler.itemVideo = (ItemVideo)item;
                             shootBoundsRay = false;
                         }
-                        else if (obj is ItemAudio)
+                        else if (item is ItemAudio)
                         {
-                            AudioHandler audioHandler = obj.Root.GetOrAddComponent<AudioHandler>();
-                            audioHandler.itemAudio = (ItemAudio)obj;
+                            AudioHandler audioHandler = item.Root.GetOrAddComponent<AudioHandler>();
+                            audioHandler.itemAudio = (ItemAudio)item;
                             shootBoundsRay = true;
                         }
-                        else if (obj is ItemText)
+                        else if (item is ItemText)
                         {
-                            (obj as ItemText).LocalScale = Vector3.one;
-                            obj.Root.GetOrAddComponent<TextHandler>();
-                            obj.Root.GetOrAddComponent<FocusItemText>();
-                            obj.Root.GetOrAddComponent<AutoDeleteText>();
-                            obj.Root.GetOrAddComponent<ItemTextHyperlinkOperation>();
+                            (item as ItemText).LocalScale = Vector3.one;
+                            item.Root.GetOrAddComponent<TextHandler>();
+                            item.Root.GetOrAddComponent<FocusItemText>();
+                            item.Root.GetOrAddComponent<AutoDeleteText>();
+                            item.Root.GetOrAddComponent<ItemTextHyperlinkOperation>();
                             shootBoundsRay = false;
                         } 
-                        else if (obj is ItemImageComp)
+                        else if (item is ItemImageComp)
                         {
-                            var imageComp = (ItemImageComp)obj;
+                            var imageComp = (ItemImageComp)item;
                             var filePPT = FileManager.Instance.CurrentFile;
                             if (filePPT != null)
                             {
                                 var curPage = filePPT.CurrentPage;
-                                var index = FileManager.Instance.GetPageIndex(filePPT, curPage);
-                                var index1 = FileManager.Instance.GetPageIndex(filePPT, e.Page);
+                                var currentPageIndex = FileManager.Instance.GetPageIndex(filePPT, curPage);
+                                var itemPageIndex = FileManager.Instance.GetPageIndex(filePPT, e.Page);
                                 // When the new image is on the page being shown, the GIF keeps
                                 // playing. On any other page it is paused, so off-screen GIFs do
                                 // not animate.
-                                if (index == index1)
+                                if (currentPageIndex == itemPageIndex)
                                 {
-                                    Debug.Log($" ## Uni Output ## cls:AppManager func:Instance_OnItemCreated info: current Page Index {index}");
+                                    Debug.Log($" ## Uni Output ## cls:AppManager func:Instance_OnItemCreated info: current Page Index {currentPageIndex}");
                                 }
                                 else
                                 {
@@ -247,44 +247,44 @@ namespace EltaTix
                             }
                             // The image event handler is added whether or not a current file
                             // exists.
-                            obj.Root.GetOrAddComponent<ItemImageEventHandler>();
+                            item.Root.GetOrAddComponent<ItemImageEventHandler>();
                         }
-                        else if (obj is ItemShape2D)
+                        else if (item is ItemShape2D)
                         {
-                            obj.Root.GetOrAddComponent<Shape2DHandler>();
+                            item.Root.GetOrAddComponent<Shape2DHandler>();
                             shootBoundsRay = false;
                         }
-                        else if (obj is PhotoWallComp)
+                        else if (item is PhotoWallComp)
                         {
-                            obj.Root.GetOrAddComponent<PhotoWallHandler>();
+                            item.Root.GetOrAddComponent<PhotoWallHandler>();
                             // The finish event is hooked here and unhooked in OnPhotoWallFinish,
                             // so each photo wall triggers at most one refresh from it.
-                            PhotoWallController.AddComponnetIn(obj.Root.transform, obj as PhotoWallComp);
-                            (obj as PhotoWallComp).EventOnPhotoWallFinish += OnPhotoWallFinish;
+                            PhotoWallController.AddComponnetIn(item.Root.transform, item as PhotoWallComp);
+                            (item as PhotoWallComp).EventOnPhotoWallFinish += OnPhotoWallFinish;
                         }
-                        else if (obj is ItemFormComp)
+                        else if (item is ItemFormComp)
                         {
-                            ItemDataForm itemDataForm = (obj as ItemFormComp).itemDataForm;
+                            ItemDataForm itemDataForm = (item as ItemFormComp).itemDataForm;
                             // Forms that are not real items get only the SVG handler. Real forms
                             // get the full editing set and their own cursor.
                             if (!itemDataForm.IsRealItem)
                             {
-                                obj.Root.GetOrAddComponent<FormSVGHandler>();
+                                item.Root.GetOrAddComponent<FormSVGHandler>();
                             }
                             else
                             {
-                                obj.Root.GetOrAddComponent<FormHandler>();
-                                obj.Root.GetOrAddComponent<FocusItemForm>();
-                                obj.Root.GetOrAddComponent<ItemFormHyperlinkOperation>();
-                                var cursor = obj.Root.GetOrAddComponent<FormMouseCursor>();
-                                cursor.Init(obj as ItemFormComp);
+                                item.Root.GetOrAddComponent<FormHandler>();
+                                item.Root.GetOrAddComponent<FocusItemForm>();
+                                item.Root.GetOrAddComponent<ItemFormHyperlinkOperation>();
+                                var cursor = item.Root.GetOrAddComponent<FormMouseCursor>();
+                                cursor.Init(item as ItemFormComp);
                                 ItemMouseCursor = cursor;
                             }
                             shootBoundsRay = false;
                         }
-                        else if (obj is ItemChart)
+                        else if (item is ItemChart)
                         {
-                            var itemDataChart = (obj as ItemChart).ItemDataChart;
+                            var itemDataChart = (item as ItemChart).ItemDataChart;
                             // Charts that are not real items lose the bounds outline but still get
                             // the chart handlers.
                             if (!itemDataChart.IsRealItem)
@@ -293,54 +293,54 @@ namespace EltaTix
                             }
                             // ChartEditListener uses AddComponent, not GetOrAddComponent, so
                             // running this twice on one root would add a duplicate.
-                            ChartEditListener chartListener = obj.Root.AddComponent<ChartEditListener>();
-                            obj.Root.GetOrAddComponent<ChartHandler>();
-                            obj.Root.GetOrAddComponent<FocusChart3D>();
+                            ChartEditListener chartListener = item.Root.AddComponent<ChartEditListener>();
+                            item.Root.GetOrAddComponent<ChartHandler>();
+                            item.Root.GetOrAddComponent<FocusChart3D>();
                         }
-                        else if (obj is ItemExtendFile)
+                        else if (item is ItemExtendFile)
                         {
-                            obj.Root.GetOrAddComponent<ExternalFileHandler>();
+                            item.Root.GetOrAddComponent<ExternalFileHandler>();
                         }
-                        else if (obj is ItemWordCloud)
+                        else if (item is ItemWordCloud)
                         {
-                            obj.Root.GetOrAddComponent<WordCloudHandler>();
-                            obj.Root.GetOrAddComponent<WordCloudPlayControl>();
+                            item.Root.GetOrAddComponent<WordCloudHandler>();
+                            item.Root.GetOrAddComponent<WordCloudPlayControl>();
                             shootBoundsRay = false;
                         }
-                        else if( obj is HeadFoot.ItemHeadFoot)
+                        else if( item is HeadFoot.ItemHeadFoot)
                         {
                             shootBoundsRay = false;
                         }
-                        else if( obj is ItemDynamicNumber )
+                        else if( item is ItemDynamicNumber )
                         {
-                            obj.Root.GetOrAddComponent<DynamicNumberHandler>();
-                            obj.Root.GetOrAddComponent<DynamicNumberPlayControl>();
+                            item.Root.GetOrAddComponent<DynamicNumberHandler>();
+                            item.Root.GetOrAddComponent<DynamicNumberPlayControl>();
                             shootBoundsRay = false;
                         }
-                        else if( obj is ItemMathComp)
+                        else if( item is ItemMathComp)
                         {
-                            var itemDataMath = (obj as ItemMathComp).itemDataMath;
+                            var itemDataMath = (item as ItemMathComp).itemDataMath;
                             if (!itemDataMath.IsRealItem)
                             {
-                                obj.Root.GetOrAddComponent<ItemMathHandler>();
+                                item.Root.GetOrAddComponent<ItemMathHandler>();
                                 shootBoundsRay = false;
                             } else {
-                                obj.Root.GetOrAddComponent<ItemHandler>();
+                                item.Root.GetOrAddComponent<ItemHandler>();
                             }
                         } 
                         else
                         {
-                            obj.Root.GetOrAddComponent<ItemHandler>();
+                            item.Root.GetOrAddComponent<ItemHandler>();
                         }
                         // The generic cursor is skipped only when the form branch has already
                         // installed a FormMouseCursor.
                         if (ItemMouseCursor == null)
                         {
-                            obj.Root.GetOrAddComponent<ItemMouseCursor>();
+                            item.Root.GetOrAddComponent<ItemMouseCursor>();
                         }
 
                         // items for model list should't be bounds outline.
-                        if ( obj is PriviZo.Model.ItemModel ){
+                        if ( item is PriviZo.Model.ItemModel ){
                             // This comes after the type checks, so model items never get an
                             // outline whatever their branch set.
                             shootBoundsRay = false;
@@ -349,21 +349,21 @@ namespace EltaTix
                         {
                             // This is added with AddComponent, so it relies on this handler
                             // running only once per item.
-                            obj.Root.AddComponent<ItemBounds>();
+                            item.Root.AddComponent<ItemBounds>();
                         }
-                        if (obj is IHyperlinkInstance)
+                        if (item is IHyperlinkInstance)
                         {
-                            obj.Root.GetOrAddComponent<ItemHyperlinkOperation>();
+                            item.Root.GetOrAddComponent<ItemHyperlinkOperation>();
                         }
                         object ItemEvent;
                         // Event data is read from the item's extra properties. It is attached only
                         // when the value under "ItemEvent" is a List<EventData>, and any other
                         // type is ignored.
-                        if ( obj.Data.ExtraPropDic != null && obj.Data.ExtraPropDic.TryGetValue("ItemEvent", out ItemEvent)){
+                        if ( item.Data.ExtraPropDic != null && item.Data.ExtraPropDic.TryGetValue("ItemEvent", out ItemEvent)){
                             var events = ItemEvent as List<EventData>;
                             if (events != null){
-                                var ct = obj.Root.AddComponent<EventListener>();
-                                ct.SetData(events);
+                                var eventListener = item.Root.AddComponent<EventListener>();
+                                eventListener.SetData(events);
                             }
                         }
                     }
@@ -424,12 +424,12 @@ namespace EltaTix
         }
         private string TextConvertPath(string path)
         {
-            string tmpPath = ResFactory.Instance.GetFilePathByResourceId(path, "", "", "");
+            string resolvedPath = ResFactory.Instance.GetFilePathByResourceId(path, "", "", "");
             // When the resource id cannot be resolved to a file path, the input is returned
             // unchanged.
-            if (string.IsNullOrEmpty(tmpPath))
+            if (string.IsNullOrEmpty(resolvedPath))
                 return path;
-            return tmpPath;
+            return resolvedPath;
         }
         IEnumerator SetItemParentScale(BaseInstance item, PageInstance page)
         {
@@ -468,10 +468,10 @@ namespace EltaTix
                             // remembered in this list. The list is cleared first so it only holds
                             // dialogs from this switch.
                             _dlgModelBaseUIs.Clear();
-                            List<DlgBase> btList = UIManager.Instance.GetExistDlgs();
-                            if (btList != null && btList.Count > 0)
+                            List<DlgBase> dialogs = UIManager.Instance.GetExistDlgs();
+                            if (dialogs != null && dialogs.Count > 0)
                             {
-                                foreach (DlgBase dlg in btList)
+                                foreach (DlgBase dlg in dialogs)
                                 {
                                     if (dlg is DlgModelBase && dlg.gameObject.activeSelf)
                                     {
@@ -653,10 +653,10 @@ namespace EltaTix
                         LogHelper.Log("## Cs:AppManager | Func:GeneralKeyboardEventListener | Info:组合按键关闭并上传关闭日志" ,LogHelper.LogType.Log);
                         string sourceRoot = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
                         // This path is under LocalLow, next to the ApplicationData folder.
-                        string tmpweblogPath = sourceRoot + "/../LocalLow/PriviZo/YanYi/output_log.txt";
+                        string weblogPath = sourceRoot + "/../LocalLow/PriviZo/YanYi/output_log.txt";
                         // The daily log name is the current date as yyyyMMdd with .log added.
                         string datestr = System.DateTime.Now.ToString("yyyyMMdd") + ".log";
-                        string tmplogPath = sourceRoot + "/YanYi/Log/" + datestr;
+                        string logPath = sourceRoot + "/YanYi/Log/" + datestr;
                         string targetPath = sourceRoot + "/../LocalLow/PriviZo/YanYi/Log";
                         try{
                             // The target folder is deleted and made again, so the upload holds
@@ -669,8 +669,8 @@ namespace EltaTix
                             string logtarget = targetPath + "/" + datestr;
                             // If the first copy throws, the second one is skipped. The upload
                             // below still runs on whatever the folder holds.
-                            File.Copy(tmpweblogPath, weblogtarget);
-                            File.Copy(tmplogPath, logtarget);
+                            File.Copy(weblogPath, weblogtarget);
+                            File.Copy(logPath, logtarget);
                         }catch(Exception e){
                             LogHelper.LogError(e);
                         }
@@ -694,13 +694,13 @@ namespace EltaTix
                             // Every process with one of these names is closed. Any error is
                             // ignored so the rest of the close steps go on.
                             for(int i = 0 ; i < processlist.Count ; i++){
-                                Process[] tmpProcesses = Process.GetProcessesByName(processlist[i]);
-                                if (tmpProcesses != null && tmpProcesses.Length != 0) {
+                                Process[] processes = Process.GetProcessesByName(processlist[i]);
+                                if (processes != null && processes.Length != 0) {
                                     // Processes that have already exited are skipped before Kill
                                     // is called.
-                                    for (int j = tmpProcesses.Length - 1; j >= 0; j--) {
-                                        if (tmpProcesses[j] != null && !tmpProcesses[j].HasExited) {
-                                            tmpProcesses[j].Kill();
+                                    for (int j = processes.Length - 1; j >= 0; j--) {
+                                        if (processes[j] != null && !processes[j].HasExited) {
+                                            processes[j].Kill();
                                         }
                                     }
                                 }

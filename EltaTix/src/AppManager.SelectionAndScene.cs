@@ -226,7 +226,7 @@ namespace EltaTix
     
       
 
-        private static void EditFormText(ItemText itemText, int pageIndex, bool b)
+        private static void EditFormText(ItemText itemText, int pageIndex, bool show)
         {
             if (itemText != null && itemText.Root != null)
             {
@@ -261,64 +261,64 @@ namespace EltaTix
             FormEventManager.Instance.On3DTextValueChanged(tran, text);
         }
 
-        private static void OnPointerEnterForm(GameObject o, UnityEngine.EventSystems.PointerEventData eventData)
+        private static void OnPointerEnterForm(GameObject formObject, UnityEngine.EventSystems.PointerEventData eventData)
         {
-            MouseEventHandler mouseEventHandler = o.GetComponent<MouseEventHandler>();
+            MouseEventHandler mouseEventHandler = formObject.GetComponent<MouseEventHandler>();
             if (mouseEventHandler != null)
             {
                 mouseEventHandler.OnPointerEnterPrecisely(eventData);
             }
         }
 
-        private static void OnPointerExitForm(GameObject o, UnityEngine.EventSystems.PointerEventData eventData)
+        private static void OnPointerExitForm(GameObject formObject, UnityEngine.EventSystems.PointerEventData eventData)
         {
-            MouseEventHandler mouseEventHandler = o.GetComponent<MouseEventHandler>();
+            MouseEventHandler mouseEventHandler = formObject.GetComponent<MouseEventHandler>();
             if (mouseEventHandler != null)
             {
                 mouseEventHandler.OnPointerExitPrecisely(eventData);
             }
         }
 
-        private static void OnPointerDownForm(GameObject o, UnityEngine.EventSystems.PointerEventData eventData)
+        private static void OnPointerDownForm(GameObject formObject, UnityEngine.EventSystems.PointerEventData eventData)
         {
-            MouseEventHandler mouseEventHandler = o.GetComponent<MouseEventHandler>();
+            MouseEventHandler mouseEventHandler = formObject.GetComponent<MouseEventHandler>();
             if (mouseEventHandler != null)
             {
                 mouseEventHandler.OnPointerDownPrecisely(eventData);
             }
         }
 
-        private static void OnPointerUpForm(GameObject o, UnityEngine.EventSystems.PointerEventData eventData)
+        private static void OnPointerUpForm(GameObject formObject, UnityEngine.EventSystems.PointerEventData eventData)
         {
-            MouseEventHandler mouseEventHandler = o.GetComponent<MouseEventHandler>();
+            MouseEventHandler mouseEventHandler = formObject.GetComponent<MouseEventHandler>();
             if (mouseEventHandler != null)
             {
                 mouseEventHandler.OnPointerUpPrecisely(eventData);
             }
         }
 
-        private static void OnBeginDragForm(GameObject o, UnityEngine.EventSystems.PointerEventData eventData)
+        private static void OnBeginDragForm(GameObject formObject, UnityEngine.EventSystems.PointerEventData eventData)
         {
-            MouseEventHandler mouseEventHandler = o.GetComponent<MouseEventHandler>();
+            MouseEventHandler mouseEventHandler = formObject.GetComponent<MouseEventHandler>();
             if (mouseEventHandler != null)
             {
                 mouseEventHandler.OnBeginDragPrecisely(eventData);
             }
         }
 
-        private static void OnDragForm(GameObject o, UnityEngine.EventSystems.PointerEventData eventData)
+        private static void OnDragForm(GameObject formObject, UnityEngine.EventSystems.PointerEventData eventData)
         {
-            MouseEventHandler mouseEventHandler = o.GetComponent<MouseEventHandler>();
+            MouseEventHandler mouseEventHandler = formObject.GetComponent<MouseEventHandler>();
             if (mouseEventHandler != null)
             {
                 mouseEventHandler.OnDragPrecisely(eventData);
             }
         }
 
-        private static void OnEndDragForm(GameObject o, UnityEngine.EventSystems.PointerEventData eventData)
+        private static void OnEndDragForm(GameObject formObject, UnityEngine.EventSystems.PointerEventData eventData)
         {
         }
-        private static void OnEnableMouseEventHandler(GameObject o, bool enable)
+        private static void OnEnableMouseEventHandler(GameObject formObject, bool enable)
         {
         }
 
@@ -373,10 +373,10 @@ namespace EltaTix
                     // When none do, the current form item is cleared.
                     if (instance != null && instance is ItemFormComp)
                     {
-                        ItemFormComp item1 = instance as ItemFormComp;
-                        if (item1.itemDataForm.IsRealItem)
+                        ItemFormComp formComp = instance as ItemFormComp;
+                        if (formComp.itemDataForm.IsRealItem)
                         {
-                            itemFormCompList.Add(item1);
+                            itemFormCompList.Add(formComp);
                         }
                     }                      
                 }
@@ -527,12 +527,12 @@ namespace EltaTix
                 }
 
                 //兼容性处理:由于安装程序存的值是1,2,而应用设置存的值是0,1
-                int tmpInt = 0;
-                if (Int32.TryParse(e.Model.language.ToString(), out tmpInt))
+                int parsedValue = 0;
+                if (Int32.TryParse(e.Model.language.ToString(), out parsedValue))
                 {
                     e.Model.language = LanguageType.SimplifiedChinese;
                 }
-                if (Int32.TryParse(e.Model.resourceRegion.ToString(), out tmpInt))
+                if (Int32.TryParse(e.Model.resourceRegion.ToString(), out parsedValue))
                 {
                     e.Model.resourceRegion = ResourceType.China;
                 }
@@ -547,10 +547,10 @@ namespace EltaTix
         {
             MonoSingleton<AutoBackupSystem>.Instance.AutoBackupConfig = e.Model.autoBackupConfig;
             MultiLanguageManager.Instance.SetLanguage(MultiLanguageDef.ConvertLanguage(e.Model.language));
-            int tmpId = (int)e.Model.language;
+            int languageId = (int)e.Model.language;
             // UpdateLanguageDic is filled only when the updater was loaded (Windows, with its SDK).
-            if (UpdateLanguageDic.ContainsKey(tmpId))
-                UpdateManager.Instance.SetOptionW(PriviZo.Update.OptionType.language, UpdateLanguageDic[tmpId]);
+            if (UpdateLanguageDic.ContainsKey(languageId))
+                UpdateManager.Instance.SetOptionW(PriviZo.Update.OptionType.language, UpdateLanguageDic[languageId]);
             BasicOperationModule.Instance.EnableShortcut(e.Model.EnableBasicOperationShortcut);
             FrameUtility.SetFrameRate(e.Model.FrameRate);
         }
@@ -645,7 +645,7 @@ namespace EltaTix
             }          
         }
 
-        void OnLoadSceneFromFile(object obj,LoadSceneEventArgs arg)
+        void OnLoadSceneFromFile(object sender,LoadSceneEventArgs arg)
         {
             PPTSceneController.Instance.LoadSceneFromArgs(arg);
         }
@@ -794,19 +794,19 @@ namespace EltaTix
 
             var pptSceneHeight = ratio;
 
-            // Maps page width onto a 16-unit-wide frame, so tempCameraHeight is the page height on
+            // Maps page width onto a 16-unit-wide frame, so cameraHeight is the page height on
             // a 16-wide basis. A 16:9 page gives 9, and a 4:3 page gives 12.
             var ratioPPTX2Screen = pageWidth / 16.0f;
 
 
-            var tempCameraHeight = pageHeight / ratioPPTX2Screen;
+            var cameraHeight = pageHeight / ratioPPTX2Screen;
             // Version 0 switches to height-based fitting when the page is taller than 16:9. It
             // also rescales to a 1920x1080 pixel basis. Version 1 switches only above a height of
             // 10, so a 16:10 page (height 10) still fits by width. Any other version keeps the
             // width ratio unchanged.
             if (version == 0)
             {
-                if (tempCameraHeight > 9.0f)
+                if (cameraHeight > 9.0f)
                 {
                     // Height-based scale, the same as the width case but against a 19.05 cm
                     // reference height.
@@ -820,7 +820,7 @@ namespace EltaTix
             }
             else if (version == 1)
             {
-                if (tempCameraHeight > 10.0f)
+                if (cameraHeight > 10.0f)
                 {
                     pptSceneHeight = 19.05f / (pageHeight / 28.346f);
                 }

@@ -182,15 +182,15 @@ namespace EltaTix
                                 {
                                     // CreateItemDataForm returns null when no cells are marked
                                     // selected, and then nothing reaches the clipboard.
-                                    ItemDataForm tempForm = CreateItemDataForm(selectedForm);
-                                    if (tempForm != null)
+                                    ItemDataForm subForm = CreateItemDataForm(selectedForm);
+                                    if (subForm != null)
                                     {
                                         // The sub-table is wrapped in a component only so the
                                         // clipboard can take it like any other item.
-                                        ItemFormComp tempFormComp = new ItemFormComp(tempForm);
+                                        ItemFormComp subFormComp = new ItemFormComp(subForm);
                                         ClipboardCopy.Instance.CopyItems(new List<BaseInstance>()
                                             {
-                                                tempFormComp
+                                                subFormComp
                                             });
                                     }
                                 }
@@ -261,14 +261,14 @@ namespace EltaTix
                                 }
                                 else//复制多个cell
                                 {
-                                    ItemDataForm tempForm = CreateItemDataForm(selectedForm);
+                                    ItemDataForm subForm = CreateItemDataForm(selectedForm);
 
-                                    if (tempForm != null)
+                                    if (subForm != null)
                                     {
-                                        ItemFormComp tempFormComp = new ItemFormComp(tempForm);
+                                        ItemFormComp subFormComp = new ItemFormComp(subForm);
                                         ClipboardCopy.Instance.CopyItems(new List<BaseInstance>()
                                         {
-                                            tempFormComp
+                                            subFormComp
                                         });
                                     }
                                 }
@@ -435,11 +435,11 @@ namespace EltaTix
                                 {
                                     for (int k = startRow - 1, l = 0; k < endRow; k++, l++)
                                     {
-                                        VerticalContentData tempVerticalContent = oldItemForm.VerticalContentDataList[m];
-                                        CellData parseCellData = tempVerticalContent.FormCellDataList[k];
+                                        VerticalContentData oldVerticalContent = oldItemForm.VerticalContentDataList[m];
+                                        CellData parseCellData = oldVerticalContent.FormCellDataList[k];
 
-                                        VerticalContentData tempCopyVerticalContent = copyForm.VerticalContentDataList[n];
-                                        CellData copyCellData = tempCopyVerticalContent.FormCellDataList[l];
+                                        VerticalContentData copyVerticalContent = copyForm.VerticalContentDataList[n];
+                                        CellData copyCellData = copyVerticalContent.FormCellDataList[l];
                                         // The copied text is cloned, so style changes here do not
                                         // affect the clipboard's copy.
                                         ItemDataText itemDataText = copyCellData.CellFillStr.Text.Clone() as ItemDataText;
@@ -542,20 +542,20 @@ namespace EltaTix
             if (!Text3DInputUtility.Instance.isFocus)
             {
                 bool needDelete = false;
-                Dictionary<BaseInstance, List<ItemText>> dic = DependencyInjection.Container.Resolve<TextSelection>().CollectEditItemText();
+                Dictionary<BaseInstance, List<ItemText>> editItemTexts = DependencyInjection.Container.Resolve<TextSelection>().CollectEditItemText();
                 // Cell contents are cleared only when exactly one item is collected and it is a
                 // table with a cell selection. In any other case the base delete removes the item.
-                if (dic.Count == 1)
+                if (editItemTexts.Count == 1)
                 {
                     // When the single collected item is not a table, the cast gives null and the
                     // base delete runs.
-                    ItemFormComp itemFormComp = dic.ElementAt(0).Key as ItemFormComp;
+                    ItemFormComp itemFormComp = editItemTexts.ElementAt(0).Key as ItemFormComp;
                     if (itemFormComp != null && itemFormComp.FormItemDrag.SelectedCellData.isSelected)
                     {
-                        if (dic != null && dic.Count > 0)
+                        if (editItemTexts != null && editItemTexts.Count > 0)
                         {
-                            UndoRedoItemTextModify record = OnStartRecord(dic);
-                            foreach (KeyValuePair<BaseInstance, List<ItemText>> itemText in dic)
+                            UndoRedoItemTextModify record = OnStartRecord(editItemTexts);
+                            foreach (KeyValuePair<BaseInstance, List<ItemText>> itemText in editItemTexts)
                             {
                                 if (itemText.Value != null)
                                 {
@@ -570,7 +570,7 @@ namespace EltaTix
                             }
                             // The container is updated before the record ends, so the undo
                             // snapshot sees the refreshed layout.
-                            DependencyInjection.Container.Resolve<TextSelection>().UpdateItemTextConainter(dic);
+                            DependencyInjection.Container.Resolve<TextSelection>().UpdateItemTextConainter(editItemTexts);
                             OnEndRecord(record);
                             needDelete = true;
                         }

@@ -61,8 +61,8 @@ namespace EltaTix
             if (_previewImage == null)
             {
                 //AddRawImage
-                var obj = RCUtil.LoadAsset<GameObject>("RawImageView.prefab");
-                var instance = Object.Instantiate(obj);
+                var prefab = RCUtil.LoadAsset<GameObject>("RawImageView.prefab");
+                var instance = Object.Instantiate(prefab);
                 instance.transform.SetParent(_viewContent.transform, false);
                 _previewImage = instance.GetComponent<RawImage>();
             }
@@ -449,9 +449,9 @@ namespace EltaTix
             StatisticManager.Instance.StatisticEvent(StatisticEventImpl.Instance.statisticData[StatisticEventType.ThreeDPreviewFunction_Play]);
         }
         
-        private void DownloadModelStatusChanged(DownloadObjectItem arg0)
+        private void DownloadModelStatusChanged(DownloadObjectItem downloadItem)
         {
-            if (arg0.downloadStatus == DownloadStatus.Failed)
+            if (downloadItem.downloadStatus == DownloadStatus.Failed)
             {
                 HideLoading();
                 SetBtnStatus(true);
@@ -470,22 +470,22 @@ namespace EltaTix
                 
                 _downloadStatus = false;
                 // The item goes back to Waiting so the button offers the download again.
-                UpdateItemEntityStatus(arg0.identifier, DownloadStatus.Waiting);
-                SetInsertText(arg0.identifier);
+                UpdateItemEntityStatus(downloadItem.identifier, DownloadStatus.Waiting);
+                SetInsertText(downloadItem.identifier);
             }
         }
 
-        private void DownloadModelProgressListener(string identifier, DownloadObjectItem arg1)
+        private void DownloadModelProgressListener(string identifier, DownloadObjectItem downloadItem)
         {
-            if (arg1.downloadStatus == DownloadStatus.Downloading)
+            if (downloadItem.downloadStatus == DownloadStatus.Downloading)
             {
-                float process = arg1.totalProgress;
+                float process = downloadItem.totalProgress;
                 if(_playModelStatus)
                 {
                     // Download covers 0 to 60% of the bar while viewing so import can take the
                     // rest; 0.5 of the file shows 30%. When only inserting, download progress
                     // fills the whole bar.
-                    process = arg1.totalProgress * 0.6f;
+                    process = downloadItem.totalProgress * 0.6f;
                 }
                 SetLoadingProcess(process);
                 var id = _entitys[_selectedIndex].Identifier;
@@ -505,7 +505,7 @@ namespace EltaTix
             }
         }
 
-        private void DownloadModelFinishListener(string identifier, List<string> arg1)
+        private void DownloadModelFinishListener(string identifier, List<string> paths)
         {
             SetDownloadFinishIcon(identifier);
             _downloadStatus = false;

@@ -101,7 +101,7 @@ namespace _3DPPT_IMAGE
             // produce the same hierarchy.
             string path = ImageCompInitialize.Instance.abPath;
             GameObject imgFile = LoadAB.GetPrefabFromAB(path, "Assets/Resources/Prefab/ImageFrame/ItemImage.prefab");
-            var _root = UnityEngine.Object.Instantiate(imgFile) as GameObject;
+            var _root = UnityEngine.Object.Instantiate(imgFile);
 
             if (_root != null)
             {
@@ -111,8 +111,8 @@ namespace _3DPPT_IMAGE
                 {
                     // Find returning null throws here before the null checks below, so the prefab
                     // must contain both "frame" and "frame_preview" children.
-                    var frame = _transform.Find("frame").gameObject as GameObject;
-                    var framePrev = _transform.Find("frame_preview").gameObject as GameObject;
+                    var frame = _transform.Find("frame").gameObject;
+                    var framePrev = _transform.Find("frame_preview").gameObject;
                     if (frame != null)
                     {
                         frame.layer = LayerID.LayerFrameRoot;
@@ -588,7 +588,7 @@ namespace _3DPPT_IMAGE
             {
                 string path = ImageCompInitialize.Instance.abPath;
                 GameObject imgFile = LoadAB.GetPrefabFromAB(path, "Assets/Resources/Prefab/ImageFrame/ItemImage.prefab");
-                Root = UnityEngine.Object.Instantiate(imgFile) as GameObject;
+                Root = UnityEngine.Object.Instantiate(imgFile);
                 Root.name = "Image" + Data.Id;
                 _transform = Root.transform;
                 ParseData();

@@ -53,7 +53,7 @@ namespace EltaTix
             rpg_camera_com.Init(configPath);
             // Add throws on a duplicate key, so calling Initialize a second time without Release
             // in between fails here.
-            _camSDKSet.Add(CameraType.TYPE_RPGCAM, rpg_camera_com as ICamComponent);
+            _camSDKSet.Add(CameraType.TYPE_RPGCAM, rpg_camera_com);
         }
 
         public void Release()

@@ -202,7 +202,7 @@ namespace EltaTix
                                 }
                                 // The null arguments pass no parent object and no base path to the
                                 // loader.
-                                loadedAsset = assetLoader.LoadFromFile(filePath, assetLoaderOptions, (GameObject)null, (string)null);
+                                loadedAsset = assetLoader.LoadFromFile(filePath, assetLoaderOptions, null, null);
                             }
                         }
                     }

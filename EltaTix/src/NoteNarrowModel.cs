@@ -438,7 +438,7 @@ namespace EltaTix
                     UndoRedoNoteContent _undo = new UndoRedoNoteContent();
                     _undo.UndoNoteContent(FileManager.Instance.CurrentFile.CurrentPage, _lastContent);
                     _undo.RedoNoteContent(FileManager.Instance.CurrentFile.CurrentPage, content);
-                    UndoRedoManager.Instance.AddOperation(_undo as UndoRedoOperation);
+                    UndoRedoManager.Instance.AddOperation(_undo);
                     _undoCount++;
                 }
                 else
@@ -536,7 +536,7 @@ namespace EltaTix
             _undoredo = new UndoRedoNoteContent();
             _undoredo.UndoNoteContent(FileManager.Instance.CurrentFile.CurrentPage, _lastContent);
             _undoredo.RedoNoteContent(FileManager.Instance.CurrentFile.CurrentPage, content);
-            UndoRedoManager.Instance.AddOperation(_undoredo as UndoRedoOperation);
+            UndoRedoManager.Instance.AddOperation(_undoredo);
             _undoCount++;
             _lastContent = content;
         }

@@ -172,7 +172,7 @@ namespace EltaTix
                         if (baseInstance is ItemMathComp)
                         {
                             ItemMathComp itemMath = baseInstance as ItemMathComp;
-                            ItemDataMath itemDataMath = itemMath.itemDataMath as ItemDataMath;
+                            ItemDataMath itemDataMath = itemMath.itemDataMath;
                             if(!itemDataMath.IsRealItem)
                             {
                                 // The formula preview shares the element's SVG asset and sizes the

@@ -245,7 +245,7 @@ namespace EltaTix
             //回到入的栈
             UndoRedoManager.Instance.SetCurrentUndoRedoStack(FileManager.Instance.CurrentFile, stackCurrentFile);
             //清除对象选中
-            Autofac.DependencyInjection.Container.Resolve<ItemSelection>().Select((List<BaseInstance>)null);
+            Autofac.DependencyInjection.Container.Resolve<ItemSelection>().Select(null);
         }
         private void Instance_OnFileSwitchStart(object sender, FileSwitchEventArgs e)
         {

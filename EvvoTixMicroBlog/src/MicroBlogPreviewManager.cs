@@ -33,7 +33,7 @@ namespace EvvoTix.MicroBlog
                 _dlgMbPreviewImgPanelPfb = LoadAssetsByAssetBundle.Instance.LoadAseets<GameObject>(MicroblogDataManager.WeiboABPath, "DlgMbPreviewImgPanel");
                 // Parent must be set first, which ShowMicroblogs does. With a null parent the
                 // panel goes to the scene root.
-                GameObject go = GameObject.Instantiate(_dlgMbPreviewImgPanelPfb, Parent) as GameObject;
+                GameObject go = GameObject.Instantiate(_dlgMbPreviewImgPanelPfb, Parent);
                 _dlgMbPreviewImgPanel = new UIDlgMbPreviewImgPanel();
                 // The prefab root must carry a RectTransform, or uiPanel is null.
                 _dlgMbPreviewImgPanel.uiPanel = go.GetComponent<RectTransform>();

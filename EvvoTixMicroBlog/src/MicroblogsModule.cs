@@ -140,7 +140,7 @@ namespace EvvoTix.MicroBlog
             // Each call loads and instantiates a new panel. CreateMicroblog is what keeps it to
             // one.
             _dlgMbPanelPfb = LoadAssetsByAssetBundle.Instance.LoadAseets<GameObject>(MicroblogDataManager.WeiboABPath, "DlgMicroblogPanel");
-            GameObject go = GameObject.Instantiate(_dlgMbPanelPfb, parent) as GameObject;
+            GameObject go = GameObject.Instantiate(_dlgMbPanelPfb, parent);
             UIDlgMicroblogsPanel dlgMbPanel = new UIDlgMicroblogsPanel();
             dlgMbPanel.uiPanel = go.GetComponent<RectTransform>();
             dlgMbPanel.Init();

@@ -50,7 +50,7 @@ public class FrameworkShellBehaviour:MonoBehaviour
         // load.
         try
         {
-             ((Tomato.Bootstrapper)RenleNix.TomatoModule.Bootstrapper.Instance.Get()).Run();
+             RenleNix.TomatoModule.Bootstrapper.Instance.Get().Run();
         }
         catch (Exception ex)
         {

@@ -33,7 +33,7 @@ namespace HeadFootPlugin
                 .ConvertJsonStringToInstance<ItemDataHeadFoot>(buildParam);
 
             var headFoot = new ItemHeadFoot(data);
-            ((BaseInstance)headFoot).Create(parent);
+            headFoot.Create(parent);
             return headFoot;
         }
     }

@@ -634,7 +634,7 @@ namespace ObleRo
                             if (pageresult)
                             {
                                 //将页面挂到文件对象上
-                                (pageScene.Root as SceneNodeDescriptor).RealObject.transform.SetParent(fileSceneNodeGameObject.transform, false);
+                                pageScene.Root.RealObject.transform.SetParent(fileSceneNodeGameObject.transform, false);
                                 //取得页面实例
                                 string id = scenePage.Root.GetInfo("Id");
                                 GameObject pageSceneNodeGameObject = scenePage.Root.GetSceneNode(id).RealObject;
@@ -1147,9 +1147,9 @@ namespace ObleRo
                     // The page root is placed under the first node of the file scene root, when
                     // all of these objects exist. Otherwise the page stays unparented.
                     if (fileScene != null && fileScene.Root != null && fileScene.Root.SceneNodes != null && fileScene.Root.SceneNodes.Count > 0
-                        && scene.Root != null && (scene.Root as SceneNodeDescriptor).RealObject != null)
+                        && scene.Root != null && scene.Root.RealObject != null)
                     {
-                        (scene.Root as SceneNodeDescriptor).RealObject.transform.SetParent(fileScene.Root.SceneNodes[0].RealObject.transform, false);
+                        scene.Root.RealObject.transform.SetParent(fileScene.Root.SceneNodes[0].RealObject.transform, false);
                     }
                     SceneNodeDescriptor sceneNode = scene.CreateSceneNode("PPTPage", SceneNodeType.NONE, null, null, null, pageInstance);
                     LogHelper.Log(GetType().Assembly.FullName, GetType().Name, "CreateSceneNode", "页面场景节点创建完成", Time.realtimeSinceStartup - timeSpan);
@@ -1221,8 +1221,8 @@ namespace ObleRo
                             guid = sceneNode.Guid;
                             try
                             {
-                                var pageId = (scene.Root as SceneNodeDescriptor).GetInfo("Id");
-                                var pageSceneNode = (scene.Root as SceneNodeDescriptor).GetSceneNode(pageId);
+                                var pageId = scene.Root.GetInfo("Id");
+                                var pageSceneNode = scene.Root.GetSceneNode(pageId);
                                 if (pageSceneNode != null && pageSceneNode.RealObject != null)
                                 {
                                     // The item goes under the page node found through the page

@@ -620,7 +620,7 @@ namespace PriviZo.Form{
 
 		public MonPartingLine CreatePartingLine(ItemFormComp mItemForm, GameObject prefab)
         {
-			GameObject go = UnityEngine.Object.Instantiate (prefab) as GameObject;
+			GameObject go = UnityEngine.Object.Instantiate (prefab);
 			MonPartingLine partingLine=go.GetComponent<MonPartingLine>();
 			// The component is added if the prefab lacks it, so any prefab can serve as a line.
 			if (partingLine == null) {

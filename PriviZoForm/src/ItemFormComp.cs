@@ -103,7 +103,7 @@ namespace PriviZo.Form
         private void Resize(TextInfo mTextInfo)
         {
             //计算表格尺寸
-            ItemFormComp currentItemFormComp = FormModule.Instance.CurrentSelectedItemForm as ItemFormComp;
+            ItemFormComp currentItemFormComp = FormModule.Instance.CurrentSelectedItemForm;
             if (currentItemFormComp == null || currentItemFormComp != this)
             {
                 return;

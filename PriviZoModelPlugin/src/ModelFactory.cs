@@ -44,7 +44,7 @@ namespace PriviZo.ModelPlugin
             
             // The item is built and attached to parent before being returned, so callers receive
             // an already-created instance.
-            var itemModel = new ItemModel(itemDataModel as BaseData);
+            var itemModel = new ItemModel(itemDataModel);
             itemModel.Create(parent);
             return itemModel;
         }

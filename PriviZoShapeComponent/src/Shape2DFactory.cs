@@ -119,7 +119,7 @@ namespace PriviZo.ShapeComponent
         private ILineStyleProperty GetLineStylePropert(ShapeTypeGroup group, ISvg svg)
         {
             LineStyleProperty lineStyle = new LineStyleProperty(svg);
-            (lineStyle as LineStyleProperty).IsLineType = group == ShapeTypeGroup.Arrows ? true : false;
+            lineStyle.IsLineType = group == ShapeTypeGroup.Arrows ? true : false;
             return lineStyle;
         }
 

@@ -567,7 +567,7 @@ namespace PriviZo.TransitionEffect
         {
             if (_effectCompl != null)
             {
-                ((MonoBehaviour)_effectCompl).enabled = false;
+                _effectCompl.enabled = false;
             }
             // Assumes Init ran; camera 01 is not null-checked here.
             _effectCamCompl01.rect = Camera.main.rect;
@@ -649,7 +649,7 @@ namespace PriviZo.TransitionEffect
             {
                 // Instances are parented to this object, so destroying the manager also destroys
                 // cached paths.
-                GameObject go = Instantiate(_prefab, Vector3.zero, Quaternion.identity, this.transform) as GameObject;
+                GameObject go = Instantiate(_prefab, Vector3.zero, Quaternion.identity, this.transform);
                 if (go.GetComponent<CameraPath>()!= null)
                 {
                     return go.GetComponent<CameraPath>();

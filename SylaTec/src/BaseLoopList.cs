@@ -483,7 +483,7 @@ namespace SylaTec
                 rect.SetParent(ScrollRect.content, false);
 
                 //这里不能使用泛型方法 AddComponent<TItem>，原因是因为IL2CPP在编译之后是直接强转类型的，无法找到一个具体的值
-                item = rect.AddComponent<TItem>() as TItem;
+                item = rect.AddComponent<TItem>();
             }
             else
             {

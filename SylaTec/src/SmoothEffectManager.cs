@@ -259,7 +259,7 @@ namespace  SylaTec
                 // for a subclass.
                 foreach (var key in _onOperationAddedActionDic)
                 {
-                    if (key.Key == ((object)e).GetType())
+                    if (key.Key == e.GetType())
                     {
                         key.Value?.Invoke(e);
                     }
@@ -471,8 +471,8 @@ namespace  SylaTec
 
             if (null != fromphotoWallComp && null != currphotoWallComp)
             {
-                var fromItemData = fromphotoWallComp.itemDataPhotoWall as _3DPPT_IMAGE.ItemDataPhotoWall;
-                var currItemData = currphotoWallComp.itemDataPhotoWall as _3DPPT_IMAGE.ItemDataPhotoWall;
+                var fromItemData = fromphotoWallComp.itemDataPhotoWall;
+                var currItemData = currphotoWallComp.itemDataPhotoWall;
                 if (fromItemData.ShowType == currItemData.ShowType &&
                     fromItemData.ImageShowType == currItemData.ImageShowType &&
                     fromItemData.PlayMode == currItemData.PlayMode &&

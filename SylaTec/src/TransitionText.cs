@@ -516,9 +516,9 @@ namespace SylaTec
                         // Padding and scale always come from the config of the background being
                         // animated (toData). Only the minimum sizes come from each side's own
                         // config. If no config is found, toData is null and accessing it throws.
-                        EffectCommon.Instance.AllConfForEnums.TryGetValue((EffectBackTypeEnum)bgItemtext.effectBackTypeEnum, out var toData);
-                        EffectCommon.Instance.AllConfForEnums.TryGetValue((EffectBackTypeEnum)fromItemText.effectBackTypeEnum, out var fromData);
-                        EffectCommon.Instance.AllConfForEnums.TryGetValue((EffectBackTypeEnum)toItemText.effectBackTypeEnum, out var toData2);
+                        EffectCommon.Instance.AllConfForEnums.TryGetValue(bgItemtext.effectBackTypeEnum, out var toData);
+                        EffectCommon.Instance.AllConfForEnums.TryGetValue(fromItemText.effectBackTypeEnum, out var fromData);
+                        EffectCommon.Instance.AllConfForEnums.TryGetValue(toItemText.effectBackTypeEnum, out var toData2);
                         float width = Mathf.Max(fromItemText.Width, fromData?.min_width ?? 0);
                         float height = Mathf.Max(fromItemText.Height, fromData?.min_height ?? 0);
                         Vector3 from = new Vector3((width - (toData.padding_left + toData.padding_right)) / toData.scale, (height - (toData.padding_top + toData.padding_bottom)) / toData.scale, 1);
@@ -726,7 +726,7 @@ namespace SylaTec
         }
         private Transform GetBGNode(ItemText itemText)
         {
-            if (EffectCommon.Instance.AllConfForEnums.TryGetValue((EffectBackTypeEnum)itemText.effectBackTypeEnum, out var data) == true)
+            if (EffectCommon.Instance.AllConfForEnums.TryGetValue(itemText.effectBackTypeEnum, out var data) == true)
             {
                 return itemText.Root.transform.Find(GetBGName(data));
             }

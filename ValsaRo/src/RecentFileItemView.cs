@@ -67,7 +67,7 @@ namespace ValsaRo
             }
             list.Add(new FileItemOperateData() { btnText = "删除", clickAction = DeleteFile });
 
-            (RecentFileItemOperateMgr.Instance.Open(list) as DlgFileItemOperate)?.SetPosition(_moreBtn.transform as RectTransform);
+            RecentFileItemOperateMgr.Instance.Open(list)?.SetPosition(_moreBtn.transform as RectTransform);
         }
 
         void AddToDesk()

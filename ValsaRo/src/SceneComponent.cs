@@ -163,7 +163,7 @@ namespace ValsaRo
 
         private void OnPageTrackChanged(object sender, SceneTrackChangedEvent e)
         {
-            PageInstance page = e.Target as PageInstance;
+            PageInstance page = e.Target;
             if (page != null)
             {
                 page.TrackIndex = e.SceneTrackIndex;

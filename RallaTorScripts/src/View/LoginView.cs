@@ -163,14 +163,14 @@ namespace RallaTor.Scripts.View
                         // A fresh component has no text or placeholder wired, so they are attached
                         // from the child objects by name.
                         _userNameInput.textComponent = _userNameInput.transform.Find("Text")?.GetComponent<Text>();
-                        _userNameInput.placeholder = (Graphic)_userNameInput.transform.Find("UserNameHolderText")?.GetComponent<Text>();
+                        _userNameInput.placeholder = _userNameInput.transform.Find("UserNameHolderText")?.GetComponent<Text>();
                     }
 
                     if (_passwordInput == false)
                     {
                         _passwordInput = _panel.Find("InputPanel/PasswordInputField")?.gameObject.AddComponent<CustomInputField>();
                         _passwordInput.textComponent = _passwordInput.transform.Find("Text")?.GetComponent<Text>();
-                        _passwordInput.placeholder = (Graphic)_passwordInput.transform.Find("PasswordHolderText")?.GetComponent<Text>();
+                        _passwordInput.placeholder = _passwordInput.transform.Find("PasswordHolderText")?.GetComponent<Text>();
                         // The added password field must mask its input like the prefab's would.
                         _passwordInput.contentType = InputField.ContentType.Password;
                     }

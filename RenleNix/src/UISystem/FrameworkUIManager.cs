@@ -294,7 +294,7 @@ namespace RenleNix.UISystem
                         {
                             // A prefab without a dialog component gets T added, so any prefab can
                             // be opened as T.
-                            childComponent = prefab.AddComponent<T>() as FrameworkBaseDlg;
+                            childComponent = prefab.AddComponent<T>();
                         }
                         if (childComponent != null)
                         {
@@ -415,7 +415,7 @@ namespace RenleNix.UISystem
             }
             // GetComponentsInChildren skips inactive objects by default, so hidden windows are not
             // closed here.
-            FrameworkBaseDlg[] dlgs = (FrameworkBaseDlg[])_mainCanvas.GetComponentsInChildren<FrameworkBaseDlg>();
+            FrameworkBaseDlg[] dlgs = _mainCanvas.GetComponentsInChildren<FrameworkBaseDlg>();
             if (dlgs == null)
             {
                 return;
@@ -458,7 +458,7 @@ namespace RenleNix.UISystem
             {
                 return;
             }
-            FrameworkBaseDlg[] dlgs = (FrameworkBaseDlg[])_mainCanvas.GetComponentsInChildren<FrameworkBaseDlg>();
+            FrameworkBaseDlg[] dlgs = _mainCanvas.GetComponentsInChildren<FrameworkBaseDlg>();
             if (dlgs == null)
             {
                 return;

@@ -230,7 +230,7 @@ namespace SylaTec.LO
                                 }
                                 else if (item is ItemMathComp)
                                 {
-                                    var itemDataChart = (item as ItemMathComp).itemDataMath as ItemDataMath;
+                                    var itemDataChart = (item as ItemMathComp).itemDataMath;
                                     itemDataChart.IsRealItem = false;
                                     itemDataChart.svgContent = File.ReadAllText(res.outpath);
                                 }

@@ -147,11 +147,11 @@ namespace PriviZo.Network
         {
             if (useCount >= 0x5f5e100)
             {
-                return (Math.Round((float)(((float)useCount) / 1E+08f), 1) + "亿");
+                return (Math.Round((float)(useCount / 1E+08f), 1) + "亿");
             }
             if (useCount >= 0x2710)
             {
-                return (Math.Round((float)(((float)useCount) / 10000f), 1) + "万");
+                return (Math.Round((float)(useCount / 10000f), 1) + "万");
             }
             return useCount.ToString();
         }

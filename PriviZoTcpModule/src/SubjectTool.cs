@@ -50,7 +50,7 @@ public class SubjectToolGroup
 
         string content = JsonConvert.SerializeObject(jobject);
 
-        return AddBytes(Encoding.UTF8.GetBytes(content),2,(byte)0);
+        return AddBytes(Encoding.UTF8.GetBytes(content),2,0);
     }
 
     public static byte[] AddBytes(byte[] srcData,int count ,byte b)

@@ -135,7 +135,7 @@ namespace PriviZo.ThreeDChart
                     // The division and rounding are done in decimal, so the result lands exactly
                     // on a multiple of the increment. For example, with an increment of 0.5 and a
                     // raw value of 12.3, 24.6 rounds to 25, giving 12.5.
-                    tempNewValue = (float)((decimal)Mathf.RoundToInt((float)((decimal)tempNewValue / increment)) * increment);
+                    tempNewValue = (float)(Mathf.RoundToInt((float)((decimal)tempNewValue / increment)) * increment);
                 }
 
                 // The value is compared with the previous one before it is overwritten, so that

@@ -135,14 +135,14 @@ namespace PriviZo.ThreeDChart
                     // lastAngle is 360 - 45*7 = 45, so the last vertex lands at 360°, back at the
                     // start, closing the tube. Keeping this form lets sectorAngle not divide 360
                     // evenly.
-                    float lastAngle = fullAngle - sectorAngle * (float)(sectorCount - 1);
-                    offsetX = radius * Mathf.Sin((float)(sector - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
-                    offsetZ = radius * Mathf.Cos((float)(sector - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
+                    float lastAngle = fullAngle - sectorAngle * (sectorCount - 1);
+                    offsetX = radius * Mathf.Sin((sector - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
+                    offsetZ = radius * Mathf.Cos((sector - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
                 }
                 else
                 {
-                    offsetX = radius * Mathf.Sin((float)sector * sectorRadians);
-                    offsetZ = radius * Mathf.Cos((float)sector * sectorRadians);
+                    offsetX = radius * Mathf.Sin(sector * sectorRadians);
+                    offsetZ = radius * Mathf.Cos(sector * sectorRadians);
                 }
                 Vector3 top = new Vector3(offsetX + xPosition, halfHeight, offsetZ);
                 Vector3 bottom = new Vector3(offsetX + xPosition, 0f - halfHeight, offsetZ);
@@ -155,7 +155,7 @@ namespace PriviZo.ThreeDChart
                 float currentU = 0f;
                 // U runs from 1 down to 0 around the tube, e.g. after sector 2 U = 1 - 90/360 =
                 // 0.75; the last sector is pinned to exactly 0.
-                currentU = ((sector != sectorCount) ? (1f - sectorAngle * (float)sector / fullAngle) : 0f);
+                currentU = ((sector != sectorCount) ? (1f - sectorAngle * sector / fullAngle) : 0f);
                 uv.Add(new Vector2(previousU, 1f));
                 uv.Add(new Vector2(previousU, 0f));
                 uv.Add(new Vector2(currentU, 0f));
@@ -200,16 +200,16 @@ namespace PriviZo.ThreeDChart
                 float currentU;
                 if (sector == sectorCount)
                 {
-                    float lastAngle = fullAngle - sectorAngle * (float)(sectorCount - 1);
-                    offsetY = radius * Mathf.Sin((float)(sector - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
-                    offsetZ = radius * Mathf.Cos((float)(sector - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
+                    float lastAngle = fullAngle - sectorAngle * (sectorCount - 1);
+                    offsetY = radius * Mathf.Sin((sector - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
+                    offsetZ = radius * Mathf.Cos((sector - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
                     currentU = 1f;
                 }
                 else
                 {
-                    offsetY = radius * Mathf.Sin((float)sector * sectorRadians);
-                    offsetZ = radius * Mathf.Cos((float)sector * sectorRadians);
-                    currentU = sectorAngle * (float)sector / fullAngle;
+                    offsetY = radius * Mathf.Sin(sector * sectorRadians);
+                    offsetZ = radius * Mathf.Cos(sector * sectorRadians);
+                    currentU = sectorAngle * sector / fullAngle;
                 }
 
                 Vector3 right = new Vector3(halfHeight, offsetY + yPosition, offsetZ);
@@ -270,14 +270,14 @@ namespace PriviZo.ThreeDChart
                 float depth;
                 if (i == sectorCount)
                 {
-                    float lastAngle = arcAngle - sectorAngle * (float)(sectorCount - 1);
-                    offset = radius * Mathf.Sin((float)(i - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
-                    depth = radius * Mathf.Cos((float)(i - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
+                    float lastAngle = arcAngle - sectorAngle * (sectorCount - 1);
+                    offset = radius * Mathf.Sin((i - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
+                    depth = radius * Mathf.Cos((i - 1) * sectorRadians + lastAngle * ((float)Math.PI / 180f));
                 }
                 else
                 {
-                    offset = radius * Mathf.Sin((float)i * sectorRadians);
-                    depth = radius * Mathf.Cos((float)i * sectorRadians);
+                    offset = radius * Mathf.Sin(i * sectorRadians);
+                    depth = radius * Mathf.Cos(i * sectorRadians);
                 }
                 Vector3 vertical = new Vector3(xPosition, offset + yPosition, depth);
                 Vector3 horizontal = new Vector3(offset + xPosition, yPosition, depth);

@@ -73,7 +73,7 @@ namespace GarreLor
         /// <summary>
         /// True only when both files exist on disk, their md5 values match and their extensions
         /// match exactly. Two null md5 values also count as a match. The extension starts at the
-        /// first dot, so "a.tar.gz" gives ".tar.gz".
+        /// last dot, so "a.tar.gz" gives ".gz".
         /// </summary>
         internal bool Equal(LocalResInfo other)
         {

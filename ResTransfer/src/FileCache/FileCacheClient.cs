@@ -174,9 +174,9 @@ namespace ResTransfer.FileCache
                     item.FilePath = filePath;
                 }
             }
-            // Only FilePath changes in memory; create_time and version are written to the database
-            // alone, so CreateTime in memory keeps its old value until reload.
-            string setParams = string.Format("file_path='{0}', create_time='{1}', version='{2}'", EscapeSql(filePath), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"), EscapeSql(version));
+            // Only FilePath changes in memory; create_time is written to the database alone, so
+            // CreateTime in memory keeps its old value until reload. The table has no version column.
+            string setParams = string.Format("file_path='{0}', create_time='{1}'", EscapeSql(filePath), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
             SqlClient.Instance.Update<FileCacheData>().SetParamValue(setParams).Where("id='" + EscapeSql(id) + "'").DoCommand();
         }
 

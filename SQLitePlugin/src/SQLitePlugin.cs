@@ -34,9 +34,10 @@ namespace SQLitePlugin
             if(ResultCode.OK != _result_code)
             {
                 UnityEngine.Debug.Log("## Uni Output ## cls:SQLitePlugin func:CreateDB info: Create DB Failed " + _result_code);
-                // On failure the handle is still returned; callers check only for IntPtr.Zero, so
-                // a failed open is not seen by them.
+                // The handle sqlite3_open still hands back on failure is closed, and IntPtr.Zero,
+                // which callers check for, is returned instead.
                 SQLiteUnsafeNativeMethods.sqlite3_close(_db);
+                _db = IntPtr.Zero;
             }
             Marshal.FreeHGlobal(m_dbPath);
             return _db;

@@ -93,5 +93,12 @@ namespace PriviZo.Tests.Images
             db.Release();
             Assert.False(File.Exists(Path.Combine(dir, "frames.db")));
         }
+
+        [Fact]
+        public void ImageDbThatCannotBeOpenedGivesNoHandle()
+        {
+            string missing = Path.Combine(ImageFiles.NewDir("imagedb-missing"), "gone");
+            Assert.Equal(System.IntPtr.Zero, SQLitePlugin.SQLitePlugin.CreateDB(missing, "frames.db"));
+        }
     }
 }

@@ -122,7 +122,7 @@ namespace PriviZo.TcpModule
                         }
 
                         int offsetRemains = recv - 4 - protolen;
-                        if(offsetRemains!=0&&recv!=0&&protolen!=0)
+                        if(offsetRemains!=0&&recv!=0)
                         {
                             int len = Mathf.Abs(offsetRemains);
                            globalCacheData = new byte[len] ;

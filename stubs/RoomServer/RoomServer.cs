@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -25,6 +26,8 @@ namespace RoomServer
         public readonly List<CommonProtocol> Received = new List<CommonProtocol>();
         // When > 0 each reply goes out in two writes, its first SplitAt bytes 200 ms before the rest.
         public int SplitAt;
+        // When set, a heartbeat (HRT) goes before each reply, in the same write as the reply's first SplitAt bytes.
+        public bool HeartbeatFirst;
 
         public RoomServer(SignInServer.SignInServer proxy)
         {
@@ -113,7 +116,9 @@ namespace RoomServer
                         byte[] reply = Reply(message);
                         if (reply != null)
                         {
-                            int split = Math.Min(SplitAt, reply.Length);
+                            byte[] lead = HeartbeatFirst ? Frame(0xff, message, null) : new byte[0];
+                            int split = lead.Length + Math.Min(SplitAt, reply.Length);
+                            reply = lead.Concat(reply).ToArray();
                             stream.Write(reply, 0, split);
                             if (split > 0)
                                 Thread.Sleep(200);
@@ -163,6 +168,11 @@ namespace RoomServer
             }
             else
                 return null;
+            return Frame(command, message, data);
+        }
+
+        private static byte[] Frame(uint command, CommonProtocol message, byte[] data)
+        {
             var answer = new CommonProtocol
             {
                 CommHeader = new CommonProtocol.CommonHeader { CommandId = command, SeqId = message.CommHeader.SeqId, Version = 3 },

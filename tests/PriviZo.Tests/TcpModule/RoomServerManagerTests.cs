@@ -54,6 +54,15 @@ namespace PriviZo.Tests.TcpModule
                 Assert.Equal(10, registered);
                 Assert.Equal(10, room.Received.Count(m => m.CommHeader.CommandId == 0x20u));
 
+                // A reply whose first bytes come in one read after a whole heartbeat is read whole too.
+                room.SplitAt = 2;
+                room.HeartbeatFirst = true;
+                manager.PPTShellRegister();
+                Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return manager.IsPPTShellRegister; }, 10));
+                manager.PPTShellUnRegister();
+                Assert.True(EngineLoop.RunUntil(() => { manager.UpdateReceiveMessage(); return !manager.IsPPTShellRegister; }, 10));
+                room.HeartbeatFirst = false;
+
                 // The stand-in room never answers HRT: after the minute's heartbeat the shell unregisters and signs in again.
                 // Game time runs fast here, so the room's replies come whole again.
                 room.SplitAt = 0;
@@ -61,7 +70,7 @@ namespace PriviZo.Tests.TcpModule
                 EngineLoop.FixedStep = 0.1f;
                 try
                 {
-                    Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(1); manager.UpdateReceiveMessage(); return registered == 12; }, 300));
+                    Assert.True(EngineLoop.RunUntil(() => { Thread.Sleep(1); manager.UpdateReceiveMessage(); return registered == 13; }, 300));
                 }
                 finally
                 {

@@ -499,10 +499,9 @@ namespace PriviZo.Form
             rectTransform.anchorMax = new Vector2(0f, 1f);
             rectTransform.anchoredPosition3D =new Vector3( bitmapData.matrix.position.x-bitmapData.drawOffset.x, -bitmapData.matrix.position.y+bitmapData.drawOffset.y,0);
             rectTransform.localScale = bitmapData.matrix.scale;
-            // Skips the first 22 characters of base64String, taken as a fixed-length data-URI
-            // header before the base64 body. A string shorter than 22 characters makes Remove
-            // throw.
-            string base64Body = bitmapData.base64String.Remove(0, 22);
+            // Skips the data-URI header of base64String, up to and including its comma, before the
+            // base64 body ("data:image/png;base64," and "data:image/jpeg;base64," alike).
+            string base64Body = bitmapData.base64String.Substring(bitmapData.base64String.IndexOf(',') + 1);
 
             byte[] value = Convert.FromBase64String(base64Body);
             // The 2x2 size is only a placeholder. LoadImage replaces it with the decoded image's

@@ -252,7 +252,7 @@ namespace PriviZo.ThreeDChart
             rawTransform.localScale = bitmapData.matrix.scale;
             
             //图片
-            byte[] imageBytes = Convert.FromBase64String(bitmapData.base64String.Remove(0, 22));
+            byte[] imageBytes = Convert.FromBase64String(bitmapData.base64String.Substring(bitmapData.base64String.IndexOf(',') + 1));
             Texture2D texture = new Texture2D(2, 2);
             texture.LoadImage(imageBytes);
             texture.Apply();

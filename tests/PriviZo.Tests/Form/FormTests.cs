@@ -90,6 +90,27 @@ namespace PriviZo.Tests.Form
         }
 
         [Fact]
+        public void PictureFormShowsItsJpegBitmap()
+        {
+            string jpeg;
+            using (var bitmap = new System.Drawing.Bitmap(3, 2))
+            using (var stream = new System.IO.MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                jpeg = Convert.ToBase64String(stream.ToArray());
+            }
+            const string head = "<svg xmlns='http://www.w3.org/2000/svg' width='40' height='20'><rect width='40' height='20'/>";
+            var json = "{ \"IsRealItem\": false, \"Width\": 200, \"Height\": 100, \"svgContent\": \"" + head
+                + "<image width='3' height='2' href='data:image/jpeg;base64," + jpeg + "'/></svg>\" }";
+
+            var form = CreateTable(json);
+
+            var image = form.TransModel.Find("parent/Bitmap").GetComponent<UnityEngine.UI.RawImage>();
+            Assert.Equal(3, image.texture.width);
+            Assert.Equal(2, image.texture.height);
+        }
+
+        [Fact]
         public void FactoryRefusesAnEmptyBuildParameter()
         {
             TextTests.StartTextModule();

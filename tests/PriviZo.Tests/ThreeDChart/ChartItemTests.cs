@@ -229,6 +229,17 @@ namespace PriviZo.Tests.ThreeDChart
             Assert.Equal(3, image.texture.width);
             Assert.Equal(2, image.texture.height);
             Assert.Empty(item.Root.GetComponentsInChildren<DataColumn>(true));
+
+            // A JPEG's data-URI header is a character longer than a PNG's.
+            using (var bitmap = new System.Drawing.Bitmap(3, 2))
+            using (var stream = new System.IO.MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                data.svgContent = "<svg xmlns='http://www.w3.org/2000/svg' width='100' height='50'><image width='3' height='2' href='data:image/jpeg;base64,"
+                    + System.Convert.ToBase64String(stream.ToArray()) + "'/></svg>";
+            }
+            item = (ItemChart)factory.Create(DataConvertUtility.ConvertInstanceToJsonString(data), page);
+            Assert.Equal(3, item.Root.transform.Find("parent/Bitmap").GetComponent<UnityEngine.UI.RawImage>().texture.width);
         }
 
         [Fact]

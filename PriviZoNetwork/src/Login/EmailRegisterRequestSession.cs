@@ -75,11 +75,11 @@ namespace PriviZo.Network.Login
         {
             base.OnSessionCallBack(data);
             _session = data;
+            _emailRegisterRequestData.session_id = data.session_id;
             if (_session.is_normal)
             {
                 RegisterRequest(_emailRegisterRequestData, _language, _autoLogin);
             }
-            _emailRegisterRequestData.session_id = data.session_id;
         }
     }
 }

@@ -184,7 +184,7 @@ namespace PriviZo.Network
                             getComplete = true;
                         }
                     }
-                    if (req.State == HTTPRequestStates.Finished && !getComplete && callback != null && !writeFailed)
+                    if (req.State == HTTPRequestStates.Finished && !getComplete && callback != null && !writeFailed && currentDownloaded >= dataLength)
                     {
                         callback(index);
                     }

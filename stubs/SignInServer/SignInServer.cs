@@ -1,6 +1,7 @@
 // Stand-in for the account server (user centre) the sign-in code talks to: it listens on 127.0.0.1 as an HTTP proxy
 // (the system's setting points the code at it), opens the HTTPS tunnels it is asked for with a certificate made at
-// start, and answers the requests from what they carry. It also serves files (with Range) and uploads.
+// start, and answers the requests from what they carry. It also serves files (with Range, or cut short of the length
+// announced) and uploads.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -36,6 +37,8 @@ namespace SignInServer
 
         public readonly Dictionary<string, string[]> Accounts = new Dictionary<string, string[]>();
         public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        // file name -> the length announced for it when the connection drops after the bytes it holds
+        public readonly Dictionary<string, int> Announced = new Dictionary<string, int>();
         public readonly List<Request> Received = new List<Request>();
         // mobile -> the code last sent to it by SMS
         public readonly Dictionary<string, string> SmsCodes = new Dictionary<string, string>();
@@ -350,6 +353,7 @@ namespace SignInServer
             }
             string range;
             Match m;
+            int announced;
             if (request.Headers.TryGetValue("Range", out range) && (m = Regex.Match(range, @"bytes=(\d+)-")).Success && int.Parse(m.Groups[1].Value) < data.Length)
             {
                 int from = int.Parse(m.Groups[1].Value);
@@ -357,6 +361,11 @@ namespace SignInServer
                 Array.Copy(data, from, rest, 0, rest.Length);
                 Send(stream, 206, "Partial Content", rest, "application/octet-stream",
                     "Content-Range: bytes " + from + "-" + (data.Length - 1) + "/" + data.Length + "\r\n");
+            }
+            else if (Announced.TryGetValue(name, out announced))
+            {
+                Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: application/octet-stream\r\nContent-Length: " + announced + "\r\nConnection: close\r\n\r\n");
+                stream.Write(data, 0, data.Length);
             }
             else
             {

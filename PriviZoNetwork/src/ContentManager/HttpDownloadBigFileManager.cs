@@ -1380,7 +1380,7 @@ namespace PriviZo.Network.ContentManager
                     }
 
                     // 有时 stream chunk 回调不到最后，判断状态
-                    if (req.State == HTTPRequestStates.Finished && !completeCallback && callback != null && !writeFailed)
+                    if (req.State == HTTPRequestStates.Finished && !completeCallback && callback != null && !writeFailed && currentDownloaded >= dataLength)
                     {
                         callback(index);
                     }

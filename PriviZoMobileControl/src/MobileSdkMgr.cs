@@ -139,7 +139,7 @@ namespace PriviZo.MobileControl
                 type = type.ToString(),
                 param = paramObject
             };
-            return MobileSdk.SetParamByJson(jpk.ToString(), uid) > 0;
+            return MobileSdk.SetParamByJson(jpk.ToString(), uid) >= 0;
         }
 
         private bool RegisterCallback()

@@ -66,7 +66,7 @@ int SetParamByJson(const char *json, const char *uid)
     if (h) sscanf(h + 15, "%511[^\"]", qrHost);
     snprintf(line, sizeof line, "SetParamByJson %s|%s", json, uid);
     record(line);
-    return 1;
+    return 0; /* the SDK's success: -1 is its failure */
 }
 
 int SendPacket(const char *session, const char *data, unsigned size)

@@ -21,7 +21,8 @@ namespace RallaTor.Scripts.State
         private readonly SmsRegisterView _registerView;
 
         /// <summary>
-        /// Only the view is required; the callbacks and organization are stored here.
+        /// Only the view is required; the callbacks go to the SMS sender and the register handler,
+        /// the organization to the register handler.
         /// </summary>
         public SmsRegisterState(SmsRegisterView registerView, Action smsSendSuccessCallback, Action<string> smsSendFailedCallback, Action registerSuccessCallback, Action<string> registerFailedCallback, OrganizationConfig organization)
         {
@@ -47,9 +48,13 @@ namespace RallaTor.Scripts.State
             viewModel.Initialize();
 
             RegisterSmsSend smsSend = new RegisterSmsSend(_registerView, false);
+            smsSend.SmsSendSuccessCallback = _smsSendSuccessCallback;
+            smsSend.SmsSendFailedCallback = _smsSendFailedCallback;
             smsSend.Initialize();
             SmsRegister smsRegister = new SmsRegister(_registerView);
             smsRegister._org = _organization;
+            smsRegister.RegisterSuccessCallback = _registerSuccessCallback;
+            smsRegister.RegisterFailedCallback = _registerFailedCallback;
             smsRegister.Initialize();
         }
     }

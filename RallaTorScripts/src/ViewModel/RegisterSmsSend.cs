@@ -22,6 +22,12 @@ namespace RallaTor.Scripts.ViewModel
         private bool _needIdentityCode;
 
         /// <summary>
+        /// Told when the server has sent the code, or with the error message when the send failed.
+        /// </summary>
+        public System.Action SmsSendSuccessCallback;
+        public System.Action<string> SmsSendFailedCallback;
+
+        /// <summary>
         /// needSession is accepted but never read here.
         /// </summary>
         public RegisterSmsSend(SmsRegisterView registerView, bool needSession = false)
@@ -128,6 +134,7 @@ namespace RallaTor.Scripts.ViewModel
             // button enabled.
             var countdown = NetworkTask.CreateTask(this.Timer(), true);
             countdown.Start();
+            SmsSendSuccessCallback?.Invoke();
         }
 
         private IEnumerator Timer()
@@ -158,10 +165,14 @@ namespace RallaTor.Scripts.ViewModel
             if (request != null && request.Response != null)
             {
                 var errorData = PriviZo.Network.Json.JsonConvert.ToObject<ErrorData>(request.Response.DataAsText);
+                string message = errorData != null && errorData.Valid() ? LoginConst.GetErrorText(errorData.code) : request.Response.Message;
+                Debug.LogError(message);
+                SmsSendFailedCallback?.Invoke(message);
             }
             else
             {
                 Debug.LogError("## SendSms response is null");
+                SmsSendFailedCallback?.Invoke("网络异常");
             }
         }
 

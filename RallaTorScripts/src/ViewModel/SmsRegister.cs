@@ -85,6 +85,12 @@ namespace RallaTor.Scripts.ViewModel
 
         public OrganizationConfig _org;
 
+        /// <summary>
+        /// Told when the mobile is registered, or with the error message when the registration failed.
+        /// </summary>
+        public Action RegisterSuccessCallback;
+        public Action<string> RegisterFailedCallback;
+
         public SmsRegister( SmsRegisterView registerView)
         {
             _registerView = registerView;
@@ -225,6 +231,7 @@ namespace RallaTor.Scripts.ViewModel
             string str = request.Response.DataAsText;
 
             Debug.Log(str);
+            RegisterSuccessCallback?.Invoke();
             
             // The view is destroyed on success; on error it stays open so the user can retry.
             UnityEngine.Object.Destroy(_registerView.gameObject);
@@ -235,7 +242,13 @@ namespace RallaTor.Scripts.ViewModel
             string str = request?.Response?.DataAsText;
 
             Debug.LogError(str);
-            
+            if (request?.Response == null)
+            {
+                RegisterFailedCallback?.Invoke("网络异常");
+                return;
+            }
+            var errorData = PriviZo.Network.Json.JsonConvert.ToObject<PriviZo.Network.ErrorData>(str);
+            RegisterFailedCallback?.Invoke(errorData != null && errorData.Valid() ? LoginConst.GetErrorText(errorData.code) : request.Response.Message);
         }
 
         private void OpenSuccessPanel()
@@ -319,7 +332,7 @@ namespace RallaTor.Scripts.ViewModel
             if (request != null && request.Response != null)
             {
                 var reason = PriviZo.Network.Json.JsonConvert.ToObject<PriviZo.Network.ErrorData>(request.Response.DataAsText);
-                
+                Debug.LogError(reason != null && reason.Valid() ? LoginConst.GetErrorText(reason.code) : request.Response.Message);
             }
             else
             {

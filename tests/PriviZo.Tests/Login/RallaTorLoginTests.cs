@@ -193,6 +193,34 @@ namespace PriviZo.Tests.Login
         }
 
         [Fact]
+        public void The_register_panel_tells_its_caller_of_each_send_and_registration_and_why_one_failed()
+        {
+            const string mobile = "13800000003";
+            string sendFailed = null, registerFailed = null;
+            bool sent = false, registered = false;
+            GameObject panel = ND.RallaTor.ShowRegisterPanel(new RallaTor.Scripts.Data.OrganizationConfig("ND"),
+                () => sent = true, message => sendFailed = message, () => registered = true, message => registerFailed = message);
+            var view = panel.GetComponentInChildren<SmsRegisterView>();
+            view.BtnSendSms.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => sendFailed != null, 20));
+            Assert.Equal(LoginConst.REQUIRE_ARGUMENT, sendFailed);
+
+            view.InputFieldMobileNum.text = mobile;
+            view.BtnSendSms.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => sent, 20));
+
+            view.InputFieldSmsCode.text = "000000";
+            view.InputPassword.text = view.InputConfirmPassword.text = "n3w-pass";
+            view.BtnRegister.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => registerFailed != null, 20));
+            Assert.Equal("UC/SMS_CODE_INVALID", registerFailed);
+
+            view.InputFieldSmsCode.text = m_Fixture.Server.SmsCodes[mobile];
+            view.BtnRegister.onClick.Invoke();
+            Assert.True(EngineLoop.RunUntil(() => registered, 20));
+        }
+
+        [Fact]
         public void A_registration_that_reaches_no_server_is_handled_without_an_exception()
         {
             GameObject panel = ND.RallaTor.ShowRegisterPanel(new RallaTor.Scripts.Data.OrganizationConfig("ND"));

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using BestHTTP;
 using PriviZo.Network;
+using PriviZo.Network.ContentManager;
 using PriviZo.Network.Login;
 using UnityEngine;
 using UnityEngine.Events;
@@ -213,6 +214,32 @@ namespace PriviZo.Tests.Network
 
             Assert.Equal(-1, completed);
             Assert.False(File.Exists(path));
+        }
+
+        [Fact]
+        public void CDownloadBigFile_reports_no_completion_for_a_body_shorter_than_announced()
+        {
+            m_Fixture.Server.Files["cut.bin"] = new byte[6000];
+            m_Fixture.Server.Announced["cut.bin"] = 20000;
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "cut.bin");
+            int completed = -1;
+            HTTPRequest request = NetworkModule.Instance.CDownloadBigFile(m_Fixture.FileUrl("cut.bin"), path,
+                index => completed = index, null, 0, 3);
+            HTTPRequest managers = HttpDownloadBigFileManager.Instance.CDownloadBigFile(m_Fixture.FileUrl("cut.bin"), path + "2",
+                index => completed = index, null, 0, 4);
+            Assert.True(EngineLoop.RunUntil(() => request.State >= HTTPRequestStates.Finished && managers.State >= HTTPRequestStates.Finished, 20));
+            EngineLoop.Frames(5);
+
+            Assert.Equal(-1, completed);
+        }
+
+        [Fact]
+        public void An_email_registration_that_waited_for_a_session_carries_its_id()
+        {
+            var data = new PriviZo.Network.Login.Data.EmailRegisterRequestData { email = "dora@mail.example", password = "n3w" };
+            new EmailRegisterRequestSession(data).Register();
+            Assert.True(EngineLoop.RunUntil(() => m_Fixture.Server.Received.Any(r => r.Path.Contains("/users/emails")), 20));
+            Assert.Matches("\"session_id\":\"[0-9a-f]{8}\"", m_Fixture.Server.Received.Last().Body);
         }
     }
 }

@@ -135,7 +135,8 @@ namespace PriviZo.ItemCut
                 _cutData.TransModel.localRotation = Quaternion.Euler(0,0, 0);
             }
             // Both are cleared on every call, so UpdateCutShape always takes the CreateSvgImage
-            // path and the mask is created again.
+            // path and the mask is created again; a mask left by an earlier call is taken off first.
+            RecoverImage();
             _itemRawImg = null;
             _cutShape = null;
             var isModeChange = UpdateCutMode(_cutData);

@@ -116,6 +116,27 @@ namespace PriviZo.Tests.ItemCut
         }
 
         [Fact]
+        public void CroppingThePictureAgainLeavesOneMaskUnderIt()
+        {
+            var data = Picture("img1", 0);
+            data.TransModel.SetParent(new GameObject("item").transform, false);
+            data.CutShapeId = ShapeBasicType.rectangle;
+            data.CutSize = new Vector2(100, 50);
+            data.LocalPos = new Vector2(50, 25);
+            var cut = new ImageCutInstance(data);
+            ImageCutManager.Instance.BeginCutImage(cut);
+            ImageCutManager.Instance.ConfirmCutting();
+            ImageCutManager.Instance.BeginCutImage(cut);
+            ImageCutManager.Instance.ConfirmCutting();
+            ImageCutManager.Instance.Release();
+
+            Assert.Same(cut.CutShape.Root.transform, Assert.Single(data.TransModel.Cast<Transform>(), t => t.name == "Shape2D=img1"));
+            int[] area;
+            Assert.All(Kept(cut, out area), c => Assert.Equal(Red, c));
+            Assert.Equal(new[] { 20, 10, 20, 10 }, area);
+        }
+
+        [Fact]
         public void AProportionCropTakesTheWidestSixteenByNineAreaAndTheMaskKeepsToIt()
         {
             var data = Picture("img1", 0);

@@ -132,7 +132,8 @@ namespace PriviZo.Model
                     }
                     catch (System.Exception)
                     {
-                        throw;
+                        // As in the synchronous load, the failure is reported by LoadComplete
+                        // below with loadSuccess false, which also frees the pool entry.
                     }
                     finally
                     {

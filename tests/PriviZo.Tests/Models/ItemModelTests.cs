@@ -175,6 +175,21 @@ namespace PriviZo.Tests.Models
         }
 
         [Fact]
+        public void ABundleWithoutAModelRaisesFailEachTimeItIsLoaded()
+        {
+            var page = new GameObject("page");
+            string path = Path.Combine(dir, "paint.ab");
+            File.WriteAllText(path, "{ \"bundle\": \"paint.ab\", \"assets\": [ { \"name\": \"Paint\", \"type\": \"Texture2D\" } ] }");
+
+            Factory.Create(Build(new ItemDataModel { AbsolutePath = path }), page);
+            EngineLoop.Frames(3);
+            Factory.Create(Build(new ItemDataModel { AbsolutePath = path }), page);
+            EngineLoop.Frames(3);
+
+            Assert.Equal(2, events.FindAll(e => e.ImportType == ImportTypeEnum.Fail && e.FilePath == path).Count);
+        }
+
+        [Fact]
         public void AFileThatIsNoBundleRaisesFail()
         {
             var page = new GameObject("page");

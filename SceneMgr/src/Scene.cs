@@ -260,7 +260,7 @@ namespace SceneMgr
                 finished(false);
                 return;
             }
-            // The loader counts the parts of the first scene it holds, so the theme shown before goes.
+            // The theme shown before goes.
             AdditivePPTSceneController.Instance.Release();
             AdditivePPTSceneController.Instance.CreateScene(path, gameObject =>
             {

@@ -94,7 +94,7 @@ public class AdditivePPTSceneController
                 }
 
                 partCounter++;
-                // Completes when the count reaches the part count of the first scene in the set;
+                // Completes when the count reaches the part count of the last scene in the set;
                 // the reset lets the next CreateScene count from zero.
                 if (AdditivePPTSceneManager.Instance.GetPartNum() == partCounter)
                 {

@@ -28,7 +28,7 @@ public class AdditivePPTSceneManager
     }
 
     /// <summary>
-    /// Parsed scenes in load order; GetPartNum reads only the first entry.
+    /// Parsed scenes in load order; GetPartNum reads only the last entry.
     /// </summary>
     public List<AdditivePPTScene> PPTSceneSet = new List<AdditivePPTScene>();
 
@@ -60,7 +60,7 @@ public class AdditivePPTSceneManager
         int partNum = 0;
         if (PPTSceneSet != null && PPTSceneSet.Count > 0)
         {
-            partNum = PPTSceneSet[0].SceneParts.Count;
+            partNum = PPTSceneSet[PPTSceneSet.Count - 1].SceneParts.Count;
         }
 
         return partNum;

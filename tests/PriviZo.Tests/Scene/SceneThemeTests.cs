@@ -64,5 +64,20 @@ namespace PriviZo.Tests.Scene
             AdditivePPTSceneController.Instance.Release();
             Assert.Equal(0, AdditivePPTSceneManager.Instance.GetPartNum());
         }
+
+        [Fact]
+        public void ASceneLoadedAfterAnotherCompletesWithAllItsParts()
+        {
+            EngineLoop.Reset();
+            GameObject lagoon = null, harbour = null;
+            AdditivePPTSceneController.Instance.CreateScene(Scenes + "Additive/Lagoon", go => lagoon = go);
+            Assert.True(EngineLoop.RunUntil(() => lagoon != null, 5f));
+            AdditivePPTSceneController.Instance.CreateScene(Scenes + "Additive/Harbour", go => harbour = go);
+            Assert.True(EngineLoop.RunUntil(() => harbour != null, 5f));
+
+            Assert.Equal(new[] { "Ground(Clone)", "Water(Clone)", "Lighthouse(Clone)" },
+                Enumerable.Range(0, harbour.transform.childCount).Select(i => harbour.transform.GetChild(i).name));
+            AdditivePPTSceneController.Instance.Release();
+        }
     }
 }

@@ -1127,13 +1127,12 @@ namespace EltaTix
                     RecordHot(data);
                     List<PageInstance> list = DependencyInjection.Container.Resolve<PageSelection>().GetSelectedPages;
                     if (list != null) {
-                        // The undo snapshot is taken before the current page is added to the list,
-                        // so that page's old effect is not part of the record unless it was
-                        // already selected.
-                        UndoRedoTransition undoRedo = OnStartChangeTransition(list);
+                        // The undo snapshot is taken after the current page is added to the list,
+                        // so that page's old effect is part of the record.
                         if (FileManager.Instance.CurrentFile.CurrentPage != null && !list.Contains(FileManager.Instance.CurrentFile.CurrentPage)) {
                             list.Add(FileManager.Instance.CurrentFile.CurrentPage);
                         }
+                        UndoRedoTransition undoRedo = OnStartChangeTransition(list);
                         for (int i = 0; i < list.Count; i++) {
                             list[i].pageData.EffectType = data.EffectID;
                         }

@@ -321,5 +321,39 @@ namespace PriviZo.Tests.Editor
             Assert.True((bool)domain.GetData("closed"));
             Assert.Equal(new[] { 0, 0, 0 }, (int[])domain.GetData("undone"));
         }
+
+        // With the third page selected, a Ctrl click on the first thumbnail makes it the current page and a second Ctrl click
+        // takes it out of the selection; the dialog's second transition applied to the current pages, then the main window's undo.
+        private static void ApplyATransitionToTheCurrentPageOutsideTheSelection()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            FileManager.Instance.CreateBlankPage(file);
+            FileManager.Instance.CreateBlankPage(file);
+            EngineLoop.RunUntil(() => DependencyInjection.Container.Resolve<CustomTransitionManager>().CurrTransitionDatas != null, 20f);
+            var main = EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgMain>();
+            Transform thumbnail = main.transform.Find("OptionPanel/Left/LeftContainer/PageViewList/Scroll View/Viewport/Content").GetChild(0);
+            Input.SetKey(KeyCode.LeftControl, true);
+            EditorRun.MouseClick(thumbnail);
+            EditorRun.MouseClick(thumbnail);
+            Input.SetKey(KeyCode.LeftControl, false);
+            EditorRun.MouseClick(main.transform.Find("EditPanelMask/EditPanel/StartMenuBar/RightContainer/BtnTransition"));
+            var dlg = EltaTix.UIManager.Instance.GetExistDlg<EltaTix.DlgTransition>();
+            Transform content = dlg.transform.Find("Container/MainContainer/TransitionContainer/Left/Scroll View/Viewport/Content");
+            EditorRun.MouseClick(content.Cast<Transform>().Where(t => t.gameObject.activeSelf).ElementAt(1).Find("Main/Icon"));
+            EditorRun.MouseClick(dlg.transform.Find("Container/MainContainer/TransitionContainer/Right/Bottom/BtnApplyCurrent"));
+            EditorRun.Set("applied", Enumerable.Range(0, file.PageCount).Select(i => file.GetPage(i).pageData.EffectType).ToArray());
+            EditorRun.MouseClick(main.transform.Find("Titlebar/BtnMenuPanel/BtnUndo"));
+            EditorRun.Set("undone", Enumerable.Range(0, file.PageCount).Select(i => file.GetPage(i).pageData.EffectType).ToArray());
+        }
+
+        [Fact]
+        public void ATransitionAppliedToTheCurrentPageOutsideTheSelectionIsUndoneOnItToo()
+        {
+            EditorRun.Run(ApplyATransitionToTheCurrentPageOutsideTheSelection, domain =>
+            {
+                Assert.Equal(new[] { 2, 0, 2 }, (int[])domain.GetData("applied"));
+                Assert.Equal(new[] { 0, 0, 0 }, (int[])domain.GetData("undone"));
+            });
+        }
     }
 }

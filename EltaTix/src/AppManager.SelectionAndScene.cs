@@ -606,10 +606,8 @@ namespace EltaTix
                                     if (!needUpdateSceneTrack)
                                     {
                                         trackIndex = page.TrackIndex ;
-                                        // The previous page is looked up in the current file, not
-                                        // in the file being iterated. For files other than the
-                                        // current one, this index can come from a different file.
-                                        PageInstance lastPage = FileManager.Instance.GetPage(FileManager.Instance.CurrentFile, pageIndex - 1);
+                                        // The previous page is looked up in the file being iterated.
+                                        PageInstance lastPage = FileManager.Instance.GetPage(file, pageIndex - 1);
                                         lastTrackIndex = lastPage?.TrackIndex ?? -1;
                                     }
                                     SceneTrackController.Instance.SetPageSceneTrack(page, pageIndex, trackIndex, lastTrackIndex, page.PanoramaKey);

@@ -16,7 +16,7 @@ namespace EltaTix
         int lastValue = 0;
         ColorBlock _colorBlock;
         Task _task;
-        private UnityEventInt NonValueChangedAction = new UnityEventInt();
+        public UnityEventInt NonValueChangedAction = new UnityEventInt();
         /// <summary>
         /// Called when the list opens, so the open state, entry colors and listeners are set here
         /// before the blocker is built.

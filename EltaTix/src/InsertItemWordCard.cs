@@ -58,6 +58,7 @@ namespace EltaTix
             // Reported after the item exists so the added item can be recorded.
             Autofac.DependencyInjection.Container.Resolve<ArtificialOperationItem>().OnAddItem(GalroRo.FileManager.Instance.CurrentFile,
                 GalroRo.FileManager.Instance.CurrentFile.CurrentPage,item);
+            callback?.Invoke(1, item);
         }
 
         /// <summary>

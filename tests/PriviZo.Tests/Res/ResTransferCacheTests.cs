@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using ResTransfer;
+using ResTransfer.Common.RequestInterface;
 using ResTransfer.FileCache;
+using ResTransfer.HttpClient.QUANONEXHttpClient;
 using Xunit;
 
 namespace PriviZo.Tests.Res
@@ -42,6 +44,20 @@ namespace PriviZo.Tests.Res
             string root = Path.Combine(Path.GetTempPath(), "restransfer-" + Guid.NewGuid().ToString("N")) + "/";
             Run(root, SaveAndMove);
             Assert.Equal("cache/file/new.png", (string)Run(root, FindAfterRestart).GetData("path"));
+        }
+
+        // The upload side's body for the resource service carries its file locations with the service's prefix; the
+        // resource's own data, used after the upload, keeps the locations that the files are found at.
+        [Fact]
+        public void TheBodyForTheServiceLeavesTheResourceLocationsUnprefixed()
+        {
+            var data = new ResourceInfoData { ResourceID = "res-1", title = "cube" };
+            data.techInfoData["source"] = new TechInfoItem { location = "cs/res/cube.zip" };
+
+            ResInforBody body = ResourceApi.Instance.ChangeToResInfoBody(data);
+
+            Assert.Equal("${ref-path}cs/res/cube.zip", body.tech_info["source"].location);
+            Assert.Equal("cs/res/cube.zip", ResourceApi.Instance.GetEnableFilePath(data, "PC", "source"));
         }
     }
 }

@@ -616,10 +616,10 @@ namespace ResTransfer.HttpClient.QUANONEXHttpClient
             body.coverages = data.coverages;
             body.relations = data.relations;
 
-            // body.tech_info is the same dictionary as data.techInfoData, so adding the prefix
-            // here also changes data's locations. The StartsWith check keeps repeated calls from
-            // adding it twice.
-            body.tech_info = data.techInfoData;
+            // body.tech_info holds copies of data's items, so the prefix added here leaves data's
+            // locations as they are. The StartsWith check keeps a location that has it already
+            // from getting it twice.
+            body.tech_info = data.techInfoData?.ToDictionary(kv => kv.Key, kv => new TechInfoItem { location = kv.Value.location });
             if (body.tech_info != null)
             {
                 foreach (KeyValuePair<string, TechInfoItem> kv in body.tech_info)

@@ -636,27 +636,23 @@ namespace EltaTix
                                         _tagData = null;
                                         return;
                                     }
-                                    //传过来是标签头尾索引必定是相连的
-                                    var divide = 0;
-                                    var divide1 = content.Length;
+                                    // The recorded tag whose '>' stood just left of the caret is
+                                    // the one the plain Backspace broke; with no such tag nothing
+                                    // is cut.
+                                    var divide = 1;
+                                    var divide1 = stringPosition;
                                     for (int i = 0; i < _tagData.Count; i++)
                                     {
-                                        if (divide1 > _tagData[i].charTagStartIndex)
+                                        if (_tagData[i].charTagEndIndex - 1 == stringPosition)
                                         {
                                             divide1 = _tagData[i].charTagStartIndex;
+                                            divide = _tagData[i].charTagEndIndex - _tagData[i].charTagStartIndex;
                                         }
-                                        
-                                        // The span widths of all recorded tags are summed, for
-                                        // example spans 3..8 and 8..12 give a length of 9, because
-                                        // the tags are taken to be contiguous.
-                                        divide += _tagData[i].charTagEndIndex - _tagData[i].charTagStartIndex;
                                     }
                                     
-                                    // The cut starts one character before the earliest tag start,
-                                    // or at index zero, where it is one character shorter. Only
-                                    // that one span is removed.
-                                    var start = Math.Max(divide1 - 1, 0);
-                                    var contNew = content.Remove(start, divide1 - 1 + divide - start);
+                                    // Its '>' is gone already, so the divide - 1 characters left
+                                    // of it, up to the caret, are removed, once.
+                                    var contNew = content.Remove(divide1, divide - 1);
                                     _inputText.text = contNew;
                                     _isDel = false;
                                     _tagData = null;

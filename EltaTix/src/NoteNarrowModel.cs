@@ -825,24 +825,23 @@ namespace EltaTix
                                     _tagData = null;
                                     return;
                                 }
-                                // pos ends at the smallest tag start index and n at the summed
-                                // length of all stored tags; for tags spanning 3..8 and 10..14,
-                                // pos is 3 and n is 5 + 4 = 9.
-                                int n = 0;
-                                int pos = text.Length;
+                                // pos and n are the start and length of the stored tag whose
+                                // '>' stood just left of the caret, the one the plain backspace
+                                // broke; with no such tag nothing is cut.
+                                int n = 1;
+                                int pos = selectionPos;
                                 for (int i = 0; i < _tagData.Count; i++)
                                 {
-                                    if (pos > _tagData[i].charTagStartIndex)
+                                    if (_tagData[i].charTagEndIndex - 1 == selectionPos)
                                     {
                                         pos = _tagData[i].charTagStartIndex;
+                                        n = _tagData[i].charTagEndIndex - _tagData[i].charTagStartIndex;
                                     }
-                                    n += _tagData[i].charTagEndIndex - _tagData[i].charTagStartIndex;
                                 }
                                 //直接删除这段内容
-                                // Only the span at pos is removed; at index zero it starts there,
-                                // one character shorter.
-                                int start = Math.Max(pos - 1, 0);
-                                string endStr = text.Remove(start, pos - 1 + n - start);
+                                // Its '>' is gone already, so the n - 1 characters left of it,
+                                // up to the caret, are removed, once.
+                                string endStr = text.Remove(pos, n - 1);
                                 _inputText.text = endStr;
                                 _isDel = false;
                                 _tagData = null;

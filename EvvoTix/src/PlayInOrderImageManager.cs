@@ -41,7 +41,7 @@ namespace EvvoTix
         {
             get
             {
-                return _webImage.gameObject;
+                return _webImage != null ? _webImage.gameObject : null;
             }
         }
 
@@ -143,8 +143,8 @@ namespace EvvoTix
                     rec.localEulerAngles = new Vector3(0, 0, 0);
                     rec.localScale = new Vector3(1, 1, 1);
                 }
+                Task.CreateTask(WaitOneFrameShow(_webImage.transform), true);
             }
-            Task.CreateTask(WaitOneFrameShow(_webImage.transform), true);
         }
 
         IEnumerator WaitOneFrameShow(Transform parent)

@@ -71,6 +71,64 @@ namespace PriviZo.Tests.Editor
             });
         }
 
+        // A backspace as the keyboard gives it: the key goes down with its character typed, then up.
+        private static void Backspace()
+        {
+            Input.SetKey(KeyCode.Backspace, true);
+            Input.TypeText("\b");
+            EngineLoop.Frame();
+            Input.SetKey(KeyCode.Backspace, false);
+            EngineLoop.Frame();
+        }
+
+        // A note with a tag at its very start and one not next to it: a backspace after the closing tag's end
+        // breaks it, the next one cuts out what is left of that tag, at its place, and then the letter before
+        // it, in the note panel and then in the narrow panel its minimise button opens.
+        private static void BackspaceAfterTagEnds()
+        {
+            FileInstance file = FileManager.Instance.CurrentFile;
+            CreatePage(StartMenuBar());
+            Transform bottom = UIManager.Instance.GetExistDlg<DlgMain>().transform.Find("BottomPanel");
+            MouseClick(bottom.Find("Note_Hide/BtnNote"));
+            Transform view = UIManager.Instance.GetExistDlg<NotePanelView>().transform;
+            var input = view.Find("DlgNotePanel/ScrollView/ViewPort/InputArea").GetComponent<TMP_InputField>();
+            MouseClick(input.textViewport);
+            Input.TypeText("<b>ab</b>c");
+            EngineLoop.Frame();
+            Backspace();
+            Backspace();
+            Set("broken", input.text);
+            Backspace();
+            EngineLoop.RunFor(0.5f);
+            Set("full", new[] { input.text, Notes(file)[1] });
+
+            MouseClick(view.Find("DlgNotePanel/BtnMin"));
+            FileManager.Instance.SwitchCurrentPage(file, 0);
+            EngineLoop.RunFor(0.2f);
+            var narrow = view.Find("DlgNoteNarrowPanel/ViewPort/InputField").GetComponent<TMP_InputField>();
+            MouseClick(narrow.textViewport);
+            Set("narrowFocused", narrow.isFocused);
+            Input.TypeText("<i>xy</i>z");
+            EngineLoop.Frame();
+            Backspace();
+            Backspace();
+            Backspace();
+            EngineLoop.RunFor(0.5f);
+            Set("narrow", new[] { narrow.text, Notes(file)[0] });
+        }
+
+        [Fact]
+        public void BackspaceAfterATagsEndCutsOutOnlyThatTagInBothNotePanels()
+        {
+            Run(BackspaceAfterTagEnds, domain =>
+            {
+                Assert.Equal("<b>ab</b", (string)domain.GetData("broken"));
+                Assert.Equal(new[] { "<b>a", "<b>a" }, (string[])domain.GetData("full"));
+                Assert.True((bool)domain.GetData("narrowFocused"));
+                Assert.Equal(new[] { "<i>x", "<i>x" }, (string[])domain.GetData("narrow"));
+            });
+        }
+
         // The note panel's corner handle, dragged in, makes the panel smaller and its text box with it.
         private static void ResizeTheNotePanel()
         {

@@ -150,7 +150,7 @@ namespace PriviZo.TcpModule
                 {
                     line = reg.Replace(line,",");
                     string[] processInfo = line.Split(new char[]{','});
-                    if(processInfo[1].EndsWith(string.Format(":{0}",ipEntry.ToString())))
+                    if(processInfo[1].EndsWith(string.Format(":{0}",ipEntry.ToString())) && int.Parse(processInfo[4]) != System.Diagnostics.Process.GetCurrentProcess().Id)
                     {
                         System.Diagnostics.Process process = System.Diagnostics.Process.GetProcessById(int.Parse(processInfo[4]));
                     

@@ -30,13 +30,12 @@ namespace PriviZo.TcpModule
             // Binds to the first IPv4 address of this host on port 17777, not to every interface,
             // so a controller must reach that address.
             IPEndPoint iep = new IPEndPoint(IPAddress.Parse(GetIPAdress()), 17777);
-            // When the port is already taken, the process holding it is closed and Setup returns
-            // without listening; a second call to Setup is needed to start the server.
+            // When the port is already taken, another process holding it is closed (never this one),
+            // and the server goes on to listen.
             if (SocketHelper.IsPortInUse(17777) == true)
             {
                 Debug.Log("## Uni Output ## cls:UniTcpServer func:Setup info: IP End Occupied !!");
                 ExternalExeHelper.CloseProcessByPort(17777);
-                return;
             }
             _tcpListener = new TcpListener(iep);
             // ReuseAddress lets the listener bind again soon after an earlier socket on this port
@@ -194,8 +193,18 @@ namespace PriviZo.TcpModule
             UniTcpStream data = (UniTcpStream)obj.AsyncState;
             if (data != null && data.client != null && data.client.Connected == true)
             {
-                // Read data from the client async.
-                int byteRead = data.netStream.EndRead(obj);
+                // Read data from the client async. A client that dropped its connection ends its
+                // read loop here.
+                int byteRead;
+                try
+                {
+                    byteRead = data.netStream.EndRead(obj);
+                }
+                catch (Exception ex)
+                {
+                    Debug.Log($"## Uni ## Read Data Exception {ex.StackTrace} ");
+                    return;
+                }
 
                 // A read of 0 bytes means the remote side closed the connection; no new read is
                 // started then.
@@ -208,7 +217,7 @@ namespace PriviZo.TcpModule
                         // The package callback runs under the lock on the buffer, so the buffer
                         // cannot be replaced while it is parsed.
                         lock (data.read)
-                            UniTcpPackageManager.Instance.ParsePackage(byteRead,
+                            data.packageManager.ParsePackage(byteRead,
                                 data.read,
                                 p =>
                                 {
@@ -283,6 +292,8 @@ namespace PriviZo.TcpModule
 
         public byte[] read = null;
         public byte[] write = null;
+        // Keeps the first part of a package split across reads of this client only.
+        public UniTcpPackageManager packageManager = new UniTcpPackageManager();
         /// <summary>
         /// Release Read Arr Memory
         /// </summary>

@@ -160,6 +160,25 @@ namespace PriviZo.Tests.TcpModule
         }
 
         [Fact]
+        public void APackageSplitByOnePhoneIsNotJoinedToAnothersData()
+        {
+            if (!PhoneCanConnect())
+                return;
+            using (var first = new Phone(PcAddress(), 17777))
+            using (var second = new Phone(PcAddress(), 17777))
+            {
+                byte[] split = Phone.Pack(2, 11, 3, "{\"n\":1}");
+                first.SendRaw(split.Take(10).ToArray());
+                Thread.Sleep(200);
+                second.Send(2, 11, 3, "{\"n\":2}");
+                Assert.True(SpinWait.SpinUntil(() => messages.Count == 1, 5000));
+                first.SendRaw(split.Skip(10).ToArray());
+                Assert.True(SpinWait.SpinUntil(() => messages.Count == 2, 5000));
+            }
+            Assert.Equal(new[] { "{\"n\":2}", "{\"n\":1}" }, messages.ToArray());
+        }
+
+        [Fact]
         public void BracesInsideAJsonStringDoNotEndIt()
         {
             if (!PhoneCanConnect())

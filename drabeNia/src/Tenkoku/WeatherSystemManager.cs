@@ -60,6 +60,12 @@ namespace drabeNia.Tenkoku
             // If the JSON is malformed, LoadByJson logs and passes null on to LoadAsset.
             return _localResourceManager.LoadAsset(WeatherSystemResourceData.LoadByJson(System.IO.File.ReadAllText(configPath)), (module) =>
             {
+                // A failed resource load gives no module; the caller gets null.
+                if (module == null)
+                {
+                    loadFinish?.Invoke(null);
+                    return;
+                }
                 _tenkokuModule = module;
                 // The config path doubles as the module's resource id.
                 _tenkokuModule.tenkokuResId = configPath;
@@ -94,6 +100,11 @@ namespace drabeNia.Tenkoku
                 Debug.Log($"## Uni Output ## cls: func:OpenWeatherSystemNdr info: config {configObj}");
                 _ndrResourceManager.LoadAsset(WeatherSystemResourceData.LoadByJson(configObj as string), (module) =>
                 {
+                    if (module == null)
+                    {
+                        loadFinish?.Invoke(null);
+                        return;
+                    }
                     _tenkokuModule = module; 
                     _tenkokuModule.tenkokuResId = guid;
                     _weatherSystemControl = new WeatherSystemControl(module);

@@ -10,7 +10,7 @@ namespace drabeNia.Tenkoku
 {
     /// <summary>
     /// Builds an AsyncSpawn queue of asset loads and hands back one Resource once every queued load
-    /// has reported success.
+    /// has reported success, or null at the first load that fails.
     /// </summary>
     public class WeatherSystemResourceLoader
     {
@@ -44,8 +44,8 @@ namespace drabeNia.Tenkoku
             // Each load callback writes into this one cache; it is passed on only through the
             // success callback of the queue.
             Resource resCache = new Resource();
-            // On failure the error is only logged and loadFinish is never called, so the caller
-            // gets no completion signal.
+            // On failure the error is logged and loadFinish gets null, so the caller learns that
+            // the load failed.
             _aq = new AsyncSpawn(result =>
             {
                 Debug.Log($"cache={resCache}|succ={result.IsSuccess.ToString()}");
@@ -56,6 +56,7 @@ namespace drabeNia.Tenkoku
                 else
                 {
                     Debug.LogWarning(result.ErrorMsg);
+                    loadFinish?.Invoke(null);
                 }
             });
 

@@ -44,6 +44,12 @@ namespace drabeNia.Tenkoku
             Collocation.Instance.SaveDefaultData();
             return _resLoader.LoadResource(_resourceData, cache =>
             {
+                // A failed load gives no cache; the caller gets a null module.
+                if (cache == null)
+                {
+                    loadFinish?.Invoke(null);
+                    return;
+                }
                 _resCache = cache;
                 CheckLoadFinish(loadFinish);
             });

@@ -73,15 +73,16 @@ namespace PriviZo.Tests.Scene
             return Save(root + name);
         }
 
-        // The resource set as the weather config names it: every asset a resource of the server.
-        private static string ResourceConfig(string root)
+        // The resource set as the weather config names it: every asset a resource of the server
+        // (the star map the one given, where one is).
+        private static string ResourceConfig(string root, string starMap = null)
         {
             string texture = Save(LocalRes + "masterRamp.png"), rain = Save(LocalRes + "rain.ab"), wind = Save(LocalRes + "wind.ab");
             string thunder = Save(LocalRes + "thunder.ab"), shader = Save(LocalRes + "shaders.ab");
             var res = new WeatherSystemResourceData
             {
                 prefab = new Prefabs { tenkokuObject = Save(LocalRes + "tenkoku.ab") },
-                texture = new Textures { distortTex = Save(LocalRes + "distortTex.png"), masterRamp = texture, starMap = Save(LocalRes + "starMap.png") },
+                texture = new Textures { distortTex = Save(LocalRes + "distortTex.png"), masterRamp = texture, starMap = starMap ?? Save(LocalRes + "starMap.png") },
                 other = new Others { flare = Save(LocalRes + "flare.ab"), starData = Save(LocalRes + "starData.txt") },
                 audio = new Audios
                 {
@@ -159,6 +160,37 @@ namespace PriviZo.Tests.Scene
             WeatherSystemManager.ExitWeatherSystem();
             domain.SetData("sunBack", sun.gameObject.activeSelf);
             domain.SetData("log", log.ToArray());
+        }
+
+        // A resource set whose star map the server does not hold: the load reports failure.
+        private static void LoadWeatherMissingAnAsset()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            EngineLoop.Reset();
+            string root = Path.Combine(Path.GetTempPath(), "weather-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(root + "ResFactory");
+            string host = Serve();
+            File.WriteAllText(root + "ResFactory/ResManagerConfig.json", "{\"NdrHost\":\"" + host + "\",\"CsHost\":\"" + host + "\",\"IsNeedCheckUpdate\":\"true\"}");
+            ResFactory.Instance.Init(root, false, "WeatherCache");
+            Bootstrapper.Instance.Get().Run();
+            Bootstrapper.Instance.LoadModule("WeatherModule");
+            var factory = WeatherFactory.Instance;
+
+            string resources = ResourceConfig(root, Guid.NewGuid().ToString());
+            string config = SaveText(root, "weather.json", "{\"resourceGUID\":\"" + resources + "\",\"currentHour\":6}");
+            bool? ok = null;
+            GameObject sky = null;
+            factory.Load(config, (succ, go) => { ok = succ; sky = go; }, null);
+            EngineLoop.RunUntil(() => ok != null, 60f);
+            domain.SetData("failed", ok == false && sky == null);
+        }
+
+        [Fact]
+        public void WeatherWhoseResourcesMissAnAssetReportsFailure()
+        {
+            AppDomain domain = AppDomain.CreateDomain("weather", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.DoCallBack(LoadWeatherMissingAnAsset);
+            Assert.True((bool)domain.GetData("failed"));
         }
 
         [Fact]

@@ -267,6 +267,11 @@ namespace quadario.Weather.Tenkoku {
                         // module.
                         WeatherSystemManager.OpenWeatherSystem(genParams.resourceGUID, (module) =>
                         {
+                            // A failed load gives no module; the current one is kept as it is.
+                            if (module == null)
+                            {
+                                return;
+                            }
                             // Replacing the field re-targets every editor property below as well,
                             // because they all read and write through _tenkokuModule.
                             _tenkokuModule = module;
@@ -280,6 +285,10 @@ namespace quadario.Weather.Tenkoku {
                     // swap-then-apply order as the local branch.
                     WeatherSystemManager.OpenWeatherSystemNdr(genParams.resourceGUID, (module) =>
                     {
+                        if (module == null)
+                        {
+                            return;
+                        }
                         _tenkokuModule = module;
                         UpdateWeatherSystem(genParams);
                     }, null);

@@ -108,15 +108,17 @@ namespace PriviZo.Model
 
                 if (bundleRequest.isDone && bundleRequest.assetBundle != null)
                 {
+                    var sceneLoads = new List<AsyncOperation>();
                     try
                     {
                         string[] scenes = bundleRequest.assetBundle.GetAllScenePaths();
                         for (int i = 0; i < scenes.Length; i++)
                         {
                             var scene = SceneManager.GetSceneByPath(scenes[i]);
-                            // Scenes in the bundle are loaded additively by file name; the result
-                            // is not awaited.
+                            // Scenes in the bundle are loaded additively by file name; the bundle
+                            // is kept until these loads are done.
                             var loadScene = SceneManager.LoadSceneAsync(System.IO.Path.GetFileNameWithoutExtension(scenes[i]), LoadSceneMode.Additive);
+                            sceneLoads.Add(loadScene);
                         }
                        
                         GameObject mainAsset = null;
@@ -135,12 +137,15 @@ namespace PriviZo.Model
                         // As in the synchronous load, the failure is reported by LoadComplete
                         // below with loadSuccess false, which also frees the pool entry.
                     }
-                    finally
+
+                    // The bundle is unloaded only once its scenes have loaded, as they are read
+                    // from it. Unload(false) keeps the loaded assets alive for the instances made
+                    // from them.
+                    while (sceneLoads.Exists(op => op != null && !op.isDone))
                     {
-                        // Unload(false) keeps the loaded assets alive for the instances made from
-                        // them.
-                        bundleRequest.assetBundle.Unload(false);
+                        yield return null;
                     }
+                    bundleRequest.assetBundle.Unload(false);
                 }
             }
             LoadComplete(info.filePath);

@@ -166,6 +166,7 @@ namespace SQLitePlugin
                 }
                
                 int _blob_index = 0;
+                int _blob_number = 0;
                 _command += " values(";
                 if (val != null)
                 {
@@ -178,9 +179,10 @@ namespace SQLitePlugin
                         }
                         else
                         {
-                            // SQLite numbers bind parameters from 1, while this holds the array
-                            // position of the blob value.
+                            // This holds the array position of the blob value; SQLite numbers
+                            // bind parameters from 1 in the order of the "?" marks.
                             _blob_index = i;
+                            _blob_number++;
                             _command += "?";
                         }
 
@@ -196,21 +198,22 @@ namespace SQLitePlugin
                 IntPtr _result_statement = IntPtr.Zero;
                 IntPtr _error_message = IntPtr.Zero;
                 byte[] _data = null;
-                // If no column is a blob, index 0 is used, and val[0] is expected to be a byte
-                // array.
-                if (val.Length > _blob_index)
+                // If no column is a blob, nothing is read or bound.
+                if (_blob_number > 0)
                 {
                     _data = val[_blob_index] as byte[];
                 }
-                // The byte length passed here is the UTF-16 character count, which matches the
-                // ANSI text only for single-byte characters.
-                ResultCode _result_code = (ResultCode)SQLiteUnsafeNativeMethods.sqlite3_prepare(dbPtr, m_command,_command.Length, ref _result_statement, ref _error_message);
+                // A negative byte length reads the text up to its terminating zero, whatever the
+                // byte count of its characters.
+                ResultCode _result_code = (ResultCode)SQLiteUnsafeNativeMethods.sqlite3_prepare(dbPtr, m_command, -1, ref _result_statement, ref _error_message);
                 if (ResultCode.OK != _result_code)
                 {
 					Debug.Log(" ## Uni Output ## cls:SQLitePlugin func:InsertData info: sql prepare code " + _result_code);
                     return _result;
                 }
-                _result_code = (ResultCode)SQLiteUnsafeNativeMethods.sqlite3_bind_blob(_result_statement, _blob_index, _data, _data.Length, IntPtr.Zero);
+                // A destructor of -1 (SQLITE_TRANSIENT) makes SQLite copy the bytes, since the
+                // managed array is pinned only for the call.
+                _result_code = _blob_number > 0 ? (ResultCode)SQLiteUnsafeNativeMethods.sqlite3_bind_blob(_result_statement, _blob_number, _data, _data.Length, new IntPtr(-1)) : ResultCode.OK;
                 if (ResultCode.OK != _result_code)
                 {
                     Debug.Log(" ## Uni Output ## cls:SQLitePlugin func:InsertData info: sql bind code " + _result_code);
@@ -251,7 +254,7 @@ namespace SQLitePlugin
                 IntPtr _command_ptr = Marshal.StringToHGlobalAnsi(_command);
                 IntPtr _result_statement = IntPtr.Zero;
                 IntPtr _error_message = IntPtr.Zero;
-                SQLiteUnsafeNativeMethods.sqlite3_prepare(dbPtr, _command_ptr, _command.Length, ref _result_statement, ref _error_message);
+                SQLiteUnsafeNativeMethods.sqlite3_prepare(dbPtr, _command_ptr, -1, ref _result_statement, ref _error_message);
                 // Freed right after prepare, which needs the text only while compiling the
                 // statement.
                 Marshal.FreeHGlobal(_command_ptr);
@@ -283,7 +286,7 @@ namespace SQLitePlugin
                 IntPtr _command_ptr = Marshal.StringToHGlobalAnsi(_command);
                 IntPtr _result_statement = IntPtr.Zero;
                 IntPtr _error_message = IntPtr.Zero;
-                SQLiteUnsafeNativeMethods.sqlite3_prepare(dbPtr, _command_ptr, _command.Length, ref _result_statement, ref _error_message);
+                SQLiteUnsafeNativeMethods.sqlite3_prepare(dbPtr, _command_ptr, -1, ref _result_statement, ref _error_message);
                 Marshal.FreeHGlobal(_command_ptr);
                 ResultCode result_code = (ResultCode)SQLiteUnsafeNativeMethods.sqlite3_step(_result_statement);
                 if (result_code == ResultCode.Row)

@@ -119,8 +119,8 @@ namespace GifPlugin.FreeImage
 
             if (_playerQueue != null)
             {
-                // Auto-playing images are queued unless only the first frame is wanted; Play below
-                // queues the image anyway if it is not already there.
+                // Auto-playing images are queued unless only the first frame is wanted; the others
+                // keep the first frame that the load above shows.
                 if (bAutoPlay && bFirstFrame == false)
                 {
                     _playerQueue.Enqueue(gif);
@@ -129,7 +129,7 @@ namespace GifPlugin.FreeImage
 
             UniGifManager.Instance.AddGif(id, gif);
 
-            if (UniGifManager.Instance.GetGifNum() >= 1)
+            if (UniGifManager.Instance.GetGifNum() >= 1 && bAutoPlay && bFirstFrame == false)
             {
                 Play(gif);
             }

@@ -16,7 +16,7 @@ namespace PriviZo.Tests.Images
         private static readonly SColor[] Frames = { SColor.Red, SColor.Lime, SColor.Blue };
 
         // The colours the RawImage shows, one entry for each change.
-        private static List<Color32> Watch(RawImage image, int changes)
+        private static List<Color32> Watch(RawImage image, int changes, float seconds = 20f)
         {
             var seen = new List<Color32>();
             EngineLoop.RunUntil(() =>
@@ -29,7 +29,7 @@ namespace PriviZo.Tests.Images
                         seen.Add(c);
                 }
                 return seen.Count >= changes;
-            }, 20f);
+            }, seconds);
             return seen;
         }
 
@@ -54,6 +54,25 @@ namespace PriviZo.Tests.Images
             Assert.Equal(new[] { "ff0000", "00ff00", "0000ff", "ff0000", "00ff00", "0000ff" },
                 seen.ConvertAll(c => c.r.ToString("x2") + c.g.ToString("x2") + c.b.ToString("x2")).ToArray());
             item.Destroy();
+            EngineLoop.Frame();
+        }
+
+        [Fact]
+        public void GifAskedForItsFirstFrameOnlyKeepsShowingIt()
+        {
+            EngineLoop.Reset();
+            string dir = ImageFiles.NewDir("gif-first");
+            Loom _ = Loom.Current;
+            ImageFiles.WriteGif(Path.Combine(dir, "anim.gif"), 48, 48, Frames, 50);
+            var go = new GameObject("gif", typeof(RectTransform), typeof(RawImage));
+            var gif = go.AddComponent<UniGifComponent>();
+            gif.Init(dir + "/", "anim.gif", true, true, true, dir);
+
+            var seen = Watch(go.GetComponent<RawImage>(), 2, 3f);
+
+            Assert.Equal(new[] { "ff0000" },
+                seen.ConvertAll(c => c.r.ToString("x2") + c.g.ToString("x2") + c.b.ToString("x2")).ToArray());
+            Object.Destroy(go);
             EngineLoop.Frame();
         }
 

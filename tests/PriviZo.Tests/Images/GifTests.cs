@@ -16,7 +16,7 @@ namespace PriviZo.Tests.Images
         private static readonly SColor[] Frames = { SColor.Red, SColor.Lime, SColor.Blue };
 
         // The colours the RawImage shows, one entry for each change.
-        private static List<Color32> Watch(RawImage image, int changes)
+        private static List<Color32> Watch(RawImage image, int changes, float seconds = 20f)
         {
             var seen = new List<Color32>();
             EngineLoop.RunUntil(() =>
@@ -29,7 +29,7 @@ namespace PriviZo.Tests.Images
                         seen.Add(c);
                 }
                 return seen.Count >= changes;
-            }, 20f);
+            }, seconds);
             return seen;
         }
 
@@ -54,6 +54,25 @@ namespace PriviZo.Tests.Images
             Assert.Equal(new[] { "ff0000", "00ff00", "0000ff", "ff0000", "00ff00", "0000ff" },
                 seen.ConvertAll(c => c.r.ToString("x2") + c.g.ToString("x2") + c.b.ToString("x2")).ToArray());
             item.Destroy();
+            EngineLoop.Frame();
+        }
+
+        [Fact]
+        public void GifAskedForItsFirstFrameOnlyKeepsShowingIt()
+        {
+            EngineLoop.Reset();
+            string dir = ImageFiles.NewDir("gif-first");
+            Loom _ = Loom.Current;
+            ImageFiles.WriteGif(Path.Combine(dir, "anim.gif"), 48, 48, Frames, 50);
+            var go = new GameObject("gif", typeof(RectTransform), typeof(RawImage));
+            var gif = go.AddComponent<UniGifComponent>();
+            gif.Init(dir + "/", "anim.gif", true, true, true, dir);
+
+            var seen = Watch(go.GetComponent<RawImage>(), 2, 3f);
+
+            Assert.Equal(new[] { "ff0000" },
+                seen.ConvertAll(c => c.r.ToString("x2") + c.g.ToString("x2") + c.b.ToString("x2")).ToArray());
+            Object.Destroy(go);
             EngineLoop.Frame();
         }
 
@@ -92,6 +111,42 @@ namespace PriviZo.Tests.Images
             Assert.Equal(-1, db.GetCacheImgWidth(3));
             db.Release();
             Assert.False(File.Exists(Path.Combine(dir, "frames.db")));
+        }
+
+        [Fact]
+        public void InsertBindsABlobThatIsNotTheSecondColumn()
+        {
+            string dir = ImageFiles.NewDir("imagedb-blobfirst");
+            var db = SQLitePlugin.SQLitePlugin.CreateDB(dir, "frames.db");
+            Assert.True(SQLitePlugin.SQLitePlugin.CreateTable(db, "ImgTable", new[] { "frameData", "iframe" }, new[] { "blob", "integer" }));
+
+            Assert.True(SQLitePlugin.SQLitePlugin.InsertData(db, "ImgTable", new[] { "frameData", "iframe" }, new[] { "blob", "integer" }, new object[] { new byte[] { 7, 8 }, 1 }));
+            Assert.Equal(new byte[] { 7, 8 }, SQLitePlugin.SQLitePlugin.GetCachingBlobData(db, "ImgTable", 1, 0));
+            SQLitePlugin.SQLitePlugin.ReleaseDB(db, dir, "frames.db");
+        }
+
+        [Fact]
+        public void InsertIntoATableWithoutABlobColumnStoresTheRow()
+        {
+            string dir = ImageFiles.NewDir("imagedb-noblob");
+            var db = SQLitePlugin.SQLitePlugin.CreateDB(dir, "frames.db");
+            Assert.True(SQLitePlugin.SQLitePlugin.CreateTable(db, "ImgTable", new[] { "iframe", "frameWidth" }, new[] { "integer", "integer" }));
+
+            Assert.True(SQLitePlugin.SQLitePlugin.InsertData(db, "ImgTable", new[] { "iframe", "frameWidth" }, new[] { "integer", "integer" }, new object[] { 1, 64 }));
+            Assert.Equal(64, SQLitePlugin.SQLitePlugin.GetCachingData(db, "ImgTable", 1, 1));
+            SQLitePlugin.SQLitePlugin.ReleaseDB(db, dir, "frames.db");
+        }
+
+        [Fact]
+        public void InsertStoresTextWithCharactersOfMoreThanOneByte()
+        {
+            string dir = ImageFiles.NewDir("imagedb-text");
+            var db = SQLitePlugin.SQLitePlugin.CreateDB(dir, "frames.db");
+            Assert.True(SQLitePlugin.SQLitePlugin.CreateTable(db, "Bildtabelle_ä", new[] { "iframe", "frameName" }, new[] { "integer", "text" }));
+
+            Assert.True(SQLitePlugin.SQLitePlugin.InsertData(db, "Bildtabelle_ä", new[] { "iframe", "frameName" }, new[] { "integer", "text" }, new object[] { 1, "Zoë" }));
+            Assert.Equal(1, SQLitePlugin.SQLitePlugin.GetCachingData(db, "Bildtabelle_ä", 1, 0));
+            SQLitePlugin.SQLitePlugin.ReleaseDB(db, dir, "frames.db");
         }
 
         [Fact]

@@ -113,37 +113,22 @@ namespace PriviZo.Tests.Images
             Assert.False(File.Exists(Path.Combine(dir, "frames.db")));
         }
 
+        // Rows of other layouts than the image cache's: a blob in the first column, no blob at all, and text of
+        // characters of more than one byte, in table name and value.
         [Fact]
-        public void InsertBindsABlobThatIsNotTheSecondColumn()
+        public void InsertStoresRowsWhereverTheBlobIsOrWithoutOneAndWithTextOfAnyCharacters()
         {
-            string dir = ImageFiles.NewDir("imagedb-blobfirst");
+            string dir = ImageFiles.NewDir("imagedb-layouts");
             var db = SQLitePlugin.SQLitePlugin.CreateDB(dir, "frames.db");
-            Assert.True(SQLitePlugin.SQLitePlugin.CreateTable(db, "ImgTable", new[] { "frameData", "iframe" }, new[] { "blob", "integer" }));
+            Assert.True(SQLitePlugin.SQLitePlugin.CreateTable(db, "BlobFirst", new[] { "frameData", "iframe" }, new[] { "blob", "integer" }));
+            Assert.True(SQLitePlugin.SQLitePlugin.InsertData(db, "BlobFirst", new[] { "frameData", "iframe" }, new[] { "blob", "integer" }, new object[] { new byte[] { 7, 8 }, 1 }));
+            Assert.Equal(new byte[] { 7, 8 }, SQLitePlugin.SQLitePlugin.GetCachingBlobData(db, "BlobFirst", 1, 0));
 
-            Assert.True(SQLitePlugin.SQLitePlugin.InsertData(db, "ImgTable", new[] { "frameData", "iframe" }, new[] { "blob", "integer" }, new object[] { new byte[] { 7, 8 }, 1 }));
-            Assert.Equal(new byte[] { 7, 8 }, SQLitePlugin.SQLitePlugin.GetCachingBlobData(db, "ImgTable", 1, 0));
-            SQLitePlugin.SQLitePlugin.ReleaseDB(db, dir, "frames.db");
-        }
+            Assert.True(SQLitePlugin.SQLitePlugin.CreateTable(db, "NoBlob", new[] { "iframe", "frameWidth" }, new[] { "integer", "integer" }));
+            Assert.True(SQLitePlugin.SQLitePlugin.InsertData(db, "NoBlob", new[] { "iframe", "frameWidth" }, new[] { "integer", "integer" }, new object[] { 1, 64 }));
+            Assert.Equal(64, SQLitePlugin.SQLitePlugin.GetCachingData(db, "NoBlob", 1, 1));
 
-        [Fact]
-        public void InsertIntoATableWithoutABlobColumnStoresTheRow()
-        {
-            string dir = ImageFiles.NewDir("imagedb-noblob");
-            var db = SQLitePlugin.SQLitePlugin.CreateDB(dir, "frames.db");
-            Assert.True(SQLitePlugin.SQLitePlugin.CreateTable(db, "ImgTable", new[] { "iframe", "frameWidth" }, new[] { "integer", "integer" }));
-
-            Assert.True(SQLitePlugin.SQLitePlugin.InsertData(db, "ImgTable", new[] { "iframe", "frameWidth" }, new[] { "integer", "integer" }, new object[] { 1, 64 }));
-            Assert.Equal(64, SQLitePlugin.SQLitePlugin.GetCachingData(db, "ImgTable", 1, 1));
-            SQLitePlugin.SQLitePlugin.ReleaseDB(db, dir, "frames.db");
-        }
-
-        [Fact]
-        public void InsertStoresTextWithCharactersOfMoreThanOneByte()
-        {
-            string dir = ImageFiles.NewDir("imagedb-text");
-            var db = SQLitePlugin.SQLitePlugin.CreateDB(dir, "frames.db");
             Assert.True(SQLitePlugin.SQLitePlugin.CreateTable(db, "Bildtabelle_ä", new[] { "iframe", "frameName" }, new[] { "integer", "text" }));
-
             Assert.True(SQLitePlugin.SQLitePlugin.InsertData(db, "Bildtabelle_ä", new[] { "iframe", "frameName" }, new[] { "integer", "text" }, new object[] { 1, "Zoë" }));
             Assert.Equal(1, SQLitePlugin.SQLitePlugin.GetCachingData(db, "Bildtabelle_ä", 1, 0));
             SQLitePlugin.SQLitePlugin.ReleaseDB(db, dir, "frames.db");

@@ -94,18 +94,25 @@ namespace PriviZo.Tests.Scene
             return SaveText(root, "resources.json", res.ToJson());
         }
 
-        // The weather job in a fresh application domain: ResFactory takes one cache a process.
-        private static void LoadWeather()
+        // A fresh engine and a resource cache whose hosts are the local server.
+        private static string InitResources()
         {
-            AppDomain domain = AppDomain.CurrentDomain;
-            var log = new List<string>();
-            Application.logMessageReceived += (condition, stackTrace, type) => log.Add(condition);
             EngineLoop.Reset();
             string root = Path.Combine(Path.GetTempPath(), "weather-" + Guid.NewGuid().ToString("N")) + "/";
             Directory.CreateDirectory(root + "ResFactory");
             string host = Serve();
             File.WriteAllText(root + "ResFactory/ResManagerConfig.json", "{\"NdrHost\":\"" + host + "\",\"CsHost\":\"" + host + "\",\"IsNeedCheckUpdate\":\"true\"}");
             ResFactory.Instance.Init(root, false, "WeatherCache");
+            return root;
+        }
+
+        // The weather job in a fresh application domain: ResFactory takes one cache a process.
+        private static void LoadWeather()
+        {
+            AppDomain domain = AppDomain.CurrentDomain;
+            var log = new List<string>();
+            Application.logMessageReceived += (condition, stackTrace, type) => log.Add(condition);
+            string root = InitResources();
 
             var sun = new GameObject("Sun").AddComponent<Light>();
             sun.type = LightType.Directional;
@@ -166,12 +173,7 @@ namespace PriviZo.Tests.Scene
         private static void LoadWeatherMissingAnAsset()
         {
             AppDomain domain = AppDomain.CurrentDomain;
-            EngineLoop.Reset();
-            string root = Path.Combine(Path.GetTempPath(), "weather-" + Guid.NewGuid().ToString("N")) + "/";
-            Directory.CreateDirectory(root + "ResFactory");
-            string host = Serve();
-            File.WriteAllText(root + "ResFactory/ResManagerConfig.json", "{\"NdrHost\":\"" + host + "\",\"CsHost\":\"" + host + "\",\"IsNeedCheckUpdate\":\"true\"}");
-            ResFactory.Instance.Init(root, false, "WeatherCache");
+            string root = InitResources();
             Bootstrapper.Instance.Get().Run();
             Bootstrapper.Instance.LoadModule("WeatherModule");
             var factory = WeatherFactory.Instance;
